@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+
+namespace ElviRa.Morpheus.Utility
+{
+	public static class StringBuilderExtensions
+	{
+		public static StringBuilder AppendJoin(this StringBuilder builder, IEnumerable<string> strings, string separator)
+		{
+			// The flag is set after the first item, so the separator goes only between items.
+			bool first = false;
+			foreach(string s in strings)
+			{
+				if (first)
+					builder.Append(separator);
+				else
+					first = true;
+				builder.Append(s);
+			}
+			return builder;
+		}
+	}
+}

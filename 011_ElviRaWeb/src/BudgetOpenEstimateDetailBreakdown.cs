@@ -1,0 +1,61 @@
+using System;
+using ElviRa.DataCollection;
+using ElviRa.DataCollection.AssetDataServices;
+using ElviRa.Domain.Entities;
+using ElviRa.Domain.Enumerations;
+using ElviRa.Profile;
+using ElviRa.Server;
+using ElviRa.Web.ControlManager;
+using ElviRa.Web.DataServices;
+using ElviRa.Web.DataServices.Rollup;
+using ElviRa.Web.Models;
+using ElviRa.Web.Util;
+using CategoryService = ElviRa.Web.DataServices.CategoryService;
+using Container=ElviRa.ServiceLocator.Locator;
+
+namespace ElviRa.Web
+{
+    /// <summary>
+    /// Per-item row of an open estimate breakdown; the applied amount is what the progress bar
+    /// sums.
+    /// </summary>
+    internal class BudgetOpenEstimateDetailBreakdown
+    {
+        public BudgetOpenEstimateDetailBreakdown()
+        {
+            // Each new instance resets the static formatter to the default, undoing any custom
+            // formatter assigned earlier for all instances.
+            Formatter = DefaultFormatter;
+        }
+
+        static string DefaultFormatter(double input)
+        {
+            // "N" uses the current culture, so 1234.5 renders as "1,234.50" under en-US.
+            return input.ToString("N");
+        }
+
+        /// <summary>
+        /// Static and shared by every instance, so a formatter set for one breakdown applies to all
+        /// of them.
+        /// </summary>
+        public static Func<double, string> Formatter { get; set; }  
+
+        public double OpenEstimate { get; set; }
+        public string OpenEstimateFormatted { get { return Formatter(OpenEstimate); } }
+        public double AppliedOpenEstimate { get; set; }
+        public string AppliedOpenEstimateFormatted { get { return Formatter(AppliedOpenEstimate); } }
+        public double ProjectPercentage { get; set; }
+        public string ProjectPercentageFormatted { get { return ProjectPercentage.ToString("N"); } }
+        public string PrimaryWorkitemOid { get; set; }
+        public int? StrategicThemeCount { get; set; }
+        public DateTime? ProjectEndDate { get; set; }
+        /// <summary>
+        /// The -1 argument is passed to DB.DateTime as given; a null end date still goes through
+        /// that conversion.
+        /// </summary>
+        public string ProjectEndDateFormatted { get { return new DB.DateTime(ProjectEndDate).ToString(-1); } }
+        public string Name { get; set; }
+        public bool IsClosed { get; set; }
+
+    }
+}

@@ -1,0 +1,6 @@
+namespace ElviRa.Web.Controllers
+{
+    public partial class PlanningRoomPanelRepository : IPlanningRoomPanelRepository
+    {
+    }
+}

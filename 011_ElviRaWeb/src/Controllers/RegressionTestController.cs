@@ -1,0 +1,29 @@
+using System.Web.Mvc;
+using ElviRa.Web.DomainServices;
+using ElviRa.Web.Framework;
+using ElviRa.Web.Persistence;
+
+namespace ElviRa.Web.Controllers
+{
+    /// <summary>
+    /// Depicts controller class for RegressionTest.
+    /// </summary>
+    public class RegressionTestController : AssetController<RegressionTestModelBuilder> {
+        /// <summary>
+        /// Constructor for RegressionTestController Class.
+        /// </summary>
+        public RegressionTestController(IAssetRecoveryService assetRecoveryService, RegressionTestModelBuilder modelBuilder, IDatabase database)
+            : base(assetRecoveryService, modelBuilder, database) {
+        }
+
+        /// <summary>
+        /// Depicts method for Page.
+        /// </summary>
+        /// <returns></returns>
+        public ViewResult Page() {
+            // Renders the default Page view; the page loads its data through base controller
+            // actions.
+            return View();
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using System.Web.UI;
+
+namespace ElviRa.Web.Controls
+{
+	/// <summary>
+	/// Heading element renderer with optional CSS class.
+	/// </summary>
+	public class V1H2 : V1ControlRenderer
+	{
+		public V1H2() { }
+		public V1H2(string cssclass) : base(cssclass) { }
+		protected override HtmlTextWriterTag Tag
+		{
+			get
+			{
+				return HtmlTextWriterTag.H2;
+			}
+		}
+	}
+}

@@ -1,0 +1,12 @@
+namespace ElviRa.Web.DomainServices.DependencyBoard {
+    using ElviRa.Web.Data;
+
+    /// <summary>
+    /// Returns untyped objects that are handed to the view; the two flags pick the panel or popout
+    /// variant of the dependency board.
+    /// </summary>
+    public interface IDependencyBoardService {
+        object GetDependencyBoardData(bool isPanel, bool isPopout);
+        object GetIterationPlanningBoardData();
+    }
+}

@@ -1,0 +1,9 @@
+namespace ElviRa.Web.DomainServices {
+	/// <summary>
+	/// Oid strings produced by completing an invitation.
+	/// </summary>
+	public interface IInviteData {
+		string MemberOid { get; }
+        string ProjectOid { get; }
+	}
+}

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using ElviRa.Web.Models;
+
+namespace ElviRa.Web.DomainServices {
+	/// <summary>
+	/// Search over assets.
+	/// </summary>
+	public interface ISearchService {
+		IList<AssetPick> Search(string searchText);
+		/// <summary>
+		/// Caps results for each asset type and also returns total counts.
+		/// </summary>
+		PicksAndTotalCounts SearchWithLimits(string searchText, int limitByAssetType);
+	}
+}

@@ -1,0 +1,37 @@
+using ElviRa.Web.Controls;
+using ElviRa.Web.Gadgets;
+using ElviRa.Web.Models.ActionMenus;
+
+namespace ElviRa.Web.Filters {
+    /// <summary>
+    /// Filter item whose label comes from the attribute's localized display name.
+    /// </summary>
+    public class DynamicFilterItem : IClientRenderableFilterItem {
+        public DynamicFilterItem(string name, string attributeToken, IFilterResolver resolver) {
+            Name = name;
+            AttributeToken = attributeToken;
+            Resolver = resolver;
+        }
+
+        public string Name { get; }
+
+        public string AttributeToken { get; }
+
+        public string ResolverName => Resolver.Name;
+
+        /// <summary>
+        /// Worked out on every read, with no caching.
+        /// </summary>
+        public string RendererLabel {
+            get {
+                var attributeDefinition = Helper.ToAttributeDefinition(AttributeToken);
+                return Global.Loc.Resolve(attributeDefinition.DisplayName);
+            }
+        }
+
+        public IFilterResolver Resolver { get; }
+        public bool AllowMultipleRenderersForSameResovler { get; set; }
+        public bool ShouldNotRefreshBoardOnApplyFilter { get; set; }
+        public string CallbackFunctionOnApplyFilter { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace ElviRa.Web.Filters
+{
+    /// <summary>
+    /// Writes the filter value as a string.
+    /// </summary>
+    public interface IFilterValueSaver
+    {
+        void SaveValue(string value);
+    }
+}

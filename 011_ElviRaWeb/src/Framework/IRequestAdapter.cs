@@ -1,0 +1,10 @@
+namespace ElviRa.Web.Framework
+{
+    /// <summary>
+    /// Reads a request value by key.
+    /// </summary>
+    public interface IRequestAdapter
+    {
+        string GetValue(string key);
+    }
+}

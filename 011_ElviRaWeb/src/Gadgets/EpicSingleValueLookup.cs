@@ -1,0 +1,24 @@
+namespace ElviRa.Web.Gadgets
+{
+    using ElviRa.Localization.Strings;
+    using ElviRa.Model.Meta;
+    using ElviRa.Retrieval;
+    using ElviRa.ServiceLocator;
+    using ElviRa.Web.DomainModel.Data.Utilities;
+    using ElviRa.Web.Util;
+    
+    public class EpicSingleValueLookup : SingleValueLookup
+    {
+        private readonly ILocalizer _localizer;
+
+        protected override bool ShowMyself => false;
+
+        protected override string ListMode => "compact";
+
+        public EpicSingleValueLookup( IScriptSite scriptSite,  ITextLinkBuilder textLinkBuilder, IProvideValueFilters filterProvider, IEndowObjects endowmentService, IOidBuilder oidBuilder, RazorUtility razorUtility, ILocalizer localizer )
+            : base( scriptSite, textLinkBuilder, filterProvider, endowmentService, oidBuilder, razorUtility, localizer ) {
+            _localizer = localizer;
+        }
+
+    }
+}

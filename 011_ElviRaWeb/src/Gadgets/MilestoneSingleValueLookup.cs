@@ -1,0 +1,20 @@
+namespace ElviRa.Web.Gadgets
+{
+    using ElviRa.Localization.Strings;
+    using ElviRa.Model.Meta;
+    using ElviRa.Retrieval;
+    using ElviRa.ServiceLocator;
+    using ElviRa.Web.DomainModel.Data.Utilities;
+    using ElviRa.Web.Util;
+    
+    public class MilestoneSingleValueLookup : SingleValueLookup
+    {
+        protected override bool ShowMyself => false;
+
+        protected override string ListMode => "compact";
+
+        public MilestoneSingleValueLookup( IScriptSite scriptSite,  ITextLinkBuilder textLinkBuilder, IProvideValueFilters filterProvider, IEndowObjects endowmentService, IOidBuilder oidBuilder, RazorUtility razorUtility, ILocalizer localizer )
+            : base( scriptSite, textLinkBuilder, filterProvider, endowmentService, oidBuilder, razorUtility, localizer ) {
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace ElviRa.Web.Gadgets {
+    /// <summary>
+    /// The message text comes from the localization key built from this type.
+    /// </summary>
+    public class NoScopeContextSelectedGadget : NotVisibleMessageGadget {}
+}

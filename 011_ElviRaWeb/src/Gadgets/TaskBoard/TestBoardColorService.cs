@@ -1,0 +1,17 @@
+using ElviRa.ServiceLocator;
+using ElviRa.Web.Config;
+using ElviRa.Web.DomainServices.Coloring;
+using ElviRa.Web.Gadgets.Boards;
+using ElviRa.Web.Models;
+using ElviRa.Web.Util;
+
+namespace ElviRa.Web.Gadgets.TaskBoard 
+{
+	/// <summary>
+	/// Binds the shared colouring logic to the test board's service. All behaviour is inherited.
+	/// </summary>
+	public class TestBoardColorService : BoardColorService {
+		public TestBoardColorService(ITestBoardService boardService, ServicesFrontEnd services, IContextManager contextManager, ILocalizer localizer) : base(boardService, services, contextManager, localizer) {
+		}
+	}
+}

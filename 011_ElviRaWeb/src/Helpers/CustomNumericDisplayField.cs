@@ -1,0 +1,22 @@
+using System.Web;
+using DB = ElviRa.ServiceHost.ConnectorServices;
+
+namespace ElviRa.Web.Helpers 
+{
+    /// <summary>Custom Numeric Display Field.</summary>
+    internal class CustomNumericDisplayField : CustomDisplayField 
+    {
+        /// <summary>DisplayElement method.</summary>
+        public override string DisplayElement() 
+        {
+            return HttpUtility.HtmlEncode(FormatValue());
+        }
+
+        /// <summary>Private FormatValue method.</summary>
+        /// <returns>String.</returns>
+        private string FormatValue()
+        {
+            return new DB.Real(Value).ToString();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace ElviRa.Web;
+
+/// <summary>
+/// Exposes the bubble selection as a string.
+/// </summary>
+public interface IBubbleContext
+{
+    string Bubble { get; }
+}

@@ -1,0 +1,9 @@
+namespace ElviRa.Web;
+
+/// <summary>
+/// Exposes the default scope token.
+/// </summary>
+public interface IDefaultScopeContext
+{
+    string Token { get; }
+}

@@ -1,0 +1,9 @@
+namespace ElviRa.Web;
+
+/// <summary>
+/// Exposes the primary scope token.
+/// </summary>
+public interface IPrimaryScopeContext
+{
+    string PrimaryScopeToken { get; }
+}

@@ -1,0 +1,9 @@
+namespace ElviRa.Web;
+
+/// <summary>
+/// Exposes the scope rollup setting as a string.
+/// </summary>
+public interface IScopeContext
+{
+	string ScopeContextRollup { get; }
+}

@@ -1,0 +1,9 @@
+namespace ElviRa.Web;
+
+/// <summary>
+/// Applies configuration to a script site.
+/// </summary>
+public interface IScriptSiteConfiguration
+{
+    void Configure(IScriptSite scriptSite);
+}

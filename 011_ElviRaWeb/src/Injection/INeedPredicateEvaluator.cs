@@ -1,0 +1,12 @@
+using ElviRa.Web.MetaControllers.PredicateControllers;
+
+namespace ElviRa.Web.Injection
+{
+    /// <summary>
+    /// Setter hook for injecting the predicate evaluator.
+    /// </summary>
+    public interface INeedPredicateEvaluator
+    {
+        IPredicateEvaluator PredicateEvaluator { set; }
+    }
+}

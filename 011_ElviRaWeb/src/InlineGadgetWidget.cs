@@ -1,0 +1,9 @@
+namespace ElviRa.Web
+{
+    /// <summary>
+    /// Adds nothing to GadgetWidget.
+    /// </summary>
+    public class InlineGadgetWidget : GadgetWidget
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ElviRa.Web.Models.Details {
+    using Retrieval;
+
+    [AssetType("Topic")]
+    public class TopicSummaryViewModel : BaseAssetSummaryViewModel { }
+}

@@ -1,0 +1,34 @@
+using System.Web;
+using ElviRa.Meta;
+using ElviRa.Model;
+using ElviRa.Retrieval;
+using ElviRa.Web.Models;
+using ElviRa.Web.Persistence;
+using ElviRa.Web.Persistence.ReferenceValues;
+using ElviRa.Retrieval.MemberSelectors;
+
+namespace ElviRa.Web.Models
+{
+    public partial class RegressionPlanMapper : DataMapper<RegressionPlan>
+    {
+        /// <summary>
+        /// All dependencies are passed to the base DataMapper.
+        /// </summary>
+        public RegressionPlanMapper(IServices services, IMetaModel meta, IOidBuilder oidBuilder, IRetrieveData retriever) : base(services, meta, oidBuilder, retriever)
+        {
+        }
+
+        /// <summary>
+        /// Deletes through the "RegressionPlan.Delete" operation rather than a direct removal. The
+        /// token is resolved against the meta model first.
+        /// </summary>
+        public override void Delete(string oid)
+        {
+            _services.Execute(
+                _meta.GetOperation("RegressionPlan.Delete"),
+                Oid.FromToken(oid, _meta),
+                null,
+                "delete");
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace ElviRa.Web.Models
+{
+    /// <summary>
+    /// Carries no data; the room header view needs only the type.
+    /// </summary>
+    public class RoomHeaderViewModel
+    {
+    }
+}

@@ -1,0 +1,28 @@
+using ElviRa.Web.Models;
+
+namespace ElviRa.Web.Panels
+{
+	public class RequestsPanel : PanelType
+	{
+		public RequestsPanel(Perspective perspective) : base(perspective) { }
+		public override string Name
+		{
+			get
+			{
+				return "Requests";
+			}
+		}
+
+		/// <summary>
+		/// Stored in PanelInstance.Type and matched against available types, so renaming it drops
+		/// saved instances.
+		/// </summary>
+		public override string Type
+		{
+			get
+			{
+				return "requests";
+			}
+		}
+	}
+}

@@ -1,0 +1,37 @@
+using ElviRa.ServiceLocator;
+using ElviRa.Web.Models;
+using ElviRa.Web.Models.UI;
+using ElviRa.Web.Util;
+
+namespace ElviRa.Web.Persistence.ColumnMapping {
+    /// <summary>
+    /// Test summary for a regression plan; needs no attributes loaded beforehand.
+    /// </summary>
+    public class RegressionPlanTestResultsSummaryMappingDataSource : IMappingDataSource {
+        private readonly PlanSummaryModelMapper _regressionPlanModelMapper;
+
+        public RegressionPlanTestResultsSummaryMappingDataSource(PlanSummaryModelMapper regressionPlanModelMapper) {
+            _regressionPlanModelMapper = regressionPlanModelMapper;
+        }
+
+        public System.Collections.Generic.IEnumerable<ElviRa.Meta.IAttributeDefinition> GetSelection(ElviRa.Meta.IAssetType assetType) {
+            // Empty selection: the summary is fetched separately by the item's token.
+            return new ElviRa.Meta.IAttributeDefinition[0];
+        }
+
+        public object GetValue(Asset asset) {
+            var testSummary = _regressionPlanModelMapper.GetTestStatusSummary(asset.Oid.Token);
+
+            // Localizer comes from the service locator because it is not injected here.
+            var localizer = Locator.Resolve<ILocalizer>();
+            var columnHeading = localizer.Resolve("ColumnHeading'TestSummary");
+
+            return new ProgressBarFieldViewModel {
+                Label = columnHeading,
+                Value = testSummary.Value,
+                Url = testSummary.Src,
+                Title = testSummary.Value.ToString()
+            };
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using StructureMap.Configuration.DSL;
+
+namespace ElviRa.Web.Runtime
+{
+	public class RuntimeRegistry : Registry
+	{
+		public RuntimeRegistry()
+		{
+			// Requests for Util.Entities resolve to this runtime subclass.
+			Forward<Entities, Util.Entities>();
+		}
+	}
+}

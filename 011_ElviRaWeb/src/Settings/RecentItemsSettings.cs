@@ -1,0 +1,38 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using ElviRa.Profile;
+
+namespace ElviRa.Web.Settings {
+	/// <summary>
+	/// This class is responsible for making sure Recent Items is settinged correctly.
+	/// </summary>
+	public sealed class RecentItemsSettings : ColumnDrawingSettings, IRecentItemsSettings {
+		/// <summary>
+		/// Getters index this array by position; this class has a single entry at index 0.
+		/// </summary>
+		private static readonly SettingInfo[] _settinginfos = new SettingInfo[] {
+			new SettingInfo("Title", typeof(string)),
+		};
+
+		public RecentItemsSettings(IProfile profile) : base(profile) {}
+
+		public RecentItemsSettings(IProfile profile, IDictionary items) : base(profile, items) {}
+
+		protected override IEnumerable<SettingsBase.SettingInfo> SettingInfos {
+			get {
+				return _settinginfos.Concat(base.SettingInfos);
+			}
+		}
+
+		public override void FullLoad() {
+			// Loads the title before the entries from ColumnDrawingSettings.
+			DoLoad(_settinginfos);
+			base.FullLoad();
+		}
+
+		public string Title {
+			get { return (string)Get(_settinginfos[0]); }
+		}
+	}
+}

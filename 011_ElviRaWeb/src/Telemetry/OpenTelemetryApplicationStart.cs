@@ -1,0 +1,20 @@
+using System.Web;
+using OpenTelemetry.Instrumentation.AspNet;
+
+namespace ElviRa.Web.Telemetry
+{
+    public static class OpenTelemetryApplicationStart
+    {
+        /// <summary>
+        /// Adds the ASP.NET telemetry module only when telemetry is enabled; this must run before
+        /// the application starts.
+        /// </summary>
+        public static void Start()
+        {
+            if(OpenTelemetryConfig.IsEnabled)
+            {
+                HttpApplication.RegisterModule(typeof(TelemetryHttpModule));
+            }
+        }
+    }
+}

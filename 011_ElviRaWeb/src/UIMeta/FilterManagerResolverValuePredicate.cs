@@ -1,0 +1,16 @@
+using System;
+using ElviRa.EntityStorage;
+using ElviRa.Web.Util;
+using ElviRa.Navigator.FilterManagerIntegration;
+using ElviRa.Navigator.FilterManagerIntegration.Predicates;
+
+namespace ElviRa.Web.UIMeta;
+
+/// <summary>
+/// A predicate that checks the value behind a filter-manager resolver key.
+/// </summary>
+[Entity]
+public interface FilterManagerResolverValuePredicate : Predicate
+{
+    string ResolverKey { get; set; }
+}

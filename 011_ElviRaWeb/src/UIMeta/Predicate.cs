@@ -1,0 +1,31 @@
+using ElviRa.ComponentModel;
+using System;
+using ElviRa.EntityStorage;
+using ElviRa.Domain.Project;
+using ElviRa.XSerialization;
+using ElviRa.XSerialization.Evaluation;
+using ElviRa.Domain;
+using ElviRa.Domain.Membership;
+using ElviRa.Utility.DateTimeUtility;
+using ElviRa.EntityStorage.AspectTools;
+using ElviRa.Web.Util;
+
+namespace ElviRa.Web.UIMeta;
+
+/// <summary>
+/// Holds a list of child predicates. This contract does not say how they are combined.
+/// </summary>
+[Entity]
+public interface AggregatePredicate : Predicate {
+
+		Vector<Predicate> Predicates {get;}
+}
+
+/// <summary>
+/// A license check tied to an asset type token.
+/// </summary>
+[Entity]
+public interface AssetTypeLicensePredicate : BaseLicensePredicate {
+
+		string AssetTypeToken {get;set;}
+}

@@ -1,0 +1,12 @@
+namespace ElviRa.Web.Util
+{
+	/// <summary>
+	/// Where a link opens.
+	/// </summary>
+	public enum DisplayMode
+	{
+		CurrentWindow,
+		NewWindow,
+		Modal
+	}
+}

@@ -1,0 +1,10 @@
+using System.Diagnostics.CodeAnalysis;
+
+namespace ElviRa.Web.Util.Filters
+{
+    [SuppressMessage("ReSharper", "InconsistentNaming")]
+    internal static partial class ApplicatorManager
+    {
+
+    }
+}

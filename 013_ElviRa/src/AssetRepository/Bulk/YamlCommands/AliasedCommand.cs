@@ -1,0 +1,6 @@
+namespace ElviRa.AssetRepository.Bulk.YamlCommands
+{
+    public partial class AliasedCommand: IYamlCommand
+    {
+    }
+}

@@ -1,0 +1,21 @@
+namespace ElviRa {
+    /// <summary>
+    /// ElviRa specific states
+    /// </summary>
+    public enum AssetState : byte {
+        /// <summary>Future</summary>
+		Future        = 0, //A bit important, so let's do this explicitly
+        /// <summary>Active</summary>
+		Active        = 64,
+        /// <summary>Closed</summary>
+		Closed        = 128, // A.k.a. Retired
+        /// <summary>Dead</summary>
+		Dead          = 192, // A.k.a. Removed
+        /// <summary>OldBrokenDownStory</summary>
+		OldBrokenDownStory = 208,
+        /// <summary>Deprecated</summary>
+		Deprecated    = 254,
+        /// <summary>Deleted</summary>
+		Deleted        = 255,
+    }
+}

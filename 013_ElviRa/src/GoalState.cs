@@ -1,0 +1,9 @@
+namespace ElviRa {
+    public enum GoalState : byte {
+        /// <summary>
+        /// Values reuse AssetState bytes, so a value casts directly between the two enums.
+        /// </summary>
+        Active = (byte)AssetState.Active,
+        Inactive = (byte)AssetState.Closed
+    }
+}

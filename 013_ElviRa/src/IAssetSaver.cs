@@ -1,0 +1,14 @@
+using ElviRa.Meta;
+using ElviRa.Services;
+
+namespace ElviRa {
+	/// <summary>
+	/// SaveBatch takes the reason and comment once, for the whole batch.
+	/// </summary>
+	public interface IAssetSaver {
+		Oid Save(Asset asset, string changecomment);
+		Oid Save(Asset asset, SaveReason reason, string changecomment);
+		Oid Save(Asset asset);
+		IBatchSave SaveBatch(SaveReason reason, string changecomment);
+	}
+}

@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using ElviRa.Utility.Extensions;
+
+namespace ElviRa.Querying
+{
+    public class GreaterThanAny : Criterion
+    {
+        private readonly IEnumerable<IAttributeDefinition> _definitions;
+        private readonly object _value;
+
+        public GreaterThanAny(IEnumerable<IAttributeDefinition> definitions, object value) {
+            _definitions = definitions;
+            _value = value;
+        }
+
+        /// <summary>
+        /// Negated &lt;= per attribute, so some attribute must be strictly greater.
+        /// </summary>
+        public void Apply(IQuery2 query)
+        {
+            var filter = query.Filter2.Or();
+            _definitions.ForEach(def => { filter.AddOperatorTerm(OpType.LessThanOrEqual, true, def, _value); });
+        }
+
+        public string GenerateToken(IQuery2 query)
+        {
+            // Same OR group on a fresh filter, leaving the query as it was.
+            var filter = new QueryFilter2().Or();
+            _definitions.ForEach(def => { filter.AddOperatorTerm(OpType.LessThanOrEqual, true, def, _value); });
+            return filter.Token;
+        }
+    }
+}

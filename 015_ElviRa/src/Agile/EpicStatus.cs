@@ -1,0 +1,9 @@
+using ElviRa.Model;
+
+namespace ElviRa.Agile
+{
+    /// <summary>
+    /// A list value for epic status.
+    /// </summary>
+    public class EpicStatus : ListTypeEntity { }
+}

@@ -1,0 +1,11 @@
+using ElviRa.Model;
+
+namespace ElviRa.Agile
+{
+    /// <summary>
+    /// An entity with no members of its own.
+    /// </summary>
+    public class Project : Entity
+    {
+    }
+}

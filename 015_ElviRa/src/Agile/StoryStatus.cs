@@ -1,0 +1,11 @@
+using ElviRa.Model;
+
+namespace ElviRa.Agile
+{
+    /// <summary>
+    /// A list value for story status.
+    /// </summary>
+    public class StoryStatus : ListTypeEntity
+    {
+    }
+}

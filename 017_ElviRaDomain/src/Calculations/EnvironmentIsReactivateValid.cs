@@ -1,0 +1,29 @@
+using ElviRa.Meta;
+using ElviRa.Relational;
+
+namespace ElviRa.Domain.Calculations
+{
+    /// <summary>
+    /// Only closed environments may be reactivated; other states all fail.
+    /// </summary>
+    public class EnvironmentIsReactivateValid : IAttributeCalculation
+    {
+        private IAttributeDefinition _assetstate;
+
+        public AttributeType ResultType
+        {
+            get { return AttributeType.Boolean; }
+        }
+
+        public void Initialize(IMetaModel meta, IAssetType assetType, string initializer)
+        {
+            _assetstate = assetType.GetAttributeDefinition("AssetState");
+        }
+
+        public Expression GetExpression(ICalculationContext ctx)
+        {
+            //Environment is  valid for Reactivation only if its asset state is closed means it is inactive.
+            return Predicate.Equal(ctx.GetExpression(_assetstate), AssetState.Closed);
+        }
+    }
+}

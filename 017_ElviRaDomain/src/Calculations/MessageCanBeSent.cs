@@ -1,0 +1,31 @@
+using ElviRa.Meta;
+using ElviRa.Relational;
+
+namespace ElviRa.Domain.Calculations {
+    /// <summary>
+    /// Sendable only when not yet sent and at least one recipient exists.
+    /// </summary>
+    public class MessageCanBeSent : IAttributeCalculation {
+        private IAttributeDefinition _hasBeenSent;
+        private IAttributeDefinition _recipientCount;
+
+        public void Initialize(IMetaModel meta, IAssetType assetType, string initializer) {
+            _hasBeenSent = assetType.GetAttributeDefinition("IsSent");
+            _recipientCount = assetType.GetAttributeDefinition("Recipients");
+        }
+
+        public AttributeType ResultType {
+            get { return AttributeType.Boolean; }
+        }
+
+        public Expression GetExpression(ICalculationContext ctx) {
+            // Negates the IsSent calculation, so sending twice is refused.
+            var senableTest = Predicate.NotAnd(ctx.GetExpression(_hasBeenSent));
+            // Despite the field name, this tests existence of recipients rather than comparing a
+            // count.
+            var recipientTest = Predicate.Exists((SubqueryExpression) ctx.GetExpression(_recipientCount));
+
+            return Predicate.And(senableTest, recipientTest);
+        }
+    }
+}

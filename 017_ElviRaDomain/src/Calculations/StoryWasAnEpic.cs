@@ -1,0 +1,24 @@
+using ElviRa.Meta;
+using ElviRa.Relational;
+using ElviRa.Domain.Rules;
+
+namespace ElviRa.Domain.Calculations {
+	/// <summary>
+	/// to handle the justification of determining if the story was an epic.
+	/// </summary>
+	public class StoryWasAnEpic : IAttributeCalculation {
+		private IAttributeDefinition _assetstate;
+
+		public void Initialize(IMetaModel meta, IAssetType assetType, string initializer) {
+			_assetstate = assetType.GetAttributeDefinition("AssetState");
+		}
+
+		public AttributeType ResultType { get { return AttributeType.Boolean; } }
+
+		public Expression GetExpression(ICalculationContext ctx) {
+			// The literal 208 is compared directly with the asset state code rather than through
+			// an AssetState member.
+			return Predicate.Equal(ctx.GetExpression(_assetstate), (byte)208);
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace ElviRa.Domain.Calculations
+{
+    public class TestIsQuickSignupValid : WorkitemIsQuickSignupValid
+    {
+    }
+}

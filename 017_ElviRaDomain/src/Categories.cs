@@ -1,0 +1,10 @@
+namespace ElviRa.Domain
+{
+    public enum Categories
+    {
+        /// <summary>
+        /// The only category member.
+        /// </summary>
+        TOKN,
+    }
+}

@@ -1,0 +1,13 @@
+namespace ElviRa.Domain.Ideas.Idea {
+	/// <summary>
+	/// Operation exposed as MarkInappropriate, using the base validator.
+	/// </summary>
+	public class MarkInappropriate : BaseIdeaOperationExecutor {
+		public MarkInappropriate(IdeaMetaModel metaModel, IdeaAssetType assetType) : base(metaModel, assetType) {
+		}
+
+		public override string ApiName {
+			get { return "MarkInappropriate"; }
+		}
+	}
+}

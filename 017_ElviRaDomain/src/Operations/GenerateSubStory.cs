@@ -1,0 +1,16 @@
+using ElviRa.Meta;
+
+namespace ElviRa.Domain.Operations
+{
+    public class GenerateSubStory : BaseOperationExecutor
+    {
+        /// <summary>
+        /// This copier produces a child story rather than a plain duplicate.
+        /// </summary>
+        private ElviRa.Domain.Operations.AssetCopier _copier = new ElviRa.Domain.Operations.SubStoryGenerator();
+
+        public override object Execute(Oid oid, System.Collections.IDictionary args, IServices svc, string changeComment) {
+            return _copier.CopyAsset(oid, svc, MetaModel, changeComment);
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using ElviRa.Meta;
+
+namespace ElviRa.Domain.Operations
+{
+    public abstract class GoalOperation : BaseOperationExecutor
+    {
+        /// <summary>
+        /// Sets only the goal's state, without reading it first.
+        /// </summary>
+        protected static object SetState(GoalState state, Oid oid, IServices svc, IMetaModel meta, string changeComment)
+        {
+            IAttributeDefinition agilitobjectivesStateAttributeDefinition = meta.GetAttributeDefinition("Goal.AssetState");
+            Asset agilitobjectiveAsset = new StandardAsset(oid);
+            agilitobjectiveAsset.SetCalculatedAttribute(agilitobjectivesStateAttributeDefinition, state);
+            return svc.Save(agilitobjectiveAsset, SaveReason.AssetExternalReference, changeComment);
+        }
+    }
+
+    public class InactivateGoal : GoalOperation
+    {
+        public override object Execute(Oid oid, System.Collections.IDictionary args, IServices svc, string changeComment)
+        {
+            return GoalOperation.SetState(GoalState.Deleted, oid, svc, MetaModel, changeComment);
+        }
+    }
+    public class ReactivateGoal : GoalOperation
+    {
+        public override object Execute(Oid oid, System.Collections.IDictionary args, IServices svc, string changeComment)
+        {
+            return GoalOperation.SetState(GoalState.Active, oid, svc, MetaModel, changeComment); 
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using ElviRa.Meta;
+
+namespace ElviRa.Domain.Operations
+{
+    public class InactivateSchedule : BaseOperationExecutor
+    {
+        public override object Execute(Oid oid, System.Collections.IDictionary args, IServices svc, string changeComment) {
+            IAttributeDefinition assetStateAttributeDefinition = MetaModel.GetAttributeDefinition("Schedule.AssetState");
+            Asset scheduleAsset = new StandardAsset(oid);
+            // Sets the state directly on a new asset, so no read is needed; only the state
+            // changes.
+            scheduleAsset.SetCalculatedAttribute(assetStateAttributeDefinition, AssetState.Closed);
+            return svc.Save(scheduleAsset, SaveReason.AssetExternalReference, changeComment);
+        }
+    }
+}

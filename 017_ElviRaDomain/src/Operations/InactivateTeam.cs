@@ -1,0 +1,23 @@
+using System.Collections;
+using ElviRa.Meta;
+using ElviRa.Services;
+using ElviRa.Services.Operation;
+
+namespace ElviRa.Domain.Operations
+{
+    public class InactivateTeam : BaseOperationExecutor
+    {
+        /// <summary>
+        /// Closes a team by setting its state to Dead; the team record is kept.
+        /// </summary>
+        public override object Execute(Oid oid, IDictionary args, IServices svc, string changeComment)
+        {
+            IAttributeDefinition assetState = MetaModel.GetAttributeDefinition("Team.AssetState");
+
+            var asset = new StandardAsset(oid);
+            asset.SetCalculatedAttribute(assetState, AssetState.Dead);
+
+            return svc.Save(asset, SaveReason.AssetChanged, changeComment);
+        }
+    }
+}

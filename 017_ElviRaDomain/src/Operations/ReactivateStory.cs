@@ -1,0 +1,23 @@
+using System.Collections;
+using ElviRa.Meta;
+using ElviRa.Services;
+using ElviRa.Services.Operation;
+
+namespace ElviRa.Domain.Operations
+{
+    public class ReactivateStory : BaseOperationExecutor
+    {
+        /// <summary>
+        /// Reactivation sets the story to Future rather than its earlier state, which is not kept.
+        /// </summary>
+        public override object Execute(Oid oid, IDictionary args, IServices svc, string changeComment)
+        {
+            IAttributeDefinition assetState = MetaModel.GetAttributeDefinition("Story.AssetState");
+
+            var asset = new StandardAsset(oid);
+            asset.SetCalculatedAttribute(assetState, WorkitemState.Future);
+
+            return svc.Save(asset, SaveReason.AssetChanged, changeComment);
+        }
+    }
+}

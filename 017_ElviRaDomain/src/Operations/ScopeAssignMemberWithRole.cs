@@ -1,0 +1,24 @@
+using ElviRa.Meta;
+using ElviRa.Contract;
+using ElviRa.ServiceLocator;
+
+namespace ElviRa.Domain.Operations {
+	public class AssignMemberWithRoleParameters {
+		public Oid Member { get; set; }
+		public Oid Role { get; set; }
+		public bool IsOwner { get; set; }
+	}
+
+	/// <summary>
+	/// Assigns a role to args.Member within the scope given by oid. This mirrors
+	/// MemberAssignToScopeWithRole with the two arguments swapped.
+	/// </summary>
+	public class ScopeAssignMemberWithRole : ParameterizedOperationExecutor<AssignMemberWithRoleParameters> {
+		public override object Execute(Oid oid, AssignMemberWithRoleParameters args, IServices svc, string changeComment) {
+			ElviRa.ServiceLocator.ISecurityProvider provider = Locator.Resolve<ISecurityProvider>();
+			provider.SetRole(args.Member, oid, new ElviRa.Contract.Role(args.Role, args.IsOwner));
+
+			return true;
+		}
+	}
+}

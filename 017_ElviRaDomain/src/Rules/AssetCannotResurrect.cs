@@ -1,0 +1,37 @@
+using ElviRa.Meta;
+using ElviRa.Relational;
+
+namespace ElviRa.Domain.Rules
+{
+    /// <summary>
+    /// Blocks moving an asset from a dead state, 0xC0 through 0xFE, back to a live state below
+    /// 0xC0.
+    /// </summary>
+    public class AssetCannotResurrect : RuleBase
+    {
+        private readonly Expression _dead = (byte)0xC0;
+        private readonly Expression _transition = (byte)0xEA;
+        private readonly Expression _deleted = (byte)0xff;
+        private IAttributeDefinition _state;
+
+        protected override void InternalInitialize(IMetaModel meta, string initializer)
+        {
+            _state = meta.GetAttributeDefinition("BaseAsset.AssetState");
+        }
+
+        public void Process(IBusinessRuleContext ctx)
+        {
+            Expression orgstate = ctx.Original(_state);
+            Expression finalstate = ctx.Final(_state);
+
+            // The deleted state 0xFF is excluded, so undeleting is not treated as resurrection.
+            Predicate wasdead = orgstate >= _dead & orgstate < _deleted;
+            Predicate isalive = Predicate.LessThan(finalstate, _dead);
+            // Despite its name, this is true when the original state is not 0xEA, so only a
+            // revival out of 0xEA is allowed.
+            Predicate istransitioning = Predicate.NotEqual(orgstate, _transition);
+
+            ctx.AddPostvalidation(ConditionalThrow(wasdead & isalive & istransitioning));
+        }
+    }
+}

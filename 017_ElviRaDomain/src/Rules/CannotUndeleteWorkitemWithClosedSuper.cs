@@ -1,0 +1,41 @@
+using System;
+
+using ElviRa.ServiceLocation;
+using ElviRa.Meta;
+using ElviRa.Logging;
+using ElviRa.Relational;
+using ElviRa.Contract;
+using ElviRa.ServiceHost.ConversionSupport;
+
+namespace ElviRa.Domain.Rules
+{
+    public class CannotUndeleteWorkitemWithClosedSuper : RuleBase, IBusinessRule
+    {
+        readonly Expression _closed = (byte)128;
+        readonly Expression _deleted = (byte)255;
+        readonly Expression _template = (byte)200;
+        IAttributeDefinition _assetstate;
+        IAttributeDefinition _epicstate;
+
+        protected override void InternalInitialize(IMetaModel meta, string initializer)
+        {
+            _assetstate = meta.GetAttributeDefinition("Workitem.AssetState");
+            _epicstate = meta.GetAttributeDefinition("Workitem.Super.AssetState");
+        }
+
+        public void Process(IBusinessRuleContext ctx)
+        {
+            // Fires only on an undelete, when the state leaves the deleted value and moves to
+            // anything else.
+            Predicate orig = ctx.Original(_assetstate).Equal(_deleted);
+            Predicate final = ctx.Final(_assetstate).NotEqual(_deleted);
+            // The parent's final state is read, so a parent closed within the same change still
+            // blocks the undelete.
+            Predicate closed = ctx.Final(_epicstate).Equal(_closed);
+
+            // Runs after the change, when the parent's final state can be read through the
+            // relation.
+            ctx.AddPostvalidation(ConditionalThrow(orig & final & closed));
+        }
+    }
+}

@@ -1,0 +1,129 @@
+using System;
+using ElviRa.Meta;
+using ElviRa.Relational;
+
+namespace ElviRa.Domain.Rules
+{
+	/// <summary>
+	/// When an epic's planned release changes, pushes the new release to open descendant epics and
+	/// primary workitems that the editing member may edit.
+	/// </summary>
+	public class EpicPropagateReleaseToDescendants : RuleBase
+	{
+		private readonly Expression _closed = (byte)0x80;
+		/// <summary>
+		/// TestSet rows in PrimaryWorkitem_Now are left unchanged by the propagation.
+		/// </summary>
+		private static readonly Expression _testSetType = Expression.Ansi("TestSet").DoNotParameterize();
+		private IAttributeDefinition _epicRelease;
+		private Expression _editStoriesRights;
+		private Expression _editDefectRights;
+		private Expression _primaryWorkitemRights;
+
+		protected override void InternalInitialize(IMetaModel meta, string initializer)
+		{
+			_epicRelease = meta.GetAttributeDefinition("Epic.PlannedRelease");
+			_editStoriesRights = meta.Rights("EditStories").Mask;
+			_editDefectRights = meta.Rights("EditDefects").Mask;
+			_primaryWorkitemRights = Expression.BitwiseOr(_editStoriesRights, _editDefectRights);
+		}
+
+		public void Process(IBusinessRuleContext ctx)
+		{
+			// Without a new release value there is nothing to propagate, and no cascading update
+			// is queued.
+			if (!ctx.HasNewValue(_epicRelease))
+				return;
+
+			var newRelease = ctx.Final(_epicRelease);
+			var originalRelease = ctx.Original(_epicRelease);
+
+			UpdateEpicDescendants(ctx, newRelease, originalRelease);
+			UpdatePrimaryWorkitemDescendants(ctx, newRelease, originalRelease);
+		}
+
+		/// <summary>
+		/// Descendants come from the live rows of WorkitemSuperHierarchy; rows with an AuditEnd are
+		/// history and are excluded.
+		/// </summary>
+		private void UpdateEpicDescendants(IBusinessRuleContext ctx, Expression newRelease, Expression originalRelease)
+		{
+			UpdateStatement updateStatement = ctx.UpdateStatementWithHistoryTracking("Epic_Now");
+
+			updateStatement.Update("AuditBegin", ctx.Audit);
+			updateStatement.Update("PlannedReleaseID", newRelease);
+
+			JoinClause superHierarchy = updateStatement.UpdateTable.Join("WorkitemSuperHierarchy", ctx.Generate.Alias("L"));
+			superHierarchy.OnFieldsEqual("DescendantID", "ID");
+			superHierarchy.OnFieldEqual("AncestorID", ctx.ID);
+			superHierarchy.OnFieldIsNull("AuditEnd");
+
+			JoinClause worktiemInfo = updateStatement.UpdateTable.Join("BaseAsset_Now", ctx.Generate.Alias("B"));
+			worktiemInfo.OnFieldsEqual("ID", "ID");
+
+			// The left join keeps descendants the member has no ACL row for; IfNull turns that
+			// into mask zero, so they fail the rights test.
+			JoinClause assetState = worktiemInfo.LeftJoin("EffectiveACL", ctx.Generate.Alias("ACL"));
+			assetState.OnFieldEqual("MemberID", ctx.ChangedBy);
+			assetState.OnFieldEqual("ScopeID", worktiemInfo["SecurityScopeID"]);
+
+			updateStatement.Where(
+				Predicate.AllBitsSet(Expression.IfNull(assetState["RightsMask"], Expression.Zero()), _editStoriesRights));
+
+			// Distance zero is the epic itself, which must not be rewritten by its own cascade.
+			updateStatement.Where(Predicate.GreaterThan(superHierarchy["Distance"], Expression.Zero()));
+			// Closed or later-state descendants keep their release.
+			updateStatement.Where(Predicate.LessThan(worktiemInfo["AssetState"], _closed));
+			updateStatement.Where(this.BuildReleaseUpdatePredicate(updateStatement, "PlannedReleaseID", originalRelease));
+
+			ctx.AddCascadingChange(updateStatement);
+		}
+
+		private void UpdatePrimaryWorkitemDescendants(IBusinessRuleContext ctx, Expression newRelease, Expression originalRelease)
+		{
+			UpdateStatement updateStatement = ctx.UpdateStatementWithHistoryTracking("PrimaryWorkitem_Now");
+
+			updateStatement.Update("AuditBegin", ctx.Audit);
+			// The AuditBegin and column updates go through history tracking so the cascade is
+			// audited like a direct edit.
+			updateStatement.Update("ReleaseID", newRelease); 
+			updateStatement.Where(Predicate.NotEqual(updateStatement["AssetType"], _testSetType));
+
+			JoinClause superHierarchy = updateStatement.UpdateTable.Join("WorkitemSuperHierarchy", ctx.Generate.Alias("L"));
+			superHierarchy.OnFieldsEqual("DescendantID", "ID");
+			superHierarchy.OnFieldEqual("AncestorID", ctx.ID);
+			superHierarchy.OnFieldIsNull("AuditEnd");
+
+			JoinClause worktiemInfo = updateStatement.UpdateTable.Join("BaseAsset_Now", ctx.Generate.Alias("B"));
+			worktiemInfo.OnFieldsEqual("ID", "ID");
+
+			JoinClause assetState = worktiemInfo.LeftJoin("EffectiveACL", ctx.Generate.Alias("ACL"));
+			assetState.OnFieldEqual("MemberID", ctx.ChangedBy);
+			assetState.OnFieldEqual("ScopeID", worktiemInfo["SecurityScopeID"]);
+
+			// Every bit of both EditStories and EditDefects is required, since a primary workitem
+			// may be either kind.
+			updateStatement.Where(Predicate.AllBitsSet(Expression.IfNull(assetState["RightsMask"], Expression.Zero()), _primaryWorkitemRights));
+
+			updateStatement.Where(Predicate.GreaterThan(superHierarchy["Distance"], Expression.Zero()));
+			updateStatement.Where(Predicate.LessThan(worktiemInfo["AssetState"], _closed));
+			updateStatement.Where(this.BuildReleaseUpdatePredicate(updateStatement, "ReleaseID", originalRelease));
+
+			ctx.AddCascadingChange(updateStatement);
+		}
+
+		/// <summary>
+		/// Only descendants with no release, or still on the epic's former release, are moved; ones
+		/// set to some other release keep it. With a null former release only empty ones change.
+		/// </summary>
+		private Predicate BuildReleaseUpdatePredicate(UpdateStatement updateStatement, string columnName, Expression originalRelease)
+		{
+			return Predicate.Or(
+				Predicate.IsNull(updateStatement[columnName]),
+				Predicate.And(
+					Predicate.IsNotNull(originalRelease),
+					Predicate.Equal(updateStatement[columnName], originalRelease)
+				));
+		}
+	}
+}

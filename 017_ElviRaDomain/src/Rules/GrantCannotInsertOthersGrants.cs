@@ -1,0 +1,44 @@
+namespace ElviRa.Domain.Rules
+{
+    using System.Data;
+    using ElviRa.Meta;
+    using ElviRa.Relational;
+
+    /**
+     *   rule GrantCannotInsertOthersGrants based on Grant
+          on pre-evaluation
+          where
+           Grant.Owner.ID <> this
+          do
+            validate if not instigator.Role.PrivilegesMask contains Privileges.ManageSecurity 
+              'Grant on the behalf of someone else'  
+     */
+    public class GrantCannotInsertOthersGrants : RuleBase, IBusinessRule
+    {
+        private Expression _requiredprivileges;
+        private IAttributeDefinition _grantOwner;
+
+        protected override void InternalInitialize(IMetaModel meta, string initializer) {
+            _requiredprivileges = Expression.Literal(meta.Privileges("ManageSecurity").Mask, DbType.Int64);
+            _grantOwner = meta.GetAttributeDefinition("Grant.Owner");
+        }
+
+        public void Process(IBusinessRuleContext ctx) {
+            // The instigator passes the privilege check only when their default role has all
+            // ManageSecurity bits.
+            var selectStatement = new SimpleSelectStatement();
+            var f1 = selectStatement.From("Member_Now");
+            f1.OnFieldEqual("ID", ctx.ChangedBy);
+            var f2 = f1.Join("Role_Now");
+            f2.OnFieldsEqual("ID", "DefaultRoleID");
+            selectStatement.Where(Predicate.AllBitsSet(f2["PrivilegesMask"], _requiredprivileges));
+        
+            // Throws when the grant is owned by someone other than the instigator and the
+            // instigator lacks ManageSecurity; owning one's own grant needs no privilege.
+            ctx.AddPrevalidation(ConditionalThrow(Predicate.And(
+                                Predicate.NotEqual(ctx.Final(_grantOwner), ctx.ChangedBy),
+                                Predicate.NotExists(selectStatement)
+                                )));
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using ElviRa.Meta;
+using ElviRa.Relational;
+
+namespace ElviRa.Domain.Rules {
+
+	public class PopulateOriginalEstimate : RuleBase, IAssignmentRule {
+		private IAttributeDefinition OriginalEstimate;
+		private IAttributeDefinition Estimate;
+
+		protected override void InternalInitialize(IMetaModel meta, string initializer) {
+			OriginalEstimate = meta.GetAttributeDefinition("Story.OriginalEstimate");
+			Estimate = meta.GetAttributeDefinition("Story.Estimate");
+		}
+
+		public void Process(IAssignmentRuleContext ctx) {
+			// An explicitly supplied original estimate is left alone.
+			if(!ctx.HasNewValue(OriginalEstimate)) {
+				var caseExp = Relational.Expression.Case();
+				// The case has no else branch, so once an original estimate exists the new value
+				// is null; it is filled from the final estimate only when it was null before.
+				caseExp.Add(Predicate.IsNull(ctx.Original(OriginalEstimate)), ctx.Final(Estimate));
+				ctx.SetNewValue(OriginalEstimate, caseExp);
+			}
+		}
+	}
+}

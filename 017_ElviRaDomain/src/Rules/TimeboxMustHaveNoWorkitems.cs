@@ -1,0 +1,39 @@
+using ElviRa.Meta;
+using ElviRa.Relational;
+
+namespace ElviRa.Domain.Rules
+{
+	public class TimeboxMustHaveNoWorkitems : RuleBase
+	{
+		private IAssetType BaseAssetType;
+		private IAssetType WorkitemType;
+		private IAttributeDefinition State;
+
+		protected override void InternalInitialize(IMetaModel meta, string initializer)
+		{
+			BaseAssetType = meta.GetAssetType("BaseAsset");
+			WorkitemType = meta.GetAssetType("Workitem");
+			State = meta.GetAttributeDefinition("Timebox.AssetState");
+		}
+
+		public void Process(IBusinessRuleContext ctx)
+		{
+			SimpleSelectStatement subquery = new SimpleSelectStatement();
+			FromClause backstory = ctx.EnlistAssetTable(WorkitemType, subquery, null);
+			backstory.OnFieldEqual("TimeboxID", ctx.ID);
+			FromClause relationship = ctx.EnlistAssetTable(BaseAssetType, subquery, backstory);
+			// Inner join so that workitems without a matching BaseAsset row are left out of the
+			// Exists test.
+			relationship.PromoteToInner();
+			relationship.OnFieldEqual("ID", backstory["ID"]);
+			// Deleted workitems (state 255) do not block the timebox from reaching that state.
+			relationship.On(Predicate.LessThan(relationship["AssetState"], (AssetState)255));
+
+			// Fires only when the timebox is being set to state 255 and at least one of its
+			// workitems is still below 255.
+			Predicate p = Predicate.And(Predicate.Equal(ctx.Final(State), (AssetState)255), Predicate.Exists(subquery));
+
+			ctx.AddPostvalidation(ConditionalThrow(p));
+		}
+	}
+}

@@ -1,0 +1,53 @@
+using ElviRa.Meta;
+using ElviRa.Relational;
+
+namespace ElviRa.Domain.Rules
+{
+	public class WorkitemPropagateScopeToDescendants : RuleBase
+	{
+		private IAttributeDefinition WorkitemScope;
+
+		protected override void InternalInitialize(IMetaModel meta, string initializer)
+		{
+			WorkitemScope = meta.GetAttributeDefinition("Workitem.Scope");
+		}
+
+		public void Process(IBusinessRuleContext ctx)
+		{
+			// Updates run in order: first the scope of every descendant in the hierarchy, then
+			// their security scope.
+			Expression scope = ctx.Final(WorkitemScope);
+
+			UpdateStatement updateCasetitems = ctx.UpdateStatementWithHistoryTracking("Workitem_Now");
+			updateCasetitems.Update("AuditBegin", ctx.Audit);
+			updateCasetitems.Update("ScopeID", scope);
+			JoinClause hierarchy = updateCasetitems.UpdateTable.Join("WorkitemParentHierarchy", ctx.Generate.Alias("L"));
+			hierarchy.OnFieldsEqual("DescendantID", "ID");
+			hierarchy.OnFieldEqual("AncestorID", ctx.ID);
+			hierarchy.OnFieldIsNull("AuditEnd");
+			SimpleSelectStatement subquery = new SimpleSelectStatement();
+			FromClause scopeHierarchy = subquery.From("ScopeParentHierarchy", ctx.Generate.Alias("SL"));
+			subquery.Select(scopeHierarchy["DescendantID"]);
+			scopeHierarchy.OnFieldEqual("AncestorID", scope);
+			scopeHierarchy.OnFieldIsNull("AuditEnd");
+			// Descendants already in the new scope or under it keep their scope.
+			updateCasetitems.Where(Predicate.NotIn(updateCasetitems["ScopeID"], Expression.Subquery(subquery)));
+			ctx.AddCascadingChange(updateCasetitems);
+
+			updateCasetitems = ctx.UpdateStatementWithHistoryTracking("BaseAsset_Now");
+			updateCasetitems.Update("AuditBegin", ctx.Audit);
+			updateCasetitems.Update("SecurityScopeID", scope);
+			// Fresh aliases keep the two statements from colliding in the cascaded batch.
+			FromClause workitems = updateCasetitems.From("Workitem_Now", ctx.Generate.Alias("W"));
+			hierarchy = workitems.Join("WorkitemParentHierarchy", ctx.Generate.Alias("L"));
+			hierarchy.OnFieldsEqual("DescendantID", "ID");
+			hierarchy.OnFieldEqual("AncestorID", ctx.ID);
+			hierarchy.OnFieldIsNull("AuditEnd");
+			updateCasetitems.WhereFieldEqual("ID", workitems["ID"]);
+			// ScopeID was already rewritten by the first update, so this filter sees the new scope
+			// and may match nothing; the order of the two updates matters.
+			updateCasetitems.Where(Predicate.NotIn(updateCasetitems["ScopeID"], Expression.Subquery(subquery)));
+			ctx.AddCascadingChange(updateCasetitems);
+		}
+	}
+}

@@ -1,0 +1,34 @@
+using ElviRa.Meta;
+using ElviRa.Relational;
+
+namespace ElviRa.Domain.Rules
+{
+	public class WorkitemUndeleteTimeboxMustBeOpen : RuleBase
+	{
+		private IAttributeDefinition WorkitemAssetState;
+		private IAttributeDefinition WorkitemTimeboxAssetState;
+		private readonly Expression _closed = (AssetState)128;
+		private readonly Expression _deleted = (AssetState)255;
+		
+
+		protected override void InternalInitialize(IMetaModel meta, string initializer)
+		{
+			WorkitemAssetState = meta.GetAttributeDefinition("Workitem.AssetState");
+			WorkitemTimeboxAssetState = meta.GetAttributeDefinition("Workitem.Timebox.AssetState");
+		}
+
+		public void Process(IBusinessRuleContext ctx)
+		{
+			// Both checks are needed so the rule fires only on the transition out of 255, not on
+			// every edit.
+			Predicate inactive = Predicate.Equal(ctx.Original(this.WorkitemAssetState), _deleted);
+			Predicate isactive = Predicate.NotEqual(ctx.Final(this.WorkitemAssetState), _deleted);
+			Predicate closedTimebox = Predicate.GreaterOrEqual(ctx.Final(this.WorkitemTimeboxAssetState), _closed);
+
+			// Throws when a workitem leaves state 255 while its final timebox is at state 128 or
+			// higher.
+			Predicate p = Predicate.And(inactive, isactive, closedTimebox);
+			ctx.AddPostvalidation(ConditionalThrow(p));
+		}
+	}
+}
