@@ -1332,7 +1332,7 @@ namespace ElviRa.Utility
 
 		public string Rewrite( string userInput )
 		{
-			var options = Calrenia.FullTextSearchOptions.DefaultOptions;
+			var options = Calrenia.FullTextSearchOptions.Default;
 			if ( _config.StemPhrases )
 			{
 				options |= Calrenia.FullTextSearchOptions.StemPhrases;

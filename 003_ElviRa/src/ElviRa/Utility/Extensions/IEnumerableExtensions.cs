@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using ElviRa.Utility.Collections;
 
 namespace ElviRa.Utility.Extensions {
 	public static class IEnumerableExtensions {

@@ -5,8 +5,6 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Text;
-using ElviRa.Utility.Serialization;
-using ElviRa.Utility.Web;
 
 
 namespace ElviRa.Utility.Extensions {
