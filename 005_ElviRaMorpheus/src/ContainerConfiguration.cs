@@ -3,7 +3,6 @@ using ahService;
 using log4net;
 using Ninject;
 using Ninject.Modules;
-using Ninject.Parameters;
 using Ninject.Syntax;
 using ElviRa.Morpheus.Analytics;
 using ElviRa.Morpheus.Configuration;

@@ -1,6 +1,5 @@
 using System.Data;
 using log4net;
-using ElviRa.Morpheus.Diagnostics;
 using ElviRa.Morpheus.Sql;
 
 namespace ElviRa.Morpheus

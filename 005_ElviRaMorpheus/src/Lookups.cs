@@ -12,7 +12,7 @@ namespace ElviRa.Morpheus
         /// </summary>
         public static Func<K, V> GetLookupFrom<K, V>(string dimensionName) {
             var l = new LookupsConnection();
-            Dictionary<K,V> dict = l.Table(dimensionName).GetDictionary<K, V>();
+            IDictionary<K,V> dict = l.Table(dimensionName).GetDictionary<K, V>();
             return dict.MappingFunction();
 
         }
@@ -23,7 +23,7 @@ namespace ElviRa.Morpheus
         public static Func<K, V> GetLookupFrom<K, V>(string dimensionName, string keyColumn, string valueColumn)
         {
             var l = new LookupsConnection();
-            Dictionary<K,V> dict = l.Table(dimensionName).AllRecords.GetDictionary<K, V>(keyColumn, valueColumn);
+            IDictionary<K,V> dict = l.Table(dimensionName).AllRecords.GetDictionary<K, V>(keyColumn, valueColumn);
             return dict.MappingFunction();
 
         }

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using ElviRa.Morpheus.Configuration;
 using ElviRa.Morpheus.Loaders;
-using ElviRa.Morpheus.Loaders.Config;
-using ElviRa.Morpheus.Loaders.Dim;
-using ElviRa.Morpheus.Loaders.Fact;
+using static ElviRa.Morpheus.Loaders.Config;
+using static ElviRa.Morpheus.Loaders.Dim;
+using static ElviRa.Morpheus.Loaders.Fact;
 using ElviRa.Morpheus.Specifications;
 using ElviRa.Morpheus.Utility;
 

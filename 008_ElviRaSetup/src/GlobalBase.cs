@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Configuration;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -14,6 +15,7 @@ using System.Windows.Forms;
 using Microsoft.Web.Administration;
 using Newtonsoft.Json;
 using ElviRa.Setup.Configuration;
+using ElviRa.Morpheus.Setup.Configuration;
 using ElviRa.Setup.Utility;
 using static System.Runtime.Framework;
 

@@ -294,20 +294,20 @@ namespace ElviRa {
             if (timeDimension.Rows.Count == 0)
                 return;
 
-            //Using query, we add an AND operator term with a min 'Greater than dateDef' and a max 'Less than dateDef'
-            query.Filter2.AddOperatorTerm(OpType.LessThanOrEqual, true, dateDef, MaxDate(timeDimension));
-            query.Filter2.AddOperatorTerm(OpType.LessThanOrEqual, false, dateDef, MinDate(timeDimension));
+            // Keeps dates within the bounds: dateDef <= max and dateDef >= min.
+            query.Filter2.AddOperatorTerm(OpType.LessThanOrEqual, false, dateDef, MaxDate(timeDimension));
+            query.Filter2.AddOperatorTerm(OpType.GreaterThanOrEqual, false, dateDef, MinDate(timeDimension));
         }
 
         public static void FilterToTimeBounds(IQuery2 query, DataTable timeDimension, IAttributeDefinition beginDateDef, IAttributeDefinition endDateDef) {
             if (timeDimension.Rows.Count == 0)
                 return;
 
-            //Using query, we add an AND operator term with a min 'Greater than dateDef' and a max 'Less than dateDef'
-            query.Filter2.AddOperatorTerm(OpType.LessThan, false, beginDateDef, MaxDate(timeDimension));
+            // Keeps spans that overlap the bounds: begin <= max and (no end or end >= min).
+            query.Filter2.AddOperatorTerm(OpType.LessThanOrEqual, false, beginDateDef, MaxDate(timeDimension));
             var or = query.Filter2.Or();
             or.AddOperatorTerm(OpType.Equal, true, endDateDef, DB.Null);
-            or.AddOperatorTerm(OpType.LessThanOrEqual, false, endDateDef, MinDate(timeDimension));
+            or.AddOperatorTerm(OpType.GreaterThanOrEqual, false, endDateDef, MinDate(timeDimension));
         }
 
         static DateTime MinDate(DataTable timeDimension) {

@@ -6,7 +6,6 @@ using ElviRa;
 using ElviRa.Meta;
 using ElviRa.Utility;
 using ElviRa.Localization;
-using ElviRa.Extensions;
 using ElviRa.ServiceLocator;
 using Services=ElviRa.Services;
 
@@ -375,7 +374,7 @@ namespace ElviRa
 	class WorkitemDeepCopier : WorkitemCopier {
 		private readonly DeepCopy[] _deepcopy;
 
-		public WorkitemDeepCopier() : this(Services.SaveReason.CopyWorkitemDeep) {}
+		public WorkitemDeepCopier() : this(Services.SaveReason.DeepCopyWorkitem) {}
 		public WorkitemDeepCopier(Services.SaveReason reason) : base(reason) {
 			var assetcopier = new AssetCopier(Reason);
 			_deepcopy = new[] {

@@ -1,4 +1,4 @@
-using ElviRa.Services;
+using static ElviRa.Services;
 
 namespace ElviRa {
     public interface IDataImporter {

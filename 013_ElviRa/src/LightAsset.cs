@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ElviRa.Instrumentation;
 
 namespace ElviRa {
     /// <summary>

@@ -306,7 +306,7 @@ namespace ElviRa
 		}
 
 		public Oid Save(Asset asset, string changecomment) {
-			return Save(asset, Services.SaveReason.Standard, changecomment);
+			return Save(asset, Services.SaveReason.SaveAsset, changecomment);
 		}
 
 		/// <summary>

@@ -35,8 +35,8 @@ namespace ElviRa
 			ServerPort = reader.GetInt("SmtpHostPort", ServerPort);
 			ClientUserName = reader.GetString("SmtpUserName", ClientUserName);
 			// The crypto type is read before the password because it selects how the password is
-			// decrypted; an absent key means None.
-			CryptoType cryptoType = (CryptoType)reader.GetInt(CRYPTO_TYPE, (int)CryptoType.None);
+			// decrypted; an absent key reads as 0 (TripleDES).
+			CryptoType cryptoType = (CryptoType)reader.GetInt(CRYPTO_TYPE, (int)CryptoType.TripleDES);
 			ClientPassword = reader.GetEncryptedString(SMTP_USER_PASSWORD, ClientPassword, cryptoType);
 			EnableSsl = reader.GetBool("SmtpSecure", EnableSsl);
 			AgentDisplayName = reader.GetString("SmtpFromName", AgentDisplayName);
@@ -65,9 +65,9 @@ namespace ElviRa
 			writer.SetInt("SmtpHostPort", ServerPort);
 			writer.SetString("SmtpUserName", ClientUserName);
 			writer.SetEncryptedString(SMTP_USER_PASSWORD, ClientPassword);
-			// The password is always recorded as TripleDes, whatever type it was read with; the
-			// next ReadFrom decrypts it with that type.
-			writer.SetInt(CRYPTO_TYPE, (int)CryptoType.TripleDes);
+			// The writer encrypts with AES, whatever type the password was read with, so AES is
+			// recorded; the next ReadFrom decrypts it with that type.
+			writer.SetInt(CRYPTO_TYPE, (int)CryptoType.AES);
 			writer.SetBool("SmtpSecure", EnableSsl);
 			writer.SetString("SmtpFromName", AgentDisplayName);
 			writer.SetString("SmtpFromAddress", AgentAddress);

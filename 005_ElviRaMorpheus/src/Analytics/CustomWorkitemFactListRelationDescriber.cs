@@ -1,6 +1,6 @@
 using System.Linq;
 using ElviRa.Morpheus.Configuration;
-using ElviRa.Morpheus.Loaders.Fact;
+using static ElviRa.Morpheus.Loaders.Fact;
 using ElviRa.Morpheus.Specifications;
 using ElviRa.Morpheus.Utility;
 

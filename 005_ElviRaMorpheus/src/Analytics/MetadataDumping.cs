@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Xml.Linq;
 using ElviRa.Morpheus.Utility;
-using ElviRa.Morpheus.ApplicationHost;
 
 namespace ElviRa.Morpheus.Analytics
 {

@@ -1,11 +1,9 @@
 namespace ElviRa.Morpheus.Loaders {
 	using System.Collections.Generic;
-	using Connections;
 	using Sql;
 	using System.Data;
 	using Utility;
 	using Specifications;
-	using Metadata;
 
 	public static class Bridge {
 

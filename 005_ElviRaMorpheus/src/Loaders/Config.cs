@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using ElviRa.Morpheus.Connectivity;
 using ElviRa.Morpheus.Sql;
 using ElviRa.Morpheus.Utility;
 

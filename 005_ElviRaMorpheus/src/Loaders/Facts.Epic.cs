@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using ElviRa.Morpheus.Configuration;
 using ElviRa.Morpheus.Loaders;
-using ElviRa.Morpheus.Loaders.Sources;
 using ElviRa.Morpheus.Sql;
 using ElviRa.Morpheus.Specifications;
 using ElviRa.Morpheus.Utility;

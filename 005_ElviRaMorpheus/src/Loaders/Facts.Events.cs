@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using ElviRa.Morpheus.Configuration;
-using ElviRa.Morpheus.Loaders.Sources;
 using ElviRa.Morpheus.Specifications;
 using ElviRa.Morpheus.Utility;
 

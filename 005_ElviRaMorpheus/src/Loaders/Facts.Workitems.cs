@@ -1,5 +1,4 @@
 using ElviRa.Morpheus.Configuration;
-using ElviRa.Morpheus.Loaders.Sources;
 using ElviRa.Morpheus.Sql;
 using ElviRa.Morpheus.Specifications;
 using ElviRa.Morpheus.Utility;

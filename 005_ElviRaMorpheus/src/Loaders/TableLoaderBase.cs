@@ -83,7 +83,7 @@ namespace ElviRa.Morpheus.Loaders
 					// Incremental changes apply only when the subclass opts in and the run mode is
 					// Incremental; otherwise an existing table is dropped and rebuilt, losing its
 					// rows.
-					if (SupportsIncrementalSchemaChanges && _options.Mode == RunMode.Incremental)
+					if (SupportsIncrementalSchemaChanges && _options.Mode == Options.Modes.Incremental)
 					{
 						SchemaChanges changes = desiredSchema.GetSchemaChanges(schemaManager.Version);
 						// A null change set falls through to drop and recreate.

@@ -1,6 +1,7 @@
 namespace ElviRa.Morpheus.Specifications
 {
 	using System.Data;
+	using Sql;
 	using Transform;
 
 	/// <summary>

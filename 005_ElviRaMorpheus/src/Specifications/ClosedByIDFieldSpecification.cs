@@ -1,6 +1,5 @@
 using System.Data;
 
-using ElviRa.Morpheus.Extraction;
 using ElviRa.Morpheus.Sql;
 using ElviRa.Morpheus.Transform;
 

@@ -108,6 +108,11 @@ namespace ElviRa.Morpheus.Specifications
       return field;
     }
 
+    protected void AddNativeField(string name, string sourceColumn, SqlDbType columnType, int columnSize)
+    {
+      AddNativeField(name, sourceColumn, columnType, columnSize, null, null);
+    }
+
     protected void AddNativeField(string name, string sourceColumn, SqlDbType columnType, int columnSize, string explanation)
     {
       AddNativeField(name, sourceColumn, columnType, columnSize, null, explanation);
@@ -149,6 +154,10 @@ namespace ElviRa.Morpheus.Specifications
       return assetStateField;
     }
 
+    protected FieldSpecification AddRelatedKey(string name, string sourceColumn)
+    {
+      return AddRelatedKey(name, sourceColumn, null);
+    }
     protected FieldSpecification AddRelatedKey(string name, string sourceColumn, DimensionSpecification relatedDimension)
     {
       return AddRelatedKey(name, sourceColumn, relatedDimension, null);
@@ -170,6 +179,16 @@ namespace ElviRa.Morpheus.Specifications
     public FieldSpecification AddRelatedField(string name, string sourceColumn, FieldSpecification relatedField, string description, string explanation)
     {
       return AddField(new RelatedFieldSpecification(this, name, sourceColumn, relatedField, description, explanation));
+    }
+
+    public void AddNotDeadRelatedField(string name, string sourceColumn, FieldSpecification relatedField)
+    {
+      AddNotDeadRelatedField(name, sourceColumn, relatedField, null);
+    }
+
+    public void AddNotDeadRelatedField(string name, string sourceColumn, FieldSpecification relatedField, string explanation)
+    {
+      AddNotDeadRelatedField(name, sourceColumn, relatedField, null, explanation);
     }
 
     public void AddNotDeadRelatedField(string name, string sourceColumn, FieldSpecification relatedField, string description, string explanation)
@@ -243,6 +262,11 @@ namespace ElviRa.Morpheus.Specifications
     /// For example, Project with "Parent" gives ProjectParentKey and Tree.ProjectParent. The key is
     /// the child and the parent column is the parent.
     /// </summary>
+    public TreeSpecification AddTree(string name, string sourceColumn)
+    {
+      return AddTree(name, sourceColumn, null, null, null);
+    }
+
     public TreeSpecification AddTree(string name, string sourceColumn, string description, string ancestorExplanation, string descendantExplanation)
     {
       var parentField = new SelfReferenceFieldSpecification(this, name + "Key", sourceColumn) {HideAdHocColumn = 1};
@@ -296,6 +320,10 @@ namespace ElviRa.Morpheus.Specifications
     protected void AddEmptyField(string name, SqlDbType type)
     {
       AddEmptyField(name, type, null, null);
+    }
+    protected void AddEmptyField(string name, SqlDbType type, int size, string description)
+    {
+      AddEmptyField(name, type, size, description, null);
     }
     protected void AddEmptyField(string name, SqlDbType type, int size, string description, string explanation)
     {

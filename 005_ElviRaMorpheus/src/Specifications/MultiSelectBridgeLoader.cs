@@ -1,7 +1,6 @@
 using System.Data;
 
 using ElviRa.Morpheus.Configuration;
-using ElviRa.Morpheus.Extraction;
 using ElviRa.Morpheus.Loaders;
 using ElviRa.Morpheus.Sql;
 

@@ -8,6 +8,11 @@ namespace ElviRa.Morpheus.Specifications
   /// </summary>
   public class RelatedFieldSpecification : RelatedFieldSpecificationBase
   {
+    public RelatedFieldSpecification(DimensionSpecification dimension, string name, string sourceColumnName, FieldSpecification relatedField)
+      : this(dimension, name, sourceColumnName, relatedField, null, null)
+    {
+    }
+
     public RelatedFieldSpecification(DimensionSpecification dimension, string name, string sourceColumnName, FieldSpecification relatedField,
       string description, string explanation)
       : base(dimension, name, relatedField, description, explanation)

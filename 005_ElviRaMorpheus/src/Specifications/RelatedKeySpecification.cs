@@ -14,6 +14,9 @@ namespace ElviRa.Morpheus.Specifications
 	    private readonly string _description;
 	    private readonly string _explanation;
 
+	    public RelatedKeySpecification(DimensionSpecification dimension, string name, string sourceColumnName, DimensionSpecification relatedDimension) : this(dimension, name, sourceColumnName, relatedDimension, null, null)
+	    {}
+
 	    public RelatedKeySpecification(DimensionSpecification dimension, string name, string sourceColumnName, DimensionSpecification relatedDimension, string explanation) : this(dimension, name, sourceColumnName, relatedDimension, null, explanation)
 	    {}
 

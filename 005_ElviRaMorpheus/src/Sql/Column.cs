@@ -7,6 +7,21 @@ namespace ElviRa.Morpheus.Sql
 {
 	public class Column
 	{
+		// Key column names shared by the bridge tables and the dimensions they reference.
+		public const string MEMBER_KEY = "MemberKey";
+		public const string REQUEST_KEY = "RequestKey";
+		public const string ISSUE_KEY = "IssueKey";
+		public const string SCHEME_KEY = "SchemeKey";
+		public const string LIST_VALUE_KEY = "ListValueKey";
+		public const string UPSTREAM_STORY_KEY = "UpstreamStoryKey";
+		public const string DOWNSTREAM_STORY_KEY = "DownstreamStoryKey";
+		public const string PRIMARY_WORKITEM_KEY = "PrimaryWorkitemKey";
+		public const string WORKITEM_KEY = "WorkitemKey";
+		public const string GOAL_KEY = "GoalKey";
+		public const string PROJECT_KEY = "ProjectKey";
+		public const string BUILD_RUN_KEY = "BuildRunKey";
+		public const string DEFECT_KEY = "DefectKey";
+
 		private string _description;
 		
 		public string Name { get; private set; }

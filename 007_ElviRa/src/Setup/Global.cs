@@ -14,11 +14,9 @@ using System.Xml;
 using ElviRa.Setup;
 using ElviRa.Setup.Utility;
 using ElviRa.Setup.Wizard;
-using ElviRa.Setup.Wizard.Widgets;
 using ElviRa.Setup.Install;
 using ElviRa.Setup.Progress;
 using Setup.Configuration;
-using ElviRa.Setup.Registration;
 
 
 namespace Setup {

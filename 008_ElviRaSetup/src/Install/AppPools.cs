@@ -1,6 +1,7 @@
 using System;
 using ElviRa.Setup.Progress;
-using ElviRa.Setup.Utility.IIS;
+using ElviRa.Setup.Utility;
+using static ElviRa.Setup.Utility.IIS;
 
 namespace ElviRa.Setup.Install {
     public class IsolateWebApp : InstallSequence {

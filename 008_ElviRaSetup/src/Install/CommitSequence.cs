@@ -8,6 +8,7 @@ namespace ElviRa.Setup.Install {
     /// </summary>
     public class CommitSequence : SequenceBase {
         public CommitSequence() : this(null, null) {}
+        public CommitSequence(string description) : this(description, null) {}
         public CommitSequence(string description, Func<bool> condition) : base(description ?? "Multiple commit steps", condition) {}
 
         protected override void _Execute(ProgressMonitor monitor) {}

@@ -1,6 +1,6 @@
 using ElviRa.Setup.Progress;
 using ElviRa.Setup.Utility;
-using ElviRa.Setup.Utility.IIS;
+using static ElviRa.Setup.Utility.IIS;
 
 namespace ElviRa.Setup.Install {
     public class CreateWebSite : InstallStep {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using ElviRa.Setup.Configuration;
+using ElviRa.Morpheus.Setup.Configuration;
 using ElviRa.Utility.Extensions;
 namespace ElviRa.Setup.Install {
 
@@ -59,9 +60,9 @@ namespace ElviRa.Setup.Install {
         private void Preserve() {
             // With nothing to preserve, or no backup taken, the fresh copy is left as it is.
             if (_preserve == null || _backup == null) return;
-            foreach (var f in _preserve.Files)
+            foreach (string f in _preserve.Files)
                 PreserveUserFiles(_backup.Temp, _destination, f);
-            foreach (var d in _preserve.Folders)
+            foreach (string d in _preserve.Folders)
                 PreserveUserFolders(_backup.Temp, _destination, d);
         }
 

@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using ElviRa.Setup.Progress;
 using ElviRa.Setup.Utility;
-using ElviRa.Setup.Utility.IIS;
-using Path=ElviRa.Setup.Utility.Path;
+using static ElviRa.Setup.Utility.IIS;
 
 namespace ElviRa.Setup.Install {
     public class SetWebProperties : InstallStep {

@@ -1,4 +1,5 @@
 using System.Configuration;
+using System.Diagnostics;
 using ElviRa.Setup.Configuration;
 
 namespace ElviRa.Setup.Install

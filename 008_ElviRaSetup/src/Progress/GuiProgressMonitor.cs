@@ -103,13 +103,13 @@ namespace ElviRa.Setup.Progress
         /// <summary>
         /// Indent and Outdent keep the action-text stack the same depth as the tab indentation.
         /// </summary>
-        protected override void Indent()
+        public override void Indent()
         {
             base.Indent();
             _actiontexts.Add(string.Empty);
         }
 
-        protected override void Outdent()
+        public override void Outdent()
         {
             base.Outdent();
             _actiontexts.RemoveAt(_actiontexts.Count - 1);

@@ -36,11 +36,11 @@ namespace ElviRa.Setup.Progress
 
         protected readonly Tabs _tabs = new Tabs();
 
-        protected virtual void Indent()
+        public virtual void Indent()
         {
             _tabs.Indent();
         }
-        protected virtual void Outdent()
+        public virtual void Outdent()
         {
             _tabs.Outdent();
         }

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.DirectoryServices;
+using IISOle;
 using System.ServiceProcess;
 using ElviRa.Utility;
 using ElviRa.Utility.Extensions;

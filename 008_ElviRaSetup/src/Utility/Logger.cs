@@ -136,7 +136,7 @@ namespace ElviRa.Setup.Utility
                 var setupErrors = (SetupErrors) e;
 
                 var builder = new StringBuilder();
-                foreach(var item in setupErrors)
+                foreach(Exception item in setupErrors)
                 {
                     builder.Append("\r\n\r\n");
                     builder.Append(GetExceptionMessage(item));

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using ElviRa.Setup.Shared;
 
 namespace ElviRa.Setup.Utility
 {

@@ -84,6 +84,9 @@ namespace ElviRa.Setup.Wizard
 			//
 			this._headimage.SizeMode = System.Windows.Forms.PictureBoxSizeMode.AutoSize;
 			this._headimage.Image = ((System.Drawing.Image)(resources.GetObject("_headimage.Image")));
+			// Mono sizes an AutoSize PictureBox only when its parent lays it out; the layout below
+			// reads the sizes first, so they are set here as .NET does at once.
+			this._headimage.Size = this._headimage.Image.Size;
 			this._headimage.Location = new System.Drawing.Point(0, 0);
 			this._headimage.Name = "_headimage";
 			this._headimage.TabIndex = 0;
@@ -116,6 +119,7 @@ namespace ElviRa.Setup.Wizard
 			// helpButton
 			//
 			this.helpButton.Image = ((System.Drawing.Image)(resources.GetObject("helpButton.Image")));
+			this.helpButton.Size = this.helpButton.Image.Size;
 			this.helpButton.SizeMode = System.Windows.Forms.PictureBoxSizeMode.AutoSize;
 			this.helpButton.Location = new System.Drawing.Point(ClientSize.Width - helpButton.Size.Width - 8, 8);
 			this.helpButton.Name = "helpImage";
@@ -180,8 +184,19 @@ namespace ElviRa.Setup.Wizard
 			StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = "Setup";
 			ResumeLayout(false);
+			_designClientSize = ClientSize;
 		}
 		#endregion
+
+		// Mono keeps the outer size when it adds the caption at handle creation, so the client
+		// area laid out above is given back on load.
+		private Size _designClientSize;
+
+		protected override void OnLoad(EventArgs e)
+		{
+			ClientSize = _designClientSize;
+			base.OnLoad(e);
+		}
 
 		private void helpButton_Click(object sender, EventArgs e)
 		{
@@ -238,6 +253,7 @@ namespace ElviRa.Setup.Wizard
 			set
 			{
 				helpImage.Image = (System.Drawing.Image)(resources.GetObject(value));
+				helpImage.Size = helpImage.Image.Size;
 			}
 		}
 

@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using ElviRa.Morpheus.Setup.Wizard;
 
 namespace ElviRa.Setup.Wizard
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Windows.Forms;
+using ElviRa.Morpheus.Setup.Wizard;
 
 namespace ElviRa.Setup.Wizard
 {

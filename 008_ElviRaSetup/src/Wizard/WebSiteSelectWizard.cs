@@ -1,5 +1,5 @@
 using System;
-using ElviRa.Setup.Utility.IIS;
+using static ElviRa.Setup.Utility.IIS;
 
 namespace ElviRa.Setup.Wizard
 {

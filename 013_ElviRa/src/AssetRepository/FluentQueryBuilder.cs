@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ElviRa.Extensions;
 using ElviRa.Meta;
 
 namespace ElviRa.AssetRepository

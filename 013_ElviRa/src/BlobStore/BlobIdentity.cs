@@ -1,13 +1,11 @@
 using System;
 using System.IO;
 using System.Security.Cryptography;
-using JALVERIA.Contract;
 using ElviRa.Data;
 using ElviRa.Meta;
 using ElviRa.Relational;
 using ElviRa.Utility;
 using ElviRa.Threadsafe;
-using Fx = ElviRa.Utility.Fx;
 
 namespace ElviRa.BlobStore
 {

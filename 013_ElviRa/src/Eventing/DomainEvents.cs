@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ElviRa.Data;
 using ElviRa.EventTracing;
-using ElviRa.Extensions;
 using ElviRa.Meta;
 using ElviRa.Meta.EventDefinitions;
 using ElviRa.UnauthenticatedServices;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using ElviRa.Extensions;
 using ElviRa.Relational;
 using ElviRa.Utility.Extensions;
 

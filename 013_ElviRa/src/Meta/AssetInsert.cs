@@ -74,7 +74,7 @@ namespace ElviRa.Meta
             }
 
             // Supports low-code definitional attributes fill in durring an INSERT operation.
-            foreach (var attribdef in _assettype.BackfillAttributes)
+            foreach (AttributeDefinition attribdef in _assettype.BackfillAttributes)
             {
                 attribdef.BackfillInsert(this);
 

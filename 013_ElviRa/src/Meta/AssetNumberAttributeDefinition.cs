@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Data;
-using ElviRa.Extensions;
 using ElviRa.Relational;
 using ElviRa.Utility.Extensions;
 

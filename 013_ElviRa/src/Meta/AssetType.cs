@@ -449,55 +449,55 @@ namespace ElviRa.Meta
         {
             var baseAttribDef = GetAttributeDefinition(name);
             baseAttribDef.OverrideCalculation(calculation, null);
-            foreach ( var assetType in AssetTypes )
+            foreach ( AssetType assetType in AssetTypes )
                 assetType.OverrideCalculation(name, calculation, baseAttribDef);
         }
 
         private void OverrideCalculation(string name, IAttributeCalculation calculation, AttributeDefinition newbase)
         {
             GetAttributeDefinition(name).OverrideCalculation(calculation, newbase);
-            foreach ( var assetType in AssetTypes )
+            foreach ( AssetType assetType in AssetTypes )
                 assetType.OverrideCalculation(name, calculation, newbase);
         }
 
         internal void OverrideIsRequired(string name, bool isrequired)
         {
             GetAttributeDefinition(name).OverrideIsRequired(isrequired);
-            foreach ( var assetType in AssetTypes )
+            foreach ( AssetType assetType in AssetTypes )
                 assetType.OverrideIsRequired(name, isrequired);
         }
 
         internal void OverrideIsReadOnly(string name, bool isreadonly)
         {
             GetAttributeDefinition(name).OverrideIsReadOnly(isreadonly);
-            foreach ( var assetType in AssetTypes )
+            foreach ( AssetType assetType in AssetTypes )
                 assetType.OverrideIsReadOnly(name, isreadonly);
         }
 
         internal void OverrideIsBasic(string name, bool isbasic)
         {
             GetAttributeDefinition(name).OverrideIsBasic(isbasic);
-            foreach ( var assetType in AssetTypes )
+            foreach ( AssetType assetType in AssetTypes )
                 assetType.OverrideIsBasic(name, isbasic);
         }
         
         internal void OverrideValidValuesFilter(string name, string filter)
         {
             GetAttributeDefinition(name).OverrideValidValuesFilter(filter);
-            foreach ( var assetType in AssetTypes )
+            foreach ( AssetType assetType in AssetTypes )
                 assetType.OverrideValidValuesFilter(name, filter);
         }
 
         internal void OverrideRelatedAsset(string name, AssetType relatedasset)
         {
             GetAttributeDefinition(name).OverrideRelatedAsset(relatedasset);
-            foreach ( var assetType in AssetTypes )
+            foreach ( AssetType assetType in AssetTypes )
                 assetType.OverrideRelatedAsset(name, relatedasset);            
         }
         internal void OverrideOrderByAttribute(string name, string orderbyname)
         {
             GetAttributeDefinition(name).OverrideOrderByAttribute(orderbyname);
-            foreach (var assetType in AssetTypes)
+            foreach (AssetType assetType in AssetTypes)
                 assetType.OverrideOrderByAttribute(name, orderbyname);
         }
         /// <summary>

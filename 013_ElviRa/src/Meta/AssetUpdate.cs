@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using ElviRa.ServerConnector.Entities;
-using ElviRa.Bookkeeping;
 using Relational = ElviRa.Relational;
 using System.Diagnostics.CodeAnalysis;
 using System.Collections;
@@ -84,7 +82,7 @@ namespace ElviRa.Meta {
 		/// <summary>
 		/// Carries the audit value as the moment, so the oid names the version this update writes.
 		/// </summary>
-		public override Oid AssetOid => new(_assettype, _oid.Key, (int)Audit.Value);
+		public override Oid AssetOid => new(_assettype, (int)_oid.Key, (int)Audit.Value);
 		/// <summary>
 		/// Old values are read before new values are assigned, and validations and security checks
 		/// come before the record is written; cascades follow the write and postvalidations come

@@ -9,7 +9,6 @@ using ElviRa.Licensing.Managers;
 using ElviRa.Parsing;
 using ElviRa.Relational;
 using ElviRa.Utility.Extensions;
-using ElviRa.Meta.Exceptions;
 using ElviRa.Meta.Parse;
 
 namespace ElviRa.Meta
@@ -18,7 +17,7 @@ namespace ElviRa.Meta
     /// AssetUpdateBase is the superclass of AssetInsert and AssetModification. It is an abstract class that
     /// encapsulates the behaviors common to updating assets.
     /// </summary>
-    abstract class AssetUpdateBase : IBatchUpdate, IBusinessRuleContext
+    abstract class AssetUpdateBase : IBatchUpdate, IBusinessRuleContext, IAssignmentRuleContext, IAssetResolverContext
     {
         protected readonly IDictionary _map;
         protected readonly UpdateBuilder _builder;

@@ -6,7 +6,6 @@ using System.Linq;
 using ElviRa.Relational;
 using ElviRa.Contract;
 using ElviRa.Utility;
-using ElviRa.Extensions;
 using ElviRa.Localization;
 using ElviRa.Meta.Rules;
 

@@ -3,7 +3,6 @@ using System.Data;
 using System.Collections;
 using System.Linq;
 using ElviRa.Relational;
-using ElviRa.Extensions;
 using ElviRa.Utility;
 
 namespace ElviRa.Meta
@@ -151,7 +150,7 @@ namespace ElviRa.Meta
                 if (AssetType.HasTypes)
                 {
                     FromClause assetTable = AssetType.EnlistAssetTable(select, fromtable, map, generate, momentslice);
-                    ((FromClauseWrapper)assetTable).PromoteToInner();
+                    assetTable.PromoteToInner();
                     JoinClause join = JoinMoments((FromClauseWrapper)assetTable, generate, momentslice);
                     join.OnFieldsEqual("AssetType", "AssetType");
                     momenttable = SaveMomentTable(join, map, select);

@@ -143,7 +143,7 @@ namespace ElviRa.Meta {
 		public override void SetOrder(Order direction, AssetJoin join) {
 			join.ApplyViewSecurity();
 			Field orderby = GetField(join);
-			join.SelectStatement.OrderBy(orderby, direction == Order.Ascending ? Sort.Asc : Sort.Desc);
+			join.SelectStatement.OrderBy(orderby, direction == Order.Ascending ? Sort.Ascending : Sort.Descending);
 		}
 
 		/// <summary>
@@ -417,23 +417,23 @@ namespace ElviRa.Meta {
 		protected virtual InsertStatement TrackedInsert(AssetUpdateBase update) {
 			// Without a tracking target, a plain statement is used. Otherwise the KeyColumn values
 			// from the OUTPUT clause record which assets were touched.
-			var tgt = update.Tracked();
+			var tgt = update.Tracked(true, false);
 			if(tgt == null)
 				return new InsertStatement(Table);
 
 			var stmt = new InsertStatement(Table, tgt);
-			update.TrackMe(stmt.OutputClause, stmt.OutputClause.Inserted(KeyColumn), update.MainAssetType);
+			update.TrackMe(stmt.OutputClause, stmt.OutputClause.Inserted(KeyColumn), (AssetType)update.MainAssetType);
 
 			return stmt;
 		}
 
 		protected virtual UpdateStatement TrackedUpdate(AssetUpdateBase update) {
-			var tgt = update.Tracked();
+			var tgt = update.Tracked(true, false);
 			if(tgt == null)
 				return new UpdateStatement(Table);
 
 			var stmt = new UpdateStatement(Table, tgt);
-			update.TrackMe(stmt.OutputClause, stmt.OutputClause.Inserted(KeyColumn), update.MainAssetType);
+			update.TrackMe(stmt.OutputClause, stmt.OutputClause.Inserted(KeyColumn), (AssetType)update.MainAssetType);
 
 			return stmt;
 		}

@@ -5,12 +5,8 @@ using System.Data;
 using System.Diagnostics.CodeAnalysis;
 
 using ElviRa.Relational;
-using ElviRa.Relational.Util;
-using ElviRa.Serialization;
 using ElviRa.Utility;
-using ElviRa.ChangeMagnet.Instrumentation;
 
-using StatementBuilder = ElviRa.Relational.RelationalExpressionBuilder;
 
 namespace ElviRa.Meta
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Linq;
-using ElviRa.Meta.Batch;
 using ElviRa.Relational;
 using ElviRa.Utility.Extensions;
 

@@ -1,7 +1,6 @@
 using System;
 using ElviRa.Utility;
 using ElviRa.Relational;
-using ElviRa.Serialization;
 
 namespace ElviRa.Meta {
     /// <summary>

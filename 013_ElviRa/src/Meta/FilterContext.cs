@@ -37,7 +37,7 @@ namespace ElviRa.Meta {
                 return context["$Search"];
             }
 
-            var value = FilterContextResolver.ResolveValues(Values, Parameters, Definition, context);
+            object value = FilterContextResolver.ResolveValues(Values, Parameters, Definition, context);
 
             // A null from the resolver means the term filters on the asset's own identity, so the
             // caller's identity expression stands in as the value.

@@ -1,7 +1,6 @@
 namespace ElviRa.Meta
 {
 	using System;
-	using V1Utility=ElviRa.V1Utilities;
 	using ElviRa.Data;
 	using ElviRa;
 	using ElviRa.Relational;
@@ -39,10 +38,10 @@ namespace ElviRa.Meta
 	{
 		public readonly bool Polarity;
 		public readonly AttributeDefinition Definition;
-		public readonly ElviRa.Data.OpType OpType;
+		public readonly OpType OpType;
 		protected readonly object _value;
 
-		public AttributeFilterTerm(ElviRa.Data.OpType op, bool polarity, AttributeDefinition attribdef, object value)
+		public AttributeFilterTerm(OpType op, bool polarity, AttributeDefinition attribdef, object value)
 		{
 			OpType = op;
 			Definition = attribdef;

@@ -14,7 +14,7 @@ namespace ElviRa.Meta
         /// Wraps a from clause into a pair that holds the table itself and the name of the column that should be considered the key for that table. The key is assumed to be ID.
         /// </summary>
         /// <param name="table">The from clause (i.e. table) to wrap.</param>
-        private FromClauseWrapper(FromClause table)
+        internal FromClauseWrapper(FromClause table)
             : this(table, "ID")
         {
         }

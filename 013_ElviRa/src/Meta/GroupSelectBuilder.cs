@@ -1,5 +1,4 @@
 using System.Collections;
-using ElviRa.Meta.Batch;
 using ElviRa.Relational;
 
 namespace ElviRa.Meta

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Runtime.CompilerServices;
 
-using ElviRa.Internal.ExceptionFactories;
 using ElviRa.Relational;
 
 namespace ElviRa.Meta

@@ -74,3 +74,27 @@ namespace ElviRa.Meta
         void Process(CTX ctx);
     }
 }
+
+namespace ElviRa.Meta
+{
+    /// <summary>
+    /// A check or cascade over the saved assets; runs after the assignment rules.
+    /// </summary>
+    public interface IBusinessRule : IBusinessRule<IBusinessRuleContext>
+    {
+    }
+
+    /// <summary>
+    /// Assigns new values before the business rules run.
+    /// </summary>
+    public interface IAssignmentRule : IBusinessRule<IAssignmentRuleContext>
+    {
+    }
+
+    /// <summary>
+    /// Event definition that runs as a rule, after assignment and business rules, to log the event.
+    /// </summary>
+    public interface IMetaEventDefinition : IBusinessRule<IBusinessRuleContext>
+    {
+    }
+}

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Linq;
 
 using ElviRa.Relational;
-using ElviRa.Serialization;
 using ElviRa.Utility;
 
 namespace ElviRa.Meta {

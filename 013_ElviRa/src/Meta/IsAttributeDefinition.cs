@@ -1,5 +1,4 @@
 using ElviRa.Relational;
-using ElviRa.Internal;
 using System.Diagnostics.CodeAnalysis;
 using System.Collections;
 

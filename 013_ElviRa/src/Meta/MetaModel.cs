@@ -1,8 +1,5 @@
 using System;
 using System.IO;
-using ElviRa.Meta.BusinessRuleMemberDefinitions;
-using ElviRa.Meta.DefaultRules;
-using ElviRa.Generated;
 
 using System.Resources;
 using System.Data;
@@ -333,13 +330,13 @@ namespace ElviRa.Meta
             switch ( attributeType )
             {
                 case AttributeType.Text:
-                    attributeDefinition = new CustomTextAttributeDefinition(name, assetType, isReadOnly, tableName, definitionMemberToken, primaryKeyMemberToken, valueMemberToken, isBasic);
+                    attributeDefinition = new CustomTextAttributeDefinition(name, assetType, isReadOnly, tableName, definitionMemberToken, primaryKeyMemberToken, valueMemberToken, isBasic, false);
                     break;
                 case AttributeType.LongText:
-                    attributeDefinition = new CustomLongTextAttributeDefinition(name, assetType, isReadOnly, tableName, definitionMemberToken, primaryKeyMemberToken, valueMemberToken, isBasic);
+                    attributeDefinition = new CustomLongTextAttributeDefinition(name, assetType, isReadOnly, tableName, definitionMemberToken, primaryKeyMemberToken, valueMemberToken, isBasic, false);
                     break;
                 default:
-                    attributeDefinition = new CustomAttributeDefinition(name, assetType, attributeType, isReadOnly, null, null, null, null, tableName, definitionMemberToken, primaryKeyMemberToken, valueMemberToken, isBasic);
+                    attributeDefinition = new CustomAttributeDefinition(name, assetType, attributeType, isReadOnly, null, null, null, null, tableName, definitionMemberToken, primaryKeyMemberToken, valueMemberToken, isBasic, false);
                     break; 
             }
 
@@ -495,7 +492,7 @@ namespace ElviRa.Meta
                     // A custom one-to-many is stored in the shared CustomRelation table with the
                     // multi flag false. The reverse side is built from the forward definition, not
                     // from its own settings.
-                    var attributeDefinition = new CustomRelationDefinition(row.Name, assetType, parentAssetType, row.IsReverseRelationNull() ? null : row.ReverseRelation, row.IsReadOnly, validValuesFilter, newValidValuesFilter, quickValuesFilter, newQuickValuesFilter, false, tableName, definitionMemberToken, primaryKeyMemberToken, foreignKeyMemberToken, row.IsBasic);
+                    var attributeDefinition = new CustomRelationDefinition(row.Name, assetType, parentAssetType, row.IsReverseRelationNull() ? null : row.ReverseRelation, row.IsReadOnly, validValuesFilter, newValidValuesFilter, quickValuesFilter, newQuickValuesFilter, false, tableName, definitionMemberToken, primaryKeyMemberToken, foreignKeyMemberToken, row.IsBasic, false);
                     assetType.AddAttributeDefinition(attributeDefinition);
                     if ( !row.IsReverseRelationNull() )
                     {
@@ -543,19 +540,19 @@ namespace ElviRa.Meta
                 // The derived relations come in matching pairs: upward, all ancestors with or
                 // without self, and downward, all descendants with or without self. Each names its
                 // counterpart. A depth of int.MaxValue leaves the walk unbounded.
-                AttributeDefinition allAncestorsIncludingSelfMetaDataReferences = new AllParentsRelationDefinition(parentRelationDefinition.MeAndUpName, assetType, assetType, childrenRelationDefinition.MeAndDownName, lineageHandler, true, int.MaxValue);
+                AttributeDefinition allAncestorsIncludingSelfMetaDataReferences = new AllParentsRelationDefinition(parentRelationDefinition.MeAndUpName, assetType, assetType, childrenRelationDefinition.MeAndDownName, lineageHandler, true, int.MaxValue, false);
                 assetType.AddAttributeDefinition(allAncestorsIncludingSelfMetaDataReferences);
-                AttributeDefinition allAncestorsExcludingSelfMetaDataReference = new AllParentsRelationDefinition(parentRelationDefinition.AndUpName, assetType, assetType, childrenRelationDefinition.AndDownName, lineageHandler, false, int.MaxValue);
+                AttributeDefinition allAncestorsExcludingSelfMetaDataReference = new AllParentsRelationDefinition(parentRelationDefinition.AndUpName, assetType, assetType, childrenRelationDefinition.AndDownName, lineageHandler, false, int.MaxValue, false);
                 assetType.AddAttributeDefinition(allAncestorsExcludingSelfMetaDataReference);
                 // A depth of 1 with include-self set gives the "and me" view: the item together
                 // with its direct neighbour in the hierarchy.
-                AttributeDefinition selfMetaDataReference = new AllParentsRelationDefinition(parentRelationDefinition.AndMeName, assetType, assetType, childrenRelationDefinition.AndMeName, lineageHandler, true, 1);
+                AttributeDefinition selfMetaDataReference = new AllParentsRelationDefinition(parentRelationDefinition.AndMeName, assetType, assetType, childrenRelationDefinition.AndMeName, lineageHandler, true, 1, false);
                 assetType.AddAttributeDefinition(selfMetaDataReference);
-                AttributeDefinition allAncestorsIncludingSelf = new AllChildrenRelationDefinition(childrenRelationDefinition.MeAndDownName, assetType, assetType, parentRelationDefinition.MeAndUpName, lineageHandler, true, int.MaxValue);
+                AttributeDefinition allAncestorsIncludingSelf = new AllChildrenRelationDefinition(childrenRelationDefinition.MeAndDownName, assetType, assetType, parentRelationDefinition.MeAndUpName, lineageHandler, true, int.MaxValue, false);
                 assetType.AddAttributeDefinition(allAncestorsIncludingSelf);
-                AttributeDefinition allAncestorsExcludingSelf = new AllChildrenRelationDefinition(childrenRelationDefinition.AndDownName, assetType, assetType, parentRelationDefinition.AndUpName, lineageHandler, false, int.MaxValue);
+                AttributeDefinition allAncestorsExcludingSelf = new AllChildrenRelationDefinition(childrenRelationDefinition.AndDownName, assetType, assetType, parentRelationDefinition.AndUpName, lineageHandler, false, int.MaxValue, false);
                 assetType.AddAttributeDefinition(allAncestorsExcludingSelf);
-                AttributeDefinition self = new AllChildrenRelationDefinition(childrenRelationDefinition.AndMeName, assetType, assetType, parentRelationDefinition.AndMeName, lineageHandler, true, 1);
+                AttributeDefinition self = new AllChildrenRelationDefinition(childrenRelationDefinition.AndMeName, assetType, assetType, parentRelationDefinition.AndMeName, lineageHandler, true, 1, false);
                 assetType.AddAttributeDefinition(self);
             }
             catch ( Exception ex )
@@ -658,7 +655,7 @@ namespace ElviRa.Meta
                     // A custom many-to-many shares the CustomRelation table with custom
                     // one-to-many relations. It is told apart by the multi flag set to true, and
                     // it is never read-only.
-                    var attributeDefinition = new CustomRelationDefinition(row.Relation1, assetType1, assetType2, row.IsRelation2Null() ? null : row.Relation2, false, validValuesFilter, newValidValuesFilter, quickValuesFilter, newQuickValuesFilter, true, tableName, definitionMemberToken, primaryKeyMemberToken, foreignKeyMemberToken, row.IsBasic);
+                    var attributeDefinition = new CustomRelationDefinition(row.Relation1, assetType1, assetType2, row.IsRelation2Null() ? null : row.Relation2, false, validValuesFilter, newValidValuesFilter, quickValuesFilter, newQuickValuesFilter, true, tableName, definitionMemberToken, primaryKeyMemberToken, foreignKeyMemberToken, row.IsBasic, false);
                     assetType1.AddAttributeDefinition(attributeDefinition);
                     if ( !row.IsRelation2Null() )
                     {

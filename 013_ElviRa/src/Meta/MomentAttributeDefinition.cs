@@ -1,4 +1,3 @@
-using ElviRa.Extensions;
 using ElviRa.Relational;
 
 namespace ElviRa.Meta {

@@ -1,11 +1,8 @@
 using System;
 using System.Collections;
 using System.Data;
-using ElviRa.Custom;
 using ElviRa.Meta.Rules;
 using ElviRa.Relational;
-using ElviRa.Relational.Materializers;
-using ElviRa.Relational.SqlSourceBuilders;
 
 namespace ElviRa.Meta {
     internal class MultiMultiRelationDefinition : AttributeDefinition {

@@ -1,6 +1,5 @@
 using System.Collections;
 using ElviRa.Relational;
-using ElviRa.Server;
 
 namespace ElviRa.Meta {
     internal abstract class SecurityCalculation : IAttributeCalculation {

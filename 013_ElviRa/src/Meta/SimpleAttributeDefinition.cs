@@ -4,11 +4,9 @@ using System.ComponentModel;
 using System.Data;
 using System.Collections.Generic;
 using ElviRa.Utility;
-using ElviRa.Extensions;
 using ElviRa.Localization;
 using ElviRa.Meta.Rules;
 using ElviRa.Relational;
-using ElviRa.Utility.Visitor;
 
 using LeftJoinClause = ElviRa.Relational.JoinClause;
 
@@ -83,7 +81,7 @@ namespace ElviRa.Meta {
     /// Inequality and like operators are rejected up front; only equality-style comparisons reach
     /// the column predicate.
     /// </summary>
-    public override Predicate BuildPredicate(AttributeDefinition.OpType op, bool polarity, object value, SelectStatement statement, AssetJoin join) {
+    public override Predicate BuildPredicate(OpType op, bool polarity, object value, SelectStatement statement, AssetJoin join) {
       InequalityAndLikeNotSupported(op);
       join.ApplyViewSecurity();
       // The effective field is used here rather than the plain column, so a subclass can compare
@@ -99,7 +97,7 @@ namespace ElviRa.Meta {
     public override void SetOrder(ElviRa.Order direction, AssetJoin join) {
       join.ApplyViewSecurity();
       FromClause.Field byattr = this.GetField(join);
-      join.SelectStatement.OrderBy(byattr, direction == Order.Asc ? Sort.Asc : Sort.Desc);
+      join.SelectStatement.OrderBy(byattr, direction == Order.Ascending ? Sort.Ascending : Sort.Descending);
     }
 
     protected override void InternalQueueUpdate(AssetUpdate update, object value) {
@@ -217,7 +215,7 @@ namespace ElviRa.Meta {
       return select.Select(aggregation.Aggregate(aggregablevalue), this.GenerateAlias(aggregation, generate));
     }
 
-    public override Predicate BuildPredicate(AttributeDefinition.OpType op, bool polarity, object value, SelectStatement select, FromClauseWrapper table, IDictionary map, AliasGenerator generate, Expression instigator, Expression momentslice, Expression assetIdentity) {
+    public override Predicate BuildPredicate(OpType op, bool polarity, object value, SelectStatement select, FromClauseWrapper table, IDictionary map, AliasGenerator generate, Expression instigator, Expression momentslice, Expression assetIdentity) {
       InequalityAndLikeNotSupported(op);
       FromClause.Field fromfield = this.GetField(select, table, map, generate, momentslice);
       return this.InternalBuildPredicate(fromfield, op, polarity, value);

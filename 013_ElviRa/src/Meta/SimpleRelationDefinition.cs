@@ -2,11 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using ElviRa.Extensions;
 using ElviRa.Meta.Rules;
 using ElviRa.Relational;
 using ElviRa.Utility;
-using ElviRa.Utility.Visitor;
 
 namespace ElviRa.Meta {
   /// <summary>
@@ -141,7 +139,7 @@ namespace ElviRa.Meta {
       return this.RelatedAssetType.IDAttribute.Enlist(relatedjoin, originator);
     }
 
-    public override Predicate BuildPredicate(AttributeDefinition.OpType op, bool polarity, object value, SelectStatement statement, AssetJoin join) {
+    public override Predicate BuildPredicate(OpType op, bool polarity, object value, SelectStatement statement, AssetJoin join) {
       // Inequalities on a relation compare the rank of the related asset when its default order-by
       // is a rank attribute; otherwise they fall through and are rejected.
       if (IsInequality(op)) {
@@ -289,7 +287,7 @@ namespace ElviRa.Meta {
       return orderby.BuildPredicate(op, polarity, orderbyValueExpression, select, relatedtable, map, generate, instigator, momentslice, assetIdentity);
     }
 
-    public override Predicate BuildPredicate(AttributeDefinition.OpType op, bool polarity, object value, SelectStatement select, FromClauseWrapper table, IDictionary map, AliasGenerator generate, Expression instigator, Expression momentslice, Expression assetIdentity) {
+    public override Predicate BuildPredicate(OpType op, bool polarity, object value, SelectStatement select, FromClauseWrapper table, IDictionary map, AliasGenerator generate, Expression instigator, Expression momentslice, Expression assetIdentity) {
       if (IsInequality(op)) {
         RankAttributeDefinition orderby = this.RelatedAssetType.DefaultOrderByAttribute as RankAttributeDefinition;
         if (orderby != null)

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using ElviRa.Extensions;
 using ElviRa.Relational;
 
 namespace ElviRa.Meta

@@ -166,7 +166,7 @@ namespace ElviRa.Meta
 			join.SelectStatement.OrderBy(expr, (direction == Order.Ascending) ? Sort.Ascending : Sort.Descending);
 		}
 
-		public override Predicate BuildPredicate(ElviRa.Data.OpType op, Boolean polarity, object value, SelectStatement statement, AssetJoin join)
+		public override Predicate BuildPredicate(OpType op, Boolean polarity, object value, SelectStatement statement, AssetJoin join)
 		{
 			// Only equality-style operators reach the calculation; inequality and LIKE are
 			// rejected first.

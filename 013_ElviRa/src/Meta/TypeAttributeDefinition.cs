@@ -5,7 +5,6 @@ namespace ElviRa.Meta
 
 	using ElviRa;
 	using ElviRa.Data;
-	using ElviRa.Extensions;
 	using ElviRa.Relational;
 
 	internal class TypeAttributeDefinition : SimpleAttributeDefinition
@@ -26,7 +25,7 @@ namespace ElviRa.Meta
 			}
 		}
 
-		public override Predicate BuildPredicate(ElviRa.Data.OpType op, Boolean polarity, object value, SelectStatement statement, AssetJoin join)
+		public override Predicate BuildPredicate(OpType op, Boolean polarity, object value, SelectStatement statement, AssetJoin join)
 		{
 			return BuildPredicate ( op, polarity, value, statement, (FromClauseWrapper) join.MainTable, join.Map, join.Generate, join.Instigator, join.JoinMomentSlice, join.AssetIdentity );
 		}

@@ -3,17 +3,14 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using ElviRa.BackCompat;
 using ElviRa.Data;
 using ElviRa.Eventing;
 using ElviRa.Relational;
-using ElviRa.Relational.SQL;
-using ElviRa.Relational.SQL.Loader;
 
 
 namespace ElviRa.Meta
 {
-    using Pair=System.Collections.Generic.Pair<ElviRa.Relational.LiteralExpression, Rank>;
+    using RankKey=System.Collections.Generic.Pair<ElviRa.Relational.LiteralExpression, Rank>;
 
     internal class UpdateBuilder : IBatch
     {
@@ -545,7 +542,7 @@ namespace ElviRa.Meta
 			/// </summary>
 			public void UpdateRank(Expression id, LiteralExpression expression, Rank newrank)
 			{
-				var key = new Pair(expression, newrank);
+				var key = new RankKey(expression, newrank);
 				RankUpdate update;
 				if (!_updates.TryGetValue(key, out update))
 				{
@@ -571,7 +568,7 @@ namespace ElviRa.Meta
 
 			#endregion
 
-			private readonly IDictionary<Pair, RankUpdate> _updates = new Dictionary<Pair, RankUpdate>();
+			private readonly IDictionary<RankKey, RankUpdate> _updates = new Dictionary<RankKey, RankUpdate>();
 		}
 
 		#endregion

@@ -1,7 +1,6 @@
 namespace ElviRa.Meta
 {
 	using System;
-	using V1Utility=ElviRa.V1Utilities;
 	using System.Data;
 
 	using ElviRa;

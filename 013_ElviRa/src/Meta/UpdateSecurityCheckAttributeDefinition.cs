@@ -1,6 +1,5 @@
 namespace ElviRa.Meta
 {
-	using V1Utility=ElviRa.V1Utilities;
 	using ElviRa;
 
 	internal sealed class UpdateSecurityCheckAttributeDefinition : SyntheticAttributeDefinition

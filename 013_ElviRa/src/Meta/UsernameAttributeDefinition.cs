@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Linq;
-using ElviRa.Extensions;
 using ElviRa.Relational;
 
 namespace ElviRa.Meta

@@ -1,6 +1,5 @@
 using System.Collections;
 using ElviRa.Localization;
-using ElviRa.Permissions;
 using ElviRa.Relational;
 
 namespace ElviRa.Meta

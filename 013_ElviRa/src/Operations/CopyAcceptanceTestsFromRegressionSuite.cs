@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ElviRa.Meta;
 using ElviRa.Utility.Extensions;
+using static ElviRa.Services;
 
 namespace ElviRa.Operations {
     /// <summary>
@@ -19,7 +20,7 @@ namespace ElviRa.Operations {
         private Asset CopyToAcceptanceTest(Oid testSet, Asset regressionTestAsset, IServices services) {
             IAssetType testType = MetaModel.GetAssetType("Test");
             // The new asset exists only in memory until the caller saves it through the batch.
-            Asset acceptanceTest = services.GetNewAsset(testType);
+            Asset acceptanceTest = services.GetNewAsset(testType, null);
             acceptanceTest.SetAttributeValue(testType.GetAttributeDefinition("Parent"), testSet);
             acceptanceTest.SetAttributeValue(testType.GetAttributeDefinition("Name"), 
                 regressionTestAsset.GetAttributeValue("Name"));

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using ElviRa.Meta;
-using ElviRa.Services;
+using static ElviRa.Services;
 using ElviRa.Utility.Extensions;
 
 namespace ElviRa.Operations
@@ -90,7 +90,7 @@ namespace ElviRa.Operations
         /// </summary>
         private Asset CopyLinkToTestSet(Oid testSetOid, Asset suiteLink, IServices services)
         {
-            var newLink = services.GetNewAsset(LinkType);
+            var newLink = services.GetNewAsset(LinkType, null);
 
             newLink.SetAttributeValue("Asset", testSetOid);
             newLink.SetAttributeValue("Name", suiteLink.GetAttributeValue("Name"));
@@ -103,7 +103,7 @@ namespace ElviRa.Operations
 
         private Asset CopyAttachmentToTestSet(Oid testSetOid, Asset suiteAttachment, IServices services)
         {
-            var newAttachment = services.GetNewAsset(AttachmentType);
+            var newAttachment = services.GetNewAsset(AttachmentType, null);
 
             newAttachment.SetAttributeValue("Asset", testSetOid);
             newAttachment.SetAttributeValue("Name", suiteAttachment.GetAttributeValue("Name"));
@@ -162,7 +162,7 @@ namespace ElviRa.Operations
         {
             var testAssetType = MetaModel.GetAssetType("Test");
 
-            var testAsset = services.GetNewAsset(testAssetType);
+            var testAsset = services.GetNewAsset(testAssetType, null);
 
             testAsset.SetAttributeValue("Parent", testSet);
             testAsset.SetAttributeValue("Name", regressionTestAsset.GetAttributeValue("Name"));

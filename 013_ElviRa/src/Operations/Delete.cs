@@ -1,5 +1,6 @@
 using System.Collections;
 using ElviRa.Meta;
+using static ElviRa.Services;
 
 namespace ElviRa.Operations {
     /// <summary>
@@ -12,7 +13,7 @@ namespace ElviRa.Operations {
             asset.SetCalculatedAttribute(assetStateAttribute, AssetState.Deleted);
             // An empty comment is replaced with "Deleted", so the history entry always has text.
             string comment = string.IsNullOrEmpty(changeComment) ? "Deleted" : changeComment;
-            return svc.Save(asset, SaveReason.Delete, comment);
+            return svc.Save(asset, SaveReason.DeleteAsset, comment);
         }
     }
 }

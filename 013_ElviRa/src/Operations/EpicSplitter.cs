@@ -1,4 +1,3 @@
-using ElviRa.Extensions;
 using ElviRa.Meta;
 
 namespace ElviRa.Operations {

@@ -40,7 +40,7 @@ namespace ElviRa.Operations {
             var oldParent = ((Oid)oldAsset.GetAttribute(workitemParentAttdef).Value);
             var newParent = (Oid)replacements[oldParent];
             oldAsset.SetAttributeValue(workitemParentAttdef, newParent);
-            svc.Save(oldAsset, reason);
+            svc.Save(oldAsset, reason, null);
             // Returns null because nothing was created, so there is no new oid to report.
             return null;
         }

@@ -54,7 +54,7 @@ namespace ElviRa.Operations
 			if(nulltodo)
 			{
 				origasset.SetAttributeValue(ToDo, 0.0d);
-				svc.Save(origasset, Reason);
+				svc.Save(origasset, Reason, null);
                 return null;
 			}
 
@@ -67,7 +67,7 @@ namespace ElviRa.Operations
 				// be copied before its children.
 				Oid newparent = (Oid)replacements[origparent];
 				origasset.SetAttributeValue(adef, newparent);
-				svc.Save(origasset, Reason);
+				svc.Save(origasset, Reason, null);
                 return null;
 			}
 			return CopyWorkitem(type, origasset, replacements, svc, meta, changeComment);
@@ -78,7 +78,7 @@ namespace ElviRa.Operations
 			Asset newasset = svc.GetNewAsset(type, null);
 			CopyAttributes(origasset, newasset, replacements);
 			this.ProcessNewAsset(origasset, newasset, svc, meta);
-			object saved = svc.Save(newasset, Reason);
+			object saved = svc.Save(newasset, Reason, null);
 			// The mapping must be recorded before CopyMultiRelations, which may look up this
 			// item's new Oid.
 			replacements[origasset.Oid.Momentless] = newasset.Oid.Momentless;
@@ -102,7 +102,7 @@ namespace ElviRa.Operations
 			}
 
 			origasset.SetAttributeValue(ToDo, 0.0d);
-			svc.Save(origasset, Reason);
+			svc.Save(origasset, Reason, null);
 		}
 	}
 }

@@ -36,7 +36,7 @@ namespace ElviRa.Operations {
             origasset.SetAttributeValue(Estimate, 0d);
             
             // The original is saved before the base processing runs.
-            svc.Save(origasset, Reason);
+            svc.Save(origasset, Reason, null);
 
             base.ProcessOriginalAsset(origasset, svc, changeComment);
         }

@@ -1,5 +1,6 @@
 using System.Collections;
 using ElviRa.Meta;
+using static ElviRa.Services;
 
 namespace ElviRa.Operations {
     /// <summary>

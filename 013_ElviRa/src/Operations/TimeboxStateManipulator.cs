@@ -24,7 +24,7 @@ namespace ElviRa.Operations
             // written.
             Asset timebox = new StandardAsset(oid);
             timebox.SetAttributeValue(activestate, stateoid);
-            return svc.Save(timebox, Services.SaveReason.OperationObjectUpdate, changeComment);
+            return svc.Save(timebox, Services.SaveReason.ExecuteOperation, changeComment);
 		}
 	}
 

@@ -1,4 +1,3 @@
-using V1Utility;
 using ElviRa.Meta;
 using System.Collections;
 
@@ -24,7 +23,7 @@ namespace ElviRa.Operations
 			// so only the state is saved.
 			workitem.SetCalculatedAttribute(MetaModel.GetAttributeDefinition("Workitem.AssetState"), WorkitemState.Inactive);
 			// The save reason marks this as an operation update rather than a plain edit.
-			return svc.Save(workitem, Services.SaveReason.OperationObjectUpdate, changeComment);
+			return svc.Save(workitem, Services.SaveReason.ExecuteOperation, changeComment);
 		}
 	}
 
@@ -47,7 +46,7 @@ namespace ElviRa.Operations
 			// Reactivation takes the same path as inactivation, with only the target state
 			// changed.
 			workitem.SetCalculatedAttribute(MetaModel.GetAttributeDefinition("Workitem.AssetState"), WorkitemState.Active);
-			return svc.Save(workitem, Services.SaveReason.OperationObjectUpdate, changeComment);
+			return svc.Save(workitem, Services.SaveReason.ExecuteOperation, changeComment);
 		}
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Specialized;
 using System.Text.RegularExpressions;
+using System.Text;
 
 namespace ElviRa.Relational
 {

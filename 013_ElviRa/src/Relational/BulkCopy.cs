@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using V1Utility;
 
 namespace ElviRa.Relational
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Diagnostics;
-using V1Utility;
 
 namespace ElviRa.Relational
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using NewRelic.Api.Agent;
 using ElviRa.Contract;
-using ElviRa.Utilities;
 
 namespace ElviRa.Retrieval {
     /// <summary>

@@ -2,7 +2,7 @@ using System;
 
 namespace ElviRa.Retrieval
 {
-    public abstract class MetaAttribute : Attribute
+    public abstract class MetaAttribute : System.Attribute
     {
         protected MetaAttribute()
         {

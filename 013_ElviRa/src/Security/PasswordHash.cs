@@ -1,5 +1,6 @@
 using ElviRa.Utility;
 using System;
+using System.Collections;
 using System.Text;
 
 namespace ElviRa.Security

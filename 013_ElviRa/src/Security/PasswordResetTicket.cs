@@ -1,5 +1,6 @@
 using ElviRa.Utility;
 using System;
+using System.Collections;
 using System.IO;
 
 namespace ElviRa.Security

@@ -3,7 +3,13 @@ namespace ElviRa.SystemConfig
   public enum CryptoType
   {
     TripleDES,
-    AES
+    AES,
+
+    // Other names callers use for the same two ciphers (Rijndael is the AES cipher).
+    TripleDes = TripleDES,
+    Des = TripleDES,
+    Aes = AES,
+    Rijndael = AES
   }
 
   /// <summary>

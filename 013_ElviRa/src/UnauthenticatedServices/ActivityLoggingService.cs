@@ -100,7 +100,7 @@ namespace ElviRa.UnauthenticatedServices
 			access.SetAttributeValue(_accessDate, accessedAt); //Always recorded as UTC
 			Oid member = new Oid(_member, memberID);
 			var services = new ServicesServices(_meta, _dataStore, null, member);
-			activityRecord.AccessOid = services.Save(access, Services.SaveReason.Creation, null);
+			activityRecord.AccessOid = services.Save(access, Services.SaveReason.Activity, null);
 			activityRecord.LastLogged = accessedAt;
 		}
 

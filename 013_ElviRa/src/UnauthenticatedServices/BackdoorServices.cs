@@ -1,4 +1,3 @@
-using JALVERIA.Domain.Analytics.Consumption;
 using ElviRa.Data;
 using ElviRa.Meta;
 using ElviRa.Relational;

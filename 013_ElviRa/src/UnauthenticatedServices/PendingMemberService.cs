@@ -1,7 +1,5 @@
 using System.Data;
 using System.Linq;
-using JALVERIA.StructureDefinition;
-using ElviRa.InviteMember;
 using ElviRa.Data;
 using ElviRa.Meta;
 using ElviRa.Relational;
@@ -33,7 +31,7 @@ namespace ElviRa.UnauthenticatedServices
 				Expression.Null()
 
 				);
-			query.Filter2.FromToken(string.Format("Member.IsCollaborator='true'|Member.AssetState!='{0}'", (byte)AssetState.Sleeping), _meta);
+			query.Filter2.FromToken(string.Format("Member.IsCollaborator='true'|Member.AssetState!='{0}'", (byte)MemberState.Inactive), _meta);
 
 			var result = services.Retrieve(query);
 			return result.Assets.FirstOrDefault();

@@ -1,11 +1,6 @@
 using System.Collections.Generic;
-using ElviRa.CustomException;
-using ElviRa.Exceptions;
-using ElviRa.Extensions;
 using ElviRa.ServiceLocator;
 using ElviRa.Shared;
-using ElviRa.Utilities;
-using ElviRa.Diagnostics;
 
 namespace ElviRa.ValidValues
 {

@@ -1,9 +1,5 @@
 using System.Collections.Generic;
-using ElviRa.CustomException;
-using ElviRa.Exceptions;
-using ElviRa.Extensions;
 using ElviRa.ServiceLocator;
-using ElviRa.Utilities;
 
 namespace ElviRa.ValidValues
 {

@@ -3,11 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
-using System.Runtime.Framework;
+using static System.Runtime.Framework;
 using ElviRa.Setup;
 using ElviRa.Setup.Configuration;
 using ElviRa.Setup.Install;
-using ElviRa.Setup.Utility.IIS;
+using static ElviRa.Setup.Utility.IIS;
 using ElviRa.Utility;
 namespace Setup.Actions {
 	public class InstallSharedStaticContent : InstallSequence {

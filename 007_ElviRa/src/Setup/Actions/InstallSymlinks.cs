@@ -132,7 +132,7 @@ namespace Setup.Actions
                 // FileMode.Create overwrites any license file already at the destination.
                 using (Stream copyTo = new FileStream(_destination, FileMode.Create, FileAccess.Write))
                 {
-                    StreamCopier.CopyStream(copyFrom, copyTo);
+                    copyFrom.CopyTo(copyTo);
                 }
             }
         }

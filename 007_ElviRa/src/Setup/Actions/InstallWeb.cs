@@ -1,9 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
-using System.Runtime.Framework;
+using static System.Runtime.Framework;
 using ElviRa.Setup;
 using ElviRa.Setup.Configuration;
+using ElviRa.Morpheus.Setup.Configuration;
 using ElviRa.Setup.Install;
 using ElviRa.Setup.Utility;
 

@@ -126,9 +126,8 @@ namespace ElviRa.AssetRepository.Bulk
                     // For a text value "a b a" with find "a" and replace "c", every match is
                     // replaced, giving "c b c".
                     case AttributeType.LongText:
-                    case AttributeType.Html:
                         {
-                            //For HTML and LongText attributes, just perform string replacement within the target Asset's Text attribute
+                            //For LongText attributes (which hold HTML), just perform string replacement within the target Asset's Text attribute
                             var attributeText = attributeValue.ToString();
                             if (attributeText.Contains(find))
                             {

@@ -91,7 +91,7 @@ namespace ElviRa.AssetRepository.Helpers
         /// Scalars and scalar sequences are kept unconditionally; only nested mappings go through
         /// the filter.
         /// </summary>
-        internal static YamlMappingNode GetScalarsAndSequencesOfScalarsAndMappingNodesPassingFilter(YamlMappingNode node, 
+        internal static YamlMappingNode GetScalarsAndSequencesOfScalarsAndMappingNodesPassingFilter(this YamlMappingNode node, 
             Func<YamlMappingNode, bool> filter)
         {
             var returnNode = GetScalarsAndSequencesOfScalars(node);
@@ -130,7 +130,7 @@ namespace ElviRa.AssetRepository.Helpers
             return simpleAttributes;
         }
 
-        internal static IEnumerable<string> GetScalarsAndScalarsFromSequences(YamlMappingNode attributes)
+        internal static IEnumerable<string> GetScalarsAndScalarsFromSequences(this YamlMappingNode attributes)
         {
             var scalars = GetScalarNodes(attributes);
             var returnValues = new List<string>();
@@ -142,7 +142,7 @@ namespace ElviRa.AssetRepository.Helpers
             return returnValues;
         }
 
-        internal static IDictionary<string, YamlSequenceNode> GetSequenceNodesContainingMappingNodes(YamlMappingNode mappingNode)
+        internal static IDictionary<string, YamlSequenceNode> GetSequenceNodesContainingMappingNodes(this YamlMappingNode mappingNode)
         {
             return GetSequenceNodesContainingNodesPassingFilter(mappingNode,
                 node => node is YamlMappingNode);
@@ -186,19 +186,19 @@ namespace ElviRa.AssetRepository.Helpers
             return sequences;
         }
 
-        internal static bool IsEmptyArray(YamlNode node)
+        internal static bool IsEmptyArray(this YamlNode node)
         {
             // Only sequences count; an empty mapping or empty scalar returns false.
             return node.IsArray() && ((YamlSequenceNode)node).IsEmpty();
         }
 
-        internal static IEnumerable<string> GetScalarValuesFromSequence(YamlSequenceNode sequence)
+        internal static IEnumerable<string> GetScalarValuesFromSequence(this YamlSequenceNode sequence)
         {
             return sequence.Where(item => item.IsScalar()).Select(item => item.ToString());
         }
 
 
-        internal static IEnumerable<YamlMappingNode> GetMappingNodesFromSequence(YamlSequenceNode sequence)
+        internal static IEnumerable<YamlMappingNode> GetMappingNodesFromSequence(this YamlSequenceNode sequence)
         {
             return sequence.Where(item =>  item.IsObject()).Select(item => (YamlMappingNode) item);
         }

@@ -26,7 +26,8 @@ namespace ElviRa.EventStore.ActivityStreams
         Deactivated,
         Transformed,
         Pinned,
-        Unpinned
+        Unpinned,
+        CloseMemberAccount
     }
 
     /// <summary>

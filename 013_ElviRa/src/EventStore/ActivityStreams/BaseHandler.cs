@@ -131,21 +131,21 @@ namespace ElviRa.EventStore.ActivityStreams
             // otherwise catch them.
             if (id == null || id.AssetType == null)
                 return null;
-            if (id.AssetType.Is(MetaModel.ResolveName("Member")))
+            if (id.AssetType.Is(MetaModel.GetAssetType("Member")))
                 return MappingBuilder.For<MemberDTO>().ConsiderDeleted().Retrieve(id.Token);
-            if (id.AssetType.Is(MetaModel.ResolveName("Workitem")))
+            if (id.AssetType.Is(MetaModel.GetAssetType("Workitem")))
                 return MappingBuilder.For<WorkItemDTO>().ConsiderDeleted().Retrieve(id.Token);
-            if (id.AssetType.Is(MetaModel.ResolveName("BaseAsset")))
+            if (id.AssetType.Is(MetaModel.GetAssetType("BaseAsset")))
                 return MappingBuilder.For<AssetDTO>().ConsiderDeleted().Retrieve(id.Token);
-            if (id.AssetType.Is(MetaModel.ResolveName("Link")))
+            if (id.AssetType.Is(MetaModel.GetAssetType("Link")))
                 return MappingBuilder.For<LinkDTO>("Link").ConsiderDeleted().Retrieve(id.Token);
-            if (id.AssetType.Is(MetaModel.ResolveName("Attachment")))
+            if (id.AssetType.Is(MetaModel.GetAssetType("Attachment")))
                 return MappingBuilder.For<GenericDTO>("Attachment").ConsiderDeleted().Retrieve(id.Token);
-            if (id.AssetType.Is(MetaModel.ResolveName("Concept")))
+            if (id.AssetType.Is(MetaModel.GetAssetType("Concept")))
                 return MappingBuilder.For<GenericDTO>("Concept").ConsiderDeleted().Retrieve(id.Token);
-            if (id.AssetType.Is(MetaModel.ResolveName("Scheme")))
+            if (id.AssetType.Is(MetaModel.GetAssetType("Scheme")))
                 return MappingBuilder.For<SchemeDTO>("Scheme").ConsiderDeleted().Retrieve(id.Token);
-            if (id.AssetType.Is(MetaModel.ResolveName("OkrSession")))
+            if (id.AssetType.Is(MetaModel.GetAssetType("OkrSession")))
                 return MappingBuilder.For<OkrSessionDTO>().ConsiderDeleted().Retrieve(id.Token);
             return null;
         }
@@ -166,7 +166,7 @@ namespace ElviRa.EventStore.ActivityStreams
                 && attr.RelatedAssetType != null
                 && !relevantRelationNames.Contains(attr.Name)
                 && !relevantTokens.Contains(attr.Token)
-                && relevantRelatedAssetTypes.Any(assetType => attr.RelatedAssetType.Is(MetaModel.ResolveName(assetType)));
+                && relevantRelatedAssetTypes.Any(assetType => attr.RelatedAssetType.Is(MetaModel.GetAssetType(assetType)));
         }
 
         private static AttributeSelection GetRelations(Oid assetOid)

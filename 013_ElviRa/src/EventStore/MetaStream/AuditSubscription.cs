@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using ElviRa.Data;
-using ElviRa.Extensions;
 using ElviRa.Eventing;
 using ElviRa.Meta;
 using ElviRa.Meta.EventDefinitions;

@@ -4,10 +4,9 @@ using System.Linq;
 using ElviRa.Data;
 using ElviRa.Eventing;
 using ElviRa.Meta;
-using ElviRa.Services;
+using static ElviRa.Services;
 using ElviRa.Utility.Extensions;
 using ElviRa.UnauthenticatedServices;
-using DB = ElviRa.Data.DB;
 using ElviRa.Utility;
 
 namespace ElviRa.EventStore.MetaStream {

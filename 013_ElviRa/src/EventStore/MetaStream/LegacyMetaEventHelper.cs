@@ -6,7 +6,7 @@ using System.Linq;
 using ElviRa.Data;
 using ElviRa.Eventing;
 using ElviRa.Meta;
-using ElviRa.Services;
+using static ElviRa.Services;
 using ElviRa.Utility;
 using ElviRa.Utility.Extensions;
 

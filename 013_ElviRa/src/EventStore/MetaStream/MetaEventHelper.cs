@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using ElviRa.Data;
-using ElviRa.Extensions;
 using ElviRa.Meta;
 using ElviRa.Utility;
 using ElviRa.Utility.Extensions;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using ElviRa.Data;
-using ElviRa.Extensions;
 using ElviRa.Relational;
 using ElviRa.Utility;
 using ElviRa.Utility.Extensions;

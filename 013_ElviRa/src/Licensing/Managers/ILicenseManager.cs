@@ -47,7 +47,28 @@ namespace ElviRa.Licensing.Managers
         AdminOverviewView,
         QualifyingLandingPageNames,
         MustFullyCompleteLandingPage,
-        AdminHelpCid
+        AdminHelpCid,
+        // Keys read by the web application that no edition sets.
+        AssetSelectMode,
+        HighchartsLibraryUrl,
+        SaasModEmail,
+        RegistrationApiUsername,
+        RegistrationApiPassword,
+
+        // Other names callers read the keys above by.
+        DefaultMemberRole = DefaultDefaultRole,
+        DefaultTimeboxState = DefaultIterationAssetState,
+        ClassicImportTemplateName = XlsBasicImportTemplateName,
+        AdvancedImportTemplateName = XlsAdvancedImportTemplateName,
+        DefaultUserName = FallbackUsername,
+        Password = FallbackPassword,
+        QualifyingLandingPages = QualifyingLandingPageNames,
+        FullyCompleteLandingPageSetupRequired = MustFullyCompleteLandingPage,
+        TeamStarterAdminHelp = AdminHelpCid,
+        TeamInviteToProject = CanInviteToProject,
+        RoleNameMember = RolesFilter,
+        EditionView = GettingStartedView,
+        Edition = AdminOverviewView
     }
 
     public interface ILicenseManager

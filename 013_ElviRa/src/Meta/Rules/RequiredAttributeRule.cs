@@ -1,6 +1,5 @@
 namespace ElviRa.Meta.Rules {
     using System;
-    using ElviRa.Store;
     using ElviRa.Relational;
 
     /// <summary>
@@ -8,7 +7,7 @@ namespace ElviRa.Meta.Rules {
     /// and whether it runs as pre- or post-validation. Initialize must run before Process or
     /// DefaultValue, otherwise _attribdef is null.
     /// </summary>
-    internal abstract class RequiredAttributeRuleBase : IDefaultRule {
+    internal abstract class RequiredAttributeRuleBase : IDefaultRule, IBusinessRule {
         private IAttributeDefinition _attribdef;
         private string _name;
         private string _error;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ElviRa.Relational;
-using ElviRa.Configuration;
 
 namespace ElviRa.Meta.Rules {
     /// <remarks>

@@ -1,5 +1,4 @@
 namespace ElviRa.Meta.Rules {
-    using ElviRa.Store;
     using ElviRa.Relational;
 
     /// <remarks>

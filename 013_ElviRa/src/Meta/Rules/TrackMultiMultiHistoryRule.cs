@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ElviRa.Instrumentations;
 using ElviRa.Relational;
 
 namespace ElviRa.Meta.Rules {

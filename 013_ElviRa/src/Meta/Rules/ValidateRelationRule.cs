@@ -1,6 +1,5 @@
 using System;
 using ElviRa.Relational;
-using ElviRa.Configuration;
 
 namespace ElviRa.Meta.Rules {
 	/// <summary>

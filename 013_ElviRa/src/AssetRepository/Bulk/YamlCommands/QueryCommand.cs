@@ -23,7 +23,7 @@ namespace ElviRa.AssetRepository.Bulk.YamlCommands
         public void Handle(Action<Func<YamlMappingNode, CommandResult>, YamlMappingNode, IList, bool> HandleNode, YamlMappingNode node, AliasDict aliasDict, ResultTracking resultTracking)
         {
             _aliasDict = aliasDict;
-            HandleNode(HandleQuery, node.GetAliasedNodeContent(), resultTracking.QueryResultItems, false);
+            HandleNode(HandleQuery, node.GetAliasedNodeContent(), (IList)resultTracking.QueryResultItems, false);
         }
 
         private CommandResult HandleQuery(YamlMappingNode node)

@@ -32,7 +32,7 @@ namespace ElviRa.AssetRepository.Bulk.YamlCommands
             YamlMappingNode aliasedContent = node.GetAliasedNodeContent();
             if (aliasedContent.IsUpdateProjection())
             {
-                HandleNode(HandleAssetUpdate, aliasedContent, resultTracking.UpdatedOidTokens, false);
+                HandleNode(HandleAssetUpdate, aliasedContent, (IList)resultTracking.UpdatedOidTokens, false);
             }
             else
             {
@@ -44,7 +44,7 @@ namespace ElviRa.AssetRepository.Bulk.YamlCommands
                         // Expanded entries may or may not carry an alias key, so the alias is
                         // removed only when present.
                         YamlMappingNode nodeToHandle = mapNode.IsAliased() ? mapNode.GetAliasedNodeContent() : mapNode;
-                        HandleNode(HandleAssetUpdate, nodeToHandle, resultTracking.UpdatedOidTokens, true);
+                        HandleNode(HandleAssetUpdate, nodeToHandle, (IList)resultTracking.UpdatedOidTokens, true);
                     }
                 }
             }
