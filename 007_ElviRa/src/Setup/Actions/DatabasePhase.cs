@@ -1,5 +1,4 @@
 using System;
-using Setup.Properties;
 using System.Data.SqlClient;
 using System.Text.RegularExpressions;
 using System.Collections;

@@ -1,7 +1,7 @@
 using System;
 using System.Data.SqlClient;
 using System.Collections;
-using ElviRa.Morpheus.Setup.Utility.Database;
+using static ElviRa.Morpheus.Setup.Utility.Database;
 using ElviRa.Morpheus.Setup.Utility;
 
 namespace Setup.Actions

@@ -164,6 +164,7 @@ namespace ElviRa.Morpheus.Setup
 			DbServer = _commandLine.DbServer.OrElse(RegistryValue("DbServer")).OrElse("(local)");
 			DbUser = _commandLine.DbUser.OrElse(RegistryValue("DbUser")).OrElse(string.Empty);
 			DbPassword = _commandLine.DbPassword.OrElse(string.Empty);
+			_dbName = _commandLine.DbName;
 		}
 
 		/// <summary>

@@ -16,6 +16,7 @@ using ElviRa.Morpheus.Setup.Install;
 using ElviRa.Morpheus.Setup.Utility;
 using ElviRa.Morpheus.Setup.Wizard;
 using ElviRa.Morpheus.Setup.Progress;
+using StringExtensions = ElviRa.Morpheus.Utility.StringExtensions;
 
 namespace ElviRa.Morpheus.Setup
 {
@@ -636,7 +637,7 @@ namespace ElviRa.Morpheus.Setup
 					if (integratedSecurity)
 						metadataSettings.Add("//Connection[@ID='ahMetadata']/SqlServerParams/@Integrated_Security", "SSPI");
 
-					seq.Add(new ModifyXmlFile(Path.Combine(Parameters.InstanceDir, "_Definitions\\_Settings.lgx"), metadataSettings));
+					seq.Add(new ModifyXmlFile(Path.Combine(Parameters.InstanceDir, "_Definitions", "_Settings.lgx"), metadataSettings));
 				}
 
 				IDictionary appRootSettings = new ListDictionary

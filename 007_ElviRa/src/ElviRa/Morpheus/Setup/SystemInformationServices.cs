@@ -1,7 +1,7 @@
 using System.Configuration;
 using ElviRa.Morpheus.Setup.Configuration;
 using ElviRa.Morpheus.Setup.Utility;
-using ElviRa.Morpheus.Setup.Utility.Database;
+using static ElviRa.Morpheus.Setup.Utility.Database;
 
 namespace ElviRa.Morpheus.Setup
 {

@@ -23,7 +23,7 @@ namespace ElviRa.Morpheus.Setup.Actions
             Add(new InstallReg(instanceKey, "InstanceDir", instanceDir));
 
             // Install web dir
-            Add(new InstallFolder(sourceDir, instanceDir, pc));
+            Add(new InstallFolder(sourceDir, instanceDir, pc, null));
         }
     }
 

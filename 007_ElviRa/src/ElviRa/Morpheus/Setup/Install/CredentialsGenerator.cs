@@ -3,6 +3,7 @@ using System.Security.Cryptography;
 using System.Text;
 
 using ElviRa.Morpheus.Setup.Utility;
+using ElviRa.Utility;
 
 namespace ElviRa.Morpheus.Setup.Install {
     public class Credentials {

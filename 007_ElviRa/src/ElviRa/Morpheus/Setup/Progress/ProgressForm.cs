@@ -77,17 +77,17 @@ namespace ElviRa.Morpheus.Setup.Progress
             // 
             // _waitmessage
             // 
-            this._waitmessage.Font = BaseForm.StandardFont;
+            this._waitmessage.Font = this.StandardFont;
             this._waitmessage.Location = new System.Drawing.Point(0, 0);
             this._waitmessage.Name = "_waitmessage";
-            this._waitmessage.Size = new System.Drawing.Size(BaseForm.MaxControlWidth, 30);
+            this._waitmessage.Size = new System.Drawing.Size(this.MaxControlWidth, 30);
             this._waitmessage.TabIndex = 1;
             // 
             // _progressbar
             // 
             this._progressbar.Location = new System.Drawing.Point(0, 40);
             this._progressbar.Name = "_progressbar";
-            this._progressbar.Size = new System.Drawing.Size(BaseForm.MaxControlWidth, 25);
+            this._progressbar.Size = new System.Drawing.Size(this.MaxControlWidth, 25);
             this._progressbar.TabIndex = 0;
             // 
             // _infotext
@@ -97,7 +97,7 @@ namespace ElviRa.Morpheus.Setup.Progress
             this._infotext.Multiline = true;
             this._infotext.Name = "_infotext";
             this._infotext.ReadOnly = true;
-            this._infotext.Size = new System.Drawing.Size(BaseForm.MaxControlWidth, this.panel1.Size.Height - this._infotext.Location.Y - 8);
+            this._infotext.Size = new System.Drawing.Size(this.MaxControlWidth, this.panel1.Size.Height - this._infotext.Location.Y - 8);
             this._infotext.TabIndex = 4;
             this._infotext.Text = "";
             // 

@@ -88,6 +88,8 @@ namespace ElviRa.Morpheus.Setup.Wizard
         // 
         this._headimage.SizeMode = System.Windows.Forms.PictureBoxSizeMode.AutoSize;
         this._headimage.Image = ((System.Drawing.Image)(resources.GetObject("_headimage.Image")));
+        // Mono applies AutoSize only when the form lays out, after the sizes below are read.
+        this._headimage.Size = this._headimage.Image.Size;
         this._headimage.Location = new System.Drawing.Point(0, 0);
         this._headimage.Name = "_headimage";
         this._headimage.TabIndex = 0;
@@ -98,6 +100,7 @@ namespace ElviRa.Morpheus.Setup.Wizard
         // 
         this.helpImage.SizeMode = System.Windows.Forms.PictureBoxSizeMode.AutoSize;
         HelpImageResourceName = "etl-none";
+        this.helpImage.Size = this.helpImage.Image.Size;
         this.helpImage.Location = new System.Drawing.Point(0, _headimage.Size.Height);
         this.helpImage.Name = "helpImage";
         this.helpImage.TabIndex = 0;
@@ -117,10 +120,12 @@ namespace ElviRa.Morpheus.Setup.Wizard
         // 
         this.ClientSize = new System.Drawing.Size(helpImage.Width + panel1.Width + 8, 
             _headimage.Size.Height + helpImage.Size.Height + buttonCancel.Height + 8);
+        var clientSize = this.ClientSize;
         // 
         // helpButton
         //
         this.helpButton.Image = ((System.Drawing.Image)(resources.GetObject("helpButton.Image")));
+        this.helpButton.Size = this.helpButton.Image.Size;
         this.helpButton.SizeMode = System.Windows.Forms.PictureBoxSizeMode.AutoSize;
         this.helpButton.Location = new System.Drawing.Point(ClientSize.Width - this.helpButton.Size.Width - EdgePadding, 8);
         this.helpButton.Name = "helpImage";
@@ -187,6 +192,8 @@ namespace ElviRa.Morpheus.Setup.Wizard
         this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Hide;
         this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
         this.Text = "Setup";
+        // .NET keeps the client size when the border style changes above; Mono keeps the outer size.
+        this.ClientSize = clientSize;
         this.ResumeLayout(false);
     }
 		#endregion

@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 using System.Data.SqlClient;
-using ElviRa.Morpheus.Setup.Utility.Database;
+using static ElviRa.Morpheus.Setup.Utility.Database;
 using ElviRa.Morpheus.Setup.Utility;
 
 namespace ElviRa.Morpheus.Setup.Wizard

@@ -1,0 +1,8 @@
+-- Schemas the loader creates its tables in; kept on upgrade.
+IF SCHEMA_ID('Dim') IS NULL EXEC('CREATE SCHEMA Dim')
+IF SCHEMA_ID('Fact') IS NULL EXEC('CREATE SCHEMA Fact')
+IF SCHEMA_ID('Bridge') IS NULL EXEC('CREATE SCHEMA Bridge')
+IF SCHEMA_ID('Config') IS NULL EXEC('CREATE SCHEMA Config')
+IF SCHEMA_ID('Tree') IS NULL EXEC('CREATE SCHEMA Tree')
+IF SCHEMA_ID('Meta') IS NULL EXEC('CREATE SCHEMA Meta')
+GO
