@@ -3,7 +3,7 @@ namespace ElviRa.Web.Framework {
     using System.Collections.Generic;
     using ServiceLocator;
 
-    public class TrackDirtyOnClientAttribute : Attribute {
+    public class TrackDirtyOnClientAttribute : System.Attribute {
         public IEnumerable<string> AllFormKeys {
             get {
                 var request = Locator.Resolve<IHttpRequest>();

@@ -5,7 +5,7 @@ namespace ElviRa.Web.Settings {
     /// Marks a class with the settings type associated with it. It is inherited by subclasses.
     /// </summary>
     [AttributeUsage(AttributeTargets.Class, Inherited = true)]
-    public class SettingsAttribute: Attribute {
+    public class SettingsAttribute: System.Attribute {
         public readonly Type Type;
 
         public SettingsAttribute(Type type) {

@@ -5,7 +5,7 @@ using ElviRa.Shared;
 
 namespace ElviRa.Web.Gadgets.Processors
 {
-	internal class FilterMetaContextAttribute : Attribute
+	internal class FilterMetaContextAttribute : System.Attribute
 	{
 		private readonly string _key;
 

@@ -5,7 +5,7 @@ namespace ElviRa.Web.Persistence.ColumnMapping {
     /// Put on a view-model class to name the data source that fills properties of that type.
     /// </summary>
     [AttributeUsage(AttributeTargets.Class)]
-    public class ColumnMappingDataSourceAttribute : Attribute {
+    public class ColumnMappingDataSourceAttribute : System.Attribute {
         private readonly Type _columnMappingDataSourceType;
 
         public ColumnMappingDataSourceAttribute(Type columnMappingDataSourceType) {

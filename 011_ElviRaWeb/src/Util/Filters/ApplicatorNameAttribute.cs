@@ -6,7 +6,7 @@ namespace ElviRa.Web.Util.Filters
     /// One method may carry several profile paths because multiple uses are allowed.
     /// </summary>
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
-    internal class ApplicatorNameAttribute : Attribute
+    internal class ApplicatorNameAttribute : System.Attribute
     {
         internal ApplicatorNameAttribute(string profilePath)
         {

@@ -6,7 +6,7 @@ namespace ElviRa.Web.Util.Filters
     /// Allowed on methods only, and it carries one profile path string.
     /// </summary>
     [AttributeUsage(AttributeTargets.Method)]
-    internal class ResolverNameAttribute : Attribute
+    internal class ResolverNameAttribute : System.Attribute
     {
         internal ResolverNameAttribute(string profilePath)
         {
