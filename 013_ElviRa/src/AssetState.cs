@@ -13,6 +13,10 @@ namespace ElviRa {
 		Dead          = 192, // A.k.a. Removed
         /// <summary>OldBrokenDownStory</summary>
 		OldBrokenDownStory = 208,
+        /// <summary>Template (the same value as WorkitemState.Template)</summary>
+		Template      = 200,
+        /// <summary>Undefined; sorts beyond Closed, as AssetIsInactive needs</summary>
+		Undefined     = 253,
         /// <summary>Deprecated</summary>
 		Deprecated    = 254,
         /// <summary>Deleted</summary>

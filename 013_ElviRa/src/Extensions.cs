@@ -64,5 +64,20 @@ namespace ElviRa
 			IAttributeDefinition validator = asset.AssetType.GetOperation(operationName).ValidatorAttribute;
 			return validator == null || true.Equals(asset.GetAttributeValue(validator));
 		}
+
+		/// <summary>
+		/// Copies the attribute from source when both asset types have it; a multi-value
+		/// attribute gets the source's values added.
+		/// </summary>
+		public static void InsersectingCopy(this Asset asset, string attributeName, Asset source)
+		{
+			IAttributeDefinition targetDef, sourceDef;
+			if (!asset.AssetType.TryGetAttributeDefinition(attributeName, out targetDef) || !source.AssetType.TryGetAttributeDefinition(attributeName, out sourceDef))
+				return;
+			if (targetDef.IsMultivalue)
+				asset.AddAttributeValues(targetDef, source.GetAttributeValues(sourceDef));
+			else
+				asset.SetAttributeValue(targetDef, source.GetAttributeValue(sourceDef));
+		}
 	}
 }

@@ -10,6 +10,11 @@ using ElviRa.Domain.Ideas;
 using ElviRa.Meta;
 using ElviRa.Relational;
 using ElviRa.Threadsafe;
+using Idea = ElviRa.Domain.Ideas.Idea;
+using Comment = ElviRa.Domain.Ideas.Comment;
+using Category = ElviRa.Domain.Ideas.Category;
+using Forum = ElviRa.Domain.Ideas.Forum;
+using User = ElviRa.Domain.Ideas.User;
 
 namespace ElviRa.Domain {
     /// <summary>

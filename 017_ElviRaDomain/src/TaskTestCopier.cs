@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using ElviRa.Meta;
-using ElviRa.Services;
+using static ElviRa.Services;
 
 namespace ElviRa.Domain {
 	public class TaskTestCopier {
@@ -15,7 +15,7 @@ namespace ElviRa.Domain {
 			_services = services;
 			_meta = meta;
 			_newParent = newParent;
-			_workitemCopier = new WorkitemCopier(SaveReason.Copy);
+			_workitemCopier = new WorkitemCopier(SaveReason.CopyWorkitem);
 			_workitemCopier.NewAssetCreated += OnNewAssetCreated;
 			_worktemParent = _meta.GetAttributeDefinition("Workitem.Parent");
 		}

@@ -1,4 +1,4 @@
-using StructureMap.Configuration.DSL;
+using StructureMap;
 using ElviRa.ServiceLocator;
 using ElviRa.Search;
 
@@ -9,7 +9,6 @@ namespace ElviRa.Config {
     public class ModelRegistry : Registry {
         public ModelRegistry() {
             Scan(scanner => {
-                scanner.IgnoreStructureMapAttributes();
                 scanner.WithDefaultConventions();
                 scanner.TheCallingAssembly();
             });

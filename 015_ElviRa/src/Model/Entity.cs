@@ -100,6 +100,8 @@ namespace ElviRa.Model {
 
         private void FetchData() {
             if (!_loaded) {
+                _asset = _finder.Fetch(_oid);
+                _loaded = true;
             }
         }
 

@@ -8,5 +8,7 @@ namespace ElviRa.Model
     public interface IAssociationFinder
     {
         IEnumerable<T> FindAssociated<T>(Entity forParent, string relationToken) where T : Entity, new();
+
+        Asset Fetch(Oid oid);
     }
 }

@@ -78,6 +78,15 @@ namespace ElviRa.Model {
         }
 
         /// <summary>
+        /// Retrieves the asset with its basic attributes, for entities initialized from an oid only.
+        /// </summary>
+        Asset IAssociationFinder.Fetch(Oid oid) {
+            var query = new Query2(oid);
+            query.Selection.Add(oid.AssetType.GetBasicAttributeDefinitions());
+            return ((IRetrieveData)_services).Retrieve(query).Assets[0];
+        }
+
+        /// <summary>
         /// Read-only view over retrieved assets. Count and Contains work from the assets without
         /// building entities.
         /// </summary>

@@ -1,7 +1,6 @@
 using System.Data;
 using ElviRa.Meta;
 using ElviRa.Relational;
-using ElviRa.Relational.Extensions;
 using System;
 
 namespace ElviRa.Domain.Calculations {
@@ -16,7 +15,7 @@ namespace ElviRa.Domain.Calculations {
 			_assetstate = assetType.GetAttributeDefinition("AssetState");
 		}
 
-		public AttributeType ResultType { get { return AttributeType.Enum; } }
+		public AttributeType ResultType { get { return AttributeType.State; } }
 
 		public Expression GetExpression(ICalculationContext ctx) {
 			return ctx.GetExpression(_assetstate);
@@ -37,10 +36,10 @@ namespace ElviRa.Domain.Calculations {
 			_rollupstate = assetType.GetAttributeDefinition(initializer + "#.RollupState");
 		}
 
-		private readonly Expression _future = Expression.Literal(AssetState.Future);
-		private readonly Expression _active = Expression.Literal(AssetState.Active);
+		private readonly Expression _future = (Expression)(byte)AssetState.Future;
+		private readonly Expression _active = (Expression)(byte)AssetState.Active;
 
-		public AttributeType ResultType { get { return AttributeType.Enum; } }
+		public AttributeType ResultType { get { return AttributeType.State; } }
 
 		public Expression GetExpression(ICalculationContext ctx) {
 			// When the configuration flag is set, the raw AssetState is returned and no rollup is
@@ -68,7 +67,7 @@ namespace ElviRa.Domain.Calculations {
 		}
 
 		public Expression GetExpression(ICalculationContext ctx) {
-			return Predicate.Equal(ctx.GetExpression(_assetstate), Expression.Literal(AssetState.Deleted));
+			return Predicate.Equal(ctx.GetExpression(_assetstate), (Expression)(byte)AssetState.Deleted);
 		}
 	}
 
@@ -82,7 +81,7 @@ namespace ElviRa.Domain.Calculations {
 		}
 
 		public Expression GetExpression(ICalculationContext ctx) {
-			return Predicate.NotEqual(ctx.GetExpression(_assetstate), Expression.Literal(AssetState.Deleted));
+			return Predicate.NotEqual(ctx.GetExpression(_assetstate), (Expression)(byte)AssetState.Deleted);
 		}
 	}
 
@@ -92,7 +91,7 @@ namespace ElviRa.Domain.Calculations {
 	/// </summary>
 	public class EnvironmentIsInactive : IAttributeCalculation {
 		private IAttributeDefinition _assetstate;
-		private readonly Expression _closed = Expression.Literal(AssetState.Closed);
+		private readonly Expression _closed = (Expression)(byte)AssetState.Closed;
 
 		public AttributeType ResultType { get { return AttributeType.Relation; } }
 
@@ -108,7 +107,7 @@ namespace ElviRa.Domain.Calculations {
 
 	public class AssetIsInactive : IAttributeCalculation {
 		private IAttributeDefinition _assetstate;
-		private readonly Expression _closed = Expression.Literal(AssetState.Closed);
+		private readonly Expression _closed = (Expression)(byte)AssetState.Closed;
 
 		public AttributeType ResultType { get { return AttributeType.Relation; } }
 
@@ -124,8 +123,8 @@ namespace ElviRa.Domain.Calculations {
 			Expression state = ctx.GetExpression(_assetstate);
 			return Predicate.And(
 				Predicate.GreaterOrEqual(state, _closed),
-				Predicate.NotEqual(state, Expression.Literal(AssetState.Template)),
-				Predicate.NotEqual(state, Expression.Literal(AssetState.Undefined))
+				Predicate.NotEqual(state, (Expression)(byte)AssetState.Template),
+				Predicate.NotEqual(state, (Expression)(byte)AssetState.Undefined)
 				);
 		}
 	}
@@ -138,30 +137,30 @@ namespace ElviRa.Domain.Calculations {
 		private IAttributeDefinition _statecode;
 		private IAttributeDefinition _assetstate;
 
-		public AttributeType ResultType { get { return AttributeType.Enum; } }
+		public AttributeType ResultType { get { return AttributeType.State; } }
 
 		public Expression GetExpression(ICalculationContext ctx) {
 			// With no case operand, the branches are tested in the order they are added, and the
 			// first true one wins.
 			CaseExpression result = Expression.Case(null);
 			result.Add(
-				Predicate.Equal(ctx.GetExpression(_assetstate), Expression.Literal<AssetState>(AssetState.Deleted)),
-				Expression.Literal(AssetState.Deleted)
+				Predicate.Equal(ctx.GetExpression(_assetstate), (Expression)(byte)AssetState.Deleted),
+				(Expression)(byte)AssetState.Deleted
 			);
 			Expression state = ctx.GetExpression(_statecode);
 			// Codes are compared as fixed-length ANSI literals to match the column type. A code
 			// that matches none of the branches gets no mapped state here.
 			result.Add(
-				Predicate.Equal(state, Expression.Literal<string>("FUTR", DbType.AnsiStringFixedLength)),
-				Expression.Literal(AssetState.Future)
+				Predicate.Equal(state, Expression.Literal("FUTR", DbType.AnsiStringFixedLength)),
+				(Expression)(byte)AssetState.Future
 			);
 			result.Add(
-				Predicate.Equal(state, Expression.Literal<string>("ACTV", DbType.AnsiStringFixedLength)),
-				Expression.Literal(AssetState.Active)
+				Predicate.Equal(state, Expression.Literal("ACTV", DbType.AnsiStringFixedLength)),
+				(Expression)(byte)AssetState.Active
 			);
 			result.Add(
-				Predicate.Equal(state, Expression.Literal<string>("CLSD", DbType.AnsiStringFixedLength)),
-				Expression.Literal(AssetState.Closed)
+				Predicate.Equal(state, Expression.Literal("CLSD", DbType.AnsiStringFixedLength)),
+				(Expression)(byte)AssetState.Closed
 			);
 			return result;
 		}
@@ -177,7 +176,7 @@ namespace ElviRa.Domain.Calculations {
 	/// </summary>
 	public class AssetIsDead : IAttributeCalculation {
 
-		private readonly Expression _dead = Expression.Literal(AssetState.Dead);
+		private readonly Expression _dead = (Expression)(byte)AssetState.Dead;
 		private IAttributeDefinition _assetstate;
 
 		public AttributeType ResultType { get { return AttributeType.Relation; } }
@@ -190,8 +189,8 @@ namespace ElviRa.Domain.Calculations {
 			var state = ctx.GetExpression(_assetstate);
 			return Predicate.And(
 				Predicate.GreaterOrEqual(state, _dead),
-				Predicate.NotEqual(state, Expression.Literal(AssetState.Template)),
-				Predicate.NotEqual(state, Expression.Literal(AssetState.Undefined))
+				Predicate.NotEqual(state, (Expression)(byte)AssetState.Template),
+				Predicate.NotEqual(state, (Expression)(byte)AssetState.Undefined)
 			);
 		}
 	}
@@ -201,8 +200,8 @@ namespace ElviRa.Domain.Calculations {
 	/// not treated as closed.
 	/// </summary>
 	public class AssetIsClosed : IAttributeCalculation {
-		private readonly Expression _closed = Expression.Literal(AssetState.Closed);
-		private readonly Expression _dead = Expression.Literal(AssetState.Dead);
+		private readonly Expression _closed = (Expression)(byte)AssetState.Closed;
+		private readonly Expression _dead = (Expression)(byte)AssetState.Dead;
 		private IAttributeDefinition _assetstate;
 
 		public AttributeType ResultType { get { return AttributeType.Relation; } }
@@ -221,7 +220,7 @@ namespace ElviRa.Domain.Calculations {
 	}
 
 	public class AssetIsNotClosed : IAttributeCalculation {
-		private readonly Expression _closed = Expression.Literal(AssetState.Closed);
+		private readonly Expression _closed = (Expression)(byte)AssetState.Closed;
 		private IAttributeDefinition _assetstate;
 
 		public void Initialize(IMetaModel meta, IAssetType assetType, string initializer) {
@@ -252,8 +251,8 @@ namespace ElviRa.Domain.Calculations {
 		public Expression GetExpression(ICalculationContext ctx) {
 			Expression state = ctx.GetExpression(_assetstate);
 			return Predicate.And(
-				Predicate.GreaterOrEqual(state, Expression.Literal(AssetState.Closed)),
-				Predicate.NotEqual(state, Expression.Literal(AssetState.Undefined))
+				Predicate.GreaterOrEqual(state, (Expression)(byte)AssetState.Closed),
+				Predicate.NotEqual(state, (Expression)(byte)AssetState.Undefined)
 			);
 		}
 	}
@@ -271,7 +270,7 @@ namespace ElviRa.Domain.Calculations {
 		}
 
 		public Expression GetExpression(ICalculationContext ctx) {
-			return Predicate.GreaterOrEqual(ctx.GetExpression(_assetstate), Expression.Literal(AssetState.Closed));
+			return Predicate.GreaterOrEqual(ctx.GetExpression(_assetstate), (Expression)(byte)AssetState.Closed);
 		}
 	}
 }

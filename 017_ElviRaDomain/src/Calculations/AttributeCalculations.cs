@@ -4,11 +4,8 @@ namespace ElviRa.Domain.Calculations {
 
 
 	using System.Data;
-	using Relational.Extensions;
-	using Meta.Extensions;
 	using System;
 	using System.Linq;
-	using DataCalculations;
 
 	/// <summary>
 	/// True while the request's AssetState sorts below Closed, so the ordering of the AssetState
@@ -26,7 +23,7 @@ namespace ElviRa.Domain.Calculations {
 		public Expression GetExpression(ICalculationContext ctx) {
 			// A strict comparison leaves Closed itself out, so a request that is already closed is
 			// never offered inactivation again.
-			return Predicate.LessThan(ctx.GetExpression(_assetstate), Expression.Literal(AssetState.Closed));
+			return Predicate.LessThan(ctx.GetExpression(_assetstate), (Expression)(byte)AssetState.Closed);
 		}
 	}
 
@@ -44,7 +41,7 @@ namespace ElviRa.Domain.Calculations {
 		}
 
 		public Expression GetExpression(ICalculationContext ctx) {
-			return Predicate.Equal(ctx.GetExpression(_assetstate), Expression.Literal(AssetState.Closed));
+			return Predicate.Equal(ctx.GetExpression(_assetstate), (Expression)(byte)AssetState.Closed);
 		}
 	}
 
@@ -62,7 +59,7 @@ namespace ElviRa.Domain.Calculations {
 		}
 
 		public Expression GetExpression(ICalculationContext ctx) {
-			return Predicate.LessThan(ctx.GetExpression(_assetstate), Expression.Literal(AssetState.Closed));
+			return Predicate.LessThan(ctx.GetExpression(_assetstate), (Expression)(byte)AssetState.Closed);
 		}
 	}
 
@@ -80,7 +77,7 @@ namespace ElviRa.Domain.Calculations {
 		}
 
 		public Expression GetExpression(ICalculationContext ctx) {
-			return Predicate.Equal(ctx.GetExpression(_assetstate), Expression.Literal(AssetState.Closed));
+			return Predicate.Equal(ctx.GetExpression(_assetstate), (Expression)(byte)AssetState.Closed);
 		}
 	}
 
@@ -94,7 +91,7 @@ namespace ElviRa.Domain.Calculations {
 		}
 
 		public Expression GetExpression(ICalculationContext ctx) {
-			return Predicate.LessThan(ctx.GetExpression(_assetstate), Expression.Literal(AssetState.Closed));
+			return Predicate.LessThan(ctx.GetExpression(_assetstate), (Expression)(byte)AssetState.Closed);
 		}
 	}
 
@@ -111,7 +108,7 @@ namespace ElviRa.Domain.Calculations {
 		}
 
 		public Expression GetExpression(ICalculationContext ctx) {
-			return Predicate.LessThan(ctx.GetExpression(_assetstate), Expression.Literal(AssetState.Closed));
+			return Predicate.LessThan(ctx.GetExpression(_assetstate), (Expression)(byte)AssetState.Closed);
 		}
 	}
 
@@ -129,7 +126,7 @@ namespace ElviRa.Domain.Calculations {
 		}
 
 		public Expression GetExpression(ICalculationContext ctx) {
-			return Predicate.Equal(ctx.GetExpression(_assetstate), Expression.Literal(AssetState.Closed));
+			return Predicate.Equal(ctx.GetExpression(_assetstate), (Expression)(byte)AssetState.Closed);
 		}
 	}
 
@@ -147,7 +144,7 @@ namespace ElviRa.Domain.Calculations {
 		/// the other types.
 		/// </summary>
 		public Expression GetExpression(ICalculationContext ctx) {
-			Expression _closed = Expression.Literal(AssetState.Closed);
+			Expression _closed = (Expression)(byte)AssetState.Closed;
 			return Predicate.LessThan(ctx.GetExpression(_assetstate), _closed);
 		}
 	}
@@ -165,7 +162,7 @@ namespace ElviRa.Domain.Calculations {
 		public AttributeType ResultType { get { return AttributeType.Relation; } }
 
 		public Expression GetExpression(ICalculationContext ctx) {
-			return Predicate.LessThan(ctx.GetExpression(_assetstate), Expression.Literal(AssetState.Closed));
+			return Predicate.LessThan(ctx.GetExpression(_assetstate), (Expression)(byte)AssetState.Closed);
 		}
 	}
 
@@ -182,7 +179,7 @@ namespace ElviRa.Domain.Calculations {
 		}
 
 		public Expression GetExpression(ICalculationContext ctx) {
-			return Predicate.Equal(ctx.GetExpression(_assetstate), Expression.Literal(AssetState.Closed));
+			return Predicate.Equal(ctx.GetExpression(_assetstate), (Expression)(byte)AssetState.Closed);
 		}
 	}
 
@@ -233,9 +230,9 @@ namespace ElviRa.Domain.Calculations {
 		public Expression GetExpression(ICalculationContext ctx) {
 			return Predicate.And(
 				ctx.GetExpression(_canUpdate),
-				Predicate.LessThan(ctx.GetExpression(_assetstate), Expression.Literal(AssetState.Closed)),
-				Predicate.NotExists(ctx.GetExpression(_activeEpics)),
-				Predicate.NotExists(ctx.GetExpression(_activePrimaryWorkitems))
+				Predicate.LessThan(ctx.GetExpression(_assetstate), (Expression)(byte)AssetState.Closed),
+				Predicate.NotExists((SubqueryExpression)ctx.GetExpression(_activeEpics)),
+				Predicate.NotExists((SubqueryExpression)ctx.GetExpression(_activePrimaryWorkitems))
 			);
 		}
 	}
@@ -254,7 +251,7 @@ namespace ElviRa.Domain.Calculations {
 		}
 
 		public Expression GetExpression(ICalculationContext ctx) {
-			return Predicate.Equal(ctx.GetExpression(_assetstate), Expression.Literal(AssetState.Closed));
+			return Predicate.Equal(ctx.GetExpression(_assetstate), (Expression)(byte)AssetState.Closed);
 		}
 	}
 
@@ -275,7 +272,7 @@ namespace ElviRa.Domain.Calculations {
 		/// </summary>
 		public Expression GetExpression(ICalculationContext ctx)
 		{
-			return ctx.GetExpression(_assetstate) < Expression.Literal(AssetState.Closed);
+			return ctx.GetExpression(_assetstate) < (Expression)(byte)AssetState.Closed;
 		}
 	}
 
@@ -292,7 +289,7 @@ namespace ElviRa.Domain.Calculations {
 
 		public Expression GetExpression(ICalculationContext ctx)
 		{
-			return Predicate.Equal(ctx.GetExpression(_assetstate), Expression.Literal(AssetState.Closed));
+			return Predicate.Equal(ctx.GetExpression(_assetstate), (Expression)(byte)AssetState.Closed);
 		}
 	}
 
@@ -316,7 +313,7 @@ namespace ElviRa.Domain.Calculations {
 		{
 			// In C#, less-than binds tighter than the overloaded & operator, so this reads
 			// CanUpdate AND (state < Closed).
-			return ctx.GetExpression(_canUpdate) & ctx.GetExpression(_assetstate) < Expression.Literal(AssetState.Closed);
+			return ctx.GetExpression(_canUpdate) & ctx.GetExpression(_assetstate) < (Expression)(byte)AssetState.Closed;
 		}
 	}
 
@@ -338,7 +335,7 @@ namespace ElviRa.Domain.Calculations {
 		/// </summary>
 		public Expression GetExpression(ICalculationContext ctx)
 		{
-			return ctx.GetExpression(_canUpdate) & Predicate.Equal(ctx.GetExpression(_assetstate), Expression.Literal(AssetState.Closed));
+			return ctx.GetExpression(_canUpdate) & Predicate.Equal(ctx.GetExpression(_assetstate), (Expression)(byte)AssetState.Closed);
 		}
 	}
 
@@ -355,7 +352,7 @@ namespace ElviRa.Domain.Calculations {
 		}
 
 		public Expression GetExpression(ICalculationContext ctx) {
-			return Predicate.Equal(ctx.GetExpression(_isPublic), Expression.Literal(false));
+			return Predicate.Equal(ctx.GetExpression(_isPublic), Expression.Literal(false, DbType.Boolean));
 		}
 	}
 
@@ -373,7 +370,7 @@ namespace ElviRa.Domain.Calculations {
 		}
 
 		public Expression GetExpression(ICalculationContext ctx) {
-			return Predicate.GreaterOrEqual(ctx.GetExpression(_assetstate), Expression.Literal(AssetState.Closed));
+			return Predicate.GreaterOrEqual(ctx.GetExpression(_assetstate), (Expression)(byte)AssetState.Closed);
 		}
 	}
 
@@ -387,7 +384,7 @@ namespace ElviRa.Domain.Calculations {
 		}
 
 		public Expression GetExpression(ICalculationContext ctx) {
-			return Predicate.GreaterOrEqual(ctx.GetExpression(_assetstate), Expression.Literal(AssetState.Closed));
+			return Predicate.GreaterOrEqual(ctx.GetExpression(_assetstate), (Expression)(byte)AssetState.Closed);
 		}
 	}
 
@@ -427,7 +424,7 @@ namespace ElviRa.Domain.Calculations {
 			return (Predicate.Or(
 							Predicate.Exists(memberPrivileges),
 							Predicate.Is(ctx.GetExpression(_owner), ctx.Instigator))
-				).And(Predicate.LessThan(ctx.GetExpression(_assetstate), Expression.Literal(AssetState.Closed)));
+				).And(Predicate.LessThan(ctx.GetExpression(_assetstate), (Expression)(byte)AssetState.Closed));
 		}
 	}
 
@@ -467,7 +464,7 @@ namespace ElviRa.Domain.Calculations {
 					Predicate.Exists(memberPrivileges),
 					Predicate.Exists(isGrantor)
 				)
-			).And(Predicate.LessThan(ctx.GetExpression(_assetstate), Expression.Literal(AssetState.Closed)));
+			).And(Predicate.LessThan(ctx.GetExpression(_assetstate), (Expression)(byte)AssetState.Closed));
 		}
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using V1Utility;
 using ElviRa.Meta;
 using ElviRa.Relational;
 
@@ -28,7 +27,7 @@ namespace ElviRa.Domain.Calculations
         {
             return Predicate.And(ctx.GetExpression(_canUpdate),
                                  Predicate.LessThan(ctx.GetExpression(_assetstate), _closed),
-                                 Predicate.NotExists(ctx.GetExpression(_scopes)));
+                                 Predicate.NotExists((SubqueryExpression)ctx.GetExpression(_scopes)));
         }
     }
 }

@@ -1,4 +1,3 @@
-using V1Utility;
 using ElviRa.Meta;
 using ElviRa.Relational;
 

@@ -9,7 +9,7 @@ namespace ElviRa.Domain.Calculations
 	/// </summary>
 	public abstract class BuildProjectStateCheck : IAttributeCalculation
 	{
-		protected static readonly Expression _closed = (Expression) AssetState.Closed;
+		protected static readonly Expression _closed = (Expression)(byte)AssetState.Closed;
 		protected IAttributeDefinition _assetstate;
 
 		protected abstract Predicate GetPredicate(ICalculationContext ctx);

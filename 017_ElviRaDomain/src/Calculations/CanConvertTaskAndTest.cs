@@ -24,7 +24,7 @@ namespace ElviRa.Domain.Calculations
 		public Expression GetExpression(ICalculationContext ctx) {
 			return Predicate.And(
 					Predicate.IsNot(ctx.GetExpression(_timeboxstatecode), TimeboxStateList.ClosedKeyExpression),
-					Predicate.LessThan(ctx.GetExpression(_assetstate), (Expression) AssetState.Closed),
+					Predicate.LessThan(ctx.GetExpression(_assetstate), (Expression)(byte)AssetState.Closed),
 					Predicate.OfExpression(ctx.GetExpression(_canUpdateActuals)));
 		}
 	}

@@ -7,7 +7,7 @@ namespace ElviRa.Domain.Calculations
 	/// Adds a scope condition: the scope must be open or else Deleted.
 	/// </summary>
 	public class CanUpdateAndNotClosedAndScopeNotClosedOrIsDeleted : CanUpdateAndNotClosed {
-		private static readonly Expression _deleted = (Expression) AssetState.Deleted;
+		private static readonly Expression _deleted = (Expression)(byte)AssetState.Deleted;
 		private IAttributeDefinition _scopeState;
 
 		protected override void PostInitialize(IMetaModel meta, IAssetType assettype, string initializer) {

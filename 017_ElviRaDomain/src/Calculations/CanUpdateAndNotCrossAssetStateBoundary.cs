@@ -8,8 +8,8 @@ namespace ElviRa.Domain.Calculations
 	/// stay strictly below.
 	/// </summary>
 	public abstract class CanUpdateAndNotCrossAssetStateBoundary : IAttributeCalculation {
-		protected static readonly Expression _closed = (Expression) AssetState.Closed;
-		protected static readonly Expression _dead = (Expression) AssetState.Dead;
+		protected static readonly Expression _closed = (Expression)(byte)AssetState.Closed;
+		protected static readonly Expression _dead = (Expression)(byte)AssetState.Dead;
 		private IAttributeDefinition _canUpdate;
 		private IAttributeDefinition _state;
 

@@ -7,7 +7,7 @@ namespace ElviRa.Domain.Calculations
 	/// Default deletion rule: the item is updatable and its state strictly below Deleted.
 	/// </summary>
 	public class CanonicalIsDeletable : IAttributeCalculation {
-		private readonly Expression _deleted = (Expression) AssetState.Deleted;
+		private readonly Expression _deleted = (Expression)(byte)AssetState.Deleted;
 		private IAttributeDefinition _canupdate;
 		private IAttributeDefinition _assetstate;
 

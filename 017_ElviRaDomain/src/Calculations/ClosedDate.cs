@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using ElviRa.Meta;
 using ElviRa.Relational;
 using ElviRa.Utility;

@@ -16,7 +16,7 @@ namespace ElviRa.Domain.Calculations
             CaseExpression caseExpr = Expression.Case(Expression.Null());
             // Mirrors OpenEstimate, so open plus closed equals the estimate whenever the estimate
             // is not NULL.
-            caseExpr.Add(Predicate.GreaterOrEqual(ctx.GetExpression(EffectiveAssetState), (Expression) (byte) AssetLifecycle.Closed), estimate);
+            caseExpr.Add(Predicate.GreaterOrEqual(ctx.GetExpression(EffectiveAssetState), (Expression) (byte) AssetState.Closed), estimate);
             caseExpr.Add(Predicate.IsNotNull(estimate), Expression.Zero());
             return caseExpr;
         }

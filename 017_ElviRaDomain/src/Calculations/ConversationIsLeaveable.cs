@@ -19,7 +19,7 @@ namespace ElviRa.Domain.Calculations
 			// A null InReplyToID marks a top-level entry. Only entries below Dead and written by
 			// the instigator are counted.
 			q.Where(Predicate.Equal(q["BelongsToID"], from["ID"]).And(Predicate.IsNull(q["InReplyToID"]))
-				.And(Predicate.LessThan(q["AssetState"], (Expression) AssetState.Dead).And(Predicate.Equal(q["AuthorID"], ctx.Instigator))));
+				.And(Predicate.LessThan(q["AssetState"], (Expression)(byte)AssetState.Dead).And(Predicate.Equal(q["AuthorID"], ctx.Instigator))));
 			q.OrderBy(q["AuthoredAt"], Sort.Ascending);
 			// The ordering and TopOne change nothing for an existence test; the result depends
 			// only on whether any row matches.

@@ -20,7 +20,7 @@ namespace ElviRa.Domain.Calculations
 			q.Select(expr["ID"], ctx.Generate.Alias("ExpressionRecentReplyID"));
 			// A non-null InReplyToID limits this to replies, and the state test below Dead skips
 			// dead ones.
-			q.Where(Predicate.Equal(q["BelongsToID"], from["ID"]).And(Predicate.IsNotNull(q["InReplyToID"])).And(Predicate.LessThan(q["AssetState"], (Expression) AssetState.Dead)));
+			q.Where(Predicate.Equal(q["BelongsToID"], from["ID"]).And(Predicate.IsNotNull(q["InReplyToID"])).And(Predicate.LessThan(q["AssetState"], (Expression)(byte)AssetState.Dead)));
 			// Sorting descending with TopOne picks the latest AuthoredAt.
 			q.OrderBy(q["AuthoredAt"], Sort.Descending);
 			return Expression.Subquery(q);

@@ -18,7 +18,7 @@ namespace ElviRa.Domain.Calculations
 			var q = new SimpleSelectStatement {TopOne = true};
 			FromClause expr = q.From("Expression_Now", ctx.Generate.Alias("TopicExpression"));
 			q.Select(expr["ID"], ctx.Generate.Alias("TopicExpressionID"));
-			q.Where(Predicate.Equal(q["BelongsToID"], from["ID"]).And(Predicate.IsNull(q["InReplyToID"])).And(Predicate.LessThan(q["AssetState"], (Expression) AssetState.Dead)));
+			q.Where(Predicate.Equal(q["BelongsToID"], from["ID"]).And(Predicate.IsNull(q["InReplyToID"])).And(Predicate.LessThan(q["AssetState"], (Expression)(byte)AssetState.Dead)));
 			// Sorting ascending with TopOne picks the earliest top-level entry.
 			q.OrderBy(q["AuthoredAt"], Sort.Ascending);
 			return Expression.Subquery(q);

@@ -23,7 +23,7 @@ namespace ElviRa.Domain.Calculations
         public Expression GetExpression(ICalculationContext ctx)
         {
             //Environment is  valid for Inactivation only if its asset state is less than closed means it is active.
-            return Predicate.LessThan(ctx.GetExpression(_assetstate), (AssetState.Closed));
+            return Predicate.LessThan(ctx.GetExpression(_assetstate), ((byte)AssetState.Closed));
         }
     }
 }

@@ -19,7 +19,7 @@ namespace ElviRa.Domain.Calculations
             _riskReduction = assetType.GetAttributeDefinition("RiskReduction");
         }
 
-        public AttributeType ResultType { get { return AttributeType.NumericSingle; } }
+        public AttributeType ResultType { get { return AttributeType.Numeric; } }
 
         public Expression GetExpression(ICalculationContext ctx)
         {

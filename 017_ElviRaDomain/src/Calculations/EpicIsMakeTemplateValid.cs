@@ -22,7 +22,7 @@ namespace ElviRa.Domain.Calculations {
 
         public Expression GetExpression(ICalculationContext ctx) {
             return Predicate.And(
-                Predicate.LessThan(ctx.GetExpression(_assetstate), StateCode.Dead),
+                Predicate.LessThan(ctx.GetExpression(_assetstate), (byte)AssetState.Dead),
                 Predicate.OfExpression(ctx.GetExpression(_canUpdateChildren)),
                 Predicate.LessThan(ctx.GetExpression(_nonDeletedSubs), 1));
         }

@@ -26,8 +26,8 @@ namespace ElviRa.Domain.Calculations
 
 		public Expression GetExpression(ICalculationContext ctx) {
 			return Predicate.And(
-					Predicate.LessThan(ctx.GetExpression(_assetstate), (Expression) AssetState.Closed),
-					Predicate.LessThan(ctx.GetExpression(_scopestate), (Expression) AssetState.Closed),
+					Predicate.LessThan(ctx.GetExpression(_assetstate), (Expression)(byte)AssetState.Closed),
+					Predicate.LessThan(ctx.GetExpression(_scopestate), (Expression)(byte)AssetState.Closed),
 					Predicate.OfExpression(ctx.GetExpression(_canUpdateChildren)),
 					Predicate.OfExpression(ctx.GetExpression(_canUpdateSubs)));
 		}

@@ -17,7 +17,7 @@ namespace ElviRa.Domain.Calculations
             _swag = assetType.GetAttributeDefinition("Swag");
         }
 
-        public AttributeType ResultType { get { return AttributeType.NumericSingle; } }
+        public AttributeType ResultType { get { return AttributeType.Numeric; } }
 
         public Expression GetExpression(ICalculationContext ctx)
         {

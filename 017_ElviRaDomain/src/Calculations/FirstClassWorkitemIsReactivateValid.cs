@@ -5,9 +5,9 @@ namespace ElviRa.Domain.Calculations
 {
     public class FirstClassWorkitemIsReactivateValid : IAttributeCalculation
     {
-        private readonly Expression _closed = (Expression) (byte) AssetLifecycle.Closed;
-        private readonly Expression _dead = (Expression) (byte) AssetLifecycle.Dead;
-        private readonly Expression _deleted = (Expression) (byte) AssetLifecycle.Deleted;
+        private readonly Expression _closed = (Expression) (byte) AssetState.Closed;
+        private readonly Expression _dead = (Expression) (byte) AssetState.Dead;
+        private readonly Expression _deleted = (Expression) (byte) AssetState.Deleted;
 
         private IAttributeDefinition _assetstate;
         private IAttributeDefinition _superstate;

@@ -5,8 +5,8 @@ namespace ElviRa.Domain.Calculations
 {
     public class GenericWorkitemIsReactivateValid : IAttributeCalculation
     {
-        private readonly Expression _closed = (Expression) (byte) AssetLifecycle.Closed;
-        private readonly Expression _dead = (Expression) (byte) AssetLifecycle.Dead;
+        private readonly Expression _closed = (Expression) (byte) AssetState.Closed;
+        private readonly Expression _dead = (Expression) (byte) AssetState.Dead;
 
         private IAttributeDefinition _assetstate;
         private IAttributeDefinition _parentassetstate;

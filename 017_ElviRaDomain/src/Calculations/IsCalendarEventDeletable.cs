@@ -29,7 +29,7 @@ namespace ElviRa.Domain.Calculations
 		}
 
 		private Predicate EventHasNotBeenDeleted(ICalculationContext ctx) {
-			return Predicate.LessThan(ctx.GetExpression(_assetState), (Expression) AssetState.Deleted);
+			return Predicate.LessThan(ctx.GetExpression(_assetState), (Expression)(byte)AssetState.Deleted);
 		}
 	}
 }

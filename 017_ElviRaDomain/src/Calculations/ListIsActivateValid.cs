@@ -23,7 +23,7 @@ namespace ElviRa.Domain.Calculations
         public Expression GetExpression(ICalculationContext ctx)
         {
             //List is  valid for Activation only if its asset state is closed means it is inactive.
-            return Predicate.Equal(ctx.GetExpression(_assetstate), AssetState.Closed);
+            return Predicate.Equal(ctx.GetExpression(_assetstate), (byte)AssetState.Closed);
         }
     }
 }

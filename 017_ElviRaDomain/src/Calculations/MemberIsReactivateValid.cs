@@ -25,7 +25,7 @@ namespace ElviRa.Domain.Calculations
         public Expression GetExpression(ICalculationContext ctx)
         {
             //Member is valid for Reactivation only if its asset state is closed and it is not collaborator type.
-            return Predicate.And (new Predicate[]{Predicate.Equal(ctx.GetExpression(_assetstate), AssetState.Closed),
+            return Predicate.And (new Predicate[]{Predicate.Equal(ctx.GetExpression(_assetstate), (byte)AssetState.Closed),
                                   Predicate.NotExpression (ctx.GetExpression(_isCollaborator))});
         }
     }

@@ -8,7 +8,7 @@ namespace ElviRa.Domain.Calculations
 	/// counts as archived.
 	/// </summary>
 	public class MessageIsUnarchived : IAttributeCalculation {
-		private readonly Expression _closed = (Expression) AssetState.Closed;
+		private readonly Expression _closed = (Expression)(byte)AssetState.Closed;
 		private IAttributeDefinition _assetState;
 
 		public void Initialize(IMetaModel meta, IAssetType assetType, string initializer) {

@@ -6,7 +6,7 @@ namespace ElviRa.Domain.Calculations {
     /// Unread means the message's sub-state is still below Dead.
     /// </summary>
     public class MessageIsUnread : IAttributeCalculation {
-        private readonly Expression _closed = StateCode.Dead;
+        private readonly Expression _closed = (byte)AssetState.Dead;
         private IAttributeDefinition _subState;
 
         public void Initialize(IMetaModel meta, IAssetType assetType, string initializer) {

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using ElviRa.Meta;
 using ElviRa.Relational;
 
@@ -16,7 +17,7 @@ namespace ElviRa.Domain.Calculations {
 		}
 
 		public AttributeType ResultType {
-			get { return AttributeType.Historical; }
+			get { return AttributeType.Opaque; }
 		}
 
 		public Expression GetExpression(ICalculationContext ctx) {

@@ -30,7 +30,7 @@ namespace ElviRa.Domain.Calculations {
 			return Predicate.And(
 				Predicate.LessThan(assetstate, _closed),
 				ctx.GetExpression(_canUpdate),
-				Predicate.NotExists(ctx.GetExpression(_okrObjectives)));
+				Predicate.NotExists((SubqueryExpression)ctx.GetExpression(_okrObjectives)));
 		}
 
 		private readonly Expression _closed = (Expression)(byte)128;

@@ -16,7 +16,7 @@ namespace ElviRa.Domain.Calculations
             CaseExpression caseExpr = Expression.Case(Expression.Null());
             // State below Closed with estimate 3 gives 3; a closed item with estimate 3 gives 0; a
             // NULL estimate stays NULL.
-            caseExpr.Add(Predicate.LessThan(ctx.GetExpression(EffectiveAssetState), (Expression) (byte) AssetLifecycle.Closed), estimate);
+            caseExpr.Add(Predicate.LessThan(ctx.GetExpression(EffectiveAssetState), (Expression) (byte) AssetState.Closed), estimate);
             caseExpr.Add(Predicate.IsNotNull(estimate), Expression.Zero());
             return caseExpr;
         }

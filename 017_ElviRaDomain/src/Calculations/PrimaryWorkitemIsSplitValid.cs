@@ -25,7 +25,7 @@ namespace ElviRa.Domain.Calculations {
         public Expression GetExpression(ICalculationContext ctx) {
             return Predicate.And(
                 Predicate.IsNot(ctx.GetExpression(_timeboxstatecode), TimeboxStateList.ClosedKeyExpression),
-                Predicate.LessThan(ctx.GetExpression(_assetstate), StateCode.Dead),
+                Predicate.LessThan(ctx.GetExpression(_assetstate), (byte)AssetState.Dead),
                 Predicate.OfExpression(ctx.GetExpression(_canUpdateChildren)));
         }
     }

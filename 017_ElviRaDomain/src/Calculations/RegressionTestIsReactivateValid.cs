@@ -21,7 +21,7 @@ namespace ElviRa.Domain.Calculations
         {
             // Only an asset whose state is exactly Closed may be reactivated; open states and
             // states ranked above Closed both yield false.
-            return Predicate.Equal(ctx.GetExpression(_assetstate), (Expression) (byte) AssetLifecycle.Closed);
+            return Predicate.Equal(ctx.GetExpression(_assetstate), (Expression) (byte) AssetState.Closed);
         }
     }
 }

@@ -32,8 +32,8 @@ namespace ElviRa.Domain.Calculations {
             return Predicate.And(
                 ctx.GetExpression(_canUpdate), 
                 Predicate.LessThan(ctx.GetExpression(_assetState), _closed),
-                Predicate.NotExists(ctx.GetExpression(_workitems)), 
-                Predicate.NotExists(ctx.GetExpression(_epics)));
+                Predicate.NotExists((SubqueryExpression)ctx.GetExpression(_workitems)), 
+                Predicate.NotExists((SubqueryExpression)ctx.GetExpression(_epics)));
         }
     }
 }

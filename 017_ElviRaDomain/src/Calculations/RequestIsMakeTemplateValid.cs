@@ -17,7 +17,7 @@ namespace ElviRa.Domain.Calculations {
         }
 
         public Expression GetExpression(ICalculationContext ctx) {
-            return Predicate.LessThan(ctx.GetExpression(_assetstate), StateCode.Dead);
+            return Predicate.LessThan(ctx.GetExpression(_assetstate), (byte)AssetState.Dead);
         }
     }
 }

@@ -26,7 +26,7 @@ namespace ElviRa.Domain.Calculations {
 
             // Ordering by EndDate ascending plus TopOne yields the earliest end; ties return an
             // arbitrary one.
-            subSelect.OrderBy(subSelect["EndDate"]);
+            subSelect.OrderBy(subSelect["EndDate"], Sort.Ascending);
             // Mutates the subquery's select in place before returning it.
             subSelect.TopOne = true;
 

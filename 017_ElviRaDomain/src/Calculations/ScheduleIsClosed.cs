@@ -20,7 +20,7 @@ namespace ElviRa.Domain.Calculations
         public Expression GetExpression(ICalculationContext ctx)
         {
             // Uses exact equality, so states ranked above Closed do not count as closed here.
-            return Predicate.Equal(ctx.GetExpression(_assetstate), (Expression) (byte) AssetLifecycle.Closed);
+            return Predicate.Equal(ctx.GetExpression(_assetstate), (Expression) (byte) AssetState.Closed);
         }
     }
 }

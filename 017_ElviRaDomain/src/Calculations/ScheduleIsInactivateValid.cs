@@ -26,7 +26,7 @@ namespace ElviRa.Domain.Calculations
             // A schedule can be inactivated only while it is below Closed and no open scope still
             // uses it.
             return Predicate.And(
-                Predicate.LessThan(ctx.GetExpression(_assetstate), (Expression) (byte) AssetLifecycle.Closed),
+                Predicate.LessThan(ctx.GetExpression(_assetstate), (Expression) (byte) AssetState.Closed),
                 Predicate.NotExists((SubqueryExpression) ctx.GetExpression(_scopes)));
         }
     }

@@ -21,7 +21,7 @@ namespace ElviRa.Domain.Calculations
         {
             // Any state ranked below Closed counts as not closed; states above Closed yield false,
             // as Closed does.
-            return Predicate.LessThan(ctx.GetExpression(_assetstate), (Expression) (byte) AssetLifecycle.Closed);
+            return Predicate.LessThan(ctx.GetExpression(_assetstate), (Expression) (byte) AssetState.Closed);
         }
     }
 }

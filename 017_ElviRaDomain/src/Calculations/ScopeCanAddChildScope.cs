@@ -41,7 +41,7 @@ namespace ElviRa.Domain.Calculations
             // Looks up a non-public instance method whose name equals the configured license
             // model, for example Team or Catalyst, and caches it. If no such method exists, the
             // result is null and Invoke fails.
-            get { return _impl ?? (_impl = _impl = GetType().GetMethod(LicensingSettings.GetConfigurationValue(ConfigurationKey.LicenseModel), BindingFlags.Instance | BindingFlags.NonPublic)); }
+            get { return _impl ?? (_impl = _impl = GetType().GetMethod(LicensingSettings.GetConfigurationValue(ConfigurationKey.ScopeCanAddChildScopeImplementation), BindingFlags.Instance | BindingFlags.NonPublic)); }
         }
 
         protected override Expression InternalGetExpression(ICalculationContext ctx)

@@ -19,7 +19,7 @@ namespace ElviRa.Domain.Calculations {
 
         public Expression GetExpression(ICalculationContext ctx) {
             // Strict less-than: state equal to Dead fails.
-            var retval1 = Predicate.LessThan(ctx.GetExpression(_assetstate), StateCode.Dead);
+            var retval1 = Predicate.LessThan(ctx.GetExpression(_assetstate), (byte)AssetState.Dead);
 
             return retval1;
         }

@@ -32,7 +32,7 @@ namespace ElviRa.Domain.Calculations
             Predicate scopeChildrenExpression = Predicate.NotExists((SubqueryExpression) ctx.GetExpression(_children));
             Predicate childSchedule = Predicate.IsNull(ctx.GetExpression(_schedule));
             Predicate parentSchedule = Predicate.Equal(ctx.GetExpression(_parentSchedule), ctx.GetExpression(_schedule));
-            Predicate scopeIsNotClosed = Predicate.LessThan(ctx.GetExpression(_assetstate), (Expression) (byte) AssetLifecycle.Closed);
+            Predicate scopeIsNotClosed = Predicate.LessThan(ctx.GetExpression(_assetstate), (Expression) (byte) AssetState.Closed);
 
             // The scope must be open and have no live children, and its schedule must be unset or
             // equal to its parent's.

@@ -22,7 +22,7 @@ namespace ElviRa.Domain.Calculations {
             Expression GetBeginDate = ctx.GetExpression(_begindate);
             Expression GetEndDate = ctx.GetExpression(_enddate);
             // A null begin or end date gives a null duration.
-            return Expression.DateDiff(DatePart.Days, GetBeginDate, GetEndDate);
+            return Expression.DateDiff(DatePart.Day, GetBeginDate, GetEndDate);
         }
     }
 }

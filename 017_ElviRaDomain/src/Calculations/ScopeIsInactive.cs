@@ -18,7 +18,7 @@ namespace ElviRa.Domain.Calculations
 
 		public Expression GetExpression(ICalculationContext ctx) {
 			// Uses greater-or-equal so that Closed itself counts as inactive.
-			return Predicate.GreaterOrEqual(ctx.GetExpression(_assetstate), (Expression) AssetState.Closed);
+			return Predicate.GreaterOrEqual(ctx.GetExpression(_assetstate), (Expression)(byte)AssetState.Closed);
 		}
 	}
 }

@@ -30,12 +30,12 @@ namespace ElviRa.Domain.Calculations
             // or its parent scope is at least active but not closed.
 
             var isClosedPredicate = Predicate.Equal(ctx.GetExpression(_assetstate),
-                                                           (AssetState.Closed));
+                                                           ((byte)AssetState.Closed));
             // Despite its name this is true when there is no parent, so top-level scopes always
             // pass.
             var isParentNotNull = Predicate.IsNull(ctx.GetExpression(_parent));
-            var isParentActive = Predicate.And(new Predicate[]{Predicate.GreaterOrEqual(ctx.GetExpression(_parentassetstate),AssetState.Active),
-                Predicate.LessThan(ctx.GetExpression(_parentassetstate), AssetState.Closed )});
+            var isParentActive = Predicate.And(new Predicate[]{Predicate.GreaterOrEqual(ctx.GetExpression(_parentassetstate),(byte)AssetState.Active),
+                Predicate.LessThan(ctx.GetExpression(_parentassetstate), (byte)AssetState.Closed )});
 
             return Predicate.And(new Predicate[] { isClosedPredicate, Predicate.Or(new Predicate[] { isParentNotNull, isParentActive }) });
                                            

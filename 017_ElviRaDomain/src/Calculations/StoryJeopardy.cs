@@ -19,6 +19,15 @@ namespace ElviRa.Domain.Calculations
             get { return AttributeType.Numeric; }
         }
 
+        /// <summary>
+        /// With no attributes to read there is nothing to measure here, so the value is null;
+        /// the Jeopardy column works it out from the dependencies' timebox dates.
+        /// </summary>
+        public Expression GetExpression(ICalculationContext ctx)
+        {
+            return Expression.Null();
+        }
+
         #endregion
     }
 }

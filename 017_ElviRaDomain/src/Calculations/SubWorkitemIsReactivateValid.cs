@@ -24,8 +24,8 @@ namespace ElviRa.Domain.Calculations
             // A NULL parent state makes LessThan unknown, so a sub-item with no parent never
             // qualifies.
             return Predicate.And(
-                Predicate.LessThan(ctx.GetExpression(_parentassetstate), (Expression) (byte) AssetLifecycle.Closed),
-                Predicate.Equal(ctx.GetExpression(_assetstate), (Expression) (byte) AssetLifecycle.Closed));
+                Predicate.LessThan(ctx.GetExpression(_parentassetstate), (Expression) (byte) AssetState.Closed),
+                Predicate.Equal(ctx.GetExpression(_assetstate), (Expression) (byte) AssetState.Closed));
         }
     }
 }

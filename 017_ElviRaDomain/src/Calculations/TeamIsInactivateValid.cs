@@ -20,7 +20,7 @@ namespace ElviRa.Domain.Calculations
         public Expression GetExpression(ICalculationContext ctx)
         {
             // Any state other than Closed passes, including states ranked above Closed.
-            return Predicate.NotEqual(ctx.GetExpression(_assetstate), (Expression) (byte) AssetLifecycle.Closed);
+            return Predicate.NotEqual(ctx.GetExpression(_assetstate), (Expression) (byte) AssetState.Closed);
         }
     }
 }

@@ -21,7 +21,7 @@ namespace ElviRa.Domain.Calculations
         {
             // Closed and every state ranked above it count as inactive, unlike the equality checks
             // used elsewhere.
-            return Predicate.GreaterOrEqual(ctx.GetExpression(_assetstate), (Expression) (byte) AssetLifecycle.Closed);
+            return Predicate.GreaterOrEqual(ctx.GetExpression(_assetstate), (Expression) (byte) AssetState.Closed);
         }
     }
 }

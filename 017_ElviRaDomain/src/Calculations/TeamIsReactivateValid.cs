@@ -20,7 +20,7 @@ namespace ElviRa.Domain.Calculations
         public Expression GetExpression(ICalculationContext ctx)
         {
             // Exact equality: only a Closed team can be reactivated, not one in any later state.
-            return Predicate.Equal(ctx.GetExpression(_assetstate), (Expression) (byte) AssetLifecycle.Closed);
+            return Predicate.Equal(ctx.GetExpression(_assetstate), (Expression) (byte) AssetState.Closed);
         }
     }
 }

@@ -23,7 +23,7 @@ namespace ElviRa.Domain.Calculations {
             Expression end = ctx.GetExpression(_enddate);
 
             // Null begin or end yields null.
-            return Expression.DateDiff(DatePart.Days, begin, end);
+            return Expression.DateDiff(DatePart.Day, begin, end);
         }
     }
 }

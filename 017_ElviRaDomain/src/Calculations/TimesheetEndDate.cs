@@ -27,7 +27,7 @@ namespace ElviRa.Domain.Calculations {
         /// </summary>
         public static Expression GetEndDateExpression(Expression beginDateExpr) {
             // running add of 6 days only works if timesheet is based on a week, potential breaking point.
-            return Expression.DateAdd(DatePart.Days, 6, beginDateExpr);
+            return Expression.DateAdd(DatePart.Day, 6, beginDateExpr);
         }
     }
 }

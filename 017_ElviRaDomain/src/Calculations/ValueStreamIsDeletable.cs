@@ -23,7 +23,7 @@ namespace ElviRa.Domain.Calculations {
         }
 
         public Expression GetExpression(ICalculationContext ctx) {
-            return Predicate.And(ctx.GetExpression(_canUpdate), Predicate.NotExists(ctx.GetExpression(_releases)));
+            return Predicate.And(ctx.GetExpression(_canUpdate), Predicate.NotExists((SubqueryExpression)ctx.GetExpression(_releases)));
         }
     }
 }

@@ -15,7 +15,7 @@ namespace ElviRa.Domain.Calculations
 		IAttributeDefinition detailestimate;
 		IAttributeDefinition todo;
 
-		public AttributeType ResultType { get { return AttributeType.NumericSingle; } }
+		public AttributeType ResultType { get { return AttributeType.Numeric; } }
 		public void Initialize(IMetaModel meta, IAssetType assetType, string initializer) 
 		{
 			detailestimate = assetType.GetAttributeDefinition("DetailEstimate");

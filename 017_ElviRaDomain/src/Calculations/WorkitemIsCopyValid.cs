@@ -33,14 +33,14 @@ namespace ElviRa.Domain.Calculations
 			return Predicate.And(
 					Predicate.IsNot(ctx.GetExpression(_timeboxstatecode), TimeboxStateList.ClosedKeyExpression),
 					Predicate.Or(
-						Predicate.LessThan(ctx.GetExpression(_parentstate), (Expression) AssetState.Closed),
+						Predicate.LessThan(ctx.GetExpression(_parentstate), (Expression)(byte)AssetState.Closed),
 						Predicate.IsNull(ctx.GetExpression(_parentstate)),
-						Predicate.Equal(ctx.GetExpression(_parentstate), (Expression) AssetState.Template)),
+						Predicate.Equal(ctx.GetExpression(_parentstate), (Expression)(byte)AssetState.Template)),
 					Predicate.Or(
-						Predicate.LessThan(ctx.GetExpression(_superstate), (Expression) AssetState.Closed),
+						Predicate.LessThan(ctx.GetExpression(_superstate), (Expression)(byte)AssetState.Closed),
 						Predicate.IsNull(ctx.GetExpression(_superstate)),
-						Predicate.Equal(ctx.GetExpression(_superstate), (Expression) AssetState.Template)),
-					Predicate.LessThan(ctx.GetExpression(_scopestate), (Expression) AssetState.Closed));
+						Predicate.Equal(ctx.GetExpression(_superstate), (Expression)(byte)AssetState.Template)),
+					Predicate.LessThan(ctx.GetExpression(_scopestate), (Expression)(byte)AssetState.Closed));
 		}
 	}
 }

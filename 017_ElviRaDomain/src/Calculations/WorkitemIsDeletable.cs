@@ -13,8 +13,8 @@ namespace ElviRa.Domain.Calculations
 		private IAttributeDefinition _canupdate;
 		private IAttributeDefinition _assetstate;
 		private IAttributeDefinition _subitems;
-		private readonly Expression _closed = (Expression) AssetState.Closed;
-		private readonly Expression _deleted = (Expression) AssetState.Deleted;
+		private readonly Expression _closed = (Expression)(byte)AssetState.Closed;
+		private readonly Expression _deleted = (Expression)(byte)AssetState.Deleted;
 
 		public void Initialize(IMetaModel meta, IAssetType assetType, string initializer) {
 			_scopestate = assetType.GetAttributeDefinition("Scope.AssetState");
@@ -36,7 +36,7 @@ namespace ElviRa.Domain.Calculations
 					Predicate.IsNot(ctx.GetExpression(_timeboxstatecode), TimeboxStateList.ClosedKeyExpression),
 					Predicate.OfExpression(ctx.GetExpression(_canupdate)),
 					Predicate.NotExists((SubqueryExpression) ctx.GetExpression(_subitems)),
-					Predicate.Or(Predicate.LessThan(assetstate, _closed), Predicate.Equal(assetstate, (Expression) AssetState.Template)));
+					Predicate.Or(Predicate.LessThan(assetstate, _closed), Predicate.Equal(assetstate, (Expression)(byte)AssetState.Template)));
 		}
 	}
 }

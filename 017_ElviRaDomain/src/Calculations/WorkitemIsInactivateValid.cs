@@ -5,7 +5,7 @@ namespace ElviRa.Domain.Calculations
 {
     public class WorkitemIsInactivateValid : IAttributeCalculation
     {
-        private readonly Expression _closed = (Expression) (byte) AssetLifecycle.Closed;
+        private readonly Expression _closed = (Expression) (byte) AssetState.Closed;
         /// <summary>
         /// Fixed-length ANSI literals match the stored asset type names for comparison.
         /// </summary>

@@ -23,7 +23,7 @@ namespace ElviRa.Domain.Calculations {
             // A workitem with no children passes only if the @And aggregate treats an empty set as
             // true.
             return Predicate.And(
-                Predicate.LessThan(ctx.GetExpression(_assetstate), StateCode.Dead),
+                Predicate.LessThan(ctx.GetExpression(_assetstate), (byte)AssetState.Dead),
                 Predicate.OfExpression(ctx.GetExpression(_canUpdateChildren)));
         }
     }

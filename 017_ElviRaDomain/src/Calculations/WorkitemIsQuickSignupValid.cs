@@ -20,7 +20,7 @@ namespace ElviRa.Domain.Calculations
         public Expression GetExpression(ICalculationContext ctx)
         {
             // Quick signup is allowed only while the state ranks below Closed.
-            return ctx.GetExpression(_assetState) < (Expression) (byte) AssetLifecycle.Closed;
+            return ctx.GetExpression(_assetState) < (Expression) (byte) AssetState.Closed;
         }
     }
 }

@@ -85,12 +85,12 @@ namespace ElviRa.Domain.CapacityPlanning
             query.Selection.Add(timeboxAttribute);
             query.Selection.Add(memberAttribute);
             
-            query.Filter2.AddOperatorTerm(FilterTermBase.Op.Equal, true, scopeAttribute, _scopeOid);
-            query.Filter2.AddOperatorTerm(FilterTermBase.Op.Equal, true, timeboxAttribute, timeboxOids);
+            query.Filter2.AddOperatorTerm(OpType.Equal, true, scopeAttribute, _scopeOid);
+            query.Filter2.AddOperatorTerm(OpType.Equal, true, timeboxAttribute, timeboxOids);
             if (memberLabelFilterOids != null)
             {
                 // Applied only when labels are given; a null filter keeps every member's capacity.
-                query.Filter2.AddOperatorTerm(FilterTermBase.Op.Equal, true, memberLabelsAttribute, memberLabelFilterOids);
+                query.Filter2.AddOperatorTerm(OpType.Equal, true, memberLabelsAttribute, memberLabelFilterOids);
             }
             
             var capacityAssets = _dataRetriever.Retrieve(query).Assets;
@@ -142,7 +142,7 @@ namespace ElviRa.Domain.CapacityPlanning
             }
             query.Selection.Add(memberType.NameAttribute);
             query.Selection.Add(memberType.GetAttributeDefinition("IsInactive"));
-            query.OrderBy = query.OrderBy.MajorSort(memberType.NameAttribute, ElviRa.Model.OrderBy.Order.Ascending);
+            query.OrderBy = query.OrderBy.MajorSort(memberType.NameAttribute, Order.Ascending);
             var memberAssets = _dataRetriever.Retrieve(query).Assets;
             return ToMemberList(memberAssets);
         }
@@ -217,7 +217,7 @@ namespace ElviRa.Domain.CapacityPlanning
             }
             query.Selection.Add(memberType.NameAttribute);
             query.Selection.Add(memberType.GetAttributeDefinition("IsInactive"));
-            query.OrderBy = query.OrderBy.MajorSort(memberType.NameAttribute, ElviRa.Model.OrderBy.Order.Ascending);
+            query.OrderBy = query.OrderBy.MajorSort(memberType.NameAttribute, Order.Ascending);
 
             var memberAssets = _dataRetriever.Retrieve(query).Assets;
             return ToMemberList(memberAssets);
@@ -256,16 +256,16 @@ namespace ElviRa.Domain.CapacityPlanning
             var capacitiesAttribute = teamType.GetAttributeDefinition(capacitiesInActiveScope);
 
             var query = new Query2(teamType);
-            query.OrderBy = query.OrderBy.MajorSort(teamType.DefaultOrderByAttribute, ElviRa.Model.OrderBy.Order.Ascending);
+            query.OrderBy = query.OrderBy.MajorSort(teamType.DefaultOrderByAttribute, Order.Ascending);
             var term = query.Filter2.And();
             if (planIncludes == PlanIncludes.ActiveMembersOnly)
             {
-                term.AddOperatorTerm(FilterTermBase.Op.Equal, false, assetStateAttribute, AssetState.Closed);
+                term.AddOperatorTerm(OpType.Equal, false, assetStateAttribute, AssetState.Closed);
             }
 
             if (memberLabelFilterOids != null)
             {
-                term.AddOperatorTerm(FilterTermBase.Op.Equal, true, workitemsMemberLabelsAttribute, memberLabelFilterOids);
+                term.AddOperatorTerm(OpType.Equal, true, workitemsMemberLabelsAttribute, memberLabelFilterOids);
             }
             
             // This Or sits inside the And, so the state and label terms still apply to both

@@ -100,8 +100,8 @@ namespace ElviRa.Domain.CapacityPlanning
             timeboxQuery.Selection.Add(nameAttribute);
             timeboxQuery.Selection.Add(endDateAttribute);
             timeboxQuery.Selection.Add(beginDateAttribute);
-            timeboxQuery.Filter2.AddOperatorTerm(FilterTermBase.Op.Equal, true, scopedAttribute, _scopeOid);
-            timeboxQuery.OrderBy = timeboxQuery.OrderBy.MajorSort(endDateAttribute, ElviRa.Model.OrderBy.Order.Ascending);
+            timeboxQuery.Filter2.AddOperatorTerm(OpType.Equal, true, scopedAttribute, _scopeOid);
+            timeboxQuery.OrderBy = timeboxQuery.OrderBy.MajorSort(endDateAttribute, Order.Ascending);
             
             var timeboxAssets = _dataRetriever.Retrieve(timeboxQuery).Assets;
 

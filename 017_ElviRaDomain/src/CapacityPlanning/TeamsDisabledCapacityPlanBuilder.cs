@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ElviRa.Meta;
-using Attribute = ElviRa.Domain.Attribute;
+using Attribute = ElviRa.Attribute;
 
 namespace ElviRa.Domain.CapacityPlanning
 {

@@ -1,7 +1,6 @@
 using System;
 using ElviRa.Contract.Domain.Events;
 using ElviRa.Data;
-using ElviRa.CodeHelpers;
 using ElviRa.Infrastructure.Messaging;
 
 namespace ElviRa.Domain.Eventing {

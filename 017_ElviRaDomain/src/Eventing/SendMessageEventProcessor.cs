@@ -1,5 +1,4 @@
 using ElviRa.Data;
-using ElviRa.CodeHelpers;
 using ElviRa.Meta;
 
 namespace ElviRa.Domain.Eventing {
@@ -38,7 +37,7 @@ namespace ElviRa.Domain.Eventing {
 
 			// The message is saved first because Send needs its persisted oid.
 			svc.Save(messageAsset);
-			svc.Execute(messageType.GetOperation("Send"), messageAsset.Oid.Momentless);
+			svc.Execute(messageType.GetOperation("Send"), messageAsset.Oid.Momentless, null, null);
 		}
 
 		/// <summary>

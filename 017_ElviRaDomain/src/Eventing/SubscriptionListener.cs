@@ -72,7 +72,7 @@ namespace ElviRa.Domain.Eventing
             if (current == null) return;
             Asset previous = null;
             // Creation events have no earlier version, so previous stays null.
-            if (eventDefinition.Type != EventDefinitionType.Creation) {
+            if (eventDefinition.Type != EventDefinitionType.AssetCreated) {
                 previous = GetAsset(assetOid.AsOf(entry.PreviousAudit), instigator, relevantAttribute,
                     new Subscription[0], new AttributeSelection());
             }

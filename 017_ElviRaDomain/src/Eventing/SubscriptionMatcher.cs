@@ -32,8 +32,8 @@ namespace ElviRa.Domain.Eventing {
 		private static IDictionary<IAttributeDefinition, IList> MakeAssetBag(Asset asset, Asset oldAsset, IEventDefinition eventDefinition) {
 			// Only attribute events carry a relevant attribute; for other event types no old
 			// values are merged in.
-			var relevantAttribute = eventDefinition.Type == EventDefinitionType.Attribute ?
-				((IAttributeEventDefinition) eventDefinition).RelevantAttribute : null;
+			var relevantAttribute = eventDefinition is IAttributeEventDefinition attributeEvent ?
+				attributeEvent.RelevantAttribute : null;
 			var map = new Dictionary<IAttributeDefinition, IList>();
 			foreach(var attribute in asset.Attributes) {
 				IList values = attribute.Values;

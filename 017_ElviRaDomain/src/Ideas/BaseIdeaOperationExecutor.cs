@@ -11,6 +11,7 @@ namespace ElviRa.Domain.Ideas
     public abstract partial class BaseIdeaOperationExecutor : IOperationExecutor
     {
         private readonly IdeaMetaModel _metaModel;
+        private readonly IdeaAssetType _assetType;
 
         protected BaseIdeaOperationExecutor(IdeaMetaModel metaModel, IdeaAssetType assetType)
         {

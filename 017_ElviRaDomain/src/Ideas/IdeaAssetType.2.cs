@@ -21,6 +21,15 @@ namespace ElviRa.Domain.Ideas
 
     Dictionary<string, IOperation> _operations = new Dictionary<string, IOperation>();
 
+    private readonly IMetaModel _metaModel;
+    private readonly string _nameDef;
+    private readonly string _descriptionDef;
+    private readonly string _defaultOrderByDef;
+    private readonly string _baseType;
+    private readonly ISaveAsset _saver;
+
+    public string Token { get; }
+
 
 
     /// <summary>
@@ -500,6 +509,39 @@ namespace ElviRa.Domain.Ideas
     {
 
       get { return null; }
+
+    }
+
+
+
+    /// <summary>
+    /// Ideas types raise no events and have no primary relations.
+    /// </summary>
+    public IEventDefinition GetEventDefinition(string name)
+
+    {
+
+      throw new MetaException(string.Format("Unknown EventDefinition '{0}.{1}'", Token, name));
+
+    }
+
+
+
+    public IEventDefinition ChangedEvent
+
+    {
+
+      get { return null; }
+
+    }
+
+
+
+    public IAttributeDefinition PrimaryRelation(IAssetType relatedtype)
+
+    {
+
+      return null;
 
     }
 

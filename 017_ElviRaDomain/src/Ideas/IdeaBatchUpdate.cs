@@ -8,6 +8,8 @@ namespace ElviRa.Domain.Ideas {
         protected readonly IDictionary<IAttributeDefinition, object> _newValues;
         private int _savedId;
 
+        protected IdeaAssetType AssetType { get; }
+
         protected abstract ISaveContext CreateSaveContext(IdeasUserInfo ideasUserInfo);
 
         protected IdeaBatchUpdateBase(IdeaAssetType assetType) {

@@ -10,7 +10,7 @@ namespace ElviRa.Domain.Ideas {
         private readonly Func<IdeaSelectContext, object> _calculation;
         private readonly string _neededSelectionToken;
 
-        internal IdeaCalculatedAttributeDefinition(IdeaMetaModel metaModel, IdeaAssetType assetType, string name, ElviRa.Meta.AttributeType attributeType, Func<IdeaSelectContext, object> calculation, string neededSelectionToken) : base(metaModel, assetType, name, attributeType, true, false, false, false, name) {
+        internal IdeaCalculatedAttributeDefinition(IdeaMetaModel metaModel, IdeaAssetType assetType, string name, AttributeType attributeType, Func<IdeaSelectContext, object> calculation, string neededSelectionToken = null) : base(metaModel, assetType, name, attributeType, true, false, false, false, name) {
             _calculation = calculation;
             _neededSelectionToken = neededSelectionToken;
         }
@@ -19,8 +19,8 @@ namespace ElviRa.Domain.Ideas {
             return _calculation(ctx);
         }
 
-        public ElviRa.Contract.AttributeSelection GetNeededAttributes() {
-            return new ElviRa.Contract.AttributeSelection(_neededSelectionToken, AssetType);
+        public AttributeSelection GetNeededAttributes() {
+            return new AttributeSelection(_neededSelectionToken, AssetType);
         }
     }
 }

@@ -146,7 +146,7 @@ namespace ElviRa.Domain.Ideas {
             }
 
             private string EmptySet() {
-                return AttributeDefinition.AttributeType != Meta.AttributeType.Relation
+                return AttributeDefinition.AttributeType != AttributeType.Relation
                            ? BuildToken(DB.Null) + " and " + BuildToken(string.Empty) : BuildToken(ElviRa.Oid.Null);
             }
 
@@ -165,9 +165,9 @@ namespace ElviRa.Domain.Ideas {
                 switch(Op) {
                     case OpType.Equal:
                         return Polarity ? "=" : "!=";
-                    case OpType.GreaterThan:
+                    case OpType.Greater:
                         return Polarity ? ">" : "<=";
-                    case OpType.LessThan:
+                    case OpType.Less:
                         return Polarity ? "<" : ">=";
                 }
                 throw new NotSupportedException();

@@ -11,12 +11,12 @@ namespace ElviRa.Domain.Ideas {
         private readonly IdeaUtcDateAttributeDefinition utcAttribute;
         private readonly AttributeSelection neededAttributes;
 
-        internal IdeaLocalDateAttributeDefinition(IdeaMetaModel metaModel, IdeaAssetType assetType, string name, IdeaUtcDateAttributeDefinition utcAttribute) : base(metaModel, assetType, name, ElviRa.Meta.AttributeType.DateTime, true, false, false, false, name) {
+        internal IdeaLocalDateAttributeDefinition(IdeaMetaModel metaModel, IdeaAssetType assetType, string name, IdeaUtcDateAttributeDefinition utcAttribute) : base(metaModel, assetType, name, AttributeType.Date, true, false, false, false, name) {
             // The time zone is captured when the definition is built. A later zone change on the
             // metamodel does not affect this instance.
             toLocal = new UTCToLocal(metaModel.CurrentTimeZone);
             this.utcAttribute = utcAttribute;
-            neededAttributes = new AttributeSelection(utcAttribute);
+            neededAttributes = new AttributeSelection { utcAttribute };
         }
 
         internal override object SelectValue(IdeaSelectContext context) {

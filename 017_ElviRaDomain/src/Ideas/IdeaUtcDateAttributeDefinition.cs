@@ -5,7 +5,7 @@ using ElviRa.Meta;
 namespace ElviRa.Domain.Ideas {
     public class IdeaUtcDateAttributeDefinition : IdeaAttributeDefinition {
 
-        internal IdeaUtcDateAttributeDefinition(IdeaMetaModel metaModel, IdeaAssetType assetType, string name) : base(metaModel, assetType, name, AttributeType.DateTime, true, false, false, false, name) {
+        internal IdeaUtcDateAttributeDefinition(IdeaMetaModel metaModel, IdeaAssetType assetType, string name) : base(metaModel, assetType, name, AttributeType.Date, true, false, false, false, name) {
         }
 
         /// <summary>

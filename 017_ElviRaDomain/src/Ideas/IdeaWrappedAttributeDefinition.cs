@@ -4,7 +4,7 @@ namespace ElviRa.Domain.Ideas {
     public class IdeaWrappedAttributeDefinition : IdeaAttributeDefinition {
         private readonly Func<IdeaSelectContext, object, object> _wrapper;
 
-        internal IdeaWrappedAttributeDefinition(IdeaMetaModel metaModel, IdeaAssetType assetType, string name, ElviRa.Meta.AttributeType attributeType, Func<IdeaSelectContext, object, object> wrapper) : base(metaModel, assetType, name, attributeType, true, false, false, false, name) {
+        internal IdeaWrappedAttributeDefinition(IdeaMetaModel metaModel, IdeaAssetType assetType, string name, AttributeType attributeType, Func<IdeaSelectContext, object, object> wrapper) : base(metaModel, assetType, name, attributeType, true, false, false, false, name) {
             _wrapper = wrapper;
         }
 

@@ -30,9 +30,9 @@ namespace ElviRa.Domain.Ideas
             writer.SetBool("Innovations.Enabled", IsEnabled);
             writer.SetString(INNOVATIONS_URL_KEY, Url);
             writer.SetEncryptedString(INNOVATIONS_ACTIVATION_CODE_KEY, Secret);
-            // Always writes Rijndael as the crypto type, so the next read decrypts the code that
+            // Always writes AES as the crypto type, so the next read decrypts the code that
             // way.
-            writer.SetInt(INNOVATIONS_ACTIVATION_CODE_CRYPTO_KEY, (int) CryptoType.Rijndael);
+            writer.SetInt(INNOVATIONS_ACTIVATION_CODE_CRYPTO_KEY, (int) CryptoType.AES);
             return this;
         }
     }

@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ElviRa.Contract;
-using ElviRa.Extensions;
+using static ElviRa.Extensions;
 using ElviRa.Utility.Extensions;
 using ElviRa.Meta;
-using ElviRa.Services;
+using static ElviRa.Services;
 
 namespace ElviRa.Domain.Initializers {
     /// <summary>

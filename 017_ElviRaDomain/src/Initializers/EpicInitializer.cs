@@ -1,8 +1,8 @@
 using System;
 using System.Linq;
-using ElviRa.Field;
 using ElviRa.Meta;
-using ElviRa.Services;
+using static ElviRa.Extensions;
+using static ElviRa.Services;
 using ElviRa.Utility.Extensions;
 
 namespace ElviRa.Domain.Initializers

@@ -1,7 +1,6 @@
 using System.Linq;
-using ElviRa.Field;
 using ElviRa.Meta;
-using ElviRa.Services;
+using static ElviRa.Services;
 
 namespace ElviRa.Domain.Initializers {
     public class ExternalActionInitializer : IAssetInitializer {

@@ -1,6 +1,6 @@
 using System;
 using ElviRa.Meta;
-using ElviRa.Services;
+using static ElviRa.Services;
 
 namespace ElviRa.Domain.Initializers
 {

@@ -1,7 +1,7 @@
 using System.Linq;
 using ElviRa.Domain.Enumerations;
 using ElviRa.Meta;
-using ElviRa.Services;
+using static ElviRa.Services;
 using ElviRa.Utility;
 
 namespace ElviRa.Domain.Initializers

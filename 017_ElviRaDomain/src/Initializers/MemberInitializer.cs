@@ -1,5 +1,5 @@
 using System;
-using ElviRa.Extensions;
+using static ElviRa.Extensions;
 using ElviRa.Licensing;
 using ElviRa.Licensing.Managers;
 using ElviRa.Meta;
@@ -14,7 +14,7 @@ namespace ElviRa.Domain.Initializers {
 				var roleType = meta.GetAssetType("Role");
 				// The configured default role name wins; the literal is used only when the setting
 				// returns null.
-				var defaultRoleName = LicensingSettings.GetConfigurationValue(ConfigurationKey.DefaultMemberRole) ?? "Role.Name'Team Lead";
+				var defaultRoleName = LicensingSettings.GetConfigurationValue(ConfigurationKey.DefaultDefaultRole) ?? "Role.Name'Team Lead";
 
 				var query = new Query2(roleType);
 				query.Filter.Include(roleType.NameAttribute, defaultRoleName);

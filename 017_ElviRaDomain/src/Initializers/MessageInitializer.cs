@@ -1,5 +1,5 @@
 using System;
-using ElviRa.Extensions;
+using static ElviRa.Extensions;
 using ElviRa.Meta;
 namespace ElviRa.Domain.Initializers {
 	public class MessageInitializer : IAssetInitializer {

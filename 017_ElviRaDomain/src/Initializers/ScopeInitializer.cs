@@ -23,7 +23,7 @@ namespace ElviRa.Domain.Initializers {
 				var planningLevelAttribute = meta.GetAttributeDefinition("Scope.PlanningLevel");
 				// Schedules are copied only when the estimation delivery path setting is
 				// non-empty.
-				bool useSchedules = !string.IsNullOrEmpty(LicensingSettings.GetConfigurationValue(ConfigurationKey.EstimationDeliveryPath));
+				bool useSchedules = !string.IsNullOrEmpty(LicensingSettings.GetConfigurationValue(ConfigurationKey.DefaultScopeScheduleRelation));
 
 				var query = new Query2(context);
 				query.Selection.Add(endAttribute);
@@ -81,7 +81,7 @@ namespace ElviRa.Domain.Initializers {
 			var planningLevelType = meta.GetAssetType("PlanningLevel");
 			var sortedQuery = new Query2(planningLevelType);
 			var defaultOrderBy = planningLevelType.DefaultOrderByAttribute;
-			sortedQuery.OrderBy = sortedQuery.OrderBy.MajorSort(defaultOrderBy, OrderBy.Order.Ascending);
+			sortedQuery.OrderBy = sortedQuery.OrderBy.MajorSort(defaultOrderBy, Order.Ascending);
 			sortedQuery.Filter.Exclude(planningLevelType.GetAttributeDefinition("AssetState"), AssetState.Closed);
 			var planningLevels = services.Retrieve(sortedQuery).Assets;
 			// IndexOf is -1 when the parent's level is closed or absent, so the child gets the

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ElviRa.Extensions;
+using static ElviRa.Extensions;
 using ElviRa.Meta;
 using ElviRa.Utility.Extensions;
 namespace ElviRa.Domain.Initializers {
@@ -224,7 +224,7 @@ namespace ElviRa.Domain.Initializers {
 					scopeQuery.Filter.Include(scopeType.GetAttributeDefinition("Schedule"), schedule);
 				}
 
-				scopeQuery.OrderBy = scopeQuery.OrderBy.MajorSort(scopeType.GetAttributeDefinition(dateAttrName), OrderBy.Order.Ascending);
+				scopeQuery.OrderBy = scopeQuery.OrderBy.MajorSort(scopeType.GetAttributeDefinition(dateAttrName), Order.Ascending);
 				var filteredScopes = svc.Retrieve(scopeQuery).Assets.AsOidCollection();
 				// The room's own scope is preferred when it passes the filters; otherwise the
 				// first by name. First throws when no open scope matches.

@@ -76,7 +76,7 @@ namespace ElviRa.Domain.Initializers {
                 IAttributeDefinition stateCodeAttr = meta.GetAttributeDefinition("State.Code");
                 IAttributeDefinition timeboxStateAttr = meta.GetAttributeDefinition("Timebox.State");
                 // A missing or empty configuration value falls back to the "FUTR" state code.
-                var defaultState = LicensingSettings.GetConfigurationValue(ConfigurationKey.DefaultTimeboxState);
+                var defaultState = LicensingSettings.GetConfigurationValue(ConfigurationKey.DefaultIterationStateCode);
                 if(string.IsNullOrEmpty(defaultState)) {
                     defaultState = "FUTR";
                 }

@@ -1,8 +1,6 @@
 using System.Collections;
-using ElviRa.Field;
 using ElviRa.Meta;
-using ElviRa.Services;
-using ElviRa.Services.Operation;
+using static ElviRa.Services;
 
 namespace ElviRa.Domain.Operations
 { 
@@ -16,7 +14,7 @@ namespace ElviRa.Domain.Operations
         {
             // One batch saves the epic and the edited story together, so neither change is kept
             // without the other.
-            var assetSaver = svc.SaveBatch(SaveReason.ItemsAdded, changeComment);
+            var assetSaver = svc.SaveBatch(SaveReason.BreakdownWorkitem, changeComment);
 
             // The new epic is initialized from the story oid, which fills its request and idea
             // relations before they are read below.

@@ -1,5 +1,5 @@
 using ElviRa.Meta;
-using ElviRa.Services;
+using static ElviRa.Services;
 
 namespace ElviRa.Domain.Operations {
 	public abstract class BudgetOperation : BaseOperationExecutor {
@@ -20,7 +20,7 @@ namespace ElviRa.Domain.Operations {
 	/// </summary>
 	public class InactivateBudget : BudgetOperation {
 		public override object Execute(Oid oid, System.Collections.IDictionary args, IServices svc, string changeComment) {
-			return SetState(BudgetState.Closed, oid, svc, MetaModel, changeComment);
+			return SetState(BudgetState.Inactive, oid, svc, MetaModel, changeComment);
 		}
 	}
 

@@ -4,13 +4,13 @@ namespace ElviRa.Domain.Operations {
 	/// participant. Callers must save them.
 	/// </summary>
 	public static class ConversationOperationHelper {
-		internal static StandardAsset Join(Oid oid, ElviRa.Services.IServices services) {
+		internal static StandardAsset Join(Oid oid, IServices services) {
 			var join = new StandardAsset(oid);
 			join.AddAttributeValue("Participants", services.LoggedIn);
 
 			return join;
 		}
-		internal static StandardAsset Leave(Oid oid, ElviRa.Services.IServices services) {
+		internal static StandardAsset Leave(Oid oid, IServices services) {
 			var leave = new StandardAsset(oid);
 			leave.RemoveAttributeValue("Participants", services.LoggedIn);
 

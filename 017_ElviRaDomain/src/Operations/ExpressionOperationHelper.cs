@@ -1,4 +1,4 @@
-using ElviRa.Services;
+using static ElviRa.Services;
 
 namespace ElviRa.Domain.Operations {
 	public static class ExpressionOperationHelper {

@@ -7,7 +7,7 @@ namespace ElviRa.Domain.Operations
         /// <summary>
         /// This copier produces a child epic rather than a plain duplicate.
         /// </summary>
-        private ElviRa.Domain.Operations.AssetCopier _copier = new ElviRa.Domain.Operations.SubEpicGenerator();
+        private AssetCopier _copier = new SubEpicGenerator();
 
         public override object Execute(Oid oid, System.Collections.IDictionary args, IServices svc, string changeComment) {
             return _copier.CopyAsset(oid, svc, MetaModel, changeComment);

@@ -1,4 +1,5 @@
 using ElviRa.Meta;
+using static ElviRa.Services;
 
 namespace ElviRa.Domain.Operations
 {
@@ -12,7 +13,7 @@ namespace ElviRa.Domain.Operations
             IAttributeDefinition agilitobjectivesStateAttributeDefinition = meta.GetAttributeDefinition("Goal.AssetState");
             Asset agilitobjectiveAsset = new StandardAsset(oid);
             agilitobjectiveAsset.SetCalculatedAttribute(agilitobjectivesStateAttributeDefinition, state);
-            return svc.Save(agilitobjectiveAsset, SaveReason.AssetExternalReference, changeComment);
+            return svc.Save(agilitobjectiveAsset, SaveReason.ExecuteOperation, changeComment);
         }
     }
 
@@ -20,7 +21,7 @@ namespace ElviRa.Domain.Operations
     {
         public override object Execute(Oid oid, System.Collections.IDictionary args, IServices svc, string changeComment)
         {
-            return GoalOperation.SetState(GoalState.Deleted, oid, svc, MetaModel, changeComment);
+            return GoalOperation.SetState(GoalState.Inactive, oid, svc, MetaModel, changeComment);
         }
     }
     public class ReactivateGoal : GoalOperation

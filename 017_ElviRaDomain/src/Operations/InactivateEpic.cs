@@ -1,4 +1,5 @@
 using ElviRa.Meta;
+using static ElviRa.Services;
 
 namespace ElviRa.Domain.Operations
 {
@@ -7,8 +8,8 @@ namespace ElviRa.Domain.Operations
         public override object Execute(Oid oid, System.Collections.IDictionary args, IServices svc, string changeComment) {
             Asset epicAsset = new StandardAsset(oid);
             // Inactivating an epic sets it to Deleted, not Closed.
-            epicAsset.SetCalculatedAttribute(MetaModel.GetAttributeDefinition("Epic.AssetState"), WorkitemState.Deleted);
-            return svc.Save(epicAsset, SaveReason.AssetExternalReference, changeComment);
+            epicAsset.SetCalculatedAttribute(MetaModel.GetAttributeDefinition("Epic.AssetState"), AssetState.Deleted);
+            return svc.Save(epicAsset, SaveReason.ExecuteOperation, changeComment);
         }
     }
 }

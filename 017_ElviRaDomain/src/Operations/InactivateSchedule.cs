@@ -1,4 +1,5 @@
 using ElviRa.Meta;
+using static ElviRa.Services;
 
 namespace ElviRa.Domain.Operations
 {
@@ -10,7 +11,7 @@ namespace ElviRa.Domain.Operations
             // Sets the state directly on a new asset, so no read is needed; only the state
             // changes.
             scheduleAsset.SetCalculatedAttribute(assetStateAttributeDefinition, AssetState.Closed);
-            return svc.Save(scheduleAsset, SaveReason.AssetExternalReference, changeComment);
+            return svc.Save(scheduleAsset, SaveReason.ExecuteOperation, changeComment);
         }
     }
 }

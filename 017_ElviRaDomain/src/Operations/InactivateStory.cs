@@ -1,7 +1,6 @@
 using System.Collections;
 using ElviRa.Meta;
-using ElviRa.Services;
-using ElviRa.Services.Operation;
+using static ElviRa.Services;
 
 namespace ElviRa.Domain.Operations
 {
@@ -16,9 +15,9 @@ namespace ElviRa.Domain.Operations
             IAttributeDefinition assetState = MetaModel.GetAttributeDefinition("Story.AssetState");
 
             var asset = new StandardAsset(oid);
-            asset.SetCalculatedAttribute(assetState, WorkitemState.Dead);
+            asset.SetCalculatedAttribute(assetState, AssetState.Dead);
 
-            return svc.Save(asset, SaveReason.AssetChanged, changeComment);
+            return svc.Save(asset, SaveReason.ExecuteOperation, changeComment);
         }
     }
 }

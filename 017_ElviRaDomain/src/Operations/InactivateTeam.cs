@@ -1,7 +1,6 @@
 using System.Collections;
 using ElviRa.Meta;
-using ElviRa.Services;
-using ElviRa.Services.Operation;
+using static ElviRa.Services;
 
 namespace ElviRa.Domain.Operations
 {
@@ -17,7 +16,7 @@ namespace ElviRa.Domain.Operations
             var asset = new StandardAsset(oid);
             asset.SetCalculatedAttribute(assetState, AssetState.Dead);
 
-            return svc.Save(asset, SaveReason.AssetChanged, changeComment);
+            return svc.Save(asset, SaveReason.ExecuteOperation, changeComment);
         }
     }
 }

@@ -15,8 +15,8 @@ namespace ElviRa.Domain.Operations {
 	/// </summary>
 	public class MemberAssignToScopeWithRole : ParameterizedOperationExecutor<AssignToScopeWithRoleParameters> {
 		public override object Execute(Oid oid, AssignToScopeWithRoleParameters args, IServices svc, string changeComment) {
-			ElviRa.ServiceLocator.ISecurityProvider provider = Locator.Resolve<ISecurityProvider>();
-			provider.SetRole(oid, args.Scope, new ElviRa.Contract.Role(args.Role, args.IsOwner));
+			ISecurityProvider provider = Locator.Resolve<ISecurityProvider>();
+			provider.SetRole(oid, args.Scope, new Role(args.Role, args.IsOwner));
 
 			// Returns true whenever SetRole does not throw.
 			return true;

@@ -1,4 +1,5 @@
 using ElviRa.Meta;
+using static ElviRa.Services;
 
 namespace ElviRa.Domain.Operations
 {
@@ -12,7 +13,7 @@ namespace ElviRa.Domain.Operations
             IAttributeDefinition subStateAttributeDefinition = oid.AssetType.GetAttributeDefinition("SubState");
             Asset messageAsset = new StandardAsset(oid);
             messageAsset.SetCalculatedAttribute(subStateAttributeDefinition, state);
-            return svc.Save(messageAsset, SaveReason.AssetExternalReference, changeComment);
+            return svc.Save(messageAsset, SaveReason.ExecuteOperation, changeComment);
         }
         /// <summary>
         /// The attribute comes from the oid's own type, so any type with AssetState works here.
@@ -21,7 +22,7 @@ namespace ElviRa.Domain.Operations
             IAttributeDefinition assetStateAttributeDefinition = oid.AssetType.GetAttributeDefinition("AssetState");
             Asset messageAsset = new StandardAsset(oid);
             messageAsset.SetCalculatedAttribute(assetStateAttributeDefinition, state);
-            return svc.Save(messageAsset, SaveReason.AssetExternalReference, changeComment);
+            return svc.Save(messageAsset, SaveReason.ExecuteOperation, changeComment);
         }
     }
     /// <summary>

@@ -1,3 +1,5 @@
+using static ElviRa.Services;
+
 namespace ElviRa.Domain.Operations
 {
     /// <summary>
@@ -14,7 +16,7 @@ namespace ElviRa.Domain.Operations
         }
 
         public void CreateReceiptsFor(Oid messageOid, OidCollection messageRecipients, IServices services) {
-            IBatchSave batchSave = services.SaveBatch(SaveReason.AssetExternalReference, null);
+            IBatchSave batchSave = services.SaveBatch(SaveReason.ExecuteOperation, null);
             foreach (Oid recipientOid in messageRecipients) {
                 Asset receipt = services.GetNewAsset(_receiptType, messageOid);
                 receipt.SetAttributeValue(_receiptRecipientAttdef, recipientOid);

@@ -18,7 +18,7 @@ namespace ElviRa.Domain.Operations
             {
                 var repository = new Repository(svc, MetaModel, uow);
                 var defect = repository.Find<Defect>(oid);
-                var quickCloseConfiguration = Locator.Resolve<Models.Configuration.IModelConfiguration>().QuickActions.QuickCloseDefect;
+                var quickCloseConfiguration = Locator.Resolve<ElviRa.Models.Configuration.IModelConfiguration>().QuickActions.QuickCloseDefect;
                 defect.QuickClose(quickCloseConfiguration);
             }
 

@@ -18,7 +18,7 @@ namespace ElviRa.Domain.Operations
             {
                 var repository = new Repository(svc, MetaModel, uow);
                 var story = repository.Find<Story>(oid);
-                var quickCloseConfiguration = Locator.Resolve<Models.Configuration.IModelConfiguration>().QuickActions.QuickCloseStory;
+                var quickCloseConfiguration = Locator.Resolve<ElviRa.Models.Configuration.IModelConfiguration>().QuickActions.QuickCloseStory;
                 story.QuickClose(quickCloseConfiguration);
             }
 

@@ -18,7 +18,7 @@ namespace ElviRa.Domain.Operations
             {
                 var repository = new Repository(svc, MetaModel, uow);
                 var task = repository.Find<Task>(oid);
-                var quickCloseConfiguration = Locator.Resolve<Models.Configuration.IModelConfiguration>().QuickActions.QuickCloseTask;
+                var quickCloseConfiguration = Locator.Resolve<ElviRa.Models.Configuration.IModelConfiguration>().QuickActions.QuickCloseTask;
                 task.QuickClose(quickCloseConfiguration);
             }
 

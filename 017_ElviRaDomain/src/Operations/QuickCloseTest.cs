@@ -18,7 +18,7 @@ namespace ElviRa.Domain.Operations
             {
                 var repository = new Repository(svc, MetaModel, uow);
                 var test = repository.Find<Test>(oid);
-                var quickCloseConfiguration = Locator.Resolve<Models.Configuration.IModelConfiguration>().QuickActions.QuickCloseTest;
+                var quickCloseConfiguration = Locator.Resolve<ElviRa.Models.Configuration.IModelConfiguration>().QuickActions.QuickCloseTest;
                 test.QuickClose(quickCloseConfiguration);
             }
 

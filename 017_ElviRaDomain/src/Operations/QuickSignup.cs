@@ -19,8 +19,8 @@ namespace ElviRa.Domain.Operations
                 var repository = new Repository(svc, MetaModel, uow);
                 var workitem = repository.Find<T>(oid);
                 // The signup always goes to the logged-in member, never to anyone named in args.
-                var loggedInUser = repository.Find<Member>(svc.LoggedIn);
-                var modelConfiguration = Locator.Resolve<Models.Configuration.IModelConfiguration>();
+                var loggedInUser = repository.Find<ElviRa.Agile.Member>(svc.LoggedIn);
+                var modelConfiguration = Locator.Resolve<ElviRa.Models.Configuration.IModelConfiguration>();
                 workitem.QuickSignup(modelConfiguration, loggedInUser);
             }
 

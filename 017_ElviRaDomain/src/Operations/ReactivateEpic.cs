@@ -1,4 +1,5 @@
 using ElviRa.Meta;
+using static ElviRa.Services;
 
 namespace ElviRa.Domain.Operations
 {
@@ -8,7 +9,7 @@ namespace ElviRa.Domain.Operations
             Asset epicAsset = new StandardAsset(oid);
             // Returns the epic to Active from any state.
             epicAsset.SetCalculatedAttribute(MetaModel.GetAttributeDefinition("Epic.AssetState"), WorkitemState.Active);
-            return svc.Save(epicAsset, SaveReason.AssetExternalReference, changeComment);
+            return svc.Save(epicAsset, SaveReason.ExecuteOperation, changeComment);
         }
     }
 }

@@ -1,7 +1,6 @@
 using System.Collections;
 using ElviRa.Meta;
-using ElviRa.Services;
-using ElviRa.Services.Operation;
+using static ElviRa.Services;
 
 namespace ElviRa.Domain.Operations
 {
@@ -15,9 +14,9 @@ namespace ElviRa.Domain.Operations
             IAttributeDefinition assetState = MetaModel.GetAttributeDefinition("Story.AssetState");
 
             var asset = new StandardAsset(oid);
-            asset.SetCalculatedAttribute(assetState, WorkitemState.Future);
+            asset.SetCalculatedAttribute(assetState, AssetState.Future);
 
-            return svc.Save(asset, SaveReason.AssetChanged, changeComment);
+            return svc.Save(asset, SaveReason.ExecuteOperation, changeComment);
         }
     }
 }

@@ -15,8 +15,8 @@ namespace ElviRa.Domain.Operations {
 	/// </summary>
 	public class ScopeAssignMemberWithRole : ParameterizedOperationExecutor<AssignMemberWithRoleParameters> {
 		public override object Execute(Oid oid, AssignMemberWithRoleParameters args, IServices svc, string changeComment) {
-			ElviRa.ServiceLocator.ISecurityProvider provider = Locator.Resolve<ISecurityProvider>();
-			provider.SetRole(args.Member, oid, new ElviRa.Contract.Role(args.Role, args.IsOwner));
+			ISecurityProvider provider = Locator.Resolve<ISecurityProvider>();
+			provider.SetRole(args.Member, oid, new Role(args.Role, args.IsOwner));
 
 			return true;
 		}

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using ElviRa.Meta;
+using static ElviRa.Services;
 
 namespace ElviRa.Domain.Operations
 {
@@ -64,9 +65,9 @@ namespace ElviRa.Domain.Operations
             }
 
             // The items and the deleted scope go in one import, so they are saved together.
-            scopeToConvert.SetCalculatedAttribute(assetStateAttDef, ScopeState.Deleted);
+            scopeToConvert.SetCalculatedAttribute(assetStateAttDef, AssetState.Deleted);
             workitemAssetsBatch.Add(scopeToConvert);
-            return svc.Import(workitemAssetsBatch, SaveReason.AssetExternalReference, changeComment);
+            return ((IDataImporter)svc).Import(workitemAssetsBatch, SaveReason.ExecuteOperation, changeComment);
         }
 
         /// <summary>

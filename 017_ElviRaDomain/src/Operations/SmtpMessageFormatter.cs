@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using ElviRa.Extensions;
-using ElviRa.Field;
 using ElviRa.Meta;
-using ElviRa.Services;
-using ElviRa.Services.Operation;
+using static ElviRa.Services;
 
 namespace ElviRa.Domain.Operations
 {
@@ -107,8 +104,8 @@ namespace ElviRa.Domain.Operations
 
         private EmailAddress GetRecipent(Asset recipient)
         {
-            var name = recipient.GetStringValue(_memberNameAttdef);
-            var email = recipient.GetStringValue(_memberEmailAttdef);
+            var name = recipient.GetAttributeValueOrDefault<string>(_memberNameAttdef);
+            var email = recipient.GetAttributeValueOrDefault<string>(_memberEmailAttdef);
             return new EmailAddress(email, name);
         }
 
@@ -127,13 +124,13 @@ namespace ElviRa.Domain.Operations
             string formatterKey = ((Oid)message.GetAttribute(_messageAssetAttdef).Value).IsNull
                                           ? MessageFormattingNoRelationKey
                                           : MessageFormattingKey;
-            return _messageReformatter.GetMessage(message, formatterKey);
+            return _messageReformatter.GetMessage(message, formatterKey, null);
         }
         
         private EmailAddress GetAuthor(Asset message)
         {
-            var name = message.GetStringValue(_messageAuthorNameAttdef);
-            var email = message.GetStringValue(_messageAuthorEmailAttdef);
+            var name = message.GetAttributeValueOrDefault<string>(_messageAuthorNameAttdef);
+            var email = message.GetAttributeValueOrDefault<string>(_messageAuthorEmailAttdef);
             return new EmailAddress(email, name);
         }
     }

@@ -5,6 +5,7 @@ using System.Linq;
 using Newtonsoft.Json.Linq;
 using ElviRa.Meta;
 using ElviRa.Utility.Extensions;
+using static ElviRa.Services;
 
 namespace ElviRa.Domain.Operations
 {
@@ -60,15 +61,15 @@ namespace ElviRa.Domain.Operations
         }
 
         /// <summary>
-        /// Marks the source as Migrated and saves the new destination in one batch, so both land
+        /// Puts the source in Transition and saves the new destination in one batch, so both land
         /// together or neither does.
         /// </summary>
         public void Begin(string changeComment, IDictionary data) {
-            IBatchSave batchSave = _services.SaveBatch(SaveReason.Migration, changeComment);
+            IBatchSave batchSave = _services.SaveBatch(SaveReason.ExecuteOperation, changeComment);
             // The state is captured before it is overwritten, because Finish needs it to decide
             // between Template and Active.
             _initialAssetState = (AssetState) _source.GetAttributeValue("AssetState");
-            _source.SetCalculatedAttribute(_source.AssetType.GetAttributeDefinition("AssetState"), WorkitemState.Migrated);
+            _source.SetCalculatedAttribute(_source.AssetType.GetAttributeDefinition("AssetState"), WorkitemState.Transition);
             batchSave.SaveAsset(_source);
             _destination = _services.GetNewAsset(_destinationType, null);
             // Copies run before the caller's data, so values in data override copied ones.
@@ -77,8 +78,8 @@ namespace ElviRa.Domain.Operations
             if (data != null) {
                 GiveCustomAndModifiedAttributes(data);
             }
-            // The destination stays Migrated until Finish makes it Active or Template.
-            _destination.SetCalculatedAttribute(_destinationType.GetAttributeDefinition("AssetState"), WorkitemState.Migrated);
+            // The destination stays in Transition until Finish makes it Active or Template.
+            _destination.SetCalculatedAttribute(_destinationType.GetAttributeDefinition("AssetState"), WorkitemState.Transition);
             batchSave.SaveAsset(_destination);
             batchSave.Execute();
         }
@@ -149,7 +150,7 @@ namespace ElviRa.Domain.Operations
         /// All children are re-parented to the destination in one batch.
         /// </summary>
         public void MoveChildren(string changeComment) {
-            IBatchSave batchSave = _services.SaveBatch(SaveReason.Migration, changeComment);
+            IBatchSave batchSave = _services.SaveBatch(SaveReason.ExecuteOperation, changeComment);
             foreach (Oid child in _source.GetAttributeValues("Children")) {
                 var childAsset = new StandardAsset(child);
                 childAsset.SetAttributeValue(_meta.GetAttributeDefinition("Workitem.Parent"), Destination.Oid);
@@ -162,7 +163,7 @@ namespace ElviRa.Domain.Operations
         /// Time entries are moved rather than copied, so they are not counted twice.
         /// </summary>
         public void MoveActuals(string changeComment) {
-            IBatchSave batchSave = _services.SaveBatch(SaveReason.Migration, changeComment);
+            IBatchSave batchSave = _services.SaveBatch(SaveReason.ExecuteOperation, changeComment);
             foreach (Oid actual in _source.GetAttributeValues("Actuals")) {
                 var actualAsset = new StandardAsset(actual);
                 actualAsset.SetAttributeValue(_meta.GetAttributeDefinition("Actual.Workitem"), Destination.Oid);
@@ -176,7 +177,7 @@ namespace ElviRa.Domain.Operations
         /// destination, so the originals stay on the retired source.
         /// </summary>
         public void CopyAttachments(string changeComment) {
-            var copier = new AssetCopier(SaveReason.Duplication);
+            var copier = new AssetCopier(SaveReason.CopyAsset);
             foreach (Oid attachmentOid in _source.GetAttributeValues("Attachments")) {
                 copier.CopyAsset(attachmentOid,
                     new Dictionary<object, object> {{_source.Oid.Momentless, Destination.Oid}},
@@ -187,7 +188,7 @@ namespace ElviRa.Domain.Operations
         }
 
         public void CopyLinks(string changeComment) {
-            var copier = new AssetCopier(SaveReason.Duplication);
+            var copier = new AssetCopier(SaveReason.CopyAsset);
             foreach (Oid linkOid in _source.GetAttributeValues("Links")) {
                 copier.CopyAsset(linkOid,
                     new Dictionary<object, object> {{_source.Oid.Momentless, Destination.Oid}},
@@ -209,7 +210,7 @@ namespace ElviRa.Domain.Operations
             var newName = (string) _source.GetAttributeValue(_source.AssetType.NameAttribute);
             // For example, "Login page" becomes "Login page (Converted To <short name>)".
             newName = string.Format("{0} (Converted To {1})", newName, destinationValue);
-            IBatchSave batchSave = _services.SaveBatch(SaveReason.AssetUpdate, changeComment);
+            IBatchSave batchSave = _services.SaveBatch(SaveReason.ExecuteOperation, changeComment);
             _source.SetAttributeValue(_source.AssetType.NameAttribute, newName);
             _source.SetCalculatedAttribute(assetStateAttributeDefinition, AssetState.Deleted);
             batchSave.SaveAsset(_source);

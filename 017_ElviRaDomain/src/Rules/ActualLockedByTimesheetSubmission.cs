@@ -1,7 +1,5 @@
 using ElviRa.Meta;
-using ElviRa.Meta.Expressions;
 using ElviRa.Relational;
-using ElviRa.Relational.Extensions;
 
 namespace ElviRa.Domain.Rules
 {
@@ -34,7 +32,7 @@ namespace ElviRa.Domain.Rules
         public void Process(IBusinessRuleContext ctx)
         {
             SimpleSelectStatement ttSelect = new SimpleSelectStatement();
-            FromClauseWrapper fromTimesheet = ctx.EnlistAssetTable(_timesheetType, ttSelect);
+            FromClause fromTimesheet = ctx.EnlistAssetTable(_timesheetType, ttSelect, null);
 
             ctx.SetCondition(_timesheetMember, true, ctx.Final(_actualMember), ttSelect, fromTimesheet);
 

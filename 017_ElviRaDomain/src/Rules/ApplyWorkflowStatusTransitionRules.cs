@@ -41,9 +41,8 @@ namespace ElviRa.Domain.Rules {
 		/// </summary>
 		void ApplyAllowedStatusesRule(IBusinessRuleContext ctx, Expression toStatus, Expression fromStatus, Expression team) {
 			var TeamWorkflows = new SimpleSelectStatement();
-			FromClause TeamWorkflow = TeamWorkflows
-				.From("TeamWorkflow_Now", ctx.Generate.Alias("TeamWorkflow"))
-				.OnFieldEqual("TeamID", team);
+			FromClause TeamWorkflow = TeamWorkflows.From("TeamWorkflow_Now", ctx.Generate.Alias("TeamWorkflow"));
+			TeamWorkflow.OnFieldEqual("TeamID", team);
 
 			JoinClause Workflow = TeamWorkflow.InnerJoin("Workflow_Now", ctx.Generate.Alias("Workflow"));
 			Workflow.OnFieldEqual("ID", TeamWorkflow["ID"]);
@@ -51,13 +50,13 @@ namespace ElviRa.Domain.Rules {
 
 			JoinClause Team = TeamWorkflow.InnerJoin("BaseAsset_Now", ctx.Generate.Alias("Team"));
 			Team.OnFieldEqual("ID", TeamWorkflow["TeamID"]);
-			Team.On(Predicate.NotEqual(Team["AssetState"], (byte)AssetState.Destroyed));
+			Team.On(Predicate.NotEqual(Team["AssetState"], (byte)AssetState.Deleted));
 
 			JoinClause Transition = TeamWorkflow.InnerJoin("WorkflowTransition_Now", ctx.Generate.Alias("WorkflowTransition"));
 			Transition.OnFieldEqual("WorkflowID", TeamWorkflow["ID"]);
 			Transition.OnFieldEqual("ToStatusID", toStatus);
 			Transition.OnFieldEqual("ValidForAssetType", Expression.Ansi(ctx.MainAssetType.Token));
-			Transition.On(Predicate.NotEqual(Transition["AssetState"], (byte)AssetState.Destroyed));
+			Transition.On(Predicate.NotEqual(Transition["AssetState"], (byte)AssetState.Deleted));
 
 			var AllowedFromStatuses = new SimpleSelectStatement();
 			FromClause AFS = AllowedFromStatuses.From("WorkflowTransitionAllowedStatuses", ctx.Generate.Alias("WorkflowTransitionAllowedStatuses"));
@@ -92,9 +91,8 @@ namespace ElviRa.Domain.Rules {
 		/// </summary>
 		void ApplyAllowedRolesRule(IBusinessRuleContext ctx, Expression toStatus, Expression fromStatus, Expression team, Expression scope) {
 			var TeamWorkflows = new SimpleSelectStatement();
-			FromClause TeamWorkflow = TeamWorkflows
-				.From("TeamWorkflow_Now", ctx.Generate.Alias("TeamWorkflow"))
-				.OnFieldEqual("TeamID", team);
+			FromClause TeamWorkflow = TeamWorkflows.From("TeamWorkflow_Now", ctx.Generate.Alias("TeamWorkflow"));
+			TeamWorkflow.OnFieldEqual("TeamID", team);
 
 			JoinClause Workflow = TeamWorkflow.InnerJoin("Workflow_Now", ctx.Generate.Alias("Workflow"));
 			Workflow.OnFieldEqual("ID", TeamWorkflow["ID"]);
@@ -102,13 +100,13 @@ namespace ElviRa.Domain.Rules {
 
 			JoinClause Team = TeamWorkflow.InnerJoin("BaseAsset_Now", ctx.Generate.Alias("Team"));
 			Team.OnFieldEqual("ID", TeamWorkflow["TeamID"]);
-			Team.On(Predicate.NotEqual(Team["AssetState"], (byte)AssetState.Destroyed));
+			Team.On(Predicate.NotEqual(Team["AssetState"], (byte)AssetState.Deleted));
 
 			JoinClause Transition = TeamWorkflow.InnerJoin("WorkflowTransition_Now", ctx.Generate.Alias("WorkflowTransition"));
 			Transition.OnFieldEqual("WorkflowID", TeamWorkflow["ID"]);
 			Transition.OnFieldEqual("ToStatusID", toStatus);
 			Transition.OnFieldEqual("ValidForAssetType", Expression.Ansi(ctx.MainAssetType.Token));
-			Transition.On(Predicate.NotEqual(Transition["AssetState"], (byte)AssetState.Destroyed));
+			Transition.On(Predicate.NotEqual(Transition["AssetState"], (byte)AssetState.Deleted));
 
 			var AllowedFromRoles = new SimpleSelectStatement();
 			FromClause AFR = AllowedFromRoles.From("WorkflowTransitionAllowedRoles", ctx.Generate.Alias("WorkflowTransitionAllowedRoles"));

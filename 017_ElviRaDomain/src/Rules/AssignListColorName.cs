@@ -24,7 +24,7 @@ namespace ElviRa.Domain.Rules
         public Expression DefaultValue(IDefaultRuleContext ctx, IAttributeDefinition target)
         {
             var select = new SimpleSelectStatement();
-            FromClauseWrapper list = ctx.EnlistAssetTable(ctx.MainAssetType, select);
+            FromClause list = ctx.EnlistAssetTable(ctx.MainAssetType, select, null);
 
             ctx.SetCondition(_assetStateDef, false, AssetState.Dead, select, list);
 
@@ -45,7 +45,7 @@ namespace ElviRa.Domain.Rules
             groupClause.OnFieldsEqual(groupedName.Alias, namePoolVector.FieldName);
 
             // The sort is ascending by usage, and TopOne takes the least-used name.
-            outer.OrderBy(groupClause[count.Alias]);
+            outer.OrderBy(groupClause[count.Alias], Sort.Ascending);
             outer.Select(namePoolClause[namePoolVector.FieldName]);
             return Expression.Subquery(outer);
         }

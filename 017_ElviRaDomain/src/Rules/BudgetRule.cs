@@ -31,8 +31,8 @@ namespace ElviRa.Domain.Rules
             var isEmptyAmountType = Predicate.And(finalUoM.IsNull(), Predicate.Equal(finalAmountType, ElviRa.Domain.Enumerations.BudgetAmountType.Swag.ToString()));
             // These names are crossed: with UnitOfMeasure Points, an AmountType of Swag throws,
             // and with UnitOfMeasure Swag, an AmountType of Points throws.
-            var isSwag = Predicate.And(finalUoM.EqualTo(BudgetUnitOfMeasure.Points.ToString()), Predicate.Equal(finalAmountType, ElviRa.Domain.Enumerations.BudgetAmountType.Swag.ToString())); 
-            var isPoints = Predicate.And(finalUoM.EqualTo(BudgetUnitOfMeasure.Swag.ToString()), Predicate.Equal(finalAmountType, ElviRa.Domain.Enumerations.BudgetAmountType.Points.ToString()));           
+            var isSwag = Predicate.And(finalUoM.EqualTo(ElviRa.Domain.Enumerations.BudgetUnitOfMeasure.Points.ToString()), Predicate.Equal(finalAmountType, ElviRa.Domain.Enumerations.BudgetAmountType.Swag.ToString())); 
+            var isPoints = Predicate.And(finalUoM.EqualTo(ElviRa.Domain.Enumerations.BudgetUnitOfMeasure.Swag.ToString()), Predicate.Equal(finalAmountType, ElviRa.Domain.Enumerations.BudgetAmountType.Points.ToString()));           
             var outOfBoundValue = Predicate.NotIn(finalAmountType, allowedValues);            
 
             ctx.AddPrevalidation(ConditionalThrow(Predicate.Or(outOfBoundValue, isEmptyAmountType, isSwag, isPoints)));

@@ -1,4 +1,3 @@
-using ElviRa.Assets.DB;
 using ElviRa.Meta;
 using ElviRa.Relational;
 

@@ -3,7 +3,6 @@ using System.Data;
 using System.Linq;
 using ElviRa.Meta;
 using ElviRa.Relational;
-using ElviRa.Data.MetaDataSource;
 
 namespace ElviRa.Domain.Rules
 {

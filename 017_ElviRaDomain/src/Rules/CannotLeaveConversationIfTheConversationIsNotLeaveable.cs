@@ -26,11 +26,11 @@ namespace ElviRa.Domain.Rules
 
             // The refusal applies only when the user making the change is among those removed;
             // removing others is allowed.
-            Predicate ownerleaving = ctx.ChangedBy.In(removed);
+            Predicate ownerleaving = Predicate.In(ctx.ChangedBy, removed);
             // The original flag is used, so the same edit cannot turn leaving on and leave in one
             // step.
             Predicate notleavable = ctx.Original(_isLeavable)
-                .Equal(Predicate.False());
+                .EqualTo(Predicate.False());
 
             ctx.AddPrevalidation(ConditionalThrow(ownerleaving.And(notleavable)));
         }

@@ -1,11 +1,8 @@
 using System;
 
-using ElviRa.ServiceLocation;
 using ElviRa.Meta;
-using ElviRa.Logging;
 using ElviRa.Relational;
 using ElviRa.Contract;
-using ElviRa.ServiceHost.ConversionSupport;
 
 namespace ElviRa.Domain.Rules
 {
@@ -27,11 +24,11 @@ namespace ElviRa.Domain.Rules
         {
             // Fires only on an undelete, when the state leaves the deleted value and moves to
             // anything else.
-            Predicate orig = ctx.Original(_assetstate).Equal(_deleted);
-            Predicate final = ctx.Final(_assetstate).NotEqual(_deleted);
+            Predicate orig = ctx.Original(_assetstate).EqualTo(_deleted);
+            Predicate final = ctx.Final(_assetstate).NotEqualTo(_deleted);
             // The parent's final state is read, so a parent closed within the same change still
             // blocks the undelete.
-            Predicate closed = ctx.Final(_epicstate).Equal(_closed);
+            Predicate closed = ctx.Final(_epicstate).EqualTo(_closed);
 
             // Runs after the change, when the parent's final state can be read through the
             // relation.

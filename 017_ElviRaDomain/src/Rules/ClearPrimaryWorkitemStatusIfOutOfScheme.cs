@@ -36,7 +36,7 @@ namespace ElviRa.Domain.Rules {
 			teamState.OnFieldEqual("TeamID", team);
 			teamState.OnFieldEqual("AssetType", (Expression)"StoryStatus");
 			// Only team statuses below Closed count as usable.
-			teamState.On(Predicate.LessThan(teamState["AssetState"], AssetState.Closed));
+			teamState.On(Predicate.LessThan(teamState["AssetState"], (byte)AssetState.Closed));
 			teamAssetStatuses.Select(teamState["ID"]);
 
 			var scopeAssetStatuses = new SimpleSelectStatement();

@@ -21,7 +21,7 @@ namespace ElviRa.Domain.Rules {
 		public void Process(IBusinessRuleContext ctx) {
 			var update = ctx.UpdateStatementWithHistoryTracking("BaseAsset_Now");
 			update.Update("AuditBegin", ctx.Audit);
-			update.Update("AssetState", AssetState.Closed);
+			update.Update("AssetState", (byte)AssetState.Closed);
 
 			var bundle = update.From("Bundle_Now", "B");
 			update.WhereFieldEqual("ID", bundle["ID"]);
@@ -30,7 +30,7 @@ namespace ElviRa.Domain.Rules {
 			update.Where(Predicate.LessOrEqual(bundle["PackageRevision"], ctx.Final(_packageRevisionAttr)));
 			// Already closed or higher states are left alone, so their history is not touched
 			// again.
-			update.Where(Predicate.LessThan(update["AssetState"], AssetState.Closed));
+			update.Where(Predicate.LessThan(update["AssetState"], (byte)AssetState.Closed));
 
 			// References and versions are stored as string IDs, so both sides join to their string
 			// values and compare text, not IDs.

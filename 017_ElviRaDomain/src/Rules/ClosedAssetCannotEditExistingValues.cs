@@ -88,7 +88,7 @@ namespace ElviRa.Domain.Rules
 		{
 			var subselect = new SimpleSelectStatement();
 
-			var tableRef = ctx.EnlistAssetTable(ctx.MainAssetType, subselect);
+			var tableRef = ctx.EnlistAssetTable(ctx.MainAssetType, subselect, null);
 			tableRef.OnFieldEqual("ID", ctx.ID);
 
 			subselect.Where(ctx.BuildPredicate(exceptionFilter, subselect, tableRef));

@@ -1,4 +1,3 @@
-using ElviRa.Lifecycle;
 using ElviRa.Meta;
 using ElviRa.Relational;
 

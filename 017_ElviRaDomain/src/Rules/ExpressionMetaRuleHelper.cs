@@ -34,7 +34,7 @@ namespace ElviRa.Domain.Rules
 
         public Predicate ExpressionHasReplies(IBusinessRuleContext ctx)
         {
-            return Predicate.Exists((InfoExpressionReference)ctx.Final(_replies));
+            return Predicate.Exists((SubqueryExpression)ctx.Final(_replies));
         }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace ElviRa.Domain.Rules
         /// </summary>
         public Predicate ExpressionDoesNotHaveReplies(ICalculationContext ctx)
         {
-            return Predicate.NotExists((InfoExpressionReference)ctx.GetExpression(_replies));
+            return Predicate.NotExists((SubqueryExpression)ctx.GetExpression(_replies));
         }
 
         public Predicate ExpressionBelongsToCurrentUser(ICalculationContext ctx)

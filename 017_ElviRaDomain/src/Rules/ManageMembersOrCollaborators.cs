@@ -1,5 +1,6 @@
 namespace ElviRa.Domain.Rules
 {
+    using System.Collections.Generic;
     using System.Data;
     using ElviRa.Meta;
     using ElviRa.Relational;

@@ -19,6 +19,13 @@ namespace ElviRa.Domain.Rules {
             this.IsCollaboratorAttdef = meta.GetAttributeDefinition("Member.IsCollaborator");
         }
 
+        /// <summary>
+        /// Keeps UsesLicense in step with the member's other attributes on every save.
+        /// </summary>
+        public void Process(IAssignmentRuleContext ctx) {
+            ctx.SetNewValue(this.UsesLicenseAttdef, this.UsesALicense(ctx));
+        }
+
         private Predicate UsesALicense(IBusinessRuleContext ctx) {
             return this.NotAdmin(ctx)
                 .And(this.UsernameNotNull(ctx))

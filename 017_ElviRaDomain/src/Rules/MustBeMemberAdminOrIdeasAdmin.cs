@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using ElviRa.Lifecycle;
 using ElviRa.Meta;
 using ElviRa.Relational;
 

@@ -22,7 +22,7 @@ namespace ElviRa.Domain.Rules
         {
             Predicate isCollaborator = Predicate.OfExpression(ctx.Final(_isCollaborator));
             // Any scope link counts, with no asset state filter.
-            Predicate isScopeMember = Predicate.Exists((InfoExpressionReference)ctx.Final(_memberScopes));
+            Predicate isScopeMember = Predicate.Exists((SubqueryExpression)ctx.Final(_memberScopes));
 
             ctx.AddPostvalidation(ConditionalThrow(Predicate.And(
                 isCollaborator,

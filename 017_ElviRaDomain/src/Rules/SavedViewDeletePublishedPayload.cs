@@ -19,7 +19,7 @@ namespace ElviRa.Domain.Rules {
 			InsertStatement insert = GetInsertStatement(ctx);
 			// The insert only runs inside this condition, so non-deleted saved views publish
 			// nothing.
-			IfStatement ifClosed = new IfStatement(ctx.Final(AssetStateDef).EqualTo((Expression)AssetState.Deleted));
+			IfStatement ifClosed = new IfStatement(ctx.Final(AssetStateDef).EqualTo((Expression)(byte)AssetState.Deleted));
 			ifClosed.Statements.Add(insert);
 			ctx.AddCascadingChange(ifClosed);
 		}

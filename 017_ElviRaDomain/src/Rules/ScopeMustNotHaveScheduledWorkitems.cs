@@ -1,5 +1,4 @@
 using System;
-using ElviRa.Lifecycle;
 using ElviRa.Meta;
 using ElviRa.Relational;
 

@@ -1,3 +1,4 @@
+using System.Data;
 using ElviRa.Meta;
 using ElviRa.Relational;
 
@@ -30,7 +31,7 @@ namespace ElviRa.Domain.Rules
             }
 
             SimpleSelectStatement select = new SimpleSelectStatement();
-            FromClause table = ctx.EnlistAssetTable(_baseAssetType, select);
+            FromClause table = ctx.EnlistAssetTable(_baseAssetType, select, null);
             table.OnFieldEqual("ID", ctx.ID);
 
             select.Select(table["ClosedAuditID"]);

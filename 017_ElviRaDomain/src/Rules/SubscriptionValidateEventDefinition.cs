@@ -1,10 +1,8 @@
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
-using ElviRa.Logging;
 using ElviRa.Meta;
 using ElviRa.Relational;
-using ElviRa.ServiceLocation;
 
 namespace ElviRa.Domain.Rules
 {

@@ -7,7 +7,7 @@ namespace ElviRa.Domain.Rules {
 	/// children.
 	/// </summary>
 	public class TemplateWorkitemParentMustBeTemplate : RuleBase, IBusinessRule {
-		private readonly Expression _template = (Expression)AssetState.Template;
+		private readonly Expression _template = (Expression)(byte)AssetState.Template;
 		IAttributeDefinition _assetstate;
 		IAttributeDefinition _parentassetstate;
 
@@ -29,7 +29,7 @@ namespace ElviRa.Domain.Rules {
 			// assetstate != parentassetstate
 			Predicate isNotTemplateWithParent = Predicate.NotEqual(assetstate, parentassetstate);
 			// asset_now.assetstate != 255
-			Predicate isPlacedInTemplateFolder = Predicate.NotEqual(assetstate, AssetState.Deleted);
+			Predicate isPlacedInTemplateFolder = Predicate.NotEqual(assetstate, (byte)AssetState.Deleted);
 
 			// Deleted workitems are exempt, so deleting a template child does not fail this check.
 			LogicPredicate invalidTemplateParentComb = Predicate.And(bothTemplateOrNone, isNotTemplateWithParent, isPlacedInTemplateFolder);

@@ -37,7 +37,7 @@ namespace ElviRa.Domain.Rules
             var getOriginalClosedAudit = new SimpleSelectStatement();
             // Reads the stored ClosedAuditID, which is the default when neither transition
             // applies.
-            FromClause aa = ctx.EnlistAssetTable(_baseAssetType, getOriginalClosedAudit);
+            FromClause aa = ctx.EnlistAssetTable(_baseAssetType, getOriginalClosedAudit, null);
             aa.OnFieldEqual("ID", ctx.ID);
             getOriginalClosedAudit.Select(aa["ClosedAuditID"]);
 

@@ -20,7 +20,7 @@ namespace ElviRa.Domain.Rules
         {
             // The filter in the attribute path means links only to deleted communities count as
             // none.
-            Predicate hasNoCommunities = Predicate.NotExists((InfoExpressionReference)ctx.Final(_topicCommunities));
+            Predicate hasNoCommunities = Predicate.NotExists((SubqueryExpression)ctx.Final(_topicCommunities));
             ctx.AddPostvalidation(ConditionalThrow(hasNoCommunities));
         }
     }

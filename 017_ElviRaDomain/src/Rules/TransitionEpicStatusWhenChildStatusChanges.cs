@@ -1,7 +1,6 @@
 using System.Data;
 using ElviRa.Meta;
 using ElviRa.Relational;
-using ElviRa.Relational.Extensions;
 using ElviRa.ServiceLocator;
 
 namespace ElviRa.Domain.Rules

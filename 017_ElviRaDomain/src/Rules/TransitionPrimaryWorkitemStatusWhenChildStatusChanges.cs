@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Data;
 using System.Data.SqlClient;
-using ElviRa.ServiceLocation;
 using ElviRa.Meta;
 using ElviRa.Relational;
 using ElviRa.Domain.Operations;

@@ -19,7 +19,7 @@ namespace ElviRa.Domain.Rules
 			Expression x = Expression.Subquery(subquery);
 
 			// With no ancestors the subquery returns null and the comparison is not true.
-			Predicate p = Predicate.GreaterOrEqual(x, (AssetState)128);
+			Predicate p = Predicate.GreaterOrEqual(x, (byte)128);
 
 			ctx.AddPostvalidation(ConditionalThrow(p));
 		}

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Data;
 using System.Data.SqlClient;
 
-using ElviRa.Data.MetaDataSource;
 using ElviRa.Meta;
 using ElviRa.Relational;
 
@@ -46,8 +45,8 @@ namespace ElviRa.Domain.Rules
             children.OnFieldIsNull("AuditEnd");
             // optimization: undelete only those that are currently deleted
             statement.Where( ((Expression)statement["AssetState"]).NotEqualTo(prior["AssetState"]) );
-            Predicate orig = ctx.Original(State).Equal(Deleted);
-            Predicate final = ctx.Final(State).NotEqual(Deleted);
+            Predicate orig = ctx.Original(State).EqualTo(Deleted);
+            Predicate final = ctx.Final(State).NotEqualTo(Deleted);
             // Runs only when this work item moves out of the deleted state.
             ctx.AddCascadingChange(new IfStatement(orig & final, statement));
         }

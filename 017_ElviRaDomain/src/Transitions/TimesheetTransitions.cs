@@ -19,11 +19,11 @@ namespace ElviRa.Domain.Transitions {
 		/// </summary>
 		static TimesheetTransitions() {
 			Transitions = new[] {
-				new TimesheetTransition(TimesheetState.Open, TimesheetState.Submitted, ActionSubmit),
-				new TimesheetTransition(TimesheetState.Open, TimesheetState.Approved, ActionUnsupportedApprove, isSupported: false),
-				new TimesheetTransition(TimesheetState.Submitted, TimesheetState.Open, ActionUnsubmit),
+				new TimesheetTransition(TimesheetState.Unsubmitted, TimesheetState.Submitted, ActionSubmit),
+				new TimesheetTransition(TimesheetState.Unsubmitted, TimesheetState.Approved, ActionUnsupportedApprove, isSupported: false),
+				new TimesheetTransition(TimesheetState.Submitted, TimesheetState.Unsubmitted, ActionUnsubmit),
 				new TimesheetTransition(TimesheetState.Submitted, TimesheetState.Approved, ActionApprove),
-				new TimesheetTransition(TimesheetState.Approved, TimesheetState.Open, ActionUnsupportedUnsubmit, isSupported: false),
+				new TimesheetTransition(TimesheetState.Approved, TimesheetState.Unsubmitted, ActionUnsupportedUnsubmit, isSupported: false),
 				new TimesheetTransition(TimesheetState.Approved, TimesheetState.Submitted, ActionReject)
 			};
 		}
@@ -68,11 +68,11 @@ namespace ElviRa.Domain.Transitions {
 			/// Exposes the state through the interface's AssetState type.
 			/// </summary>
 			public AssetState ToAssetState {
-				get { return To; }
+				get { return (AssetState)To; }
 			}
 
 			public AssetState FromAssetState {
-				get { return From; }
+				get { return (AssetState)From; }
 			}
 		}
 

@@ -11,7 +11,7 @@ namespace ElviRa.Domain.Ideas.Comment {
 			// The validator is named CanEnableAuthor, derived from ApiName, not ValidatorName;
 			// null throws.
 			return new IdeaWrappedAttributeDefinition(MetaModel,
-				AssetType, $"Can{ApiName}", AttributeType.Calculated, (ctx, value) => (bool)value);
+				AssetType, $"Can{ApiName}", AttributeType.Boolean, (ctx, value) => (bool)value);
 		}
 	}
 }

@@ -11,7 +11,7 @@ namespace ElviRa.Domain.Ideas.Comment {
 			var ideaSaveType = MetaModel.GetAssetType("Idea");
 			// The new values must hold the Idea relation; a missing or null value fails here.
 			Oid ideaOid = (Oid)context.NewValues[idea];
-            string ideaKey = ideaOid.Key;
+            object ideaKey = ideaOid.Key;
 			return string.Format("{0}/OfficialComment/{1}", MetaModel.ResolveTypeName(ideaSaveType),ideaKey);
         }
 	}

@@ -18,7 +18,7 @@ namespace ElviRa.Domain.Ideas.Comment
 			// The validator is named CanSuspendAuthor, derived from ApiName; a null wrapped value
 			// throws.
 			return new IdeaWrappedAttributeDefinition(MetaModel,
-					AssetType, $"Can{ApiName}", AttributeType.Calculated, (ctx, value) => (bool)value);
+					AssetType, $"Can{ApiName}", AttributeType.Boolean, (ctx, value) => (bool)value);
 		}
 	}
 }

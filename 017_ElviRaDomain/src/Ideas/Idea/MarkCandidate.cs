@@ -13,7 +13,7 @@ namespace ElviRa.Domain.Ideas.Idea {
 
 		public override IAttributeDefinition GetValidatorAttribute() {
 			return new IdeaWrappedAttributeDefinition(MetaModel, AssetType, ValidatorName,
-				AttributeType.Calculated, (ctx,value) => (bool)value);
+				AttributeType.Boolean, (ctx,value) => (bool)value);
 		}
 	}
 }

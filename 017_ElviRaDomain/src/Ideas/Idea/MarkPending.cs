@@ -1,4 +1,3 @@
-using ElviRa.CodeHelpers;
 
 namespace ElviRa.Domain.Ideas.Idea {
 	public class MarkPending : BaseIdeaOperationExecutor {
@@ -13,7 +12,7 @@ namespace ElviRa.Domain.Ideas.Idea {
 
 		public override IAttributeDefinition GetValidatorAttribute() {
 			return new IdeaWrappedAttributeDefinition(MetaModel, AssetType, ValidatorName,
-				AttributeType.Calculated, (ctx, value) => value.IfNull(false));
+				AttributeType.Boolean, (ctx, value) => value.IfNull(false));
 		}
 	}
 }

@@ -16,7 +16,7 @@ namespace ElviRa.Domain.Ideas.User {
 
 		public override IAttributeDefinition GetValidatorAttribute()
 		{
-			return new IdeaCalculatedAttributeDefinition(MetaModel, AssetType, ValidatorName, AttributeType.Calculated,
+			return new IdeaCalculatedAttributeDefinition(MetaModel, AssetType, ValidatorName, AttributeType.Boolean,
 					ctx => ctx.CanManage && ((bool)ctx.Asset.GetAttributeValue("IsSuspended")), "IsSuspended");
 		}
 	}
