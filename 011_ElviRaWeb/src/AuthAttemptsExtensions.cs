@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using ElviRa.ServiceLocator;
-using ElviRa.Web.Security;
+using static ElviRa.Web.Security;
 
 namespace ElviRa.Web
 {

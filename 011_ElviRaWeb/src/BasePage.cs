@@ -447,7 +447,7 @@ namespace ElviRa.Web
 
 	class RequestParameterBuilder
 	{
-		private readonly EntityStorage.IEntitySpace requestSpace;
+		private readonly ElviRa.EntityStorage.IEntitySpace requestSpace;
 		private readonly UIMeta.Request req;
 
 		public RequestParameterBuilder(IEntitySpace requestEntitySpace)

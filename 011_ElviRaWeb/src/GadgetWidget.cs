@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Web.UI;
 using ElviRa.Web.Gadgets;
+using ElviRa.Web.Controls;
 using ElviRa.Web.Predicates;
 using ElviRa.Web.Settings;
 using ElviRa.Web.Util;

@@ -20,6 +20,7 @@ using OpenTelemetry.Trace;
 using StructureMap;
 using V1DataAccess.DataStore;
 using ElviRa.Data;
+using ElviRa.EntityStorage;
 using ElviRa.Data.Sql2k;
 using ElviRa.Eventing;
 using ElviRa.EventStore;
@@ -380,7 +381,7 @@ namespace ElviRa.Web
         protected void Application_EndRequest(object sender, EventArgs e)
         {
             // Releases HTTP-scoped container objects so they do not outlive the request.
-            ObjectFactory.ReleaseAndDisposeAllHttpScopedObjects();
+            StructureMap.Web.HttpContextLifecycle.DisposeAndClearAll();
         }
 
         protected void Application_PreSendRequestHeaders(object sender, EventArgs e)
@@ -581,7 +582,7 @@ namespace ElviRa.Web
 
         #endregion
 
-        internal class CatchupSubscriptionIoc : StructureMap.Configuration.DSL.Registry
+        internal class CatchupSubscriptionIoc : StructureMap.Registry
         {
             public CatchupSubscriptionIoc()
             {
@@ -589,7 +590,7 @@ namespace ElviRa.Web
                 // settings takes effect only after a restart.
                 For<IMetaEventHelper>()
                     .Singleton()
-                    .Use(ChooseMetaEventHelper);
+                    .Use("ChooseMetaEventHelper", ChooseMetaEventHelper);
 
                 For<MetaStreamService>()
                     .Singleton()
@@ -619,7 +620,7 @@ namespace ElviRa.Web
 
         public void InitializeContainer()
         {
-            DependencyResolver.SetResolver(new SmDependencyResolver(ObjectFactory.Container));
+            DependencyResolver.SetResolver(new Controls.Menu.SmDependencyResolver(ElviRaResolver.Container));
 
         }
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using ElviRa.Profile;
+using ElviRa.Web.Controls;
 using ElviRa.Web.Predicates;
 
 namespace ElviRa.Web

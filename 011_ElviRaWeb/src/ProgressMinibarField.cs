@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using ElviRa.Profile;
 using ElviRa.Utility.Extensions;
+using ElviRa.Web.Controls;
 using ElviRa.Web.Gadgets;
 
 namespace ElviRa.Web

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ElviRa.Extensions;
+using static ElviRa.Extensions;
 using ElviRa.Meta;
 using ElviRa.Profile;
 using ElviRa.Web.Extensions;

@@ -41,7 +41,7 @@ namespace ElviRa.Web {
             query.Selection.Add(schemeScope);
             query.Selection.Add(AssetDisplayNameHelper.GetSelection(statusType));
             query.OrderBy = query.OrderBy.MajorSort(statusType.DefaultOrderByAttribute, Order.Ascending);
-            query.Filter.Exclude(statusType.GetAttributeDefinition("AssetState"), EntityStorage.AssetState.Deleted);
+            query.Filter.Exclude(statusType.GetAttributeDefinition("AssetState"), AssetState.Deleted);
             query.Filter.Include(schemeScope, scopes.ToList());
             var queryResult = Global.ServicesFrontEnd.Retrieve(query).Assets;
 

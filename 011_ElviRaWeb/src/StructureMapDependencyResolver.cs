@@ -4,6 +4,7 @@ namespace ElviRa.Web {
 	using System.Linq;
 	using System.Web.Http.Dependencies;
 	using StructureMap;
+	using ElviRa.Shared;
 
 	// Resolves services having constructors with dependencies for Web Api controllers
 	// Based on IDependencyResolver with help of StructureMap
@@ -22,9 +23,9 @@ namespace ElviRa.Web {
 		/// </summary>
 		public object GetService(Type serviceType) {
 			if(serviceType.IsAbstract || serviceType.IsInterface) {
-				return ObjectFactory.TryGetInstance(serviceType);
+				return ElviRaResolver.Container.TryGetInstance(serviceType);
 			}
-			return ObjectFactory.GetInstance(serviceType);
+			return ElviRaResolver.Container.GetInstance(serviceType);
 		}
 
 		/// <summary>
@@ -32,7 +33,7 @@ namespace ElviRa.Web {
 		/// implementations are not returned.
 		/// </summary>
 		public IEnumerable<object> GetServices(Type serviceType) {
-			return ObjectFactory.GetAllInstances<object>().Where(s => s.GetType() == serviceType);
+			return ElviRaResolver.Container.GetAllInstances<object>().Where(s => s.GetType() == serviceType);
 		}
 
 		public void Dispose() // implements IDisposable

@@ -5,6 +5,7 @@ using System.Web.UI;
 using ElviRa.Retrieval;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.MetaRender;
+using ElviRa.Web.Controls;
 using ElviRa.Web.Predicates;
 using ElviRa.Web.Util;
 

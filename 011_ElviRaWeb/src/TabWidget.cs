@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using ElviRa.Profile;
+using ElviRa.Web.Controls;
 using ElviRa.Web.Predicates;
 
 namespace ElviRa.Web

@@ -84,8 +84,8 @@ namespace ElviRa.Web
                 cell = new V1Div {GetRawText(args)};
             }
             else {
-                V1ControlRenderer valueControl = control.GetRenderableControl(ValueAttribute, args.Asset, renderMode, args.PendingUpdates);
-                V1ControlRenderer periodControl = control.GetRenderableControl(PeriodAttribute, args.Asset, renderMode, args.PendingUpdates);
+                V1ControlRenderer valueControl = control.GetRenderableControl(ValueAttribute, args.Asset, renderMode, args.PendingUpdates, args.List);
+                V1ControlRenderer periodControl = control.GetRenderableControl(PeriodAttribute, args.Asset, renderMode, args.PendingUpdates, args.List);
                 V1Span separator = new V1Span("FieldSeparatorText") {
                     string.Format(" {0} ", GetRateDelimiter())
                 };

@@ -6,7 +6,6 @@ namespace ASP
     using System.Web.Mvc;
     using System.Web.Mvc.Ajax;
     using System.Web.Mvc.Html;
-    using System.Web.Optimization;
     using System.Web.Routing;
     using System.Web.Security;
     using System.Web.UI;
@@ -90,11 +89,9 @@ namespace ASP
     ;
     
     #line 12 "..\..\Views\PlanningRoom\Edit.cshtml"
-    using System.Web.Optimization
     
     #line default
     #line hidden
-    ;
     
     #line 13 "..\..\Views\PlanningRoom\Edit.cshtml"
     using System.Web.Routing

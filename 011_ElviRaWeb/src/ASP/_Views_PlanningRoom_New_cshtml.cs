@@ -53,7 +53,6 @@ namespace ASP {
     #line hidden
     
     #line 10 "..\..\Views\PlanningRoom\New.cshtml"
-    using System.Web.Optimization;
     
     #line default
     #line hidden

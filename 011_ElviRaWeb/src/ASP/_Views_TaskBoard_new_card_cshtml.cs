@@ -13,7 +13,6 @@ namespace ASP
     using System.Web.Security;
     using System.Web.UI;
     using System.Web.WebPages;
-    using MvcContrib.UI.Grid;
     using StructureMap;
     using ElviRa.Localization;
     using ElviRa.Web;

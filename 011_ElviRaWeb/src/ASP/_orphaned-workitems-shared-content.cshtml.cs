@@ -10,19 +10,17 @@ namespace ASP
     using System.Web.Mvc;
     using System.Web.Mvc.Ajax;
     using System.Web.Mvc.Html;
-    using System.Web.Optimization;
     using System.Web.Routing;
     using System.Web.Security;
     using System.Web.UI;
     using System.Web.WebPages;
     using StructureMap;
     using StructureMap.Pipeline;
-    using StructureMap.Pipeline.Lifecycles;
     using V1Utility;
     using ElviRa.Contract.Schema;
     using ElviRa.Data.Sql2k.Reports.Config;
     using ElviRa.Model;
-    using ElviRa.Services;
+    using static ElviRa.Services;
     using ElviRa.Web;
     using ElviRa.Web.Models.ReleasePlanning;
     using ElviRa.Web.Models.Tags;
@@ -33,7 +31,6 @@ namespace ASP
     #line default
     #line hidden
     #line 2 "..\..\Views\ReleaseScheduling\_orphaned-workitems-shared-content.cshtml"
-    using System.Web.Optimization;
     
     #line default
     #line hidden

@@ -7,13 +7,10 @@ namespace ASP
     using System.Web.Mvc;
     using System.Web.Mvc.Ajax;
     using System.Web.Mvc.Html;
-    using System.Web.Optimization;
     using System.Web.Routing;
     using System.Web.Security;
     using System.Web.UI;
     using System.Web.WebPages;
-    using DevTrends.MvcDonutCaching;
-    using Kendo.Mvc.UI;
     using Models;
     using Newtonsoft.Json;
     using V1Next.Extensions;
@@ -26,7 +23,6 @@ namespace ASP
     using ElviRa.Web.MvcControls;
     using ElviRa.Web.TabConfig;
     using ElviRa.Web.Views;
-    using WebGrease.Css.Extensions;
     
     
     #line 6 "..\..\Views\Shared\_tags.cshtml"

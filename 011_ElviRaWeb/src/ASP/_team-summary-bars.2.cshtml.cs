@@ -14,7 +14,6 @@ namespace ASP
     using System.Web.Security;
     using System.Web.UI;
     using MvcContrib;
-    using MvcContrib.Validation;
     
     #line 2 "..\..\Views\ReleaseScheduling\_team-summary-bars.cshtml"
     using Newtonsoft.Json;
@@ -40,7 +39,7 @@ namespace ASP
     using ElviRa.Web.Properties;
     using ElviRa.Web.Routing.Map;
     using ElviRa.Web.Routing.Navigation;
-    using ElviRa.Web.Security;
+    using static ElviRa.Web.Security;
     using ElviRa.Web.Security.Extensions;
     using ElviRa.Web.Security.Membership;
     using ElviRa.Web.Services;

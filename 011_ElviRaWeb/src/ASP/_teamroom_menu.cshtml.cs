@@ -9,12 +9,10 @@ namespace ASP
     using System.Web.Mvc;
     using System.Web.Mvc.Ajax;
     using System.Web.Mvc.Html;
-    using System.Web.Optimization;
     using System.Web.Routing;
     using System.Web.Security;
     using System.Web.UI;
     using System.Web.WebPages;
-    using Kendo.Mvc.UI;
     using Newtonsoft.Json;
     using ElviRa.Planning;
     using ElviRa.SDK.ObjectModel;
@@ -29,7 +27,6 @@ namespace ASP
     using ElviRa.Web.TabConfig;
     using ElviRa.Web.Views;
     using ElviRa.Web.Wrappers;
-    using WebGrease.Css.Extensions;
     using Resources;
     
     #line 5 "..\..\Views\Shared\_teamroom_menu.cshtml"

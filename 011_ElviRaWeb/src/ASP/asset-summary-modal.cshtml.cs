@@ -30,7 +30,7 @@ namespace ASP
     using System.Web.UI.WebControls.WebParts;
     using ElviRa.Localization;
     using ElviRa.Web;
-    using ElviRa.Web.Constants;
+    using static ElviRa.Web.Constants;
     using ElviRa.Web.Controls.Help;
     using ElviRa.Web.Legacy.Common.Code;
     using ElviRa.Web.Models;

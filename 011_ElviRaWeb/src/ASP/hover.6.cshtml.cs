@@ -5,7 +5,6 @@ namespace ASP
     using System.Web.Mvc;
     using System.Web.Mvc.Ajax;
     using System.Web.Mvc.Html;
-    using System.Web.Optimization;
     using System.Web.Routing;
     using System.Web.Security;
     using System.Web.UI;
@@ -89,11 +88,9 @@ namespace ASP
     ;
     
     #line 12 "..\..\Views\PlanningRoom\hover.cshtml"
-    using System.Web.Optimization
     
     #line default
     #line hidden
-    ;
     
     #line 13 "..\..\Views\PlanningRoom\hover.cshtml"
     using System.Web.Routing

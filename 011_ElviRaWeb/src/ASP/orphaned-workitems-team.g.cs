@@ -8,12 +8,10 @@ namespace ASP
     using System.Web.Mvc;
     using System.Web.Mvc.Ajax;
     using System.Web.Mvc.Html;
-    using System.Web.Optimization;
     using System.Web.Routing;
     using System.Web.Security;
     using System.Web.UI;
     using WebActivatorEx;
-    using MvcContrib.TestHelper;
     using ElviRa;
     using ElviRa.Web;
     using V1ViewDataExtensions = ElviRa.Web.ViewDataExtensions;

@@ -11,26 +11,23 @@ namespace ASP
     using System.Web.Mvc;
     using System.Web.Mvc.Ajax;
     using System.Web.Mvc.Html;
-    using System.Web.Optimization;
     using System.Web.Routing;
     using System.Web.Security;
     using System.Web.UI;
     using System.Web.WebPages;
     using StructureMap;
     using StructureMap.Pipeline;
-    using StructureMap.Pipeline.Lifecycles;
     using V1Utility;
     using ElviRa.Contract.Schema;
     using ElviRa.Data.Sql2k.Reports.Config;
     using ElviRa.Model;
-    using ElviRa.Services;
+    using static ElviRa.Services;
     using ElviRa.Web;
     using ElviRa.Web.DomainServices;
     using ElviRa.Web.Models.ReleasePlanning;
     using ElviRa.Web.Models.Tags;
     
     #line 1 "..\..\Views\ReleaseScheduling\team-summary.cshtml"
-    using System.Web.Optimization;
     
     #line default
     #line hidden

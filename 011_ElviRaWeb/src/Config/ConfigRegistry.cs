@@ -1,4 +1,4 @@
-using StructureMap.Configuration.DSL;
+using StructureMap;
 using ElviRa.Integrations.CommitStream;
 using ElviRa.Profile;
 using ElviRa.Profile.Relational;

@@ -5,6 +5,7 @@ using ElviRa.Licensing;
 using ElviRa.Licensing.Managers;
 using System.Collections;
 using System.Collections.Generic;
+using System.Text;
 using ElviRa.Meta;
 using ElviRa.Profile;
 using ElviRa.ServiceLocator;
@@ -150,7 +151,7 @@ namespace ElviRa.Web.ControlManager {
         /// </summary>
         private void RegisterControlBuilders<T>(Predicate<IAttributeDefinition> condition, IMetaModel meta) where T : IControlBuilder {
             var type = typeof(T);
-            foreach (var assetType in meta.GetAllAssetTypes()) {
+            foreach (IAssetType assetType in meta.GetAllAssetTypes()) {
                 foreach (var definition in assetType.GetAllAttributeDefinitions()) {
                     // Tokens that are already mapped are left unchanged, so a static entry is
                     // never overwritten by a predicate.

@@ -18,22 +18,22 @@ namespace ElviRa.Web.ControlManager
         /// the readonly control needs to be put as child of the control to be returned.
         /// This also explains why updating the control's value should be handled from within the control itself
         /// </summary>
-        protected override Controls.V1ControlRenderer CreateEditableControl(ControlInfo info)
+        protected override Web.Controls.V1ControlRenderer CreateEditableControl(ControlInfo info)
         {
             // A null oid still produces a popup with an empty token so the user can pick a value.
             Oid oidValue = GetOid(info);
-            var popup = new Controls.PopupControl(Localizer)
+            var popup = new Web.Controls.PopupControl(Localizer)
             {
                 ID = info.Manager.UniqueID(),
                 Value = oidValue.Token,
                 PopupURL = GetUrl(GetAssetContext(info), GetPopupWidgetPath(info)),
                 IsClearLinkVisible = !info.AttributeDefinition.IsRequired,
             };
-            var span = new Controls.V1Span("parent-relation-container");
+            var span = new Web.Controls.V1Span("parent-relation-container");
             // With no value an empty placeholder link stands in for the readonly link, so the
             // container always has a child.
             span.Add(oidValue.IsNull
-                ? (Controls.V1ControlRenderer)new Controls.V1Link { Href = "javascript:void(0);", Text = string.Empty }
+                ? (Web.Controls.V1ControlRenderer)new Web.Controls.V1Link { Href = "javascript:void(0);", Text = string.Empty }
                 : CreateReadonlyControl(info));
             popup.AssetLink = span;
             // Keeping the starting token lets client script tell an unchanged value from an edit.

@@ -32,7 +32,7 @@ namespace ElviRa.Web.ControlManager
         /// Controls that update asset attributes should be Edit mode needed.
         /// The Control should be available only when InactiveWidget is editable.
         /// </summary>
-        public Controls.V1ControlRenderer GetRenderableControl(ControlInfo info)
+        public Web.Controls.V1ControlRenderer GetRenderableControl(ControlInfo info)
         {
             if (IsEditable(info))
             {
@@ -42,7 +42,7 @@ namespace ElviRa.Web.ControlManager
 
             // When not editable an empty container is rendered, so no password value is ever
             // shown.
-            return new Controls.V1Container();
+            return new Web.Controls.V1Container();
         }
 
         /// <summary>
@@ -75,7 +75,7 @@ namespace ElviRa.Web.ControlManager
 	/// <summary>
 	/// Password control with confirmation field, validation mechanisms for password mismatch and show/hide functionality.
 	/// </summary>
-	internal class PasswordField : Controls.V1Container
+	internal class PasswordField : Web.Controls.V1Container
 	{
 		#region Constructors
 
@@ -101,11 +101,11 @@ namespace ElviRa.Web.ControlManager
 			ConfirmPasswordDomValidator confirmVal = CreateConfirmationValidator(password, confirm, scriptsite);
 			PasswordMismatchDomValidator equalVal = CreateEqualityValidator(password, confirm, scriptsite);
 
-			Controls.GridTable passwordConfirmationGridTable = new Controls.GridTable();
+			Web.Controls.GridTable passwordConfirmationGridTable = new Web.Controls.GridTable();
 			passwordConfirmationGridTable.NewRowInDefaultBody().NewCell().AddControl(password);
 			passwordConfirmationGridTable.NewRowInDefaultBody().NewCell().AddControl(confirm);
 
-			Controls.GridCell cell = passwordConfirmationGridTable.NewRowInDefaultBody().NewCell();
+			Web.Controls.GridCell cell = passwordConfirmationGridTable.NewRowInDefaultBody().NewCell();
 				cell.ID = "passwordbox-validator-container";
 				// Both validators sit in one shared cell whose id client styling or script can
 				// target.
@@ -120,7 +120,7 @@ namespace ElviRa.Web.ControlManager
 		#endregion
 
 		#region Private Methods
-		private DomValidators.RequiredDomValidator CreateRequiredValidator(Controls.V1ControlRenderer password, IScriptSite scriptsite)
+		private DomValidators.RequiredDomValidator CreateRequiredValidator(Web.Controls.V1ControlRenderer password, IScriptSite scriptsite)
 		{
 			return new DomValidators.RequiredDomValidator(scriptsite)
 			{
@@ -131,7 +131,7 @@ namespace ElviRa.Web.ControlManager
 		}
 
 
-		private PasswordMismatchDomValidator CreateEqualityValidator(Controls.V1ControlRenderer password, Controls.V1ControlRenderer confirm, IScriptSite scriptsite)
+		private PasswordMismatchDomValidator CreateEqualityValidator(Web.Controls.V1ControlRenderer password, Web.Controls.V1ControlRenderer confirm, IScriptSite scriptsite)
 		{
 			return new PasswordMismatchDomValidator(scriptsite)
 			{

@@ -20,7 +20,7 @@ using ElviRa.Web.Visibility;
 using ElviRa.Models;
 using ElviRa.Utility;
 using ElviRa.Retrieval;
-using ElviRa.Services;
+using static ElviRa.Services;
 using IUrlHelper = ElviRa.Web.Helpers.IUrlHelper;
 
 namespace ElviRa.Web.Controllers

@@ -4,7 +4,7 @@ using ElviRa.Web.Config;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.Framework;
 using ElviRa.Web.Models;
-using ElviRa.Web.Models.NavigationModel;
+using static ElviRa.Web.Models.NavigationModel;
 using ElviRa.Web.Persistence;
 using ElviRa.Web.Util;
 using System.Collections.Generic;

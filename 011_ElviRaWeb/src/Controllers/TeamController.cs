@@ -3,7 +3,7 @@ using System.Linq;
 using System.Web.Mvc;
 using ElviRa.Meta;
 using ElviRa.Retrieval;
-using ElviRa.Services;
+using static ElviRa.Services;
 using ElviRa.Utility;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Config;

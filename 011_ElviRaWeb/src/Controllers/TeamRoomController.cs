@@ -22,7 +22,7 @@ using ElviRa.Web.Extensions;
 using ElviRa.Web.Config;
 using ElviRa.Web.Gadgets.StoryBoard;
 using ElviRa.Web.ModelBuilders;
-using ElviRa.Web.Security;
+using static ElviRa.Web.Security;
 using ElviRa.Web.Visibility;
 using ElviRa.Integrations.CommitStream;
 using Newtonsoft.Json;

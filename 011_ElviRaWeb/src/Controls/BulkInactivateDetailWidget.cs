@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.UI;
-using IceNine2.Impl.Content.Formatters.ActionResultFormatters;
 using ElviRa.ServiceLocator;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Config;

@@ -20,7 +20,7 @@ using ElviRa.Web.Models;
 using ElviRa.Web.Models.ImportantFields;
 using ElviRa.Web.Predicates;
 using ElviRa.Web.Visibility;
-using ElviRa.Extensions;
+using static ElviRa.Extensions;
 using Attribute = ElviRa.Model.Attribute;
 
 namespace ElviRa.Web.Controls

@@ -1,4 +1,4 @@
-using StructureMap.Configuration.DSL;
+using StructureMap;
 using ElviRa.Web.Config;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.Models;

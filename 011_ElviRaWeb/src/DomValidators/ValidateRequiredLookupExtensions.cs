@@ -1,6 +1,5 @@
 using ElviRa.ServiceLocator;
 using ElviRa.Web.ControlManager;
-using ElviRa.Web.ControlRenderers;
 using ElviRa.Web.Controls;
 
 namespace ElviRa.Web.DomValidators

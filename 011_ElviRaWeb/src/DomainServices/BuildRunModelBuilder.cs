@@ -6,7 +6,7 @@ using ElviRa.Web.Models;
 using ElviRa.Web.Models.Details;
 using ElviRa.Web.Models.Hovers;
 using ElviRa.Web.Persistence;
-using ElviRa.Web.Security;
+using static ElviRa.Web.Security;
 using ElviRa.Web.Visibility;
 
 namespace ElviRa.Web.DomainServices

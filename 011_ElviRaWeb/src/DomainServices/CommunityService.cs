@@ -4,7 +4,7 @@ using ElviRa.BlobStore;
 using ElviRa.Data;
 using ElviRa.Meta;
 using ElviRa.Retrieval;
-using ElviRa.Services;
+using static ElviRa.Services;
 using ElviRa.ServiceLocator;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Models.CommunityOfPractice;

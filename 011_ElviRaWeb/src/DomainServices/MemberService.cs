@@ -3,7 +3,7 @@ namespace ElviRa.Web.DomainServices
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using ElviRa.Services;
+    using static ElviRa.Services;
     using ElviRa.Utility;
     using ElviRa.Utility.Extensions;
     using ElviRa.Web.Config;

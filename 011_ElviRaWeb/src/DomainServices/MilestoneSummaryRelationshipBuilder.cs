@@ -1,4 +1,4 @@
-using ElviRa.Web.Constants;
+using static ElviRa.Web.Constants;
 using ElviRa.Web.Models.Details;
 using ElviRa.Web.Persistence;
 using ElviRa.Web.Visibility;

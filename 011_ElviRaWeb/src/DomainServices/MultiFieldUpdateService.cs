@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ElviRa.Localization;
 using ElviRa.Retrieval;
-using ElviRa.Utility.Extensions.IEnumerableExtensions;
+using static ElviRa.Utility.Extensions.IEnumerableExtensions;
 using ElviRa.Web.Config;
 using ElviRa.Web.Extensions;
 using ElviRa.Web.Services;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using ElviRa.Extensions;
+using static ElviRa.Extensions;
 using ElviRa.Meta;
 using ElviRa.Web.Models.Team;
 

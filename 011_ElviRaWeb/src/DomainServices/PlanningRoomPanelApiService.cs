@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ElviRa.Utility.Extensions.StringExtensions;
+using static ElviRa.Utility.Extensions.StringExtensions;
 using ElviRa.Web.Models;
 using ElviRa.Web.Models.Api;
 using ElviRa.Web.Panels;

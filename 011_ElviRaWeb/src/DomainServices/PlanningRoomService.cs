@@ -8,7 +8,7 @@ using ElviRa.Meta;
 using ElviRa.Profile;
 using ElviRa.Retrieval;
 using ElviRa.ServiceLocator;
-using ElviRa.Utility.Extensions.StringExtensions;
+using static ElviRa.Utility.Extensions.StringExtensions;
 using ElviRa.Web.Config;
 using ElviRa.Web.Models;
 using ElviRa.Web.Panels;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Microsoft.Owin.Infrastructure;
 using ElviRa.ApplicationServices.LegacyMainNavigationBar.Access;
 using ElviRa.QueryPredicates.Definition;
 using ElviRa.QueryPredicates.Sortings;

@@ -1,5 +1,5 @@
 using ElviRa.Utility;
-using ElviRa.Utility.Extensions.StringExtensions;
+using static ElviRa.Utility.Extensions.StringExtensions;
 using ElviRa.Web.Config;
 
 namespace ElviRa.Web.DomainServices

@@ -8,7 +8,7 @@ using ElviRa.Trace;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Filters;
 using ElviRa.Web.Models;
-using ElviRa.Web.Models.Project;
+using static ElviRa.Web.Models.Project;
 using ElviRa.Web.Models.Teams;
 using ElviRa.Web.OkrModels;
 using ElviRa.Web.ProjectRoles;

@@ -8,7 +8,7 @@ using ElviRa.AssetRepository.Bulk;
 using ElviRa.DocumentStorage;
 using ElviRa.DomainModel.Exceptions;
 using ElviRa.Meta;
-using ElviRa.Services;
+using static ElviRa.Services;
 using ElviRa.Web.Api.Bulk.Parsing;
 using ElviRa.Web.Config;
 using ElviRa.Web.Gadgets;

@@ -11,7 +11,7 @@ using ElviRa.Meta;
 using ElviRa.Profile;
 using ElviRa.Retrieval;
 using ElviRa.ServiceLocator;
-using ElviRa.Services;
+using static ElviRa.Services;
 using ElviRa.ValidValues;
 using ElviRa.Web.Config;
 using ElviRa.Web.Controllers;

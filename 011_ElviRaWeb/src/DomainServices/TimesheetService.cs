@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ElviRa.Model;
-using ElviRa.Services;
+using static ElviRa.Services;
 using ElviRa.Web.Controllers;
 using ElviRa.Web.Helpers;
 using ElviRa.Web.ModelBuilders.Timesheets;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ElviRa.Meta;
 using ElviRa.Retrieval;
-using ElviRa.Services;
+using static ElviRa.Services;
 using ElviRa.Web.Models.Team;
 
 namespace ElviRa.Web.DomainServices {

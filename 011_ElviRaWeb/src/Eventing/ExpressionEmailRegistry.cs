@@ -1,12 +1,11 @@
 using StructureMap;
-using StructureMap.Configuration.DSL;
 using ElviRa.Utility;
 
 namespace ElviRa.Web.Eventing {
     public class ExpressionEmailRegistry : Registry {
         public ExpressionEmailRegistry() {
-            For<IHtmlTemplateResourceLoader>().Use(GetResourceLoader);
-            For<IHtmlTemplateResourceResolver>().Use(GetResourceResolver);
+            For<IHtmlTemplateResourceLoader>().Use("GetResourceLoader", GetResourceLoader);
+            For<IHtmlTemplateResourceResolver>().Use("GetResourceResolver", GetResourceResolver);
         }
 
         /// <summary>

@@ -3,7 +3,7 @@ using System.Linq;
 using ElviRa.Eventing;
 using ElviRa.Web.Persistence;
 using ElviRa.Retrieval;
-using ElviRa.Services;
+using static ElviRa.Services;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.Util;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Web.UI;
 using ElviRa.Utility;
 using ElviRa.Web.Controls;
-using ElviRa.Web.Controls.ButtonClass;
+using static ElviRa.Web.Controls.ButtonClass;
 using ElviRa.Web.Models;
 
 namespace ElviRa.Web.Gadgets {

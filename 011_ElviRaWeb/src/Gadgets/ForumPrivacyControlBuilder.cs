@@ -1,5 +1,5 @@
 using System.Web;
-using ElviRa.DB;
+using static ElviRa.DB;
 using ElviRa.Meta;
 using ElviRa.ObjectModel;
 using ElviRa.Web.ControlManager;

@@ -1,3 +1,5 @@
+using ElviRa.EntityStorage;
+
 namespace ElviRa.Web.Gadgets {
     using System.Linq;
     using EntityStorage;

@@ -8,7 +8,7 @@ using ElviRa.Utility;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Controls;
 using ElviRa.Web.Controls.Buttons;
-using ElviRa.Web.Global;
+using static ElviRa.Web.Global;
 using ElviRa.Web.Models;
 using ElviRa.Web.Settings;
 

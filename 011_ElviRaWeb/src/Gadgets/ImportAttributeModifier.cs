@@ -1,7 +1,7 @@
 using System;
 using ElviRa.Meta;
 using ElviRa.Profile;
-using ElviRa.Services;
+using static ElviRa.Services;
 
 namespace ElviRa.Web.Gadgets
 {

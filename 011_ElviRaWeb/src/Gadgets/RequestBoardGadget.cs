@@ -182,7 +182,7 @@ namespace ElviRa.Web.Gadgets {
             var viewData = new System.Web.Mvc.ViewDataDictionary() {
                     { "cardAsset", cardAsset },
                     { "ActionMenu", new V1Container() },
-                    { "Title", ControlManager.GetRenderableControl(cardAsset.Title, ControlManager.ControlInfo.RenderMode.ReadOnly, null, siblings) },
+                    { "Title", ControlManager.GetRenderableControl(cardAsset.Title, ElviRa.Web.ControlManager.ControlInfo.RenderMode.ReadOnly, null, siblings) },
                     { "boardName", BoardName },
                 };
 

@@ -10,7 +10,7 @@ using ElviRa.Licensing.Managers;
 using ElviRa.Meta;
 using ElviRa.Model;
 using ElviRa.ServiceLocator;
-using ElviRa.Services;
+using static ElviRa.Services;
 using ElviRa.Utility;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Config;

@@ -21,7 +21,7 @@ namespace ElviRa.Web.IceNine {
     /// </summary>
     public static class IceNineDependencies {
 
-        public static void Register(IInitializationExpression config) {
+        public static void Register(ConfigurationExpression config) {
             // Controllers are added as named Controller instances keyed by their short name.
             RegisterController<HomeController>(config);
             RegisterController<IdeaForumSecurityController>(config);
@@ -87,7 +87,7 @@ namespace ElviRa.Web.IceNine {
                 .Use<TagColorCache>();
         }
 
-        private static void RegisterController<T>(IInitializationExpression config) where T : Controller {
+        private static void RegisterController<T>(ConfigurationExpression config) where T : Controller {
             // Replace removes every "Controller" occurrence, not only the trailing one. Here it
             // yields "Home", "IdeaForumSecurity", "Idea" and "RegressionSuite".
             var key = typeof(T).Name.Replace("Controller", "");

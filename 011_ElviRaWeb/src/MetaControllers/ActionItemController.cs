@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using ElviRa.EntityStorage;
 using ElviRa.Meta;
 using ElviRa.Web.Gadgets;
 using ElviRa.Web.Injection;

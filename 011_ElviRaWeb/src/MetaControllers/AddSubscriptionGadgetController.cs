@@ -6,7 +6,7 @@ namespace ElviRa.Web.MetaControllers {
     /// For a new subscription. EventDefinitionToken must be set before the event definition is
     /// first needed.
     /// </summary>
-    public class AddSubscriptionGadgetController : SubscriptionGadgetController {
+    public class AddSubscriptionGadgetController : SubscriptionGadgetController, MetaRender.IAddSubscriptionGadgetController {
         private string _eventDefintionToken;
 
         protected override IEventDefinition ResolveEventDefinition() {

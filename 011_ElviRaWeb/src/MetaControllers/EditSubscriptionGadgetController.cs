@@ -5,7 +5,7 @@ namespace ElviRa.Web.MetaControllers {
     /// Loads an existing subscription, identified by the context oid. Its event definition comes
     /// from the token stored on that subscription.
     /// </summary>
-    public class EditSubscriptionGadgetController : SubscriptionGadgetController {
+    public class EditSubscriptionGadgetController : SubscriptionGadgetController, MetaRender.IEditSubscriptionGadgetController {
         protected override IEventDefinition ResolveEventDefinition() {
             string eventToken = (string)Subscription.GetAttribute(_meta.GetAttributeDefinition("Subscription.EventDefinition")).Value;
             return _meta.GetEventDefinition(eventToken);

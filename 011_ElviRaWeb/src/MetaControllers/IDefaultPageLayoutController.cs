@@ -1,5 +1,4 @@
 using ElviRa.Web.UIMeta;
-using ElviRa.Web.Localization;
 using ElviRa.Web.Util;
 
 namespace ElviRa.Web.MetaControllers

@@ -13,7 +13,7 @@ namespace ElviRa.Web.MetaControllers
         private IUrlHelper UrlHelper { get; }
         private IceNineMenuItem MenuItem { get; set; }
 
-        public EntityStorage.IEntity Entity
+        public ElviRa.EntityStorage.IEntity Entity
         {
             set { MenuItem = (IceNineMenuItem)value; }
         }

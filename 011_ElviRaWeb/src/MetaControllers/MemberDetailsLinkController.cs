@@ -14,7 +14,7 @@ namespace ElviRa.Web.MetaControllers
 		private IServices Services { get; }
 		private MemberDetailsLink MenuItem { get; set; }
 
-		public EntityStorage.IEntity Entity
+		public ElviRa.EntityStorage.IEntity Entity
 		{
 			set { MenuItem = (MemberDetailsLink)value; }
 		}

@@ -23,7 +23,7 @@ namespace ElviRa.Web.MetaControllers
 			return UrlResolver.GadgetPath(_modalGadgetMenuItem.Gadget);
 		}
 
-	    public EntityStorage.IEntity Entity {
+	    public ElviRa.EntityStorage.IEntity Entity {
 			set { _modalGadgetMenuItem = (ModalGadgetMenuItem)value; }
 		}
 	}

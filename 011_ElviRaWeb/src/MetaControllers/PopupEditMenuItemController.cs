@@ -18,7 +18,7 @@ namespace ElviRa.Web.MetaControllers
 		
 		public DisplayMode DisplayMode => DisplayMode.NewWindow;
 
-		public EntityStorage.IEntity Entity {
+		public ElviRa.EntityStorage.IEntity Entity {
 			set { _popupEditMenuItem = (PopupEditMenuItem)value; }
 		}
 

@@ -15,7 +15,7 @@ namespace ElviRa.Web.MetaControllers
         protected IUrlHelper UrlHelper { get; }
         protected SidebarDrawerMvcAction MvcActionEntity { get; private set; }
 
-        public EntityStorage.IEntity Entity
+        public ElviRa.EntityStorage.IEntity Entity
         {
             // Throws InvalidCastException if an entity of any other type is assigned.
             set { MvcActionEntity = (SidebarDrawerMvcAction)value; }

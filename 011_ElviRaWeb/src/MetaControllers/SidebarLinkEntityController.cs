@@ -10,7 +10,7 @@ namespace ElviRa.Web.MetaControllers
     /// </summary>
     public class SidebarLinkEntityController : IMenuItemController, INeedEntity, ISidebarEntityController
     {
-        public EntityStorage.IEntity Entity
+        public ElviRa.EntityStorage.IEntity Entity
         {
             set { LinkEntity = (SidebarLinkEntity) value; }
         }

@@ -13,7 +13,7 @@ namespace ElviRa.Web.MetaControllers
 		private SwitchMenu _menu;
 		private IVisibilityManager _visibilityManager;
 
-		public EntityStorage.IEntity Entity { set { _menu = (SwitchMenu) value; } }
+		public ElviRa.EntityStorage.IEntity Entity { set { _menu = (SwitchMenu) value; } }
 
 		public IVisibilityManager VisibilityManager { set { _visibilityManager = value; } }
 

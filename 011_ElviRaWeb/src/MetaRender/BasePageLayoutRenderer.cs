@@ -11,7 +11,7 @@ namespace ElviRa.Web.MetaRender
 	/// Web Forms control that builds its layout body once in CreateChildControls and renders only
 	/// that body.
 	/// </summary>
-	public abstract class BasePageLayoutRenderer<ControllerType> : Control, IPageLayoutRenderer where ControllerType : IPageLayoutController {
+	public abstract class BasePageLayoutRenderer<ControllerType> : Control, IPageLayoutRenderer, IRenderer, IReverseProcessingRenderer where ControllerType : IPageLayoutController {
 		protected ControllerType _layoutController;
 		/// <summary>
 		/// Content is a render list separate from Controls; widgets go in both so they share the

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using ElviRa.Web.Controls.ButtonClass;
+using static ElviRa.Web.Controls.ButtonClass;
 using ElviRa.Web.Gadgets;
 using ElviRa.Web.MetaControllers;
 

@@ -1,13 +1,17 @@
 using System;
 using System.Linq;
 using StructureMap;
-using StructureMap.Configuration.DSL;
 using StructureMap.Graph;
+using StructureMap.Graph.Scanning;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.MetaRender;
 
 namespace ElviRa.Web.MetaRender {
     public class RendererConvention : IRegistrationConvention {
+        public void ScanTypes(TypeSet types, Registry registry) {
+            foreach (var type in types.AllTypes()) Process(type, registry);
+        }
+
         public void Process(Type type, Registry registry) {
             // Only concrete classes that implement IRenderer and whose names end in "Renderer" are
             // registered.

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using ElviRa.Extensions;
+using static ElviRa.Extensions;
 using ElviRa.Web.Config;
 
 namespace ElviRa.Web.Models {

@@ -1,5 +1,5 @@
 using System;
-using ElviRa.Services;
+using static ElviRa.Services;
 using ElviRa.Web.DomainServices;
 
 namespace ElviRa.Web.Models

@@ -3,7 +3,7 @@ using System.Web;
 using MvcContrib;
 using ElviRa.BlobStore;
 using ElviRa.Meta;
-using ElviRa.Services;
+using static ElviRa.Services;
 using ElviRa.Utility;
 using ElviRa.Web.Tools;
 

@@ -1,5 +1,5 @@
 using System;
-using ElviRa.Web.DomainServices.PlanningRoomService;
+using static ElviRa.Web.DomainServices.PlanningRoomService;
 using ElviRa.Web.Models;
 using ElviRa.Web.Util;
 

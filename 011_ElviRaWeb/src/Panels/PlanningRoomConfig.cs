@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ElviRa.DocumentStorage;
-using ElviRa.Web.DomainServices.PlanningRoomService;
+using static ElviRa.Web.DomainServices.PlanningRoomService;
 using ElviRa.Web.Models;
 using ElviRa.Web.Visibility;
 

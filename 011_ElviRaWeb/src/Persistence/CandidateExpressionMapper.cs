@@ -5,7 +5,7 @@ using System.Net.Mail;
 using ElviRa.Meta;
 using ElviRa.Model;
 using ElviRa.Retrieval;
-using ElviRa.Services;
+using static ElviRa.Services;
 using ElviRa.Web.Models;
 
 namespace ElviRa.Web.Persistence

@@ -3,7 +3,7 @@ using System.Linq;
 using ElviRa.Meta;
 using ElviRa.Model;
 using ElviRa.Retrieval;
-using ElviRa.Services;
+using static ElviRa.Services;
 using ElviRa.Web.Models;
 
 namespace ElviRa.Web.Persistence

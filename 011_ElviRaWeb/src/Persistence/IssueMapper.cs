@@ -4,7 +4,7 @@ using ElviRa.Retrieval;
 using System.Linq;
 using System.Collections.Generic;
 using ElviRa.Model;
-using ElviRa.Services;
+using static ElviRa.Services;
 using ElviRa.Web.Models;
 
 namespace ElviRa.Web.Persistence

@@ -1,5 +1,4 @@
 using System;
-using System.Calendar;
 using System.Collections.Generic;
 using System.Linq;
 using ElviRa.Meta;

@@ -3,7 +3,7 @@ using ElviRa.Model;
 using ElviRa.Retrieval;
 using System.Linq;
 using ElviRa.Meta;
-using ElviRa.Services;
+using static ElviRa.Services;
 using ElviRa.Web.Models;
 using System.Collections.Generic;
 

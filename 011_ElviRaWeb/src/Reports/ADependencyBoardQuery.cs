@@ -5,7 +5,7 @@ using ElviRa.Meta;
 using ElviRa.SDK.APIClient;
 using ElviRa.Serialization;
 using ElviRa.Utility.Extensions;
-using ElviRa.Utility.Extensions.IEnumerableExtensions;
+using static ElviRa.Utility.Extensions.IEnumerableExtensions;
 using ElviRa.Web.ContentPresenters;
 using ElviRa.Web.DomainServices.JQGrid;
 using ElviRa.Web.DomainServices.Milestones;

@@ -7,7 +7,7 @@ using ElviRa.Web.Reports.DependencyBoard.Column;
 using System.Collections.Generic;
 using System.Linq;
 using ElviRa.Localization;
-using ElviRa.Utility.Extensions.IEnumerableExtensions;
+using static ElviRa.Utility.Extensions.IEnumerableExtensions;
 using ElviRa.Web.ContentPresenters;
 using ElviRa.Web.DomainServices.JQGrid;
 using ElviRa.Web.Reports.DependencyBoard.Backlog;

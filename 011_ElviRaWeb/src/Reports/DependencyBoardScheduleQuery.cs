@@ -8,7 +8,7 @@ using ElviRa.Web.Reports.DependencyBoard.Column;
 using ElviRa.Web.Reports.DependencyBoard.Backlog;
 using System.Collections.Generic;
 using System.Linq;
-using ElviRa.Utility.Extensions.IEnumerableExtensions;
+using static ElviRa.Utility.Extensions.IEnumerableExtensions;
 using ElviRa.Web.ContentPresenters;
 using ElviRa.Web.DomainServices.JQGrid;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using ElviRa.Extensions;
+using static ElviRa.Extensions;
 using ElviRa.Meta;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Config;

@@ -2,7 +2,6 @@ using ElviRa.EntityStorage;
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using ElviRa.EntityStorage.AspectTools;
 using ElviRa.Web.Util;
 
 namespace ElviRa.Web.UIMeta;

@@ -1,5 +1,4 @@
 using ElviRa.EntityStorage;
-using ElviRa.EntityStorage.AspectTools;
 
 namespace ElviRa.Web.UIMeta;
 

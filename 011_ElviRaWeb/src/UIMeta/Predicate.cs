@@ -7,7 +7,6 @@ using ElviRa.XSerialization.Evaluation;
 using ElviRa.Domain;
 using ElviRa.Domain.Membership;
 using ElviRa.Utility.DateTimeUtility;
-using ElviRa.EntityStorage.AspectTools;
 using ElviRa.Web.Util;
 
 namespace ElviRa.Web.UIMeta;

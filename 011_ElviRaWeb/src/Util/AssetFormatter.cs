@@ -1,6 +1,6 @@
 using System;
-using ElviRa.Web.Global;
-using ElviRa.DB;
+using static ElviRa.Web.Global;
+using static ElviRa.DB;
 using ElviRa.Utility.Extensions;
 
 namespace ElviRa.Web.Util {

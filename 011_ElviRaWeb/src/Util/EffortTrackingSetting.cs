@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ElviRa.EntityStorage;
-using ElviRa.EntityStorage.Implementation;
 using Enumerable = System.Linq.Enumerable;
 
 namespace ElviRa.Web.Util

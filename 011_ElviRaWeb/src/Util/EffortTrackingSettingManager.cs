@@ -5,7 +5,7 @@ using System.Configuration;
 using System.Threading;
 using ElviRa.Profile;
 using ElviRa.SystemConfig;
-using ElviRa.Web.Global;
+using static ElviRa.Web.Global;
 using ElviRa.Utility.Extensions;
 
 namespace ElviRa.Web.Util {

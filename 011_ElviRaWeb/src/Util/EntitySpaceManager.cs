@@ -3,17 +3,9 @@ using System.Reflection;
 using System.Web;
 using ElviRa.EntityStorage;
 using ElviRa.EntityStorage.Conversion;
-using ElviRa.IOC;
 using ElviRa.Web.EntityStorage;
 
 namespace ElviRa.Web.Util {
-    public interface IEntitySpaceManager {
-        IEntitySpace GetRequestEntitySpace();
-        IEntitySpace GetUserEntitySpace();
-        IEntitySpace GetSystemEntitySpace();
-        IEntitySpaceStore GetUserEntitySpaceStore();
-    }
-
     public class EntitySpaceManager : IEntitySpaceManager 
     {
         private readonly DomainFolderWatcher _folderWatcher;

@@ -10,7 +10,8 @@ using System.Web.UI;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Spreadsheet;
-using ElviRa.DB;
+using static ElviRa.DB;
+using DateTime = System.DateTime;
 using ElviRa.Web.Controls;
 
 namespace ElviRa.Web.Util

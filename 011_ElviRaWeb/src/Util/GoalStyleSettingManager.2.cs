@@ -1,5 +1,4 @@
 using ElviRa.EntityStorage;
-using ElviRa.EntityStorage.Implementation;
 
 namespace ElviRa.Web.Util
 {

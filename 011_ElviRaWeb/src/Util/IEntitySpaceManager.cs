@@ -1,8 +1,6 @@
 using ElviRa.EntityStorage;
 using ElviRa.Profile;
 using V1 = ElviRa.Web;
-using ElviRa.EntityStorage.Implementation.CachedEntitySpace;
-using Odb = ElviRa.EntityStorage.Implementation.ObjectDatabase;
 
 namespace ElviRa.Web.Util
 {

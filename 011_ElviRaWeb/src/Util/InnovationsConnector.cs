@@ -7,7 +7,7 @@ using System.Text;
 using System.Web;
 using ElviRa.Domain.Ideas;
 using ElviRa.Utility;
-using ElviRa.Web.Global;
+using static ElviRa.Web.Global;
 
 namespace ElviRa.Web.Util {
     /// <summary>

@@ -1,6 +1,6 @@
 using System;
 using ElviRa.Profile;
-using ElviRa.DB;
+using static ElviRa.DB;
 
 namespace ElviRa.Web.Util
 {

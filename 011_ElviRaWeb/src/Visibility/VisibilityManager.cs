@@ -1,3 +1,4 @@
+using StructureMap;
 using ElviRa.Profile;
 using ElviRa.Web.Models.Visibility;
 using ElviRa.Web.Config;
@@ -12,7 +13,7 @@ namespace ElviRa.Web.Visibility {
 	}
 
 
-	public class VisibilityRegistry : StructureMap.Configuration.DSL.Registry {
+	public class VisibilityRegistry : StructureMap.Registry {
 		public VisibilityRegistry() {
 			For<IVisibilityManager>().Singleton().Use<VisibilityManager>();
 			For<ElviRa.Visibility.VizConfigReference>().Singleton().Use<ElviRa.Visibility.VizConfigReference>();

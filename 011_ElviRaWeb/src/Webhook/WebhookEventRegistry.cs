@@ -6,7 +6,7 @@ using ElviRa.Data;
 using ElviRa.EventStore;
 using ElviRa.Relational;
 using ElviRa.Utility.Extensions;
-using ElviRa.Extensions;
+using static ElviRa.Extensions;
 
 namespace ElviRa.Web.Webhook
 {

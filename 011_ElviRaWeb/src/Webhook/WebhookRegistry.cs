@@ -1,4 +1,4 @@
-using StructureMap.Configuration.DSL;
+using StructureMap;
 using ElviRa.Web.Util;
 
 namespace ElviRa.Web.Webhook {

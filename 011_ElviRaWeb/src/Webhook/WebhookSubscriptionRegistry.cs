@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ElviRa.DocumentStorage;
-using ElviRa.Extensions;
+using static ElviRa.Extensions;
 using ElviRa.Utility.Extensions;
 using ElviRa.Threadsafe;
 

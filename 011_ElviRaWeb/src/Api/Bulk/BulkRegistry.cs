@@ -1,6 +1,6 @@
 using System;
 using System.Web;
-using StructureMap.Configuration.DSL;
+using StructureMap;
 using ElviRa.AssetRepository;
 using ElviRa.AssetRepository.Bulk;
 using ElviRa.AssetRepository.Bulk.Expanders;

@@ -1,6 +1,6 @@
 using System.Linq;
 using ElviRa.Eventing;
-using ElviRa.Services;
+using static ElviRa.Services;
 
 namespace ElviRa.Web.DomainServices.FieldOrder {
     /// <summary>

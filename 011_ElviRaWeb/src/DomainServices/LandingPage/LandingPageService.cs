@@ -2,7 +2,7 @@ using System.Linq;
 using ElviRa.Web.Gadgets.Processors;
 using ElviRa.Meta;
 using ElviRa.Retrieval;
-using ElviRa.Services;
+using static ElviRa.Services;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Models;
 using ElviRa.Web.Models.LandingPage;

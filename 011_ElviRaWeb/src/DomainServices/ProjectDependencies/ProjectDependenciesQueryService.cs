@@ -4,7 +4,7 @@ using ElviRa.Retrieval;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Config;
 using ElviRa.Web.Models;
-using ElviRa.Web.Models.NavigationFilterViewModel;
+using static ElviRa.Web.Models.NavigationFilterViewModel;
 using ElviRa.Web.Models.Visualization.Dependencies;
 using ElviRa.Web.Persistence;
 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using StructureMap.Configuration.DSL;
+using StructureMap;
 using ElviRa.Profile;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Config.Profile;

@@ -6,7 +6,7 @@ using System.Linq;
 using ElviRa.Configuration;
 using ElviRa.Localization;
 using ElviRa.ServiceLocator;
-using ElviRa.Services;
+using static ElviRa.Services;
 using ElviRa.Web.ConfigFilters;
 using ElviRa.Web.DomainServices.Coloring;
 using ElviRa.Web.DomainServices.Milestones;

@@ -1,10 +1,9 @@
-using AssetManagementTool.Services;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using ElviRa.EntityStorage;
-using ElviRa.Extensions;
+using static ElviRa.Extensions;
 using ElviRa.Localization;
 using ElviRa.Meta;
 using ElviRa.Model;

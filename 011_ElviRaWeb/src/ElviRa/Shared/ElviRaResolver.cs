@@ -79,7 +79,6 @@ using ElviRa.Web.Util.HelpLinkResolvers;
 using ElviRa.Web.WebRealtime;
 using ElviRa.Web.Webhook;
 using ElviRa.XPortBridge;
-using VM.xPort.ExcelClient.Infrastructure;
 using IHttpRequest = ElviRa.Web.IHttpRequest;
 using Services = ElviRa.Services;
 using ElviRa.DomainEntities;
@@ -91,11 +90,14 @@ using ElviRa.Web.Visibility;
 namespace ElviRa.Shared {
 
     /// <summary>
-    /// Single wrapper over StructureMap's static ObjectFactory. Every instance configures and reads
-    /// the same process-wide container, so building a second resolver re-initializes the container
-    /// for the whole application.
+    /// Single wrapper over the static Container. Every instance configures and reads the same
+    /// process-wide container, so building a second resolver re-initializes the container for the
+    /// whole application.
     /// </summary>
     public sealed class ElviRaResolver : IResolver, IDisposable {
+
+        /// <summary>The process-wide StructureMap container (StructureMap 4 has no ObjectFactory).</summary>
+        public static IContainer Container { get; private set; } = new Container();
 
         /// <summary>
         /// Name of the IEntitySpace instance registered below. Callers resolve the system entity
@@ -130,14 +132,13 @@ namespace ElviRa.Shared {
         /// This constructor uses the default container (i.e. a singleton).
         /// </summary>
         public ElviRaResolver() {
-            // All registrations happen inside this single Initialize call. Where a plugin type is
+            // All registrations happen inside this single configuration. Where a plugin type is
             // given Use more than once, the later registration becomes the default, which is why
             // IceNineDependencies runs last.
-            ObjectFactory.Initialize(config =>
+            Container = new Container(config =>
             {
                 config.Scan(scanner =>
                 {
-                    scanner.IgnoreStructureMapAttributes();
                     scanner.WithDefaultConventions();
                     scanner.TheCallingAssembly();
                     // Meta controllers are registered under their class name, so they can be
@@ -199,8 +200,8 @@ namespace ElviRa.Shared {
                 config.For<RankEventSource>().Singleton().Use<RankEventSource>();
                 config.For<BudgetEventSource>().Singleton().Use<BudgetEventSource>();
                 config.For<EventQueueEventSource>().Singleton().Use<EventQueueEventSource>();
-                // IEffectiveAssetStateService is needed in StoryStatusMoverFacile which do not participate in ObjectFactory.
-                config.FillAllPropertiesOfType<IEffectiveAssetStateService>().Use<EffectiveAssetStateService>();
+                // IEffectiveAssetStateService is needed in StoryStatusMoverFacile which do not participate in the container.
+                config.Policies.FillAllPropertiesOfType<IEffectiveAssetStateService>().Use<EffectiveAssetStateService>();
                 config.For<IProvideValidValues>().Use<ValidValueService>();
                 config.For<IValidValueStrategy>().Add<TeamValidValueStrategy>();
                 config.For<IValidValueStrategy>().Add<SchemeValidValueStrategy>();
@@ -208,7 +209,7 @@ namespace ElviRa.Shared {
                 // "TeamWorkspaces" takes effect without a restart. Team comes before Scheme when
                 // both are present; otherwise only Scheme is used.
                 config.For<IValidValueStrategies>()
-                    .Use(ctx =>
+                    .Use("IValidValueStrategies", ctx =>
                     {
                         if (VisibilityExtensions.IsFeatureVisible("TeamWorkspaces"))
                         {
@@ -233,7 +234,7 @@ namespace ElviRa.Shared {
 
                 // The authenticator kind is chosen once, on first resolution, from the security
                 // settings at that moment. See CreateAuthenticator for the precedence.
-                config.For<IAuthenticator>().Singleton().Use(CreateAuthenticator);
+                config.For<IAuthenticator>().Singleton().Use("CreateAuthenticator", CreateAuthenticator);
                 config.For<DelegatedAuthenticator>().Singleton().Use(ctx =>
                 new DelegatedAuthenticator(
                     ctx.GetInstance<ILocatorFor<IDataStore>>(),
@@ -257,7 +258,7 @@ namespace ElviRa.Shared {
                 // Resolving IEventQueue for the first time also starts processing. The singleton
                 // guarantees Start runs once per container, and the manager is kept so Dispose can
                 // stop it.
-                config.For<IEventQueue>().Singleton().Use(ctx =>
+                config.For<IEventQueue>().Singleton().Use("EventQueue", ctx =>
                 {
                     EventQueue eventQueue = new EventQueue(ctx.GetInstance<EventQueueEventSource>());
                     _eventQueueManager = ctx.GetInstance<IEventQueueManager>();
@@ -266,7 +267,7 @@ namespace ElviRa.Shared {
                 });
 
                 config.For<IDomainEvents>().Singleton().Use<DomainEvents>();
-                config.For<SubscriptionListener>().Singleton().Use(ctx =>
+                config.For<SubscriptionListener>().Singleton().Use<SubscriptionListener>("SubscriptionListener", ctx =>
                 {
                     // RunSilent overrides the configured mode and always yields the no-op
                     // listener. Legacy is reached through the default branch.
@@ -307,7 +308,7 @@ namespace ElviRa.Shared {
                 // is resolved once, because the manager is a singleton.
                 config.For<IEntitySpaceManager>()
                     .Singleton()
-                    .Use(ctx => _entytSpaceManager = new EntitySpaceManager(
+                    .Use("EntitySpaceManager", ctx => _entytSpaceManager = new EntitySpaceManager(
                             ctx.GetInstance<IWebApplicationConfiguration>().GetPhysicalPathOf("Entities")));
 
                 config.For<ICapacityLevelManager>().Singleton().Use<CapacityLevelManager>();
@@ -322,7 +323,7 @@ namespace ElviRa.Shared {
                             .GetSystemEntitySpace())
                         .Named(SystemEntitySpaceKey));
 
-                config.For<ISkin>().Singleton().Use(ResolveSkin);
+                config.For<ISkin>().Singleton().Use("ResolveSkin", ResolveSkin);
 
                 config.Forward<Services, IModifySystemConfig>();
 
@@ -432,7 +433,7 @@ namespace ElviRa.Shared {
 
                 // Decided per resolution: inside an HTTP request the request-scoped front end is
                 // used, and without an HttpContext the backdoor services are used.
-                config.For<IRetrieveData>().Use(ctx =>
+                config.For<IRetrieveData>().Use<IRetrieveData>("IRetrieveData", ctx =>
                 {
                     if (HttpContext.Current != null)
                         return ctx.GetInstance<IDataRetriever>();
@@ -567,7 +568,7 @@ namespace ElviRa.Shared {
                 config.For<IImportantEnforcementService>().Use<ImportantEnforcementService>();
                 // Feature toggles are fetched from the manager once per request or thread and
                 // reused within that scope.
-                config.For<FeatureToggles>().HybridHttpOrThreadLocalScoped().Use(FeatureTogglesManager.GetInstance);
+                config.For<FeatureToggles>().HybridHttpOrThreadLocalScoped().Use("FeatureTogglesManager.GetInstance", FeatureTogglesManager.GetInstance);
                 config.For<IWebhookProbationTracker>()
                     .Singleton()
                     .Use<WebhookProbationTracker>();
@@ -646,18 +647,18 @@ namespace ElviRa.Shared {
         /// T.
         /// </summary>
         public T Resolve<T>(Type type) where T : class {
-            return (T)ObjectFactory.GetInstance(type);
+            return (T)Container.GetInstance(type);
         }
 
         public T Resolve<T>() where T : class {
-            return ObjectFactory.GetInstance<T>();
+            return Container.GetInstance<T>();
         }
 
         /// <summary>
         /// Looks up a registration by name, such as a renderer name or SystemEntitySpaceKey.
         /// </summary>
         public T Resolve<T>(string name) where T : class {
-            return ObjectFactory.GetNamedInstance<T>(name);
+            return Container.GetInstance<T>(name);
         }
 
         /// <summary>
@@ -665,7 +666,7 @@ namespace ElviRa.Shared {
         /// argType. The container itself is left unchanged.
         /// </summary>
         public IResolver With(Type argType, object a) {
-            return new ElviRaArgumentResolver(() => ObjectFactory.With(argType, a));
+            return new ElviRaArgumentResolver(() => Container.With(argType, a));
         }
 
         /// <summary>
@@ -682,15 +683,15 @@ namespace ElviRa.Shared {
                 _eventQueueManager.Stop();
                 _eventQueueManager = null;
             }
-            ObjectFactory.EjectAllInstancesOf<ElviRa.Utility.Threadsafe.BackgroundThread>();
-            ObjectFactory.EjectAllInstancesOf<ElviRa.Domain.Eventing.SubscriptionListener>();
+            Container.EjectAllInstancesOf<ElviRa.Utility.Threadsafe.BackgroundThread>();
+            Container.EjectAllInstancesOf<ElviRa.Domain.Eventing.SubscriptionListener>();
         }
 
         /// <summary>
         /// Returns every registered instance of T, including the named ones.
         /// </summary>
         public IList<T> ResolveAll<T>() where T : class {
-            return ObjectFactory.GetAllInstances<T>();
+            return new List<T>(Container.GetAllInstances<T>());
         }
 
         /// <summary>
@@ -698,7 +699,7 @@ namespace ElviRa.Shared {
         /// default one.
         /// </summary>
         public IEnumerable<T> GetAllPossible<T>() where T : class {
-            return ObjectFactory.Container.Model.GetAllPossible<T>();
+            return Container.Model.GetAllPossible<T>();
         }
 
         #endregion

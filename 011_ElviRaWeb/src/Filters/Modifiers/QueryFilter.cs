@@ -1,5 +1,5 @@
 using ElviRa.Profile;
-using ElviRa.QueryFilter;
+using static ElviRa.QueryFilter;
 using ElviRa.Web.Filters.Modifiers;
 using IMeta = ElviRa.Meta.IMeta;
 

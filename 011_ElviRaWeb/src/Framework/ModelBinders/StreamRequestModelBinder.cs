@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Web.Mvc;
-using MvcContrib.UI.InputBuilder.Conventions;
 using ElviRa.Retrieval;
 using ElviRa.Web.Models;
 

@@ -9,7 +9,7 @@ using ElviRa.Web.Settings;
 namespace ElviRa.Web.Gadgets.Processors {
     using System.Collections;
 
-    using ElviRa.Services;
+    using static ElviRa.Services;
 
     /// <summary>
     /// Merges items moved to explicit ranks among the unmoved ones in their current order.

@@ -2,12 +2,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using ElviRa.Meta;
-using ElviRa.Services;
+using static ElviRa.Services;
 using ElviRa.ServiceLocator;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.EventTracing;
 using ElviRa.Web.Settings;
-using MultiException = System.MultiException;
 
 namespace ElviRa.Web.Gadgets.Processors {
     public class MultiRankProcessor : GadgetParameterConsumerProcessor

@@ -1,5 +1,5 @@
 using ElviRa.Meta;
-using ElviRa.Services;
+using static ElviRa.Services;
 
 namespace ElviRa.Web.Gadgets.Processors {
     /// <summary>

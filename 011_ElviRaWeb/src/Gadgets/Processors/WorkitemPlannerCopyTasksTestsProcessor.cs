@@ -1,5 +1,5 @@
 using System.Collections;
-using ElviRa.Services;
+using static ElviRa.Services;
 using ElviRa.Web.Util;
 
 namespace ElviRa.Web.Gadgets.Processors {

@@ -14,7 +14,7 @@ using System.Collections.Generic;
 using System.Data;
 using System;
 using Guid = System.Guid;
-using ElviRa.Extensions;
+using static ElviRa.Extensions;
 
 namespace ElviRa.Web.Gadgets.StoryBoard {
 	public class BoardConfigService : IBoardConfigService {

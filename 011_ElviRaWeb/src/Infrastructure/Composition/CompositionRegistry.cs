@@ -1,5 +1,4 @@
 using StructureMap;
-using StructureMap.Configuration.DSL;
 using ElviRa.ServiceLocator;
 using ElviRa.AssetRepository;
 using ElviRa.AssetRepository.Bulk;
@@ -25,7 +24,7 @@ namespace ElviRa.Web.Infrastructure.Composition
             For<IGlobalConfigRepository>().Use<ConfigRepository>();
             // Each resolution makes a new memoized wrapper and registers it with the shared
             // coordinator. This lets the coordinator reach every live instance.
-            For<IPersonalConfigRepository>().Use(ctx =>
+            For<IPersonalConfigRepository>().Use("MemoizedPersonalConfigRepository", ctx =>
             {
                 var cr = new ConfigRepository(ctx.GetInstance<IJsonSerializer>(),
                     ctx.GetInstance<IConfigTable>());

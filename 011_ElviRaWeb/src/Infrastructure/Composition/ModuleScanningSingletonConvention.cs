@@ -4,8 +4,9 @@ using System.Reflection;
 using ElviRa.Infrastructure.Composition;
 using ElviRa.Utility;
 using ElviRa.Utility.Extensions;
-using StructureMap.Configuration.DSL;
+using StructureMap;
 using StructureMap.Graph;
+using StructureMap.Graph.Scanning;
 
 namespace ElviRa.Web.Infrastructure.Composition
 {
@@ -15,11 +16,13 @@ namespace ElviRa.Web.Infrastructure.Composition
     /// </summary>
     public class ModuleScanningSingletonConvention : DefaultConventionScanner
     {
-        public override void Process(Type type, Registry registry) {
-            base.Process(type, registry);
+        public override void ScanTypes(TypeSet types, Registry registry) {
+            base.ScanTypes(types, registry);
 
-            if (typeof(IModule).IsAssignableFrom(type)) {
-                registry.For(type).Singleton().Use(type);
+            foreach (var type in types.AllTypes()) {
+                if (typeof(IModule).IsAssignableFrom(type)) {
+                    registry.For(type).Singleton().Use(type);
+                }
             }
         }
 

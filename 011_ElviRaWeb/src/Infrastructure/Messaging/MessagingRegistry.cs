@@ -1,4 +1,4 @@
-using StructureMap.Configuration.DSL;
+using StructureMap;
 using ElviRa.Infrastructure.Messaging;
 
 namespace ElviRa.Web.Infrastructure.Messaging

@@ -1,4 +1,4 @@
-using StructureMap.Configuration.DSL;
+using StructureMap;
 using ElviRa.Web.DomainServices.DeliveryStream;
 using ElviRa.Web.Models.DeliveryStream;
 

@@ -1,6 +1,6 @@
 using ElviRa.DocumentStorage;
 using ElviRa.ServiceLocator;
-using ElviRa.Services;
+using static ElviRa.Services;
 using ElviRa.Web.Conversations;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.Models;

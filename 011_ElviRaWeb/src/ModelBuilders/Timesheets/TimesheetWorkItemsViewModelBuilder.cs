@@ -4,7 +4,7 @@ using System.Linq;
 using ElviRa.Meta;
 using ElviRa.Retrieval;
 using ElviRa.ServiceLocator;
-using ElviRa.Services;
+using static ElviRa.Services;
 using ElviRa.Web.Models.Timesheets;
 using ElviRa.Web.Timesheets;
 using ElviRa.Web.Util;

@@ -1,6 +1,6 @@
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Controls;
-using ElviRa.Web.Controls.ButtonClass;
+using static ElviRa.Web.Controls.ButtonClass;
 using ElviRa.Web.Util;
 
 namespace ElviRa.Web.Models.ActionMenus {

@@ -3,6 +3,7 @@ using ElviRa.ServiceLocator;
 using ElviRa.Web.Models.UI;
 using ElviRa.Web.Persistence;
 using ElviRa.Web.Persistence.ColumnMapping;
+using ElviRa.Web.Visibility;
 using ElviRa.Localization;
 using ElviRa.Web.Mvc;
 using Newtonsoft.Json;

@@ -88,18 +88,18 @@ namespace ElviRa.Web.Models.UI
 
     public static class MenuOptionHelpers
     {
-        public static IEnumerable<MenuOption> GetMenuOptions(IMenuController controller)
+        public static IEnumerable<MenuOption> GetMenuOptions(this IMenuController controller)
         {
             var allItems = controller?.Options ?? Enumerable.Empty<MenuOption>();
             return CollapseSpacers(allItems);
         }
 
-        public static ColumnedMenuOption GetMenuOption(IColumnedMenuController controller)
+        public static ColumnedMenuOption GetMenuOption(this IColumnedMenuController controller)
         {
             return controller?.ColumnedMenuOption;
         }
 
-        public static MenuOption GetMenuOption(IMenuController controller)
+        public static MenuOption GetMenuOption(this IMenuController controller)
         {
             var option = controller?.MenuOption;
             if (option != null)

@@ -3,7 +3,7 @@ using System.Linq;
 using ElviRa.Meta;
 using ElviRa.ServiceLocator;
 using ElviRa.Model;
-using ElviRa.Services;
+using static ElviRa.Services;
 using ElviRa.Utility.Extensions;
 using ElviRa.Visibility;
 using ElviRa.Web.Config;

@@ -436,7 +436,7 @@ namespace ElviRa.Web.UIMeta.Implementation {
             get {
                 return this._PageID;
             }
-            // A key change is bracketed by BeforeSet and AfterSet events, both carrying the old
+            // A key change is bracketed by Before and After events, both carrying the old
             // key and the new key. This lets the owning index find the entry under its old key and
             // file it again under the new one. Assigning the field without these events would
             // leave the entry filed under a stale key.
@@ -449,13 +449,13 @@ namespace ElviRa.Web.UIMeta.Implementation {
                 // be attached or detached between the two calls. With no subscribers the key
                 // simply changes.
                 if ((this.PageIDChange != null)) {
-                    this.PageIDChange(this, oldKey, value, ChangePhase.BeforeSet);
+                    this.PageIDChange(this, oldKey, value, ChangePhase.Before);
                 }
-                // The field changes only between the two phases. BeforeSet handlers still read the
-                // old PageID, and AfterSet handlers read the new one.
+                // The field changes only between the two phases. Before handlers still read the
+                // old PageID, and After handlers read the new one.
                 this._PageID = value;
                 if ((this.PageIDChange != null)) {
-                    this.PageIDChange(this, oldKey, value, ChangePhase.AfterSet);
+                    this.PageIDChange(this, oldKey, value, ChangePhase.After);
                 }
                 this.AnnounceChanged();
             }

@@ -7,7 +7,7 @@ namespace ElviRa.Web.UIMeta.Implementation {
     /// Sidebar entry: an item of a menu with display settings and no children.
     /// </summary>
     [ImplementsEntity(typeof(SidebarEntity))]
-    internal sealed class SidebarEntityImpl : EntityImpl<SidebarEntity>, SidebarEntity {
+    internal sealed class SidebarEntityImpl : EntityImpl<SidebarEntity>, SidebarEntity, IMenuItem {
         private String _Title;
         private String _Description;
         private String _HelpTopic;

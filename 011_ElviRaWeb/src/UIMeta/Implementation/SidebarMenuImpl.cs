@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ElviRa.EntityStorage;
 using ElviRa.EntityStorage.Impl;
-using ElviRa.EntityStorage.Serialization;
 
 namespace ElviRa.Web.UIMeta.Implementation {
     /// <summary>

@@ -9,8 +9,6 @@ using System.Resources;
 namespace ElviRa.Web.UIMeta.Implementation {
 using Entity = ElviRa.EntityStorage.IEntity ;
 using Repository = ElviRa.EntityStorage.IEntityRepository ;
-using RawValue = ElviRa.EntityStorage.IRawValue;
-using ValueAssigner = ElviRa.EntityStorage.IValueAssigner;
 
 
 
@@ -20,7 +18,7 @@ using ValueAssigner = ElviRa.EntityStorage.IValueAssigner;
 /// is the one property that also updates another object: the menu's item list.
 /// </summary>
 [ImplementsEntity(typeof(SidebarDrawerEntity))]
-internal sealed class SidebarDrawerEntityImpl: EntityImpl<SidebarDrawerEntity>,SidebarDrawerEntity{
+internal sealed class SidebarDrawerEntityImpl: EntityImpl<SidebarDrawerEntity>,SidebarDrawerEntity,IMenuItem{
 
     
     private Entity _Entity;
@@ -77,8 +75,8 @@ internal sealed class SidebarDrawerEntityImpl: EntityImpl<SidebarDrawerEntity>,S
         this.AnnounceChanged();
     }
 }
-    private global::ElviRa.Web.UIMeta.Implementation.Page _RedirectIfInvisible;
-    public ElviRa.Web.UIMeta.Implementation.Page RedirectIfInvisible {
+    private global::ElviRa.Web.UIMeta.Page _RedirectIfInvisible;
+    public ElviRa.Web.UIMeta.Page RedirectIfInvisible {
     get {
         return this._RedirectIfInvisible;
     }
@@ -125,8 +123,8 @@ internal sealed class SidebarDrawerEntityImpl: EntityImpl<SidebarDrawerEntity>,S
         this.AnnounceChanged();
     }
 }
-    private global::ElviRa.Web.UIMeta.Implementation.Menu _ParentMenu;
-    public ElviRa.Web.UIMeta.Implementation.Menu ParentMenu {
+    private global::ElviRa.Web.UIMeta.Menu _ParentMenu;
+    public ElviRa.Web.UIMeta.Menu ParentMenu {
     get {
         return this._ParentMenu;
     }
@@ -155,10 +153,10 @@ internal sealed class SidebarDrawerEntityImpl: EntityImpl<SidebarDrawerEntity>,S
     /// the item from any previous menu so it never sits in two lists. It does not call AddToItems
     /// again and does not announce a change, so the menu's own change stands for both sides.
     /// </summary>
-    void global::ElviRa.Web.UIMeta.Implementation.IMenuItem.AddToParentMenu(ElviRa.Web.UIMeta.Implementation.Menu value) {
+    void global::ElviRa.Web.UIMeta.Implementation.IMenuItem.AddToParentMenu(ElviRa.Web.UIMeta.Menu value) {
     if ((object)this._ParentMenu != (object)value) {
         if (this._ParentMenu != (Menu)null)
-            ((global::ElviRa.Web.UIMeta.Implementation.IMenu)this._ParentMenu).RemoveFromItems((global::ElviRa.Web.UIMeta.Implementation.MenuItem)this);
+            ((global::ElviRa.Web.UIMeta.Implementation.IMenu)this._ParentMenu).RemoveFromItems((global::ElviRa.Web.UIMeta.MenuItem)this);
         this._ParentMenu = value;
     }
 }
@@ -166,12 +164,12 @@ internal sealed class SidebarDrawerEntityImpl: EntityImpl<SidebarDrawerEntity>,S
     /// A menu detaching this item clears the parent only if that menu is still the parent. A late
     /// removal from a menu the item already left keeps the newer parent.
     /// </summary>
-    void global::ElviRa.Web.UIMeta.Implementation.IMenuItem.RemoveFromParentMenu(ElviRa.Web.UIMeta.Implementation.Menu value) {
+    void global::ElviRa.Web.UIMeta.Implementation.IMenuItem.RemoveFromParentMenu(ElviRa.Web.UIMeta.Menu value) {
     if ((object)this._ParentMenu == (object)value)
         this._ParentMenu = (Menu)null;
 }
-    private global::ElviRa.Web.UIMeta.Implementation.Predicate _VisibleIf;
-    public ElviRa.Web.UIMeta.Implementation.Predicate VisibleIf {
+    private global::ElviRa.Web.UIMeta.Predicate _VisibleIf;
+    public ElviRa.Web.UIMeta.Predicate VisibleIf {
     get {
         return this._VisibleIf;
     }
@@ -191,8 +189,6 @@ namespace ElviRa.Web.UIMeta.Implementation {
 
 using Entity = ElviRa.EntityStorage.IEntity ;
 using Repository = ElviRa.EntityStorage.IEntityRepository ;
-using RawValue = ElviRa.EntityStorage.IRawValue;
-using ValueAssigner = ElviRa.EntityStorage.IValueAssigner;
 
 
 /// <summary>
@@ -200,7 +196,7 @@ using ValueAssigner = ElviRa.EntityStorage.IValueAssigner;
 /// menu bookkeeping follow the same rules.
 /// </summary>
 [ImplementsEntity(typeof(SidebarDrawerMvcAction))]
-internal sealed class SidebarDrawerMvcActionImpl: EntityImpl<SidebarDrawerMvcAction>,SidebarDrawerMvcAction{
+internal sealed class SidebarDrawerMvcActionImpl: EntityImpl<SidebarDrawerMvcAction>,SidebarDrawerMvcAction,IMenuItem{
 
     
     private IceNineEntity _Entity;
@@ -252,8 +248,8 @@ internal sealed class SidebarDrawerMvcActionImpl: EntityImpl<SidebarDrawerMvcAct
         this.AnnounceChanged();
     }
 }
-    private global::ElviRa.Web.UIMeta.Implementation.Page _RedirectIfInvisible;
-    public ElviRa.Web.UIMeta.Implementation.Page RedirectIfInvisible {
+    private global::ElviRa.Web.UIMeta.Page _RedirectIfInvisible;
+    public ElviRa.Web.UIMeta.Page RedirectIfInvisible {
     get {
         return this._RedirectIfInvisible;
     }
@@ -300,8 +296,8 @@ internal sealed class SidebarDrawerMvcActionImpl: EntityImpl<SidebarDrawerMvcAct
         this.AnnounceChanged();
     }
 }
-    private global::ElviRa.Web.UIMeta.Implementation.Menu _ParentMenu;
-    public ElviRa.Web.UIMeta.Implementation.Menu ParentMenu {
+    private global::ElviRa.Web.UIMeta.Menu _ParentMenu;
+    public ElviRa.Web.UIMeta.Menu ParentMenu {
     get {
         return this._ParentMenu;
     }
@@ -323,10 +319,10 @@ internal sealed class SidebarDrawerMvcActionImpl: EntityImpl<SidebarDrawerMvcAct
     /// Called by the menu after it has already listed the item. It only detaches from a previous
     /// menu and sets the field, without announcing.
     /// </summary>
-    void global::ElviRa.Web.UIMeta.Implementation.IMenuItem.AddToParentMenu(ElviRa.Web.UIMeta.Implementation.Menu value) {
+    void global::ElviRa.Web.UIMeta.Implementation.IMenuItem.AddToParentMenu(ElviRa.Web.UIMeta.Menu value) {
     if ((object)this._ParentMenu != (object)value) {
         if (this._ParentMenu != (Menu)null)
-            ((global::ElviRa.Web.UIMeta.Implementation.IMenu)this._ParentMenu).RemoveFromItems((global::ElviRa.Web.UIMeta.Implementation.MenuItem)this);
+            ((global::ElviRa.Web.UIMeta.Implementation.IMenu)this._ParentMenu).RemoveFromItems((global::ElviRa.Web.UIMeta.MenuItem)this);
         this._ParentMenu = value;
     }
 }
@@ -334,12 +330,12 @@ internal sealed class SidebarDrawerMvcActionImpl: EntityImpl<SidebarDrawerMvcAct
     /// The parent is cleared only when the caller is the current parent, so stale removals are
     /// ignored.
     /// </summary>
-    void global::ElviRa.Web.UIMeta.Implementation.IMenuItem.RemoveFromParentMenu(ElviRa.Web.UIMeta.Implementation.Menu value) {
+    void global::ElviRa.Web.UIMeta.Implementation.IMenuItem.RemoveFromParentMenu(ElviRa.Web.UIMeta.Menu value) {
     if ((object)this._ParentMenu == (object)value)
         this._ParentMenu = (Menu)null;
 }
-    private global::ElviRa.Web.UIMeta.Implementation.Predicate _VisibleIf;
-    public ElviRa.Web.UIMeta.Implementation.Predicate VisibleIf {
+    private global::ElviRa.Web.UIMeta.Predicate _VisibleIf;
+    public ElviRa.Web.UIMeta.Predicate VisibleIf {
     get {
         return this._VisibleIf;
     }
@@ -365,12 +361,12 @@ using Repository = ElviRa.EntityStorage.IEntityRepository ;
 /// including the two-sided menu membership.
 /// </summary>
 [ImplementsEntity(typeof(SidebarDrawerConceptMvcAction))]
-internal sealed class SidebarDrawerConceptMvcActionImpl: EntityImpl<SidebarDrawerConceptMvcAction>,SidebarDrawerConceptMvcAction{
+internal sealed class SidebarDrawerConceptMvcActionImpl: EntityImpl<SidebarDrawerConceptMvcAction>,SidebarDrawerConceptMvcAction,IMenuItem{
 
     
-    private global::ElviRa.Web.UIMeta.Implementation.IceNineEntity _Entity;
+    private global::ElviRa.Web.UIMeta.IceNineEntity _Entity;
     public SidebarDrawerConceptMvcActionImpl(string id,Repository repository):base( id, repository) {}
-    public ElviRa.Web.UIMeta.Implementation.IceNineEntity Entity {
+    public ElviRa.Web.UIMeta.IceNineEntity Entity {
     get {
         return this._Entity;
     }
@@ -417,8 +413,8 @@ internal sealed class SidebarDrawerConceptMvcActionImpl: EntityImpl<SidebarDrawe
         this.AnnounceChanged();
     }
 }
-    private global::ElviRa.Web.UIMeta.Implementation.Page _RedirectIfInvisible;
-    public ElviRa.Web.UIMeta.Implementation.Page RedirectIfInvisible {
+    private global::ElviRa.Web.UIMeta.Page _RedirectIfInvisible;
+    public ElviRa.Web.UIMeta.Page RedirectIfInvisible {
     get {
         return this._RedirectIfInvisible;
     }
@@ -465,8 +461,8 @@ internal sealed class SidebarDrawerConceptMvcActionImpl: EntityImpl<SidebarDrawe
         this.AnnounceChanged();
     }
 }
-    private global::ElviRa.Web.UIMeta.Implementation.Menu _ParentMenu;
-    public ElviRa.Web.UIMeta.Implementation.Menu ParentMenu {
+    private global::ElviRa.Web.UIMeta.Menu _ParentMenu;
+    public ElviRa.Web.UIMeta.Menu ParentMenu {
     get {
         return this._ParentMenu;
     }
@@ -488,10 +484,10 @@ internal sealed class SidebarDrawerConceptMvcActionImpl: EntityImpl<SidebarDrawe
     /// Menu-side path. No AddToItems here, because the menu started the change and already holds
     /// the item.
     /// </summary>
-    void global::ElviRa.Web.UIMeta.Implementation.IMenuItem.AddToParentMenu(ElviRa.Web.UIMeta.Implementation.Menu value) {
+    void global::ElviRa.Web.UIMeta.Implementation.IMenuItem.AddToParentMenu(ElviRa.Web.UIMeta.Menu value) {
     if ((object)this._ParentMenu != (object)value) {
         if (this._ParentMenu != (Menu)null)
-            ((global::ElviRa.Web.UIMeta.Implementation.IMenu)this._ParentMenu).RemoveFromItems((global::ElviRa.Web.UIMeta.Implementation.MenuItem)this);
+            ((global::ElviRa.Web.UIMeta.Implementation.IMenu)this._ParentMenu).RemoveFromItems((global::ElviRa.Web.UIMeta.MenuItem)this);
         this._ParentMenu = value;
     }
 }
@@ -499,12 +495,12 @@ internal sealed class SidebarDrawerConceptMvcActionImpl: EntityImpl<SidebarDrawe
     /// A match by reference is required before clearing, so a menu the item left earlier cannot
     /// unset the current parent.
     /// </summary>
-    void global::ElviRa.Web.UIMeta.Implementation.IMenuItem.RemoveFromParentMenu(ElviRa.Web.UIMeta.Implementation.Menu value) {
+    void global::ElviRa.Web.UIMeta.Implementation.IMenuItem.RemoveFromParentMenu(ElviRa.Web.UIMeta.Menu value) {
     if ((object)this._ParentMenu == (object)value)
         this._ParentMenu = (Menu)null;
 }
-    private global::ElviRa.Web.UIMeta.Implementation.Predicate _VisibleIf;
-    public ElviRa.Web.UIMeta.Implementation.Predicate VisibleIf {
+    private global::ElviRa.Web.UIMeta.Predicate _VisibleIf;
+    public ElviRa.Web.UIMeta.Predicate VisibleIf {
     get {
         return this._VisibleIf;
     }
@@ -529,7 +525,7 @@ using Repository = ElviRa.EntityStorage.IEntityRepository ;
 /// Sidebar link whose target is itself a MenuItem. It also has its own LinkDisplayMode.
 /// </summary>
 [ImplementsEntity(typeof(SidebarLinkEntity))]
-internal sealed class SidebarLinkEntityImpl: EntityImpl<SidebarLinkEntity>,SidebarLinkEntity{
+internal sealed class SidebarLinkEntityImpl: EntityImpl<SidebarLinkEntity>,SidebarLinkEntity,IMenuItem{
 
     
     private MenuItem _Entity;
@@ -594,8 +590,8 @@ internal sealed class SidebarLinkEntityImpl: EntityImpl<SidebarLinkEntity>,Sideb
         this.AnnounceChanged();
     }
 }
-    private global::ElviRa.Web.UIMeta.Implementation.Page _RedirectIfInvisible;
-    public ElviRa.Web.UIMeta.Implementation.Page RedirectIfInvisible {
+    private global::ElviRa.Web.UIMeta.Page _RedirectIfInvisible;
+    public ElviRa.Web.UIMeta.Page RedirectIfInvisible {
     get {
         return this._RedirectIfInvisible;
     }
@@ -642,8 +638,8 @@ internal sealed class SidebarLinkEntityImpl: EntityImpl<SidebarLinkEntity>,Sideb
         this.AnnounceChanged();
     }
 }
-    private global::ElviRa.Web.UIMeta.Implementation.Menu _ParentMenu;
-    public ElviRa.Web.UIMeta.Implementation.Menu ParentMenu {
+    private global::ElviRa.Web.UIMeta.Menu _ParentMenu;
+    public ElviRa.Web.UIMeta.Menu ParentMenu {
     get {
         return this._ParentMenu;
     }
@@ -665,22 +661,22 @@ internal sealed class SidebarLinkEntityImpl: EntityImpl<SidebarLinkEntity>,Sideb
     /// The menu reaches the item here. The item leaves any former menu, but no change is announced
     /// from this side.
     /// </summary>
-    void global::ElviRa.Web.UIMeta.Implementation.IMenuItem.AddToParentMenu(ElviRa.Web.UIMeta.Implementation.Menu value) {
+    void global::ElviRa.Web.UIMeta.Implementation.IMenuItem.AddToParentMenu(ElviRa.Web.UIMeta.Menu value) {
     if ((object)this._ParentMenu != (object)value) {
         if (this._ParentMenu != (Menu)null)
-            ((global::ElviRa.Web.UIMeta.Implementation.IMenu)this._ParentMenu).RemoveFromItems((global::ElviRa.Web.UIMeta.Implementation.MenuItem)this);
+            ((global::ElviRa.Web.UIMeta.Implementation.IMenu)this._ParentMenu).RemoveFromItems((global::ElviRa.Web.UIMeta.MenuItem)this);
         this._ParentMenu = value;
     }
 }
     /// <summary>
     /// The parent is cleared only when it equals the calling menu.
     /// </summary>
-    void global::ElviRa.Web.UIMeta.Implementation.IMenuItem.RemoveFromParentMenu(ElviRa.Web.UIMeta.Implementation.Menu value) {
+    void global::ElviRa.Web.UIMeta.Implementation.IMenuItem.RemoveFromParentMenu(ElviRa.Web.UIMeta.Menu value) {
     if ((object)this._ParentMenu == (object)value)
         this._ParentMenu = (Menu)null;
 }
-    private global::ElviRa.Web.UIMeta.Implementation.Predicate _VisibleIf;
-    public ElviRa.Web.UIMeta.Implementation.Predicate VisibleIf {
+    private global::ElviRa.Web.UIMeta.Predicate _VisibleIf;
+    public ElviRa.Web.UIMeta.Predicate VisibleIf {
     get {
         return this._VisibleIf;
     }
@@ -706,7 +702,7 @@ using Repository = ElviRa.EntityStorage.IEntityRepository ;
 /// a list of entities.
 /// </summary>
 [ImplementsEntity(typeof(ReportWidgetPage))]
-internal sealed class ReportWidgetPageImpl: EntityImpl<ReportWidgetPage>,ReportWidgetPage{
+internal sealed class ReportWidgetPageImpl: EntityImpl<ReportWidgetPage>,ReportWidgetPage,IMenuItem{
 
     
     private string _ShortTitle;
@@ -785,12 +781,12 @@ internal sealed class ReportWidgetPageImpl: EntityImpl<ReportWidgetPage>,ReportW
         this.AnnounceChanged();
     }
 }
-    private global::ElviRa.Web.UIMeta.Implementation.Menu _Reports;
+    private global::ElviRa.Web.UIMeta.Menu _Reports;
     /// <summary>
     /// Unlike ParentMenu, Reports is a plain reference. Setting it does not add this page to that
     /// menu's items or remove it from the previous one.
     /// </summary>
-    public ElviRa.Web.UIMeta.Implementation.Menu Reports {
+    public ElviRa.Web.UIMeta.Menu Reports {
     get {
         return this._Reports;
     }
@@ -837,8 +833,8 @@ internal sealed class ReportWidgetPageImpl: EntityImpl<ReportWidgetPage>,ReportW
         this.AnnounceChanged();
     }
 }
-    private global::ElviRa.Web.UIMeta.Implementation.Page _RedirectIfInvisible;
-    public ElviRa.Web.UIMeta.Implementation.Page RedirectIfInvisible {
+    private global::ElviRa.Web.UIMeta.Page _RedirectIfInvisible;
+    public ElviRa.Web.UIMeta.Page RedirectIfInvisible {
     get {
         return this._RedirectIfInvisible;
     }
@@ -885,8 +881,8 @@ internal sealed class ReportWidgetPageImpl: EntityImpl<ReportWidgetPage>,ReportW
         this.AnnounceChanged();
     }
 }
-    private global::ElviRa.Web.UIMeta.Implementation.Menu _ParentMenu;
-    public ElviRa.Web.UIMeta.Implementation.Menu ParentMenu {
+    private global::ElviRa.Web.UIMeta.Menu _ParentMenu;
+    public ElviRa.Web.UIMeta.Menu ParentMenu {
     get {
         return this._ParentMenu;
     }
@@ -908,22 +904,22 @@ internal sealed class ReportWidgetPageImpl: EntityImpl<ReportWidgetPage>,ReportW
     /// The menu has already listed this page. Here the page only leaves a former menu and records
     /// the new parent.
     /// </summary>
-    void global::ElviRa.Web.UIMeta.Implementation.IMenuItem.AddToParentMenu(ElviRa.Web.UIMeta.Implementation.Menu value) {
+    void global::ElviRa.Web.UIMeta.Implementation.IMenuItem.AddToParentMenu(ElviRa.Web.UIMeta.Menu value) {
     if ((object)this._ParentMenu != (object)value) {
         if (this._ParentMenu != (Menu)null)
-            ((global::ElviRa.Web.UIMeta.Implementation.IMenu)this._ParentMenu).RemoveFromItems((global::ElviRa.Web.UIMeta.Implementation.MenuItem)this);
+            ((global::ElviRa.Web.UIMeta.Implementation.IMenu)this._ParentMenu).RemoveFromItems((global::ElviRa.Web.UIMeta.MenuItem)this);
         this._ParentMenu = value;
     }
 }
     /// <summary>
     /// An ignored mismatch keeps a newer parent when an older menu reports a removal.
     /// </summary>
-    void global::ElviRa.Web.UIMeta.Implementation.IMenuItem.RemoveFromParentMenu(ElviRa.Web.UIMeta.Implementation.Menu value) {
+    void global::ElviRa.Web.UIMeta.Implementation.IMenuItem.RemoveFromParentMenu(ElviRa.Web.UIMeta.Menu value) {
     if ((object)this._ParentMenu == (object)value)
         this._ParentMenu = (Menu)null;
 }
-    private global::ElviRa.Web.UIMeta.Implementation.Predicate _VisibleIf;
-    public ElviRa.Web.UIMeta.Implementation.Predicate VisibleIf {
+    private global::ElviRa.Web.UIMeta.Predicate _VisibleIf;
+    public ElviRa.Web.UIMeta.Predicate VisibleIf {
     get {
         return this._VisibleIf;
     }
@@ -960,7 +956,7 @@ using Repository = ElviRa.EntityStorage.IEntityRepository ;
 /// Report page whose Contents is a list of stored entities held in a vector owned by this page.
 /// </summary>
 [ImplementsEntity(typeof(ReportEntityPage))]
-internal sealed class ReportEntityPageImpl: EntityImpl<ReportEntityPage>,ReportEntityPage{
+internal sealed class ReportEntityPageImpl: EntityImpl<ReportEntityPage>,ReportEntityPage,IMenuItem{
 
     
     private string _ShortTitle;
@@ -1039,8 +1035,8 @@ internal sealed class ReportEntityPageImpl: EntityImpl<ReportEntityPage>,ReportE
     /// Reports is not synchronised with the menu's item list. Only the reference is stored and
     /// announced.
     /// </summary>
-    private global::ElviRa.Web.UIMeta.Implementation.Menu _Reports;
-    public ElviRa.Web.UIMeta.Implementation.Menu Reports {
+    private global::ElviRa.Web.UIMeta.Menu _Reports;
+    public ElviRa.Web.UIMeta.Menu Reports {
     get {
         return this._Reports;
     }
@@ -1087,8 +1083,8 @@ internal sealed class ReportEntityPageImpl: EntityImpl<ReportEntityPage>,ReportE
         this.AnnounceChanged();
     }
 }
-    private global::ElviRa.Web.UIMeta.Implementation.Page _RedirectIfInvisible;
-    public ElviRa.Web.UIMeta.Implementation.Page RedirectIfInvisible {
+    private global::ElviRa.Web.UIMeta.Page _RedirectIfInvisible;
+    public ElviRa.Web.UIMeta.Page RedirectIfInvisible {
     get {
         return this._RedirectIfInvisible;
     }
@@ -1135,8 +1131,8 @@ internal sealed class ReportEntityPageImpl: EntityImpl<ReportEntityPage>,ReportE
         this.AnnounceChanged();
     }
 }
-    private global::ElviRa.Web.UIMeta.Implementation.Menu _ParentMenu;
-    public ElviRa.Web.UIMeta.Implementation.Menu ParentMenu {
+    private global::ElviRa.Web.UIMeta.Menu _ParentMenu;
+    public ElviRa.Web.UIMeta.Menu ParentMenu {
     get {
         return this._ParentMenu;
     }
@@ -1158,22 +1154,22 @@ internal sealed class ReportEntityPageImpl: EntityImpl<ReportEntityPage>,ReportE
     /// Menu-side attach. It removes the page from any previous menu and records the new one,
     /// without AddToItems or AnnounceChanged.
     /// </summary>
-    void global::ElviRa.Web.UIMeta.Implementation.IMenuItem.AddToParentMenu(ElviRa.Web.UIMeta.Implementation.Menu value) {
+    void global::ElviRa.Web.UIMeta.Implementation.IMenuItem.AddToParentMenu(ElviRa.Web.UIMeta.Menu value) {
     if ((object)this._ParentMenu != (object)value) {
         if (this._ParentMenu != (Menu)null)
-            ((global::ElviRa.Web.UIMeta.Implementation.IMenu)this._ParentMenu).RemoveFromItems((global::ElviRa.Web.UIMeta.Implementation.MenuItem)this);
+            ((global::ElviRa.Web.UIMeta.Implementation.IMenu)this._ParentMenu).RemoveFromItems((global::ElviRa.Web.UIMeta.MenuItem)this);
         this._ParentMenu = value;
     }
 }
     /// <summary>
     /// Only the current parent can clear the field.
     /// </summary>
-    void global::ElviRa.Web.UIMeta.Implementation.IMenuItem.RemoveFromParentMenu(ElviRa.Web.UIMeta.Implementation.Menu value) {
+    void global::ElviRa.Web.UIMeta.Implementation.IMenuItem.RemoveFromParentMenu(ElviRa.Web.UIMeta.Menu value) {
     if ((object)this._ParentMenu == (object)value)
         this._ParentMenu = (Menu)null;
 }
-    private global::ElviRa.Web.UIMeta.Implementation.Predicate _VisibleIf;
-    public ElviRa.Web.UIMeta.Implementation.Predicate VisibleIf {
+    private global::ElviRa.Web.UIMeta.Predicate _VisibleIf;
+    public ElviRa.Web.UIMeta.Predicate VisibleIf {
     get {
         return this._VisibleIf;
     }
@@ -1228,7 +1224,7 @@ using Repository = ElviRa.EntityStorage.IEntityRepository ;
 /// nor Contents.
 /// </summary>
 [ImplementsEntity(typeof(LegacyPage))]
-internal sealed class LegacyPageImpl: EntityImpl<LegacyPage>,LegacyPage{
+internal sealed class LegacyPageImpl: EntityImpl<LegacyPage>,LegacyPage,IMenuItem{
 
     
     private global::ElviRa.Web.UIMeta.Implementation.PageLayout _Layout;
@@ -1294,8 +1290,8 @@ internal sealed class LegacyPageImpl: EntityImpl<LegacyPage>,LegacyPage{
         this.AnnounceChanged();
     }
 }
-    private global::ElviRa.Web.UIMeta.Implementation.Menu _Reports;
-    public ElviRa.Web.UIMeta.Implementation.Menu Reports {
+    private global::ElviRa.Web.UIMeta.Menu _Reports;
+    public ElviRa.Web.UIMeta.Menu Reports {
     get {
         return this._Reports;
     }
@@ -1344,8 +1340,8 @@ internal sealed class LegacyPageImpl: EntityImpl<LegacyPage>,LegacyPage{
         this.AnnounceChanged();
     }
 }
-    private global::ElviRa.Web.UIMeta.Implementation.Page _RedirectIfInvisible;
-    public ElviRa.Web.UIMeta.Implementation.Page RedirectIfInvisible {
+    private global::ElviRa.Web.UIMeta.Page _RedirectIfInvisible;
+    public ElviRa.Web.UIMeta.Page RedirectIfInvisible {
     get {
         return this._RedirectIfInvisible;
     }
@@ -1392,8 +1388,8 @@ internal sealed class LegacyPageImpl: EntityImpl<LegacyPage>,LegacyPage{
         this.AnnounceChanged();
     }
 }
-    private global::ElviRa.Web.UIMeta.Implementation.Menu _ParentMenu;
-    public ElviRa.Web.UIMeta.Implementation.Menu ParentMenu {
+    private global::ElviRa.Web.UIMeta.Menu _ParentMenu;
+    public ElviRa.Web.UIMeta.Menu ParentMenu {
     get {
         return this._ParentMenu;
     }
@@ -1416,22 +1412,22 @@ internal sealed class LegacyPageImpl: EntityImpl<LegacyPage>,LegacyPage{
     /// Used when the menu side starts the link. The page is removed from any earlier menu so it
     /// never appears in two lists.
     /// </summary>
-    void global::ElviRa.Web.UIMeta.Implementation.IMenuItem.AddToParentMenu(ElviRa.Web.UIMeta.Implementation.Menu value) {
+    void global::ElviRa.Web.UIMeta.Implementation.IMenuItem.AddToParentMenu(ElviRa.Web.UIMeta.Menu value) {
     if ((object)this._ParentMenu != (object)value) {
         if (this._ParentMenu != (Menu)null)
-            ((global::ElviRa.Web.UIMeta.Implementation.IMenu)this._ParentMenu).RemoveFromItems((global::ElviRa.Web.UIMeta.Implementation.MenuItem)this);
+            ((global::ElviRa.Web.UIMeta.Implementation.IMenu)this._ParentMenu).RemoveFromItems((global::ElviRa.Web.UIMeta.MenuItem)this);
         this._ParentMenu = value;
     }
 }
     /// <summary>
     /// A removal from a menu that is no longer the parent leaves the field untouched.
     /// </summary>
-    void global::ElviRa.Web.UIMeta.Implementation.IMenuItem.RemoveFromParentMenu(ElviRa.Web.UIMeta.Implementation.Menu value) {
+    void global::ElviRa.Web.UIMeta.Implementation.IMenuItem.RemoveFromParentMenu(ElviRa.Web.UIMeta.Menu value) {
     if ((object)this._ParentMenu == (object)value)
         this._ParentMenu = (Menu)null;
 }
-    private global::ElviRa.Web.UIMeta.Implementation.Predicate _VisibleIf;
-    public ElviRa.Web.UIMeta.Implementation.Predicate VisibleIf {
+    private global::ElviRa.Web.UIMeta.Predicate _VisibleIf;
+    public ElviRa.Web.UIMeta.Predicate VisibleIf {
     get {
         return this._VisibleIf;
     }

@@ -1,5 +1,5 @@
 using System;
-using ElviRa.DB;
+using static ElviRa.DB;
 using ElviRa.Domain.Providers;
 using ElviRa.Domain.Transitions;
 using ElviRa.Utility.Extensions;

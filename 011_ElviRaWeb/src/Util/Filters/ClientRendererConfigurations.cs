@@ -4,7 +4,7 @@ using System.Linq;
 using ElviRa.Meta;
 using ElviRa.Web.Filters;
 using ElviRa.Web.Filters.Renderers;
-using ElviRa.Web.Gadgets.FilterPanelBase;
+using static ElviRa.Web.Gadgets.FilterPanelBase;
 using ElviRa.Web.Controllers;
 using ElviRa.Web.Models;
 using ElviRa.Web.Settings;

@@ -1,6 +1,6 @@
 using ElviRa.Web.Filters;
 using ElviRa.Web.Filters.Renderers;
-using ElviRa.Web.Helper;
+using static ElviRa.Web.Helper;
 
 namespace ElviRa.Web.Util.Filters
 {

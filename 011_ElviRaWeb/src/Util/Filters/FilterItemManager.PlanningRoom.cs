@@ -1,7 +1,7 @@
 using ElviRa.Web.Filters;
 using ElviRa.Web.Filters.Items;
 using ElviRa.Web.Filters.Renderers;
-using ElviRa.Web.Helper;
+using static ElviRa.Web.Helper;
 using ElviRa.Web.Util.Filters.Renderers;
 
 namespace ElviRa.Web.Util.Filters {

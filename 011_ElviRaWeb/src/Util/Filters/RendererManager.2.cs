@@ -1,7 +1,7 @@
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.Filters;
 using ElviRa.Web.Filters.Renderers;
-using ElviRa.Web.Helper;
+using static ElviRa.Web.Helper;
 
 namespace ElviRa.Web.Util.Filters {
     internal static partial class RendererManager {

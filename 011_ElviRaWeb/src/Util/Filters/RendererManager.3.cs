@@ -4,7 +4,7 @@ using ElviRa.Web;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.Filters;
 using ElviRa.Web.Filters.Renderers;
-using ElviRa.Web.Helper;
+using static ElviRa.Web.Helper;
 using ElviRa.Web.Util.Filters.Renderers;
 
 namespace ElviRa.Web.Util.Filters {

@@ -7,7 +7,7 @@ using ElviRa.Serialization;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.Filters;
 using ElviRa.Web.Filters.Renderers;
-using ElviRa.Web.Helper;
+using static ElviRa.Web.Helper;
 using ElviRa.Web.Models.List;
 
 namespace ElviRa.Web.Util.Filters {

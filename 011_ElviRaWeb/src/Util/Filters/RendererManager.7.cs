@@ -1,11 +1,11 @@
 using System.Linq;
 using ElviRa.Domain.Transitions;
-using ElviRa.Duration;
+using static ElviRa.Duration;
 using ElviRa.Web.Filters;
 using ElviRa.Web.Filters.Renderers;
-using ElviRa.Web.Helper;
+using static ElviRa.Web.Helper;
 using ElviRa.Web.Util.Filters.Renderers;
-using ElviRa.Web.Util.Filters.Renderers.LookupFilterConfiguration;
+using static ElviRa.Web.Util.Filters.Renderers.LookupFilterConfiguration;
 
 namespace ElviRa.Web.Util.Filters
 {

@@ -3,7 +3,7 @@ namespace ElviRa.Web.Util.Filters {
     using ElviRa.Web;
     using ElviRa.Web.Filters;
     using ElviRa.Web.Filters.Renderers;
-    using ElviRa.Web.Helper;
+    using static ElviRa.Web.Helper;
     using AssetTypeConfiguration = ElviRa.Web.Filters.Renderers.AssetType.Configuration;
     using DropDownConfiguration = ElviRa.Web.Filters.Renderers.AbstractDropDown.Configuration;
     using BaseConfiguration = ElviRa.Web.Filters.Renderers.BaseRenderer.Configuration;

@@ -3,7 +3,7 @@ using System.Configuration;
 using ElviRa.Model;
 using ElviRa.Web.Filters;
 using ElviRa.Web.Filters.Renderers;
-using ElviRa.Web.Helper;
+using static ElviRa.Web.Helper;
 using ElviRa.Web.Util.Filters.Renderers;
 
 namespace ElviRa.Web.Util.Filters {

@@ -2,7 +2,7 @@ using System;
 using System.Web;
 using ElviRa.Web.Filters;
 using ElviRa.Web.Filters.Resolvers;
-using ElviRa.Web.Global;
+using static ElviRa.Web.Global;
 
 namespace ElviRa.Web.Util.Filters {
     internal static partial class ResolverManager {

@@ -1,4 +1,4 @@
-using ElviRa.DB;
+using static ElviRa.DB;
 using ElviRa.Web.Filters;
 using Resolvers = ElviRa.Web.Filters.Resolvers;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ElviRa.DB;
+using static ElviRa.DB;
 using ElviRa.Meta;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Reports.DependencyBoard.Column;

@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
-using ElviRa.QueryFilter;
+using JsonConfiguration = ElviRa.Web.Util.Filters;
+using static ElviRa.QueryFilter;
 using ElviRa.Web.Filters;
 using ElviRa.Web.Filters.Modifiers;
 using ElviRa.Web.Settings;

@@ -2,8 +2,9 @@ using ElviRa.Web.Filters;
 using ElviRa.Web.Filters.Modifiers;
 using ElviRa.Web.Settings;
 using Newtonsoft.Json;
+using JsonConfiguration = ElviRa.Web.Util.Filters;
 using ElviRa.Web.Controls.Forms;
-using ElviRa.QueryFilter;
+using static ElviRa.QueryFilter;
 
 namespace ElviRa.Web.Util.Filters.Modifiers
 {

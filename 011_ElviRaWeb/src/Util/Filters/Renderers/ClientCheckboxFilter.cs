@@ -1,5 +1,5 @@
 using System.Web.UI.WebControls;
-using ElviRa.QueryFilter;
+using static ElviRa.QueryFilter;
 using ElviRa.Web.Controls;
 using ElviRa.Web.Controls.Forms;
 using ElviRa.Web.Filters;

@@ -1,4 +1,4 @@
-using ElviRa.QueryFilter;
+using static ElviRa.QueryFilter;
 using ElviRa.Web.Filters;
 using ElviRa.Web.Filters.Renderers;
 

@@ -1,0 +1,6 @@
+namespace ElviRa.EntityStorage {
+	public enum ChangePhase {
+		Before,
+		After,
+	}
+}

@@ -1,0 +1,11 @@
+using ElviRa.EntityStorage;
+
+namespace ElviRa.Web.UIMeta;
+
+/// <summary>
+/// Common base of the predicates that test what the licence allows.
+/// </summary>
+[Entity]
+public interface BaseLicensePredicate : Predicate
+{
+}
