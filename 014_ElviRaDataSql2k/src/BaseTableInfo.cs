@@ -22,7 +22,7 @@ namespace ElviRa.Data.Sql2k
 			Table = table;
 			// A subquery source with no select columns is treated as a correlated query whose own
 			// tables are reachable; anything else is a single opaque alias.
-			if (Table.Source.SourceType == SourceType.SubQuery && ((SimpleSelectStatement) Table.Source).SelectColumns.Count == 0) {
+			if (Table.Source.SourceType == SourceType.SelectStatement && ((SimpleSelectStatement) Table.Source).SelectColumns.Count == 0) {
 				SimpleSelectStatement sss = (SimpleSelectStatement) Table.Source;
 				TableContext = new CorrelatedQueryContext(sss.FromClauses, Utility.EffectiveAlias(Table), _map);
 			}

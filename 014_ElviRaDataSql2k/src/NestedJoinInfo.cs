@@ -111,7 +111,7 @@ namespace ElviRa.Data.Sql2k
 
 		JoinType IJoinInfo.JoinType {
 			// The group itself joins as inner; the outer behavior lives in the joins it contains.
-			get { return JoinType.Inner; }
+			get { return JoinType.InnerJoin; }
 		}
 
 		public Predicate OnPredicate {

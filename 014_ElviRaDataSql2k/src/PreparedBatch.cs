@@ -7,8 +7,8 @@ namespace ElviRa.Data.Sql2k {
     using System.Text;
     using Microsoft.Data.SqlClient;
     using Microsoft.Data.SqlClient.Server;
-    using Utility.Diagnostics;
-    using Utility.Extensions;
+    using ElviRa.Utility.Diagnostics;
+    using ElviRa.Utility.Extensions;
 
     public class PreparedBatch {
         private static Action<string, SqlWriter> WriteComment = (comment, writer) => { };
@@ -477,11 +477,11 @@ namespace ElviRa.Data.Sql2k {
                 return;
 
             switch (stmt.Type) {
-                case Relational.StatementType.Collection:
+                case Relational.StatementType.Compound:
                     WriteStatements((Relational.StatementCollection)stmt, writer); break;
                 case Relational.StatementType.Nop:
                     WriteNopStatement(writer); break;
-                case Relational.StatementType.Debug:
+                case Relational.StatementType.Comment:
                     WriteCommentStatement((Relational.CommentStatement)stmt, writer); break;
                 case Relational.StatementType.If:
                     WriteIfStatement((Relational.IfStatement)stmt, writer); break;
@@ -764,7 +764,7 @@ namespace ElviRa.Data.Sql2k {
                     pagedFromSelect.PageSize,
                     selections,
                     fromInfo,
-                    this.CombinedWhere(pagedFromSelect.WhereClause, wherepagestarts),
+                    CombinedWhere(pagedFromSelect.WhereClause, wherepagestarts),
                     pagedFromSelect.GroupByTerms,
                    pagedFromSelect.OrderTerms,
                     writer);
@@ -1227,7 +1227,7 @@ namespace ElviRa.Data.Sql2k {
                 return column.Alias;
 
             var expression = column.Expression;
-            if (expression.Type == Relational.ExpressionType.FromField)
+            if (expression.Type == Relational.ExpressionType.SelectField)
                 return ((Relational.FromClause.Field)expression).ColumnName;
 
             return null;
@@ -1424,7 +1424,7 @@ namespace ElviRa.Data.Sql2k {
                     statement.PageSize,
                     _GetSelections(statement.SelectColumns),
                     fromInfo,
-                    this.CombinedWhere(statement.WhereClause, wherepagestarts),
+                    CombinedWhere(statement.WhereClause, wherepagestarts),
                     statement.GroupByTerms,
                     statement.OrderTerms,
                     writer);
@@ -1703,9 +1703,9 @@ namespace ElviRa.Data.Sql2k {
         private static void WriteTableHint(SqlWriter writer, Relational.FromClause fromClause) {
             if (fromClause.Source.SourceType == Relational.SourceType.Table) {
                 switch (fromClause.Locking) {
-                    case Relational.Locking.Optimistic:
+                    case Relational.Locking.Skip:
                         writer.Write(" WITH(READPAST)"); break;
-                    case Relational.Locking.PessimisticWrite:
+                    case Relational.Locking.Table:
                         writer.Write(" WITH(TABLOCK)"); break;
                 }
             }
@@ -1717,7 +1717,7 @@ namespace ElviRa.Data.Sql2k {
                     WriteTable((Relational.Table)source, writer); break;
                 case Relational.SourceType.Vector:
                     WriteVectorSource((Relational.Vector)source, writer); break;
-                case Relational.SourceType.SubqueryExpression:
+                case Relational.SourceType.SelectStatement:
                     WriteSelectStatementSource((Relational.SimpleSelectStatement)source, writer); break;
                 case Relational.SourceType.TempTable:
                     WriteTempTable((Relational.TempTableBase)source, writer); break;
@@ -1743,7 +1743,7 @@ namespace ElviRa.Data.Sql2k {
         }
 
         private void WriteFullTextSearchSource(Relational.FullTextSearchSource source, SqlWriter writer) {
-            var searchTerm = new Utility.SearchTermRewriter().Rewrite(source.RawPattern);
+            var searchTerm = new ElviRa.Utility.SearchTermRewriter().Rewrite(source.RawPattern);
             var expr = (Relational.Expression)searchTerm;
             writer.Write("ContainsTable(");
             WriteTableName(source.TableName, writer);
@@ -1787,7 +1787,7 @@ namespace ElviRa.Data.Sql2k {
                 string joinOp;
                 string onClause = null;
                 switch (joinInfo.JoinType) {
-                    case Relational.JoinType.LeftOuterJoin:
+                    case Relational.JoinType.LeftJoin:
                         joinOp = "\nleft join ";
                         onClause = " on " + joinInfo.OnClause;
                         break;
@@ -1880,9 +1880,9 @@ namespace ElviRa.Data.Sql2k {
                 case Relational.ExpressionType.Switch: WriteSwitchExpression((Relational.SwitchExpression)expression, writer); break;
                 case Relational.ExpressionType.Case: WriteCaseExpression((Relational.CaseExpression)expression, writer); break;
                 case Relational.ExpressionType.List: WriteListExpression((Relational.ListExpression)expression, writer); break;
-                case Relational.ExpressionType.FromField: WriteSelectFieldExpression((Relational.FromClause.Field)expression, writer); break;
+                case Relational.ExpressionType.SelectField: WriteSelectFieldExpression((Relational.FromClause.Field)expression, writer); break;
                 case Relational.ExpressionType.DeleteField: WriteDeleteFieldExpression((Relational.DeleteStatement.Field)expression, writer); break;
-                case Relational.ExpressionType.SubqueryExpression: this.WriteSubqueryExpression((Relational.SubqueryExpression)expression, writer); break;
+                case Relational.ExpressionType.Subquery: this.WriteSubqueryExpression((Relational.SubqueryExpression)expression, writer); break;
                 case Relational.ExpressionType.Function: WriteFunctionExpression((Relational.FunctionExpression)expression, writer); break;
                 case Relational.ExpressionType.Addition: WriteArithmeticExpression((Relational.ArithmeticExpression)expression, "+", writer); break;
                 case Relational.ExpressionType.Subtraction: WriteArithmeticExpression((Relational.ArithmeticExpression)expression, "-", writer); break;
@@ -1892,7 +1892,7 @@ namespace ElviRa.Data.Sql2k {
                 case Relational.ExpressionType.BitwiseAnd: WriteArithmeticExpression((Relational.ArithmeticExpression)expression, "&", writer); break;
                 case Relational.ExpressionType.BitwiseOr: WriteArithmeticExpression((Relational.ArithmeticExpression)expression, "|", writer); break;
                 case Relational.ExpressionType.BitwiseNot: WriteUnaryExpression((Relational.UnaryExpression)expression, "~", writer); break;
-                case Relational.ExpressionType.Concat: WriteConcatenationExpression((Relational.ListExpression)expression, writer); break;
+                case Relational.ExpressionType.Concatenation: WriteConcatenationExpression((Relational.ListExpression)expression, writer); break;
                 case Relational.ExpressionType.Count: WriteFunctionExpression((Relational.UnaryExpression)expression, "count", writer); break;
                 case Relational.ExpressionType.Sum: WriteFunctionExpression((Relational.UnaryExpression)expression, "sum", writer); break;
                 case Relational.ExpressionType.Max: WriteFunctionExpression((Relational.UnaryExpression)expression, "max", writer); break;
@@ -2076,7 +2076,7 @@ namespace ElviRa.Data.Sql2k {
                 return;
             }
             writer.Write("case");
-            foreach (var clause in expression.Clauses) {
+            foreach (Relational.CaseExpression.Clause clause in expression.Clauses) {
                 writer.Write(" when ");
                 this.WritePredicate(clause.Test, writer);
                 writer.Write(" then ");
@@ -2229,10 +2229,10 @@ namespace ElviRa.Data.Sql2k {
         private void WritePredicate(Relational.Predicate predicate, SqlWriter writer) {
             switch (predicate.Type) {
                 case Relational.PredicateType.Constant: WriteConstantPredicate(predicate, writer); break;
-                case Relational.PredicateType.IsNull: WriteNullCheckPredicate((Relational.UnaryPredicate)predicate, writer); break;
-                case Relational.PredicateType.Equals: WriteBinaryOperatorPredicate((Relational.BinaryOperatorPredicate)predicate, "=", "<>", writer); break;
+                case Relational.PredicateType.NullCheck: WriteNullCheckPredicate((Relational.UnaryPredicate)predicate, writer); break;
+                case Relational.PredicateType.Equal: WriteBinaryOperatorPredicate((Relational.BinaryOperatorPredicate)predicate, "=", "<>", writer); break;
                 case Relational.PredicateType.LessThan: WriteBinaryOperatorPredicate((Relational.BinaryOperatorPredicate)predicate, "<", ">=", writer); break;
-                case Relational.PredicateType.LessThanOrEqual: WriteBinaryOperatorPredicate((Relational.BinaryOperatorPredicate)predicate, "<=", ">", writer); break;
+                case Relational.PredicateType.LessOrEqual: WriteBinaryOperatorPredicate((Relational.BinaryOperatorPredicate)predicate, "<=", ">", writer); break;
                 case Relational.PredicateType.Find: WriteFindPredicate((Relational.FindPredicate)predicate, writer); break;
                 case Relational.PredicateType.FullText: WriteFullTextPredicate((Relational.FullTextPredicate)predicate, writer); break;
                 case Relational.PredicateType.In: WriteBinaryOperatorPredicate((Relational.BinaryOperatorPredicate)predicate, " in ", " not in ", writer); break;
@@ -2242,9 +2242,9 @@ namespace ElviRa.Data.Sql2k {
                 case Relational.PredicateType.BitsClear: WriteBitsClearPredicate((Relational.BinaryOperatorPredicate)predicate, writer); break;
                 case Relational.PredicateType.Exists: WriteExistsPredicate((Relational.ExistsPredicate)predicate, writer); break;
                 case Relational.PredicateType.Expression: WriteExpressionPredicate((Relational.UnaryPredicate)predicate, writer); break;
-                case Relational.PredicateType.TestForTrue: WriteTestForTruePredicate((Relational.TernaryPredicate)predicate, writer); break;
-                case Relational.PredicateType.TestForFalse: WriteTestForFalsePredicate((Relational.TernaryPredicate)predicate, writer); break;
-                case Relational.PredicateType.TestForKnown: WriteTestForKnownPredicate((Relational.TernaryPredicate)predicate, writer); break;
+                case Relational.PredicateType.IsTrue: WriteTestForTruePredicate((Relational.TernaryPredicate)predicate, writer); break;
+                case Relational.PredicateType.IsFalse: WriteTestForFalsePredicate((Relational.TernaryPredicate)predicate, writer); break;
+                case Relational.PredicateType.IsTrueOrFalse: WriteTestForKnownPredicate((Relational.TernaryPredicate)predicate, writer); break;
                 default: throw new NotImplementedException("Unsupported predicate type: " + predicate.Type);
             }
         }
@@ -2419,7 +2419,7 @@ namespace ElviRa.Data.Sql2k {
                 case Relational.FindPredicate.FindMode.Contains:
                     pattern = "%" + pattern + "%";
                     break;
-                case Relational.FindPredicate.FindMode.BeginsWith:
+                case Relational.FindPredicate.FindMode.StartsWith:
                     pattern = "" + pattern + "%";
                     break;
             }
@@ -2433,7 +2433,7 @@ namespace ElviRa.Data.Sql2k {
         }
 
         private void WriteFullTextPredicate(Relational.FullTextPredicate predicate, SqlWriter writer) {
-            var searchTerm = new Utility.SearchTermRewriter().Rewrite(predicate.Pattern);
+            var searchTerm = new ElviRa.Utility.SearchTermRewriter().Rewrite(predicate.Pattern);
             var expr = (Relational.Expression)searchTerm;
             writer.Write("Contains(");
             WriteExpression(predicate.Field, writer);

@@ -18,7 +18,7 @@ namespace ElviRa.Data.Sql2k
 			_join = join;
 			// Same rule as BaseTableInfo: a column-less subquery is treated as correlated,
 			// otherwise a single alias.
-			if (join.Source.SourceType == SourceType.SubQuery && ((SimpleSelectStatement) join.Source).SelectColumns.Count == 0) {
+			if (join.Source.SourceType == SourceType.SelectStatement && ((SimpleSelectStatement) join.Source).SelectColumns.Count == 0) {
 				SimpleSelectStatement sss = (SimpleSelectStatement) join.Source;
 				SourceContext = new CorrelatedQueryContext(sss.FromClauses, Utility.EffectiveAlias(join), map);
 			}

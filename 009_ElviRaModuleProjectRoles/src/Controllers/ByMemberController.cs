@@ -11,6 +11,9 @@ using ElviRa.Localization;
 
 namespace ElviRa.Module.ProjectRoles.Controllers
 {
+    // Inside the namespace, so that it wins over the core library's ElviRa.Role.
+    using Role = ElviRa.Module.ProjectRoles.Models.Role;
+
     [RoutePrefix("api/ProjectRoles/ByMember")]
     public class ByMemberController : ApiController
     {

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Collections;
 using System.Globalization;
 using ElviRa.Meta;
+using FSharp;
 
 namespace ElviRa.StructuredQuery {
   public class Runner {
