@@ -35,6 +35,7 @@ using ElviRa.Web.UIMeta;
 using ElviRa.Web.Util;
 using ElviRa.Web.Visibility;
 using Page = ElviRa.Web.UIMeta.Page;
+using ElviRa.Web.Models;
 
 namespace ElviRa.Web  {
 	public class DefaultPage : BasePage, INeedPredicateEvaluator, INeedVisibilityManager, INeedContextManager {
@@ -602,11 +603,11 @@ namespace ElviRa.Web  {
 								if(postSaveScript != null) {
 									ClientScript.RegisterStartupScript(typeof(System.Web.UI.Page), "postsavescript", string.Format(postSaveScript, newOid.Momentless.Token), true);
 								}
-							} catch(Data.DataException dataException) {
+							} catch(ElviRa.DataException dataException) {
 								LogError(asset.Oid, dataException.Message);
 								RollbackUpdate(gridUpdates, gridtoken, assetToken);
 							}
-							catch (Services.MultipleException multipleException) {
+							catch (ElviRa.MultipleException multipleException) {
 								multipleException.ForEach(x => LogError(asset.Oid, x.Message));
 								RollbackUpdate(gridUpdates, gridtoken, assetToken);
 							}

@@ -3,6 +3,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using ElviRa.EntityStorage;
 using ElviRa.Web.Util;
+using ElviRa.Web.Controls;
 
 namespace ElviRa.Web
 {

@@ -8,6 +8,7 @@ namespace ElviRa.Web
     using ElviRa.Profile;
     using ElviRa.Web.Controls;
     using ElviRa.Web.Filters;
+    using System.Collections.Specialized;
 
     /// <summary>
     /// Builds an IQuery2 from a profile of named tokens. Resolved values are cached per instance,

@@ -284,7 +284,7 @@ namespace ElviRa.Web {
             sb.Append(prefix).Append("AssetType: " + q.AssetType.Token).Append("\n");
             // DB.Null in MomentSlice means the current moment and null means all moments; the two
             // are checked in that order.
-            if (q.MomentSlice == ElviRa.Data.DB.Null) {
+            if (q.MomentSlice == ElviRa.DB.Null) {
                 sb.Append(prefix).Append("MomentSlice: Now").Append("\n");
             }
             else if (q.MomentSlice == null) {

@@ -5,6 +5,7 @@ using ElviRa.Web.Models;
 using ElviRa.Web.Util;
 using ElviRa.Web.Visibility;
 using ElviRa.Utility;
+using ElviRa.Web.DomainServices;
 
 namespace ElviRa.Web
 {

@@ -2,6 +2,7 @@
 
 namespace ASP
 {
+    using System;
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("RazorGenerator", "2.0.0.0")]
     [global::System.Web.WebPages.PageVirtualPathAttribute("~/Views/RegressionSuite/show.cshtml")]
     public class _Views_RegressionSuite_show_cshtml : ElviRa.Web.Views.RazorViewPage<object>

@@ -2,6 +2,7 @@
 
 namespace ASP
 {
+    using System;
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorGenerator", "2.0.0.0")]
     [System.Web.WebPages.PageVirtualPathAttribute("~/Views/PlanningRoom/Show.cshtml")]
     public class _Views_PlanningRoom_Show_cshtml : ElviRa.Web.Views.RazorViewPage<dynamic>

@@ -18,6 +18,7 @@ namespace ASP
     using ElviRa.Web.Models;
     using ElviRa.Web.Models.Details;
     using ElviRa.Web.Models.Grids;
+    using ElviRa.Web.Gadgets.StoryBoard;
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorGenerator", "2.0.0.0")]
     [System.Web.WebPages.PageVirtualPathAttribute("~/Views/TaskBoard/summary.cshtml")]

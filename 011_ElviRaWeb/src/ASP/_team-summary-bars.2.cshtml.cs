@@ -55,6 +55,7 @@ namespace ASP
     using ElviRa.Web.Views.ReportingEditor.Structure;
     using ElviRa.Web.Views.Settings.Attributes;
     using ElviRa.Web.Views.Settings.Workitemtypes;
+    using ElviRa.Web.Util;
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorGenerator", "2.0.0.0")]
     [System.Web.WebPages.PageVirtualPathAttribute("~/Views/ReleaseScheduling/_team-summary-bars.cshtml")]

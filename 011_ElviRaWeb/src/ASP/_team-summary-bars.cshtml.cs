@@ -15,6 +15,7 @@ namespace ASP {
     using Attachment = ElviRa.Web.Attachment;
     using attachment = ElviRa.Web.attachment;
     using ElviRa.Web.i18n;
+    using ElviRa.Web.Util;
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorGenerator", "2.0.0.0")]
     [System.Web.WebPages.PageVirtualPathAttribute("~/Views/IterationScheduling/_team-summary-bars.cshtml")]

@@ -6,6 +6,7 @@ using ElviRa.Web.UIMeta;
 using ElviRa.Web.UIMeta.Actions;
 using ElviRa.Web.UIMeta.ActionTypes.Actions.Floating;
 using ElviRa.Web.Util;
+using ElviRa.Web.Gadgets;
 
 namespace ElviRa.Web.ControlManager
 {

@@ -7,6 +7,7 @@ using ElviRa.Web.Config;
 using ElviRa.Web.Framework;
 using ElviRa.Web.Gadgets.Boards;
 using ElviRa.Web.Gadgets.StoryBoard;
+using ElviRa.Web.Gadgets;
 
 namespace ElviRa.Web.Controllers
 {

@@ -13,6 +13,7 @@ namespace ElviRa.Web.Controllers
     using System.Web.Mvc;
     using ElviRa.Web.Config;
     using ElviRa.Web.Filters;
+    using ElviRa.DocumentStorage;
 
     /// <summary>
     /// Epic board: adding epic cards in a cell, customizing the board and saving its per-panel

@@ -164,7 +164,7 @@ namespace ElviRa.Web.Controllers
 
             // All moves go into one batch with one change comment, executed once after every item
             // has been queued.
-            var batch = _assetSaver.SaveBatch(Services.SaveReason.AddNew, _loc.Resolve("ChangeComment'MoveTo'Epic"));
+            var batch = _assetSaver.SaveBatch(ElviRa.Services.SaveReason.AddNew, _loc.Resolve("ChangeComment'MoveTo'Epic"));
             // Read-only items are filtered out rather than failing the whole move.
             _query.For<WorkitemMoveToEpic>()
                   .Where(s => s.Oid, oidsToMove)

@@ -218,7 +218,7 @@ namespace ElviRa.Web.Controllers
                     string stubGadgetWidgetTypeName = node.Attributes?["value"].Value;
                     // Stub widgets hold the real gadget in a Gadget child, so the path is built
                     // from that child instead.
-                    if (stubGadgetWidgetTypeName != null && Type.GetType(stubGadgetWidgetTypeName) == typeof(Controls.StubGadgetWidget))
+                    if (stubGadgetWidgetTypeName != null && Type.GetType(stubGadgetWidgetTypeName) == typeof(StubGadgetWidget))
                     {
                         if (node["Gadget"] == null)
                             throw new Exception(string.Format("StubGadgetWidget node {0} is missing a 'Gadget' child.", node));

@@ -22,6 +22,8 @@ using ElviRa.Utility;
 using ElviRa.Retrieval;
 using static ElviRa.Services;
 using IUrlHelper = ElviRa.Web.Helpers.IUrlHelper;
+using ElviRa.Web.Models.Hovers;
+using ElviRa.Web.Models.Conversations;
 
 namespace ElviRa.Web.Controllers
 {

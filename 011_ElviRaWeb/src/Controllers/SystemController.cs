@@ -23,6 +23,7 @@ using ElviRa.Web.Visibility;
 using IUrlHelper = ElviRa.Web.Helpers.IUrlHelper;
 using IDatabase = ElviRa.Web.Persistence.IDatabase;
 using Login = ElviRa.Web.Models.Login;
+using ElviRa.Web.DomainServices;
 
 namespace ElviRa.Web.Controllers
 {

@@ -1,6 +1,7 @@
 using System.Web.UI;
 using ElviRa.Profile;
 using ElviRa.Utility;
+using System.Collections.Specialized;
 
 namespace ElviRa.Web.Controls
 {

@@ -7,6 +7,7 @@ using ElviRa.Utility.Extensions;
 using ElviRa.Web.ControlManager;
 using ElviRa.Web.Util;
 using ElviRa.Web.XPortings;
+using ElviRa.Web.Gadgets;
 namespace ElviRa.Web.Controls
 {
     /// <summary>

@@ -7,6 +7,7 @@ using ElviRa.Web.Models.TeamRoom;
 using ElviRa.Web.Util;
 using ElviRa.Web.Visibility;
 using IUrlHelper = ElviRa.Web.Helpers.IUrlHelper;
+using ElviRa.Web.Controllers;
 
 namespace ElviRa.Web.DomainData
 {

@@ -5,6 +5,7 @@ using ElviRa.Localization;
 using ElviRa.Web.Config;
 using ElviRa.Web.Extensions.EnumerableExtensions;
 using ElviRa.Web.Util;
+using ElviRa.Meta;
 
 namespace ElviRa.Web.DomainServices {
     /// <summary>

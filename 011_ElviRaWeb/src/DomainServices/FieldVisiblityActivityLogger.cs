@@ -4,6 +4,7 @@ using ElviRa.EventStore.MetaStream;
 using ElviRa.Localization;
 using ElviRa.ServiceLocator;
 using ElviRa.Utility.Threadsafe;
+using ElviRa.Web.Models;
 
 namespace ElviRa.Web.DomainServices
 {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ElviRa.Web.Models;
 
 namespace ElviRa.Web.DomainServices {
 	/// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using ElviRa.Web.Models.Api;
 
 namespace ElviRa.Web.DomainServices {
     /// <summary>

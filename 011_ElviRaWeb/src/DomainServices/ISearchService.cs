@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using ElviRa.Web.Models;
+using ElviRa.Web.Services;
 
 namespace ElviRa.Web.DomainServices {
 	/// <summary>

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using ElviRa.Web.Config;
 using ElviRa.Web.Models;
+using ElviRa.Web.Gadgets;
 
 namespace ElviRa.Web.DomainServices {
 	/// <summary>

@@ -10,6 +10,7 @@ using ElviRa.Web.Services;
 using ElviRa.Web.Util;
 using ElviRa.Web.Visibility;
 using IServices = ElviRa.ServiceHost.Core.Services.IServices;
+using ElviRa.Meta;
 
 namespace ElviRa.Web.DomainServices {
     public class MultiFieldUpdateService : IMultiFieldUpdateService {

@@ -7,7 +7,7 @@ namespace ElviRa.Web.DomainServices {
         /// With no modifiers this does a single save. Otherwise the asset and every related asset
         /// are saved in one batch, so each modifier can link the two updates before Execute.
         /// </summary>
-        public static Oid SaveAsset(IList<IRelatedAssetModifier> relatedAssetModifiers, Asset asset, Services.SaveReason saveReason, string comment) {
+        public static Oid SaveAsset(IList<IRelatedAssetModifier> relatedAssetModifiers, Asset asset, ElviRa.Services.SaveReason saveReason, string comment) {
             Oid savedOid;
             if (relatedAssetModifiers.Any()) {
                 var batch = Global.Services.SaveBatch(saveReason, comment);

@@ -2,6 +2,7 @@ namespace ElviRa.Web.DomainServices {
     using System;
     using System.Globalization;
     using Models;
+    using ElviRa.Web.Util;
 
     /// <summary>
     /// Progress bar for one scope, scaled against the largest estimate among its siblings. The

@@ -2,6 +2,7 @@ using ElviRa.Meta;
 using ElviRa.SDK.ObjectModel;
 using ElviRa.SDK.ObjectModel.Filters;
 using ElviRa.Web.Models;
+using ElviRa.Web.Config;
 
 namespace ElviRa.Web.DomainServices
 {

@@ -14,6 +14,7 @@ using ElviRa.Web.OkrModels;
 using ElviRa.Web.ProjectRoles;
 using ElviRa.Web.ProjectRoles.Models;
 using ElviRa.Web.Visibility;
+using ElviRa.Web.Services;
 
 namespace ElviRa.Web.DomainServices {
 	/// <summary>

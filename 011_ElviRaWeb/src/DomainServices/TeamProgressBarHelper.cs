@@ -1,4 +1,5 @@
 using ElviRa.Web.Widgets.TeamView;
+using ElviRa.Web.Util;
 
 namespace ElviRa.Web.DomainServices {
     /// <summary>

@@ -16,11 +16,11 @@ namespace ElviRa.Web.DomainServices {
         private readonly ElviRa.Meta.IMetaModel _metaModel;
         private readonly IServices _services;
         private readonly IDataRetriever _retriever;
-        private readonly ElviRa.Meta.IAssetType _timesheetAssetType;
-        private readonly ElviRa.Meta.IOperation _undeleteOperation;
-        private readonly ElviRa.Meta.IOperation _deleteOperation;
-        private readonly ElviRa.Meta.IOperation _inactivateOperation;
-        private readonly ElviRa.Meta.IOperation _reactivateOperation;
+        private readonly ElviRa.IAssetType _timesheetAssetType;
+        private readonly ElviRa.IOperation _undeleteOperation;
+        private readonly ElviRa.IOperation _deleteOperation;
+        private readonly ElviRa.IOperation _inactivateOperation;
+        private readonly ElviRa.IOperation _reactivateOperation;
         private readonly ElviRa.Model.IOidBuilder _oidBuilder;
         private readonly ElviRa.Web.Helpers.IUrlHelper _urlHelper;
 

@@ -14,6 +14,7 @@ using ElviRa.Web.Gadgets;
 using ElviRa.Web.Models;
 using ElviRa.Web.Models.CommunityOfPractice;
 using ElviRa.Web.Tools;
+using ElviRa.Utility;
 
 namespace ElviRa.Web.DomainServices {
     public class TopicService : ITopicService {

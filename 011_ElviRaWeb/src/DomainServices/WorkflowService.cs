@@ -80,14 +80,14 @@ namespace ElviRa.Web.DomainServices {
             return update.AssetOid.Momentless;
         }
 
-        private IBatchUpdate CreateWorkflow(Services.IBatchSave batch, string teamOidToken, string description) {
+        private IBatchUpdate CreateWorkflow(ElviRa.Services.IBatchSave batch, string teamOidToken, string description) {
             var asset = new StandardAsset(_teamWorkflowType);
             asset.SetAttributeValue("Team", teamOidToken);
             asset.SetAttributeValue("Description", description);
             return batch.SaveAsset(asset);
         }
 
-        private IBatchUpdate UpdateWorkflow(Services.IBatchSave batch, Oid workflowOid, string description) {
+        private IBatchUpdate UpdateWorkflow(ElviRa.Services.IBatchSave batch, Oid workflowOid, string description) {
             var asset = new StandardAsset(workflowOid);
             asset.SetAttributeValue("Description", description);
             return batch.SaveAsset(asset);
@@ -97,7 +97,7 @@ namespace ElviRa.Web.DomainServices {
         /// The Workflow link is set on the batch update instead of the asset, so it can take the
         /// OID of a workflow created in the same batch.
         /// </summary>
-        private void CreateTransition(Services.IBatchSave batch, object workflowOid, WorkflowTransitionModel model) {
+        private void CreateTransition(ElviRa.Services.IBatchSave batch, object workflowOid, WorkflowTransitionModel model) {
             var asset = new StandardAsset(_transitionType);
             asset.SetAttributeValue("ToStatus", model.ToStatusId);
             asset.SetAttributeValue("ValidForAssetType", model.ValidForAssetType);
@@ -115,7 +115,7 @@ namespace ElviRa.Web.DomainServices {
         /// Only the differences are written: with stored {A,B} and incoming {B,C}, C is added and A
         /// removed. A null list counts as empty.
         /// </summary>
-        private void UpdateTransition(Services.IBatchSave batch, WorkflowTransitionModel model, WorkflowTransitionModel current) {
+        private void UpdateTransition(ElviRa.Services.IBatchSave batch, WorkflowTransitionModel model, WorkflowTransitionModel current) {
             var asset = new StandardAsset(Oid.FromToken(model.ID, _metaModel));
             var currentSet = current.AllowedStatusIds ?? new List<string>();
             var updatedSet = model.AllowedStatusIds ?? new List<string>();
@@ -139,7 +139,7 @@ namespace ElviRa.Web.DomainServices {
         /// <summary>
         /// Deletion marks the asset Dead rather than removing it.
         /// </summary>
-        private void DeleteTransition(Services.IBatchSave batch, string transitionOidToken) {
+        private void DeleteTransition(ElviRa.Services.IBatchSave batch, string transitionOidToken) {
             var asset = new StandardAsset(Oid.FromToken(transitionOidToken, _metaModel));
             asset.SetCalculatedAttribute("AssetState", AssetState.Dead);
             batch.SaveAsset(asset);

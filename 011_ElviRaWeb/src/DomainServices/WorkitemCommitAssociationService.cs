@@ -139,7 +139,7 @@ namespace ElviRa.Web.DomainServices {
         /// workitems rather than replacing them.
         /// </summary>
         private EmptyResult AssociateLifeCycle(OidCollection oidsToMove, Oid oidOfTarget) {
-            Services.IBatchSave builder = _assetSaver.SaveBatch(Services.SaveReason.UserSavedForm, _loc.Resolve("ChangeComment'MoveTo'Workitem"));
+            ElviRa.Services.IBatchSave builder = _assetSaver.SaveBatch(ElviRa.Services.SaveReason.UserSavedForm, _loc.Resolve("ChangeComment'MoveTo'Workitem"));
             _query.For<ChangeSet>()
                 .Where(s => s.Oid, oidsToMove).Where(s => s.AssetType, "ChangeSet").Where(s => s.IsReadOnly, false)
                 .Retrieve()

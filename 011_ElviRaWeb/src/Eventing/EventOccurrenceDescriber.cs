@@ -5,6 +5,7 @@ using ElviRa.Domain.Eventing;
 using ElviRa.Domain.Operations;
 using ElviRa.Eventing;
 using ElviRa.Meta;
+using ElviRa.Web.Models;
 
 namespace ElviRa.Web.Eventing
 {

@@ -4,6 +4,7 @@ using ElviRa.Meta;
 using ElviRa.Web.Controls;
 using ElviRa.Web.DataPaths;
 using ElviRa.Web.Util;
+using ElviRa.Web.Controls.Forms;
 namespace ElviRa.Web.Gadgets
 {
     /// <summary>

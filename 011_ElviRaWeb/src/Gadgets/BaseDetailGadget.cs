@@ -12,6 +12,7 @@ using ElviRa.Web.Predicates;
 using ElviRa.Web.Settings;
 using ElviRa.Web.Util;
 using ElviRa.Web.Visibility;
+using System.Collections.Specialized;
 
 namespace ElviRa.Web.Gadgets
 {

@@ -22,6 +22,7 @@ using ElviRa.Web.Settings;
 using ElviRa.Web.Util;
 using ElviRa.Web.Util.ColumnSelection;
 using ElviRa.Meta;
+using ElviRa.Web.Gadgets.StoryBoard;
 
 namespace ElviRa.Web.Gadgets {
 	/// <summary>

@@ -9,12 +9,12 @@ namespace ElviRa.Web.Gadgets
     /// </summary>
     class DownstreamDependenciesGridGadget : GridGadget
     {
-        private readonly Config.IContextManager _contextManager;
+        private readonly ElviRa.Web.Config.IContextManager _contextManager;
         private readonly Retrieval.IMappingBuilder _mappingBuilder;
         private readonly IRetrieveData _retriever;
         private readonly IAssetType _primaryWorkitemAssetType;
 
-        public DownstreamDependenciesGridGadget(Config.IContextManager contextManager, Retrieval.IMappingBuilder mappingBuilder,
+        public DownstreamDependenciesGridGadget(ElviRa.Web.Config.IContextManager contextManager, Retrieval.IMappingBuilder mappingBuilder,
             Meta.IMetaModel meta, IRetrieveData retriever)
         {
             _contextManager = contextManager;
@@ -61,12 +61,12 @@ namespace ElviRa.Web.Gadgets
     /// </summary>
     class DownstreamEpicDependenciesGridGadget : GridGadget
     {
-        private readonly Config.IContextManager _contextManager;
+        private readonly ElviRa.Web.Config.IContextManager _contextManager;
         private readonly Retrieval.IMappingBuilder _mappingBuilder;
         private readonly IRetrieveData _retriever;
         private readonly IAssetType _epicAssetType;
 
-        public DownstreamEpicDependenciesGridGadget(Config.IContextManager contextManager, Retrieval.IMappingBuilder mappingBuilder,
+        public DownstreamEpicDependenciesGridGadget(ElviRa.Web.Config.IContextManager contextManager, Retrieval.IMappingBuilder mappingBuilder,
             Meta.IMetaModel meta, IRetrieveData retriever)
         {
             _contextManager = contextManager;

@@ -37,7 +37,7 @@ namespace ElviRa.Web.Gadgets {
         private readonly string _iconPath;
         private readonly string _helpText;
 
-        public ExportGridAction(string path, Config.IContextManager contextManager, Filters.IFilterMeta filterMeta, Localization.ILocalizerResolver loc)
+        public ExportGridAction(string path, ElviRa.Web.Config.IContextManager contextManager, Filters.IFilterMeta filterMeta, Localization.ILocalizerResolver loc)
             : base(loc.Resolve("Link'ExportNew"), true, false) {
             _path = path;
             _contextManager = contextManager;
@@ -72,7 +72,7 @@ namespace ElviRa.Web.Gadgets {
         private readonly string _iconPath;
         private readonly string _helpText;
 
-        public HtmlExportGridAction(string path, Config.IContextManager contextManager, Filters.IFilterMeta filterMeta, Localization.ILocalizerResolver loc)
+        public HtmlExportGridAction(string path, ElviRa.Web.Config.IContextManager contextManager, Filters.IFilterMeta filterMeta, Localization.ILocalizerResolver loc)
             : base(loc.Resolve("Link'Export"), true, false) {
             _path = path;
             _contextManager = contextManager;
@@ -224,7 +224,7 @@ namespace ElviRa.Web.Gadgets {
 
             // The current context is added to the URL after all caller parameters are set, and
             // only then is the URL written out.
-            Locator.Resolve<Config.IContextManager>().AddContext(url);
+            Locator.Resolve<ElviRa.Web.Config.IContextManager>().AddContext(url);
             writer.Write("URL", url.ToString());
         }
     }

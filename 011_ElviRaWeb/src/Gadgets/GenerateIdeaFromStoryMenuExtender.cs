@@ -3,6 +3,7 @@ using ElviRa.ServiceLocator;
 using ElviRa.Web.Controls;
 using ElviRa.Web.Controls.Assets;
 using ElviRa.Web.DomainServices;
+using ElviRa.Web.Helpers;
 
 namespace ElviRa.Web.Gadgets {
 	/// <summary>
@@ -75,7 +76,7 @@ namespace ElviRa.Web.Gadgets {
         private bool UserCanGenerateIdea()
         {
             var ideasService = Locator.Resolve<IIdeasService>();
-            var currentMemberId = Locator.Resolve<Config.IContextManager>().MemberContext;
+            var currentMemberId = Locator.Resolve<ElviRa.Web.Config.IContextManager>().MemberContext;
             return ideasService.CanUserCreateIdea(currentMemberId.Token);
         }
 	}

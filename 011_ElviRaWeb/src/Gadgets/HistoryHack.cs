@@ -20,6 +20,7 @@ namespace ElviRa.Web.Gadgets {
     using Web.Predicates;
     using Filters;
     using Config;
+    using ElviRa.Web.Config;
 
     [Settings(typeof(StubSettings))]
     public abstract class Gadget : IRenderable, IRenderer, ITopLevelRenderable, INeedScriptSite, IJsonSerializable, INeedContextManager, INeedFilterMeta {

@@ -152,7 +152,7 @@ namespace ElviRa.Web.Gadgets {
 			return div;
 		}
 
-		protected override Helpers.V1Url BuildFormUrl(string fileboxid) {
+		protected override V1Url BuildFormUrl(string fileboxid) {
 			var url = base.BuildFormUrl(fileboxid);
 			// Adds the group name to the post URL so processing finds the same radio name.
 			url.SetParameter("RadioGroup", RadioGroup);

@@ -15,6 +15,7 @@ using ElviRa.Web.Util;
 using ElviRa.Web.Visibility;
 using ElviRa.Web.VisibilityManagers;
 using static ElviRa.Web.Gadgets.StoryBoardGadget;
+using ElviRa.Meta;
 
 namespace ElviRa.Web.Gadgets
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using ElviRa.Profile;
+using System.Collections.Specialized;
 
 namespace ElviRa.Web.Gadgets
 {

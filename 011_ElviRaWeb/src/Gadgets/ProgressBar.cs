@@ -6,6 +6,7 @@ using ElviRa.Web.Controls;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.MetaRender;
 using ElviRa.Web.Models;
+using ElviRa.Web.Util;
 
 namespace ElviRa.Web.Gadgets
 {

@@ -2,6 +2,7 @@ using ElviRa.Web.Controls;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.Gadgets.StoryBoard;
 using ElviRa.Web.Util;
+using ElviRa.DocumentStorage;
 
 namespace ElviRa.Web.Gadgets {
     public class StoryBoardCustomizerGadget : Gadget {

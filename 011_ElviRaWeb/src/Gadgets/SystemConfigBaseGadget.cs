@@ -24,9 +24,9 @@ namespace ElviRa.Web.Gadgets
 {
     public abstract class SystemConfigBaseGadget : Gadget, INeedVisibilityManager, INeedMetaModel, INeedLocalizer
     {
-        private readonly bool _isHosted = Locator.Resolve<Config.IEnvironment>().IsHosted;
+        private readonly bool _isHosted = Locator.Resolve<ElviRa.Web.Config.IEnvironment>().IsHosted;
         private readonly IUrlResolver _urlResolver = Locator.Resolve<IUrlResolver>();
-        private readonly Config.FeatureToggles _featureToggles = Locator.Resolve<Config.FeatureToggles>();
+        private readonly ElviRa.Web.Config.FeatureToggles _featureToggles = Locator.Resolve<ElviRa.Web.Config.FeatureToggles>();
         private readonly IRequiredAttributeDefinitionService _requiredAttributeDefinitionService;
         protected SystemConfigBaseGadget(IRequiredAttributeDefinitionService requiredAttributeDefinitionService)
         {
@@ -102,7 +102,7 @@ namespace ElviRa.Web.Gadgets
                 // Allow password reset checkbox
                 var allowSelfServicePasswordResetInput = new V1CheckBox(ScriptSite)
                 {
-                    Checked = Locator.Resolve<Config.SystemConfiguration>().AllowSelfServicePasswordReset
+                    Checked = Locator.Resolve<ElviRa.Web.Config.SystemConfiguration>().AllowSelfServicePasswordReset
                 };
                 allowSelfServicePasswordResetInput.Attributes.Add("_v1_options", "AllowSelfServicePasswordReset");
                 var allowSelfServicePasswordResetLabel = new V1Label { allowSelfServicePasswordResetInput, Localizer.Resolve("Config'AllowSelfServicePasswordReset") };
@@ -110,7 +110,7 @@ namespace ElviRa.Web.Gadgets
             }
 
             // Hide system info checkbox
-            var hideSystemInfoInput = new V1CheckBox(ScriptSite) { Checked = Locator.Resolve<Config.SystemConfiguration>().HideSystemInfo };
+            var hideSystemInfoInput = new V1CheckBox(ScriptSite) { Checked = Locator.Resolve<ElviRa.Web.Config.SystemConfiguration>().HideSystemInfo };
             hideSystemInfoInput.Attributes.Add("_v1_options", "HideSystemInfo");
             var hideSystemInfoLabel = new V1Label { hideSystemInfoInput, Localizer.Resolve("Config'HideSystemInfo") };
             table.NewRowInDefaultBody().NewCell().AddControl(hideSystemInfoLabel);
@@ -373,7 +373,7 @@ namespace ElviRa.Web.Gadgets
             textarea.Attributes["rows"] = "10";
             textarea.Attributes["cols"] = "50";
             textarea.Attributes.Add("onchange", "V1Next.Gadgets.SystemConfigCommon.FieldChanged(this,event);");
-            textarea.AddControl(Locator.Resolve<Config.SystemConfiguration>().AdministrativeContacts);
+            textarea.AddControl(Locator.Resolve<ElviRa.Web.Config.SystemConfiguration>().AdministrativeContacts);
 
             var div = new V1Div("administrative-contacts section");
             div.AddControl(new V1Element(HtmlTextWriterTag.H1) { Localizer.Resolve("Label'Configuration'AdministrativeContacts") });

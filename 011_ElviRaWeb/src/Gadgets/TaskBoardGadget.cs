@@ -23,7 +23,7 @@ namespace ElviRa.Web.Gadgets {
 			get { return _resolver.MvcAction("NewCard", "TaskBoard", new { gadgetPath = GadgetPath }); }
 		}
 
-		public TaskBoardGadget(IDataRetriever services, ILocalizer localizer, IStoryBoardService storyBoardService, IStoryBoardColorService storyBoardColorService, IColumnManager columnManager, ElviRa.Web.ControlManager.IControlManager controlManager, ITaskBoardService taskBoardService, TaskBoardColorService taskBoardColorService, IUrlHelper helper, IFilterMeta filterMeta, IRollupStateService rollupStateService, IUrlResolver resolver, IConfigFilterService configFilterService, IAssetIconService assetIconService, Config.FeatureToggles features)
+		public TaskBoardGadget(IDataRetriever services, ILocalizer localizer, IStoryBoardService storyBoardService, IStoryBoardColorService storyBoardColorService, IColumnManager columnManager, ElviRa.Web.ControlManager.IControlManager controlManager, ITaskBoardService taskBoardService, TaskBoardColorService taskBoardColorService, IUrlHelper helper, IFilterMeta filterMeta, IRollupStateService rollupStateService, IUrlResolver resolver, IConfigFilterService configFilterService, IAssetIconService assetIconService, ElviRa.Web.Config.FeatureToggles features)
 			: base(services, localizer, storyBoardService, storyBoardColorService, columnManager, controlManager, taskBoardService, taskBoardColorService, helper, filterMeta, rollupStateService, resolver, configFilterService, assetIconService, features) {
 		}
 

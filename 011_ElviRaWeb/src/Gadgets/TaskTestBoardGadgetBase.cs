@@ -34,7 +34,7 @@ namespace ElviRa.Web.Gadgets {
 		private readonly BoardColorService _boardColorService;
 		private readonly IUrlHelper _urlResolver;
 		private readonly IAssetIconService _assetIconService;
-		private readonly Config.FeatureToggles _features;
+		private readonly ElviRa.Web.Config.FeatureToggles _features;
 		private int _pageStart;
 		private int _pageSize;
 		protected readonly IDictionary<string, int> _cardCount;
@@ -46,7 +46,7 @@ namespace ElviRa.Web.Gadgets {
 		protected abstract string OwnerAttributeName { get; }
 		protected abstract bool IsTrackingEnabled(Asset asset);
 
-		protected TaskTestBoardGadgetBase(IDataRetriever services, ILocalizer localizer, ICustomColumnConfiguration columnConfig, IStoryBoardColorService storyBoardColorService, IColumnManager columnManager, ElviRa.Web.ControlManager.IControlManager controlManager, IBasicBoardService basicBoardService, BoardColorService boardColorService, IUrlHelper urlResolver, IFilterMeta filterMeta, IRollupStateService rollupStateService, IUrlResolver resolver, IConfigFilterService configFilterService, IAssetIconService assetIconService, Config.FeatureToggles features)
+		protected TaskTestBoardGadgetBase(IDataRetriever services, ILocalizer localizer, ICustomColumnConfiguration columnConfig, IStoryBoardColorService storyBoardColorService, IColumnManager columnManager, ElviRa.Web.ControlManager.IControlManager controlManager, IBasicBoardService basicBoardService, BoardColorService boardColorService, IUrlHelper urlResolver, IFilterMeta filterMeta, IRollupStateService rollupStateService, IUrlResolver resolver, IConfigFilterService configFilterService, IAssetIconService assetIconService, ElviRa.Web.Config.FeatureToggles features)
 			: base(services, localizer, columnManager, controlManager, filterMeta, rollupStateService, resolver, configFilterService, features) {
 			_assetIconService = assetIconService;
 			_columnConfig = columnConfig;

@@ -16,6 +16,7 @@ using ElviRa.Web.Util;
 using ElviRa.Web.Util.Filters;
 using ElviRa.Web.Visibility;
 using DB=ElviRa.Web.SafeDB;
+using static ElviRa.DB;
 
 namespace ElviRa.Web.Gadgets {
     [Settings(typeof(StubSettings))]

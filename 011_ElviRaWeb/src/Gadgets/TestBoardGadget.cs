@@ -20,7 +20,7 @@ namespace ElviRa.Web.Gadgets {
 			get { return _resolver.MvcAction("NewCard", "TestBoard", new { gadgetPath = GadgetPath }); }
 		}
 
-		public TestBoardGadget(IDataRetriever services, ILocalizer localizer, IStoryBoardService storyBoardService, IStoryBoardColorService storyBoardColorService, IColumnManager columnManager, ElviRa.Web.ControlManager.IControlManager controlManager, ITestBoardService testBoardService, TestBoardColorService taskBoardColorService, IUrlHelper helper, IFilterMeta filterMeta, IRollupStateService rollupStateService, IUrlResolver resolver, ConfigFilters.IConfigFilterService configFilterService, IAssetIconService assetIconService, Config.FeatureToggles features)
+		public TestBoardGadget(IDataRetriever services, ILocalizer localizer, IStoryBoardService storyBoardService, IStoryBoardColorService storyBoardColorService, IColumnManager columnManager, ElviRa.Web.ControlManager.IControlManager controlManager, ITestBoardService testBoardService, TestBoardColorService taskBoardColorService, IUrlHelper helper, IFilterMeta filterMeta, IRollupStateService rollupStateService, IUrlResolver resolver, ConfigFilters.IConfigFilterService configFilterService, IAssetIconService assetIconService, ElviRa.Web.Config.FeatureToggles features)
 			: base(services, localizer, storyBoardService, storyBoardColorService, columnManager, controlManager, testBoardService, taskBoardColorService, helper, filterMeta, rollupStateService, resolver, configFilterService, assetIconService, features) {
 		}
 

@@ -9,12 +9,12 @@ namespace ElviRa.Web.Gadgets
     /// </summary>
     public class UpstreamDependenciesGridGadget : GridGadget
     {
-        private readonly Config.IContextManager _contextManager;
+        private readonly ElviRa.Web.Config.IContextManager _contextManager;
         private readonly Retrieval.IMappingBuilder _mappingBuilder;
         private readonly IRetrieveData _retriever;
         private readonly IAssetType _primaryWorkitemAssetType;
 
-        public UpstreamDependenciesGridGadget(Config.IContextManager contextManager, Retrieval.IMappingBuilder mappingBuilder,
+        public UpstreamDependenciesGridGadget(ElviRa.Web.Config.IContextManager contextManager, Retrieval.IMappingBuilder mappingBuilder,
             Meta.IMetaModel meta, IRetrieveData retriever)
         {
             _contextManager = contextManager;
@@ -51,12 +51,12 @@ namespace ElviRa.Web.Gadgets
     /// </summary>
     public class UpstreamEpicDependenciesGridGadget : GridGadget
     {
-        private readonly Config.IContextManager _contextManager;
+        private readonly ElviRa.Web.Config.IContextManager _contextManager;
         private readonly Retrieval.IMappingBuilder _mappingBuilder;
         private readonly IRetrieveData _retriever;
         private readonly IAssetType _epicAssetType;
 
-        public UpstreamEpicDependenciesGridGadget(Config.IContextManager contextManager, Retrieval.IMappingBuilder mappingBuilder,
+        public UpstreamEpicDependenciesGridGadget(ElviRa.Web.Config.IContextManager contextManager, Retrieval.IMappingBuilder mappingBuilder,
             Meta.IMetaModel meta, IRetrieveData retriever)
         {
             _contextManager = contextManager;

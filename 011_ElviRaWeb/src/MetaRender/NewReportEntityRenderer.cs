@@ -4,6 +4,7 @@ using ElviRa.Web.Controls;
 using ElviRa.Web.Reports;
 using ElviRa.Web.Util;
 using System.Web.UI.WebControls;
+using ElviRa.Web.Controllers;
 
 namespace ElviRa.Web.MetaRender
 {

@@ -2,6 +2,7 @@ using ElviRa.Web.Models;
 using ElviRa.Web.Models.Details;
 using ElviRa.Web.Models.Hovers;
 using ElviRa.Web.Persistence;
+using ElviRa.Web.DomainServices;
 
 namespace ElviRa.Web.ModelBuilders {
     /// <summary>

@@ -11,6 +11,7 @@ using ElviRa.Web.Persistence;
 using ElviRa.Web.Visibility;
 using Order=ElviRa.Web.Models.TeamRoom.Order;
 using ElviRa.ServiceLocator;
+using ElviRa.Web.Models.Room;
 
 namespace ElviRa.Web.ModelBuilders {
 

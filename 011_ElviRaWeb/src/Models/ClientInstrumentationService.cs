@@ -1,5 +1,6 @@
 using ElviRa.Profile;
 using ElviRa.Web.Legacy;
+using ElviRa.Web.DomainServices;
 
 namespace ElviRa.Web.Models {
     /// <summary>

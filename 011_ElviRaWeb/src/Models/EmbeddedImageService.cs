@@ -6,6 +6,7 @@ using ElviRa.Meta;
 using static ElviRa.Services;
 using ElviRa.Utility;
 using ElviRa.Web.Tools;
+using ElviRa.Web.DomainServices;
 
 namespace ElviRa.Web.Models {
 	public class EmbeddedImageService : IEmbeddedImageService {

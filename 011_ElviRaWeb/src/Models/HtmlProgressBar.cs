@@ -1,4 +1,6 @@
 namespace ElviRa.Web.Models {
+    using ElviRa.Web.DomainServices;
+    using ElviRa.Web.Util;
     public class HtmlProgressBar : IHtmlProgressBar {
         public HtmlProgressBar(double complete, double remaining, string resolvedText) {
             // The format receives completed and remaining values to two decimals as arguments 0

@@ -1,5 +1,6 @@
 namespace ElviRa.Web.Models {
 	using System.Web;
+	using ElviRa.Web.DomainServices;
 
 	/// <summary>
 	/// Stores an uploaded image against an asset token that may be null.

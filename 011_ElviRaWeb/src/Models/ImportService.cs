@@ -7,6 +7,7 @@ namespace ElviRa.Web.Models {
     using ElviRa.Utility.Extensions;
     using Util;
     using DocumentStorage;
+    using ElviRa.Web.DomainServices;
 
     public class ImportService : IImportService {
         private const string ImportWindowTypeRealm = "ImportWindows";

@@ -24,7 +24,7 @@ namespace ElviRa.Web.Models
         /// Not bound to an attribute, so it is filled by other code rather than loaded with the
         /// issue.
         /// </summary>
-        public ElviRa.Web.Models.AssetState AssetState { get; set; }
+        public ElviRa.AssetState AssetState { get; set; }
 
         public List<string> BlockedPrimaryWorkitems { get; set; }
 

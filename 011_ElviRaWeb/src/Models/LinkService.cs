@@ -1,6 +1,7 @@
 namespace ElviRa.Web.Models {
     using System.Collections.Generic;
     using Retrieval;
+    using ElviRa.Web.DomainServices;
 
     public class LinkService : ILinkService {
         private readonly IMappingBuilder _query;

@@ -1,5 +1,6 @@
 using ElviRa.Retrieval;
 using ElviRa.Web.DomainServices;
+using ElviRa.Web.Services;
 
 namespace ElviRa.Web.Models {
 

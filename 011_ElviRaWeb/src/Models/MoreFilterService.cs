@@ -4,6 +4,7 @@ namespace ElviRa.Web.Models {
     using System.Linq;
     using ElviRa.Web.Filters;
     using Web.Settings;
+    using ElviRa.Web.DomainServices;
 
     public class MoreFilterService : IMoreFilterService {
         private readonly IScriptSite _scriptSite;

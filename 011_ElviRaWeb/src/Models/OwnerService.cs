@@ -2,6 +2,7 @@ namespace ElviRa.Web.Models {
     using System.Collections.Generic;
     using System.Linq;
     using ElviRa.Retrieval;
+    using ElviRa.Web.DomainServices;
 
     public class OwnerService : IOwnerService {
         private readonly IMappingBuilder _mapper;

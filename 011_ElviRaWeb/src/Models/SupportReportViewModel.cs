@@ -6,6 +6,7 @@ using ElviRa.ServiceLocator;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Config;
 using ElviRa.Web.Util;
+using System.Diagnostics;
 
 namespace ElviRa.Web.Models
 {

@@ -1,4 +1,5 @@
 using ElviRa.Web.Util;
+using ElviRa.Web.DomainServices;
 
 namespace ElviRa.Web.Models {
     public class UserMetricsPerRequestInstrumentation {

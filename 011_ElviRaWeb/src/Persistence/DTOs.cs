@@ -119,7 +119,7 @@ namespace ElviRa.Web.Persistence {
 			return result;
 		}
 		
-		public void SaveInBatch(Services.IBatchSave batch) {
+		public void SaveInBatch(ElviRa.Services.IBatchSave batch) {
 			batch.SaveAsset(ToStandardAsset());
 
 		}

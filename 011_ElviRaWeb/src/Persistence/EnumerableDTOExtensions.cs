@@ -9,7 +9,7 @@ namespace ElviRa.Web.Persistence {
 		/// Each DTO is converted and queued one at a time; nothing is written until the batch
 		/// itself is run.
 		/// </summary>
-		public static void BatchSave<T>(this IEnumerable<T> dtos, Services.IBatchSave saver) where T : DTO {
+		public static void BatchSave<T>(this IEnumerable<T> dtos, ElviRa.Services.IBatchSave saver) where T : DTO {
 			foreach (var dto in dtos.Select(dto => dto.ToStandardAsset()))
 				saver.SaveAsset(dto);
 		}

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using DB;
+using static ElviRa.DB;
 using ElviRa.Meta;
 using ElviRa.Web.Config;
 using ElviRa.Utility.Extensions;

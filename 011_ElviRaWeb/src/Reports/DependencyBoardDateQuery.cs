@@ -11,6 +11,7 @@ using static ElviRa.Utility.Extensions.IEnumerableExtensions;
 using ElviRa.Web.ContentPresenters;
 using ElviRa.Web.DomainServices.JQGrid;
 using ElviRa.Web.Reports.DependencyBoard.Backlog;
+using static ElviRa.CubeQuery;
 
 namespace ElviRa.Web.Reports
 {

@@ -1,5 +1,6 @@
 using ElviRa.Web.Config;
 using ElviRa.Web.Visibility;
+using ElviRa.Web.DomainServices;
 
 namespace ElviRa.Web.Services
 {

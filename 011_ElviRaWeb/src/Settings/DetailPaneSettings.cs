@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using ElviRa.Profile;
+using System.Collections.Specialized;
 
 namespace ElviRa.Web.Settings {
 	/// <summary>

@@ -5,6 +5,7 @@ using System.Web;
 using Newtonsoft.Json;
 using ElviRa.Web.Util;
 using ColumnedMenu = ElviRa.Web.UIMeta.ColumnedMenu;
+using System.Collections.Specialized;
 
 namespace ElviRa.Web.Settings;
 

@@ -1,5 +1,6 @@
 using ElviRa.Licensing;
 using ElviRa.Utility;
+using ElviRa.Web.Config;
 
 namespace ElviRa.Web.Util
 {

@@ -54,7 +54,7 @@ namespace ElviRa.Web.Util
         private Bitmap ResizeImage(Image original, Size newImageSize, int canvasSize)
         {
             var result = new Bitmap(canvasSize, canvasSize);
-            using(var graphic = Graphics.FromImage(result))
+            using(var graphic = System.Drawing.Graphics.FromImage(result))
             {
                 graphic.InterpolationMode = InterpolationMode.HighQualityBicubic;
                 using(var whiteBrush = new SolidBrush(Color.White))

@@ -4,6 +4,7 @@ using System.Net.Http;
 using System.Web.Http;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.Framework;
+using ElviRa.Web.Models.Api;
 
 namespace ElviRa.Web.WebApi
 {

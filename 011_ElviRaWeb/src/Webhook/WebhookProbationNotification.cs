@@ -5,6 +5,7 @@ using ElviRa.Meta;
 using ElviRa.Data;
 using ElviRa.Web.Util;
 using ElviRa.Web.Config;
+using ElviRa.Web.Gadgets.Config;
 
 namespace ElviRa.Web.Webhook
 {

@@ -5,6 +5,7 @@ using ElviRa.Meta;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Config;
 using Newtonsoft.Json;
+using ElviRa.Web.Gadgets.Config;
 
 namespace ElviRa.Web.Webhook {
     /// <summary>

@@ -1,7 +1,7 @@
 using System.Web.UI;
-using DB;
 using ElviRa.Web.Controls;
 using ElviRa.Web.Util;
+using static ElviRa.DB;
 
 
 namespace ElviRa.Web.ControlManager.Controls

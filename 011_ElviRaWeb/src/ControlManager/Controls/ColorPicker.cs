@@ -1,8 +1,8 @@
 using System.Web.UI;
 using ElviRa.Domain.Enumerations;
-using DB;
 using ElviRa.Web.Controls;
 using ElviRa.Web.Util;
+using static ElviRa.DB;
 
 
 

@@ -1,6 +1,6 @@
 using System;
 using System.Web;
-using DB;
+using static ElviRa.DB;
 using ElviRa.DataAccess.Exceptions;
 using ElviRa.Dtos;
 using ElviRa.Utility;
@@ -8,7 +8,7 @@ using ElviRa.Utility.Extensions;
 using ElviRa.Web.Controls;
 using ElviRa.Web.DomValidators;
 using ElviRa.Web.Util;
-using DateTime = DB.DateTime;
+using DateTime = ElviRa.DB.DateTime;
 
 
 namespace ElviRa.Web.ControlManager.Controls

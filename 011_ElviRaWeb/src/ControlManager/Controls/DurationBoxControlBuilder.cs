@@ -1,4 +1,4 @@
-using DB;
+using static ElviRa.DB;
 using ElviRa.Entities.Common;
 using ElviRa.Web.Controls;
 using ElviRa.Web.DomValidators;
@@ -49,7 +49,7 @@ namespace ElviRa.Web.ControlManager.Controls
         {
             object value = info.GetAttributeValue();
             // The cast throws if a non-null value is not a Duration.
-            if (value != Null.Value && ((Duration)value).Days >= MinimumValue.Days)
+            if (value != Null && ((Duration)value).Days >= MinimumValue.Days)
             {
                 return (Duration) value;
             }

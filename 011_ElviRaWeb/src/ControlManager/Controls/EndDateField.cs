@@ -1,4 +1,4 @@
-using DB;
+using static ElviRa.DB;
 using ElviRa.Dtos;
 using ElviRa.Utility;
 using ElviRa.Web.Controls;

@@ -1,5 +1,5 @@
 using System.Web;
-using DB;
+using static ElviRa.DB;
 using ElviRa.Meta;
 using ElviRa.Web.Controls;
 using ElviRa.Web.Util;

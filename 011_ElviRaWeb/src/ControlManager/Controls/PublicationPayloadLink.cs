@@ -1,6 +1,6 @@
 using System;
 using System.Web;
-using DB;
+using static ElviRa.DB;
 using ElviRa.Meta;
 using ElviRa.Web.Controls;
 using ElviRa.Web.Models;

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Web;
 using System.Web.UI.WebControls;
-using DB;
+using static ElviRa.DB;
 using ElviRa.Utility;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Controls;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Web;
 using System.Web.UI.WebControls;
-using DB;
 using ElviRa.Domain.Enumerations;
 using ElviRa.Licensing.Managers;
 using ElviRa.Web.Controls;
@@ -16,6 +15,7 @@ using ElviRa.Web.Util;
 using ElviRa.Web.Util.ControlManager.Controls;
 using ElviRa.Utility;
 using System.Linq;
+using static ElviRa.DB;
 
 namespace ElviRa.Web.ControlManager.Controls
 {

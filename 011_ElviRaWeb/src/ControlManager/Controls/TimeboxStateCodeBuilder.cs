@@ -1,6 +1,6 @@
-using DB;
 using ElviRa.Web.Controls;
 using ElviRa.Web.Util;
+using static ElviRa.DB;
 
 namespace ElviRa.Web.ControlManager.Controls
 {

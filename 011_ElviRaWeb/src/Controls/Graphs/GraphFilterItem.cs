@@ -9,6 +9,7 @@ using ElviRa.Profile;
 using ElviRa.ServiceLocator;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Util;
+using System.Collections.Specialized;
 
 namespace ElviRa.Web.Controls.Graphs
 {

@@ -51,12 +51,12 @@ namespace ElviRa.Web.DomainServices.Reports
 
         private void TraceReportQueryContext(string queryName, IEnumerable<KeyValuePair<string, string>> parameters)
         {
-            EventTracing.TelemetryTransactionTrace.AddContext("v1.report", queryName);
+            ElviRa.EventTracing.TelemetryTransactionTrace.AddContext("v1.report", queryName);
             foreach (var parameter in parameters)
             {
                 // Each parameter becomes its own context entry named after its key, such as
                 // "v1.report.team".
-                EventTracing.TelemetryTransactionTrace.AddContext(string.Format("v1.report.{0}", parameter.Key), parameter.Value);
+                ElviRa.EventTracing.TelemetryTransactionTrace.AddContext(string.Format("v1.report.{0}", parameter.Key), parameter.Value);
             }
         }
     }

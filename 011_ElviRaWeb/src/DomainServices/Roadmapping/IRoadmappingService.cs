@@ -37,7 +37,7 @@ namespace ElviRa.Web.DomainServices.Roadmapping {
         void RemovePublishedRoadmaps(List<string> publishedItems);
 
         StandaloneActionItemRenderer GetAddEpicButton();
-        DomainServices.BucketConfiguration GetBucketConfiguration();
+        BucketConfiguration GetBucketConfiguration();
         /// <summary>
         /// SaveView makes a new view and UpdateView overwrites the current one; both return the
         /// view's oid.

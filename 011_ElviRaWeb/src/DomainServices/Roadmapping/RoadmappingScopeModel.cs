@@ -3,6 +3,7 @@ using ElviRa.Retrieval;
 using ElviRa.Web.Persistence;
 using JsonIgnoreAttribute = Newtonsoft.Json.JsonIgnoreAttribute;
 using JsonPropertyAttribute = Newtonsoft.Json.JsonPropertyAttribute;
+using ElviRa.Web.Models;
 
 namespace ElviRa.Web.DomainServices.Roadmapping {
     [AssetType("Scope")]

@@ -4,6 +4,7 @@ using System.Linq;
 using ElviRa.Data;
 using ElviRa.Relational;
 using ElviRa.Utility;
+using ElviRa.Web;
 
 namespace ElviRa.DocumentStorage {
 	/// <summary>

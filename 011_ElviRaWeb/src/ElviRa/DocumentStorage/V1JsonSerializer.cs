@@ -6,6 +6,7 @@ using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Serialization;
+using ElviRa.Web;
 
 namespace ElviRa.DocumentStorage {
 	public class UnknownJsonSerializerStyleMapping : Exception {

@@ -86,6 +86,8 @@ using ElviRa.StructuredQueryLanguage;
 using ElviRa.StructuredQueryLanguage.Contracts.Dtos;
 using ElviRa.StructuredQueryLanguage.Services.StructuredQuery;
 using ElviRa.Web.Visibility;
+using ElviRa.Web.DataServices;
+using ElviRa.DocumentStorage;
 
 namespace ElviRa.Shared {
 

@@ -78,7 +78,7 @@ namespace ElviRa.Web.Filters.Modifiers
 			// "-" is the shared no-value marker, so the context key is left untouched rather than
 			// set to it.
 			if (value == "-") return;
-			object oidormine = Filters.Helper.Convert(value);
+			object oidormine = Helper.Convert(value);
 			query.FilterContext[_filtername] = oidormine;
 		}
 
@@ -95,7 +95,7 @@ namespace ElviRa.Web.Filters.Modifiers
 			if (value != null && value != "-")
 			{
 				IAttributeDefinition attributeDefinition =
-						attributeDefToken != null ? Filters.Helper.ToAttributeDefinition(attributeDefToken) : null;
+						attributeDefToken != null ? Helper.ToAttributeDefinition(attributeDefToken) : null;
 				if (attributeDefinition == null)
 					return FilterInitialValuesProvider.Empty;
 

@@ -8,7 +8,7 @@ namespace ElviRa.Web.Filters.Modifiers
 
 		protected override string GetValue(IFilterValueLoader loader)
 		{
-			return Filters.Helper.Convert(loader.LoadValue());
+			return Helper.Convert(loader.LoadValue());
 		}
 
 		public override bool CanApplyTerm(Term term)

@@ -56,7 +56,7 @@ namespace ElviRa.Web.Filters.Resolvers
             
             Oid o;
             // Anything that is not a non-null oid token gives "-".
-            if(Oid.TryFromToken(Filters.Helper.Convert(value), _metaModel, out o) && !o.IsNull)
+            if(Oid.TryFromToken(Helper.Convert(value), _metaModel, out o) && !o.IsNull)
             {
                 if (_configuration.AttributeDefinitionToken == null)
                 {

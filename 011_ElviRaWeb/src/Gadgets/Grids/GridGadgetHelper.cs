@@ -5,7 +5,7 @@ namespace ElviRa.Web.Gadgets.Grids {
         /// <summary>
         /// False when the feature is off or the asset type has no required-at-close attribute.
         /// </summary>
-        public static bool IsRequiredAtClose(Domain.Entities.Asset asset) {
+        public static bool IsRequiredAtClose(ElviRa.Asset asset) {
             if (!ServiceLocator.Locator.Resolve<FeatureToggles>().IsRequiredAtCloseEnabled) {
                 return false;
             }
@@ -19,7 +19,7 @@ namespace ElviRa.Web.Gadgets.Grids {
             return (bool) asset.GetAttributeValue(attributeDefinition);
         }
 
-        public static bool IsQuickCloseEnabled(Domain.Entities.Asset asset) {
+        public static bool IsQuickCloseEnabled(ElviRa.Asset asset) {
             // Test sets never allow quick close.
             return asset.AssetType.Token != "TestSet";
         }

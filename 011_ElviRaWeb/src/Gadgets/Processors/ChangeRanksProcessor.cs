@@ -160,7 +160,7 @@ namespace ElviRa.Web.Gadgets.Processors {
                             : ((Rank)orderedAssets[d.anchorIndex].GetAttributeValue(orderAttrDef)).After;
 
             //nothing gets saved here... we just stage it up
-            var batch = _services.SaveBatch(Services.SaveReason.UserInput, "ChangeRanks");
+            var batch = _services.SaveBatch(ElviRa.Services.SaveReason.UserInput, "ChangeRanks");
             foreach (var asset in d.changesList) {
                 // Read-only items keep their rank and the chain restarts after it, so later items
                 // stay below them.
@@ -199,7 +199,7 @@ namespace ElviRa.Web.Gadgets.Processors {
             return QuerySettingsBuilder.BuildQuery(querySetting, reason, null, null);
         }
 
-        private static void UpdateRank(Oid oid, Rank rank, Services.IBatchSave batch) {
+        private static void UpdateRank(Oid oid, Rank rank, ElviRa.Services.IBatchSave batch) {
             var asset = new StandardAsset(oid);
             asset.SetAttributeValue("Order", rank);
             batch.SaveAsset(asset);

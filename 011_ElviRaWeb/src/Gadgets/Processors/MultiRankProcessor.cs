@@ -13,12 +13,12 @@ namespace ElviRa.Web.Gadgets.Processors {
     {
         private readonly IServices _services;
         private readonly IMetaModel _metaModel;
-        private readonly Config.IContextManager _contextManager;
+        private readonly ElviRa.Web.Config.IContextManager _contextManager;
         private readonly IResolver _resolver;
         private readonly WsjfEventSource _wsjfEvents;
         private readonly RankEventSource _log;
 
-        public MultiRankProcessor(IServices services, IMetaModel metaModel, Config.IContextManager contextManager, IResolver resolver, WsjfEventSource wsjfEvents, RankEventSource rankEvents)
+        public MultiRankProcessor(IServices services, IMetaModel metaModel, ElviRa.Web.Config.IContextManager contextManager, IResolver resolver, WsjfEventSource wsjfEvents, RankEventSource rankEvents)
         {
             _services = services;
             _contextManager = contextManager;
@@ -95,7 +95,7 @@ namespace ElviRa.Web.Gadgets.Processors {
                         ).Select(epic => epic.Oid).ToList();
 
                     var reason = "Wsjf Multi-Rank";
-                    var batchSave = _services.SaveBatch(Services.SaveReason.ExecuteOperation, reason);
+                    var batchSave = _services.SaveBatch(ElviRa.Services.SaveReason.ExecuteOperation, reason);
                     UpdateRank(sortedEpicList, minRank.Before, batchSave);
                     batchSave.Execute();
                     colorBloom.AddRange(sortedEpicList.Select(oid => oid.Token));
@@ -240,9 +240,9 @@ namespace ElviRa.Web.Gadgets.Processors {
             return _services.Retrieve(query).TotalAvailable;
         }
 
-        private Services.IBatchSave UpdateRank(RankList currentRanks, RankingSpaces rankingUpdate, RankPosition rankPosition, IList<string> colorBloom)
+        private ElviRa.Services.IBatchSave UpdateRank(RankList currentRanks, RankingSpaces rankingUpdate, RankPosition rankPosition, IList<string> colorBloom)
         {
-            Services.IBatchSave result = _services.SaveBatch(Services.SaveReason.ExecuteOperation, "Multi-Rank");
+            ElviRa.Services.IBatchSave result = _services.SaveBatch(ElviRa.Services.SaveReason.ExecuteOperation, "Multi-Rank");
             foreach (var nextRankingSpace in rankingUpdate.Items)
             {
                 Rank rankToUse;
@@ -256,12 +256,12 @@ namespace ElviRa.Web.Gadgets.Processors {
             return result;
         }
 
-        private static void UpdateRank(IEnumerable<Oid> oids, Rank rank, Services.IBatchSave batch)
+        private static void UpdateRank(IEnumerable<Oid> oids, Rank rank, ElviRa.Services.IBatchSave batch)
         {
             oids.ForEach(oid => UpdateRank(oid, rank, batch));
         }
 
-        private static void UpdateRank(Oid oid, Rank rank, Services.IBatchSave batch)
+        private static void UpdateRank(Oid oid, Rank rank, ElviRa.Services.IBatchSave batch)
         {
             var asset = new StandardAsset(oid);
             asset.SetAttributeValue("Order", rank);

@@ -3,6 +3,7 @@ using ElviRa.ServiceLocator;
 using ElviRa.SystemConfig;
 using ElviRa.Web.Config;
 using ElviRa.Web.Controllers;
+using ElviRa.Web.Gadgets.Config;
 
 namespace ElviRa.Web.Gadgets.Processors
 {

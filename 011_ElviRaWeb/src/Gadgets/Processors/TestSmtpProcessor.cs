@@ -6,6 +6,7 @@ namespace ElviRa.Web.Gadgets.Processors {
     using ElviRa.Web.Util;
     using Config;
     using SystemConfig;
+    using ElviRa.Web.Config;
 
     /// <summary>
     /// Sends a test email with the posted SMTP settings laid over the stored ones, and reports

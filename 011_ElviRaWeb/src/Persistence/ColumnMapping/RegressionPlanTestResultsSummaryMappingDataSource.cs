@@ -2,6 +2,7 @@ using ElviRa.ServiceLocator;
 using ElviRa.Web.Models;
 using ElviRa.Web.Models.UI;
 using ElviRa.Web.Util;
+using ElviRa.Retrieval;
 
 namespace ElviRa.Web.Persistence.ColumnMapping {
     /// <summary>
@@ -14,9 +15,9 @@ namespace ElviRa.Web.Persistence.ColumnMapping {
             _regressionPlanModelMapper = regressionPlanModelMapper;
         }
 
-        public System.Collections.Generic.IEnumerable<ElviRa.Meta.IAttributeDefinition> GetSelection(ElviRa.Meta.IAssetType assetType) {
+        public System.Collections.Generic.IEnumerable<ElviRa.IAttributeDefinition> GetSelection(ElviRa.IAssetType assetType) {
             // Empty selection: the summary is fetched separately by the item's token.
-            return new ElviRa.Meta.IAttributeDefinition[0];
+            return new ElviRa.IAttributeDefinition[0];
         }
 
         public object GetValue(Asset asset) {

@@ -718,8 +718,8 @@ internal sealed class ReportWidgetPageImpl: EntityImpl<ReportWidgetPage>,ReportW
         this.AnnounceChanged();
     }
 }
-    private global::ElviRa.Web.UIMeta.Implementation.PageLayout _Layout;
-    public ElviRa.Web.UIMeta.Implementation.PageLayout Layout {
+    private global::ElviRa.Web.UIMeta.PageLayout _Layout;
+    public ElviRa.Web.UIMeta.PageLayout Layout {
     get {
         return this._Layout;
     }
@@ -971,8 +971,8 @@ internal sealed class ReportEntityPageImpl: EntityImpl<ReportEntityPage>,ReportE
         this.AnnounceChanged();
     }
 }
-    private global::ElviRa.Web.UIMeta.Implementation.PageLayout _Layout;
-    public ElviRa.Web.UIMeta.Implementation.PageLayout Layout {
+    private global::ElviRa.Web.UIMeta.PageLayout _Layout;
+    public ElviRa.Web.UIMeta.PageLayout Layout {
     get {
         return this._Layout;
     }
@@ -1227,9 +1227,9 @@ using Repository = ElviRa.EntityStorage.IEntityRepository ;
 internal sealed class LegacyPageImpl: EntityImpl<LegacyPage>,LegacyPage,IMenuItem{
 
     
-    private global::ElviRa.Web.UIMeta.Implementation.PageLayout _Layout;
+    private global::ElviRa.Web.UIMeta.PageLayout _Layout;
     public LegacyPageImpl(string id,Repository repository):base( id, repository) {}
-    public ElviRa.Web.UIMeta.Implementation.PageLayout Layout {
+    public ElviRa.Web.UIMeta.PageLayout Layout {
     get {
         return this._Layout;
     }

@@ -199,7 +199,7 @@ namespace ElviRa.Web.Util.Filters
                 /// </summary>
                 internal static IFilterRenderer AssetType(IFilterMeta filterMeta)
                 {
-                    var config = new Filters.Renderers.AssetType.Configuration
+                    var config = new ElviRa.Web.Filters.Renderers.AssetType.Configuration
                     {
                      Label = "Label'Workitem Filter",
                      AutoPostBack = true,
@@ -216,7 +216,7 @@ namespace ElviRa.Web.Util.Filters
                 /// </summary>
                 internal static IFilterRenderer TaskTestAssetType(IFilterMeta filterMeta)
                 {
-                    var config = new Filters.Renderers.AssetType.Configuration
+                    var config = new ElviRa.Web.Filters.Renderers.AssetType.Configuration
                     {
                         Label = "Label'Task and Test Filter",
                         AutoPostBack = true,
@@ -398,7 +398,7 @@ namespace ElviRa.Web.Util.Filters
 
                 internal static IFilterRenderer AssetType(IFilterMeta filterMeta)
                 {
-                    var config = new Filters.Renderers.AssetType.Configuration
+                    var config = new ElviRa.Web.Filters.Renderers.AssetType.Configuration
                                      {
                                          Label = "Label'Workitem Filter",
                                          AutoPostBack = true,
@@ -429,7 +429,7 @@ namespace ElviRa.Web.Util.Filters
 
                 internal static IFilterRenderer AssetType(IFilterMeta filterMeta)
                 {
-                    var config = new Filters.Renderers.AssetType.Configuration
+                    var config = new ElviRa.Web.Filters.Renderers.AssetType.Configuration
                     {
                         Label = "Label'Workitem Filter",
                         AutoPostBack = true,
@@ -523,7 +523,7 @@ namespace ElviRa.Web.Util.Filters
 
                 internal static IFilterRenderer Duration(IFilterMeta filterMeta)
                 {
-                    var config = new Filters.Renderers.Duration.Configuration
+                    var config = new ElviRa.Web.Filters.Renderers.Duration.Configuration
                     {
                         Label = "TimeSheet'Report'Audit'Label'Duration",
                         SupportedUnits = Unit.Minute
@@ -616,7 +616,7 @@ namespace ElviRa.Web.Util.Filters
 
                     internal static IFilterRenderer AssetTypeDropdown(IFilterMeta filterMeta)
                     {
-                        var config = new Filters.Renderers.AssetType.Configuration
+                        var config = new ElviRa.Web.Filters.Renderers.AssetType.Configuration
                         {
                             Label = "Label'Workitem Filter",
                             AutoPostBack = true,
@@ -783,7 +783,7 @@ namespace ElviRa.Web.Util.Filters
 
                     internal static IFilterRenderer AssetType(IFilterMeta filterMeta)
                     {
-                        var config = new Filters.Renderers.AssetType.Configuration
+                        var config = new ElviRa.Web.Filters.Renderers.AssetType.Configuration
                         {
                             Label = "Label'Workitem Filter",
                             AutoPostBack = true,
@@ -817,7 +817,7 @@ namespace ElviRa.Web.Util.Filters
 
                     internal static IFilterRenderer AssetType(IFilterMeta filterMeta)
                     {
-                        var config = new Filters.Renderers.AssetType.Configuration
+                        var config = new ElviRa.Web.Filters.Renderers.AssetType.Configuration
                         {
                             Label = "Label'Workitem Filter",
                             AutoPostBack = true,
@@ -854,7 +854,7 @@ namespace ElviRa.Web.Util.Filters
 
                     internal static IFilterRenderer AssetType(IFilterMeta filterMeta)
                     {
-                        var config = new Filters.Renderers.AssetType.Configuration
+                        var config = new ElviRa.Web.Filters.Renderers.AssetType.Configuration
                         {
                             Label = "Label'Workitem Filter",
                             AutoPostBack = true,

@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DB;
+using static ElviRa.DB;
+using DateTime = ElviRa.DB.DateTime;
 using ElviRa.Utility;
 using ElviRa.Utility.Extensions;
 

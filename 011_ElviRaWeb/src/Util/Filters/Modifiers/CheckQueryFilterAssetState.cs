@@ -3,6 +3,7 @@ using ElviRa.Utility.Extensions;
 using ElviRa.Web.Filters;
 using ElviRa.Web.Filters.Renderers;
 using ElviRa.Web.Predicates;
+using ElviRa.Web.Filters.Modifiers;
 
 namespace ElviRa.Web.Util.Filters.Modifiers
 {
