@@ -46,7 +46,7 @@ namespace ElviRa.Web  {
 
 		internal HtmlGenericControl Debugger { get { return Debug; } }
 
-		private static Services Services { get { return Global.Services; } }
+		private static ElviRa.Services Services { get { return Global.Services; } }
 
 		private static IMetaModel Meta { get { return Global.MetaModel; } }
 
@@ -597,7 +597,7 @@ namespace ElviRa.Web  {
 							}
 
 							try {
-								Oid newOid = DomainServices.RelatedAssetReconciler.SaveAsset(relatedAssetModifier, asset, Services.SaveReason.CommentSave, saveComment);
+								Oid newOid = DomainServices.RelatedAssetReconciler.SaveAsset(relatedAssetModifier, asset, ElviRa.Services.SaveReason.CommentSave, saveComment);
 								ApplyOperations(newOid, postSaveOperations);
 								DataSaved = true;
 								if(postSaveScript != null) {

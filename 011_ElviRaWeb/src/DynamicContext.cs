@@ -13,7 +13,7 @@ namespace ElviRa.Web {
 		public IAssetType AssetType { get; private set; }
 		public IAttributeDefinition AttributeDefinition { get; private set; }
 
-		public DynamicContextTerm(string token, Services svc) {
+		public DynamicContextTerm(string token, ElviRa.Services svc) {
 			string[] parts = token.Split(',');
 			AssetType = svc.Meta.GetAssetType(parts[0]);
 			AttributeDefinition = svc.Meta.GetAttributeDefinition(parts[1]);
@@ -27,7 +27,7 @@ namespace ElviRa.Web {
 		/// A blank token yields an empty context; otherwise terms are separated by '|' and each
 		/// must parse.
 		/// </summary>
-		public DynamicContext(string token, Services svc) {
+		public DynamicContext(string token, ElviRa.Services svc) {
 			if (token.IsBlank()) {
 				return;
 			}

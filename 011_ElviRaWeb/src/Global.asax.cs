@@ -108,7 +108,7 @@ namespace ElviRa.Web
         internal static IEntitySpace SystemEntitySpace => UIFactory.Default.GetSystemEntitySpace();
         internal static IEntitySpace UserEntitySpace => UIFactory.Default.GetUserEntitySpace();
         internal static IEntitySpace RequestEntitySpace => UIFactory.Default.GetRequestEntitySpace();
-        public static Services Services => Locator.Resolve<Services>();
+        public static ElviRa.Services Services => Locator.Resolve<ElviRa.Services>();
         public static ISystemConfigData SystemConfig => Locator.Resolve<ISystemConfigData>();
         internal static ServicesFrontEnd ServicesFrontEnd => Locator.Resolve<ServicesFrontEnd>();
         internal static IFilterMeta FilterMeta => Locator.Resolve<IFilterMeta>();

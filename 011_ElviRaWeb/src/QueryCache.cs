@@ -35,7 +35,7 @@ namespace ElviRa.Web
             get { return queries.Count; }
         }
 
-        public DataTable RetrieveCubeQueryDataTable(string Title, IQuery2 q, Services svc)
+        public DataTable RetrieveCubeQueryDataTable(string Title, IQuery2 q, ElviRa.Services svc)
         {
             string key = q.Token;
             DataTable dt = (DataTable)queries[key];

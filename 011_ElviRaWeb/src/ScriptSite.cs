@@ -15,7 +15,7 @@ namespace ElviRa.Web {
     /// Contract for pages and controls to queue scripts, script files, CSS needs and accumulated
     /// arrays or dictionaries that are written out later in one pass.
     /// </summary>
-    public interface IScriptSite {
+    public interface IScriptSite : IRenderable {
         void Uses(string jsclassname);
         void RegisterScript(string code);
         void RegisterScript(string code, object value);

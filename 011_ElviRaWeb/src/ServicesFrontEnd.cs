@@ -428,7 +428,7 @@ namespace ElviRa.Web {
         public void RecurseAsset(Asset asset, RecurseDelegate func, params object[] args) {
             RecurseAsset(asset, null, 0, func, default(RecurseOptions), args);
         }
-        public System.Data.DataTable RetrieveCubeQueryDataTable(string Title, IQuery2 q, Services svc) {
+        public System.Data.DataTable RetrieveCubeQueryDataTable(string Title, IQuery2 q, ElviRa.Services svc) {
             return QueryCache.RetrieveCubeQueryDataTable(Title, q, svc);
         }
 

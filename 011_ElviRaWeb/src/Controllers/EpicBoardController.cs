@@ -1,5 +1,6 @@
 namespace ElviRa.Web.Controllers
 {
+    using Services = ElviRa.Services;
     using Gadgets;
     using Gadgets.Boards;
     using Gadgets.EpicBoard;

@@ -10,6 +10,7 @@ using ElviRa.Web.Models;
 
 namespace ElviRa.Web.Controllers
 {
+    using Services = ElviRa.Services;
     /// <summary>
     /// Shows and saves the card customization of a request board; each panel on a room has its own
     /// configuration.

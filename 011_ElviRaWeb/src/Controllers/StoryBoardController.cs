@@ -1,5 +1,6 @@
 namespace ElviRa.Web.Controllers
 {
+    using Services = ElviRa.Services;
     using DomainServices;
     using ServiceLocator;
     using Framework;

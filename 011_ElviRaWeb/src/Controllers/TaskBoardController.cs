@@ -6,6 +6,7 @@ using ElviRa.Web.Helpers;
 
 namespace ElviRa.Web.Controllers
 {
+    using Services = ElviRa.Services;
     /// <summary>
     /// Controller for the team task board: board page, inline filter defaults, and the new-card
     /// form and its submission.

@@ -9,6 +9,7 @@ using ElviRa.Web.Helpers;
 using ElviRa.Web.Services;
 
 namespace ElviRa.Web.Controllers {
+    using Services = ElviRa.Services;
     public class TestBoardController : IceNineController {
         private readonly Services _services;
         private readonly IUrlHelper _urlHelper;

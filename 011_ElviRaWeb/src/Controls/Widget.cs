@@ -22,6 +22,7 @@ using Label=System.Web.UI.WebControls.Label;
 using WebControl=System.Web.UI.WebControls.WebControl;
 
 namespace ElviRa.Web.Controls {
+	using Services = ElviRa.Services;
 	public abstract class Widget : Control, INeedScriptSite {
 		public Widget Creator { get; set; }
 		private IProfile _config;

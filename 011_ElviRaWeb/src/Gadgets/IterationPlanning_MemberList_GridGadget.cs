@@ -7,6 +7,7 @@ using ElviRa.Web.Models.ActionMenus;
 using ElviRa.Web.Util;
 
 namespace ElviRa.Web.Gadgets {
+    using Services = ElviRa.Services;
     /// <summary>
     /// Grid gadget for the iteration planning member list; rows of type Member get an empty actions
     /// container and no links.

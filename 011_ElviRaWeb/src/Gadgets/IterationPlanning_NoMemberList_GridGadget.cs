@@ -4,6 +4,7 @@ using ElviRa.Web.Controls;
 using ElviRa.Web.Models.ActionMenus;
 
 namespace ElviRa.Web.Gadgets {
+    using Services = ElviRa.Services;
     /// <summary>
     /// Iteration planning grid of unassigned items, like the tracking variant but with no defect
     /// planner, so defects fall through to Edit.

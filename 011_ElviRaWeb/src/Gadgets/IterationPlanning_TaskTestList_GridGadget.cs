@@ -8,6 +8,7 @@ using ElviRa.Web.Util;
 using ElviRa.Web.Util.ColumnSelection;
 
 namespace ElviRa.Web.Gadgets {
+    using Services = ElviRa.Services;
     /// <summary>
     /// Task and test list for iteration planning. It matches the member list except that every row
     /// gets the actions-button class and there is no Member case.

@@ -6,6 +6,7 @@ using ElviRa.Web.Settings;
 
 namespace ElviRa.Web.Gadgets
 {
+	using Services = ElviRa.Services;
 	[Settings(typeof(IterationSchedulingGridSettings))]
 	public class IterationSchedulingGridGadget : GridGadget
 	{

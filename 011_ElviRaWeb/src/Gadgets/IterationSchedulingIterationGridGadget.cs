@@ -15,6 +15,7 @@ using ElviRa.Meta;
 
 namespace ElviRa.Web.Gadgets
 {
+    using Services = ElviRa.Services;
     /// <summary>
     /// Grid of the iteration-scheduling content list, with per-row quick actions chosen by closed
     /// state and asset type.

@@ -4,6 +4,7 @@ using ElviRa.Web.Controls;
 using ElviRa.Web.Models.ActionMenus;
 
 namespace ElviRa.Web.Gadgets {
+    using Services = ElviRa.Services;
     /// <summary>
     /// Iteration tracking grid of unassigned items. It offers sign-up, planners or edit, depending
     /// on type and configuration.

@@ -13,6 +13,7 @@ using StringExtensions = ElviRa.Utility.Extensions.StringExtensions;
 using ElviRa.EntityStorage;
 
 namespace ElviRa.Web.Predicates {
+	using Services = ElviRa.Services;
 	/// <summary>
 	/// Base for all predicates; the default Evaluate returns true, and Evaluate(args) stores the
 	/// arguments then calls Evaluate().

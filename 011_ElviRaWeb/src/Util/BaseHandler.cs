@@ -9,6 +9,7 @@ using ElviRa.Utility.Extensions;
 
 namespace ElviRa.Web.Util
 {
+    using Services = ElviRa.Services;
     public abstract class BaseHandler : IHttpHandler
     {
         public abstract string ContentType { get; }

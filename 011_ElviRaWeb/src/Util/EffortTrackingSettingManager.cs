@@ -9,7 +9,7 @@ using static ElviRa.Web.Global;
 using ElviRa.Utility.Extensions;
 
 namespace ElviRa.Web.Util {
-	public enum TrackingLevel { Off, On }
+	public enum TrackingLevel { Off, On, Mix }
 	
     public interface IEffortTrackingSettingManager {
         bool EffortTrackingSetting { get; set; }

@@ -1,6 +1,7 @@
 using System.Web;
 namespace ElviRa.Web.Api.ApiProcessors
 {
+	using Services = ElviRa.Services;
 	/// <summary>
 	/// This is the base class for all understood requests with a URI.
 	/// </summary>

@@ -14,6 +14,7 @@ using ElviRa.Web.UtilityOverrides;
 using System.Collections.Specialized;
 
 namespace ElviRa.Web.Controls.Graphs {
+	using Services = ElviRa.Services;
 	/// <summary>
 	/// Applies posted filter changes from a dashboard widget to its saved profile settings. One
 	/// instance serves one widget, and keepalive work runs at most once per instance.

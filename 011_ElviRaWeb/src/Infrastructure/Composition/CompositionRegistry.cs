@@ -10,6 +10,7 @@ using ElviRa.Web.Framework;
 
 namespace ElviRa.Web.Infrastructure.Composition
 {
+    using Services = ElviRa.Services;
     /// <summary>
     /// StructureMap registrations for config, asset repository and process services.
     /// </summary>

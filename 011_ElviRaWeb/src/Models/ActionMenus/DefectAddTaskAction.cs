@@ -5,6 +5,7 @@ using ElviRa.Web.Util;
 
 namespace ElviRa.Web.Models.ActionMenus
 {
+    using Services = ElviRa.Services;
     /// <summary>
     /// Opens a modal for adding one task under this defect.
     /// </summary>

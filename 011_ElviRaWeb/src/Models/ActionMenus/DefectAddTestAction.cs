@@ -5,6 +5,7 @@ using ElviRa.Web.Util;
 
 namespace ElviRa.Web.Models.ActionMenus
 {
+    using Services = ElviRa.Services;
     /// <summary>
     /// Opens a modal for adding one test under this defect; it mirrors the add-task entry.
     /// </summary>

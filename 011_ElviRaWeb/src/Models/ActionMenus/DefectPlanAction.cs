@@ -2,6 +2,7 @@ using ElviRa.Meta;
 
 namespace ElviRa.Web.Models.ActionMenus
 {
+    using Services = ElviRa.Services;
     /// <summary>
     /// Planning entry for adding tasks and tests to a defect.
     /// </summary>

@@ -2,6 +2,7 @@ using ElviRa.Meta;
 
 namespace ElviRa.Web.Models.ActionMenus
 {
+    using Services = ElviRa.Services;
     /// <summary>
     /// Opens the split popup, which is shared with stories, for a non-template defect.
     /// </summary>

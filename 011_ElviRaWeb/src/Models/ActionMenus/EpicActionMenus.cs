@@ -14,6 +14,7 @@ using ElviRa.Utility.Extensions;
 
 namespace ElviRa.Web.Models.ActionMenus
 {
+    using Services = ElviRa.Services;
     /// <summary>
     /// Fields the theme menu reads, each bound by its attribute to the asset definition of the same
     /// name on a Theme.

@@ -4,6 +4,7 @@ using ElviRa.Web.Visibility;
 
 namespace ElviRa.Web.Models.ActionMenus
 {
+    using Services = ElviRa.Services;
     public class GenerateRegressionTestMultiAction : MultiselectPopupActionItem
     {
         private readonly Config.IContextManager _ctx;

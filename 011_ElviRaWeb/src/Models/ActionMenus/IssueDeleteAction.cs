@@ -5,6 +5,7 @@ using ElviRa.Web.Util;
 using ElviRa.Web.Visibility;
 
 namespace ElviRa.Web.Models.ActionMenus {
+    using Services = ElviRa.Services;
     /// <summary>
     /// Menu action for deleting a given issue.
     /// </summary>

@@ -4,6 +4,7 @@ using static ElviRa.Web.Controls.ButtonClass;
 using ElviRa.Web.Util;
 
 namespace ElviRa.Web.Models.ActionMenus {
+    using Services = ElviRa.Services;
     /// <summary>
     /// Menu action for generating a defect from a given request.
     /// </summary>

@@ -1,4 +1,5 @@
 namespace ElviRa.Web.Models.ActionMenus {
+    using Services = ElviRa.Services;
     /// <summary>
     /// Menu action for generating an issue from a given request.
     /// </summary>

@@ -12,6 +12,7 @@ using ElviRa.Models.Configuration;
 using ElviRa.Web.Util;
 
 namespace ElviRa.Web.Models.ActionMenus {
+    using Services = ElviRa.Services;
     /// <summary>
     /// Menu data for a Story. Each Check* flag is filled from the attribute named in its
     /// AttributeDefinition, and the actions use these flags to decide whether they are enabled.

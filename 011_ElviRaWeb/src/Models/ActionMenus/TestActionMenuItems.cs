@@ -12,6 +12,7 @@ using ElviRa.Web.Visibility;
 
 namespace ElviRa.Web.Models.ActionMenus
 {
+    using Services = ElviRa.Services;
     /// <summary>
     /// Copy entry for a test: always listed, greyed out unless the server-side CheckDeepCopy check
     /// on the test allows a deep copy.

@@ -5,6 +5,7 @@ using ElviRa.Web.Util;
 
 namespace ElviRa.Web.Models.ActionMenus
 {
+    using Services = ElviRa.Services;
     /// <summary>
     /// Menu entry that opens a modal for adding a test under this test set.
     /// </summary>

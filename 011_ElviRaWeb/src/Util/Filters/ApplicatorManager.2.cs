@@ -318,7 +318,7 @@ namespace ElviRa.Web.Util.Filters {
  	///     <ScopeContext/>
  	///     <IdeaContext/>
  	/// </Context>
-    internal static class ApplicatorManager 
+    internal static partial class ApplicatorManager 
 	{
         /// <summary>
  		///   Include assets that are children of (in progress of) this context Scope

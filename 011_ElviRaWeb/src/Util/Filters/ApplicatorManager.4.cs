@@ -12,7 +12,7 @@ namespace ElviRa.Web.Util.Filters
     /// follows it. Several rules share the same resolver and modifier pair under different names,
     /// so changing a shared resolver or modifier changes every rule that uses it.
     /// </summary>
-    internal static class ApplicatorManager
+    internal static partial class ApplicatorManager
     {
         [ApplicatorName("Planning/ProductPlanning/GoalList/Filter/Priority")]
         internal static IFilterApplicator Planning_ProductPlanning_GoalList_Filter_Priority(IFilterMeta filterMeta)

@@ -8,7 +8,7 @@ namespace ElviRa.Web.Util.Filters {
     /// while the C# method name can change freely. Every method builds a fresh applicator from the
     /// given filterMeta and keeps no state.
     /// </summary>
-    internal static class ApplicatorManager {
+    internal static partial class ApplicatorManager {
         [ApplicatorName("TeamRoom/ListView/Filter/Theme/Scope")]
         internal static IFilterApplicator TeamRoom_ListView_Filter_Theme_Scope(IFilterMeta filterMeta) {
             // Theme choices are limited to the team room scope and all its child scopes ("me and

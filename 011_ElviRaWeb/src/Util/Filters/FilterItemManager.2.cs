@@ -13,13 +13,13 @@ namespace ElviRa.Web.Util.Filters
     /// "Filters" would bind to ElviRa.Web.Util.Filters, the enclosing namespace, instead of
     /// ElviRa.Web.Filters.
     /// </summary>
-    static internal class FilterItemManager
+    static internal partial class FilterItemManager
     {
-        static internal class TeamRoom
+        static internal partial class TeamRoom
         {
-            static internal class TestBoard
+            static internal partial class TestBoard
             {
-                static internal class Filter
+                static internal partial class Filter
                 {
                     [FilterItemName("TeamRoom/TestBoard/Filter/Priority")]
                     static internal Filters.IFilterItem Priority(Filters.IFilterMeta filterMeta) {
@@ -457,7 +457,7 @@ namespace ElviRa.Web.Util.Filters
             }
         }
 
-        static internal class Admin
+        static internal partial class Admin
         {
             static internal class BuildProjectList
             {

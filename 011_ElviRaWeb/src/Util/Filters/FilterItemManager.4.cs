@@ -8,11 +8,11 @@ namespace ElviRa.Web.Util.Filters
     /// and the same string is passed to DefaultItem. The two must stay identical, or the item
     /// reports a different name than the one it was found by.
     /// </summary>
-    internal static class FilterItemManager
+    internal static partial class FilterItemManager
     {
-        internal static class MyHome
+        internal static partial class MyHome
         {
-            internal static class Defects
+            internal static partial class Defects
             {
                 [FilterItemName("MyHome/Defects/Theme")]
                 internal static IFilterItem Theme(IFilterMeta filterMeta)
@@ -237,7 +237,7 @@ namespace ElviRa.Web.Util.Filters
             }
         }
         
-		internal static class Planning
+		internal static partial class Planning
         {
             internal static class IterationBurndown
             {
@@ -362,7 +362,7 @@ namespace ElviRa.Web.Util.Filters
                 }
             }
             
-            internal static class IterationCommon
+            internal static partial class IterationCommon
             {
                 internal static class Filter
                 {
@@ -462,11 +462,11 @@ namespace ElviRa.Web.Util.Filters
                     }
                 }
 				
-                internal static class StandupDashboard
+                internal static partial class StandupDashboard
                 {
-                    internal static class StoryBoard
+                    internal static partial class StoryBoard
                     {
-                        internal static class Filter
+                        internal static partial class Filter
                         {
                             [FilterItemName("Planning/IterationCommon/StandupDashboard/StoryBoard/Filter/AssetType")]
                             internal static IFilterItem AssetType(IFilterMeta filterMeta)

@@ -9,31 +9,31 @@ namespace ElviRa.Web.Util.Filters
     /// <summary>
     /// Provides factories for filter items.
     /// </summary>
-    internal static class FilterItemManager
+    internal static partial class FilterItemManager
     {
         /// <summary>
         /// Nested static classes mirror the filter key paths, so each factory's location matches
         /// the prefix of the name it registers. When moving a factory, keep the class path and the
         /// key string in step.
         /// </summary>
-        internal static class Planning
+        internal static partial class Planning
         {
             /// <summary>
             /// Holds filter items shared by the story, task and test boards of the standup
             /// dashboard. The three boards repeat the same pattern and differ only in the resolver
             /// and renderer branch they call.
             /// </summary>
-            internal static class IterationCommon
+            internal static partial class IterationCommon
             {
-                internal static class StandupDashboard
+                internal static partial class StandupDashboard
                 {
                     /// <summary>
                     /// Story board filters. Unlike the task and test boards, this board has no
                     /// asset type or owner items, but it does have a ShowBlocked item.
                     /// </summary>
-                    internal static class StoryBoard
+                    internal static partial class StoryBoard
                     {
-                        internal static class Filter
+                        internal static partial class Filter
                         {
                             /// <summary>
                             /// The string in FilterItemName and the first DefaultItem argument are
@@ -517,7 +517,7 @@ namespace ElviRa.Web.Util.Filters
             /// Filters for the iteration planning lists. Here the keys sit directly under each list
             /// name, with no Filter segment except in CapacityList and SchedulingList.
             /// </summary>
-            internal static class IterationPlanning
+            internal static partial class IterationPlanning
             {
                 /// <summary>
                 /// Member list filters. Theme and Closed query through the resolver's SubQuery
@@ -782,9 +782,9 @@ namespace ElviRa.Web.Util.Filters
                 /// <summary>
                 /// Scheduling list filters.
                 /// </summary>
-                internal static class SchedulingList
+                internal static partial class SchedulingList
                 {
-                    internal static class Filter
+                    internal static partial class Filter
                     {
                         [FilterItemName("Planning/IterationPlanning/SchedulingList/Filter/Timebox")]
                         static internal IFilterItem Timebox(IFilterMeta filterMeta) => new DefaultItem(

@@ -11,7 +11,7 @@ namespace ElviRa.Web.Util.Filters {
     /// Factory methods that pair each quick filter with a fixed label and behaviour. Each call
     /// builds a new renderer bound to the given filter meta, so nothing is shared between filters.
     /// </summary>
-    internal static class RendererManager {
+    internal static partial class RendererManager {
         internal static IFilterRenderer ShowClosedItems(IFilterMeta filterMeta) {
             var config = new BaseRenderer.Configuration { Label = "Checkbox'Show Closed Items", AutoPostBack = true };
             return new Checkbox(filterMeta, config);
@@ -497,7 +497,7 @@ namespace ElviRa.Web.Util.Filters {
         /// <summary>
         /// These filters are for the team room, scoped through filterMeta where the query takes it.
         /// </summary>
-        internal static class TeamRoom {
+        internal static partial class TeamRoom {
             /// <summary>
             /// Both All and None are hidden, so a single iteration is always selected.
             /// </summary>

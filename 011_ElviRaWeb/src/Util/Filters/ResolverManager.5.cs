@@ -6,10 +6,10 @@ using ElviRa.Web.Models.TeamRoom;
 
 namespace ElviRa.Web.Util.Filters {
   internal static partial class ResolverManager {
-    internal static class TeamRoom {
-      internal static class DependencyBoard {
-        internal static class Epic {
-          internal static class Filter {
+    internal static partial class TeamRoom {
+      internal static partial class DependencyBoard {
+        internal static partial class Epic {
+          internal static partial class Filter {
             [ResolverName("TeamRoom/DependencyBoard/Epic/Filter/Status")]
             internal static IFilterResolver Status(IFilterMeta filterMeta) {
               return Inject(new PendingProfileValueResolver(filterMeta, new ProfileValueResolver.Configuration() { Name = "TeamRoom/DependencyBoard/Epic/Filter/Status" }));
@@ -60,7 +60,7 @@ namespace ElviRa.Web.Util.Filters {
       }
     }
 
-    internal static class PlanningRoom {
+    internal static partial class PlanningRoom {
       [ResolverName("PlanningRoom/SelectedParticipant")]
       internal static IFilterResolver SelectedParticipant(IFilterMeta filterMeta) {
         return Inject(new PendingProfileValueResolver(filterMeta, new ProfileValueResolver.Configuration() { Name = "PlanningRoom/SelectedParticipant" }));
@@ -299,7 +299,7 @@ namespace ElviRa.Web.Util.Filters {
         }
       }
 
-      internal static class Roadmapping {
+      internal static partial class Roadmapping {
         /// <summary>
         /// Same panel-then-room order as EpicBoard.Scope, under its own resolver name.
         /// </summary>

@@ -7,7 +7,7 @@ using ElviRa.Web.Filters;
 using ElviRa.Web.Filters.Resolvers;
 
 namespace ElviRa.Web.Util.Filters {
-    internal static class ResolverManager {
+    internal static partial class ResolverManager {
         private static readonly IDictionary<string, Func<IFilterMeta, IFilterResolver>> _resolverIndex;
 
         /// <summary>
@@ -353,7 +353,7 @@ namespace ElviRa.Web.Util.Filters {
             }
         }
 
-        internal static class EpicDashboardTrend
+        internal static partial class EpicDashboardTrend
         {
             [ResolverName("EpicDashboardTrend/Epic")]
             internal static IFilterResolver Epic(IFilterMeta filterMeta)

@@ -1,0 +1,11 @@
+using ElviRa.EntityStorage;
+
+namespace ElviRa.Web.UIMeta;
+
+/// <summary>
+/// Holds when all of its predicates hold.
+/// </summary>
+[Entity]
+public interface AndPredicate : AggregatePredicate
+{
+}

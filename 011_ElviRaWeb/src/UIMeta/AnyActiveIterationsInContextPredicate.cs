@@ -1,0 +1,11 @@
+using ElviRa.EntityStorage;
+
+namespace ElviRa.Web.UIMeta;
+
+/// <summary>
+/// Holds when the scope context has active iterations.
+/// </summary>
+[Entity]
+public interface AnyActiveIterationsInContextPredicate : Predicate
+{
+}

@@ -1,0 +1,11 @@
+using ElviRa.EntityStorage;
+
+namespace ElviRa.Web.UIMeta;
+
+/// <summary>
+/// Holds when the security settings allow logging out.
+/// </summary>
+[Entity]
+public interface CanLogOut : Predicate
+{
+}

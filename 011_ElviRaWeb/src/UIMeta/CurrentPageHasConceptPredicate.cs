@@ -1,0 +1,11 @@
+using ElviRa.EntityStorage;
+
+namespace ElviRa.Web.UIMeta;
+
+/// <summary>
+/// Holds when the current page has a concept.
+/// </summary>
+[Entity]
+public interface CurrentPageHasConceptPredicate : Predicate
+{
+}

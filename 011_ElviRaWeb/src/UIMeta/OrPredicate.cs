@@ -1,0 +1,11 @@
+using ElviRa.EntityStorage;
+
+namespace ElviRa.Web.UIMeta;
+
+/// <summary>
+/// Holds when any of its predicates holds.
+/// </summary>
+[Entity]
+public interface OrPredicate : AggregatePredicate
+{
+}

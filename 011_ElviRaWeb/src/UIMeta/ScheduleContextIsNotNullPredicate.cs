@@ -1,0 +1,11 @@
+using ElviRa.EntityStorage;
+
+namespace ElviRa.Web.UIMeta;
+
+/// <summary>
+/// Holds when a schedule is set in the context.
+/// </summary>
+[Entity]
+public interface ScheduleContextIsNotNullPredicate : Predicate
+{
+}
