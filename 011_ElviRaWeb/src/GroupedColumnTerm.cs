@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using V1Utility;
 using ElviRa.Profile;
 using ElviRa.Web.Controls;
 using ElviRa.Web.Settings;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.Mvc;
-using V1Utility;
 using ElviRa.ServiceLocator;
 using ElviRa.Web.DomainServices.Breadcrumbs;
 using ElviRa.Web.DomainServices.Breadcrumbs.AncestryLinks;

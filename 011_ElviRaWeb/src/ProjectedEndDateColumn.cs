@@ -1,4 +1,3 @@
-using V1Utility;
 using ElviRa.Web.Controls;
 
 namespace ElviRa.Web {

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Specialized;
 using System.Web.UI.WebControls;
-using V1Utility;
 using ElviRa.Profile;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Controls;

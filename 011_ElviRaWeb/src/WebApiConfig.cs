@@ -6,7 +6,6 @@ namespace ElviRa.Web {
 	using System.Web.Http.Dependencies;
 	using System.Web.Http.ExceptionHandling;
 	using System.Web.Http.Filters;
-	using ModelBinders;
 
 	using ServiceLocator;
 	using Framework;

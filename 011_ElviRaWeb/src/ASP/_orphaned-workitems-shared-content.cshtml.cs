@@ -16,9 +16,7 @@ namespace ASP
     using System.Web.WebPages;
     using StructureMap;
     using StructureMap.Pipeline;
-    using V1Utility;
     using ElviRa.Contract.Schema;
-    using ElviRa.Data.Sql2k.Reports.Config;
     using ElviRa.Model;
     using static ElviRa.Services;
     using ElviRa.Web;

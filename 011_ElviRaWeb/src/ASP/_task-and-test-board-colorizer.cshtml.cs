@@ -14,13 +14,9 @@ namespace ASP
     using System.Web.Security;
     using System.Web.UI;
     using System.Web.WebPages;
-    using Models;
     using Newtonsoft.Json;
-    using V1Next.Extensions;
     using ElviRa.Planning;
     using ElviRa.SDK.ObjectModel;
-    using ElviRa.Services.Data;
-    using ElviRa.Services.Impl;
     using ElviRa.Web;
     using ElviRa.Web.Models.Menus;
     using ElviRa.Web.MvcControls;

@@ -40,8 +40,6 @@ namespace ASP
     using ElviRa.Web.Routing.Map;
     using ElviRa.Web.Routing.Navigation;
     using static ElviRa.Web.Security;
-    using ElviRa.Web.Security.Extensions;
-    using ElviRa.Web.Security.Membership;
     using ElviRa.Web.Services;
     using ElviRa.Web.Services.ActionPanel;
     using ElviRa.Web.Services.DiagnosticsEmail;

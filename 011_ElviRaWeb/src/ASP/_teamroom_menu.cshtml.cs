@@ -16,8 +16,6 @@ namespace ASP
     using Newtonsoft.Json;
     using ElviRa.Planning;
     using ElviRa.SDK.ObjectModel;
-    using ElviRa.Services.Data;
-    using ElviRa.Services.Impl;
     using ElviRa.Utility.Extensions;
     using ElviRa.Web.Controllers;
     using ElviRa.Web.Models;
@@ -27,7 +25,6 @@ namespace ASP
     using ElviRa.Web.TabConfig;
     using ElviRa.Web.Views;
     using ElviRa.Web.Wrappers;
-    using Resources;
     
     #line 5 "..\..\Views\Shared\_teamroom_menu.cshtml"
     using ElviRa.Web;

@@ -26,13 +26,13 @@ namespace ElviRa.Web.Api
             _transactionTracePrefix = "v1.bulk";
         }
 
-        public YamlCommands.MetaResultJson RetrieveWithMeta(string query)
+        public AssetRepository.Bulk.YamlCommands.MetaResultJson RetrieveWithMeta(string query)
         {
             var combinedResults = QueryToResults(query);
             var assetResults = ResultsAsJsonString(combinedResults);
 
             var resultMetadata = combinedResults.Select(f => new ResultMetaData {page = new Paging {size = f.Query.Paging.Size, start = f.Query.Paging.Start}, total = f.TotalAvailable});
-            return new YamlCommands.MetaResultJson { resultItem = assetResults, resultMetaData = resultMetadata.ToList() };
+            return new AssetRepository.Bulk.YamlCommands.MetaResultJson { resultItem = assetResults, resultMetaData = resultMetadata.ToList() };
         }
 
         public string RetrieveRaw(string query)

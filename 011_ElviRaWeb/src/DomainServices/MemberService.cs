@@ -13,7 +13,7 @@ namespace ElviRa.Web.DomainServices
     using ElviRa.Web.Util;
     using ElviRa.Web.Visibility;
     using Ambit = ElviRa.Web.Visibility.Ambit;
-    using Asset = ElviRa.Services.Asset;
+    using Asset = ElviRa.Asset;
     using IUrlHelper = ElviRa.Web.Helpers.IUrlHelper;
     /// <summary>
     /// Looks up, searches, follows and invites members, and bulk-assigns roles and managers to them

@@ -1,6 +1,5 @@
 namespace ElviRa.Web.DomainServices {
     using System;
-    using DataContracts;
     using Util;
     using Utility.Extensions;
 

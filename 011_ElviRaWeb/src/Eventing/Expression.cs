@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace ElviRa.Web.Eventing
 {
     public class Member
@@ -31,5 +33,24 @@ namespace ElviRa.Web.Eventing
     {
         public string Id { get; set; }
         public string Name { get; set; }
+    }
+
+    /// <summary>
+    /// One expression with everyone to notify about it, as filled by ExpressionRetriever.Retrieve.
+    /// </summary>
+    public class Expression
+    {
+        public string Id { get; set; }
+        public string AuthorId { get; set; }
+        public string AuthorName { get; set; }
+        public Avatar AuthorAvatar { get; set; }
+        public string Content { get; set; }
+        public IEnumerable<ExpressionImage> Images { get; set; }
+        public bool IsNewlyCreated { get; set; }
+        public IEnumerable<MentionedAsset> MentionedAssets { get; set; }
+        public IEnumerable<Member> MentionedMembers { get; set; }
+        public IEnumerable<Member> MentionedAssetWatchers { get; set; }
+        public IEnumerable<Member> MentionedAssetOwnersAndCustomers { get; set; }
+        public IEnumerable<Member> ConversationParticipants { get; set; }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Linq;
 using System.Web;
-using V1.Core.Common;
 using ElviRa.Domain.CapacityPlanning;
 using ElviRa.Localization;
 using ElviRa.ServiceLocator;

@@ -1,5 +1,4 @@
 using ElviRa.Meta;
-using ElviRa.Services.Data;
 using ElviRa.Web.Config;
 using ElviRa.Web.Controls;
 using ElviRa.Web.ControlManager;

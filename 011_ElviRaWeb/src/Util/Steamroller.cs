@@ -1,5 +1,4 @@
 using System;
-using V1Utility;
 using ElviRa.Utility.Extensions;
 using ElviRa;
 

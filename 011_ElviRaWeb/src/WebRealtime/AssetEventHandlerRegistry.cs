@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using V1Utility;
 using ElviRa.Web.Webhook;
 
 namespace ElviRa.Web.WebRealtime

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Web;
 using System;
 
-using V1Utility;
 using ElviRa.Data;
 using ElviRa.Web.Webhook;
 

@@ -12,7 +12,6 @@ using ElviRa.Data;
 using ElviRa;
 using System;
 
-using V1Utility;
 namespace ElviRa.Web.WebRealtime
 {
     [AttributeUsage(AttributeTargets.Method, Inherited = false, AllowMultiple = false)]

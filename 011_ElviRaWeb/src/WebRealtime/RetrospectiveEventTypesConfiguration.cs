@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using V1Utility;
 using ElviRa.Web.Webhook;
 namespace ElviRa.Web.WebRealtime
 {

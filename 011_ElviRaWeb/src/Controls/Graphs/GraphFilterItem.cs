@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using V1.Contract;
 using ElviRa.Localization;
 using ElviRa.Meta;
 using ElviRa.Profile;

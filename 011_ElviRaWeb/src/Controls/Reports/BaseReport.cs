@@ -9,7 +9,6 @@ using ElviRa.Utility.Extensions;
 using ElviRa.Web.Gadgets;
 using ElviRa.Web.Predicates;
 using ElviRa.Web.Util;
-using V1Utility;
 
 namespace ElviRa.Web.Controls.Reports
 {

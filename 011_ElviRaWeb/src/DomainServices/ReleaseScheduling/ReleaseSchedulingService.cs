@@ -13,7 +13,7 @@ using ElviRa.Web.Models.ReleaseScheduling;
 using ElviRa.Web.Persistence;
 using ElviRa.Web.Util;
 using ElviRa.Web.Visibility;
-using IRetrieveData = ElviRa.Services.IRetrieveData;
+using IRetrieveData = ElviRa.IRetrieveData;
 using IUrlHelper = ElviRa.Web.Helpers.IUrlHelper;
 
 namespace ElviRa.Web.DomainServices.ReleaseScheduling {

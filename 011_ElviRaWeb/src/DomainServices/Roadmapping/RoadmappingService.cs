@@ -23,7 +23,6 @@ using ElviRa.Web.ModelBuilders;
 using ElviRa.Web.Models.ActionMenus;
 using ElviRa.Web.Models.RoadMapping;
 using ElviRa.Web.Services;
-using ElviRa.Services.Data.Memory;
 namespace ElviRa.Web.DomainServices.Roadmapping
 {
     public class RoadmappingService : IRoadmappingService

@@ -23,7 +23,7 @@ using ElviRa.Web.UIMeta;
 using ElviRa.Web.Models;
 using ElviRa.Web.PermaLinkService;
 using ElviRa.Web.Util;
-using Helper = ElviRa.Services.Helper;
+using Helper = ElviRa.Web.Helper;
 using SavedView = ElviRa.Web.Models.SavedViews.SavedView;
 
 namespace ElviRa.Web.DomainServices.SavedViews

@@ -6,7 +6,6 @@ using ElviRa.Web.Meta;
 using ElviRa.Web.Settings;
 using ElviRa.Web.Util;
 using ElviRa.Web.Util.Filters;
-using V1Utility.ExtensionMethods;
 using Term = ElviRa.QueryFilter.Term;
 
 namespace ElviRa.Web.Filters.Modifiers

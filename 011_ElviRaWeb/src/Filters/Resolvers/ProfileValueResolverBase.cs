@@ -1,4 +1,3 @@
-using V1Utility;
 using ElviRa.Profile;
 
 namespace ElviRa.Web.Filters.Resolvers

@@ -1,5 +1,4 @@
 using System.Linq;
-using V1Utility;
 using ElviRa.Web.Models;
 using ElviRa.Web.Models.UI;
 using ElviRa.Web.Util;

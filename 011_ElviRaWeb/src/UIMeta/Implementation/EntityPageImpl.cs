@@ -7,7 +7,7 @@ namespace ElviRa.Web.UIMeta.Implementation {
     /// Page whose contents are a vector of arbitrary entities rather than a string.
     /// </summary>
     [ImplementsEntity(typeof(EntityPage))]
-    internal sealed class EntityPageImpl : EntityImpl<EntityPage>, EntityPage {
+    internal sealed class EntityPageImpl : EntityImpl<EntityPage>, EntityPage, IMenuItem {
         /// <summary>
         /// Contents vector is readonly and created in the constructor; callers change the list in
         /// place.

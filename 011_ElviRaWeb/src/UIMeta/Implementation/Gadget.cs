@@ -45,7 +45,7 @@ namespace ElviRa.Web.UIMeta.Implementation {
     /// GadgetPortal.Gadgets.
     /// </summary>
     [ImplementsEntityAttribute(typeof(Gadget))]
-    sealed class GadgetImpl : EntityImpl<Gadget>, Gadget {
+    sealed class GadgetImpl : EntityImpl<Gadget>, Gadget, IGadget {
         sealed class PortalsVector : EntityVector<Gadget, GadgetPortal> {
             public PortalsVector(Gadget thisEntity, IEntityRepository repository) : base(thisEntity, repository){}
         

@@ -9,7 +9,7 @@ namespace ElviRa.Web.UIMeta.Implementation {
     /// Selection.
     /// </summary>
     [ImplementsEntityAttribute(typeof(GadgetPortal))]
-    sealed class GadgetPortalImpl : EntityImpl<GadgetPortal>, GadgetPortal {
+    sealed class GadgetPortalImpl : EntityImpl<GadgetPortal>, GadgetPortal, IGadgetPortal {
         sealed class GadgetsVector : EntityVector<GadgetPortal, Gadget> {
             public GadgetsVector(GadgetPortal thisEntity, IEntityRepository repository) : base(thisEntity, repository){}
         

@@ -8,7 +8,7 @@ namespace ElviRa.Web.UIMeta.Implementation {
     /// Portal layout entity. Its Portals list is the other half of GadgetPortal.Layouts.
     /// </summary>
     [ImplementsEntityAttribute(typeof(GadgetPortalLayout))]
-    sealed class GadgetPortalLayoutImpl : EntityImpl<GadgetPortalLayout>, GadgetPortalLayout {
+    sealed class GadgetPortalLayoutImpl : EntityImpl<GadgetPortalLayout>, GadgetPortalLayout, IGadgetPortalLayout {
         sealed class PortalsVector : EntityVector<GadgetPortalLayout, GadgetPortal> {
             public PortalsVector(GadgetPortalLayout thisEntity, IEntityRepository repository) : base(thisEntity, repository){}
         

@@ -8,7 +8,7 @@ namespace ElviRa.Web.UIMeta.Implementation {
     /// own but can itself be a column or footer of a columned menu.
     /// </summary>
     [ImplementsEntity(typeof(RecentReportMenu))]
-    internal sealed class RecentReportMenuImpl : EntityImpl<RecentReportMenu>, RecentReportMenu {
+    internal sealed class RecentReportMenuImpl : EntityImpl<RecentReportMenu>, RecentReportMenu, IMenu, IMenuItem {
         private readonly RecentReportMenuImpl.ItemsVector _Items;
         private ColumnedMenu _ParentColumnedMenu;
         private ColumnedMenu _FooterParent;

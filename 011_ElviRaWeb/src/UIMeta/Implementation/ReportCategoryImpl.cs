@@ -7,7 +7,7 @@ namespace ElviRa.Web.UIMeta.Implementation {
     /// Report category entity holding ordered links to report pages and overviews.
     /// </summary>
     [ImplementsEntity(typeof(ReportCategory))]
-    internal sealed class ReportCategoryImpl : EntityImpl<ReportCategory>, ReportCategory {
+    internal sealed class ReportCategoryImpl : EntityImpl<ReportCategory>, ReportCategory, IReportCategory {
         
         public ReportCategoryImpl(string id, IEntityRepository repository) : base(id, repository) {
             _ReportPages = new ReportPagesVector(this, repository);

@@ -8,7 +8,7 @@ namespace ElviRa.Web.UIMeta.Implementation {
     /// an item inside a parent menu, so it keeps three kinds of two-sided link.
     /// </summary>
     [ImplementsEntity(typeof(ReportMenu))]
-    internal sealed class ReportMenuImpl : EntityImpl<ReportMenu>, ReportMenu {
+    internal sealed class ReportMenuImpl : EntityImpl<ReportMenu>, ReportMenu, IColumnedMenu, IMenu, IMenuItem {
         /// <summary>
         /// Created once in the constructor and never replaced; callers add and remove columns
         /// through this vector so each column's back link is set by Connect and Disconnect.

@@ -8,7 +8,7 @@ namespace ElviRa.Web.UIMeta.Implementation {
     /// Report overview entity with a many-to-many link to report categories.
     /// </summary>
     [ImplementsEntityAttribute(typeof(ReportOverview))]
-    sealed class ReportOverviewImpl : EntityImpl<ReportOverview>, ReportOverview {
+    sealed class ReportOverviewImpl : EntityImpl<ReportOverview>, ReportOverview, IReportOverview {
         /// <summary>
         /// Adding or removing a category here also updates the category's Overviews list through
         /// Connect and Disconnect.

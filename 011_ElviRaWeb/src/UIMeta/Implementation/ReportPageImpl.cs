@@ -10,7 +10,7 @@ namespace ElviRa.Web.UIMeta.Implementation {
     /// so AnnounceChanged fires only for real changes.
     /// </summary>
     [ImplementsEntityAttribute(typeof(ReportPage))]
-    sealed class ReportPageImpl : EntityImpl<ReportPage>, ReportPage {
+    sealed class ReportPageImpl : EntityImpl<ReportPage>, ReportPage, IMenuItem {
         public ReportPageImpl(string id, IEntityRepository repository) : base(id, repository) {}
         string _ShortTitle;
         public string ShortTitle {

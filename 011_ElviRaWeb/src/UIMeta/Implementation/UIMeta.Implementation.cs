@@ -62,7 +62,7 @@ namespace ElviRa.Web.UIMeta.Implementation
 		void RemoveFromFooterParent(ColumnedMenu value);
 	}
 
-	interface IMenuItem
+	interface IMenuItem : MenuItem
 	{
 		void AddToParentMenu(Menu value);
 		void RemoveFromParentMenu(Menu value);

@@ -7,7 +7,7 @@ namespace ElviRa.Web.UIMeta.Implementation {
     /// Page built from a contents string; all its links except ParentMenu are one-sided references.
     /// </summary>
     [ImplementsEntity(typeof(WidgetPage))]
-    internal sealed class WidgetPageImpl : EntityImpl<WidgetPage>, WidgetPage {
+    internal sealed class WidgetPageImpl : EntityImpl<WidgetPage>, WidgetPage, IMenuItem {
         private String _Contents;
         private PageLayout _Layout;
         private String _Concept;
