@@ -15,4 +15,21 @@ public static class Constants
     /// </summary>
     public const string v1MemberIdHeaderName = "V1-MemberID";
     public const string v1AuthTypeHeaderName = "V1-AuthType";
+
+    /// <summary>
+    /// Asset type tokens named by the view models' AssetType attributes.
+    /// </summary>
+    public static class AssetType
+    {
+        public const string Epic = "Epic";
+        public const string RegressionTest = "RegressionTest";
+        public const string Request = "Request";
+        public const string Schedule = "Schedule";
+        public const string Story = "Story";
+        public const string Task = "Task";
+        public const string Team = "Team";
+        public const string Test = "Test";
+        public const string TestSet = "TestSet";
+        public const string Theme = "Theme";
+    }
 }

@@ -22,7 +22,7 @@ namespace ElviRa.Web
         private readonly IQuery2 _parent;
         private IQuery2 _query;
         private bool? _queryenabled;
-        private enum BuilderReason { FullQuery, SortInfo };
+        public enum BuilderReason { FullQuery, SortInfo };
         private const string AssetTypeTokenString = "AssetTypeToken";
         private const string ParentRelationTokenString = "ParentRelationToken";
         private const string RelationTokenString = "RelationToken";

@@ -14,6 +14,7 @@ using ElviRa.Web.ModelBuilders;
 using ElviRa.Web.Models;
 using ElviRa.Web.Models.ActionMenus;
 using ElviRa.Web.Models.IterationScheduling;
+using SummaryInfo = ElviRa.Web.Models.IterationScheduling.SummaryInfo;
 using ElviRa.Web.Util;
 using ElviRa.Web.Util.Filters;
 using ElviRa.Web.Visibility;

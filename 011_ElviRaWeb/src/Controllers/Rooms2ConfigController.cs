@@ -7,6 +7,8 @@ using ElviRa.Web.Rooms2Config;
 
 namespace ElviRa.Web.Controllers
 {
+    using Config = ElviRa.Web.Rooms2Config.Config;
+
     /// <summary>
     /// Web API controller for room layouts; most failures come back as 500 with the exception
     /// message as plain text.

@@ -4,7 +4,6 @@ using System.Net.Http;
 using System.Web.Http;
 using Newtonsoft.Json.Linq;
 using ElviRa.Meta;
-using Route = System.Web.Http.RouteAttribute;
 
 namespace ElviRa.Web.Controls
 {

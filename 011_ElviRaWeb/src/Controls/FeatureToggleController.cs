@@ -8,7 +8,6 @@ using Newtonsoft.Json;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Config;
 using ElviRa.Web.Framework;
-using Route = System.Web.Http.RouteAttribute;
 
 namespace ElviRa.Web.Controls
 {

@@ -6,6 +6,7 @@ using ElviRa.Domain.Operations;
 using ElviRa.Eventing;
 using ElviRa.Meta;
 using ElviRa.Web.Models;
+using Subscription = ElviRa.Domain.Eventing.Subscription;
 
 namespace ElviRa.Web.Eventing
 {

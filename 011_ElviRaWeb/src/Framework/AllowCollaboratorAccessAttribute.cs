@@ -15,15 +15,15 @@ namespace ElviRa.Web.Framework
         private readonly bool _allowCollaboratorAccess;
 
         /// <summary>
-        /// Passing false denies collaborators; passing true leaves the action open to them, since
+        /// Passing false denies collaborators; passing true (the default) leaves the action open to them, since
         /// no other check is made here.
         /// </summary>
-        public AllowCollaboratorAccessAttribute(bool allowCollaboratorAccess)
+        public AllowCollaboratorAccessAttribute(bool isCollaborator = true)
         {
             // Order 1 runs this after authorization filters of the same scope that keep the
             // default order.
             Order = 1;
-            _allowCollaboratorAccess = allowCollaboratorAccess;
+            _allowCollaboratorAccess = isCollaborator;
         }
 
         public void OnAuthorization(AuthorizationContext filterContext)

@@ -15,8 +15,8 @@ namespace ElviRa.Web.Gadgets
 
         protected override string ListMode => "compact";
 
-        public EpicSingleValueLookup( IScriptSite scriptSite,  ITextLinkBuilder textLinkBuilder, IProvideValueFilters filterProvider, IEndowObjects endowmentService, IOidBuilder oidBuilder, RazorUtility razorUtility, ILocalizer localizer )
-            : base( scriptSite, textLinkBuilder, filterProvider, endowmentService, oidBuilder, razorUtility, localizer ) {
+        public EpicSingleValueLookup( IScriptSite scriptSite,  ITextLinkBuilder textLinkBuilder, IProvideValueFilters filterProvider, IEndowObjects endowmentService, IOidBuilder oidBuilder, ILocalizer localizer )
+            : base( scriptSite, textLinkBuilder, filterProvider, endowmentService, oidBuilder, localizer ) {
             _localizer = localizer;
         }
 

@@ -13,8 +13,8 @@ namespace ElviRa.Web.Gadgets
 
         protected override string ListMode => "compact";
 
-        public MilestoneSingleValueLookup( IScriptSite scriptSite,  ITextLinkBuilder textLinkBuilder, IProvideValueFilters filterProvider, IEndowObjects endowmentService, IOidBuilder oidBuilder, RazorUtility razorUtility, ILocalizer localizer )
-            : base( scriptSite, textLinkBuilder, filterProvider, endowmentService, oidBuilder, razorUtility, localizer ) {
+        public MilestoneSingleValueLookup( IScriptSite scriptSite,  ITextLinkBuilder textLinkBuilder, IProvideValueFilters filterProvider, IEndowObjects endowmentService, IOidBuilder oidBuilder, ILocalizer localizer )
+            : base( scriptSite, textLinkBuilder, filterProvider, endowmentService, oidBuilder, localizer ) {
         }
     }
 }

@@ -1,5 +1,10 @@
 namespace ElviRa.Web.ModelBuilders {
     /// <summary>
+    /// Common base of the view-model builders, whatever their input and output types.
+    /// </summary>
+    public interface IBuildAViewModel {}
+
+    /// <summary>
     /// TOutput is covariant, so a builder of a derived model can be used where a builder of its
     /// base model is expected.
     /// </summary>

@@ -8,6 +8,7 @@ namespace ElviRa.Web.Models {
     /// </summary>
     [AssetType("Member")]
     public class EmailableMember : DTO {
+        private const string EmailToken = "Email";
 
         [AttributeDefinition(EmailToken)]
         public string Email { get; set; }

@@ -12,6 +12,7 @@ using ElviRa.Utility;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Config;
 using ElviRa.Web.DomainServices;
+using HttpClient = System.Net.Http.HttpClient;
 using ElviRa.Web.Visibility;
 
 namespace ElviRa.Web.PlatformServices

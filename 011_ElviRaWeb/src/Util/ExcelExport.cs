@@ -12,6 +12,7 @@ using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Spreadsheet;
 using static ElviRa.DB;
 using DateTime = System.DateTime;
+using Control = System.Web.UI.Control;
 using ElviRa.Web.Controls;
 
 namespace ElviRa.Web.Util

@@ -3,6 +3,7 @@ namespace ElviRa.Web.DomainServices.IterationScheduling {
     using System.Collections.Generic;
     using ElviRa.Web.Models;
     using ElviRa.Web.Models.IterationScheduling;
+    using SummaryInfo = ElviRa.Web.Models.IterationScheduling.SummaryInfo;
 
     /// <summary>
     /// Serves the iteration scheduling page: summaries per timebox and team, moving workitems

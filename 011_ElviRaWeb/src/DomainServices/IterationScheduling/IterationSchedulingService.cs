@@ -13,6 +13,7 @@ using ElviRa.Web.Config;
 using ElviRa.Web.Helpers;
 using ElviRa.Web.Models;
 using ElviRa.Web.Models.IterationScheduling;
+using SummaryInfo = ElviRa.Web.Models.IterationScheduling.SummaryInfo;
 using ElviRa.Web.ProxyAccess;
 
 namespace ElviRa.Web.DomainServices.IterationScheduling

@@ -11,6 +11,7 @@ using ElviRa.Web.Models.UI;
 using ElviRa.Web.Models.Visibility;
 using ElviRa.Web.Persistence;
 using ElviRa.Web.Persistence.ColumnMapping;
+using ColumnAttribute = ElviRa.Web.Persistence.ColumnMapping.ColumnAttribute;
 using ElviRa.Web.Visibility;
 
 namespace ElviRa.Web.Models.Details {
