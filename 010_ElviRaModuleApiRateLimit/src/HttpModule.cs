@@ -8,7 +8,7 @@ using ElviRa.ServiceLocator;
 using ElviRa.Web;
 using ElviRa.Web.Config;
 using ElviRa.Web.DomainServices;
-using ElviRa.Web.Security;
+using static ElviRa.Web.Security;
 using ElviRa.Module.ApiRateLimit.Repository;
 
 namespace ElviRa.Module.ApiRateLimit {

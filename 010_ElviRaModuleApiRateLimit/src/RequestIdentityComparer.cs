@@ -22,7 +22,7 @@ namespace ElviRa.Module.ApiRateLimit {
 
 		public int GetHashCode(RequestIdentity obj) {
 			// Uses the same two fields as Equals, so equal identities always hash alike.
-			return HashCode.Hash<string, string>(obj.ClientIp, obj.AccessToken);
+			return HashCode.Hash(obj.ClientIp, obj.AccessToken);
 		}
 	}
 }

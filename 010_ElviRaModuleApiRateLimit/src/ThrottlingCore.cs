@@ -3,7 +3,7 @@ using System.Globalization;
 using System.Text;
 using ElviRa.Module.ApiRateLimit.Models;
 using ElviRa.Utility;
-using ElviRa.Utility.CryptoHash;
+using static ElviRa.Utility.CryptoHash;
 
 namespace ElviRa.Module.ApiRateLimit {
 	/// <summary>

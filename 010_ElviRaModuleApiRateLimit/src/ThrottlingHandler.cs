@@ -76,7 +76,7 @@ namespace ElviRa.Module.ApiRateLimit {
 
 				// Every candidate quota's bucket receives the same request, so one request counts
 				// against all matching quotas.
-				bucket.Increment(requests: 1, duration: requestMilliseconds, errors: isError ? 1 : 0, size: requestBytes);
+				bucket.Increment(count: 1, millisecondDuration: requestMilliseconds, errors: isError ? 1 : 0, size: requestBytes);
 			}
 		}
 

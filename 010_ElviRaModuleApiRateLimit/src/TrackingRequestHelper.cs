@@ -9,8 +9,8 @@ using NetTools;
 using ElviRa.Module.ApiRateLimit.Models;
 using ElviRa.Utility;
 using ElviRa.Utility.Extensions;
-using ElviRa.Utility.Extensions.IEnumerableExtensions;
-using ElviRa.Utility.Extensions.StringExtensions;
+using static ElviRa.Utility.Extensions.IEnumerableExtensions;
+using static ElviRa.Utility.Extensions.StringExtensions;
 
 namespace ElviRa.Module.ApiRateLimit
 {

@@ -45,7 +45,7 @@ namespace ElviRa.Module.SamlAuth
 			{
 				new AttributeConsumingService
 				{
-					ServiceName = new ServiceName("ExampleCorp Agility SP", "en"),
+					ServiceName = new LocalizedNameType("ExampleCorp Agility SP", "en"),
 					RequestedAttributes = CreateRequestedAttributes()
 				}
 			}

@@ -2,7 +2,6 @@ using System.Collections.Concurrent;
 using System.Web;
 using Newtonsoft.Json;
 using ElviRa.Module.ApiRateLimit.Repository;
-using ElviRa.Utility.Extensions.IDictionaryExtensions;
 
 namespace ElviRa.Module.ApiRateLimit.Models
 {

@@ -15,7 +15,7 @@ namespace ElviRa.Module.SlackIntegration.Config
         [MaxLength(225, ErrorMessage = "Webhook Name Length Exceeds 225 Characters")]
         public string Name { get; set; }
 
-        [Url(ErrorMessage = "This is not a valid webhook URL")]
+        [Attributes.Url(ErrorMessage = "This is not a valid webhook URL")]
         [MaxLength(2000, ErrorMessage = "Webhook Length Exceeds 2000 Characters")]
         public string IncomingWebhookUrl { get; set; }
         public string LastSlackResponse { get; set; }

@@ -1,0 +1,3 @@
+using System.Web;
+
+[assembly: PreApplicationStartMethod(typeof(ElviRa.Module.FederatedAuth.PreApplicationStartCode), "Start")]

@@ -1,0 +1,3 @@
+using System.Web;
+
+[assembly: PreApplicationStartMethod(typeof(ElviRa.Module.ApiRateLimit.PreApplicationStartCode), "Start")]
