@@ -6,6 +6,7 @@ namespace ASP
     using System.Web.Mvc;
     using System.Web.Mvc.Html;
     using ElviRa.Web;
+    using Models = ElviRa.Web.Models;
 
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("RazorGenerator", "2.0.0.0")]
     [global::System.Web.WebPages.PageVirtualPathAttribute("~/Views/Conversation/index.cshtml")]

@@ -15,6 +15,7 @@ namespace ASP
     using ElviRa.Web;
     using ElviRa.Web.Helpers;
     using ElviRa.Web.Models.ReleasePlanning;
+    using SummaryInfo = ElviRa.Web.Models.SummaryInfo;
     using ElviRa.Web.Services;
     using ElviRa.Web.Views;
     using System.Web.WebPages.Html;

@@ -38,7 +38,7 @@ WriteLiteral("\r\n\r\n<link");
 WriteLiteral(" rel=\"relationships\"");
 
 WriteAttribute("href", Tuple.Create(" href=\"", 110), Tuple.Create("\"", 185), 
-            Tuple.Create(Tuple.Create("", 117), Tuple.Create<System.Object, System.Int32>(Url.Action("Relationships", new ci<dynamic>(Model.OidToken)
+            Tuple.Create(Tuple.Create("", 117), Tuple.Create<System.Object, System.Int32>(Url.Action("Relationships", new { oidToken = Model.OidToken }
 , 117), 117), false)
 );
 
@@ -47,7 +47,7 @@ WriteLiteral(">\r\n<link");
 WriteLiteral(" rel=\"saveconfig\"");
 
 WriteAttribute("href", Tuple.Create(" href=\"", 211), Tuple.Create("\"", 301), 
-            Tuple.Create(Tuple.Create("", 218), Tuple.Create<System.Object, System.Int32>(Url.Action("SaveForAssetType", "Topology", new ci<dynamic>(Model.OidToken)
+            Tuple.Create(Tuple.Create("", 218), Tuple.Create<System.Object, System.Int32>(Url.Action("SaveForAssetType", "Topology", new { oidToken = Model.OidToken }
 , 218), 218), false)
 );
 

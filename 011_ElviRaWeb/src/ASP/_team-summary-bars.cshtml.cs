@@ -12,6 +12,7 @@ namespace ASP {
     using System.Web.Mvc.Html;
     using System.Web.Routing;
     using ElviRa.Web;
+    using DomainServices = ElviRa.Web.DomainServices;
     using Attachment = ElviRa.Web.Attachment;
     using attachment = ElviRa.Web.attachment;
     using ElviRa.Web.i18n;

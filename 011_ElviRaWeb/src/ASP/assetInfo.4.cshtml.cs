@@ -11,6 +11,7 @@ namespace ASP {
     using System.Web.Mvc.Html;
     using System.Web.Routing;
     using ElviRa.Web;
+    using Models = ElviRa.Web.Models;
     using Attachment=ElviRa.Web.Attachment;
     using attachment=ElviRa.Web.attachment;
     using ElviRa.Web.i18n;

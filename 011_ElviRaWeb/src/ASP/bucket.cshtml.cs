@@ -34,6 +34,7 @@ namespace ASP {
     
     #line 6 "..\..\Views\IterationScheduling\bucket.cshtml"
     using ElviRa.Web.Models.IterationScheduling;
+    using SummaryInfo = ElviRa.Web.Models.IterationScheduling.SummaryInfo;
     
     #line default
     #line hidden

@@ -239,7 +239,7 @@ WriteLiteral(" class=\"relation-links\"");
 
 WriteLiteral(" data-href=\"");
 
-Write(Url.Action("RelationLinks", new ci<string>(assetSummary.OidToken)));
+Write(Url.Action("RelationLinks", new { oidToken = assetSummary.OidToken }));
 
 WriteLiteral("\"");
 
@@ -251,7 +251,7 @@ WriteLiteral("\"");
 
 WriteLiteral(">\r\n");
 
-Html.RenderAction("RelationLinks", new ci<string>(assetSummary.OidToken));
+Html.RenderAction("RelationLinks", new { oidToken = assetSummary.OidToken });
 
 WriteLiteral("\r\n\t\t</div>\r\n\t\t<div");
 
@@ -289,7 +289,7 @@ WriteLiteral("</span>\r\n");
 
 WriteLiteral("\t\t\t");
 
-Html.RenderAction("AssetInfo", new ci<string>(assetSummary.OidToken));
+Html.RenderAction("AssetInfo", new { oidToken = assetSummary.OidToken });
 
 WriteLiteral("\r\n\r\n");
 
@@ -306,7 +306,7 @@ WriteLiteral("\"");
 
 WriteLiteral(" data-load-from=\"");
 
-Write(Url.Action("Relations", new ci<string>(assetSummary.OidToken)));
+Write(Url.Action("Relations", new { oidToken = assetSummary.OidToken }));
 
 WriteLiteral("\"");
 

@@ -181,10 +181,10 @@ WriteLiteral(" class=\"scrollable-panel\"");
 WriteLiteral(">\r\n");
 
 #line 66 "c:\Users\dev.user\Projects\v1-prod\ElviRa.Web\Views\ReleaseScheduling\page.cshtml"
-			Html.RenderAction("SummaryInfoList", new nv<string, IEnumerable<string>>(
-				scopeOid, 
-				Enumerable.Empty<string>()
-			));
+			Html.RenderAction("SummaryInfoList", new {
+				scope = scopeOid, 
+				expanded = Enumerable.Empty<string>()
+			});
 
 #line default
 #line hidden

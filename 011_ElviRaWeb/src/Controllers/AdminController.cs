@@ -22,7 +22,6 @@ using ElviRa.Web.Config;
 using ElviRa.Web.Models;
 using ElviRa.Web.Util.Localization;
 using ServiceLocator = ElviRa.ServiceLocator.Locator;
-using BoxedNull = bg;
 using Newtonsoft.Json;
 
 namespace ElviRa.Web.Controllers {
@@ -76,7 +75,7 @@ namespace ElviRa.Web.Controllers {
             // Unloading the app domain restarts the application, which then starts again with the
             // published model. The JSON response is still returned to this request.
             HttpRuntime.UnloadAppDomain();
-            return Json(new BoxedNull());
+            return Json(new { });
         }
 
         public ViewResult Terminology(string culture = null) {

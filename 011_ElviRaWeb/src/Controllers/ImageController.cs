@@ -4,6 +4,7 @@ using ElviRa.Web.DomainServices;
 using ElviRa.Web.Framework;
 using ElviRa.Web.Helpers;
 using ElviRa.Web.Models;
+using Image = ElviRa.Web.DomainServices.Image;
 using MvcContrib;
 
 namespace ElviRa.Web.Controllers

@@ -11,6 +11,7 @@ using ElviRa.Web.UIMeta;
 using ElviRa.Web.Util;
 using ElviRa.Web.Gadgets;
 using ElviRa.Web.Predicates;
+using Predicate = ElviRa.Web.Predicates.Predicate;
 
 namespace ElviRa.Web.Controls
 {

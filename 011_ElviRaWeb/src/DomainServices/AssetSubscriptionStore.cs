@@ -14,7 +14,7 @@ namespace ElviRa.Web.DomainServices {
     /// </summary>
     public class AssetSubscriptionStore : IAssetSubscriptionStore {
         private readonly IMetaModel _metaModel;
-        private readonly ServiceHost.Core.Services.IServices _services;
+        private readonly IServices _services;
         private readonly IDataRetriever _dataRetriever;
         private readonly IContextManager _contextManager;
         private readonly ILocalizer _localizer;
@@ -22,7 +22,7 @@ namespace ElviRa.Web.DomainServices {
         /// <summary>
         /// All dependencies are required; each null throws at construction.
         /// </summary>
-        public AssetSubscriptionStore(IMetaModel metaModel, ServiceHost.Core.Services.IServices services, IDataRetriever dataRetriever,
+        public AssetSubscriptionStore(IMetaModel metaModel, IServices services, IDataRetriever dataRetriever,
             IContextManager contextManager, ILocalizer localizer) {
             if (metaModel == null)
             {

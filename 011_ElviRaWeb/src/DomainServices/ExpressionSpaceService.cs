@@ -58,6 +58,11 @@ namespace ElviRa.Web.DomainServices
             ModifySpace(oidToken, space => space.RemoveAttributeValues("Followers", members));
         }
 
+        public void AddFollowers(string oidToken, params string[] members)
+        {
+            ModifySpace(oidToken, space => space.AddAttributeValues("Followers", members));
+        }
+
         /// <summary>
         /// Changes are made on a fresh asset wrapper for the oid and saved, so only the attributes
         /// set in the action are written.

@@ -33,7 +33,7 @@ namespace ElviRa.Web.DomainServices {
 		/// fromDto supplies the current values used to build the list.
 		/// </summary>
 		IEnumerable<ListItem> GetDropDownValues<D>(string token, D fromDto);
-		AttributeType AttributeType(string attributeToken);
+		ElviRa.AttributeType AttributeType(string attributeToken);
 		string NameOf(string attributeToken);
         /// <summary>
         /// Tells whether a custom field may be shown.

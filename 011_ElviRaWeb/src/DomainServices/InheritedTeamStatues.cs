@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using static ElviRa.Extensions;
 using ElviRa.Meta;
 namespace ElviRa.Web.DomainServices {
@@ -24,6 +25,20 @@ namespace ElviRa.Web.DomainServices {
                 meta.GetAssetType("TestStatus"),
                 meta.GetAssetType("DefectResolution")
             };
+        }
+
+        /// <summary>
+        /// The shared active values of the three status types, in Order; they are the same for
+        /// every team.
+        /// </summary>
+        public IEnumerable<Asset> Retrieve(Oid team) {
+            var q = new Query2(_assetType);
+            foreach (var name in _attributes)
+                q.Selection.Add(_assetType.GetAttributeDefinition(name));
+            q.Filter.Include(_assetType.GetAttributeDefinition("AssetType"), _statusTypes.ToArray());
+            q.Filter.Include(_assetType.GetAttributeDefinition("AssetState"), AssetState.Active);
+            q.OrderBy = q.OrderBy.MajorSort(_assetType.GetAttributeDefinition("Order"), Order.Ascending);
+            return _dataRetriever.Retrieve(q).Assets;
         }
     }
 }

@@ -21,5 +21,18 @@ namespace ElviRa.Web.DomainServices {
             _dataRetriever = dataRetriever;
             _statusType = meta.GetAssetType("StoryStatus");
         }
+
+        /// <summary>
+        /// The team's own active statuses, in Order.
+        /// </summary>
+        public IEnumerable<Asset> Retrieve(Oid team) {
+            var q = new Query2(_statusType);
+            foreach (var name in _attributes)
+                q.Selection.Add(_statusType.GetAttributeDefinition(name));
+            q.Filter.Include(_statusType.GetAttributeDefinition("Team"), team);
+            q.Filter.Include(_statusType.GetAttributeDefinition("AssetState"), AssetState.Active);
+            q.OrderBy = q.OrderBy.MajorSort(_statusType.GetAttributeDefinition("Order"), Order.Ascending);
+            return _dataRetriever.Retrieve(q).Assets;
+        }
     }
 }

@@ -174,6 +174,19 @@ namespace ElviRa.Web.DomainServices {
         }
         
         /// <summary>
+        /// The room schedule's future, active and closed iterations, with the selected one marked.
+        /// </summary>
+        public IEnumerable<ElviRa.Web.Models.TeamRoom.Iteration> GetAllIterations() {
+            IEnumerable<AssetState> states = new[] { AssetState.Future, AssetState.Active, AssetState.Closed };
+            var iterations = _endowmentService.Endow(states)
+                .With<ElviRa.Web.ModelBuilders.IBuildAViewModel<IEnumerable<ElviRa.Web.Models.TeamRoom.Iteration>>>()
+                .Build()
+                .ToList();
+            SetSelectedIteration(iterations);
+            return iterations;
+        }
+
+        /// <summary>
         /// Prefers the saved iteration while it is still open. If it is gone and a release is
         /// chosen, the first open iteration is selected without saving the filter. Only without a
         /// release is the saved iteration cleared.

@@ -30,6 +30,22 @@ namespace ElviRa.Web.Filters {
         }
 
         public IFilterResolver Resolver { get; }
+
+        /// <summary>
+        /// A dynamic item is drawn only on the client (DynamicRendererConfiguration), so it has no
+        /// server renderer and no server control.
+        /// </summary>
+        public IFilterRenderer Renderer => null;
+
+        public IFilterControl GetControl(IScriptSite scriptsite) => null;
+
+        public IFilterControl GetControl(IScriptSite scriptsite, string changecode) => null;
+
+        public bool IsCheckbox => false;
+
+        public bool HasChanged() => Resolver.HasChanged();
+
+        public void ResetValue() => Resolver.ResetValue();
         public bool AllowMultipleRenderersForSameResovler { get; set; }
         public bool ShouldNotRefreshBoardOnApplyFilter { get; set; }
         public string CallbackFunctionOnApplyFilter { get; set; }

@@ -29,6 +29,13 @@ namespace ElviRa.Web.Filters
     }
 
     /// <summary>
+    /// Marks a renderer whose filter is drawn on the client as a tag filter.
+    /// </summary>
+    public interface IClientTagFilterRenderer : IClientFilterRenderer
+    {
+    }
+
+    /// <summary>
     /// Filter item that also exposes the renderer and resolver behind it, together with the
     /// renderer's label.
     /// </summary>

@@ -49,5 +49,12 @@ namespace ElviRa.Web.Gadgets {
         }
 
         public int Count { get { return _actions.Count; } }
+
+        /// <summary>
+        /// An executor has no menu to show a quick action in, as with SubMenuAction.
+        /// </summary>
+        public void SetQuickActionDisplay(string name) {
+            throw new System.NotSupportedException();
+        }
     }
 }

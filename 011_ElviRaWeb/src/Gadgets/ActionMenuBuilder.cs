@@ -7,6 +7,7 @@ using ElviRa.Web.Controls;
 using ElviRa.Web.ControlManager;
 using ElviRa.Web.MetaRender;
 using ElviRa.Web.Predicates;
+using Predicate = ElviRa.Web.Predicates.Predicate;
 using ElviRa.Web.Settings;
 using ElviRa.Web.UIMeta;
 using ElviRa.Web.Util;

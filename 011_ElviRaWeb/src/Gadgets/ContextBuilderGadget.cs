@@ -8,6 +8,7 @@ using ElviRa.Web.Controls;
 using ElviRa.Web.Controls.Forms;
 using ElviRa.Web.DomValidators;
 using ElviRa.Web.Predicates;
+using Predicate = ElviRa.Web.Predicates.Predicate;
 using ElviRa.Web.Settings;
 using ElviRa.Web.UIMeta;
 using ElviRa.Web.Util;

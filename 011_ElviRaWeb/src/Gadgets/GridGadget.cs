@@ -13,6 +13,7 @@ namespace ElviRa.Web.Gadgets
 	using Models;
 	using Newtonsoft.Json;
 	using Predicates;
+	using Predicate = ElviRa.Web.Predicates.Predicate;
 	using Processors;
 	using Settings;
 	using UIMeta;

@@ -2,6 +2,7 @@ namespace ElviRa.Web.Gadgets
 {
     using ElviRa.Localization.Strings;
     using ElviRa.Model.Meta;
+    using ElviRa.Model;
     using ElviRa.Retrieval;
     using ElviRa.ServiceLocator;
     using ElviRa.Web.DomainModel.Data.Utilities;

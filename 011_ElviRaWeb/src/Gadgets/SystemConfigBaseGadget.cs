@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using Label = System.Web.UI.WebControls.Label;
 using ElviRa.Meta;
 using ElviRa.ServiceLocator;
 using ElviRa.SDK.APIClient;

@@ -14,6 +14,10 @@ namespace ElviRa.Web.Helpers
         /// Route values are given as a dictionary and not as an anonymous object.
         /// </summary>
         string Action(string actionName, string controllerName, IDictionary<string, object> routeValues);
+        /// <summary>
+        /// Action, controller and route values are taken from a call such as c => c.LogIn(url).
+        /// </summary>
+        string Action<TController>(System.Linq.Expressions.Expression<System.Action<TController>> action);
         string RouteUrl(string routeName);
         string RouteUrl(string routeName, object routeValues);
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq.Expressions;
 using System.Web;
 using System.Web.Mvc;
 using System.Web.Routing;
@@ -52,6 +53,27 @@ namespace ElviRa.Web.Helpers
 			_contextManager.AddContext(routes);
 
 			return _helper.Action(actionName, controllerName, routes);
+		}
+
+		/// <summary>
+		/// The action is the called method, the controller its class name without "Controller",
+		/// and each argument becomes a route value named after its parameter.
+		/// </summary>
+		public string Action<TController>(Expression<Action<TController>> action)
+		{
+			var call = (MethodCallExpression)action.Body;
+			var routes = new Dictionary<string, object>();
+			var parameters = call.Method.GetParameters();
+			for (var i = 0; i < parameters.Length; i++)
+			{
+				routes[parameters[i].Name] = Expression.Lambda(call.Arguments[i]).Compile().DynamicInvoke();
+			}
+			var controllerName = typeof(TController).Name;
+			if (controllerName.EndsWith("Controller", StringComparison.Ordinal))
+			{
+				controllerName = controllerName.Substring(0, controllerName.Length - "Controller".Length);
+			}
+			return Action(call.Method.Name, controllerName, routes);
 		}
 
 		public string RouteUrl(string routeName)

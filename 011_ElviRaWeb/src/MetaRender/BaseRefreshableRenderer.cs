@@ -2,6 +2,7 @@ using System.Collections;
 using System.Web.UI;
 using ElviRa.Web.Controls;
 using ElviRa.Web.Gadgets;
+using Gadget = ElviRa.Web.Gadgets.Gadget;
 using ElviRa.Web.MetaControllers;
 using ElviRa.Web.Injection;
 using ElviRa.Web.UIMeta;

@@ -6,6 +6,7 @@ using System.Web.UI;
 using ElviRa.EntityStorage;
 using ElviRa.ServiceLocator;
 using ElviRa.Web.Gadgets;
+using Gadget = ElviRa.Web.Gadgets.Gadget;
 using ElviRa.Web.Util;
 using ElviRa.Web.Controls;
 using ElviRa.Web.UIMeta;

@@ -66,6 +66,7 @@ namespace ElviRa.Web.Models {
         /// routeData is optional; with null the URL is built from action and controller alone.
         /// </summary>
         string MvcAction(string action, string controller, object routeData= null);
+        string MvcAction<TController>(System.Linq.Expressions.Expression<Action<TController>> action);
         string MvcDefaultAction(string controller);
         /// <summary>
         /// Named Web API route; routeValues defaults to null.

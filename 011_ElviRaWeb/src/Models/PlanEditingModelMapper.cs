@@ -62,5 +62,19 @@ namespace ElviRa.Web.Models
         {
             return GetMapping().New(contextOid);
         }
+
+        /// <summary>
+        /// The edit form is saved from the posted form values (IDatabase.Save) and plans are deleted
+        /// through RegressionPlan, so this view model is never saved or deleted itself.
+        /// </summary>
+        public void Save(PlanEditingModel entity)
+        {
+            throw new System.NotSupportedException();
+        }
+
+        public void Delete(string oid)
+        {
+            throw new System.NotSupportedException();
+        }
     }
 }

@@ -22,6 +22,25 @@ namespace ElviRa.Web.Models
         }
 
         /// <summary>
+        /// The summary is read only; plans are created and saved through the edit form and
+        /// deleted through RegressionPlan.
+        /// </summary>
+        public PlanSummaryModel New(string oid)
+        {
+            throw new System.NotSupportedException();
+        }
+
+        public void Save(PlanSummaryModel entity)
+        {
+            throw new System.NotSupportedException();
+        }
+
+        public void Delete(string oid)
+        {
+            throw new System.NotSupportedException();
+        }
+
+        /// <summary>
         /// Loads the summary with ConsiderDeleted, so deleted plans still resolve and report
         /// IsDeleted. Counts skip suites and test sets in the Dead state.
         /// </summary>

@@ -19,6 +19,30 @@ namespace ElviRa.Web.Models
         }
 
         /// <summary>
+        /// Plans are only deleted through this mapper; they are read through PlanSummaryModel and
+        /// PlanEditingModel and saved from the edit form.
+        /// </summary>
+        protected override RegressionPlan Read(string oidToken)
+        {
+            throw new System.NotSupportedException();
+        }
+
+        protected override Asset Create(RegressionPlan entity)
+        {
+            throw new System.NotSupportedException();
+        }
+
+        protected override Asset Update(RegressionPlan entity)
+        {
+            throw new System.NotSupportedException();
+        }
+
+        public override RegressionPlan New(string oid)
+        {
+            throw new System.NotSupportedException();
+        }
+
+        /// <summary>
         /// Deletes through the "RegressionPlan.Delete" operation rather than a direct removal. The
         /// token is resolved against the meta model first.
         /// </summary>

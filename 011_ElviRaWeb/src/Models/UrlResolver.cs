@@ -264,6 +264,10 @@ namespace ElviRa.Web.Models
             return _mvcUrlHelper.Action(action, controller, routeData);
         }
 
+        public string MvcAction<TController>(System.Linq.Expressions.Expression<Action<TController>> action) {
+            return _mvcUrlHelper.Action(action);
+        }
+
         public string MvcDefaultAction(string controller) {
             return _mvcUrlHelper.DefaultAction(controller);
         }

@@ -10,10 +10,10 @@ namespace ElviRa.Web.Predicates
 		{
 			string assetType = Config["AssetType"].Value;
 			var assetTypeExpected = Meta.GetAssetType(assetType);
-			var context = new Context();
+			var context = new System.Collections.Generic.List<Oid>();
 			args.Source.BubbleContext(context);
 			
-			foreach (Context.ContextTerm term in context)
+			foreach (Oid term in context)
 			{
 				if (term.AssetType.Is(assetTypeExpected))
 					return true;

@@ -103,6 +103,24 @@ public interface IEpicBoardSettings : IBoardGadgetBaseSettings
 }
 
 /// <summary>
+/// The story and request boards declare no settings beyond the board ones.
+/// </summary>
+public interface IStoryBoardSettings : IBoardGadgetBaseSettings
+{
+}
+
+public interface IRequestBoardSettings : IBoardGadgetBaseSettings
+{
+}
+
+/// <summary>
+/// Settings with no keys of their own.
+/// </summary>
+public interface INullSettings : ISettings
+{
+}
+
+/// <summary>
 /// SelectedMyFilterResolverKey is settable, so the chosen saved filter can change while the page is
 /// in use. Many flags here are strings rather than bools, so their values are parsed by whatever
 /// reads them.

@@ -16,6 +16,7 @@ using ElviRa.Web.Eventing;
 using ElviRa.Web.Localization;
 using ElviRa.Web.Util;
 using ElviRa.Web.Webhook;
+using Json = ElviRa.StructuredQuery.Json;
 
 namespace ElviRa.Web.WebRealtime {
     public class AssetEventBuilder: IBuildAssetEvents {

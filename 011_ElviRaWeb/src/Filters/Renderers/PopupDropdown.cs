@@ -6,6 +6,7 @@ using ElviRa.Profile;
 using ElviRa.Web.Controls;
 using ElviRa.Web.Settings;
 using ElviRa.Web.Util.ControlManager.Controls;
+using PopupControl = ElviRa.Web.Util.ControlManager.Controls.PopupControl;
 
 #endregion
 

@@ -6,6 +6,7 @@ namespace ElviRa.Web.Gadgets.Processors {
     using ElviRa.EventTracing;
     using Licensing;
     using Licensing.Managers;
+    using LicenseExtensions = ElviRa.Licensing.LicenseExtensions;
     using Meta;
     using Services;
     using Web.DomainServices;

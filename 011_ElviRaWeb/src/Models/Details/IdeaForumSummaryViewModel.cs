@@ -8,7 +8,7 @@ using ElviRa.Web.Visibility;
 
 namespace ElviRa.Web.Models.Details {
     [AssetType("IdeaForum")]
-    public class IdeaForumSummaryViewModel : SummaryViewModel {
+    public class IdeaForumSummaryViewModel : BaseIdeaSummaryViewModel {
         /// <summary>
         /// Passes null for the two middle arguments, so the icon is built from the asset name and
         /// its friendly type name alone.

@@ -1,4 +1,5 @@
 using ElviRa.Web.Filters;
+using Items = ElviRa.Web.Filters.Items;
 
 namespace ElviRa.Web.Util.Filters {
 	internal static partial class FilterItemManager {

@@ -161,7 +161,7 @@ namespace ElviRa.Web.Util.Filters {
 						var epicClosedResolver = ResolverManager.Planning.IterationTracking.TaskTestList.Filter.Closed(filterMeta);
 						return new DefaultItem("Planning/IterationTracking/TaskTestList/Filter/Epic", epicResolver,
 									 new ElviRa.Web.Filters.Renderers.LookupFilter(filterMeta,
-																new Util.Filters.Renderers.LookupFilterConfiguration.EpicConfiguration()
+																new Renderers.LookupFilterConfiguration.EpicConfiguration()
 														{
 															Query = QueryManager.Common_Epic_ConditionallyExcludeClosed(epicClosedResolver,
 																												 filterMeta)
@@ -175,7 +175,7 @@ namespace ElviRa.Web.Util.Filters {
 						// chosen owners reach the resolver as a collection of oids. The same setup
 						// is repeated in the RegressionTestList and ReleaseSchedulingList Owner
 						// filters, so a change here likely belongs in all three.
-						return new DefaultItem("Planning/IterationTracking/TaskTestList/Owner", ResolverManager.Planning.IterationTracking.TaskTestList.Filter.Owner(filterMeta), new ElviRa.Web.Filters.Renderers.MemberLookupFilter(filterMeta, new Util.Filters.Renderers.LookupFilterConfiguration.OwnerConfiguration() { CoerceAction = Helper.CoerceType.OidCollection }));
+						return new DefaultItem("Planning/IterationTracking/TaskTestList/Owner", ResolverManager.Planning.IterationTracking.TaskTestList.Filter.Owner(filterMeta), new ElviRa.Web.Filters.Renderers.MemberLookupFilter(filterMeta, new Renderers.LookupFilterConfiguration.OwnerConfiguration() { CoerceAction = Helper.CoerceType.OidCollection }));
 					}
 
 					[FilterItemName("Planning/IterationTracking/TaskTestList/Status")]
@@ -288,7 +288,7 @@ namespace ElviRa.Web.Util.Filters {
 							// This Owner lookup is configured the same way as the other Owner
 							// lookups, with CoerceAction set to OidCollection. Keep them matching
 							// so selected owners are handed to the resolver in the same form.
-							return new DefaultItem("Planning/ProductPlanning/RegressionTestList/Filter/Owner", ResolverManager.Planning.ProductPlanning.RegressionTestList.Filter.Owner(filterMeta), new ElviRa.Web.Filters.Renderers.MemberLookupFilter(filterMeta, new Util.Filters.Renderers.LookupFilterConfiguration.OwnerConfiguration() { CoerceAction = Helper.CoerceType.OidCollection }));
+							return new DefaultItem("Planning/ProductPlanning/RegressionTestList/Filter/Owner", ResolverManager.Planning.ProductPlanning.RegressionTestList.Filter.Owner(filterMeta), new ElviRa.Web.Filters.Renderers.MemberLookupFilter(filterMeta, new Renderers.LookupFilterConfiguration.OwnerConfiguration() { CoerceAction = Helper.CoerceType.OidCollection }));
 						}
 
 						[FilterItemName("Planning/ProductPlanning/RegressionTestList/Filter/Category")]
@@ -368,7 +368,7 @@ namespace ElviRa.Web.Util.Filters {
 							// The Epic lookup gets a bare EpicConfiguration with no Query. Its
 							// options therefore do not depend on this list's Inactive setting,
 							// unlike the TaskTestList Epic filter.
-							return new DefaultItem("Planning/ReleasePlanning/ReleaseSchedulingList/Filter/Epic", ResolverManager.Planning.ReleasePlanning.ReleaseSchedulingList.Filter.Epic(filterMeta), new ElviRa.Web.Filters.Renderers.LookupFilter(filterMeta, new Util.Filters.Renderers.LookupFilterConfiguration.EpicConfiguration()));
+							return new DefaultItem("Planning/ReleasePlanning/ReleaseSchedulingList/Filter/Epic", ResolverManager.Planning.ReleasePlanning.ReleaseSchedulingList.Filter.Epic(filterMeta), new ElviRa.Web.Filters.Renderers.LookupFilter(filterMeta, new Renderers.LookupFilterConfiguration.EpicConfiguration()));
 						}
 
 						[FilterItemName("Planning/ReleasePlanning/ReleaseSchedulingList/Filter/Owner")]
@@ -376,7 +376,7 @@ namespace ElviRa.Web.Util.Filters {
 							// This Owner lookup is also configured with CoerceAction set to
 							// OidCollection, the same as the TaskTestList and RegressionTestList
 							// Owner filters.
-							return new DefaultItem("Planning/ReleasePlanning/ReleaseSchedulingList/Filter/Owner", ResolverManager.Planning.ReleasePlanning.ReleaseSchedulingList.Filter.Owner(filterMeta), new ElviRa.Web.Filters.Renderers.MemberLookupFilter(filterMeta, new Util.Filters.Renderers.LookupFilterConfiguration.OwnerConfiguration() { CoerceAction = Helper.CoerceType.OidCollection }));
+							return new DefaultItem("Planning/ReleasePlanning/ReleaseSchedulingList/Filter/Owner", ResolverManager.Planning.ReleasePlanning.ReleaseSchedulingList.Filter.Owner(filterMeta), new ElviRa.Web.Filters.Renderers.MemberLookupFilter(filterMeta, new Renderers.LookupFilterConfiguration.OwnerConfiguration() { CoerceAction = Helper.CoerceType.OidCollection }));
 						}
 
 						[FilterItemName("Planning/ReleasePlanning/ReleaseSchedulingList/Filter/Status")]

@@ -1,4 +1,5 @@
 using ElviRa.Web.Filters;
+using Resolvers = ElviRa.Web.Filters.Resolvers;
 
 namespace ElviRa.Web.Util.Filters {
 	internal static partial class ResolverManager {

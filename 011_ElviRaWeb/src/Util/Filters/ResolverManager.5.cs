@@ -98,7 +98,7 @@ namespace ElviRa.Web.Util.Filters {
           // the fallback, so a panel-specific scope always wins when present.
           return Inject(new CascadeResolver(filterMeta, new CascadeResolver.Configuration() {
             Name = "PlanningRoom/EpicBoard/Scope",
-            ResolverCreators = new System.Func<IFilterMeta, IFilterResolver>[] { PanelScope, PlanningRoom.Scope },
+            ResolverCreators = new global::System.Func<IFilterMeta, IFilterResolver>[] { PanelScope, PlanningRoom.Scope },
           }));
         }
 
@@ -112,11 +112,11 @@ namespace ElviRa.Web.Util.Filters {
             // filterMeta.Context must hold a panel Guid; Guid.Parse throws on a missing or
             // malformed value, and this runs lazily inside the delegate, not when the resolver is
             // built.
-            var panelPerspective = planningRoomService.PanelPerspective(room.OidToken, System.Guid.Parse(filterMeta.Context));
+            var panelPerspective = planningRoomService.PanelPerspective(room.OidToken, global::System.Guid.Parse(filterMeta.Context));
 
             // The panel is fetched a second time only for isSingleLevel, which is passed to the
             // scope query; Roadmapping passes false here instead.
-            var isSingleLevel = planningRoomService.GetPanel(room.OidToken, System.Guid.Parse(filterMeta.Context)).PanelConfig.isSingleLevel;
+            var isSingleLevel = planningRoomService.GetPanel(room.OidToken, global::System.Guid.Parse(filterMeta.Context)).PanelConfig.isSingleLevel;
             return scopeContextResolver.QueryScopeContextAssets(panelPerspective, isSingleLevel).AsOidCollection().Token;
           });
         }
@@ -126,7 +126,7 @@ namespace ElviRa.Web.Util.Filters {
           // treat the panel as having no category.
           return new PanelResolver(() => {
             var room = ServiceLocator.Locator.Resolve<IRoom>();
-            var panel = ServiceLocator.Locator.Resolve<IPlanningRoomService>().GetPanel(room.OidToken, System.Guid.Parse(filterMeta.Context));
+            var panel = ServiceLocator.Locator.Resolve<IPlanningRoomService>().GetPanel(room.OidToken, global::System.Guid.Parse(filterMeta.Context));
             string value;
             // The key here must stay in step with FilterKey below.
             if (!panel.PanelConfig.FilterBag.TryGetValue("EpicType", out value)) return null;
@@ -166,7 +166,7 @@ namespace ElviRa.Web.Util.Filters {
           internal static IFilterResolver Epic(IFilterMeta filterMeta) {
             return Inject(new CascadeResolver(filterMeta, new CascadeResolver.Configuration() {
               Name = "PlanningRoom/EpicBoard/Filter/Epic",
-              ResolverCreators = new System.Func<IFilterMeta, IFilterResolver>[] { UserEpic, DefaultEpic },
+              ResolverCreators = new global::System.Func<IFilterMeta, IFilterResolver>[] { UserEpic, DefaultEpic },
             }));
           }
 
@@ -196,7 +196,7 @@ namespace ElviRa.Web.Util.Filters {
           internal static IFilterResolver Owner(IFilterMeta filterMeta) {
             return Inject(new CascadeResolver(filterMeta, new CascadeResolver.Configuration() {
               Name = "PlanningRoom/EpicBoard/Filter/Owner",
-              ResolverCreators = new System.Func<IFilterMeta, IFilterResolver>[] {
+              ResolverCreators = new global::System.Func<IFilterMeta, IFilterResolver>[] {
                 PanelOwner,
                 PlanningRoom.SelectedParticipant
               },
@@ -253,7 +253,7 @@ namespace ElviRa.Web.Util.Filters {
           public static IFilterResolver Category(IFilterMeta filterMeta) {
             return Inject(new CascadeResolver(filterMeta, new CascadeResolver.Configuration() {
               Name = "PlanningRoom/EpicBoard/Filter/Category",
-              ResolverCreators = new System.Func<IFilterMeta, IFilterResolver>[] {
+              ResolverCreators = new global::System.Func<IFilterMeta, IFilterResolver>[] {
                 UserCategory,
                 PanelEpicCategory
               },
@@ -306,7 +306,7 @@ namespace ElviRa.Web.Util.Filters {
         internal static IFilterResolver Scope(IFilterMeta filterMeta) {
           return Inject(new CascadeResolver(filterMeta, new CascadeResolver.Configuration() {
             Name = "PlanningRoom/Roadmapping/Scope",
-            ResolverCreators = new System.Func<IFilterMeta, IFilterResolver>[] { PanelScope, PlanningRoom.Scope },
+            ResolverCreators = new global::System.Func<IFilterMeta, IFilterResolver>[] { PanelScope, PlanningRoom.Scope },
           }));
         }
 
@@ -317,7 +317,7 @@ namespace ElviRa.Web.Util.Filters {
             var planningRoomService = ServiceLocator.Locator.Resolve<IPlanningRoomService>();
             var room = ServiceLocator.Locator.Resolve<IRoom>();
             var scopeContextResolver = ServiceLocator.Locator.Resolve<Config.IScopeContextResolver>();
-            var panelPerspective = planningRoomService.PanelPerspective(room.OidToken, System.Guid.Parse(filterMeta.Context));
+            var panelPerspective = planningRoomService.PanelPerspective(room.OidToken, global::System.Guid.Parse(filterMeta.Context));
 
             // Always queries with isSingleLevel false; unlike EpicBoard, the panel config is not
             // consulted.

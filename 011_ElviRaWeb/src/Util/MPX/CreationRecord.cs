@@ -25,6 +25,17 @@ namespace ElviRa.Web.Util.MPX
             _codepage = Global.Loc.CodePage.ToString();
 		}
 
+		/// <summary>
+		/// The creation record has no record number; Render writes "MPX" in its place.
+		/// </summary>
+		public override int RecordNumber
+		{
+			get
+			{
+				return 0;
+			}
+		}
+
 		public override void Render(TextWriter writer)
 		{
 			writer.Write("MPX");		writer.Write(File.SeperatorChar);

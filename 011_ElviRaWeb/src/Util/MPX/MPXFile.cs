@@ -191,7 +191,14 @@ namespace ElviRa.Web.Util.MPX
 
 		public abstract int RecordNumber { get; }
 
-		public abstract void Render(TextWriter writer);
+		/// <summary>
+		/// A record with no fields of its own is written as its record number alone on a line.
+		/// </summary>
+		public virtual void Render(TextWriter writer)
+		{
+			writer.Write(RecordNumber);
+			writer.WriteLine();
+		}
 
 		protected string EscapeValue(string input)
 		{

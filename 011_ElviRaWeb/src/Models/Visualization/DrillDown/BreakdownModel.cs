@@ -48,6 +48,6 @@ namespace ElviRa.Web.Models.Visualization.DrillDown
         /// <summary>
         /// Converts the stored byte state to an int before casting it to the state enum.
         /// </summary>
-        private string AssetTypeFriendlyType { get { return AssetNamingService.GetDomainAssetName(Helper.ToAssetType(AssetType), (Base.AssetState)(int)AssetState); } }
+        private string AssetTypeFriendlyType { get { return AssetNamingService.GetDomainAssetName(Helper.ToAssetType(AssetType), (ElviRa.AssetState)(int)AssetState); } }
     }
 }

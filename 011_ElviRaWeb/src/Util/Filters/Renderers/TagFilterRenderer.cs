@@ -12,5 +12,13 @@ namespace ElviRa.Web.Util.Filters.Renderers
         public TagFilterRenderer(IFilterMeta meta, BaseRenderer.Configuration configuration) : base(meta, configuration)
         {
         }
+
+        /// <summary>
+        /// The tag filter is drawn on the client only, so there is no server control.
+        /// </summary>
+        public override IFilterControl CreateControl(IFilterResolver resolver, IScriptSite scriptsite, string changecode)
+        {
+            return null;
+        }
     }
 }

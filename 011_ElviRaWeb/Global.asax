@@ -1,0 +1,1 @@
+<%@ Application Inherits="ElviRa.Web.Global" Language="C#" %>
