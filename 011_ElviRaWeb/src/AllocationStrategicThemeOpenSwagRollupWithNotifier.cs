@@ -1,12 +1,8 @@
-using ElviRa.DataCollection;
-using ElviRa.Domain.Entities;
 using ElviRa.Domain.Enumerations;
 using ElviRa.Profile;
 using ElviRa.Web.ControlManager;
 using ElviRa.Web.Controls;
 using ElviRa.Web.DataServices;
-using ElviRa.Web.DataServices.Rollup;
-using ElviRa.Web.Framework.Json;
 using ElviRa.Web.Util;
 using Container=ElviRa.ServiceLocator.Locator;
 

@@ -9,7 +9,6 @@ using ElviRa.Web.Infrastructure;
 using ElviRa.Web.Services;
 using ElviRa.Web.Tools;
 using ElviRa.Web.Util;
-using ElviRa.Web.Util.Extensions;
 
 namespace ElviRa.Web {
 	/// <summary>

@@ -7,11 +7,8 @@ using ElviRa.Utility.Extensions;
 using ElviRa.ServiceLocator;
 using ElviRa.Web.Controls;
 using ElviRa.Web.ControlManager;
-using ElviRa.Web.ControlManager.RenderRules;
 using ElviRa.Web.Models;
-using ElviRa.Web.Profile;
 using ElviRa.Web.Util;
-using ElviRa.Web.Util.Extensions;
 
 namespace ElviRa.Web
 {

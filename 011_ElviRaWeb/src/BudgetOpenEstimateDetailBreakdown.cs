@@ -1,13 +1,8 @@
 using System;
-using ElviRa.DataCollection;
-using ElviRa.DataCollection.AssetDataServices;
-using ElviRa.Domain.Entities;
 using ElviRa.Domain.Enumerations;
 using ElviRa.Profile;
-using ElviRa.Server;
 using ElviRa.Web.ControlManager;
 using ElviRa.Web.DataServices;
-using ElviRa.Web.DataServices.Rollup;
 using ElviRa.Web.Models;
 using ElviRa.Web.Util;
 using CategoryService = ElviRa.Web.DataServices.CategoryService;

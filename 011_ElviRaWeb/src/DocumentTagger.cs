@@ -1,5 +1,4 @@
 using System.Web.UI.HtmlControls;
-using ElviRa.Web.Configuration;
 using ElviRa.Web.Infrastructure;
 using ElviRa.Licensing;
 using ElviRa.ServiceLocator;

@@ -1,7 +1,6 @@
 using ElviRa.ServiceLocator;
 using ElviRa.Web.Controls;
 using ElviRa.Web.Gadgets;
-using ElviRa.Web.MetaModel;
 using ElviRa.Profile;
 using ElviRa.Web.Util;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ElviRa.Bus;
 
 namespace ElviRa.Web {
 	public class FilterActionCollection : List<FilterAction> {

@@ -40,7 +40,6 @@ using ElviRa.Web.IceNine.Shim;
 using ElviRa.Web.Config;
 using ElviRa.Web.Config.Profile;
 using ElviRa.Web.ControlManager;
-using ElviRa.Web.ControlManager.Builder;
 using ElviRa.Web.Eventing;
 using ElviRa.Web.EventTracing;
 using ElviRa.Web.Filters;

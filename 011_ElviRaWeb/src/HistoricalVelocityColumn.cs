@@ -3,7 +3,6 @@ using ElviRa.ServiceLocator;
 using ElviRa.Web.Controls;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.Helpers;
-using ElviRa.Web.Templating;
 
 namespace ElviRa.Web
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ElviRa.DataCollection;
 
 namespace ElviRa.Web
 {

@@ -1,8 +1,6 @@
-using ElviRa.Web.Menu;
 using ElviRa.Profile;
 using ElviRa.Web.Controls;
 using ElviRa.ServiceLocator;
-using ElviRa.Integration.IProvider.Api;
 
 namespace ElviRa.Web {
     public class PopupLinkColumn : CustomColumnTerm {

@@ -5,7 +5,6 @@ using ElviRa.Profile;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Controls;
 using ElviRa.ServiceLocator;
-using ElviRa.Integration.IProvider.Api;
 
 namespace ElviRa.Web {
     /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ElviRa.Profile;
-using ElviRa.Web.Base.MVP;
 using ElviRa.Web.Controls;
 using ElviRa.Web.DomValidators;
 using ElviRa.Web.Models;

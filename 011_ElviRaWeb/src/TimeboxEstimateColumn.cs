@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using ElviRa.Web.Controls;
-using ElviRa.Web.Data;
 
 namespace ElviRa.Web {
 	/// <summary>

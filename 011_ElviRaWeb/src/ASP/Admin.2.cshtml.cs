@@ -19,37 +19,31 @@ namespace ASP
     #line hidden
     
     #line 3 "..\..\Views\DeliveryStream\Admin.cshtml"
-    using ElviRa.Core.Configuration;
     
     #line default
     #line hidden
     
     #line 4 "..\..\Views\DeliveryStream\Admin.cshtml"
-    using ElviRa.DataProviderLayer;
     
     #line default
     #line hidden
     
     #line 5 "..\..\Views\DeliveryStream\Admin.cshtml"
-    using ElviRa.DataProviderLayer.AccessTokenProviders;
     
     #line default
     #line hidden
     
     #line 6 "..\..\Views\DeliveryStream\Admin.cshtml"
-    using ElviRa.DataProviderLayer.Helpers;
     
     #line default
     #line hidden
     
     #line 7 "..\..\Views\DeliveryStream\Admin.cshtml"
-    using ElviRa.DataProviderLayer.Interfaces;
     
     #line default
     #line hidden
     
     #line 8 "..\..\Views\DeliveryStream\Admin.cshtml"
-    using ElviRa.Hosting;
     
     #line default
     #line hidden
@@ -61,19 +55,16 @@ namespace ASP
     #line hidden
     
     #line 10 "..\..\Views\DeliveryStream\Admin.cshtml"
-    using ElviRa.ServiceHost.Core;
     
     #line default
     #line hidden
     
     #line 11 "..\..\Views\DeliveryStream\Admin.cshtml"
-    using ElviRa.ServiceHost.DataProviderLayer.Factories;
     
     #line default
     #line hidden
     
     #line 12 "..\..\Views\DeliveryStream\Admin.cshtml"
-    using ElviRa.SimpleJSON;
     
     #line default
     #line hidden

@@ -21,37 +21,31 @@ namespace ASP
     #line hidden
     
     #line 3 "..\..\Views\DeliveryInsights\Admin.cshtml"
-    using ElviRa.Core.Configuration;
     
     #line default
     #line hidden
     
     #line 4 "..\..\Views\DeliveryInsights\Admin.cshtml"
-    using ElviRa.DataProviderLayer;
     
     #line default
     #line hidden
     
     #line 5 "..\..\Views\DeliveryInsights\Admin.cshtml"
-    using ElviRa.DataProviderLayer.AccessTokenProviders;
     
     #line default
     #line hidden
     
     #line 6 "..\..\Views\DeliveryInsights\Admin.cshtml"
-    using ElviRa.DataProviderLayer.Helpers;
     
     #line default
     #line hidden
     
     #line 7 "..\..\Views\DeliveryInsights\Admin.cshtml"
-    using ElviRa.DataProviderLayer.Interfaces;
     
     #line default
     #line hidden
     
     #line 8 "..\..\Views\DeliveryInsights\Admin.cshtml"
-    using ElviRa.Hosting;
     
     #line default
     #line hidden
@@ -63,25 +57,21 @@ namespace ASP
     #line hidden
     
     #line 10 "..\..\Views\DeliveryInsights\Admin.cshtml"
-    using ElviRa.ServiceHost.Core;
     
     #line default
     #line hidden
     
     #line 12 "..\..\Views\DeliveryInsights\Admin.cshtml"
-    using ElviRa.ServiceHost.ConfigurationTool.Services;
     
     #line default
     #line hidden
     
     #line 13 "..\..\Views\DeliveryInsights\Admin.cshtml"
-    using ElviRa.ServiceHost.DataProviderLayer.Factories;
     
     #line default
     #line hidden
     
     #line 14 "..\..\Views\DeliveryInsights\Admin.cshtml"
-    using ElviRa.SimpleJSON;
     
     #line default
     #line hidden

@@ -15,7 +15,6 @@ namespace ASP {
     using ElviRa.Web.Controllers;
     using ElviRa.Web.Controls;
     using ElviRa.Web.Util;
-    using ElviRa.Web.Util.Bundling;
     using ElviRa.Web.Visibility;
 
 

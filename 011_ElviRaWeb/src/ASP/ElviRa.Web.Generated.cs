@@ -36,7 +36,6 @@ namespace ASP {
     
     #line default
     #line hidden
-    using ElviRa.Server;
     
     #line 5 ".\Views\_ViewStart.cshtml"
     
@@ -705,7 +704,6 @@ namespace ASP {
     
     #line default
     #line hidden
-    using ElviRa.Server;
     
     #line 5 ".\Views\_ViewStart.cshtml"
     
@@ -967,7 +965,6 @@ namespace ASP {
     
     #line default
     #line hidden
-    using ElviRa.Server;
     
     #line 5 ".\Views\_ViewStart.cshtml"
     

@@ -17,7 +17,6 @@ namespace ASP
     using System.Web.WebPages;
     using ElviRa.Web;
     using ElviRa.Web.Controllers;
-    using ElviRa.Web.Utilities;
     using ElviRa.Web.Views;
     using ElviRa.Web.Models;
     

@@ -21,8 +21,6 @@ namespace ASP {
     using ElviRa.Web.Extensions;
     using ElviRa.Web.Helpers;
     using ElviRa.Web.Models;
-    using ElviRa.Web.Models.Accessibility.Validation;
-    using ElviRa.Web.UI;
     
     
     #line 10 "C:\PlatformManager\Calvovik-main\Main_\_PlatformFiles\ElviRa.Web\Views\Field\_fieldrowitem.cshtml"

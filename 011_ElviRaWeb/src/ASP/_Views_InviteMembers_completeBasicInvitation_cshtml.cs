@@ -48,7 +48,6 @@ using System.Web.Mvc.Html;
     #line hidden
     
     #line 5 "..\..\Views\InviteMembers\completeBasicInvitation.cshtml"
-    using ElviRa.ServiceHost.Localization;
     
     #line default
     #line hidden

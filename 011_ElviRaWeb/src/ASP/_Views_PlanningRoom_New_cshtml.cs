@@ -84,7 +84,6 @@ namespace ASP {
     #line hidden
     
     #line 15 "..\..\Views\PlanningRoom\New.cshtml"
-    using ElviRa.Web.Localization;
     
     #line default
     #line hidden
@@ -95,7 +94,6 @@ namespace ASP {
     
     #line default
     #line hidden
-    using ElviRa.Web.Models.Tag;
     
     #line 18 "..\..\Views\PlanningRoom\New.cshtml"
     using ElviRa.Web.Models.Team;

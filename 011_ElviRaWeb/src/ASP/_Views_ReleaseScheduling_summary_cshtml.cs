@@ -10,7 +10,6 @@ namespace ASP
     using System.Web.Mvc.Html;
     using System.Web.Routing;
     using System.Web.Security;
-        using ElviRa.DomainModel;
     using ElviRa.Web;
     using ElviRa.Web.Helpers;
     using ElviRa.Web.Models.ReleaseScheduling;

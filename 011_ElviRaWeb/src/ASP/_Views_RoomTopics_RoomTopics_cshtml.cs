@@ -13,24 +13,14 @@ namespace ASP
     using System.Web.UI;
     using System.Web.WebPages;
     using ElviRa;
-    using ElviRa.ExternalLink;
-    using ElviRa.SelectionLibrary;
     using ElviRa.Security;
-    using ElviRa.ServiceHost;
-    using ElviRa.ServiceHost.ConfigurationTool;
     using ElviRa.ServiceLocator;
     using ElviRa.Web;
     using ElviRa.Web.Controllers;
     using ElviRa.Web.Extensions;
     using ElviRa.Web.Models;
-    using ElviRa.Web.Models.About;
     using ElviRa.Web.Models.CommunityOfPractice;
     using ElviRa.Web.Models.Conversations;
-    using ElviRa.Web.Models.Grid;
-    using ElviRa.Web.Models.Home;
-    using ElviRa.Web.Models.NewAsset;
-    using ElviRa.Web.Models.PortfolioHealth;
-    using ElviRa.Web.UI.WebControls;
     using ElviRa.Web.Util;
     using ElviRa.Web.Views;
 

@@ -31,7 +31,6 @@ namespace ASP
     #line hidden
     
     #line 4 "..\..\Views\Shared\_Search.cshtml"
-    using ElviRa.Web.Views.Shared;
     
     #line default
     #line hidden

@@ -3,7 +3,6 @@ namespace ASP
     using System;
     
     #line 1 "..\..\Views\Shared\_email.cshtml"
-    using ElviRa.Web.Extensions.Media;
     
     #line default
     #line hidden

@@ -1,19 +1,16 @@
 namespace ASP
 {
     #line 3 "..\..\Views\Shared\_epic-board-groupby.cshtml"
-    using ElviRa.Web.Controllers.Planning;
     
     #line default
     #line hidden
     
     #line 4 "..\..\Views\Shared\_epic-board-groupby.cshtml"
-    using ElviRa.Web.Models.Planning;
     
     #line default
     #line hidden
     
     #line 1 "..\..\Views\Shared\_epic-board-groupby.cshtml"
-    using ElviRa.Web.Extensions.Media;
     
     #line default
     #line hidden

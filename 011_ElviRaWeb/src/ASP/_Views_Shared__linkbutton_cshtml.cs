@@ -3,13 +3,11 @@
 namespace ASP
 {
     #line 2 "..\..\Views\Shared\_linkbutton.cshtml"
-    using ElviRa.Web.SDK.AspNetMvc.Html;
     
     #line default
     #line hidden
     
     #line 9 "..\..\Views\Shared\_linkbutton.cshtml"
-    using ElviRa.Web.SDK.AspNetMvc.Html;
     
     #line default
     #line hidden
@@ -24,8 +22,6 @@ namespace ASP
     using System.Web.Security;
     using System.Web.UI;
     using System.Web.WebPages;
-    using ElviRa.SDK.APIClient;
-    using ElviRa.SDK.APIClient.Billing;
     using ElviRa.Web;
     using ElviRa.Web.Services;
     
@@ -34,16 +30,13 @@ namespace ASP
     
     #line default
     #line hidden
-    using ElviRa.Web.OtherTools;
     
     #line 8 "..\..\Views\Shared\_linkbutton.cshtml"
-    using ElviRa.Web.OtherTools;
     
     #line default
     #line hidden
     
     #line 7 "..\..\Views\Shared\_linkbutton.cshtml"
-    using ElviRa.Web.SDK.AspNetMvc.Html;
     
     #line default
     #line hidden

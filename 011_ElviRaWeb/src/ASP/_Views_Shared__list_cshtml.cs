@@ -18,18 +18,14 @@ namespace ASP
     using System.Web.Security;
     using System.Web.UI;
     using System.Web.WebPages;
-    using ElviRa.SDK.APIClient;
-    using ElviRa.SDK.APIClient.Billing;
     using ElviRa.Web;
     using ElviRa.Web.Services;
     
     #line 2 "..\..\Views\Shared\_list.cshtml"
-    using ElviRa.Web.OtherTools;
     
     #line default
     #line hidden
     using ElviRa.Web.Models;
-    using ElviRa.Web.Models.Utilities;
     
     #line 10 "..\..\Views\Shared\_list.cshtml"
     using ElviRa.Web.Views;

@@ -37,7 +37,6 @@ namespace ASP
     #line hidden
     
     #line 4 "..\..\Views\Shared\_roomLink.cshtml"
-    using ElviRa.Web.Views.Shared;
     
     #line default
     #line hidden

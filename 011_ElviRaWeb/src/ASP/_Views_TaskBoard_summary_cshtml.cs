@@ -17,7 +17,6 @@ namespace ASP
     using ElviRa.Web.Gadgets;
     using ElviRa.Web.Models;
     using ElviRa.Web.Models.Details;
-    using ElviRa.Web.Models.Grids;
     using ElviRa.Web.Gadgets.StoryBoard;
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorGenerator", "2.0.0.0")]

@@ -17,7 +17,6 @@ namespace ASP
     using ElviRa.Web;
     using ElviRa.Web.Models;
     using ElviRa.Web.Models.Details;
-    using ElviRa.Web.Models.Grids;
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorGenerator", "2.0.0.0")]
     [System.Web.WebPages.PageVirtualPathAttribute("~/Views/Task/assetInfo.cshtml")]

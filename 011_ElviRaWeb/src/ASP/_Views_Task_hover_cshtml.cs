@@ -16,7 +16,6 @@ namespace ASP
     using ElviRa.Web;
     using ElviRa.Web.Models;
     using ElviRa.Web.Models.Details;
-    using ElviRa.Web.Models.Grids;
     using ElviRa.Web.Models.Hovers;
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorGenerator", "2.0.0.0")]

@@ -16,7 +16,6 @@ namespace ASP
     using System.Web.WebPages;
     using StructureMap;
     using StructureMap.Pipeline;
-    using ElviRa.Contract.Schema;
     using ElviRa.Model;
     using static ElviRa.Services;
     using ElviRa.Web;

@@ -21,7 +21,6 @@ namespace ASP
     #line hidden
     
     #line 6 "..\..\Views\Shared\_summarynonrichcustomfields.cshtml"
-    using ElviRa.Web.Templating;
     
     #line default
     #line hidden
@@ -51,7 +50,6 @@ namespace ASP
     #line hidden
     
     #line 7 "..\..\Views\Shared\_summarynonrichcustomfields.cshtml"
-    using ElviRa.Web.TextResources;
     
     #line default
     #line hidden

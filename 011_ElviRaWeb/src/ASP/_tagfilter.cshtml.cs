@@ -14,7 +14,6 @@ namespace ASP
 
     
     #line 1 "..\..\Views\Shared\_tagfilter.cshtml"
-using ElviRa.Web.TextResources;
 
 #line default
 #line hidden

@@ -14,12 +14,7 @@ namespace ASP
     using System.Web.UI;
     using System.Web.WebPages;
     using Newtonsoft.Json;
-    using ElviRa.Planning;
-    using ElviRa.SDK.ObjectModel;
     using ElviRa.Web;
-    using ElviRa.Web.Models.Menus;
-    using ElviRa.Web.MvcControls;
-    using ElviRa.Web.TabConfig;
     using ElviRa.Web.Views;
     
     #line 1 "..\..\Views\Shared\_task-and-test-board-configuration.cshtml"

@@ -20,39 +20,14 @@ namespace ASP
     
     #line default
     #line hidden
-    using ElviRa.ServiceHost.ConnectorServices;
-    using ElviRa.ServiceHost.ConnectorServices.Jsonifiers.Metadata;
-    using ElviRa.ServiceHost.Core.Configuration;
-    using ElviRa.ServiceHost.Eventing;
     using ElviRa.Web;
-    using ElviRa.Web.Areas.Navigation.Controllers;
-    using ElviRa.Web.Areas.Navigation.Models;
-    using ElviRa.Web.Areas.Rank.Controllers;
     using ElviRa.Web.Controllers;
-    using ElviRa.Web.Controllers.Asset;
-    using ElviRa.Web.Controllers.Error;
     using ElviRa.Web.DomainServices;
     using ElviRa.Web.Filters;
-    using ElviRa.Web.I18n;
     using ElviRa.Web.Models;
-    using ElviRa.Web.Plugins;
-    using ElviRa.Web.Properties;
-    using ElviRa.Web.Routing.Map;
-    using ElviRa.Web.Routing.Navigation;
     using static ElviRa.Web.Security;
     using ElviRa.Web.Services;
-    using ElviRa.Web.Services.ActionPanel;
-    using ElviRa.Web.Services.DiagnosticsEmail;
-    using ElviRa.Web.Services.PasswordReset;
-    using ElviRa.Web.Services.Sorting;
-    using ElviRa.Web.Services.Upgrade;
     using ElviRa.Web.Settings;
-    using ElviRa.Web.Tracing;
-    using ElviRa.Web.Validation;
-    using ElviRa.Web.Versioning;
-    using ElviRa.Web.Views.ReportingEditor.Structure;
-    using ElviRa.Web.Views.Settings.Attributes;
-    using ElviRa.Web.Views.Settings.Workitemtypes;
     using ElviRa.Web.Util;
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorGenerator", "2.0.0.0")]

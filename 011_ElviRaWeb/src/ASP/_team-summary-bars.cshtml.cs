@@ -15,7 +15,6 @@ namespace ASP {
     using DomainServices = ElviRa.Web.DomainServices;
     using Attachment = ElviRa.Web.Attachment;
     using attachment = ElviRa.Web.attachment;
-    using ElviRa.Web.i18n;
     using ElviRa.Web.Util;
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorGenerator", "2.0.0.0")]

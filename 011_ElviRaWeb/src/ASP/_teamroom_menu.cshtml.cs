@@ -14,17 +14,11 @@ namespace ASP
     using System.Web.UI;
     using System.Web.WebPages;
     using Newtonsoft.Json;
-    using ElviRa.Planning;
-    using ElviRa.SDK.ObjectModel;
     using ElviRa.Utility.Extensions;
     using ElviRa.Web.Controllers;
     using ElviRa.Web.Models;
-    using ElviRa.Web.Models.Menus;
     using ElviRa.Web.Models.Room;
-    using ElviRa.Web.MvcControls;
-    using ElviRa.Web.TabConfig;
     using ElviRa.Web.Views;
-    using ElviRa.Web.Wrappers;
     
     #line 5 "..\..\Views\Shared\_teamroom_menu.cshtml"
     using ElviRa.Web;

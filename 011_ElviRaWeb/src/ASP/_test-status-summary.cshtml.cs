@@ -14,13 +14,8 @@ namespace ASP
     using System.Web.UI;
     using System.Web.WebPages;
     using Newtonsoft.Json;
-    using ElviRa.Planning;
-    using ElviRa.SDK.ObjectModel;
     using ElviRa.Utility.Extensions;
     using ElviRa.Web;
-    using ElviRa.Web.Models.Menus;
-    using ElviRa.Web.MvcControls;
-    using ElviRa.Web.TabConfig;
     using ElviRa.Web.Views;
     
     #line 5 "..\..\Views\Shared\_test-status-summary.cshtml"

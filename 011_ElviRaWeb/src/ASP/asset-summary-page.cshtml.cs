@@ -17,9 +17,7 @@ using ElviRa.Web;
 
 namespace ASP
 {
-    using ElviRa.Web.Code;
     using ElviRa.Web.Controls;
-    using ElviRa.Web.Resources;
     using System;
     using System.Diagnostics.CodeAnalysis;
     using System.Security.Cryptography;
@@ -31,21 +29,10 @@ namespace ASP
     using ElviRa.Localization;
     using ElviRa.Web;
     using static ElviRa.Web.Constants;
-    using ElviRa.Web.Controls.Help;
-    using ElviRa.Web.Legacy.Common.Code;
     using ElviRa.Web.Models;
     using ElviRa.Web.Models.Details;
-    using ElviRa.Web.Models.Grids.EpicGrid;
-    using ElviRa.Web.Models.Grids.FeatureGroupGrid;
-    using ElviRa.Web.Models.Grids.IdeasGrid;
-    using ElviRa.Web.Models.Settings;
-    using ElviRa.Web.Processors;
-    using ElviRa.Web.Procs;
     using ElviRa.Web.Util;
-    using ElviRa.Web.Util.Extensions;
-    using ElviRa.Web.ViewServices;
     using ElviRa.Web.Views;
-    using ElviRa.Models.ValueObjects;
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorGenerator", "2.0.0.0")]
     [System.Web.WebPages.PageVirtualPathAttribute("~/Views/Shared/asset-summary-page.cshtml")]

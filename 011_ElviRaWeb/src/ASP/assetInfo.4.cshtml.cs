@@ -14,7 +14,6 @@ namespace ASP {
     using Models = ElviRa.Web.Models;
     using Attachment=ElviRa.Web.Attachment;
     using attachment=ElviRa.Web.attachment;
-    using ElviRa.Web.i18n;
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorGenerator", "2.0.0.0")]
     [System.Web.WebPages.PageVirtualPathAttribute("~/Views/Iteration/assetInfo.cshtml")]

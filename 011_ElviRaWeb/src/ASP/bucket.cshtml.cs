@@ -27,7 +27,6 @@ namespace ASP {
     #line hidden
     
     #line 5 "..\..\Views\IterationScheduling\bucket.cshtml"
-    using ElviRa.ServiceHost.Eventing;
     
     #line default
     #line hidden
@@ -40,13 +39,11 @@ namespace ASP {
     #line hidden
     
     #line 7 "..\..\Views\IterationScheduling\bucket.cshtml"
-    using ElviRa.Web.Models.Gadgets.IterationMetrics;
     
     #line default
     #line hidden
     
     #line 8 "..\..\Views\IterationScheduling\bucket.cshtml"
-    using ElviRa.Web.Models.Gadgets.BurndownChart;
     
     #line default
     #line hidden

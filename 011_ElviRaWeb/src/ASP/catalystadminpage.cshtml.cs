@@ -20,7 +20,6 @@ namespace ASP {
     #line hidden
     
     #line 3 "..\..\Views\IterationScheduling\catalystadminpage.cshtml"
-    using ElviRa.ServiceHost.Eventing;
     
     #line default
     #line hidden
@@ -32,13 +31,11 @@ namespace ASP {
     #line hidden
     
     #line 5 "..\..\Views\IterationScheduling\catalystadminpage.cshtml"
-    using ElviRa.Web.Models.Gadgets.IterationMetrics;
     
     #line default
     #line hidden
     
     #line 6 "..\..\Views\IterationScheduling\catalystadminpage.cshtml"
-    using ElviRa.Web.Models.Gadgets.BurndownChart;
     
     #line default
     #line hidden

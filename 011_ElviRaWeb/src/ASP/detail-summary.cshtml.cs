@@ -33,13 +33,11 @@ namespace ASP {
     #line hidden
     
     #line 3 "..\..\Views\Shared\detail-summary.cshtml"
-    using ElviRa.Web.Models.Documents;
     
     #line default
     #line hidden
     
     #line 4 "..\..\Views\Shared\detail-summary.cshtml"
-    using ElviRa.Web.Models.Users;
     
     #line default
     #line hidden

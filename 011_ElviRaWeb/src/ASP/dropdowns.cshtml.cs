@@ -16,7 +16,6 @@ namespace ASP {
     using ElviRa.Web.Controllers;
     using ElviRa.Web.Controls;
     using ElviRa.Web.Util;
-    using ElviRa.Web.Util.Bundling;
     using ElviRa.Web.Visibility;
 
 

@@ -23,7 +23,6 @@ namespace ASP {
     #line hidden
     
     #line 5 "..\..\Views\IterationScheduling\empty-team-summary.cshtml"
-    using ElviRa.ServiceHost.Eventing;
     
     #line default
     #line hidden
@@ -35,13 +34,11 @@ namespace ASP {
     #line hidden
     
     #line 7 "..\..\Views\IterationScheduling\empty-team-summary.cshtml"
-    using ElviRa.Web.Models.Gadgets.IterationMetrics;
     
     #line default
     #line hidden
     
     #line 8 "..\..\Views\IterationScheduling\empty-team-summary.cshtml"
-    using ElviRa.Web.Models.Gadgets.BurndownChart;
     
     #line default
     #line hidden

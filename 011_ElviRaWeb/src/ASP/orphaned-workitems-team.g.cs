@@ -56,8 +56,6 @@ namespace ASP
     
     #line default
     #line hidden
-    using ElviRa.Web.App_LocalResources;
-    using ElviRa.Web.Profile;
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorGenerator", "2.0.0.0")]
     [System.Web.WebPages.PageVirtualPathAttribute("~/Views/ReleaseScheduling/orphaned-workitems-team.cshtml")]

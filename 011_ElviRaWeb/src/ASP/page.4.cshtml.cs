@@ -15,12 +15,8 @@ namespace ASP
     using HtmlAgilityPack;
     using MvcContrib;
     using ElviRa;
-    using ElviRa.DTO;
-    using ElviRa.Form;
-    using ElviRa.HTMLConstants;
     using ElviRa.Model;
     using ElviRa.Profile;
-    using ElviRa.RestAPI;
     using ElviRa.Security;
     using System.Diagnostics.CodeAnalysis;
     using RazorGenerator.Mvc;

@@ -10,15 +10,9 @@ namespace ASP
     using System.Web.Security;
     using System.Web.UI;
     using System.Web.WebPages;
-    using ElviRa.Contract.Authentication;
-    using ElviRa.Domain.Entities;
-    using ElviRa.SDK.LocalizationTools;
     using ElviRa.Web;
-    using ElviRa.Web.FileIconUtility;
     using ElviRa.Web.Models;
     using ElviRa.Web.Models.Visibility;
-    using ElviRa.Web.TagHelpers;
-    using ElviRa.Web.Utility;
     using ElviRa.Web.Views;
     
     #line 3 "..\..\Views\Field\requiredFieldConfiguration.cshtml"

@@ -19,7 +19,6 @@ namespace ASP
     using Microsoft.CSharp.RuntimeBinder;
     
     #line 1 "..\..\Views\Shared\story-board-column-by.cshtml"
-    using ElviRa.ServiceHost.Core.Requests;
     
     #line default
     #line hidden
@@ -27,13 +26,8 @@ namespace ASP
     using ElviRa.Utility.Extensions;
     using ElviRa.Web;
     using ElviRa.Web.Gadgets.StoryBoard;
-    using ElviRa.Web.Project;
-    using ElviRa.Web.Scope;
-    using ElviRa.Web.Search;
-    using ElviRa.Web.Workitem;
     
     #line 2 "..\..\Views\Shared\story-board-column-by.cshtml"
-    using ElviRa.SDK.ObjectModel;
     
     #line default
     #line hidden
@@ -44,8 +38,6 @@ namespace ASP
     #line default
     #line hidden
     using ElviRa.Web.Gadgets.StoryBoard;
-    using ElviRa.Web.Navigation;
-    using ElviRa.Web.Project;
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorGenerator", "2.0.0.0")]
     [System.Web.WebPages.PageVirtualPathAttribute("~/Views/Shared/story-board-column-by.cshtml")]

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Specialized;
 using System.IO;
 using System.Web;
-using ElviRa.Exceptions;
 using ElviRa.Utility;
 using ElviRa.Web.Util;
 

@@ -5,7 +5,6 @@ using System.IO;
 using System.Web;
 using ElviRa.Utility;
 using ElviRa.Utility.Extensions;
-using ElviRa.Web.Internationalization;
 using ElviRa.Web.Util;
 
 namespace ElviRa.Web.Api {

@@ -2,7 +2,6 @@ using System.Net;
 using System.Text;
 using System.Web;
 using ElviRa.Domain.Ideas;
-using ElviRa.Exceptions;
 using ElviRa.ServiceLocator;
 using ElviRa.Web.Util;
 

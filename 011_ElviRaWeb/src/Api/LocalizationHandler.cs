@@ -1,4 +1,3 @@
-using ElviRa.Exceptions;
 using ElviRa.Web.Util;
 
 namespace ElviRa.Web.Api {

@@ -5,7 +5,6 @@ using ElviRa.AssetRepository.Bulk;
 using ElviRa.AssetRepository.Helpers;
 using ElviRa.Meta;
 using ElviRa.StructuredQuery;
-using ElviRa.Web.Api.Responses;
 using ElviRa.Web.Config;
 
 namespace ElviRa.Web.Api

@@ -3,7 +3,6 @@ using System.IO;
 using System.Net;
 using System.Web;
 using log4net;
-using ElviRa.Exceptions;
 using ElviRa.ServiceLocator;
 using ElviRa.StructuredQuery;
 using ElviRa.Utility;

@@ -6,7 +6,6 @@ using ElviRa.Utility.Extensions;
 using ElviRa.Utility.Threadsafe;
 using ElviRa.Web.Config.Profile;
 using ElviRa.Web.DomainServices;
-using ElviRa.Web.Localization;
 using ElviRa.Web.Util;
 using ElviRa.Web.Settings;
 using ElviRa.Integrations.CommitStreamNew;

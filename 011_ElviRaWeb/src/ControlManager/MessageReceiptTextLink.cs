@@ -3,8 +3,6 @@ using System.Web;
 using ElviRa.Profile;
 using ElviRa.Web.Models;
 using ElviRa.Web.UIMeta;
-using ElviRa.Web.UIMeta.Actions;
-using ElviRa.Web.UIMeta.ActionTypes.Actions.Floating;
 using ElviRa.Web.Util;
 using ElviRa.Web.Controls;
 using ElviRa.Web.Gadgets;

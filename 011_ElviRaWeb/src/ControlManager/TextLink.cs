@@ -3,8 +3,6 @@ using ElviRa.Web.ControlManager.Controls;
 using ElviRa.Web.Controls;
 using ElviRa.Web.Models;
 using ElviRa.Web.UIMeta;
-using ElviRa.Web.UIMeta.Actions;
-using ElviRa.Web.UIMeta.ActionTypes.Actions.Floating;
 using ElviRa.Web.Util;
 using ElviRa.Web.Gadgets;
 

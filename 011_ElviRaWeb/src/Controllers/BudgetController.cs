@@ -17,7 +17,6 @@ namespace ElviRa.Web.Controllers
     using ElviRa.ServiceLocator;
     using Models.Budget;
     using ElviRa.Web.ModelBuilders;
-    using ElviRa.Web.Models.Provisioning;
     using ElviRa.Web.Util;
     
     public class BudgetController : IceNineController

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Web.Mvc;
 using ElviRa.Integrations.CommitStream;
 using ElviRa.Model;
-using ElviRa.Web.ActionFilters;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.Framework;
 using ElviRa.Web.Helpers;

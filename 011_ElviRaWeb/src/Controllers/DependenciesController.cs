@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Web.Mvc;
 using ElviRa.Meta;
 using ElviRa.Web.Config;
-using ElviRa.Web.Controllers.RouteTree;
 using ElviRa.Web.Framework;
 using ElviRa.Web.Models;
 

@@ -2,7 +2,6 @@ using System.Web.Mvc;
 using ElviRa.Web.Framework;
 using ElviRa.Web.Models;
 using ElviRa.Web.Models.ActionMenus;
-using ElviRa.Web.Models.Navigation;
 
 namespace ElviRa.Web.Controllers
 {

@@ -4,7 +4,6 @@ using ElviRa.Web.Config;
 using ElviRa.Web.Framework;
 using ElviRa.Web.Helpers;
 using ElviRa.Web.Models;
-using ElviRa.Web.Models.Url;
 using ElviRa.Web.Util;
 using ElviRa.Web.Models.UI;
 using ElviRa.Web.Models.UtilityBar;

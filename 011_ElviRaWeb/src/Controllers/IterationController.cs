@@ -3,8 +3,6 @@ using System.Web;
 using System.Web.Mvc;
 using ElviRa.Retrieval;
 using ElviRa.Utility.Extensions;
-using ElviRa.Web.Binders;
-using ElviRa.Web.Binders.AssetList;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.Framework;
 using ElviRa.Web.Models;

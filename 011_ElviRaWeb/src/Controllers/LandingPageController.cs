@@ -1,8 +1,6 @@
 using System;
 using System.Web.Mvc;
-using ElviRa.Domain.Extensions;
 using ElviRa.Utility.Extensions;
-using ElviRa.Utility.Extensions.Collections;
 using ElviRa.Web.Config;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.DomainServices.LandingPage;
@@ -12,7 +10,6 @@ using ElviRa.Web.Helpers;
 using ElviRa.Web.Models;
 using ElviRa.Web.Models.Framework;
 using ElviRa.Web.Models.LandingPage;
-using ElviRa.Web.Personalization;
 using ElviRa.Web.Util;
 using ElviRa.Web.Util.Localization;
 

@@ -1,5 +1,4 @@
 using ElviRa.EntityStorage;
-using ElviRa.UIModel.MetaSource;
 using ElviRa.Web.Injection;
 using ElviRa.Web.MetaControllers;
 using ElviRa.Web.UIMeta;

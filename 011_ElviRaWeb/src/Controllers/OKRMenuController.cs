@@ -4,10 +4,8 @@ using Newtonsoft.Json;
 using ElviRa.Model;
 using ElviRa.Web.Config;
 using ElviRa.Web.DomainServices;
-using ElviRa.Web.DomainServices.Leaderboards;
 using ElviRa.Web.Framework;
 using ElviRa.Web.Models;
-using ElviRa.Web.Models.Leaderboard;
 using ElviRa.Web.Persistence;
 using ElviRa.Web.Util;
 

@@ -8,7 +8,6 @@ using ElviRa.Web.Controllers.FilterAttributes;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.Framework;
 using ElviRa.Web.Helpers;
-using ElviRa.Web.Localization;
 using ElviRa.Web.MetaControllers;
 using ElviRa.Web.Models;
 using ElviRa.Web.Models.Conversations;

@@ -4,8 +4,6 @@ using System.Net;
 using System.Web.Mvc;
 using ElviRa.Retrieval;
 using ElviRa.Utility.Extensions;
-using ElviRa.Web.Binders;
-using ElviRa.Web.Binders.AssetList;
 using ElviRa.Web.Config;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.Framework;

@@ -1,7 +1,6 @@
 using System.Web.Mvc;
 using ElviRa.Meta;
 using ElviRa.ServiceLocator;
-using ElviRa.Web.ActionFilters;
 using ElviRa.Web.Config;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.Framework;

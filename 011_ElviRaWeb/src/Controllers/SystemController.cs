@@ -11,7 +11,6 @@ using ElviRa.Models;
 using ElviRa.Retrieval;
 using ElviRa.ServiceLocator;
 using static ElviRa.Services;
-using ElviRa.SqlServices;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.ConfigFilters;
 using ElviRa.Web.Framework;

@@ -29,7 +29,6 @@ using Newtonsoft.Json;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Rooms2Config;
 using ElviRa.Integrations.CommitStreamNew;
-using ElviRa.Web.Mapping;
 
 namespace ElviRa.Web.Controllers {
     [RequiresLicensedAssetType("TeamRoom")]

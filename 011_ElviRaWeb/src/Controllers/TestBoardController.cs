@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Web.Mvc;
-using ElviRa.Contracts;
 using ElviRa.Data;
 using ElviRa.Domain;
 using ElviRa.ServiceLocator;

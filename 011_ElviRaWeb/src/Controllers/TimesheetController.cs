@@ -5,7 +5,6 @@ using System.Web.Mvc;
 using ElviRa.Data;
 using ElviRa.Domain.Providers;
 using ElviRa.Web.Config;
-using ElviRa.Web.Controllers.ActionFilters;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.Framework;
 using ElviRa.Web.Helpers;
@@ -13,7 +12,6 @@ using ElviRa.Web.ModelBuilders;
 using ElviRa.Web.ModelBuilders.Timesheets;
 using ElviRa.Web.Models;
 using ElviRa.Web.Models.Timesheets;
-using ElviRa.Web.Providers;
 using ElviRa.Web.Util;
 using Validate = ElviRa.ServiceLocator.Validate;
 

@@ -1,6 +1,5 @@
 using ElviRa.DocumentStorage;
 using ElviRa.Web.Framework;
-using ElviRa.Web.Scripts;
 using ElviRa.Web.Config;
 
 namespace ElviRa.Web.Controllers

@@ -14,7 +14,6 @@ namespace ElviRa.Web.Controllers
     using ElviRa.ServiceLocator;
     using System.Web.Mvc;
     using ElviRa.Web.Config;
-    using ElviRa.Web.Framework.Security;
     using ElviRa.Web.Helpers;
 
     /// <summary>

@@ -12,7 +12,6 @@ using ElviRa.Model;
 using ElviRa.Profile;
 using ElviRa.ServiceLocator;
 using ElviRa.Utility.Extensions;
-using ElviRa.Web.DTO;
 using ElviRa.Web.DomainServices.FieldOrder;
 using ElviRa.Web.Extensions;
 using ElviRa.Web.Gadgets;

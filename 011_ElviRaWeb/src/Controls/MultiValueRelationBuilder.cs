@@ -2,11 +2,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using ElviRa.AgileAnalytics.Integration;
-using ElviRa.ObjectModel;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.ControlManager;
 using ElviRa.Web.Util;
-using ElviRa.Web.XPortings;
 using ElviRa.Web.Gadgets;
 namespace ElviRa.Web.Controls
 {

@@ -6,7 +6,6 @@ using System.Web;
 using System.Web.UI;
 using ElviRa.Retrieval;
 using ElviRa.ServiceLocator;
-using ElviRa.Utility.Types;
 
 namespace ElviRa.Web.Controls
 {

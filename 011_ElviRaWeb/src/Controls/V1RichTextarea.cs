@@ -1,7 +1,6 @@
 using System.Web.UI;
 using ElviRa.Meta;
 using ElviRa.Web.Helpers;
-using ElviRa.Web.UI;
 
 namespace ElviRa.Web.Controls
 {

@@ -1,4 +1,3 @@
-using ElviRa.Web.ControlRenderers;
 
 namespace ElviRa.Web.DomValidators
 {

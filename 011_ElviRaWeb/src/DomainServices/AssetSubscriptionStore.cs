@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ElviRa.Localization;
 using ElviRa.Web.Config;
-using ElviRa.Web.Extensions.EnumerableExtensions;
 using ElviRa.Web.Util;
 using ElviRa.Meta;
 

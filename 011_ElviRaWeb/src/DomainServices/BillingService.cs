@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using ElviRa.Licensing;
-using ElviRa.Licensing.Normal;
 using ElviRa.Security;
 using ElviRa.SystemConfig;
 using ElviRa.Utility.Extensions;

@@ -2,12 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using ElviRa.Meta;
 using ElviRa.Web.Gadgets;
-using ElviRa.Web.Mapping;
 using ElviRa.Web.Models;
 using ElviRa.Web.Models.Details;
 using ElviRa.Web.Models.Hovers;
 using ElviRa.Web.Persistence;
-using ElviRa.Web.Popups;
 using ElviRa.Web.Visibility;
 
 namespace ElviRa.Web.DomainServices

@@ -1,4 +1,3 @@
-using ElviRa.Web.Mapping;
 using ElviRa.Web.Models;
 using ElviRa.Web.Models.Details;
 using ElviRa.Web.Models.Hovers;

@@ -2,7 +2,6 @@ using ElviRa.Retrieval;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Models;
 using ElviRa.Web.Models.Conversations;
-using ElviRa.Web.Models.Messages;
 using ElviRa.Web.Persistence;
 
 namespace ElviRa.Web.DomainServices {

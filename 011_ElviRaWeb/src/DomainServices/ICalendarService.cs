@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ElviRa.Domain.Calendar;
 using ElviRa.Web.Models.Calendar;
 
 namespace ElviRa.Web.DomainServices {

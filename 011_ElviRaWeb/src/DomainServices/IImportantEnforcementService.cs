@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ElviRa.Domain.Query;
 using ElviRa.Web.Models.ImportantFields;
 
 namespace ElviRa.Web.DomainServices {

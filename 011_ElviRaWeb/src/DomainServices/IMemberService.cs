@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ElviRa.Domain;
-using ElviRa.Domain.Query;
 using ElviRa.Web.Models;
 using ElviRa.Web.Models.Conversations;
 using ElviRa.Web.Persistence;

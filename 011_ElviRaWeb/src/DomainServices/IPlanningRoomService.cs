@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
-using ElviRa.Domain.Query;
 using ElviRa.Web.Config;
-using ElviRa.Web.Config.ProjectRoles;
-using ElviRa.Web.Log;
 using ElviRa.Web.Models;
-using ElviRa.Web.Models.Caching;
 using ElviRa.Web.Panels;
 
 namespace ElviRa.Web.DomainServices {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using ElviRa.Retrieval;
-using ElviRa.Web.ProjectRoles;
 using ElviRa.Web.Visibility;
 
 namespace ElviRa.Web.DomainServices {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ElviRa.ControlManager;
 using ElviRa.EventStore.ActivityStreams;
 using ElviRa.ServiceLocator;
 using ElviRa.Web.ControlManager;

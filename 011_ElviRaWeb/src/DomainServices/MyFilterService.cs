@@ -4,7 +4,6 @@ using ElviRa.Meta;
 using ElviRa.Profile;
 using ElviRa.Retrieval;
 using ElviRa.ServiceLocator;
-using ElviRa.Settings;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Extensions;
 using ElviRa.Web.Filters;

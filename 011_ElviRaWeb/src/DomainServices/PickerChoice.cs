@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using ElviRa.Meta;
 using ElviRa.Retrieval;
-using ElviRa.Web.Autocompletion;
 using ElviRa.Web.Util;
 
 namespace ElviRa.Web.DomainServices {

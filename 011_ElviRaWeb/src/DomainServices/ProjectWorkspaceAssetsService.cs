@@ -1,14 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ElviRa.ApplicationServices.LegacyMainNavigationBar.Access;
-using ElviRa.QueryPredicates.Definition;
-using ElviRa.QueryPredicates.Sortings;
 using ElviRa.Retrieval;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Config;
 using ElviRa.Web.Controllers;
-using ElviRa.Web.EmbeddedResourceVirtualPathProvider;
 using ElviRa.Web.Helpers;
 using ElviRa.Web.MetaControllers;
 using ElviRa.Web.Models;

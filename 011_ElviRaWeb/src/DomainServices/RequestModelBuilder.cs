@@ -4,7 +4,6 @@ using ElviRa.Web.Controllers;
 using ElviRa.Web.Models;
 using ElviRa.Web.Models.Details;
 using ElviRa.Web.Models.Hovers;
-using ElviRa.Web.Presenters;
 using ElviRa.Web.Services;
 using ElviRa.Web.Util;
 using ElviRa.Web.Visibility;

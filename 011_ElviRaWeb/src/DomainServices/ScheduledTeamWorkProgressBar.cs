@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using ElviRa.Web.Widgets.TeamView;
 
 namespace ElviRa.Web.DomainServices {
 

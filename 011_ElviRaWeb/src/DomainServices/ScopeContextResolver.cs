@@ -1,6 +1,4 @@
 using ElviRa.Meta;
-using ElviRa.SDK.ObjectModel;
-using ElviRa.SDK.ObjectModel.Filters;
 using ElviRa.Web.Models;
 using ElviRa.Web.Config;
 

@@ -4,15 +4,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using ElviRa.Retrieval;
-using ElviRa.Trace;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Filters;
 using ElviRa.Web.Models;
 using static ElviRa.Web.Models.Project;
-using ElviRa.Web.Models.Teams;
-using ElviRa.Web.OkrModels;
-using ElviRa.Web.ProjectRoles;
-using ElviRa.Web.ProjectRoles.Models;
 using ElviRa.Web.Visibility;
 using ElviRa.Web.Services;
 

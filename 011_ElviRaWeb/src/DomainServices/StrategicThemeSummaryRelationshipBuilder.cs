@@ -1,6 +1,5 @@
 using ElviRa.Web.Models.Details;
 using ElviRa.Web.Persistence;
-using ElviRa.Web.UrlHandlers;
 using ElviRa.Web.Visibility;
 
 namespace ElviRa.Web.DomainServices {

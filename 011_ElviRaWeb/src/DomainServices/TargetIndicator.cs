@@ -1,5 +1,4 @@
 namespace ElviRa.Web.DomainServices {
-    using ElviRa.Web.Widgets.ResolutionFocus;
     using ElviRa.Web.Util;
     using System;
 

@@ -6,7 +6,6 @@ using System.Net.Http.Headers;
 using ElviRa.AssetRepository;
 using ElviRa.AssetRepository.Bulk;
 using ElviRa.DocumentStorage;
-using ElviRa.DomainModel.Exceptions;
 using ElviRa.Meta;
 using static ElviRa.Services;
 using ElviRa.Web.Api.Bulk.Parsing;

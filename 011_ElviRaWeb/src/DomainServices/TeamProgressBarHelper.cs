@@ -1,4 +1,3 @@
-using ElviRa.Web.Widgets.TeamView;
 using ElviRa.Web.Util;
 
 namespace ElviRa.Web.DomainServices {

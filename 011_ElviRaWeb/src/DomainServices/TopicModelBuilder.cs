@@ -1,5 +1,4 @@
 using ElviRa.Web.Config;
-using ElviRa.Web.Framework.Toggles;
 using ElviRa.Web.Persistence;
 using ElviRa.Web.Tools;
 using ElviRa.Web.Util;

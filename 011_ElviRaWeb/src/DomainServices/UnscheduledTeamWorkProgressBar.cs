@@ -1,4 +1,3 @@
-using ElviRa.Web.Widgets.TeamView;
 
 namespace ElviRa.Web.DomainServices {
     /// <summary>

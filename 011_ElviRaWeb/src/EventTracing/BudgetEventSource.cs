@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.Tracing;
 using System.Globalization;
-using ElviRa.Collections;
 using ElviRa.ServiceLocator;
 using ElviRa.Web.Config;
 using ElviRa.Web.DomainServices;

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using ElviRa.Domain.Context;
 using ElviRa.Domain.Eventing;
 using ElviRa.Domain.Operations;
 using ElviRa.Eventing;

@@ -1,4 +1,3 @@
-using ElviRa.Domain.Workitems;
 
 namespace ElviRa.Web.Filters {
     public interface IClientControlFilterRenderer : IClientDirectSelectionFilter {

@@ -1,4 +1,3 @@
-using ElviRa.Web.Config.DataObjects;
 using ElviRa.Web.Services;
 
 namespace ElviRa.Web.Filters {

@@ -1,8 +1,6 @@
 using System;
-using ElviRa.DataAccess.V1Data;
 using ElviRa.Meta;
 using ElviRa.Web.Controls;
-using ElviRa.Web.DataPaths;
 using ElviRa.Web.Util;
 using ElviRa.Web.Controls.Forms;
 namespace ElviRa.Web.Gadgets

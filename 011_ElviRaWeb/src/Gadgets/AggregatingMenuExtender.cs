@@ -1,5 +1,3 @@
-using ElviRa.Utility.Annotations;
-using ElviRa.Web.Controls.Assets;
 using System.Collections.Generic;
 
 namespace ElviRa.Web.Gadgets {

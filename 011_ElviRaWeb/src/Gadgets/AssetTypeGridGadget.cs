@@ -5,7 +5,6 @@ using System.Collections.Specialized;
 using System.Linq;
 using ElviRa.Licensing;
 using ElviRa.Licensing.Managers;
-using ElviRa.UserInterface.Services.Drag;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Controls;
 using ElviRa.Web.DomainServices;

@@ -2,7 +2,6 @@ using System.Web.Mvc;
 using ElviRa.ServiceLocator;
 using ElviRa.Web.Controls;
 using ElviRa.Web.Models;
-using ElviRa.Web.Pages;
 using ElviRa.Web.Util;
 namespace ElviRa.Web.Gadgets
 {

@@ -1,6 +1,5 @@
 using ElviRa.Meta;
 using ElviRa.Web.Util;
-using ElviRa.Web.Util.Grids;
 
 namespace ElviRa.Web.Gadgets
 {

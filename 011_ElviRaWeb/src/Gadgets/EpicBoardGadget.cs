@@ -10,7 +10,6 @@ using ElviRa.Web.ControlManager;
 using ElviRa.Web.Controls;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.DomainServices.Coloring;
-using ElviRa.Web.DomainServices.Configuration;
 using ElviRa.Web.Filters;
 using ElviRa.Web.Gadgets.Boards;
 using ElviRa.Web.Gadgets.EpicBoard;

@@ -1,5 +1,4 @@
 using System.Linq;
-using ElviRa.Sdk.ObjectModel.Filters;
 using ElviRa.Meta;
 using ElviRa.Web.Util;
 using ElviRa.Web.Controls;

@@ -6,7 +6,6 @@ using ElviRa.Web.Controls;
 using ElviRa.Web.Injection;
 using ElviRa.Web.ControlManager;
 using ElviRa.Web.Settings;
-using ElviRa.Domain.Subscriptions;
 using ElviRa.Web.Visibility;
 
 namespace ElviRa.Web.Gadgets {

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using System.Web;
-using ElviRa.Exceptions;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Controls;
 

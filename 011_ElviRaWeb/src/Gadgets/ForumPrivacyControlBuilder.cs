@@ -1,7 +1,6 @@
 using System.Web;
 using static ElviRa.DB;
 using ElviRa.Meta;
-using ElviRa.ObjectModel;
 using ElviRa.Web.ControlManager;
 using ElviRa.Web.Controls;
 using ElviRa.Web.Controls.Forms;

@@ -1,7 +1,6 @@
 using ElviRa.Domain.Ideas;
 using ElviRa.ServiceLocator;
 using ElviRa.Web.Controls;
-using ElviRa.Web.Controls.Assets;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.Helpers;
 

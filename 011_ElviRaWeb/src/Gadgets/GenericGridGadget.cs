@@ -7,7 +7,6 @@ using ElviRa.Localization;
 using ElviRa.Utility;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Controls;
-using ElviRa.Web.Controls.Buttons;
 using static ElviRa.Web.Global;
 using ElviRa.Web.Models;
 using ElviRa.Web.Settings;

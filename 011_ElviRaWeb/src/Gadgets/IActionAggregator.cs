@@ -1,8 +1,5 @@
 using System.Web.UI;
-using ElviRa.Web.Legacy;
-using ElviRa.Web.Localization;
 using ElviRa.Web.Services;
-using ElviRa.Web.Templating;
 using ElviRa.Web.Util;
 
 namespace ElviRa.Web.Gadgets {

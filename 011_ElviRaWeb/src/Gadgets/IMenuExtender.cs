@@ -1,5 +1,4 @@
 using System.Web.UI;
-using ElviRa.Web.Localization;
 using ElviRa.Web.Util;
 
 namespace ElviRa.Web.Gadgets

@@ -6,7 +6,6 @@ using ElviRa.Web.Controls;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.Models;
 using ElviRa.Web.MetaRender;
-using ElviRa.Web.Models.Detail;
 using ElviRa.Web.Util;
 
 namespace ElviRa.Web.Gadgets

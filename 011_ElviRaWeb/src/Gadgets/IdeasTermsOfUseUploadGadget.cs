@@ -3,7 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Web;
 using ElviRa.Domain.Ideas;
 using ElviRa.ServiceLocator;
-using ElviRa.UserInterface.Navigation.Web;
 using ElviRa.Web.Controls;
 using ElviRa.Web.Util;
 

@@ -1,6 +1,4 @@
-using ElviRa.Domain.Enumerations.AssetState;
 using ElviRa.Meta;
-using ElviRa.Sdk.ObjectModel.Filters;
 using ElviRa.ServiceLocator;
 using ElviRa.Web.Controls;
 using ElviRa.Web.Models.ActionMenus;

@@ -1,16 +1,11 @@
 using System.Web;
-using ElviRa.Query;
-using ElviRa.Query.Parsing;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Controls;
-using ElviRa.Web.Exceptions;
 using ElviRa.Web.Filters;
-using ElviRa.Web.Query;
 using ElviRa.Web.Settings;
 using ElviRa.Web.Models.ActionMenus;
 using ElviRa.Web.Util;
 using ElviRa.Web.Util.Filters;
-using ElviRa.Web.Util.Grids;
 using ElviRa.Meta;
 
 namespace ElviRa.Web.Gadgets

@@ -1,7 +1,5 @@
-using ElviRa.Domain.Enumerations.AssetState;
 using ElviRa.Meta;
 using ElviRa.Models.Configuration;
-using ElviRa.Sdk.ObjectModel.Filters;
 using ElviRa.ServiceLocator;
 using ElviRa.Web.Controls;
 using ElviRa.Web.Gadgets.Grids;

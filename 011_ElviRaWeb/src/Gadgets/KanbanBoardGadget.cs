@@ -13,7 +13,6 @@ using ElviRa.Web.Models;
 using ElviRa.Web.Settings;
 using ElviRa.Web.Util;
 using ElviRa.Web.Visibility;
-using ElviRa.Web.VisibilityManagers;
 using static ElviRa.Web.Gadgets.StoryBoardGadget;
 using ElviRa.Meta;
 

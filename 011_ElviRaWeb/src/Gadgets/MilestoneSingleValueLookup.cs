@@ -1,11 +1,8 @@
 namespace ElviRa.Web.Gadgets
 {
-    using ElviRa.Localization.Strings;
-    using ElviRa.Model.Meta;
     using ElviRa.Model;
     using ElviRa.Retrieval;
     using ElviRa.ServiceLocator;
-    using ElviRa.Web.DomainModel.Data.Utilities;
     using ElviRa.Web.Util;
     
     public class MilestoneSingleValueLookup : SingleValueLookup

@@ -1,5 +1,4 @@
 using System.Linq;
-using ElviRa.Servicehost.Tool;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.Gadgets.Processors;
 

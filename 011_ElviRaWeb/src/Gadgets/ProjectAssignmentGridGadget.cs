@@ -2,8 +2,6 @@ using ElviRa.Web.Models;
 using System;
 using ElviRa.Web.Models.ActionMenus;
 using ElviRa.Web.Controls;
-using ElviRa.Web.Util.ActionMenu;
-using ElviRa.Web.Query;
 using ElviRa.Web.Settings;
 
 namespace ElviRa.Web.Gadgets

@@ -1,4 +1,3 @@
-using ElviRa.DataAccess;
 using ElviRa.Meta;
 using ElviRa.Web.Injection;
 using ElviRa.Web.Util;

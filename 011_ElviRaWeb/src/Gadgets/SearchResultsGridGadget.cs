@@ -1,8 +1,6 @@
 using System;
-using ElviRa.Preferences;
 using ElviRa.Search;
 using ElviRa.ServiceLocator;
-using ElviRa.Web.Controls.Grid;
 
 namespace ElviRa.Web.Gadgets
 {

@@ -12,7 +12,6 @@ using ElviRa.Web.Models;
 using ElviRa.Web.ModelBuilders;
 using ElviRa.Web.Util;
 using ElviRa.Web.Util.ControlManager.Controls.DropDowns;
-using ElviRa.Web.Util.Extensions;
 
 namespace ElviRa.Web.Gadgets {
     /// <summary>

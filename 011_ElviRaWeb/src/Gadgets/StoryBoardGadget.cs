@@ -19,15 +19,12 @@ using ElviRa.Web.DomainServices;
 using ElviRa.Web.Filters;
 using ElviRa.Web.Gadgets.Boards;
 using ElviRa.Web.Gadgets.StoryBoard;
-using ElviRa.Web.Manager;
 using ElviRa.Web.Models;
 using ElviRa.Web.Settings;
 using ElviRa.Web.Util;
 using ElviRa.Web.Util.Filters;
 using ElviRa.Web.ConfigFilters;
 using ElviRa.Web.Visibility;
-using ElviRa.Meta.ModelQuery;
-using ElviRa.Model.Querying;
 using Newtonsoft.Json;
 using ElviRa.Web.ControlManager;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ElviRa.Preferences;
 using ElviRa.ServiceLocator;
 using ElviRa.Utility;
 using ElviRa.Web.Controls;

@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using Label = System.Web.UI.WebControls.Label;
 using ElviRa.Meta;
 using ElviRa.ServiceLocator;
-using ElviRa.SDK.APIClient;
 using ElviRa.Web.Controls;
 using ElviRa.Web.DomValidators;
 using ElviRa.Web.Injection;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using ElviRa.Meta;
-using ElviRa.SDK.APIClient;
 using ElviRa.Web.Controls;
 using ElviRa.Web.Controls.Forms;
 using ElviRa.Web.Injection;

@@ -1,7 +1,6 @@
 using ElviRa.Retrieval;
 using ElviRa.Web.ControlManager;
 using ElviRa.Web.Gadgets;
-using ElviRa.Web.Gadgets.Settings;
 using ElviRa.Web.Models;
 using ElviRa.Web.Util;
 

@@ -5,7 +5,6 @@ using System.Web;
 using System.Web.UI;
 using ElviRa.Licensing;
 using ElviRa.Licensing.Managers;
-using ElviRa.ServiceHost.Eventing;
 using ElviRa.Web.ConfigFilters;
 using ElviRa.Web.Util;
 using ElviRa.Web.ControlManager;
@@ -23,7 +22,6 @@ using ElviRa.Web.Settings;
 using ElviRa.Web.Visibility;
 using ITaskBoardViewModel = ElviRa.Web.Gadgets.TaskBoard.ITaskBoardViewModel;
 using BoardType = ElviRa.Web.Gadgets.Boards.BoardType;
-using ElviRa.Web.MVCExtensions;
 
 namespace ElviRa.Web.Gadgets {
 	[Settings(typeof(TaskTestBoardSettings))]

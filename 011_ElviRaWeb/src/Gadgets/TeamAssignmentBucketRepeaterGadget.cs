@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using ElviRa.Retrieval;
 using ElviRa.Web.Controls;
-using ElviRa.Web.ListValue;
 using ElviRa.Web.Models;
 using ElviRa.Web.Settings;
 using ElviRa.Web.Util.Filters;
 using ElviRa.Web.Visibility;
-using ElviRa.Web.ViewConfiguration;
 using DB=ElviRa.Web.SafeDB;
 
 namespace ElviRa.Web.Gadgets {

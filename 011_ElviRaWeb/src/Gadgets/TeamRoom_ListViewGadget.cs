@@ -4,11 +4,9 @@ using ElviRa.Utility.Extensions;
 using ElviRa.Web.Controls;
 using ElviRa.Web.Models;
 using ElviRa.Web.Models.ActionMenus;
-using ElviRa.Web.Queries;
 using ElviRa.Web.Settings;
 using ElviRa.Web.Util;
 using ElviRa.Web.Gadgets.Grids;
-using ElviRa.Web.Util.Extensions;
 
 namespace ElviRa.Web.Gadgets
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ElviRa.ServiceHost.Eventing;
 using ElviRa.Web.Util;
 using ElviRa.Web.ControlManager;
 using ElviRa.Web.Predicates;
@@ -11,7 +10,6 @@ using ElviRa.Web.Gadgets.TaskBoard;
 using ElviRa.Web.Gadgets.StoryBoard;
 using ElviRa.Web.Helpers;
 using ElviRa.Web.Models;
-using ElviRa.Web.MVCExtensions;
 using ElviRa.Web.Settings;
 
 namespace ElviRa.Web.Gadgets {

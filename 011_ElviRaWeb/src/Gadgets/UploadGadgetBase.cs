@@ -4,7 +4,6 @@ using System.Web;
 using System.Web.UI;
 using ElviRa.Web.Controls;
 using ElviRa.Web.Controls.Forms;
-using ElviRa.Web.DataPaths;
 using ElviRa.Web.Injection;
 using ElviRa.Web.Util;
 namespace ElviRa.Web.Gadgets

@@ -5,7 +5,6 @@ using ElviRa.Web.Injection;
 using ElviRa.Web.Models;
 using ElviRa.Web.Models.ActionMenus;
 using ElviRa.Web.Settings;
-using ElviRa.Web.Util.Extensions;
 
 namespace ElviRa.Web.Gadgets
 {

@@ -2,8 +2,6 @@ using System;
 using System.Web;
 using ElviRa.Licensing;
 using ElviRa.Licensing.Managers;
-using ElviRa.ObjectModel;
-using ElviRa.ServiceHost.Configuration;
 using ElviRa.Web.Controls;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.Import;

@@ -9,7 +9,6 @@ using System.Web.Routing;
 using ElviRa.ServiceLocator;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Controllers;
-using ElviRa.Web.Tasks;
 using ElviRa.Web.Util;
 
 namespace ElviRa.Web.IceNine {

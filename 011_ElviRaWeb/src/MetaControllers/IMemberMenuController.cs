@@ -1,5 +1,4 @@
 using ElviRa.Web.Models.UI;
-using ElviRa.Web.Legacy.UI.Controllers;
 
 namespace ElviRa.Web.MetaControllers
 {

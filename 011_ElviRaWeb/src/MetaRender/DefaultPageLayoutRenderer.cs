@@ -14,7 +14,6 @@ using ElviRa.Web.Gadgets;
 using RazorGenerator.Mvc;
 using ElviRa.Web.Persistence.ColumnMapping;
 using ElviRa.Web.DomainServices;
-using ElviRa.Web.Models.ProjectBar;
 using ElviRa.Web.Models.UI;
 
 namespace ElviRa.Web.MetaRender

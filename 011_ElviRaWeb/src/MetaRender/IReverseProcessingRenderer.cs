@@ -1,4 +1,3 @@
-using ElviRa.Web.DomainServices.Controls;
 using ElviRa.Web.MetaControllers;
 
 namespace ElviRa.Web.MetaRender

@@ -1,7 +1,6 @@
 namespace ElviRa.Web.MetaRender {
     using System.Collections;
     using System.Collections.Generic;
-    using ElviRa.Web.DomainServices.Controls;
     using ElviRa.Web.MetaControllers;
 
     /// <summary>

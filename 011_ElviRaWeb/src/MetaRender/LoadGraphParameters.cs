@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Specialized;
 using ElviRa.Utility.Extensions;
-using ElviRa.Web.ServerConnector;
 
 namespace ElviRa.Web.MetaRender {
     /// <summary>

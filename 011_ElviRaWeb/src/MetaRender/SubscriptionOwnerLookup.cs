@@ -5,8 +5,6 @@ using System.Web.Mvc;
 using System.Web.UI;
 using ElviRa.Web.Controls;
 using ElviRa.Web.Gadgets;
-using ElviRa.Web.Logic;
-using ElviRa.Web.Mobile;
 using ElviRa.Web.Util;
 
 namespace ElviRa.Web.MetaRender

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ElviRa.Migrator.Model;
 using ElviRa.Retrieval;
 using ElviRa.ServiceLocator;
 using ElviRa.Web.DomainServices;

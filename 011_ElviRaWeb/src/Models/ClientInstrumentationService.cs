@@ -1,5 +1,4 @@
 using ElviRa.Profile;
-using ElviRa.Web.Legacy;
 using ElviRa.Web.DomainServices;
 
 namespace ElviRa.Web.Models {

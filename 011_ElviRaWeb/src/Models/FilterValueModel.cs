@@ -1,9 +1,7 @@
 using ElviRa.Retrieval;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.Filters;
-using ElviRa.Web.Metadata;
 using ElviRa.Web.Util;
-using ElviRa.Web.Util.Retrieval;
 
 namespace ElviRa.Web.Models
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Text.RegularExpressions;
-using ElviRa.ApplicationInformation;
 using ElviRa.Licensing;
 using ElviRa.Security;
 using ElviRa.ServiceLocator;

@@ -1,4 +1,3 @@
-using ElviRa.Business.Entities;
 using ElviRa.Localization;
 using ElviRa.Retrieval;
 using ElviRa.Web.Persistence;

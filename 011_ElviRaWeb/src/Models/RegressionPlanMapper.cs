@@ -4,8 +4,6 @@ using ElviRa.Model;
 using ElviRa.Retrieval;
 using ElviRa.Web.Models;
 using ElviRa.Web.Persistence;
-using ElviRa.Web.Persistence.ReferenceValues;
-using ElviRa.Retrieval.MemberSelectors;
 
 namespace ElviRa.Web.Models
 {

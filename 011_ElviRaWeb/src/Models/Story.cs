@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using ElviRa.Retrieval;
 using ElviRa.Web.Persistence;
-using ElviRa.Web.Util.Extensions;
 
 namespace ElviRa.Web.Models
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using ElviRa.Retrieval;
-using ElviRa.Retrieval.DataBinding;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Framework;
 using ElviRa.Web.Models;

@@ -3,7 +3,6 @@ using ElviRa.Meta;
 using ElviRa.Model;
 using ElviRa.Retrieval;
 using ElviRa.Web.Models;
-using ElviRa.Retrieval.DataBinding;
 
 namespace ElviRa.Web.Persistence {
 	public class IdeasUserCacheMapper : IMapper<IdeasUserCache> {

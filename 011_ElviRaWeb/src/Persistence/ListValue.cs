@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using ElviRa.Retrieval;
-using ElviRa.Retrieval.DataBinding;
 using Newtonsoft.Json;
 
 namespace ElviRa.Web.Persistence {

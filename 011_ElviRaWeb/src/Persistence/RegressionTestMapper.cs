@@ -2,7 +2,6 @@ using System;
 using ElviRa.Meta;
 using ElviRa.Model;
 using ElviRa.Retrieval;
-using ElviRa.Retrieval.DataBinding;
 using ElviRa.Web.Models;
 
 namespace ElviRa.Web.Persistence{

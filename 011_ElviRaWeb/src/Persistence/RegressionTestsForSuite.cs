@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using ElviRa.Meta;
 using ElviRa.Model;
 using ElviRa.Retrieval;
-using ElviRa.Retrieval.DataBinding;
 using ElviRa.Web.Models;
 
 namespace ElviRa.Web.Persistence {

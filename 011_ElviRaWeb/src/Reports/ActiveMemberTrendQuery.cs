@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using ElviRa.Meta;
-using ElviRa.ServiceHost.Meta;
-using ElviRa.ServiceHost.Utility;
-using ElviRa.ServiceHost.Web.Interfaces;
 using ElviRa.Utility.Extensions;
 
 namespace ElviRa.Web.Reports {

@@ -8,7 +8,6 @@ using System.Web.Http;
 using ElviRa.Meta;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Config;
-using ElviRa.Web.Exceptions;
 
 namespace ElviRa.Web.Reports
 {

@@ -1,5 +1,4 @@
 using ElviRa.Meta;
-using ElviRa.SDK.APIClient;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.DomainServices.Milestones;
 using ElviRa.Web.Reports.DependencyBoard.Card;
@@ -8,9 +7,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ElviRa.Localization;
 using static ElviRa.Utility.Extensions.IEnumerableExtensions;
-using ElviRa.Web.ContentPresenters;
-using ElviRa.Web.DomainServices.JQGrid;
-using ElviRa.Web.Reports.DependencyBoard.Backlog;
 using static ElviRa.CubeQuery;
 
 namespace ElviRa.Web.Reports

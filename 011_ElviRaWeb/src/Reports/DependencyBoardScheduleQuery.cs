@@ -1,16 +1,12 @@
 using ElviRa.Meta;
-using ElviRa.SDK.APIClient;
 using ElviRa.Web.Config;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.DomainServices.Milestones;
 using ElviRa.Web.Reports.DependencyBoard.Card;
 using ElviRa.Web.Reports.DependencyBoard.Column;
-using ElviRa.Web.Reports.DependencyBoard.Backlog;
 using System.Collections.Generic;
 using System.Linq;
 using static ElviRa.Utility.Extensions.IEnumerableExtensions;
-using ElviRa.Web.ContentPresenters;
-using ElviRa.Web.DomainServices.JQGrid;
 
 namespace ElviRa.Web.Reports
 {

@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ElviRa.Meta;
-using ElviRa.ServiceHost.Eventing;
-using ElviRa.ServiceHost.Meta;
-using ElviRa.ServiceHost.Web.Interfaces;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Config;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ElviRa.Utility.Extensions;
-using ElviRa.Utility.Helpers;
 
 namespace ElviRa.Web.Reports {
 	/// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using ElviRa.Utility.Extensions;
-using ElviRa.Utility.Helpers;
 
 namespace ElviRa.Web.Reports {
 	/// <summary>

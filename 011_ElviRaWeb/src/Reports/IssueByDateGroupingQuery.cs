@@ -2,10 +2,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using ElviRa.Meta;
-using ElviRa.ServiceHost.Meta;
-using ElviRa.ServiceHost.Utility;
-using ElviRa.ServiceHost.Web.Interfaces;
-using ElviRa.ServiceHost.Web.Services;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Config;
 

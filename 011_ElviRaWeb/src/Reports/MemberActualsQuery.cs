@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using ElviRa.DomainPopulation;
 using ElviRa.Meta;
 using ElviRa.Utility;
 using ElviRa.Utility.Extensions;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using ElviRa.Meta;
-using ElviRa.SDK.APIClient;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Config;
 using ElviRa.Web.Visibility;

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using ElviRa.Meta;
 using ElviRa.Utility.Extensions;
-using ElviRa.Web.Exceptions;
 
 namespace ElviRa.Web.Reports
 {

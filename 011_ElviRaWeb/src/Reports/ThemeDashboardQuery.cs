@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using ElviRa.ServiceHost.Meta;
-using ElviRa.ServiceHost.Web.Interfaces;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Config;
 using ElviRa.Meta;

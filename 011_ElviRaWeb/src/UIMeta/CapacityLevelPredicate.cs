@@ -1,5 +1,4 @@
 using ElviRa.EntityStorage;
-using ElviRa.Domain.Project;
 using ElviRa.Web.Util;
 
 

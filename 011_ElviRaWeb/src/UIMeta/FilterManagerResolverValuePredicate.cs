@@ -1,8 +1,6 @@
 using System;
 using ElviRa.EntityStorage;
 using ElviRa.Web.Util;
-using ElviRa.Navigator.FilterManagerIntegration;
-using ElviRa.Navigator.FilterManagerIntegration.Predicates;
 
 namespace ElviRa.Web.UIMeta;
 

@@ -1,4 +1,3 @@
-using ElviRa.ComponentModel;
 using ElviRa.EntityStorage;
 
 namespace ElviRa.Web.UIMeta;

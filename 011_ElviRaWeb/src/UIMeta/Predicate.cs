@@ -1,12 +1,6 @@
-using ElviRa.ComponentModel;
 using System;
 using ElviRa.EntityStorage;
-using ElviRa.Domain.Project;
-using ElviRa.XSerialization;
-using ElviRa.XSerialization.Evaluation;
 using ElviRa.Domain;
-using ElviRa.Domain.Membership;
-using ElviRa.Utility.DateTimeUtility;
 using ElviRa.Web.Util;
 
 namespace ElviRa.Web.UIMeta;

@@ -4,7 +4,6 @@ using System.Net.Http.Headers;
 using System.Web;
 using System.Web.Configuration;
 using System.Web.UI;
-using ElviRa.Web.Util.Extensions;
 using ElviRa.Utility.Extensions;
 
 namespace ElviRa.Web.Util

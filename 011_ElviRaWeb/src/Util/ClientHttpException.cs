@@ -1,7 +1,6 @@
 using System;
 using System.Net;
 using System.Web;
-using ElviRa.Domain.Utilities;
 
 
 namespace ElviRa.Web.Util {

@@ -1,5 +1,4 @@
 namespace ElviRa.Web.Util {
-    using UIMeta.Localization;
 
     public static class DurationExtensions {
         public static string LocalizationTag(this Duration duration) {

@@ -6,7 +6,6 @@ using System.Linq;
 using ElviRa.Data;
 using ElviRa.Localization;
 using ElviRa.Profile;
-using ElviRa.ServiceHost.Core.Configuration;
 using ElviRa.Utility;
 using ElviRa.Web.Config.Profile;
 using ElviRa.Web.Util.Localization;

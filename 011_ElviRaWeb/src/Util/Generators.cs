@@ -3,7 +3,6 @@ using System.Collections;
 using System.Data;
 using ElviRa.Profile;
 using ElviRa.Meta;
-using ElviRa.Web.Items;
 using ElviRa.Web.Predicates;
 
 namespace ElviRa.Web.Util {

@@ -8,7 +8,6 @@ using System.IO;
 using System.Resources;
 using ElviRa.Domain.Enumerations;
 using ElviRa.Graphics;
-using ElviRa.Web.Util.Extensions;
 using ElviRa.Utility.Extensions;
 
 namespace ElviRa.Web.Util

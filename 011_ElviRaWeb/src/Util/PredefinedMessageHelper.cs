@@ -1,5 +1,4 @@
 using ElviRa.Web.Helpers;
-using ElviRa.Web.MvcExtensions;
 
 namespace ElviRa.Web.Util
 {

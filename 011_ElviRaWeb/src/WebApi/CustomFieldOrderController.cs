@@ -4,7 +4,6 @@ using ElviRa.Web.DomainServices.FieldOrder;
 using ElviRa.Web.Framework;
 using ElviRa.Web.Persistence;
 using ElviRa.Retrieval;
-using ElviRa.Web.Framework.Extensions;
 
 
 namespace ElviRa.Web.WebApi

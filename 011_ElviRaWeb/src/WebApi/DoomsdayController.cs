@@ -5,7 +5,6 @@ using System.Web.Http.Filters;
 using System.Web.Http.Controllers;
 using System.Net;
 using System.Net.Http;
-using ElviRa.Exceptions;
 
 namespace ElviRa.Web.WebApi {
 	[RouteAttribute("api/Doomsday/{action}")]

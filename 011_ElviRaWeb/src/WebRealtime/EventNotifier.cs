@@ -1,12 +1,10 @@
 using Newtonsoft.Json;
 using ElviRa.Utility.Extensions;
-using ElviRa.Serialization;
 using ElviRa.Utility;
 using ElviRa.Web.Config;
 using ElviRa.Web.Config.Profile;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.Eventing;
-using ElviRa.Web.Localization;
 using ElviRa.Web.Util;
 using ElviRa.Web.Webhook;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ElviRa.Web.Webhook.Stats;
 
 namespace ElviRa.Web.Webhook {
     public class WebhookSubscriptionService: IWebhookSubscriptionService {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.XPath;
-using ElviRa.Web.Api.ViewModels;
 
 namespace ElviRa.Web.Api.ApiProcessors {
 	/// <summary>

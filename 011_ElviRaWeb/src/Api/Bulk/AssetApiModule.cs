@@ -5,7 +5,6 @@ using ElviRa.AssetRepository.Events;
 using ElviRa.Infrastructure;
 using ElviRa.Infrastructure.Composition;
 using ElviRa.Infrastructure.Messaging;
-using ElviRa.Interface;
 using ElviRa.Utility;
 using ElviRa.Web.Api.Bulk.Handlers;
 

@@ -3,9 +3,7 @@ using System.Web;
 using StructureMap;
 using ElviRa.AssetRepository;
 using ElviRa.AssetRepository.Bulk;
-using ElviRa.AssetRepository.Bulk.Expanders;
 using ElviRa.AssetRepository.Bulk.Updaters;
-using ElviRa.AssetRepository.JobManagement;
 using ElviRa.Web.Api.Bulk.Handlers;
 using ElviRa.Web.Infrastructure.Messaging.SignalR;
 

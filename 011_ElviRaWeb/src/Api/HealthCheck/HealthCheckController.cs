@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Web.Http;
 using Newtonsoft.Json.Linq;
-using ElviRa.Web.Api.ViewModels;
 
 namespace ElviRa.Web.Api.HealthCheck 
 {

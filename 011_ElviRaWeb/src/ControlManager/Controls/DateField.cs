@@ -1,8 +1,6 @@
 using System;
 using System.Web;
 using static ElviRa.DB;
-using ElviRa.DataAccess.Exceptions;
-using ElviRa.Dtos;
 using ElviRa.Utility;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Controls;

@@ -1,7 +1,5 @@
 using ElviRa.Licensing;
 using ElviRa.Licensing.Managers;
-using ElviRa.Web.Areas.Metadata.Util;
-using ElviRa.Web.FilterTerms;
 using ElviRa.Web.Gadgets;
 using ElviRa.Web.Util.ControlManager.Controls.DropDowns;
 using ElviRa.Meta;

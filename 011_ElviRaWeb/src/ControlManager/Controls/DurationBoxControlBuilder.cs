@@ -1,5 +1,4 @@
 using static ElviRa.DB;
-using ElviRa.Entities.Common;
 using ElviRa.Web.Controls;
 using ElviRa.Web.DomValidators;
 using ElviRa.Web.Util;

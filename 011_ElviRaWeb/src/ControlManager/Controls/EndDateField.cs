@@ -1,5 +1,4 @@
 using static ElviRa.DB;
-using ElviRa.Dtos;
 using ElviRa.Utility;
 using ElviRa.Web.Controls;
 using ElviRa.Web.Util;

@@ -1,7 +1,6 @@
 using System;
 using System.Web;
 using System.Web.UI;
-using ElviRa.Exceptions;
 using ElviRa.Meta;
 using ElviRa.Web.Controls;
 using ElviRa.Web.DomValidators;

@@ -1,6 +1,5 @@
 using ElviRa.Web.Util;
 using ElviRa.Meta;
-using ElviRa.Domain.Services;
 
 namespace ElviRa.Web.ControlManager.Controls
 {

@@ -7,7 +7,6 @@ using ElviRa.Domain.Enumerations;
 using ElviRa.Licensing.Managers;
 using ElviRa.Web.Controls;
 using ElviRa.Web.DomValidators;
-using ElviRa.Web.FilterTerms;
 using ElviRa.Web.Gadgets;
 using ElviRa.Web.Helpers;
 using ElviRa.Web.Models;

@@ -10,7 +10,6 @@ using ElviRa.Utility;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Settings;
 using ElviRa.Web.Util;
-using ElviRa.Web.UtilityOverrides;
 using System.Collections.Specialized;
 
 namespace ElviRa.Web.Controls.Graphs {

@@ -10,7 +10,6 @@ using ElviRa.Utility;
 using ElviRa.Web.Config;
 using ElviRa.Web.Models.DeliveryStream;
 using ElviRa.Web.Persistence;
-using ElviRa.Web.Services.ShellProcessor.Factories;
 
 namespace ElviRa.Web.DomainServices.DeliveryStream
 {

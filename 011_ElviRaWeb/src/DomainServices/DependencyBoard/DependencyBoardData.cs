@@ -4,7 +4,6 @@ using System.Linq;
 using ElviRa.Meta;
 using ElviRa.Retrieval;
 using ElviRa.ServiceLocator;
-using ElviRa.Web.Clearance;
 using ElviRa.Web.Config;
 using ElviRa.Web.Config.Profile;
 using ElviRa.Web.ConfigFilters;
@@ -13,7 +12,6 @@ using ElviRa.Web.DomainServices.IterationScheduling;
 using ElviRa.Web.Extensions;
 using ElviRa.Web.Filters;
 using ElviRa.Web.Models;
-using ElviRa.Web.Models.Columns;
 using ElviRa.Web.Settings;
 using ElviRa.Web.Util;
 using ElviRa.Web.Util.ColumnSelection;
@@ -21,10 +19,8 @@ using ElviRa.Web.Visibility;
 using DB = ElviRa.DataLayer;
 using ElviRa.DocumentStorage;
 using ElviRa.Utility.Extensions;
-using ElviRa.Web.Extensions.Filtering;
 using System.Web;
 using ElviRa.Data;
-using ElviRa.Web.Extensions.Retrieval;
 using T1Filtering = ElviRa.DataLayer.Access.Filtering;
 
 namespace ElviRa.Web.DomainServices.DependencyBoard

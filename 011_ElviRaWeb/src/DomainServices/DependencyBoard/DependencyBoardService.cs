@@ -5,7 +5,6 @@ using System.Linq;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Config;
 using ElviRa.Web.DomainServices.Coloring;
-using ElviRa.Web.DomainServices.Util;
 using ElviRa.Web.Models;
 using ElviRa.Web.Util;
 using DetailButton = ElviRa.Web.Controls.ButtonClass.ButtonType;

@@ -1,5 +1,4 @@
 namespace ElviRa.Web.DomainServices.DependencyBoard {
-    using ElviRa.Web.Data;
 
     /// <summary>
     /// Returns untyped objects that are handed to the view; the two flags pick the panel or popout

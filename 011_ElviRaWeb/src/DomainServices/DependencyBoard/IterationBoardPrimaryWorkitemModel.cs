@@ -1,7 +1,5 @@
 using Newtonsoft.Json;
-using ElviRa.Model.PluginServices;
 using ElviRa.Retrieval;
-using ElviRa.Web.Controllers.Utility;
 using ElviRa.Web.Models;
 using ElviRa.Web.Util;
 

@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using ElviRa.Model.PluginServices;
 using ElviRa.Retrieval;
-using ElviRa.Web.Controllers.Utility;
 using ElviRa.Web.Models;
 
 namespace ElviRa.Web.DomainServices.DependencyBoard

@@ -1,6 +1,5 @@
 using System;
 using Newtonsoft.Json;
-using ElviRa.Model.PluginServices;
 using ElviRa.Retrieval;
 using ElviRa.Web.Models;
 

@@ -7,14 +7,12 @@ using ElviRa.DocumentStorage;
 using ElviRa.Retrieval;
 using ElviRa.Utility.Extensions;
 using static ElviRa.Utility.Extensions.IEnumerableExtensions;
-using ElviRa.Utility.Extensions.NullableExtensions;
 using static ElviRa.Utility.Extensions.StringExtensions;
 using ElviRa.Web.Config;
 using ElviRa.Web.Helpers;
 using ElviRa.Web.Models;
 using ElviRa.Web.Models.IterationScheduling;
 using SummaryInfo = ElviRa.Web.Models.IterationScheduling.SummaryInfo;
-using ElviRa.Web.ProxyAccess;
 
 namespace ElviRa.Web.DomainServices.IterationScheduling
 {

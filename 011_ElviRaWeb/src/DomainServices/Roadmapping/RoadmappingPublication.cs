@@ -1,6 +1,5 @@
 using ElviRa.ServiceLocator;
 using ElviRa.Web.DomainServices.Timeline;
-using ElviRa.Web.DomainServices.Um;
 using ElviRa.Web.Models;
 
 namespace ElviRa.Web.DomainServices.Roadmapping {

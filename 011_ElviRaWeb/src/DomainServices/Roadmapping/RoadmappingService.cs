@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using ElviRa.Configuration;
 using ElviRa.Localization;
 using ElviRa.ServiceLocator;
 using static ElviRa.Services;

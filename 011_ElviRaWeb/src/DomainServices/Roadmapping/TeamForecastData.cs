@@ -5,7 +5,6 @@ using ElviRa.Meta;
 using ElviRa.Profile;
 using ElviRa.ServiceLocator;
 using ElviRa.Web.ConfigFilters;
-using ElviRa.Web.DB;
 using ElviRa.Web.Extensions;
 using ElviRa.Web.Filters;
 using ElviRa.Web.Gadgets;

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using System;
-using ElviRa.Uri;
 
 namespace ElviRa.Web.DomainServices.SavedViews
 {

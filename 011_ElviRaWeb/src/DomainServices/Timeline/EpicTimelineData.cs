@@ -6,7 +6,6 @@ using Microsoft.IdentityModel.Tokens;
 using ElviRa.DocumentStorage;
 using ElviRa.Meta;
 using ElviRa.Retrieval;
-using ElviRa.Utility.Comparers;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Config;
 using ElviRa.Web.Extensions;

@@ -4,7 +4,6 @@ using ElviRa.Utility.Extensions;
 using ElviRa.Web.Config;
 using ElviRa.Web.Extensions;
 using ElviRa.Web.Models;
-using ElviRa.Web.Models.Filters;
 using ElviRa.Web.Models.UI;
 using ElviRa.Web.Persistence;
 using ElviRa.Web.Persistence.ColumnMapping;

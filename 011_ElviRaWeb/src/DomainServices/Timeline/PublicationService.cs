@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ElviRa.Retrieval;
-using ElviRa.Retrieval.TypedQuerying;
-using ElviRa.Utility.Comparers;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Models;
 using ElviRa.Web.Persistence;

@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using ElviRa.DocumentStorage;
 using ElviRa.ServiceLocator;
 using ElviRa.Web.Config;
-using ElviRa.Web.Models.Filters;
 using ElviRa.Web.Persistence;
 using ElviRa.Web.Persistence.ColumnMapping;
-using ElviRa.Web.Persistence.Relational;
 
 namespace ElviRa.Web.DomainServices.Timeline
 {

@@ -4,7 +4,6 @@ using ElviRa.Retrieval;
 using ElviRa.Web.Models.UI;
 using ElviRa.Web.Persistence;
 using ElviRa.Web.Persistence.ColumnMapping;
-using ElviRa.Web.Timeline;
 
 namespace ElviRa.Web.DomainServices.Timeline
 {

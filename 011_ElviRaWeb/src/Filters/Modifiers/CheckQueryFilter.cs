@@ -1,8 +1,6 @@
 using ElviRa.Profile;
 using ElviRa.Utility;
-using ElviRa.Web.Bar;
 using ElviRa.Web.Filters.Renderers;
-using ElviRa.Web.Meta;
 using ElviRa.Web.Settings;
 using ElviRa.Web.Util;
 using ElviRa.Web.Util.Filters;

@@ -7,8 +7,6 @@ using ElviRa.Web.Config;
 using ElviRa.Web.Controls;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.Models.Visibility;
-using ElviRa.Web.Util.Cacheable;
-using ElviRa.Web.Util.Predicate;
 
 namespace ElviRa.Web.Filters.Renderers
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Web.Mvc;
-using ElviRa.Assets;
 using ElviRa.ServiceLocator;
 using ElviRa.Web.Controls;
 using ElviRa.Web.Gadgets;

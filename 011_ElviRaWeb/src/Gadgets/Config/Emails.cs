@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Mail;
-using ElviRa.Utility.Sanitize;
 
 namespace ElviRa.Web.Gadgets.Config
 {

@@ -3,7 +3,6 @@ using ElviRa.Domain.CapacityPlanning;
 using ElviRa.Domain.Models;
 using ElviRa.Meta;
 using ElviRa.Querying;
-using ElviRa.UIModel;
 
 namespace ElviRa.Web.Gadgets.Processors
 {

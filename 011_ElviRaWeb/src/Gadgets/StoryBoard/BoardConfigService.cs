@@ -7,7 +7,6 @@ using ElviRa.Web.Config;
 using ElviRa.Web.Gadgets.Boards;
 using ElviRa.Web.Gadgets.EpicBoard;
 using ElviRa.Data;
-using ElviRa.Model.Attributes;
 using ElviRa.Web.Config;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ElviRa.Sdk.ObjectModel.Filters;
 
 namespace ElviRa.Web.Gadgets.StoryBoard {
     public class EpicBoardPivotList {

@@ -1,4 +1,3 @@
-using ElviRa.Domain.Entities;
 using ElviRa.Meta;
 using ElviRa.Web.DomainServices.Coloring;
 using ElviRa.Web.Gadgets.Boards;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using ElviRa.Meta;
-using ElviRa.ServiceHost.ConfigurationTool.Web.ProjectConfiguration;
 using ElviRa.Utility;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Config;

@@ -1,4 +1,3 @@
-using ElviRa.Domain.Entities;
 using ElviRa.Meta;
 using ElviRa.Web.Config;
 using ElviRa.Web.DomainServices;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ElviRa.Domain.Entities;
 using ElviRa.Meta;
 using ElviRa.Utility;
 using ElviRa.Utility.Extensions;

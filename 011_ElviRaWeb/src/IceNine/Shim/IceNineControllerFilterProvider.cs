@@ -6,7 +6,6 @@ using ElviRa.Infrastructure;
 using ElviRa.ServiceLocator;
 using ElviRa.Web.Controllers;
 using ElviRa.Web.Framework;
-using ElviRa.Web.Tasks;
 
 namespace ElviRa.Web.IceNine.Shim {
 

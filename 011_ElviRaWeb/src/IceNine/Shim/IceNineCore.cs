@@ -7,7 +7,6 @@ using ElviRa.Utility;
 using ElviRa.Web.Framework;
 using ElviRa.Web.Framework.ModelBinders;
 using System;
-using ElviRa.Web.Routing;
 
 namespace ElviRa.Web.IceNine.Shim {
 	/// <summary>

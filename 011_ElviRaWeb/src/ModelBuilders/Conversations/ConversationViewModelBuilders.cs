@@ -1,7 +1,6 @@
 using ElviRa.DocumentStorage;
 using ElviRa.ServiceLocator;
 using static ElviRa.Services;
-using ElviRa.Web.Conversations;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.Models;
 using ElviRa.Web.Models.Conversations;

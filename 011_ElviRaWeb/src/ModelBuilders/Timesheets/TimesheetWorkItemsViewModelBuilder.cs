@@ -6,7 +6,6 @@ using ElviRa.Retrieval;
 using ElviRa.ServiceLocator;
 using static ElviRa.Services;
 using ElviRa.Web.Models.Timesheets;
-using ElviRa.Web.Timesheets;
 using ElviRa.Web.Util;
 
 namespace ElviRa.Web.ModelBuilders.Timesheets

@@ -1,10 +1,6 @@
 using ElviRa.Retrieval;
-using ElviRa.Retrieval.Core;
-using ElviRa.ServiceHost.ConnectorServices;
 using ElviRa.ServiceLocator;
 using ElviRa.Web.Config;
-using ElviRa.Web.Models.ActionMenus.Helpers;
-using ElviRa.Web.Retrieval.Queries;
 using ElviRa.Web.Util;
 
 namespace ElviRa.Web.Models.ActionMenus {

@@ -1,5 +1,4 @@
 using ElviRa.Model;
-using ElviRa.Permissions.Providers;
 using ElviRa.Web.Config;
 
 namespace ElviRa.Web.Models.ActionMenus

@@ -1,5 +1,4 @@
 using ElviRa.Retrieval;
-using ElviRa.Permissions.Providers;
 
 namespace ElviRa.Web.Models.ActionMenus
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ElviRa.Retrieval;
-using ElviRa.Retrieval.Core;
 
 namespace ElviRa.Web.Models.ActionMenus {
 	/// <summary>

@@ -1,7 +1,6 @@
 using ElviRa.Retrieval;
 using ElviRa.Web.Util;
 using ElviRa.Web.Controllers;
-using ElviRa.Web.Controllers.V1Modal;
 
 namespace ElviRa.Web.Models.ActionMenus {
     #region single selection (no multiselect)

@@ -1,5 +1,4 @@
 using ElviRa.Retrieval;
-using ElviRa.Permissions.Providers;
 using ElviRa.Web.Config;
 
 namespace ElviRa.Web.Models.ActionMenus

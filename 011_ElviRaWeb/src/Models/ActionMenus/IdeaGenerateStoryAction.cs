@@ -1,6 +1,5 @@
 using System.Linq;
 using ElviRa.Model;
-using ElviRa.Permissions.Providers;
 using ElviRa.Web.Config;
 
 namespace ElviRa.Web.Models.ActionMenus

@@ -1,6 +1,5 @@
 using ElviRa.Web.Config;
 using ElviRa.Models.Configuration;
-using ElviRa.Models.Configuration.Options;
 using ElviRa.ServiceLocator;
 
 namespace ElviRa.Web.Models.ActionMenus

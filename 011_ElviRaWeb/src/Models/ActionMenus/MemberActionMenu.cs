@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ElviRa.Retrieval;
-using ElviRa.Utility.Log;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.Helpers;
 using ElviRa.Web.Util;

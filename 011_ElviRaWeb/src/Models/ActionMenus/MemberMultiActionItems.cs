@@ -1,5 +1,3 @@
-using ElviRa.Web.Controllers.V1Modal;
-using ElviRa.Web.Resources;
 using ElviRa.Web.Util;
 using ElviRa.Web.Visibility;
 

@@ -4,7 +4,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.Mvc;
 
-using ElviRa.Serialization;
 using ElviRa.ServiceLocator;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Controls;

@@ -1,5 +1,4 @@
 using ElviRa.Retrieval;
-using ElviRa.Web.Resources;
 using ElviRa.Web.Util;
 
 namespace ElviRa.Web.Models.ActionMenus {

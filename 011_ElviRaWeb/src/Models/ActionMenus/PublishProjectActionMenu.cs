@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ElviRa.Retrieval.Definitions;
 
 namespace ElviRa.Web.Models.ActionMenus {
     /// <summary>

@@ -1,6 +1,5 @@
 using System.Web.Mvc;
 using ElviRa.Models.Configuration;
-using ElviRa.Models.Configuration.Options;
 using ElviRa.ServiceLocator;
 using ElviRa.Web.Config;
 

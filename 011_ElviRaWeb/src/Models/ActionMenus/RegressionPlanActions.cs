@@ -1,6 +1,5 @@
 using ElviRa.Retrieval;
 using ElviRa.Web.Gadgets.Processors;
-using ElviRa.Web.Resources;
 using ElviRa.Web.Visibility;
 
 namespace ElviRa.Web.Models.ActionMenus {

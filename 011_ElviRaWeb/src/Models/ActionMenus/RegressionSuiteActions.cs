@@ -2,7 +2,6 @@ using System;
 using ElviRa.Retrieval;
 using ElviRa.Web.Controls;
 using ElviRa.Web.Gadgets.Processors;
-using ElviRa.Web.Resources;
 using ElviRa.Web.Visibility;
 using ElviRa.Web.Util;
 using ElviRa.Utility.Extensions;

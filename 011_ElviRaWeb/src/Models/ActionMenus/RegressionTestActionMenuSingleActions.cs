@@ -1,5 +1,4 @@
 using ElviRa.Web.Config;
-using ElviRa.Web.Resources;
 
 namespace ElviRa.Web.Models.ActionMenus {
     #region multiselect

@@ -1,5 +1,4 @@
 using ElviRa.Web.Gadgets.Processors;
-using ElviRa.Web.Resources;
 using ElviRa.Web.Util;
 using ElviRa.Web.Visibility;
 

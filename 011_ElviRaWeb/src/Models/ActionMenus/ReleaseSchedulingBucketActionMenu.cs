@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ElviRa.Model;
-using ElviRa.Permissions.Providers;
 using ElviRa.Web.Config;
 
 namespace ElviRa.Web.Models.ActionMenus

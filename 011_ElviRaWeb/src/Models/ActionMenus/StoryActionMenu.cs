@@ -4,10 +4,8 @@ using ElviRa.Meta;
 using ElviRa.Retrieval;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Visibility;
-using ElviRa.Configuration;
 using ElviRa.Web.Config;
 using ElviRa.Web.Controls;
-using ElviRa.Web.Menus;
 using ElviRa.Models.Configuration;
 using ElviRa.Web.Util;
 

@@ -1,5 +1,4 @@
 using System.Linq;
-using ElviRa.Retrieval.Core;
 
 namespace ElviRa.Web.Models.ActionMenus {
     /// <summary>

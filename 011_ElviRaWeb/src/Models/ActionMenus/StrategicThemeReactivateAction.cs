@@ -1,5 +1,4 @@
 using ElviRa.Model;
-using ElviRa.Permissions.Providers;
 
 namespace ElviRa.Web.Models.ActionMenus
 {

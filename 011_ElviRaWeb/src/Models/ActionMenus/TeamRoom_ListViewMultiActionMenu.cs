@@ -1,5 +1,4 @@
 using System;
-using ElviRa.Configuration;
 using ElviRa.Web.Gadgets.Processors;
 
 namespace ElviRa.Web.Models.ActionMenus {

@@ -1,5 +1,4 @@
 using ElviRa.Retrieval;
-using ElviRa.Retrieval.Meta;
 using ElviRa.Web.Persistence;
 
 namespace ElviRa.Web.Models.Budget

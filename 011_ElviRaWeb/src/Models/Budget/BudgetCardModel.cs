@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ElviRa.Utility.Extensions;
 using ElviRa.Domain.Enumerations;
 using ElviRa.Retrieval;
-using ElviRa.Retrieval.Meta;
 using ElviRa.Web.Persistence;
 using System.Collections;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ElviRa.Domain.Enumerations;
-using ElviRa.Web.DomainServices.Services.Budget.Analysis;
 using ElviRa.Web.ModelBuilders;
 using ElviRa.Web.Util;
 using DB = ElviRa.Web.Common.DateTimeFormattingSupport;

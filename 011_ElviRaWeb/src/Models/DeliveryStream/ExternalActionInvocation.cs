@@ -1,4 +1,3 @@
-using ElviRa.Domain.ExternalApiInvocation;
 using ElviRa.Retrieval;
 using ElviRa.Web.Persistence;
 

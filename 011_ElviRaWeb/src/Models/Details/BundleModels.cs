@@ -5,7 +5,6 @@ using ElviRa.Web.Persistence;
 using ElviRa.Web.Persistence.ColumnMapping;
 using ElviRa.Web.Visibility;
 using ElviRa.Localization;
-using ElviRa.Web.Mvc;
 using Newtonsoft.Json;
 
 namespace ElviRa.Web.Models.Details

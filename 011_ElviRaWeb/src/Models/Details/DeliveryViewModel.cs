@@ -3,10 +3,8 @@ using ElviRa.Web.Persistence;
 using ElviRa.Web.Persistence.ColumnMapping;
 using ElviRa.Web.Visibility;
 using ElviRa.Web.Models.UI;
-using ElviRa.Bus;
 
 
-using ElviRa.Web.Mvc;
 using ElviRa.ServiceLocator;
 using ElviRa.Localization;
 

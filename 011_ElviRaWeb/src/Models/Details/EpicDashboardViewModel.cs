@@ -2,15 +2,11 @@ using System;
 using System.Web;
 
 using ElviRa.Model;
-using ElviRa.Web.Mvc;
 using ElviRa.ServiceLocator;
 using ElviRa.Localization;
 
-using ElviRa.Web.Models.Common;
 using ElviRa.Web.Persistence.ColumnMapping;
 using ElviRa.Retrieval;
-using ElviRa.Retrieval.Metadata;
-using ElviRa.Bus;
 using ElviRa.Web.Persistence;
 using ElviRa.Web.Models.UI;
 

@@ -1,4 +1,3 @@
-using ElviRa.Bus;
 using ElviRa.Localization;
 using ElviRa.Retrieval;
 using ElviRa.ServiceLocator;

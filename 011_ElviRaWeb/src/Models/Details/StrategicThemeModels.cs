@@ -5,7 +5,6 @@ using ElviRa.Retrieval;
 using ElviRa.Web.Persistence;
 using ElviRa.Web.Persistence.ColumnMapping;
 using ElviRa.Localization;
-using ElviRa.Web.Mvc;
 using ElviRa.Web.Visibility;
 
 namespace ElviRa.Web.Models.Details {

@@ -1,6 +1,5 @@
 using ElviRa.Retrieval;
 using ElviRa.Web.DomainServices;
-using ElviRa.Web.DomainServices.ModelRetrieval;
 using ElviRa.Web.Models.UI;
 using ElviRa.Web.Persistence.ColumnMapping;
 using ElviRa.Web.Visibility;

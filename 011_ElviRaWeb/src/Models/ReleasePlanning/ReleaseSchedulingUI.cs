@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ElviRa.Retrieval;
 using ElviRa.Web.Persistence;
-using ElviRa.Web.Structures;
 
 namespace ElviRa.Web.Models.ReleasePlanning
 {

@@ -1,8 +1,5 @@
 using System.Linq;
-using ElviRa.Web.DataAccess;
-using ElviRa.Web.DataAccess.Projects;
 using ElviRa.Web.Persistence;
-using ElviRa.Web.Structures;
 
 namespace ElviRa.Web.Models.ReleasePlanning
 {

@@ -1,7 +1,6 @@
 using ElviRa.Licensing;
 using ElviRa.Utility;
 using ElviRa.Web.Models.UI;
-using ElviRa.PlanningLevels;
 
 namespace ElviRa.Web.Models.UtilityBar
 {

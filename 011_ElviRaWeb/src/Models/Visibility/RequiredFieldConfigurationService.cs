@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using ElviRa.Exceptions;
 using ElviRa.Meta;
 using ElviRa.Security;
 using ElviRa.Visibility;

@@ -1,7 +1,6 @@
 using System.Linq;
 using ElviRa.Meta;
 using ElviRa.Web.ControlManager;
-using ElviRa.Web.Grid;
 using ElviRa.Web.Models;
 using ElviRa.Web.Models.UI;
 using ElviRa.Web.Util;

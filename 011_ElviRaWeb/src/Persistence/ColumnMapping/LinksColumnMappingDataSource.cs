@@ -1,5 +1,4 @@
 using ElviRa.Web.ControlManager;
-using ElviRa.Web.Grid;
 using ElviRa.Web.Models;
 using ElviRa.Web.Models.UI;
 using ElviRa.Web.Util;

@@ -1,7 +1,5 @@
 using ElviRa.Meta;
 using ElviRa.Web.ControlManager;
-using ElviRa.Web.Grid;
-using ElviRa.Web.Grid.Builders;
 using ElviRa.Web.Models;
 using ElviRa.Web.Models.UI;
 using ElviRa.Web.Util;

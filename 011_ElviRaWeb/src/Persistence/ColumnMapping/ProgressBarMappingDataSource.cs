@@ -1,7 +1,6 @@
 using ElviRa.Web.ControlManager;
 using ElviRa.Web.Controls;
 using ElviRa.Web.Gadgets;
-using ElviRa.Web.Grid;
 using ElviRa.Web.Models;
 using ElviRa.Web.Util;
 

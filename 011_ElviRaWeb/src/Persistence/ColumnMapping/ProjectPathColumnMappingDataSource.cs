@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ElviRa.Web.ControlManager;
 using ElviRa.Web.DomainServices.Breadcrumbs.AncestryLinks;
-using ElviRa.Web.Grid;
 using ElviRa.Web.Models;
 using ElviRa.Web.Util;
 using ElviRa.Web.Visibility;

@@ -1,7 +1,6 @@
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.ControlManager;
 using ElviRa.Web.ControlManager.Controls;
-using ElviRa.Web.Grid;
 using ElviRa.Web.Models;
 using ElviRa.Web.Models.UI;
 using ElviRa.Web.Util;

@@ -1,6 +1,5 @@
 namespace ElviRa.Web.Util.Filters
 {
-	using ElviRa.Service.CoreXml.Extensions;
 	using ElviRa.Web.Filters;
 	using ElviRa.Web.Filters.Applicators;
 

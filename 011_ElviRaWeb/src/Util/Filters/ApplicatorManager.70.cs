@@ -1,6 +1,5 @@
 using ElviRa.Web.Filters;
 using ElviRa.Web.Filters.Applicators;
-using ElviRa.Web.Filters.ApplyModifiers;
 using ElviRa.Web.Filters.Resolvers;
 
 namespace ElviRa.Web.Util.Filters {

@@ -1,8 +1,5 @@
-using ElviRa.Filter;
 using ElviRa.Web.Filters;
 using ElviRa.Web.Filters.Applicators;
-using ElviRa.Filter.Modifiers;
-using ElviRa.Filter.Resolvers;
 
 namespace ElviRa.Web.Util.Filters {
     internal static partial class ApplicatorManager {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using ElviRa.Web.Filters;
 using ElviRa.Web.Filters.Applicators;
-using ElviRa.Web.Util.Filters.Resolvers;
 using ElviRa.Web.Util.Filters.Modifiers;
 
 //Filter Applicator Class

@@ -1,6 +1,5 @@
 using System.Linq;
 using ElviRa.Web.Filters;
-using ElviRa.Web.Util.Filters.Localization;
 
 namespace ElviRa.Web.Util.Filters {
     /// <summary>

@@ -1,14 +1,10 @@
 using System;
 
-using ElviRa.DataAccess;
-using ElviRa.Domain.Entities;
 using ElviRa.FilterableRepositories;
-using ElviRa.Serialization;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.Filters;
 using ElviRa.Web.Filters.Renderers;
 using static ElviRa.Web.Helper;
-using ElviRa.Web.Models.List;
 
 namespace ElviRa.Web.Util.Filters {
     static partial class RendererManager {

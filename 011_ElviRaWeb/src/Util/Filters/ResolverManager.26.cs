@@ -1,7 +1,6 @@
 using ElviRa.Web.Filters;
 using ElviRa.Web.Filters.Resolvers;
 using ElviRa.Web.Predicates;
-using ElviRa.Web.Util.Filter.Resolvers;
 
 namespace ElviRa.Web.Util.Filters
 {

@@ -1,7 +1,5 @@
 using System;
 
-using ElviRa.DomainModel;
-using ElviRa.Performance;
 using ElviRa.ServiceLocator;
 using ElviRa.Web.Config;
 using ElviRa.Web.DomainServices;
@@ -10,7 +8,6 @@ using ElviRa.Web.Filters.Resolvers;
 using ElviRa.Web.Helpers;
 using ElviRa.Web.Models;
 using ElviRa.Web.Models.TeamRoom;
-using ElviRa.Web.Util.Filters.ModelBinding;
 
 namespace ElviRa.Web.Util.Filters
 {

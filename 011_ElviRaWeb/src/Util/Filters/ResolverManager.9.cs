@@ -1,7 +1,6 @@
 using System;
 using ElviRa.Web.Filters;
 using ElviRa.Web.Filters.Resolvers;
-using ElviRa.Web.Util.Filters.Resolvers;
 
 namespace ElviRa.Web.Util.Filters
 {

@@ -7,7 +7,6 @@ using ElviRa.Web.DomainServices;
 using ElviRa.Web.Visibility;
 using ElviRa.Meta;
 using ElviRa.Retrieval;
-using ElviRa.ServiceHost.WorkitemServices;
 using ElviRa.Utility.Extensions;
 
 

@@ -2,7 +2,6 @@ using System.Web;
 using ElviRa.AssetRepository.Events;
 using ElviRa.Infrastructure.Messaging;
 using ElviRa.Web.Api.Bulk.Hubs;
-using ElviRa.Web.Api.Bulk.Utils;
 
 namespace ElviRa.Web.Api.Bulk.Handlers {
     /// <summary>

@@ -5,7 +5,6 @@ using static ElviRa.QueryFilter;
 using ElviRa.Web.Filters;
 using ElviRa.Web.Filters.Modifiers;
 using ElviRa.Web.Settings;
-using ElviRa.Utility.Linq;
 using ElviRa.Web.Controls.Forms;
 using static ElviRa.Web.Filters.Modifiers.BaseModifier;
 using ElviRa.Web.Controls;
