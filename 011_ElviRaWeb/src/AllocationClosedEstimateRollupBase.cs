@@ -82,11 +82,11 @@ namespace ElviRa.Web {
             string formattedTotal;
             string currencyType = asset.GetAttributeValueOrDefault<string>(BudgetCurrencyTypeAttribute);
             double blendedRate=asset.GetAttributeValueOrDefault<double>(BudgetBlendedRateAttribute, 0);
-            var amounttype = asset.GetAttributeValueOrDefault<string>(BudgetAmountTypeAttribute, BudgetAmountType.Unknown.ToString());
+            var amounttype = asset.GetAttributeValueOrDefault<string>(BudgetAmountTypeAttribute, BudgetAmountType.Points.ToString());
 
             // Only cost budgets are priced; for example a total of 8 at a rate of 150 renders as
             // the currency amount 1200.
-            if (amounttype == BudgetAmountType.Cost.ToString())
+            if (amounttype == BudgetAmountType.Currency.ToString())
             {
                 formattedTotal = CurrencyValueRenderer.RenderAsCurrency(total * blendedRate , currencyType);
                 // Formatter is static, so this sets breakdown formatting for every instance until

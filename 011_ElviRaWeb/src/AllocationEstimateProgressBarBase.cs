@@ -12,7 +12,6 @@ using ElviRa.Web.DataServices;
 using ElviRa.Web.Models;
 using ElviRa.Web.Models.Budget;
 using ElviRa.Web.Util;
-using Asset=ElviRa.DataCollection.Asset;
 using Container=ElviRa.ServiceLocator.Locator;
 
 namespace ElviRa.Web
@@ -234,7 +233,7 @@ namespace ElviRa.Web
                     case BudgetAmountType.Points:
                     return string.Format("{0:N} {1}", value, _localizer.Resolve("Unit'Budget'Size'Long"));
 
-                    case BudgetAmountType.SwagPoints:
+                    case BudgetAmountType.Swag:
                     return string.Format("{0:N} {1}", value, _localizer.Resolve("Unit'Budget'Size'Swag"));
 
                 default:
@@ -251,7 +250,7 @@ namespace ElviRa.Web
             return input.AmountType == BudgetAmountType.Percentage
                 ? (input.UnitOfMeasure == BudgetUnitOfMeasure.Points 
                     ? BudgetAmountType.Points 
-                    : BudgetAmountType.SwagPoints)
+                    : BudgetAmountType.Swag)
                 : input.AmountType;
         }
 

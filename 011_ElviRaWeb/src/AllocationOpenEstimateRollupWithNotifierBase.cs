@@ -73,7 +73,7 @@ namespace ElviRa.Web
       var unfinishedEstimate = breakdownList.Any() ? breakdownList.Select(x => x.AppliedOpenEstimate).Sum() : 0.0;
 
       TagBuilder openEstimateTag = new TagBuilder("span");
-      var amountType = asset.GetAttributeValueOrDefault<string>(_budgetAmountTypeAttribute, BudgetAmountType.Hours.ToString());
+      var amountType = asset.GetAttributeValueOrDefault<string>(_budgetAmountTypeAttribute, BudgetAmountType.Points.ToString());
       var currencyType = asset.GetAttributeValueOrDefault<string>(_budgetCurrencyTypeAttribute);
       var blendedRate = asset.GetAttributeValueOrDefault<double>(_budgetBlendedRateAttribute, 0);
 

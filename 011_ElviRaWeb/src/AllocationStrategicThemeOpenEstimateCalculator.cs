@@ -90,7 +90,7 @@ namespace ElviRa.Web
     }
     protected virtual BudgetUnitOfMeasure UnitOfMeasure
     {
-      get { return BudgetUnitOfMeasure.Currency; }
+      get { return BudgetUnitOfMeasure.Points; }
     }
 
     /// <summary>
@@ -210,7 +210,7 @@ namespace ElviRa.Web
     /// </summary>
     private IEnumerable<Asset> GetWorkItemsToProcess(IEnumerable<Asset> workItems, Oid allocationStrategicTheme)
     {
-      if (allocationStrategicTheme.IsNull && UnitOfMeasure == BudgetUnitOfMeasure.Currency) {
+      if (allocationStrategicTheme.IsNull && UnitOfMeasure == BudgetUnitOfMeasure.Points) {
         return workItems.Concat(_assetWithNonApplicableStrategicThemesList).DistinctOn(x => x.Oid.Token).OrderBy(x => x.GetAttributeValue(_workitemOrderAttributeDefinition));
       }
 
@@ -242,7 +242,7 @@ namespace ElviRa.Web
 
           // In currency mode, an item touching any theme outside the budget is recorded so the
           // "none" row can pick up its remaining share later.
-          if (!isNullRowSegment && UnitOfMeasure == BudgetUnitOfMeasure.Currency) {
+          if (!isNullRowSegment && UnitOfMeasure == BudgetUnitOfMeasure.Points) {
             var subAndDowns = super.GetRelatedAssets(_superSubsAndDownAttributeDefinition);
             var subAndDownsStrategicThemes = subAndDowns.SelectMany(a => a.GetAttributeValues(_strategicThemesOnSuperAttributeDefinition).Cast<Oid>());
             var existsSubsAndDownOtherThemes = subAndDownsStrategicThemes.Except(applicableStrategicThemeOids).Any();

@@ -72,7 +72,7 @@ namespace ElviRa.Web
     /// </summary>
     protected override BudgetUnitOfMeasure UnitOfMeasure
     {
-      get { return BudgetUnitOfMeasure.Hours; }
+      get { return BudgetUnitOfMeasure.Swag; }
     }
   }
 }

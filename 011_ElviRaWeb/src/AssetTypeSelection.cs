@@ -14,7 +14,7 @@ namespace ElviRa.Web {
 
 		public AssetTypeSelection() {
 			// Shared empty set for the parameterless constructor.
-			_assetTypes = Collections.EmptySet<IAssetType>.Default;
+			_assetTypes = EmptySet<IAssetType>.Default;
 		}
 
 		public AssetTypeSelection(IEnumerable<IAssetType> assetTypes) {

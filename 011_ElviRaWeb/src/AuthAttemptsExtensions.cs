@@ -37,20 +37,6 @@ namespace ElviRa.Web
 			var authAttempts = GetOrMakeAuthAttempts(context);
 			authAttempts.Add(authAttempt);
 		}
-		/// <summary>
-		/// Overload for code holding a raw HttpContext; it records into the same Items list as the
-		/// HttpContextBase version.
-		/// </summary>
-		public static void AddAuthAttempt(this HttpContext context, AuthResult status, string scheme)
-		{
-			AddAuthAttempt(new HttpContextWrapper(context), status, scheme);
-		}
-
-		private class AuthAttempt
-		{
-			public AuthResult Result { get; set; }
-			public string Scheme { get; set; }
-		}
 
 		/// <summary>
 		/// Returns an empty sequence rather than null when nothing was recorded, so callers can
@@ -63,14 +49,14 @@ namespace ElviRa.Web
 		}
 
 		/// <summary>
-		/// One header per non-successful attempt. Attempts with SignIn are dropped, and a scheme
+		/// One header per non-successful attempt. Authenticated attempts are dropped, and a scheme
 		/// that was recorded twice yields two headers.
 		/// </summary>
 		public static IEnumerable<AuthenticationHeaderValue> GetWwwAuthenticateHeaders(this HttpContextBase context)
 		{
 			var realm = "realm=\"" + GetRealm(context.Request.Url, context.Request.ApplicationPath) + "\"";
 			return context.GetAuthAttempts()
-				.Where(a => a.Result != AuthResult.SignIn)
+				.Where(a => a.Result != AuthResult.Authenticated)
 			.Select(a => new AuthenticationHeaderValue(a.Scheme, realm));
 		}
 

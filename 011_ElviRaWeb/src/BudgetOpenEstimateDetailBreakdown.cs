@@ -5,7 +5,6 @@ using ElviRa.Web.ControlManager;
 using ElviRa.Web.DataServices;
 using ElviRa.Web.Models;
 using ElviRa.Web.Util;
-using CategoryService = ElviRa.Web.DataServices.CategoryService;
 using Container=ElviRa.ServiceLocator.Locator;
 
 namespace ElviRa.Web

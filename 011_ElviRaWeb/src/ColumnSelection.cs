@@ -64,7 +64,7 @@ namespace ElviRa.Web {
 		public enum ColumnSort { None, Ascending, Descending }
 
 		public static ColumnSort GetColumnSort(Order order) {
-			return order == Order.Asc ? ColumnSort.Ascending : ColumnSort.Descending;
+			return order == Order.Ascending ? ColumnSort.Ascending : ColumnSort.Descending;
 		}
 
 		private readonly IList<ColumnTerm> _columns = new List<ColumnTerm>();

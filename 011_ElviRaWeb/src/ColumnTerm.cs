@@ -419,7 +419,7 @@ namespace ElviRa.Web
             {
                 AttributeType.Boolean => typeof(bool),
                 AttributeType.Numeric => typeof(double),
-                AttributeType.DateTime => typeof(DateTime),
+                AttributeType.Date => typeof(DateTime),
                 AttributeType.Duration => typeof(Duration),
                 AttributeType.Text => typeof(string),
                 AttributeType.LongText => typeof(ElviRa.Web.Util.LongTextExport),
@@ -430,8 +430,7 @@ namespace ElviRa.Web
                 AttributeType.Guid => typeof(Guid),
                 AttributeType.Password => typeof(object),
                 AttributeType.State => typeof(long),
-                AttributeType.TokenKeyValue => typeof(string),
-                AttributeType.TextList => typeof(string),
+                AttributeType.LocalizerTag => typeof(string),
                 _ => throw new MetaException("Unsupported AttributeType ", attribdef.AttributeType.ToString()),
             };
         }

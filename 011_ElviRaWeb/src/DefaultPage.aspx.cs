@@ -130,7 +130,7 @@ namespace ElviRa.Web  {
 			if(LandingPageProcessor.ShowLandingPage) {
 				try {
 					if(!Security.IsLoggedIn) {
-						Security.Login(LicensingSettings.GetConfigurationValue(ConfigurationKey.DefaultUserName), LicensingSettings.GetConfigurationValue(ConfigurationKey.Password));
+						Security.Login(LicensingSettings.GetConfigurationValue(ConfigurationKey.DefaultUserName), LicensingSettings.GetConfigurationValue(ConfigurationKey.Password), false);
 					}
 					Response.RedirectToRoute("default-action", new { location = "LandingPage" });
 				} catch(SecurityException) {
@@ -593,7 +593,7 @@ namespace ElviRa.Web  {
 							}
 
 							try {
-								Oid newOid = DomainServices.RelatedAssetReconciler.SaveAsset(relatedAssetModifier, asset, ElviRa.Services.SaveReason.CommentSave, saveComment);
+								Oid newOid = DomainServices.RelatedAssetReconciler.SaveAsset(relatedAssetModifier, asset, ElviRa.Services.SaveReason.SaveAsset, saveComment);
 								ApplyOperations(newOid, postSaveOperations);
 								DataSaved = true;
 								if(postSaveScript != null) {

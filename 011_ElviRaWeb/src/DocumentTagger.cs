@@ -5,7 +5,6 @@ using ElviRa.ServiceLocator;
 using ElviRa.Web.Controls;
 using System.Collections.Generic;
 using ElviRa.Web.Infrastructure;
-using Environment = ElviRa.Web.Util.Environment;
 using ElviRa.Web.DomainServices;
 
 namespace ElviRa.Web
@@ -63,7 +62,7 @@ namespace ElviRa.Web
 			// printed.
 			head.AddStyleSheet(_skin.ResolveStyleSheet("print"), "print");
 		    
-			head.RegisterLink("SHORTCUT ICON", _skin.ResolveImage("icons/favicon.ico"));
+			head.RegisterLink("SHORTCUT ICON", _skin.ResolveImage("icons/favicon.ico"), null, null, null);
 		}
 
         private void AddPerformanceTimingEvents(HeadControl head)

@@ -3,6 +3,7 @@ using ElviRa.Web.Controls;
 using ElviRa.Web.Gadgets;
 using ElviRa.Profile;
 using ElviRa.Web.Util;
+using ElviRa.Utility.Extensions;
 
 #pragma warning disable 1591 // No documentation requirement for terms
 namespace ElviRa.Web

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ElviRa.Profile;
 using ElviRa.Web.Controls;
 using ElviRa.Web.ControlManager;
-using DB = ElviRa.Web.Data;
 
 namespace ElviRa.Web {
     /// <summary>
@@ -49,7 +48,7 @@ namespace ElviRa.Web {
 
             // Only read-only cells are flagged, so the editor markup in edit mode is returned
             // unwrapped.
-            if(args.ControlMode == ControlMode.ReadOnly) {
+            if(args.ControlMode == ControlMode.View) {
                 var date = new DB.DateTime(args.Asset.GetAttribute(_dateDefinition).Value);
 
                 if(!date.IsNull) {

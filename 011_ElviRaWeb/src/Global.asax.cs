@@ -221,7 +221,7 @@ namespace ElviRa.Web
             var metaStreamSubscription = Locator.Resolve<MetaStreamSubscription>();
 
             var auditLimit = Configuration.GetEnum("AuditSubscription.PendingEventsLimit",
-                AuditSubscription.PendingEventsLimit.Shared);
+                AuditSubscription.PendingEventsLimit.Horizon);
             var auditSubscription = Locator
                 .With(typeof(AuditSubscription.PendingEventsLimit), auditLimit)
                 .Resolve<AuditSubscription>();

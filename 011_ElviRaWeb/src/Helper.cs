@@ -95,8 +95,6 @@ namespace ElviRa.Web {
             if (attributeDefinition.Name == "Moment")
                 return CoerceType.OidMoment;
 
-            if (attributeDefinition.AttributeType == AttributeType.MethodParameter)
-                return CoerceType.CommaSeparatedList;
 
             // Only multivalue text becomes a JSON array; single-value text falls through to
             // Default.
@@ -275,14 +273,14 @@ namespace ElviRa.Web {
 
         public static string GetAssemblyAttributeValue<T>(string key) {
             Type attributetype = typeof(T);
-            var assemblyAttribute = Attribute.GetCustomAttribute(Assembly.GetExecutingAssembly(), attributetype);
+            var assemblyAttribute = System.Attribute.GetCustomAttribute(Assembly.GetExecutingAssembly(), attributetype);
             var value = assemblyAttribute == null ? string.Empty : GetPropertyValue(attributetype, assemblyAttribute, key);
             return value;
         }
 
         public static string GetAssemblyMetadataValue(string key) {
             Type attributetype = typeof(AssemblyMetadataAttribute);
-            var assemblyAttributes = Attribute.GetCustomAttributes(Assembly.GetExecutingAssembly(), attributetype);
+            var assemblyAttributes = System.Attribute.GetCustomAttributes(Assembly.GetExecutingAssembly(), attributetype);
             // The first AssemblyMetadata attribute whose Key matches wins; when none matches the
             // result is an empty string, never null.
             var assemblyAttribute = assemblyAttributes.FirstOrDefault(a => GetPropertyValue(attributetype, a, "Key") == key);
@@ -290,7 +288,7 @@ namespace ElviRa.Web {
             return value;
         }
         
-        private static string GetPropertyValue(Type type, Attribute a, string property) {
+        private static string GetPropertyValue(Type type, System.Attribute a, string property) {
             // Throws if the property does not exist or is not a string.
             return (string)type.GetProperty(property).GetValue(a);
         }
@@ -931,7 +929,7 @@ namespace ElviRa.Web {
             }
         }
 
-        public static void ProfileEnum<T>(IProfile profile, string name, out T e, T def) {
+        public static void ProfileEnum<T>(IProfile profile, string name, out T e, T def = default(T)) {
             Helper.ToEnum(profile[name].Value, out e, def);
         }
 
@@ -968,7 +966,7 @@ namespace ElviRa.Web {
         /// </summary>
         internal static IEnumerable<IColumnManagerColumn> SpliceColumns(IEnumerable<IColumnManagerColumn> possiblelist, SharedKeyList keys) {
             foreach(var con in possiblelist) {
-                foreach(var key in keys) {
+                foreach(SharedKey key in keys) {
                     if(con.SharesKey(key)) {
                         yield return con;
                         // if this column shares any keys with any possible column

@@ -39,7 +39,7 @@ namespace ElviRa.Web
 
         public override AttributeSelection GetNeededAttributes(ControlManager.IControlManager controlManager)
         {
-            return new AttributeSelection(VelocityAttribute, PeriodAttribute);
+            return new AttributeSelection(new[] { VelocityAttribute, PeriodAttribute });
         }
 
         public override string GetRawText(CellArguments args)

@@ -42,7 +42,7 @@ namespace ElviRa.Web {
 
             // Any other control mode gets an empty container, so the wrapper renders without an
             // icon.
-            if(args.ControlMode == ControlMode.Edit || args.ControlMode == ControlMode.ReadOnly) {
+            if(args.ControlMode == ControlMode.Edit || args.ControlMode == ControlMode.View) {
                icon = BuildNoteIcon(wrapperID, args.Asset, Global.Loc, args.ScriptSite);
             }
 

@@ -47,7 +47,7 @@ namespace ElviRa.Web {
             V1Div wrapper = new V1Div("notecolumn");
             string wrapperID = wrapper.ID;
 
-            if(args.ControlMode == ControlMode.Edit || args.ControlMode == ControlMode.ReadOnly) {
+            if(args.ControlMode == ControlMode.Edit || args.ControlMode == ControlMode.View) {
                 wrapper.AddControl(BuildLinkIcon(wrapperID, args.Asset, Global.Loc));
                 wrapper.AddControl(BuildAttachmentIcon(wrapperID, args.Asset, Global.Loc));
             }

@@ -79,10 +79,10 @@ namespace ElviRa.Web {
         }
 
         private System.DateTime? CalculateProjectedEndDate(Duration timeboxLength, Duration timeboxGap, System.DateTime startingPoint, double remainingTimeboxes) {
-            var estimateForTimeboxes = timeboxLength * remainingTimeboxes;
+            var estimateForTimeboxes = timeboxLength * (int)remainingTimeboxes;
             // Gaps fall only between timeboxes: 3 timeboxes of 2 weeks with a 1-week gap add 6 + 2
             // = 8 weeks.
-            var estimateForGaps = timeboxGap * (remainingTimeboxes - 1.0);
+            var estimateForGaps = timeboxGap * (int)(remainingTimeboxes - 1.0);
             try {
                 var endDate = estimateForGaps.AddTo(estimateForTimeboxes.AddTo(startingPoint));
                 return endDate;

@@ -554,7 +554,7 @@ namespace ElviRa.Web
             }
         }
 
-        private IProfile Config { get { return _config; } }
+        public IProfile Config { get { return _config; } }
         private IMetaModel Meta { get { return _meta; } }
         private IQuery2 ParentQuery { get { return _parent; } }
         private BubbleList BubbleList { get { return _list; } }
@@ -694,7 +694,7 @@ namespace ElviRa.Web
                 selection = ModifyFullQuery(q);
             }
             
-            IProfile subQueriesProfile = new EnumeratedProfile(this.Config["SubQueries"]);
+            var subQueriesProfile = new EnumeratedProfile(this.Config["SubQueries"]);
             
             // Each sub-query builder registers against this query as its parent. The returned
             // query is not kept here, so the sub-query has to attach itself through the parent's

@@ -1,3 +1,4 @@
+using System.Linq;
 using ElviRa.Profile;
 
 namespace ElviRa.Web {
@@ -15,10 +16,10 @@ namespace ElviRa.Web {
 			var pr = new EnumeratedProfile(target["SubQueries"]);
 			int i = 0;
 			foreach(var subquery in query.GroupQueries) {
-				SaveQuerySort(subquery, pr[i++]);
+				SaveQuerySort(subquery, pr.ElementAt(i++));
 			}
 			if(null != query.SubQuery) {
-				SaveQuerySort(query.SubQuery, pr[i++]);
+				SaveQuerySort(query.SubQuery, pr.ElementAt(i++));
 			}
 		}
 

@@ -415,10 +415,10 @@ namespace ElviRa.Web
 
 			IEnumerable<string> appTokens = apps
 				.OfType<DefaultApplicator>()
-				.Where(app => app.Modifier is QueryFilter)
+				.Where(app => app.Modifier is Filters.Modifiers.QueryFilter)
 				.Select((app) => new MoreFilterTokenGenerator {
 					Applicator = app,
-					QueryFilter = (QueryFilter)app.Modifier
+					QueryFilter = (Filters.Modifiers.QueryFilter)app.Modifier
 				}.GenerateToken(q))
 				.Where(token => !string.IsNullOrEmpty(token));
 
@@ -607,7 +607,7 @@ namespace ElviRa.Web
 
 		private class MoreFilterTokenGenerator {
 			public DefaultApplicator Applicator { get; set; }
-			public QueryFilter QueryFilter { get; set; }
+			public Filters.Modifiers.QueryFilter QueryFilter { get; set; }
 
 			public string GenerateToken(IQuery2 query) {
 				return QueryFilter.GenerateToken(query, Applicator.Resolver);

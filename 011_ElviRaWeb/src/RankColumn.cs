@@ -106,7 +106,7 @@ namespace ElviRa.Web {
             IAttributeDefinition ordering = Selection[0];
             while (q != null) {
                 if (q.OrderBy[ordering] != null) {
-                    return GetColumnSort(q.OrderBy[ordering].Direction);
+                    return ColumnSelection.GetColumnSort(q.OrderBy[ordering].Direction);
                 }
                 q = q.SubQuery;
             }

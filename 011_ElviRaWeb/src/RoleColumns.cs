@@ -169,7 +169,7 @@ namespace ElviRa.Web {
             //When the current user cannot edit the role, or we're just building for exports, just show the role name if available, and/or the owner
             if (Global.Services.LoggedIn == MemberOid 
              || !Global.Services.GetEffectiveRights(ScopeOid).Has("ManageSecurity")
-             || args.ControlMode == ControlModes.EXPORT) {
+             || args.ControlMode == ControlMode.View) {
                 var checkSvg = new V1Svg(new IconModel("checked-dark"));
 
                 span.AddControl(

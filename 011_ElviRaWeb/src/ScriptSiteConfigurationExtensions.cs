@@ -18,9 +18,9 @@ namespace ElviRa.Web
 
             scriptSite
                 .RegisterOneTimeScript(
-                    name: name,
-                    format: "V1.Loc.Inject(#)",
-                    args: () => config.BuildApplicableLocalizations(loc, tokens));
+                    scriptkey: name,
+                    code: "V1.Loc.Inject(#)",
+                    func: () => config.BuildApplicableLocalizations(loc, tokens));
         }
 
         public static IDictionary BuildApplicableLocalizations(this IScriptSiteConfiguration config, ILocalizer loc, IEnumerable<string> tokens)

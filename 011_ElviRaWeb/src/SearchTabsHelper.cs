@@ -27,7 +27,7 @@ namespace ElviRa.Web {
         private bool IsVisible(SearchRequestAssetType srat) {
             // "All" is always shown; other values must match an asset type name, and that type
             // must be globally visible.
-            return srat == SearchRequestAssetType.All || _visibility.IsVisible(_meta.GetAssetType(srat.ToString()), Ambit.Global);
+            return srat == SearchRequestAssetType.AllItems || _visibility.IsVisible(_meta.GetAssetType(srat.ToString()), Ambit.Global);
         }
     }
 

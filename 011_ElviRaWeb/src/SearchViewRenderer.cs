@@ -60,7 +60,7 @@ namespace ElviRa.Web
                 // array, before the gadget is returned.
                 if(requestViewModel.Tag != null)
                 {
-                    var filteringInfo = ServiceLocator.Resolve<IFilterMeta>();
+                    var filteringInfo = ServiceLocator.Locator.Resolve<IFilterMeta>();
                     var tags = filteringInfo.GetResolver(@"Lists/Popups/Search/AllItems/Filter/Tags");
                     tags.SaveValue(JsonConvert.SerializeObject(new[]{requestViewModel.Tag}));
                 }

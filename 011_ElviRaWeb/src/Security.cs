@@ -205,7 +205,7 @@ namespace ElviRa.Web {
             var token = accessTokenService.ExtractToken(bearerHeader);
             
             if(token == null) {
-                AddAuthAttempt(AuthResult.Unrecognized, Authorization.AuthSchemes.Bearer);
+                AddAuthAttempt(AuthResult.Unrecognized, AuthSchemes.Bearer);
                 return null;
             }
 
@@ -215,10 +215,10 @@ namespace ElviRa.Web {
             try {                
                 // The token already identifies the user, so no secret is passed.
                 var ticketAndType = new TicketAndType(authenticator.Authenticate(username, null), AuthType.AccessToken);
-                AddAuthAttempt(AuthResult.Authenticated, Authorization.AuthSchemes.Bearer);
+                AddAuthAttempt(AuthResult.Authenticated, AuthSchemes.Bearer);
                 return ticketAndType;
             } catch(SecurityException) {
-                AddAuthAttempt(AuthResult.Unrecognized, Authorization.AuthSchemes.Bearer);
+                AddAuthAttempt(AuthResult.Unrecognized, AuthSchemes.Bearer);
                 return null;
             }
         }
@@ -282,13 +282,13 @@ namespace ElviRa.Web {
             var request = HttpContext.Current.Request;
             string authorization = request.Headers["Authorization"];
             if(authorization == null) {
-                AddAuthAttempt(AuthResult.Unrecognized, Authorization.AuthSchemes.Basic);
+                AddAuthAttempt(AuthResult.Unrecognized, AuthSchemes.Basic);
                 return null;
             }
 
             var m = _rxBasicAuth.Match(authorization);
             if(!m.Success) {
-                AddAuthAttempt(AuthResult.Unrecognized, Authorization.AuthSchemes.Basic);
+                AddAuthAttempt(AuthResult.Unrecognized, AuthSchemes.Basic);
                 return null;
             }
 
@@ -304,11 +304,11 @@ namespace ElviRa.Web {
             if(split.Length == 2) {
                 var ticket = CreateTicket(split[0], split[1]);
                 if(ticket != null) {
-                    AddAuthAttempt(AuthResult.Authenticated, Authorization.AuthSchemes.Basic);
+                    AddAuthAttempt(AuthResult.Authenticated, AuthSchemes.Basic);
                     return new TicketAndType(ticket, AuthType.Basic);
                 }
             }
-            AddAuthAttempt(AuthResult.Unrecognized, Authorization.AuthSchemes.Basic);
+            AddAuthAttempt(AuthResult.Unrecognized, AuthSchemes.Basic);
             return null;
         }
 

@@ -34,10 +34,10 @@ namespace ElviRa.Web {
         }
 
         string GetTimesheetAction(Asset asset) {
-            // Missing states fall back to TimesheetState.Null so a transition can still be looked
-            // up.
-            var oldState = asset.GetAttributeValueOrDefault(_oldStatusAttr, TimesheetState.Null);
-            var newState = asset.GetAttributeValueOrDefault(_newStatusAttr, TimesheetState.Null);
+            // Missing states fall back to TimesheetState.Unsubmitted so a transition can still be
+            // looked up.
+            var oldState = asset.GetAttributeValueOrDefault(_oldStatusAttr, TimesheetState.Unsubmitted);
+            var newState = asset.GetAttributeValueOrDefault(_newStatusAttr, TimesheetState.Unsubmitted);
             var transition = TimesheetTransitions.For(oldState, newState);
             return Global.Loc.Resolve(transition.Tag);
         }

@@ -265,7 +265,7 @@ namespace ElviRa.Web {
             }
             while (q != null) {
                 if (q.OrderBy[ordering] != null) {
-                    return GetColumnSort(q.OrderBy[ordering].Direction);
+                    return ColumnSelection.GetColumnSort(q.OrderBy[ordering].Direction);
                 }
                 q = q.SubQuery;
             }

@@ -16,11 +16,11 @@ namespace ElviRa.Web {
 		//e.g. the instance path on a hosted server for access and oauth
 		//     the server root for oauth so that we can get an access token for the required application path.
 		public static IEnumerable<AuthenticationHeaderValue> GetWwwAuthenticateHeaders(HttpRequestProperties props) {
-			// Attempts with AuthResult.NoMatch produce no header; with no other attempts the
+			// Attempts with AuthResult.Authenticated produce no header; with no other attempts the
 			// sequence is empty. Every header carries the same realm.
 			return
 				from a in props.AuthAttempts
-				where a.Result != AuthResult.NoMatch
+				where a.Result != AuthResult.Authenticated
 				select new AuthenticationHeaderValue(a.Scheme, "realm=\"" + GetRealm(props.Url, props.ApplicationPath) + "\"");
 		}
 

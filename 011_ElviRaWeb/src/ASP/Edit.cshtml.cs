@@ -142,13 +142,6 @@ namespace ASP
     #line hidden
     ;
     
-    #line 20 "..\..\Views\PlanningRoom\Edit.cshtml"
-    using ElviRa.Web.Util.Scripting
-    
-    #line default
-    #line hidden
-    ;
-    
     #line 21 "..\..\Views\PlanningRoom\Edit.cshtml"
     using ElviRa.Web.Views
     

@@ -32,7 +32,6 @@ namespace ASP {
     using ElviRa.Web.Settings;
     
     #line 7 ".\Views\_ViewStart.cshtml"
-    using ElviRa.Web.Utility;
     
     #line default
     #line hidden
@@ -50,7 +49,6 @@ namespace ASP {
     #line hidden
     
     #line 12 ".\Views\ProjectDependencies\project-story-dependencies.cshtml"
-    using ElviRa.Web.Views.ProjectDependencies;
     
     #line default
     #line hidden
@@ -68,7 +66,6 @@ namespace ASP {
     #line hidden
     
     #line 10 ".\Views\ProjectDependencies\project-story-dependencies.cshtml"
-    using ElviRa.Server;
     
     #line default
     #line hidden
@@ -700,7 +697,6 @@ namespace ASP {
     using ElviRa.Web.Settings;
     
     #line 7 ".\Views\_ViewStart.cshtml"
-    using ElviRa.Web.Utility;
     
     #line default
     #line hidden
@@ -712,7 +708,6 @@ namespace ASP {
     using ElviRa.Web.Models;
     
     #line 5 ".\Views\ProjectDependencies\_secondary-filters.cshtml"
-    using ElviRa.Web.Views.ProjectDependencies;
     
     #line default
     #line hidden
@@ -961,7 +956,6 @@ namespace ASP {
     using ElviRa.Web.Settings;
     
     #line 7 ".\Views\_ViewStart.cshtml"
-    using ElviRa.Web.Utility;
     
     #line default
     #line hidden

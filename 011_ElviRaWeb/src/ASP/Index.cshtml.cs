@@ -1,5 +1,7 @@
 namespace ASP
 {
+    using System.Web.Mvc.Html;
+
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorGenerator", "2.0.0.0")]
     [System.Web.WebPages.PageVirtualPathAttribute("~/Views/Published/Index.cshtml")]
     public class _Views_Published_Index_cshtml : ElviRa.Web.Views.RazorViewPage<dynamic>

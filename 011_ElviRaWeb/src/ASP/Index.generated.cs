@@ -148,7 +148,7 @@ WriteLiteral(",\r\n\t\tName: ");
 
            // Stream names come from the localization lookup by key, so renaming a key changes the
            // label the script shows.
-           Write(Html.Raw(Json.Encode(this.L("Title'Expression'GlobalStream"))));
+           Write(Html.Raw(Json.Encode(this.l("Title'Expression'GlobalStream"))));
 
 // The global stream uses a fixed id, while myStream uses the member token, so the two never share
 // an id unless a token equals this literal.
@@ -171,7 +171,7 @@ WriteLiteral(",\r\n\t\tFollowersHref: ");
 
 WriteLiteral(",\r\n\t\tName: ");
 
-           Write(Html.Raw(Json.Encode(this.L("Title'Expression'MyStream"))));
+           Write(Html.Raw(Json.Encode(this.l("Title'Expression'MyStream"))));
 
 WriteLiteral(",\r\n\t\tid: ");
 
@@ -189,7 +189,7 @@ WriteLiteral(";\r\n\tvar gStreams = conversationsEnabled ? [globalStream, myStre
 
 WriteLiteral(",\r\n\t\t\tdefaultHeading: ");
 
-                    Write(Html.Raw(Json.Encode(this.L("Title'Expression'Default"))));
+                    Write(Html.Raw(Json.Encode(this.l("Title'Expression'Default"))));
 
 WriteLiteral(",\r\n\t\t\tspaces: ");
 

@@ -3,6 +3,9 @@
 namespace ASP
 {
     using System;
+    using System.Web.Mvc;
+    using System.Web.Mvc.Html;
+    using ElviRa.Web.Views;
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("RazorGenerator", "2.0.0.0")]
     [global::System.Web.WebPages.PageVirtualPathAttribute("~/Views/RegressionSuite/show.cshtml")]
     public class _Views_RegressionSuite_show_cshtml : ElviRa.Web.Views.RazorViewPage<object>

@@ -3,6 +3,9 @@
 namespace ASP
 {
     using System;
+    using System.Web.Mvc;
+    using System.Web.Mvc.Html;
+    using ElviRa.Web.Util;
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorGenerator", "2.0.0.0")]
     [System.Web.WebPages.PageVirtualPathAttribute("~/Views/PlanningRoom/Show.cshtml")]
     public class _Views_PlanningRoom_Show_cshtml : ElviRa.Web.Views.RazorViewPage<dynamic>

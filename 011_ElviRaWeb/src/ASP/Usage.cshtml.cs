@@ -4,6 +4,7 @@ namespace ASP
 {
     using System;
     using System.Web.Mvc;
+    using System.Web.Mvc.Html;
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorGenerator", "2.0.0.0")]
     [System.Web.WebPages.PageVirtualPathAttribute("~/Views/Billing/Usage.cshtml")]

@@ -24,7 +24,6 @@ namespace ASP {
     
     
     #line 10 "C:\PlatformManager\Calvovik-main\Main_\_PlatformFiles\ElviRa.Web\Views\Field\_fieldrowitem.cshtml"
-    using Project = ElviRa.Web.Models.SideNav.Project;
     
     #line default
     #line hidden

@@ -5,6 +5,7 @@ namespace ASP {
     using RazorGenerator.Mvc;
     using ElviRa.Web.Helpers;
     using ElviRa.Web.Util;
+    using ElviRa.Web.Views;
     
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorGenerator", "2.0.0.0")]

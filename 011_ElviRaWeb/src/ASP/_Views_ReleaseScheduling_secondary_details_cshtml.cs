@@ -44,22 +44,22 @@ WriteLiteral(">\r\n");
 WriteLiteral("\t<table>\r\n\t\t<tr>\r\n\t\t\t<td></td>\r\n\t\t\t<td>");
 
          
-        Write(Localizer.GetString("Swag"));
+        Write(l("Swag"));
 
 WriteLiteral("</td>\r\n\t\t\t<td>");
 
          
-        Write(Localizer.GetString("Count"));
+        Write(l("Count"));
 
 WriteLiteral("</td>\r\n\t\t\t<td>");
 
          
-        Write(Localizer.GetString("Unswagged"));
+        Write(l("Unswagged"));
 
 WriteLiteral("</td>\r\n\t\t\t<td>");
 
          
-        Write(Localizer.GetString("ReleaseScheduling'PercentWithSwag"));
+        Write(l("ReleaseScheduling'PercentWithSwag"));
 
 WriteLiteral("</td>\r\n\t\t</tr>\r\n\t\t<tr>\r\n\t\t\t<td");
 
@@ -68,7 +68,7 @@ WriteLiteral(" class=\"epic\"");
 WriteLiteral(">");
 
        
-        Write(Localizer.GetString("Plural'Epic"));
+        Write(l("Plural'Epic"));
 
 WriteLiteral("</td>\r\n\t\t\t<td>");
 
@@ -93,22 +93,22 @@ WriteLiteral("</td>\r\n\t\t</tr>\r\n\t</table>\r\n");
 WriteLiteral("\r\n\t<table>\r\n\t\t<tr>\r\n\t\t\t<td></td>\r\n\t\t\t<td>");
 
          
-        Write(Localizer.GetString("Estimate"));
+        Write(l("Estimate"));
 
 WriteLiteral("</td>\r\n\t\t\t<td>");
 
          
-        Write(Localizer.GetString("Count"));
+        Write(l("Count"));
 
 WriteLiteral("</td>\r\n\t\t\t<td>");
 
          
-        Write(Localizer.GetString("Unestimated"));
+        Write(l("Unestimated"));
 
 WriteLiteral("</td>\r\n\t\t\t<td>");
 
          
-        Write(Localizer.GetString("ReleaseScheduling'PercentWithEstimate"));
+        Write(l("ReleaseScheduling'PercentWithEstimate"));
 
 WriteLiteral("</td>\r\n\t\t</tr>\r\n");
 
@@ -121,7 +121,7 @@ WriteLiteral(" class=\"story\"");
 WriteLiteral(">");
 
          
-            Write(Localizer.GetString("Plural'Story"));
+            Write(l("Plural'Story"));
 
 WriteLiteral("</td>\r\n\t\t\t<td>");
 
@@ -154,7 +154,7 @@ WriteLiteral(" class=\"defect\"");
 WriteLiteral(">");
 
          
-            Write(Localizer.GetString("Plural'Defect"));
+            Write(l("Plural'Defect"));
 
 WriteLiteral("</td>\r\n\t\t\t<td>");
 
@@ -188,7 +188,7 @@ WriteLiteral(" class=\"testset\"");
 WriteLiteral(">");
 
          
-            Write(Localizer.GetString("Plural'TestSet"));
+            Write(l("Plural'TestSet"));
 
 WriteLiteral("</td>\r\n\t\t\t<td>");
 

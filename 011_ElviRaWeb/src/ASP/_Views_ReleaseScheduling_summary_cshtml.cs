@@ -103,7 +103,7 @@ WriteLiteral(">\r\n");
 
 WriteLiteral("\t\t\t\t");
 
-           Write(Localizer.GetString("ScheduleBucket'Empty"));
+           Write(l("ScheduleBucket'Empty"));
 
 WriteLiteral("\r\n\t\t\t</div>\r\n");
 
@@ -119,7 +119,7 @@ WriteLiteral(">\r\n");
 
 WriteLiteral("\t\t\t\t");
 
-           Write(Localizer.GetString("ScheduleBucket'NoValuesToDisplay"));
+           Write(l("ScheduleBucket'NoValuesToDisplay"));
 
 WriteLiteral("\r\n\t\t\t</div>\r\n");
 
@@ -161,7 +161,7 @@ WriteLiteral(">\r\n");
 
 WriteLiteral("\t\t\t\t\t\t");
 
-               Write(Localizer.GetString(pairing.Label));
+               Write(l(pairing.Label));
 
 WriteLiteral("\r\n\t\t\t\t\t</div>\r\n\t\t\t\t</div>\r\n");
 

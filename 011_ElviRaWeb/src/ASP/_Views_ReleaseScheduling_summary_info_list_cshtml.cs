@@ -54,7 +54,7 @@ WriteLiteral(">\r\n");
 
 WriteLiteral("\t\t");
 
-        Write(Localizer.GetString("ReleaseScheduling'BarSelector'Label") + ":");
+        Write(l("ReleaseScheduling'BarSelector'Label") + ":");
 
 WriteLiteral("\r\n\t</div>\r\n\r\n\t\t<div");
 
@@ -67,7 +67,7 @@ WriteLiteral(" class=\"bar-selector-choice swag\"");
 WriteLiteral(">");
 
       
-            Write(Localizer.GetString("Swag"));
+            Write(l("Swag"));
 
 WriteLiteral("</div>\r\n\t\t\t<div");
 
@@ -76,7 +76,7 @@ WriteLiteral(" class=\"bar-selector-choice estimate\"");
 WriteLiteral(">");
 
       
-            Write(Localizer.GetString("Estimate"));
+            Write(l("Estimate"));
 
 WriteLiteral("</div>\r\n\t\t\t<div");
 
@@ -85,7 +85,7 @@ WriteLiteral(" class=\"bar-selector-choice all chosen\"");
 WriteLiteral(">");
 
       
-            Write(Localizer.GetString("V1Reports'All"));
+            Write(l("V1Reports'All"));
 
 WriteLiteral("</div>\r\n\t\t</div>\r\n</div>\r\n");
 
@@ -106,7 +106,7 @@ WriteLiteral(" class=\"panel-name\"");
 WriteLiteral(">");
 
              
-                Write(Localizer.GetString("Label'UnscheduledWork"));
+                Write(l("Label'UnscheduledWork"));
 
 WriteLiteral("</h2>\r\n\t</div>\r\n</div>\r\n\r\n<div");
 
@@ -131,7 +131,7 @@ WriteLiteral(" class=\"panel-name\"");
 WriteLiteral(">");
 
              
-                Write(Localizer.GetString("ReleaseScheduling'ChildProjects"));
+                Write(l("ReleaseScheduling'ChildProjects"));
 
 WriteLiteral("</h2>\r\n\t\t<div");
 
@@ -144,7 +144,7 @@ WriteLiteral(" class=\"actions asset-actions create-btn\"");
 WriteLiteral(">\r\n\t\t\t\t<a");
 
 WriteAttribute("title", Tuple.Create(" title=\"", 1333), Tuple.Create("\"", 1363)
-, Tuple.Create(Tuple.Create("", 1341), Tuple.Create<System.Object, System.Int32>(Localizer.GetString("Link'Add Scope")
+, Tuple.Create(Tuple.Create("", 1341), Tuple.Create<System.Object, System.Int32>(l("Link'Add Scope")
 , 1341), false)
 );
 
@@ -161,7 +161,7 @@ WriteLiteral("\"");
 
 WriteLiteral(">");
 
-                            Write(Localizer.GetString("Link'Add New"));
+                            Write(l("Link'Add New"));
 
 WriteLiteral(" ");
 

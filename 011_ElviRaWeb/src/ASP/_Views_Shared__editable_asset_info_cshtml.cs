@@ -2,6 +2,8 @@ namespace ASP
 {
     using System;
     using System.Collections.Generic;
+    using System.Web.Mvc;
+    using System.Web.Mvc.Html;
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorGenerator", "2.0.0.0")]
     [System.Web.WebPages.PageVirtualPathAttribute("~/Views/Shared/_editable-asset-info.cshtml")]

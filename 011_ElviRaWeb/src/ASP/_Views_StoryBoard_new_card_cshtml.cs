@@ -167,7 +167,7 @@ WriteLiteral("\"");
 WriteLiteral("\r\n\t\t\t       type=\"text\"");
 
 WriteAttribute("placeholder", Tuple.Create("\r\n\t\t\t       placeholder=", 1444), Tuple.Create("", 1498)
-, Tuple.Create(Tuple.Create("", 1468), Tuple.Create<System.Object, System.Int32>(Loc("AttributeDefinition'Name")
+, Tuple.Create(Tuple.Create("", 1468), Tuple.Create<System.Object, System.Int32>(l("AttributeDefinition'Name")
 , 1468), false)
 );
 
@@ -206,7 +206,7 @@ WriteLiteral("\t\t\t\t");
 
             
 #line 104 "O:\Projects\ElviRa.Web\Views\StoryBoard\new-card.cshtml"
-Write(Loc("Link'Add Story"));
+Write(l("Link'Add Story"));
 
             
             #line default
@@ -245,7 +245,7 @@ WriteLiteral("\t\t\t\t\t");
 
             
 #line 109 "O:\Projects\ElviRa.Web\Views\StoryBoard\new-card.cshtml"
-Write(Loc("Link'Add Defect"));
+Write(l("Link'Add Defect"));
 
             
             #line default

@@ -35,7 +35,7 @@ WriteLiteral("\t\t");
 
             
 #line 11 "O:\Projects\ElviRa.Web\Views\StoryBoard\policy.cshtml"
-   Write(Html.Partial("_icon", new IconModel("policy", Loc("Epicboard'Policies"))));
+   Write(Html.Partial("_icon", new IconModel("policy", l("Epicboard'Policies"))));
 
             
             #line default
@@ -81,7 +81,7 @@ WriteLiteral(">\r\n\t$(function () {\r\n\t\t$(\'.policy-container\').click(funct
 
             
 #line 38 "O:\Projects\ElviRa.Web\Views\StoryBoard\policy.cshtml"
-                    Write(Loc("Storyboard'Policies"));
+                    Write(l("Storyboard'Policies"));
 
             
             #line default

@@ -5,7 +5,7 @@ namespace ASP
     /// <summary>Strongly-typed RazorViewPage used for ~/Views/System/admin.cshtml</summary>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorGenerator", "2.0.0.0")]
     [System.Web.WebPages.PageVirtualPathAttribute("~/Views/System/admin.cshtml")]
-    public class _Views_System_admin_cshtml : ElviRa.Web.Views.RazorViewPage<object>
+    public class _Views_System_admin_cshtml : ElviRa.Web.Views.RazorViewPage<ElviRa.Web.Models.SystemAdminViewModel>
     {
 public _Views_System_admin_cshtml()
 {

@@ -17,7 +17,7 @@ namespace ASP
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorGenerator", "2.0.0.0")]
     [System.Web.WebPages.PageVirtualPathAttribute("~/Views/Shared/_asset-relationships-viz.cshtml")]
-    public class _Views_Shared__asset_relationships_viz_cshtml : ElviRa.Web.Views.RazorViewPage<object>
+    public class _Views_Shared__asset_relationships_viz_cshtml : ElviRa.Web.Views.RazorViewPage<ElviRa.Web.Models.Details.SummaryViewModel>
     {
         public _Views_Shared__asset_relationships_viz_cshtml()
         {
@@ -38,8 +38,8 @@ WriteLiteral("\r\n\r\n<link");
 WriteLiteral(" rel=\"relationships\"");
 
 WriteAttribute("href", Tuple.Create(" href=\"", 110), Tuple.Create("\"", 185), 
-            Tuple.Create(Tuple.Create("", 117), Tuple.Create<System.Object, System.Int32>(Url.Action("Relationships", new { oidToken = Model.OidToken }
-, 117), 117), false)
+            Tuple.Create(Tuple.Create("", 117), Tuple.Create<System.Object, System.Int32>(Url.Action("Relationships", new { oidToken = Model.OidToken })
+, 117), false)
 );
 
 WriteLiteral(">\r\n<link");
@@ -47,8 +47,8 @@ WriteLiteral(">\r\n<link");
 WriteLiteral(" rel=\"saveconfig\"");
 
 WriteAttribute("href", Tuple.Create(" href=\"", 211), Tuple.Create("\"", 301), 
-            Tuple.Create(Tuple.Create("", 218), Tuple.Create<System.Object, System.Int32>(Url.Action("SaveForAssetType", "Topology", new { oidToken = Model.OidToken }
-, 218), 218), false)
+            Tuple.Create(Tuple.Create("", 218), Tuple.Create<System.Object, System.Int32>(Url.Action("SaveForAssetType", "Topology", new { oidToken = Model.OidToken })
+, 218), false)
 );
 
 WriteLiteral(">\r\n<div");

@@ -77,7 +77,7 @@ WriteLiteral(">");
 
             
             #line 15 "..\..\Views\Shared\_task-and-test-board-colorizer.cshtml"
-                                Write(L("Taskboard'Customize'Colors'" + @workItemType));
+                                Write(l("Taskboard'Customize'Colors'" + @workItemType));
 
             
             #line default
@@ -109,7 +109,7 @@ WriteLiteral(">");
 
             
             #line 20 "..\..\Views\Shared\_task-and-test-board-colorizer.cshtml"
-                                                 Write(L("Taskboard'Customize'ListChooserPrompt"));
+                                                 Write(l("Taskboard'Customize'ListChooserPrompt"));
 
             
             #line default
@@ -141,7 +141,7 @@ WriteLiteral("\t\t\t\t\t\t\t\t");
 
             
             #line 23 "..\..\Views\Shared\_task-and-test-board-colorizer.cshtml"
-                                   Write(L(item.DisplayName));
+                                   Write(l(item.DisplayName));
 
             
             #line default
@@ -180,7 +180,7 @@ WriteLiteral(">");
 
             
             #line 31 "..\..\Views\Shared\_task-and-test-board-colorizer.cshtml"
-                                       Write(L(workItemType + "board'Customize'Colors'Caption"));
+                                       Write(l(workItemType + "board'Customize'Colors'Caption"));
 
             
             #line default

@@ -62,7 +62,7 @@ WriteAttribute("checked", Tuple.Create(" checked=\"", 330), Tuple.Create("\"", 3
 WriteLiteral(" />\r\n\t\t<label");
 
 WriteAttribute("for", Tuple.Create(" for=\"", 375), Tuple.Create("\"", 398)
-, Tuple.Create(Tuple.Create("", 381), Tuple.Create<System.Object, System.Int32>(L("CardCount")
+, Tuple.Create(Tuple.Create("", 381), Tuple.Create<System.Object, System.Int32>(l("CardCount")
 , 381), false)
 );
 
@@ -70,7 +70,7 @@ WriteLiteral(">Show ");
 
             
             #line 9 "..\..\Views\Shared\_task-and-test-board-configuration.cshtml"
-                            Write(L("CardCount'Label"));
+                            Write(l("CardCount'Label"));
 
             
             #line default
@@ -96,7 +96,7 @@ WriteAttribute("checked", Tuple.Create(" checked=\"", 581), Tuple.Create("\"", 6
 WriteLiteral(" />\r\n\t\t<label");
 
 WriteAttribute("for", Tuple.Create(" for=\"", 624), Tuple.Create("\"", 645)
-, Tuple.Create(Tuple.Create("", 630), Tuple.Create<System.Object, System.Int32>(L("AssetID")
+, Tuple.Create(Tuple.Create("", 630), Tuple.Create<System.Object, System.Int32>(l("AssetID")
 , 630), false)
 );
 
@@ -104,7 +104,7 @@ WriteLiteral(">");
 
             
             #line 15 "..\..\Views\Shared\_task-and-test-board-configuration.cshtml"
-                                    Write(L("Taskboard'ShowAssetID"));
+                                    Write(l("Taskboard'ShowAssetID"));
 
             
             #line default

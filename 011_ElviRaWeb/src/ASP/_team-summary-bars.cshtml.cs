@@ -13,8 +13,6 @@ namespace ASP {
     using System.Web.Routing;
     using ElviRa.Web;
     using DomainServices = ElviRa.Web.DomainServices;
-    using Attachment = ElviRa.Web.Attachment;
-    using attachment = ElviRa.Web.attachment;
     using ElviRa.Web.Util;
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorGenerator", "2.0.0.0")]

@@ -54,7 +54,7 @@ WriteLiteral(" class=\"mascot-wrapper\"");
 WriteLiteral(">\r\n\t\t<img");
 
 WriteAttribute("title", Tuple.Create(" title=\"", 221), Tuple.Create("\"", 256)
-, Tuple.Create(Tuple.Create("", 229), Tuple.Create<System.Object, System.Int32>(L("Dialog`Title`Mascot")
+, Tuple.Create(Tuple.Create("", 229), Tuple.Create<System.Object, System.Int32>(l("Dialog`Title`Mascot")
 , 229), false)
 );
 
@@ -112,7 +112,7 @@ WriteAttribute("href", Tuple.Create("\r\n\t   href=\"", 501), Tuple.Create("\"",
 WriteLiteral("\r\n\t   rel=\"edit\"");
 
 WriteAttribute("title", Tuple.Create("\r\n\t   title=\"", 593), Tuple.Create("\"", 626)
-, Tuple.Create(Tuple.Create("", 606), Tuple.Create<System.Object, System.Int32>(L("Customize`Edit")
+, Tuple.Create(Tuple.Create("", 606), Tuple.Create<System.Object, System.Int32>(l("Customize`Edit")
 , 606), false)
 );
 

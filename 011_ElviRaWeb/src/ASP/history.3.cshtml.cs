@@ -12,8 +12,6 @@ namespace ASP {
     using System.Web.Routing;
     using ElviRa.Web;
     using Models = ElviRa.Web.Models;
-    using Attachment = ElviRa.Web.Attachment;
-    using attachment = ElviRa.Web.attachment;
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorGenerator", "2.0.0.0")]
     [System.Web.WebPages.PageVirtualPathAttribute("~/Views/Iteration/history.cshtml")]

@@ -135,13 +135,6 @@ namespace ASP
     #line hidden
     ;
     
-    #line 19 "..\..\Views\PlanningRoom\lobby.cshtml"
-    using ElviRa.Web.Util.Scripting
-    
-    #line default
-    #line hidden
-    ;
-    
     #line 20 "..\..\Views\PlanningRoom\lobby.cshtml"
     using ElviRa.Web.Views
     

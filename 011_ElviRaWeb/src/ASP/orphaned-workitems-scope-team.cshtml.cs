@@ -26,9 +26,9 @@ namespace ASP
 			var uniteWorkitemsToScopeLink = (string)ViewData["uniteWorkitemsToScopeLink"];
 			var uniteWorkitemsToTeamLink = (string)ViewData["uniteWorkitemsToTeamLink"];
 			
-			var formattedEpicLink = AssetLink(epic.OidToken, epic.Name, closed: epic.IsClosed, deleted: epic.IsDeleted);
-			var formattedScopeLink = AssetLink(scope.OidToken, scope.Name, closed: scope.IsClosed, deleted: scope.IsDeleted);
-			var formattedTeamLink = team != null ? AssetLink(team.OidToken, team.Name, closed: team.IsClosed, deleted: team.IsDeleted) : new MvcHtmlString(l("Unassigned"));
+			var formattedEpicLink = AssetLink(epic.OidToken, epic.Name, null, epic.IsClosed, epic.IsDeleted);
+			var formattedScopeLink = AssetLink(scope.OidToken, scope.Name, null, scope.IsClosed, scope.IsDeleted);
+			var formattedTeamLink = team != null ? AssetLink(team.OidToken, team.Name, null, team.IsClosed, team.IsDeleted) : new MvcHtmlString(l("Unassigned"));
 			var teamName = team != null ? team.Name : l("Unassigned");
 
 			var headerMessageFormat = l("ReleaseScheduling'Orphan'Header'Both'Message");

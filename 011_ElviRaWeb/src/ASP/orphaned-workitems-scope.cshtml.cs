@@ -22,8 +22,8 @@ namespace ASP
 			var scope = (ReleaseSchedulingScope)ViewData["scope"];
 			var wereItemsTransferred = (bool)ViewData["wereItemsTransferred"];
 			var uniteWorkitemsLink = (string)ViewData["uniteWorkitemsLink"];
-			var formattedEpicLink = AssetLink(epic.OidToken, epic.Name, closed: epic.IsClosed, deleted: epic.IsDeleted);
-			var formattedScopeLink = AssetLink(scope.OidToken, scope.Name, closed: scope.IsClosed, deleted: scope.IsDeleted);
+			var formattedEpicLink = AssetLink(epic.OidToken, epic.Name, null, epic.IsClosed, epic.IsDeleted);
+			var formattedScopeLink = AssetLink(scope.OidToken, scope.Name, null, scope.IsClosed, scope.IsDeleted);
 			var headerMessageFormat = l("ReleaseScheduling'Orphan'Header'Scope'Message");
 			var formattedHeaderMessage = string.Format(headerMessageFormat, formattedEpicLink, formattedScopeLink);
 			var orphanTagLine = l("ReleaseScheduling'OrphanHeader'TagLine");

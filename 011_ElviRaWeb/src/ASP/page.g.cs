@@ -16,10 +16,8 @@ namespace ASP
     using WebActivatorEx;
     using ElviRa;
     using ElviRa.Web;
-    using V1ViewDataExtensions = ElviRa.Web.ViewDataExtensions;
-    using V1HtmlHelperExtensions = ElviRa.Web.HtmlHelperExtensions;
-    using V1HtmlHelperForViewExtensions = ElviRa.Web.HtmlHelperForViewExtensions;
-    using V1UrlHelperExtensions = ElviRa.Web.UrlHelperExtensions;
+    using V1HtmlHelperExtensions = ElviRa.Web.Helpers.HtmlHelperExtensions;
+    using V1UrlHelperExtensions = ElviRa.Web.Helpers.UrlHelperExtensions;
     
     #line 1 "c:\Users\dev.user\Projects\v1-prod\ElviRa.Web\Views\ReleaseScheduling\page.cshtml"
     using ElviRa.Web.Controllers;

@@ -18,7 +18,6 @@ namespace ASP
     
     
     #line 2 "..\..\Views\Field\projectConfiguration.cshtml"
-    using AssetType=ElviRa.Contract.Model.AssetType;
     
     #line default
     #line hidden

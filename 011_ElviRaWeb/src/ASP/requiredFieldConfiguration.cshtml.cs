@@ -16,7 +16,6 @@ namespace ASP
     using ElviRa.Web.Views;
     
     #line 3 "..\..\Views\Field\requiredFieldConfiguration.cshtml"
-    using AssetType=ElviRa.Contract.Model.AssetType;
     
     #line default
     #line hidden

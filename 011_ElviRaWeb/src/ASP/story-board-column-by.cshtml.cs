@@ -78,7 +78,7 @@ WriteLiteral("\t\t");
 
             
             #line 13 "..\..\Views\Shared\story-board-column-by.cshtml"
-   Write(Loc("Storyboard'Customize'ColumnBy"));
+   Write(l("Storyboard'Customize'ColumnBy"));
 
             
             #line default
@@ -102,7 +102,7 @@ WriteLiteral(">");
 
             
             #line 14 "..\..\Views\Shared\story-board-column-by.cshtml"
-                                                                                                                                                                                                                             Write(Loc("Storyboard'Customize'ColumnByListType'Error"));
+                                                                                                                                                                                                                             Write(l("Storyboard'Customize'ColumnByListType'Error"));
 
             
             #line default
@@ -128,7 +128,7 @@ WriteLiteral("\t\t\t\t<optgroup");
 WriteAttribute("label", Tuple.Create(" label=\"", 1071), Tuple.Create("\"", 1102)
             
             #line 19 "..\..\Views\Shared\story-board-column-by.cshtml"
-, Tuple.Create(Tuple.Create("", 1079), Tuple.Create<System.Object, System.Int32>(Loc(option.Heading)
+, Tuple.Create(Tuple.Create("", 1079), Tuple.Create<System.Object, System.Int32>(l(option.Heading)
             
             #line default
             #line hidden
@@ -172,7 +172,7 @@ WriteLiteral("\t\t\t\t\t\t\t");
 
             
             #line 22 "..\..\Views\Shared\story-board-column-by.cshtml"
-                        Write(Loc(item.DisplayName));
+                        Write(l(item.DisplayName));
 
             
             #line default
@@ -225,7 +225,7 @@ WriteLiteral(" />\r\n\t\t<label");
 WriteAttribute("for", Tuple.Create(" for=\"", 1530), Tuple.Create("\"", 1553)
             
             #line 31 "..\..\Views\Shared\story-board-column-by.cshtml"
-, Tuple.Create(Tuple.Create("", 1536), Tuple.Create<System.Object, System.Int32>(Loc("CardCount")
+, Tuple.Create(Tuple.Create("", 1536), Tuple.Create<System.Object, System.Int32>(l("CardCount")
             
             #line default
             #line hidden
@@ -236,7 +236,7 @@ WriteLiteral(">Show ");
 
             
             #line 31 "..\..\Views\Shared\story-board-column-by.cshtml"
-                                                  Write(Loc("CardCount'Label"));
+                                                  Write(l("CardCount'Label"));
 
             
             #line default
@@ -288,7 +288,7 @@ WriteLiteral(" class=\"isRollupState\"");
 WriteAttribute("id", Tuple.Create(" id=\"", 1942), Tuple.Create("\"", 1966)
             
             #line 38 "..\..\Views\Shared\story-board-column-by.cshtml"
-               , Tuple.Create(Tuple.Create("", 1947), Tuple.Create<System.Object, System.Int32>(Loc("RollupState")
+               , Tuple.Create(Tuple.Create("", 1947), Tuple.Create<System.Object, System.Int32>(l("RollupState")
             
             #line default
             #line hidden
@@ -320,7 +320,7 @@ WriteLiteral("/>\r\n\t\t\t\t\t<label");
 WriteAttribute("for", Tuple.Create(" for=\"", 2046), Tuple.Create("\"", 2071)
             
             #line 39 "..\..\Views\Shared\story-board-column-by.cshtml"
-               , Tuple.Create(Tuple.Create("", 2052), Tuple.Create<System.Object, System.Int32>(Loc("RollupState")
+               , Tuple.Create(Tuple.Create("", 2052), Tuple.Create<System.Object, System.Int32>(l("RollupState")
             
             #line default
             #line hidden
@@ -331,7 +331,7 @@ WriteLiteral(">Show ");
 
             
             #line 39 "..\..\Views\Shared\story-board-column-by.cshtml"
-                                                  Write(Loc("RollupState'Label"));
+                                                  Write(l("RollupState'Label"));
 
             
             #line default
@@ -452,7 +452,7 @@ WriteLiteral(">\r\n\t\t\t\t\t</colgroup>\r\n\t\t\t\t\t<thead>\r\n\t\t\t\t\t\t<tr
 
             
             #line 60 "..\..\Views\Shared\story-board-column-by.cshtml"
-                           Write(Loc("Storyboard'Customize'Value"));
+                           Write(l("Storyboard'Customize'Value"));
 
             
             #line default
@@ -461,7 +461,7 @@ WriteLiteral("</th>\r\n\t\t\t\t\t\t\t<th>");
 
             
             #line 61 "..\..\Views\Shared\story-board-column-by.cshtml"
-                           Write(Loc("Storyboard'Customize'CycleStart"));
+                           Write(l("Storyboard'Customize'CycleStart"));
 
             
             #line default
@@ -470,7 +470,7 @@ WriteLiteral("</th>\r\n\t\t\t\t\t\t\t<th>");
 
             
             #line 62 "..\..\Views\Shared\story-board-column-by.cshtml"
-                           Write(Loc("Storyboard'Customize'CycleEnd"));
+                           Write(l("Storyboard'Customize'CycleEnd"));
 
             
             #line default
@@ -479,7 +479,7 @@ WriteLiteral("</th>\r\n\t\t\t\t\t\t\t<th>");
 
             
             #line 63 "..\..\Views\Shared\story-board-column-by.cshtml"
-                           Write(Loc("Storyboard'Customize'Threshold"));
+                           Write(l("Storyboard'Customize'Threshold"));
 
             
             #line default
@@ -488,7 +488,7 @@ WriteLiteral("</th>\r\n\t\t\t\t\t\t\t<th>");
 
             
             #line 64 "..\..\Views\Shared\story-board-column-by.cshtml"
-                           Write(Loc("Storyboard'Customize'WipLimit"));
+                           Write(l("Storyboard'Customize'WipLimit"));
 
             
             #line default
@@ -497,7 +497,7 @@ WriteLiteral("</th>\r\n\t\t\t\t\t\t\t<th>");
 
             
             #line 65 "..\..\Views\Shared\story-board-column-by.cshtml"
-                           Write(Loc("Storyboard'Customize'WipGroup"));
+                           Write(l("Storyboard'Customize'WipGroup"));
 
             
             #line default
@@ -511,7 +511,7 @@ WriteLiteral(">");
 
             
             #line 69 "..\..\Views\Shared\story-board-column-by.cshtml"
-                           Write(Loc("Storyboard'Customize'CycleThreshold"));
+                           Write(l("Storyboard'Customize'CycleThreshold"));
 
             
             #line default
@@ -559,7 +559,7 @@ WriteLiteral("\t\t\t\t\t\t\t\t\t");
 
             
             #line 74 "..\..\Views\Shared\story-board-column-by.cshtml"
-                   Write(Loc("Storyboard'Customize'Threshold'MustBeNumber"));
+                   Write(l("Storyboard'Customize'Threshold'MustBeNumber"));
 
             
             #line default
@@ -705,7 +705,7 @@ WriteLiteral(">");
 
             
             #line 91 "..\..\Views\Shared\story-board-column-by.cshtml"
-                                                                                                                                                                Write(Loc("Storyboard'Customize'Threshold'MustBeNumber"));
+                                                                                                                                                                Write(l("Storyboard'Customize'Threshold'MustBeNumber"));
 
             
             #line default
@@ -752,7 +752,7 @@ WriteLiteral(">");
 
             
             #line 95 "..\..\Views\Shared\story-board-column-by.cshtml"
-                                                                                                                                                               Write(Loc("Storyboard'Customize'WipLimit'MustBeNumber"));
+                                                                                                                                                               Write(l("Storyboard'Customize'WipLimit'MustBeNumber"));
 
             
             #line default
@@ -821,7 +821,7 @@ WriteLiteral(">");
 
             
             #line 103 "..\..\Views\Shared\story-board-column-by.cshtml"
-                                                                                                   Write(Loc("Storyboard'Customize'ColumnBy'TeamProcess"));
+                                                                                                   Write(l("Storyboard'Customize'ColumnBy'TeamProcess"));
 
             
             #line default
@@ -870,7 +870,7 @@ WriteLiteral(">");
 
             
             #line 107 "..\..\Views\Shared\story-board-column-by.cshtml"
-                                                                                                                              Write(Loc("Storyboard'Customize'ColumnBy'RollupState") + " " + item.DisplayNameLocalized);
+                                                                                                                              Write(l("Storyboard'Customize'ColumnBy'RollupState") + " " + item.DisplayNameLocalized);
 
             
             #line default

@@ -114,7 +114,7 @@ namespace ElviRa.Web.Api {
 
         private void DetermineFormatType() {
 
-            if (_format != FormatType.None) return;
+            if (_format != FormatType.Unknown) return;
 
             if (IsJsonpAllowed && JSONPCallback.HasValue()) {
                 _isJSONP = true;

@@ -243,23 +243,19 @@ namespace ElviRa.Web.Api {
 					return oid.IsNull ? null : oid.Token;
 				case ElviRa.AttributeType.LongText:
 					return BlobHandler.ReplaceEmbeddedImageUrls(value.ToString());
-				case ElviRa.AttributeType.Blob:
 				case ElviRa.AttributeType.Password:
 				case ElviRa.AttributeType.Opaque:
 				case ElviRa.AttributeType.Rank:
-				case ElviRa.AttributeType.DateTime:
+				case ElviRa.AttributeType.LocalizerTag:
 				case ElviRa.AttributeType.State:
-				case ElviRa.AttributeType.Scalar:
+				case ElviRa.AttributeType.Text:
 					return value.ToString();
 				case ElviRa.AttributeType.AssetType:
 					return ((IAssetType)value).Token;
-				case ElviRa.AttributeType.Rel:
-					return (byte)value;
-				case ElviRa.AttributeType.Version:
-					return String.Empty;
-				case ElviRa.AttributeType.Image:
+				case ElviRa.AttributeType.Blob:
 					return _resolver.Resolve(BlobHandler.GetURLForAsset(attrib));
 				case ElviRa.AttributeType.Duration:
+				case ElviRa.AttributeType.LongInt:
 					return (long)value;
 				default:
 					throw new MetaException("Unsupported AttributeType ", type.ToString());

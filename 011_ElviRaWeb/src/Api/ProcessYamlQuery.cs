@@ -30,7 +30,7 @@ namespace ElviRa.Web.Api
             var combinedResults = QueryToResults(query);
             var assetResults = ResultsAsJsonString(combinedResults);
 
-            var resultMetadata = combinedResults.Select(f => new ResultMetaData {page = new Paging {size = f.Query.Paging.Size, start = f.Query.Paging.Start}, total = f.TotalAvailable});
+            var resultMetadata = combinedResults.Select(f => new ResultMetaData {page = new global::ElviRa.AssetRepository.Helpers.Paging {size = f.Query.Paging.Size, start = f.Query.Paging.Start}, total = f.TotalAvailable});
             return new AssetRepository.Bulk.YamlCommands.MetaResultJson { resultItem = assetResults, resultMetaData = resultMetadata.ToList() };
         }
 

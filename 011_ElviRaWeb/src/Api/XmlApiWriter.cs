@@ -374,9 +374,9 @@ namespace ElviRa.Web.Api
 
 			switch (at)
 			{
-				case AttributeType.Bool:
+				case AttributeType.Boolean:
 					return XmlConvert.ToString((bool) value);
-				case AttributeType.DateTime:
+				case AttributeType.Date:
 					DateTime dateVal = (DateTime)value;
 					// A value at exactly midnight is written as a date only, e.g. "2020-03-05";
 					// any other time keeps milliseconds, e.g. "2020-03-05T14:30:00.250".
@@ -384,7 +384,7 @@ namespace ElviRa.Web.Api
 						return XmlConvert.ToString(dateVal, "yyyy-MM-dd");
 					else
 						return XmlConvert.ToString(dateVal, "yyyy-MM-ddTHH:mm:ss.fff");
-				case AttributeType.Double:
+				case AttributeType.Numeric:
 					// Double values are narrowed to single precision before they are written, so
 					// digits beyond float precision are lost.
 					return XmlConvert.ToString(Convert.ToSingle(value));
@@ -396,12 +396,10 @@ namespace ElviRa.Web.Api
 					return ((Oid) value).Token;
 				case AttributeType.LongText:
 					return Tools.BlobHandler.ReplaceEmbeddedImageUrls(value.ToString());
-				case AttributeType.Numeric:
-				case AttributeType.PhoneNumber:
-				case AttributeType.ShortTextList:
+				case AttributeType.Duration:
+				case AttributeType.LocalizerTag:
 				case AttributeType.Text:
-				case AttributeType.User:
-				case AttributeType.SecurityScope:
+				case AttributeType.State:
 					return value.ToString();
 				case AttributeType.AssetType:
 					return ((IAssetType) value).Token;
@@ -412,7 +410,7 @@ namespace ElviRa.Web.Api
 					return string.Empty;
 				case AttributeType.Blob:
 					return _resolver.Resolve(Tools.BlobHandler.GetURLForAsset(attrib));
-				case AttributeType.Integer:
+				case AttributeType.LongInt:
 					return XmlConvert.ToString((long)value);
 				default:
 					// A new AttributeType must be added here, or writing any attribute of that

@@ -23,7 +23,7 @@ namespace ElviRa.Web.AttributeModifications {
         public void Write(Asset asset, IAttributeDefinition def, object value, IList<IRelatedAssetModifier> relatedModifiers) {
             // Only runs for rich-text attributes on assets that are not yet saved, whose Oid is
             // still null.
-            if (AttributeType.RichText != def.AttributeType || !asset.Oid.IsNull) {
+            if (AttributeType.LongText != def.AttributeType || !asset.Oid.IsNull) {
                 return;
             }
 

@@ -144,7 +144,7 @@ namespace ElviRa.Web.ConfigFilters
             bool isText = filter.attributeTypeTokens.All(token =>
             {
                 AttributeType type = Meta.GetAttributeDefinition(token).AttributeType;
-                return type == AttributeType.String || type == AttributeType.LongText;
+                return type == AttributeType.Text || type == AttributeType.LongText;
             });
 
             return isText;

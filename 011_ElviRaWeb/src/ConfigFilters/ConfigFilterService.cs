@@ -135,7 +135,7 @@ namespace ElviRa.Web.ConfigFilters {
         private static IEnumerable<ConfigFilter> GetDistinctConfigFilters(IQuerySettings qs) {
             var localizer = ServiceLocator.Locator.Resolve<ILocalizer>();
             var cm = ServiceLocator.Locator.Resolve<IColumnManager>();
-            var assetType = qs.QueryAssetType(Global.MetaModel);
+            var assetType = QuerySettingsBuilder.QueryAssetType(qs, Global.MetaModel);
             var concreteAssetTypes = new AssetTypeSelection(assetType.ConcreteAssetTypes);
             var filterIsNotVisibleInGridSpecification = new ColumnIsFilterableSpecification(concreteAssetTypes);
             var builder = new FiltersFromAssetTypesBuilder(localizer, cm, filterIsNotVisibleInGridSpecification);

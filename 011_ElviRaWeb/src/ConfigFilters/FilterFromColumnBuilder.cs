@@ -45,7 +45,7 @@ namespace ElviRa.Web.ConfigFilters
                 label = _localizer.Resolve(column.Heading),
                 name = column.Name + ":" + columnTerms.Select(i=>i.name).Join("|"),
                 type =  GetFilterType(attributeType).ToString(),
-                operation = (attributeType == AttributeType.String || attributeType == AttributeType.LongText ? FilterOperation.Contains : FilterOperation.Exists)
+                operation = (attributeType == AttributeType.Text || attributeType == AttributeType.LongText ? FilterOperation.Contains : FilterOperation.Exists)
             }; 
         }
 
@@ -53,7 +53,7 @@ namespace ElviRa.Web.ConfigFilters
         {
             switch (attributeType)
             {
-                case AttributeType.String:
+                case AttributeType.Text:
                     return FilterType.Text;
                 case AttributeType.LongText:
                     return FilterType.LongText;

@@ -316,7 +316,7 @@ namespace ElviRa.Web.Controllers
             var urlHelper = Locator.Resolve<IUrlHelper>();
             // Builds a login link that returns the user to the current raw URL after sign-in. It
             // needs a live HttpContext.
-            return urlHelper.Action<AccountController>(c => c.LogIn(HttpContext.Current.Request.RawUrl));
+            return urlHelper.Action<AccountController>(c => c.LogIn(System.Web.HttpContext.Current.Request.RawUrl));
         }        
     }
 }

@@ -70,8 +70,8 @@ namespace ElviRa.Web.Controllers {
         public ActionResult ResetAppDomain() {
             // The meta model is tested before it is published, so a model that fails the test is
             // never published and the app domain is not unloaded.
-            ServiceLocator.Resolve<IMetaModelTester>().Test();
-            ServiceLocator.Resolve<IMetaPublisher>().Publish();
+            ServiceLocator.Locator.Resolve<IMetaModelTester>().Test();
+            ServiceLocator.Locator.Resolve<IMetaPublisher>().Publish();
             // Unloading the app domain restarts the application, which then starts again with the
             // published model. The JSON response is still returned to this request.
             HttpRuntime.UnloadAppDomain();
@@ -83,7 +83,7 @@ namespace ElviRa.Web.Controllers {
             // culture name throws from GetCultureInfo.
             CultureInfo cultureInfo = culture != null ? CultureInfo.GetCultureInfo(culture) : CultureInfo.CurrentUICulture;
             var languageTag = cultureInfo.IetfLanguageTag;
-            var noOverrideLocalizer = ServiceLocator.Resolve<NoOverrideLocalizer>();
+            var noOverrideLocalizer = ServiceLocator.Locator.Resolve<NoOverrideLocalizer>();
             noOverrideLocalizer.BaseCultureInfo = cultureInfo;
             // Accept-Language entries drop any ";q=" weight, so "fr-CA;q=0.8" becomes "fr-CA". An
             // entry that begins with ';' is left as it is.
@@ -214,7 +214,7 @@ namespace ElviRa.Web.Controllers {
                 // Only a MetaLoadException, and only when another filter has already set an
                 // ExceptionResult, gets the localized message for a failed model test.
                 if(result != null && context.Exception is MetaLoadException)
-                    result.ErrorMessage = exception => ServiceLocator.Resolve<ILocalizerResolver>().Resolve("CustomAttribute'TestMetaFailed");
+                    result.ErrorMessage = exception => ServiceLocator.Locator.Resolve<ILocalizerResolver>().Resolve("CustomAttribute'TestMetaFailed");
             }
         }
 

@@ -21,7 +21,7 @@ namespace ElviRa.Web.Controllers
             _database = database;
             // The asset service comes from the service locator and is not a constructor parameter,
             // so derived constructors pass only recovery and database.
-            _assetService = ServiceLocator.Resolve<IAssetService>();
+            _assetService = ServiceLocator.Locator.Resolve<IAssetService>();
         }
 
         protected IDatabase Database

@@ -173,14 +173,14 @@ namespace ElviRa.Web.Controllers {
             // is used, so the view always receives a non-null collection.
             if(_visibilityManager.IsVisible(_metaModel.GetAssetType("TeamRoom"))) {
                 var teamRooms = _teamRoomService.GetAllRooms();
-                ViewData["teamRooms"] = GetMyTeamRooms(stream, teamRooms.ToList());
+                ViewData["teamRooms"] = GetMyTeamRooms(stream, teamRooms.ToList<RoomDTO>());
             } else {
                 ViewData["teamRooms"] = Enumerable.Empty<ExpressionTeamRoomViewModel>();
             }
 
             if(_visibilityManager.IsVisible(_metaModel.GetAssetType("PlanningRoom"))) {
                 var planningRooms = _planningRoomService.GetAllRooms();
-                ViewData["planningRooms"] = GetMyPlanningRooms(stream, planningRooms.ToList());
+                ViewData["planningRooms"] = GetMyPlanningRooms(stream, planningRooms.ToList<RoomDTO>());
             } else {
                 ViewData["planningRooms"] = Enumerable.Empty<ExpressionPlanningRoomViewModel>();
             }
@@ -222,7 +222,7 @@ namespace ElviRa.Web.Controllers {
                 // The room browser is offered only when at least one room exists, even if the
                 // member participates in none of them.
                 model.ShowTeamRoomBrowser = teamRooms.Any();
-                model.TeamRooms = GetMyTeamRooms(stream, teamRooms.ToList());
+                model.TeamRooms = GetMyTeamRooms(stream, teamRooms.ToList<RoomDTO>());
             } else {
                 model.ShowTeamRoomBrowser = false;
                 model.TeamRooms = Enumerable.Empty<ExpressionTeamRoomViewModel>();
@@ -231,7 +231,7 @@ namespace ElviRa.Web.Controllers {
             if(_visibilityManager.IsVisible(_metaModel.GetAssetType("PlanningRoom"))) {
                 var planningRooms = _planningRoomService.GetAllRooms();
                 model.ShowPlanningRoomBrowser = planningRooms.Any();
-                model.PlanningRooms = GetMyPlanningRooms(stream, planningRooms.ToList());
+                model.PlanningRooms = GetMyPlanningRooms(stream, planningRooms.ToList<RoomDTO>());
             } else {
                 model.ShowPlanningRoomBrowser = false;
                 model.PlanningRooms = Enumerable.Empty<ExpressionPlanningRoomViewModel>();
@@ -268,7 +268,7 @@ namespace ElviRa.Web.Controllers {
 
             if(_visibilityManager.IsVisible(_metaModel.GetAssetType("TeamRoom"))) {
                 var rooms = _teamRoomService.GetAllRooms();
-                teamRooms = GetMyTeamRooms(stream, rooms.ToList());
+                teamRooms = GetMyTeamRooms(stream, rooms.ToList<RoomDTO>());
             } else {
                 teamRooms = Enumerable.Empty<ExpressionTeamRoomViewModel>();
             }
@@ -276,7 +276,7 @@ namespace ElviRa.Web.Controllers {
             if(_visibilityManager.IsVisible(_metaModel.GetAssetType("PlanningRoom"))) {
                 var rooms = _planningRoomService.GetAllRooms();
                 model.ShowPlanningRoomBrowser = rooms.Any();
-                planningRooms = GetMyPlanningRooms(stream, rooms.ToList());
+                planningRooms = GetMyPlanningRooms(stream, rooms.ToList<RoomDTO>());
             } else {
                 planningRooms = Enumerable.Empty<ExpressionPlanningRoomViewModel>();
             }

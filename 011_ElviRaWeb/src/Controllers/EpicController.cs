@@ -164,7 +164,7 @@ namespace ElviRa.Web.Controllers
 
             // All moves go into one batch with one change comment, executed once after every item
             // has been queued.
-            var batch = _assetSaver.SaveBatch(ElviRa.Services.SaveReason.AddNew, _loc.Resolve("ChangeComment'MoveTo'Epic"));
+            var batch = _assetSaver.SaveBatch(ElviRa.Services.SaveReason.SaveAsset, _loc.Resolve("ChangeComment'MoveTo'Epic"));
             // Read-only items are filtered out rather than failing the whole move.
             _query.For<WorkitemMoveToEpic>()
                   .Where(s => s.Oid, oidsToMove)
@@ -258,8 +258,9 @@ namespace ElviRa.Web.Controllers
                 .LinkIdeasHub(getZoom(108))
                 .LinkTestsHub(getZoom(305));
 
-            // With goal style set to None the goals hub is linked with no zoom settings.
-            if (_goalStyleInfo.GoalStyleSetting == GoalStyle.None)
+            // With the modern goal style goals relate to epics, so the goals hub is linked, with
+            // no zoom settings.
+            if (_goalStyleInfo.GoalStyleSetting == GoalStyle.Modern)
             {
                 networks.LinkGoalsHub(null);
             }

@@ -38,7 +38,7 @@ namespace ElviRa.Web.Controllers
             var forumType = _meta.GetAssetType("IdeaForum");
             var query = new Query2(forumType) {
                 Selection = new AttributeSelection { forumType.NameAttribute },
-                OrderBy = new OrderBy(forumType.DefaultOrderByAttribute, OrderBy.Order.Ascending)
+                OrderBy = new OrderBy(forumType.DefaultOrderByAttribute, Order.Ascending)
             };
             var forums = _retriever.Retrieve(query).Assets;
 
@@ -65,7 +65,7 @@ namespace ElviRa.Web.Controllers
             var categoryType = _meta.GetAssetType("IdeaCategory");
             var query = new Query2(categoryType) {
                 Selection = new AttributeSelection { categoryType.NameAttribute },
-                OrderBy = new OrderBy(categoryType.DefaultOrderByAttribute, OrderBy.Order.Ascending)
+                OrderBy = new OrderBy(categoryType.DefaultOrderByAttribute, Order.Ascending)
             };
             query.Include(categoryType.GetAttributeDefinition("Forum"), forumOid);
             var categories = _retriever.Retrieve(query).Assets;

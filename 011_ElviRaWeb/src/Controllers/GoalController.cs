@@ -47,7 +47,7 @@ namespace ElviRa.Web.Controllers
         public JsonResult Relationships(string oidToken) {
             // Empty string stands in when the member has no saved topology, so the client never
             // receives null.
-            var config = _configs.RetrieveString("topology", _contextManager.AssetContext.AssetType.Token, _contextManager.MemberContext.Key) ?? "";
+            var config = _configs.RetrieveString("topology", _contextManager.AssetContext.AssetType.Token, (int)_contextManager.MemberContext.Key) ?? "";
             var calcRadius = (System.Func<int, object>)((degree) => new { radius = degree });
             // Work item hubs are linked with no radius argument; their placement is left to the D3
             // service.

@@ -24,33 +24,19 @@ namespace ElviRa.Web.Controllers
         public ActionResult Refresh(string oid, string period)
         {
             var assetOid = Oid.FromToken(oid, _meta);
-            // Only month and week durations pick an interval. Day and other durations become None,
-            // and a string that doesn't parse falls back to the default period.
-            var interval = SafeParse(period,
-                v => new Duration(v).Match<HistoricalVelocityColumn.Period>(
-                    d => HistoricalVelocityColumn.Period.None,
-                    m => HistoricalVelocityColumn.Period.Months,
-                    w => HistoricalVelocityColumn.Period.Weeks,
-                    x => HistoricalVelocityColumn.Period.None),
-                HistoricalVelocityColumn.DefaultPeriod);
-
-            // Reads the count from the same string, for example 3 for a three-month duration. Day,
-            // other and unparsable input give 0 or the default.
-            var amount = SafeParse(period,
-                v => new Duration(v).Match<int>(
-                    d => 0,
-                    m => m.Amount,
-                    w => w.Amount,
-                    x => 0), 
+            // Only month and week durations of a non-zero amount are taken as the window. Day and
+            // other durations, and a string that doesn't parse, fall back to the default window.
+            var window = SafeParse(period,
+                v => new Duration(v).Match<Duration>(
+                    d => null,
+                    m => m,
+                    w => w,
+                    x => null),
                 HistoricalVelocityColumn.DefaultWindow);
 
             var avgText = _teamService.GetHistoricalVelocityText(
                 assetOid,
-                new HistoricalVelocityParameters
-                {
-                    Interval = interval,
-                    Window = amount == 0 ? HistoricalVelocityColumn.DefaultWindow : amount
-                });
+                window == null || window.Amount == 0 ? HistoricalVelocityColumn.DefaultWindow : window);
 
             return Json(avgText, JsonRequestBehavior.AllowGet);
         }

@@ -57,7 +57,7 @@ namespace ElviRa.Web.Controllers
         public JsonResult Relationships(string oidToken) {
             // Empty string stands in when the member has no saved topology, so the client never
             // receives null.
-            var config = _configs.RetrieveString("topology", _contextManager.AssetContext.AssetType.Token, _contextManager.MemberContext.Key) ?? "";
+            var config = _configs.RetrieveString("topology", _contextManager.AssetContext.AssetType.Token, (int)_contextManager.MemberContext.Key) ?? "";
             var calcRadius = (System.Func<int, object>)((degree) => new { radius = degree });
             // Ideas and requests share radius 25; test sets are placed at 225.
             var json = _d3Service.CreateNode(oidToken)

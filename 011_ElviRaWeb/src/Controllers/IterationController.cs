@@ -65,7 +65,7 @@ namespace ElviRa.Web.Controllers
         public ActionResult MoveToMe(string assetContext) {
             var iteration = _ctx.AssetContext;
             var workitemOids = _ctx.AssetListContext;
-            var saver = _assetSaver.SaveBatch(ElviRa.Services.SaveReason.General, _loc.Resolve("ChangeComment'MoveTo'Timebox"));
+            var saver = _assetSaver.SaveBatch(ElviRa.Services.SaveReason.SaveAsset, _loc.Resolve("ChangeComment'MoveTo'Timebox"));
             // Type, read-only and state filters run in the query, so items that fail them drop out
             // silently and the move still succeeds.
             _query.For<WorkitemToMoveToIteration>()

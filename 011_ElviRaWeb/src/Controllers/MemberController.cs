@@ -19,6 +19,7 @@ using ElviRa.Web.Util;
 using ElviRa.Web.Visibility;
 using ElviRa.Models;
 using ElviRa.Utility;
+using ElviRa.Utility.Extensions;
 using ElviRa.Retrieval;
 using static ElviRa.Services;
 using IUrlHelper = ElviRa.Web.Helpers.IUrlHelper;
@@ -520,7 +521,7 @@ namespace ElviRa.Web.Controllers
             query.Filter2.FromToken("ID=$TargetAssets;IsReadOnly='False';AssetState!='Closed'", assetType);
             query.FilterContext.Add("$TargetAssets", selectedAssets);
             var assetList = _services.Retrieve(query).Assets;
-            var batch = _assetSaver.SaveBatch(SaveReason.User, _localizer.Resolve("Link'AssignToOwners"));
+            var batch = _assetSaver.SaveBatch(SaveReason.SaveAsset, _localizer.Resolve("Link'AssignToOwners"));
             switch (assetType.Token)
             {
                 case "Workitem":
@@ -558,7 +559,7 @@ namespace ElviRa.Web.Controllers
             }
             query.FilterContext.Add("$TargetAssets", selectedAssets);
             var assetList = _services.Retrieve(query).Assets;
-            var batch = _assetSaver.SaveBatch(SaveReason.User, _localizer.Resolve("Link'UnassignOwners"));
+            var batch = _assetSaver.SaveBatch(SaveReason.SaveAsset, _localizer.Resolve("Link'UnassignOwners"));
             switch (assetTypeToken)
             {
                 case "Workitem":

@@ -62,7 +62,7 @@ namespace ElviRa.Web.Controllers
             // Page is zero-based: page 2 with the page size of 20 skips 40 items and takes the
             // next 20.
             query.Paging = new Paging((page * pageSize), pageSize);
-            query.OrderBy = new OrderBy(_metaModel.GetAttributeDefinition("BaseAsset.MyLastChangeMoment"), OrderBy.Order.Descending);
+            query.OrderBy = new OrderBy(_metaModel.GetAttributeDefinition("BaseAsset.MyLastChangeMoment"), Order.Descending);
             // NeedTotal makes TotalAvailable count all matching items, not just this page, so the
             // client can tell whether more pages exist.
             query.NeedTotal = true;

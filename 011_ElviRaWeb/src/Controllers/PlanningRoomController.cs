@@ -206,7 +206,7 @@ namespace ElviRa.Web.Controllers
             ViewData["conversationSpeaker"] = new ConversationSpeakerViewModel(_memberService.CurrentlyLoggedIn());
             ViewData["roomOptions"] = new
             {
-                ActivePanels = _planningRoomService.GetActivePanels(roomToken, _contextManager.MemberContext.Key),
+                ActivePanels = _planningRoomService.GetActivePanels(roomToken, (int)_contextManager.MemberContext.Key),
                 InstalledPanels = _planningRoomService.GetInstalledPanels(roomToken),
                 HeaderExpanded = _planningRoomService.GetHeaderExpandedFilter(),
                 IsNewBoardEnabled = _features.IsNewBoardEnabled
@@ -309,7 +309,7 @@ namespace ElviRa.Web.Controllers
         [EstablishRoomContext("PlanningRoom", "id"), HttpPost]
         public EmptyResult ActivePanels(string id, string[] activePanels)
         {
-            _planningRoomService.SetUserActivePanels(_contextManager.RoomContext.Token, _contextManager.MemberContext.Key, activePanels);
+            _planningRoomService.SetUserActivePanels(_contextManager.RoomContext.Token, (int)_contextManager.MemberContext.Key, activePanels);
 
             return new EmptyResult();
         }

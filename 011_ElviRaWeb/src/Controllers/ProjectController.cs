@@ -106,7 +106,7 @@ namespace ElviRa.Web.Controllers
             // The asset type comes from the form, so one action serves work items, regression
             // tests, issues and requests.
             var assetTypeToken = Request.Params["AssetTypeToken"];
-            var saver = _assetSaver.SaveBatch(ElviRa.Services.SaveReason.General, _loc.Resolve("ChangeComment'MoveTo'Scope"));
+            var saver = _assetSaver.SaveBatch(ElviRa.Services.SaveReason.SaveAsset, _loc.Resolve("ChangeComment'MoveTo'Scope"));
             // Read-only assets are filtered out in the query, so they are skipped without error
             // rather than failing the batch.
             _query.For<MoveToProjectAsset>(assetTypeToken)

@@ -46,7 +46,7 @@ namespace ElviRa.Web.Controllers
             ViewData["project"] = _dependenciesQueryService.GetProjectName(oidToken);
             // Settings are stored per member under the key "projectdependencies". A missing value
             // becomes the empty string, so the view always gets a string, never null.
-            ViewData["config"] = _configs.RetrieveString("projectdependencies", "", _contextManager.MemberContext.Key) ?? "";
+            ViewData["config"] = _configs.RetrieveString("projectdependencies", "", (int)_contextManager.MemberContext.Key) ?? "";
             ViewData["single"] = _projectFilterService.SingleLevelProjectMode;
             ViewData["closed"] = _projectFilterService.ShowClosedProjects;
             ViewData["teams"] = _dependenciesQueryService.GetTeams();
@@ -76,7 +76,7 @@ namespace ElviRa.Web.Controllers
         public ActionResult EpicChildrenPage(string oidToken)
         {
             ViewData["epic"] = _dependenciesQueryService.GetEpicName(oidToken);
-            ViewData["config"] = _configs.RetrieveString("projectdependencies", "", _contextManager.MemberContext.Key) ?? "";
+            ViewData["config"] = _configs.RetrieveString("projectdependencies", "", (int)_contextManager.MemberContext.Key) ?? "";
             ViewData["epicOid"] = oidToken;
             ViewData["single"] = _projectFilterService.SingleLevelProjectMode;
             ViewData["closed"] = _projectFilterService.ShowClosedProjects;
@@ -98,7 +98,7 @@ namespace ElviRa.Web.Controllers
             ViewData["project"] = _dependenciesQueryService.GetProjectName(oidToken);
             ViewData["single"] = _projectFilterService.SingleLevelProjectMode;
             ViewData["closed"] = _projectFilterService.ShowClosedProjects;
-            ViewData["config"] = _configs.RetrieveString("projectdependencies", "", _contextManager.MemberContext.Key) ?? "";
+            ViewData["config"] = _configs.RetrieveString("projectdependencies", "", (int)_contextManager.MemberContext.Key) ?? "";
             ViewData["epicCategories"] = _dependenciesQueryService.GetEpicCategories();
             if (!_projectFilterService.ProgramFilterOid.IsNull)
             {
@@ -128,7 +128,7 @@ namespace ElviRa.Web.Controllers
             ViewData["closed"] = _projectFilterService.ShowClosedProjects;
 
             // inject team and room context into config json object
-            string config = _configs.RetrieveString("projectdependencies", "", _contextManager.MemberContext.Key) ?? "";
+            string config = _configs.RetrieveString("projectdependencies", "", (int)_contextManager.MemberContext.Key) ?? "";
             // Both must be present. Otherwise the stored config passes through untouched,
             // including when it is empty.
             if (roomContext != null && _contextManager.Team != null)
@@ -169,7 +169,7 @@ namespace ElviRa.Web.Controllers
             ViewData["project"] = _dependenciesQueryService.GetProjectName(_contextManager.PrimaryScopeContextToken);
             ViewData["single"] = _projectFilterService.SingleLevelProjectMode;
             ViewData["closed"] = _projectFilterService.ShowClosedProjects;
-            ViewData["config"] = _configs.RetrieveString("projectdependencies", "", _contextManager.MemberContext.Key) ?? "";
+            ViewData["config"] = _configs.RetrieveString("projectdependencies", "", (int)_contextManager.MemberContext.Key) ?? "";
             ViewData["epicCategories"] = _dependenciesQueryService.GetEpicCategories();
             if (!_projectFilterService.ProgramFilterOid.IsNull)
             {
@@ -232,7 +232,7 @@ namespace ElviRa.Web.Controllers
         public void SaveConfig(ProjectDependenciesConfig config)
         {
             JavaScriptSerializer serializer = new JavaScriptSerializer();
-            _configs.StorePersonal(_contextManager.MemberContext.Key, "projectdependencies", "", serializer.Serialize(config));
+            _configs.StorePersonal((int)_contextManager.MemberContext.Key, "projectdependencies", "", serializer.Serialize(config));
         }
     }
 

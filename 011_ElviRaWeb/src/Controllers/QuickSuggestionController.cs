@@ -27,7 +27,7 @@ namespace ElviRa.Web.Controllers
 
             var query = new Query2(assetType);
             query.Select(assetType.DefaultDisplayByAttribute);
-            query.OrderBy = query.OrderBy.MajorSort(assetType.DefaultOrderByAttribute, OrderBy.Order.Ascending);
+            query.OrderBy = query.OrderBy.MajorSort(assetType.DefaultOrderByAttribute, Order.Ascending);
 
             // Quick-value suggestions are tried first; when the relation has none, the response
             // falls back to valid values.

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 using System.Web.Http;
 using ElviRa.Web.DomainServices.Reports;
 using ElviRa.Web.Framework;

@@ -63,7 +63,7 @@ namespace ElviRa.Web.Controllers
             var calcRadius = (System.Func<int, object>)((degree) => new { radius = degree });
             // Topology layout is saved per asset type and member; when none is saved an empty
             // string is sent so the client never receives null.
-            var config = _configs.RetrieveString("topology", _contextManager.AssetContext.AssetType.Token, _contextManager.MemberContext.Key) ?? "";
+            var config = _configs.RetrieveString("topology", _contextManager.AssetContext.AssetType.Token, (int)_contextManager.MemberContext.Key) ?? "";
             // Each hub is placed at its own radius so the story, defect, issue, idea and epic
             // groups do not overlap.
             var json = _d3Service.CreateNode(oidToken)

@@ -48,12 +48,12 @@ namespace ElviRa.Web.Controllers
             }
             // Remembers the sunburst as this member's default view for this asset type, so later
             // visits open it first.
-            _configs.StorePersonal(_contextManager.MemberContext.Key, "default-visualization", _contextManager.AssetContext.AssetType.Token, "VisualizeSunburst");
+            _configs.StorePersonal((int)_contextManager.MemberContext.Key, "default-visualization", _contextManager.AssetContext.AssetType.Token, "VisualizeSunburst");
 
             ViewData["assetSummary"] = _modelBuilder.Summary(oidToken);
             // Falls back to an empty string when nothing is stored, so the view always gets a
             // string.
-            ViewData["config"] = _configs.RetrieveString("strategicthemesunburst", "", _contextManager.MemberContext.Key) ?? String.Empty;
+            ViewData["config"] = _configs.RetrieveString("strategicthemesunburst", "", (int)_contextManager.MemberContext.Key) ?? String.Empty;
 
             CreateCommonViewData(oidToken, Url.Action("VisualizeSunburst", new { oidToken }));
 
@@ -67,7 +67,7 @@ namespace ElviRa.Web.Controllers
         public void SaveConfig(StrategicThemeSunburstConfig config)
         {
             var serializer = new JavaScriptSerializer();
-            _configs.StorePersonal(_contextManager.MemberContext.Key, "strategicthemesunburst", String.Empty, serializer.Serialize(config));
+            _configs.StorePersonal((int)_contextManager.MemberContext.Key, "strategicthemesunburst", String.Empty, serializer.Serialize(config));
         }
 
         [HttpGet]

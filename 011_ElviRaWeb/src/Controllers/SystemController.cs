@@ -132,7 +132,7 @@ namespace ElviRa.Web.Controllers
                     // The user's config filters are cleared as well as the profile layer, and only
                     // when the username matches a login.
                     Global.DeleteUserLayer(member.ProfileKey);
-                    Locator.Resolve<IConfigFilterService>().ClearUsersConfigFilters(member.Oid.Key);
+                    Locator.Resolve<IConfigFilterService>().ClearUsersConfigFilters((int)member.Oid.Key);
                     return LocalizedContent("System'DeleteProfileComplete");
                 }
             }
@@ -263,7 +263,7 @@ namespace ElviRa.Web.Controllers
         // All changes go into one batch, so the statuses are written together when the batch runs.
         private void MoveStatusesFromScopeToTeam(string team, string scope)
         {
-            IBatchSave batchSave = _assetSaver.SaveBatch(SaveReason.Unknown, _loc.Resolve("ChangeComment'MoveTo'Team"));
+            IBatchSave batchSave = _assetSaver.SaveBatch(SaveReason.SaveAsset, _loc.Resolve("ChangeComment'MoveTo'Team"));
             AssetList statuses = GetStatusesForTeamAndScope(team, scope);
             
             foreach (Asset status in statuses)

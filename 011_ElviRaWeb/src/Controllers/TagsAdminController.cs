@@ -83,7 +83,7 @@ namespace ElviRa.Web.Controllers
                     // Derived attributes are resolved to their base, so every column built on one
                     // base attribute yields a single entry under the base token.
                     var attribute = attributeDefinition.Base == null ? attributeDefinition : attributeDefinition.Base;
-                    if (attribute.IsMultivalue && attribute.AttributeType == AttributeType.OpenEnum)
+                    if (attribute.IsMultivalue && attribute.AttributeType == AttributeType.Text)
                     {
                         // The first column seen keeps its label; later columns sharing the token
                         // are skipped.

@@ -51,7 +51,7 @@ namespace ElviRa.Web.Controllers
             // Each task is deep-copied on its own with the same parameters, so all copies share
             // one parent.
             foreach (var oid in members) {
-                Global.MetaModel.GetOperation("Task.DeepCopy").Execute(oid, Global.Services, parameters);
+                Global.MetaModel.GetOperation("Task.DeepCopy").Execute(oid, Global.Services, parameters, null);
             }
             return new EmptyResult();
         }

@@ -88,7 +88,7 @@ namespace ElviRa.Web.Controllers
             Oid oidOfTarget = _ctx.AssetContext;
             var oidList = _ctx.AssetListContext;
 
-            IBatchSave batch = _assetSaver.SaveBatch(SaveReason.AssetChanged, _loc.Resolve("ChangeComment'CopyTo'Team"));
+            IBatchSave batch = _assetSaver.SaveBatch(SaveReason.SaveAsset, _loc.Resolve("ChangeComment'CopyTo'Team"));
             IList<Oid> savedAssets = new List<Oid>();
 
             // Both the asset-type list and the read-only flag restrict the selection. Selected

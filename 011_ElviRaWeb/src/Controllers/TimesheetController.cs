@@ -13,7 +13,6 @@ using ElviRa.Web.ModelBuilders.Timesheets;
 using ElviRa.Web.Models;
 using ElviRa.Web.Models.Timesheets;
 using ElviRa.Web.Util;
-using Validate = ElviRa.ServiceLocator.Validate;
 
 namespace ElviRa.Web.Controllers
 {

@@ -428,7 +428,7 @@ namespace ElviRa.Web.Controls
 
             if (columnsToken != null)
             {
-                return new ColumnSelection(columnSelectionToken: columnsToken);
+                return new ColumnSelection(columnsToken);
             }
 
             // Without a SelectionToken, every single-valued, writable attribute of the asset type

@@ -31,7 +31,7 @@ namespace ElviRa.Web.Controls {
             addUrl.SetParameter("Page", addPage);
             addUrl.SetParameter("Target", "");
             V1Link addLink = new V1Link() { Text = Global.Loc.Resolve("Link'Add")};
-            HookEvent(addLink, "click", ScriptSite.FormatScript("V1.Widgets.PopWindow(#,event)",addUrl.ToString()));
+            HookEvent(addLink, "click", Web.ScriptSite.FormatScript("V1.Widgets.PopWindow(#,event)",addUrl.ToString()));
 
             V1Div container = new V1Div("actions create-btn");
             container.AddControl(addLink);

@@ -735,9 +735,9 @@ namespace ElviRa.Web.Controls
             GetImportantFieldsFrom(tokens).ForEach(attrDef => {
                 selection.Add(attrDef);
 
-                // Relation and reference fields also need the attributes their related values
+                // Relation fields also need the attributes their related values
                 // require.
-                if (attrDef.AttributeType == AttributeType.Relation || attrDef.AttributeType == AttributeType.Reference)
+                if (attrDef.AttributeType == AttributeType.Relation)
                 {
                     selection = AttributeSelection.Merge(Helper.GetRelatedValuesNeededAttributes(attrDef), selection);
                 }

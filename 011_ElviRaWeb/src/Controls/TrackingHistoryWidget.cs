@@ -113,7 +113,7 @@ namespace ElviRa.Web.Controls {
             // Filtering on the key of the context asset's oid returns all of its recorded
             // versions, one per change, rather than only the current one.
             historyQuerry.Filter.Include(historyAssetType.GetAttributeDefinition("Key"), ContextAsset.Oid.Key);
-            historyQuerry.OrderBy.MajorSort(historyAssetType.GetAttributeDefinition("ChangeDate"), V1.Core.Interop.V1MODEL3.Order.Descending);
+            historyQuerry.OrderBy = historyQuerry.OrderBy.MajorSort(historyAssetType.GetAttributeDefinition("ChangeDate"), Order.Descending);
 
             // The asset cache is skipped so the table reflects the stored history, and display-by
             // values are fetched so the reference columns can render names.
@@ -132,7 +132,7 @@ namespace ElviRa.Web.Controls {
 
             // Only time entries logged against this work item are included.
             actualQuery.Filter.Include(actualType.GetAttributeDefinition("Workitem"), ContextAsset.Oid);
-            actualQuery.OrderBy.MajorSort(actualType.GetAttributeDefinition("Date"), V1.Core.Interop.V1MODEL3.Order.Descending);
+            actualQuery.OrderBy = actualQuery.OrderBy.MajorSort(actualType.GetAttributeDefinition("Date"), Order.Descending);
 
             QueryResult actualQueryResult = Global.ServicesFrontEnd.Retrieve(actualQuery, ElviRa.Web.ServicesFrontEnd.RetrieveOptions.FlattenDefinitions |
                                                 ElviRa.Web.ServicesFrontEnd.RetrieveOptions.RetrieveDisplayBys |

@@ -527,7 +527,7 @@ namespace ElviRa.Web.Controls {
 					DB.Str s2 = new DB.Str(b);
 					return s1 == s2;
 				}
-				case AttributeType.Long: {
+				case AttributeType.LongInt: {
 					DB.BigInt l1 = new DB.BigInt(a);
 					DB.BigInt l2 = new DB.BigInt(b);
 					return l1 == l2;

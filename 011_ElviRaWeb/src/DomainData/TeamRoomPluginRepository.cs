@@ -157,9 +157,9 @@ namespace ElviRa.Web.DomainData
             {
                 {"deliveryInsightsUrl", _configStorage.ContinuumInstanceUrl },
                 {"deliveryInsightsApiToken", _configStorage.ContinuumInstanceToken },
-                {"deliveryInsightsProxyUrl", _urlHelper.HttpRouteUrl("DeliveryInsightsProxy")},
-                {"list_package", _urlHelper.HttpRouteUrl("GetPackages")},
-                {"list_progression", _urlHelper.HttpRouteUrl("GetProgressions")}
+                {"deliveryInsightsProxyUrl", _urlHelper.HttpRouteUrl("DeliveryInsightsProxy", null)},
+                {"list_package", _urlHelper.HttpRouteUrl("GetPackages", null)},
+                {"list_progression", _urlHelper.HttpRouteUrl("GetProgressions", null)}
             };
         }
 

@@ -17,8 +17,8 @@ namespace ElviRa.Web.DomainServices {
         }
 
         public AgilitySyncConfiguration ReadFrom(IConfigReader reader) {
-            this.Enabled = reader.GetBool("AgilitySync.Enabled");
-            this.Url = reader.GetString("AgilitySync.Url");
+            this.Enabled = reader.GetBool("AgilitySync.Enabled", false);
+            this.Url = reader.GetString("AgilitySync.Url", null);
 
             return this;
         }

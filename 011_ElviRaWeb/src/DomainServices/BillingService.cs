@@ -270,7 +270,7 @@ namespace ElviRa.Web.DomainServices
 
         private string SerializedRegistrationDate
         {
-            get { return _configReader.GetString("RegistrationDate"); }
+            get { return _configReader.GetString("RegistrationDate", null); }
         }
 
         /// <summary>

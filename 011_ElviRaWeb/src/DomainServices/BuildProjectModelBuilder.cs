@@ -70,7 +70,7 @@ namespace ElviRa.Web.DomainServices
             // shows its relations.
             var summaryCounts = BuildProjectRelationCounts(oidToken);
             // Visibility of each relation is checked at global scope, not per project.
-            const Ambit ambit = Ambit.Global;
+            var ambit = Ambit.Global;
 
             var model = new BuildProjectRelationsViewModel
             {

@@ -69,7 +69,7 @@ namespace ElviRa.Web.DomainServices
             // Counts are read once, including deleted assets; each relation's visibility is
             // checked at global scope.
             var summaryCounts = BuildRunRelationCounts(oidToken);
-            const Ambit ambit = Ambit.Global;
+            var ambit = Ambit.Global;
 
             // Only links and attachments have ShowAlways set; the defect, work item and change set
             // relations do not.

@@ -87,7 +87,7 @@ namespace ElviRa.Web.DomainServices {
                 assetList.Add(asset);
             }
 
-            _services.Import(assetList, ElviRa.Services.SaveReason.OtherUsersImportingAssets, "Import Calendar Events");
+            ((IDataImporter)_services).Import(assetList, ElviRa.Services.SaveReason.ImportAsset, "Import Calendar Events");
         }
 
         private Asset BuildCalendarEventAsset(CalendarEvent calendarEvent, Asset asset, bool isVisibleToMyOtherRooms) {

@@ -71,8 +71,8 @@ namespace ElviRa.Web.DomainServices {
                         name = "Deleted'AttributeDefinition";
                     } else {
                         try {
-                            var assetType = Global.MetaModel.GetAssetType(assetName.Value);
-                            name = GetAttributeDefinitionColumnName(assetType, attributeName.Value);
+                            var assetType = Global.MetaModel.GetAssetType((string)assetName);
+                            name = GetAttributeDefinitionColumnName(assetType, (string)attributeName);
                         } catch (MetaException) {
                             name = "Unknown'AttributeDefinition";
                         }
@@ -143,7 +143,7 @@ namespace ElviRa.Web.DomainServices {
                 var attributeDefinition = asset.AssetType.GetAttributeDefinition("Name");
                 var str = new DB.Str(asset.GetAttribute(attributeDefinition).Value);
                 if (!str.IsNull) {
-                    name = Global.MetaModel.GetAssetType(str.Value).DisplayName;
+                    name = Global.MetaModel.GetAssetType((string)str).DisplayName;
                 }
             } catch (MetaException) {
                 name = "Unknown'AttributeDefinition";

@@ -89,7 +89,7 @@ namespace ElviRa.Web.DomainServices
         /// </summary>
         public override TabBarViewModel TabBar(string oidToken, string selected)
         {
-            var isEpicDashboardLicensed = LicenseExtensions.IsLicensed("EpicDashboard", LicenseDimension.Module);
+            var isEpicDashboardLicensed = LicenseExtensions.IsLicensed("EpicDashboard", LicenseDimension.Named);
 
             return _tabBarViewModelBuilder
                 .WithLinks()

@@ -46,7 +46,7 @@ namespace ElviRa.Web.DomainServices
             // construction.
             var resolver = Locator.Resolve<ILocalizerResolver>();
             var attrDefName = resolver.Resolve("ActivityStream'DisplayComment'" + message.AttributeDef.DisplayName);
-            var verb = Verb.Edit;
+            var verb = Verb.Updated;
             var actor = GetActor(message.MemberOid.Token);
             var activityObj = GetActivityObject(message.SchemeOid);
             var activity = new Activity
@@ -60,10 +60,10 @@ namespace ElviRa.Web.DomainServices
                     target = { new Change
                         {
                             Name = attrDefName,
-                            Verb = ChangeVerb.Update.ToString(),
+                            Verb = ChangeVerb.Set.ToString(),
                             NewValue = message.Visible.ToString(),
                             OldValue = (!message.Visible).ToString(),
-                            Summary = string.Format("{0} was {1} to '{2}'", attrDefName, ChangeVerb.Update, message.Visible)
+                            Summary = string.Format("{0} was {1} to '{2}'", attrDefName, ChangeVerb.Set, message.Visible)
                         }
                     },
                     summary = string.Format("{0} {1} {2} '{3}'", actor.displayName, verb, resolver.Resolve(message.SchemeOid.AssetType.DisplayName), activityObj.displayName)

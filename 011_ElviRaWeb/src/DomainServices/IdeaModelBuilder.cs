@@ -72,7 +72,7 @@ namespace ElviRa.Web.DomainServices
 				return markAsAsAppropriate;
 			}
 			// The null action object is returned rather than null.
-			return QuickAction.NullQuickAction;
+			return Models.QuickAction.NullQuickAction;
 		}
 
 		public override TabBarViewModel TabBar(string oidToken, string selected)

@@ -92,12 +92,12 @@ namespace ElviRa.Web.DomainServices
             {
                 if (_featureToggles.AreApplicationGrantsEnabled)
                 {
-                    tb = tb.WithTab(Locator.Resolve<ILocalizer>().Resolve("Plural'PermittedApp"), "AccessTokenClient", isMemberTab: true);
+                    tb = tb.WithTab(Locator.Resolve<ILocalizer>().Resolve("Plural'PermittedApp"), "AccessTokenClient");
                 }
 
                 if (_featureToggles.ArePushNotificationsEnabled)
                 {
-                    tb = tb.WithTab(Locator.Resolve<ILocalizer>().Resolve("Menu'PushNotifications"), "NotificationConfiguration", isMemberTab: true);
+                    tb = tb.WithTab(Locator.Resolve<ILocalizer>().Resolve("Menu'PushNotifications"), "NotificationConfiguration");
                 }
             }
 

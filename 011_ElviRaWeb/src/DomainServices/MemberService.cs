@@ -351,7 +351,7 @@ namespace ElviRa.Web.DomainServices
                     ExcludedAssetState));
             modifier(mapping);
             // Puts the current user first, then sorts the rest by name.
-            mapping.OrderBy("IsSelf", Order.Desc);
+            mapping.OrderBy("IsSelf", Order.Descending);
             mapping.OrderBy("Name");
 
             return mapping.Retrieve();
@@ -409,7 +409,7 @@ namespace ElviRa.Web.DomainServices
 
             foreach (var member in members)
             {
-                global::Global.Services.SetRole(member.Oid, scopeOid, new Role(roleOid, false));
+                Global.Services.SetRole(member.Oid, scopeOid, new Role(roleOid, false));
             }
         }
     }

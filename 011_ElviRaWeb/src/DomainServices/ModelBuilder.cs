@@ -11,7 +11,7 @@ using ElviRa.Web.Models.Details;
 using ElviRa.Web.Models.UI;
 using ElviRa.Web.Util;
 using ElviRa.Web.Visibility;
-using DB = ElviRa.Web.Util.Database;
+using DB = ElviRa.DB;
 using Conversation = ElviRa.Web.Models.Conversations.Conversation;
 
 namespace ElviRa.Web.DomainServices
@@ -325,7 +325,7 @@ namespace ElviRa.Web.DomainServices
 
             switch (attributeDefinition.AttributeType)
             {
-                case AttributeType.Boolean:
+                case ElviRa.AttributeType.Boolean:
                     return new CheckBoxFieldViewModel
                         {
                             Label = label,
@@ -340,7 +340,7 @@ namespace ElviRa.Web.DomainServices
                             IsImportant = Helper.IsImportant(asset, attributeDefinition),
                             IsNeverEditable = column.IsNeverEditable
                         };
-                case AttributeType.Date:
+                case ElviRa.AttributeType.Date:
                     return new TextFieldViewModel
                         {
                             Label = label,
@@ -355,7 +355,7 @@ namespace ElviRa.Web.DomainServices
                             IsImportant = Helper.IsImportant(asset, attributeDefinition),
                             IsNeverEditable = column.IsNeverEditable
                         };
-                case AttributeType.Relation:
+                case ElviRa.AttributeType.Relation:
                     var urlResolver = Locator.Resolve<IUrlResolver>();
                     var attributeColumnTerm = term as AttributeColumnTerm;
                     // Multi-value relations become a link list; single-value ones become a
@@ -397,7 +397,7 @@ namespace ElviRa.Web.DomainServices
                             IsNeverEditable = column.IsNeverEditable,
                             HoverUrlTemplate = hoverUrlTemplate
                         };
-                case AttributeType.Text:
+                case ElviRa.AttributeType.Text:
                     if (attributeDefinition.IsMultivalue)
                     {
                         // A multi-value text attribute is expected to come back as an ArrayList of
@@ -435,7 +435,7 @@ namespace ElviRa.Web.DomainServices
                             IsImportant = Helper.IsImportant(asset, attributeDefinition),
                             IsNeverEditable = column.IsNeverEditable
                         };
-                case AttributeType.Numeric:
+                case ElviRa.AttributeType.Numeric:
                     return new TextFieldViewModel
                         {
                             Label = label,
@@ -450,7 +450,7 @@ namespace ElviRa.Web.DomainServices
                             IsImportant = Helper.IsImportant(asset, attributeDefinition),
                             IsNeverEditable = column.IsNeverEditable
                         };
-                case AttributeType.LongText:
+                case ElviRa.AttributeType.LongText:
                     return new RichTextFieldViewModel
                         {
                             Label = label,

@@ -9,7 +9,7 @@ using ElviRa.Web.Extensions;
 using ElviRa.Web.Services;
 using ElviRa.Web.Util;
 using ElviRa.Web.Visibility;
-using IServices = ElviRa.ServiceHost.Core.Services.IServices;
+using IServices = ElviRa.IServices;
 using ElviRa.Meta;
 
 namespace ElviRa.Web.DomainServices {
@@ -113,13 +113,13 @@ namespace ElviRa.Web.DomainServices {
             var epicType = this._meta.GetAssetType("Epic");
             var releaseType = this._meta.GetAssetType("Release");
             switch (definition.AttributeType) {
-                case AttributeType.Numeric:
+                case ElviRa.AttributeType.Numeric:
                     return ControlType.NumericField;
-                case AttributeType.Text:
+                case ElviRa.AttributeType.Text:
                     return definition.IsMultivalue ? ControlType.TagField : ControlType.TextField;
-                case AttributeType.Date:
+                case ElviRa.AttributeType.Date:
                     return ControlType.DateField;
-                case AttributeType.Relation:
+                case ElviRa.AttributeType.Relation:
                     if (definition.IsMultivalue) {
                         return ControlType.MutipleValueLookup;
                     }
@@ -220,7 +220,7 @@ namespace ElviRa.Web.DomainServices {
             queryFirstWorkitem.FilterContext.Add("$TargetAssets", workitems);
             var workitemsTo = _services.Retrieve(queryFirstWorkitem).Assets;
 
-            var batchSaver = _assetSaver.SaveBatch(ServiceHost.Core.Services.SaveReason.Regular, _localizer.Resolve("MultiField'UpdateAction'Reason"));
+            var batchSaver = _assetSaver.SaveBatch(ElviRa.Services.SaveReason.SaveAsset, _localizer.Resolve("MultiField'UpdateAction'Reason"));
             
             foreach (var workitem in workitemsTo) {
                 foreach (var attribute in attributes) {

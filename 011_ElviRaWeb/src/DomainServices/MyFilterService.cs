@@ -34,11 +34,11 @@ namespace ElviRa.Web.DomainServices {
             var filter = context.ToFilter(assetType);
             // Each context term is also applied through any custom relation attribute on a
             // concrete type whose related type matches the term's type.
-            foreach (var term in context.Terms) {
+            foreach (QueryContext.Term term in context.Terms) {
                 foreach (var concrete in assetType.ConcreteAssetTypes) {
                     var attrs = Helper.GetCustomAttributes(concrete);
                     foreach (var attr in attrs) { // look for wrappers
-                        if (attr.AttributeType == AttributeType.Relation && attr.RelatedAssetType.Is(term.AssetType)) {
+                        if (attr.AttributeType == ElviRa.AttributeType.Relation && attr.RelatedAssetType.Is(term.AssetType)) {
                             filter.Set(attr, term.Polarity, term.Values);
                         }
                     }
@@ -93,7 +93,7 @@ namespace ElviRa.Web.DomainServices {
             var token = exp.Value;
             var ctxt = new QueryContext(token, Global.MetaModel);
             // this cleans up bad tokens in the "My Filters"
-            foreach (var term in ctxt.Terms) {
+            foreach (QueryContext.Term term in ctxt.Terms) {
                 if (term.Values.Count == 0) {
                     ctxt.Remove(term.AssetType);
                 }

@@ -11,7 +11,6 @@ using ElviRa.Web.Models;
 using ElviRa.Web.Models.Visibility;
 using ElviRa.Web.Util;
 using ElviRa.Web.Visibility;
-using IFrontEndApplicationSettings = ElviRa.Web.Config.IFrontEndApplicationSettings;
 
 namespace ElviRa.Web.DomainServices
 {

@@ -131,7 +131,7 @@ namespace ElviRa.Web.DomainServices
             // the rest follow by nickname.
             return _mapping.For<RoomMember>()
                 .Where("ParticipatesIn", _contextManager.RoomContext)
-                .OrderBy("IsSelf", Order.Desc)
+                .OrderBy("IsSelf", Order.Descending)
                 .OrderBy("Nickname")
                 .Retrieve();
         }

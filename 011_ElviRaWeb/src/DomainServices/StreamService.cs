@@ -79,7 +79,7 @@ namespace ElviRa.Web.DomainServices
                 .WhereExists("InReplyTo")
                 .ConsiderDeleted()
                 .WhereNotDead()
-                .OrderBy("AuthoredAt", Order.Asc)
+                .OrderBy("AuthoredAt", Order.Ascending)
                 .Retrieve();
         }
 

@@ -135,7 +135,7 @@ namespace ElviRa.Web.DomainServices
             var rollupStateAttr = statusType.GetAttributeDefinition("RollupState");
 
             q.Selection.Add(nameAttr, rollupStateAttr);
-            q.OrderBy = q.OrderBy.MajorSort(orderAttr, OrderBy.Order.Ascending);
+            q.OrderBy = q.OrderBy.MajorSort(orderAttr, Order.Ascending);
 
             // Filter to containsItem(WIteams,Team=$Team&AssetState!='Closed') here
             q.Filter2.FromToken("PrimaryWorkitems[Team=$Team;AssetState!='Closed']", statusType);
@@ -248,7 +248,7 @@ namespace ElviRa.Web.DomainServices
 
             // One batch for all items, so each item gets one save with one change reason instead
             // of a separate save per item.
-            var batch = _assetSaver.SaveBatch(SaveReason.UserDoesNotExpectChangeDetails, WorkitemTeamStatusMigrationChangeReason);
+            var batch = _assetSaver.SaveBatch(SaveReason.SaveAsset, WorkitemTeamStatusMigrationChangeReason);
 
             foreach (var workitem in workitems)
             {
@@ -748,7 +748,7 @@ namespace ElviRa.Web.DomainServices
         {
             // Only a PrimaryWorkitem relation that points to StoryStatus falls under the team
             // process.
-            return attribdef.AttributeType == AttributeType.Relation &&
+            return attribdef.AttributeType == ElviRa.AttributeType.Relation &&
                 (attribdef.AssetType.Is(_primaryWorkitemType) && attribdef.RelatedAssetType.Is(_storyStatusType));
         }
 

@@ -21,7 +21,7 @@ using ElviRa.Web.Models.TeamRoom;
 using ElviRa.Web.Util;
 using ElviRa.Web.Util.Filters;
 using ElviRa.Web.Visibility;
-using IServices = ElviRa.Contract.IServices;
+using IServices = ElviRa.IServices;
 
 namespace ElviRa.Web.DomainServices {
     public class TeamRoomService : RoomService<TeamRoomDTO>, ITeamRoomService {
@@ -335,7 +335,7 @@ namespace ElviRa.Web.DomainServices {
         /// All items save in one batch with a single change comment.
         /// </summary>
         public void UnassignAsset(IEnumerable<Workitem> primaryWorkItems) {
-            var batchSave = _assetSaver.SaveBatch(SaveReason.None, _localizer.Resolve("ChangeComment'MoveTo'Backlog"));
+            var batchSave = _assetSaver.SaveBatch(SaveReason.SaveAsset, _localizer.Resolve("ChangeComment'MoveTo'Backlog"));
             foreach (var item in primaryWorkItems) {
                 // IsKanban re-reads the schedule filter on every pass; the value is the same for
                 // all items.

@@ -73,7 +73,7 @@ namespace ElviRa.Web.DomainServices {
         /// of Active.
         /// </summary>
         public Oid Unapprove(Oid member, DateTime beginDate) {
-            var timesheetOid = FindExisting(member, beginDate, assetState: AssetState.Inactive);
+            var timesheetOid = FindExisting(member, beginDate, assetState: AssetState.Closed);
             _services.Execute(_reactivateOperation, timesheetOid);
             return timesheetOid;
         }

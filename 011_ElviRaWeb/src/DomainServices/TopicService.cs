@@ -187,7 +187,7 @@ namespace ElviRa.Web.DomainServices {
                 }
             }
 
-            var oid = RelatedAssetReconciler.SaveAsset(modifiers, asset);
+            var oid = RelatedAssetReconciler.SaveAsset(modifiers, asset, ElviRa.Services.SaveReason.SaveAsset, null);
             return oid.Momentless.Token;
         }
 

@@ -21,21 +21,21 @@ namespace ElviRa.Web.DomainServices {
         }
 
         public string RetrieveKey(string tour, string key) {
-            return _configs.RetrievePersonal<string>(_contextManager.MemberContext.Key, ConfigType, 
+            return _configs.RetrievePersonal<string>((int)_contextManager.MemberContext.Key, ConfigType, 
                 Serialize(tour, key));
         }
 
         public IDictionary<string, string> RetrieveAllKeys() {
-            return _configs.RetrievePersonal<string>(_contextManager.MemberContext.Key, ConfigType).ToDictionary(kvp => kvp.Key, kvp => kvp.Value);
+            return _configs.RetrievePersonal<string>((int)_contextManager.MemberContext.Key, ConfigType).ToDictionary(kvp => kvp.Key, kvp => kvp.Value);
         }
 
         public void StoreKey(string tour, string key, string value) {
-            _configs.StorePersonal(_contextManager.MemberContext.Key, ConfigType,
+            _configs.StorePersonal((int)_contextManager.MemberContext.Key, ConfigType,
                 Serialize(tour, key), value);
         }
 
         public void DeleteKey(string tour, string key) {
-            _configs.DeletePersonal(_contextManager.MemberContext.Key, ConfigType,
+            _configs.DeletePersonal((int)_contextManager.MemberContext.Key, ConfigType,
                 Serialize(tour, key));
         }
 

@@ -70,9 +70,9 @@ namespace ElviRa.Web.DomainServices {
                 },
                 { "amount",  new ValidatedField {
                         label = _localizer.Resolve("BudgetWizard'Label'Amount"),
-                        defaultListValue = BudgetAmountType.Size.ToString(),
+                        defaultListValue = BudgetAmountType.Points.ToString(),
                         listValues = new [] { 
-                            new ListValue {value = BudgetAmountType.Size.ToString(), displayValue = _localizer.Resolve("Unit'Budget'Size'Long")},
+                            new ListValue {value = BudgetAmountType.Points.ToString(), displayValue = _localizer.Resolve("Unit'Budget'Size'Long")},
                             new ListValue {value = BudgetAmountType.Swag.ToString(), displayValue = _localizer.Resolve("Unit'Budget'Size'Swag")},
                             new ListValue {value = BudgetAmountType.Percentage.ToString(), displayValue = _localizer.Resolve("Budget'AmountType'Percentage")},
                             new ListValue {value = BudgetAmountType.Currency.ToString(), displayValue = _localizer.Resolve("BudgetWizard'Label'Currency")},
@@ -111,10 +111,10 @@ namespace ElviRa.Web.DomainServices {
                 },
                 { "budgetByUnit",  new ValidatedField {
                         label = _localizer.Resolve("BudgetWizard'Label'BudgetByUnit"),
-                        defaultListValue = BudgetUnitOfMeasure.HoursOrPoints.ToString(),
+                        defaultListValue = BudgetUnitOfMeasure.Points.ToString(),
                         isVisible = "BudgetBySwag".IsFeatureVisible(),
                         listValues = new [] { 
-                            new ListValue {value = BudgetUnitOfMeasure.HoursOrPoints.ToString(), displayValue = _localizer.Resolve("Unit'Budget'Size'Long")},
+                            new ListValue {value = BudgetUnitOfMeasure.Points.ToString(), displayValue = _localizer.Resolve("Unit'Budget'Size'Long")},
                             new ListValue {value = BudgetUnitOfMeasure.Swag.ToString(), displayValue = _localizer.Resolve("Unit'Budget'Size'Swag")},
                         },
                     }

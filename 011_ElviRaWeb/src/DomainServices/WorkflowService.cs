@@ -155,7 +155,7 @@ namespace ElviRa.Web.DomainServices {
             }
             // Transition fields hold momentless tokens, so the status is compared in that form.
             var statusToken = status.Momentless.Token;
-            var batch = _assetSaver.SaveBatch(reason: "Remove status from workflow");
+            var batch = _assetSaver.SaveBatch(changecomment: "Remove status from workflow");
             foreach (var transition in workflow.WorkflowTransitions) {
                 // A transition leading to the removed status is dropped entirely.
                 if (transition.ToStatusId == statusToken) {

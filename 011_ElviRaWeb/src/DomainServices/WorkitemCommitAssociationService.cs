@@ -111,7 +111,7 @@ namespace ElviRa.Web.DomainServices {
             ObjectContent content = new ObjectContent(data.GetType(), data, new JsonMediaTypeFormatter());
 
             _backgroundThread.Post(() => {
-                using (var client = new HttpClient()) {
+                using (var client = new System.Net.Http.HttpClient()) {
                     // The call blocks the background thread until the POST completes, and the
                     // client is disposed after each call.
                     client.PostAsync((string)ctmUrl, content).GetAwaiter().GetResult();
@@ -139,7 +139,7 @@ namespace ElviRa.Web.DomainServices {
         /// workitems rather than replacing them.
         /// </summary>
         private EmptyResult AssociateLifeCycle(OidCollection oidsToMove, Oid oidOfTarget) {
-            ElviRa.Services.IBatchSave builder = _assetSaver.SaveBatch(ElviRa.Services.SaveReason.UserSavedForm, _loc.Resolve("ChangeComment'MoveTo'Workitem"));
+            ElviRa.Services.IBatchSave builder = _assetSaver.SaveBatch(ElviRa.Services.SaveReason.SaveAsset, _loc.Resolve("ChangeComment'MoveTo'Workitem"));
             _query.For<ChangeSet>()
                 .Where(s => s.Oid, oidsToMove).Where(s => s.AssetType, "ChangeSet").Where(s => s.IsReadOnly, false)
                 .Retrieve()

@@ -71,7 +71,7 @@ namespace ElviRa.Web.Eventing
 
         private object AddSingleValueVariables(Asset asset, IEventDefinition eventDefinition, IAttributeDefinition changed)
         {
-            if (eventDefinition.Type != EventDefinitionType.Changed)
+            if (eventDefinition.Type != EventDefinitionType.AttributeChanged)
                 throw new System.InvalidOperationException("Can only do this when an Attribute Changed");
 
             var definition = changed.AttributeType == AttributeType.Relation && changed.RelatedAssetType != null
@@ -117,12 +117,12 @@ namespace ElviRa.Web.Eventing
                 if (beforeAttrib == null)
                     throw new System.InvalidOperationException(string.Format("Asset {0} does not contain attribute \"{1}\"", before, changed));
 
-                if (eventDefinitionType == EventDefinitionType.Added)
+                if (eventDefinitionType == EventDefinitionType.AttributeAdded)
                 {
                     pre = beforeAttrib.Values;
                     post = afterAttrib.Values;
                 }
-                else if (eventDefinitionType == EventDefinitionType.Removed)
+                else if (eventDefinitionType == EventDefinitionType.AttributeRemoved)
                 {
                     pre = afterAttrib.Values;
                     post = beforeAttrib.Values;

@@ -78,9 +78,9 @@ namespace ElviRa.Web.Eventing {
             // with no recipients.
             var recipientAddresses = GetRecipientAddresses(recipients);
             var emailMessage = new EmailMessage(
-                    sourceAddress: conversationEmailDto.CurrentExpression.AgentEmail,
-                    fromAddress: conversationEmailDto.CurrentExpression.AgentEmail,
-                    to: recipientAddresses,
+                    agent: conversationEmailDto.CurrentExpression.AgentEmail,
+                    author: conversationEmailDto.CurrentExpression.AgentEmail,
+                    recipients: recipientAddresses,
                     subject: subject,
                     body: bodyPlainText.ToString());
 

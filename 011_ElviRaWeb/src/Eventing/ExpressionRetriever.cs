@@ -401,7 +401,7 @@ namespace ElviRa.Web.Eventing
             // neither.
             ElviRa.Utility.Extensions.IEnumerableExtensions.ForEach(MemberRelationNames.Select(name => new {Name = Param(name), Type = memberType.GetAttributeDefinition(name).RelatedAssetType }), item => query.FilterContext.Add(item.Name, FilterByType(mentions, item.Type)));
 
-            IOperationResult result = services.Retrieve(query);
+            QueryResult result = services.Retrieve(query);
             IEnumerable<Asset> assets = result.Assets;
 
             return assets;
@@ -434,7 +434,7 @@ namespace ElviRa.Web.Eventing
             query.FilterContext.Add("$Events", changeEvents);
             query.FilterContext.Add("$Assets", mentions);
 
-            IOperationResult result = services.Retrieve(query);
+            QueryResult result = services.Retrieve(query);
             IEnumerable<Asset> assets = result.Assets;
 
             return assets;

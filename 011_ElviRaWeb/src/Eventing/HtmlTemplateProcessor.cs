@@ -120,7 +120,7 @@ namespace ElviRa.Web.Eventing
         {
             var memoryStream = new MemoryStream((int) stream.Length);
 
-            stream.CopyStream(memoryStream);
+            stream.CopyTo(memoryStream);
             // Rewound so the caller reads from the start.
             memoryStream.Seek(0, SeekOrigin.Begin);
 
@@ -185,7 +185,7 @@ namespace ElviRa.Web.Eventing
         private static MemoryStream LoadIntoMemory(Stream stream)
         {
             var result = new MemoryStream((int) stream.Length);
-            stream.CopyStream(result);
+            stream.CopyTo(result);
             return result;
         }
 

@@ -12,6 +12,10 @@ namespace ElviRa.Web.Extensions
 			return dictionary != null && dictionary.TryGetValue(key, out value) ? value : defaultValue;
 		}
 
+		public static T GetValueOrDefault<T>(this IDictionary<string, T> dictionary, string key) {
+			return dictionary.GetValueOrDefault(key, default(T));
+		}
+
 		/// <summary>
 		/// A missing key, a null dictionary, a stored null or a value of another type all yield
 		/// defaultValue.

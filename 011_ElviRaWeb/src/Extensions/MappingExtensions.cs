@@ -14,7 +14,7 @@ namespace ElviRa.Web.Extensions {
 
 		public static IMapping<T> WithApplicator<T>(this IMapping<T> mapping, string gadgetPath) {
 			var parameters = new GadgetParameters(gadgetPath.AsDictionary());
-			IQuerySettings querySettings = parameters.Settings.Query;
+			IQuerySettings querySettings = ((IStandaloneFilterSettings)parameters.Settings).Query;
 			// The applicator set is fixed here, and each query build reuses it.
 			FilterApplicatorCollection filterKeys = QuerySettingsBuilder.QueryFilterApplicators(querySettings);
 			mapping.WithCustomQueryModification(query => {
@@ -27,7 +27,7 @@ namespace ElviRa.Web.Extensions {
 
 		public static IMapping<T> WithFilterApplicator<T>(this IMapping<T> mapping, string gadgetPath) {
 			var parameters = new GadgetParameters(gadgetPath.AsDictionary());
-			IQuerySettings querySettings = parameters.Settings.Query;
+			IQuerySettings querySettings = ((IStandaloneFilterSettings)parameters.Settings).Query;
 			// Same as WithApplicator, except the set comes from GetFilterApplicators.
 			FilterApplicatorCollection filterKeys = QuerySettingsBuilder.GetFilterApplicators(querySettings);
 			mapping.WithCustomQueryModification(query => {
@@ -40,7 +40,7 @@ namespace ElviRa.Web.Extensions {
 
 		public static IMapping<T> Filter2TokenFromGadgetPath<T>(this IMapping<T> mapping, string gadgetPath, IEnumerable<string> otherFilterTerms = null) {
 			var parameters = new GadgetParameters(gadgetPath.AsDictionary());
-			IQuerySettings settings = parameters.Settings.Query;
+			IQuerySettings settings = ((IStandaloneFilterSettings)parameters.Settings).Query;
 			mapping.WithCustomQueryModification(query => {
 				// Services are resolved and tokens are rebuilt on every query build. This runs
 				// even without a Filter2Token, but its result is used only when one is set.
@@ -58,7 +58,7 @@ namespace ElviRa.Web.Extensions {
 		/// </summary>
 		public static IMapping<T> ApplyFindFilter<T>(this IMapping<T> mapping, string gadgetPath) {
 			var parameters = new GadgetParameters(gadgetPath.AsDictionary());
-			IQuerySettings querySettings = parameters.Settings.Query;
+			IQuerySettings querySettings = ((IStandaloneFilterSettings)parameters.Settings).Query;
 			if(!string.IsNullOrWhiteSpace(querySettings.FindFieldsToken) && querySettings.FindResolverKey != null) {
 				var find = Global.FilterMeta.GetResolver(querySettings.FindResolverKey).LoadValue().Trim();
 				if(find.Length > 0) {

@@ -21,6 +21,10 @@ namespace ElviRa.Web.Filters {
         public string parent { get; set; }
         public int level { get; set; }
         public bool isValueRequired { get; set; }
+        /// <summary>
+        /// True for options given by the code itself rather than read from assets.
+        /// </summary>
+        public bool isSeed { get; }
 
         public LookupValueInfo(
             string id,
@@ -29,7 +33,8 @@ namespace ElviRa.Web.Filters {
             string hierarchicalLabel = null,
             string parent = null,
             int level = 0,
-            bool isValueRequired = true) {
+            bool isValueRequired = true,
+            bool isSeed = false) {
 
             this.id = id;
             this.label = label;
@@ -38,6 +43,7 @@ namespace ElviRa.Web.Filters {
             this.parent = parent;
             this.level = level;
             this.isValueRequired = isValueRequired;
+            this.isSeed = isSeed;
         }
 
         public static IEnumerable<LookupValueInfo> GetLookupValueInfos(

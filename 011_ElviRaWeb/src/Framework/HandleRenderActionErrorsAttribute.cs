@@ -8,7 +8,7 @@ namespace ElviRa.Web.Framework {
         public void OnException(ExceptionContext filterContext) {
             // Only child actions are handled. A failing embedded action renders an error gadget in
             // its place instead of failing the whole page.
-            if(filterContext.ControllerContext.IsChildAction && !filterContext.ExceptionHandled) {
+            if(filterContext.IsChildAction && !filterContext.ExceptionHandled) {
                 var virtualPath = filterContext.GetVirtualPath();
                 var gadget = ExceptionGadget.CreateException(filterContext.Exception, virtualPath);
                 filterContext.ExceptionHandled = true;

@@ -461,7 +461,7 @@ namespace ElviRa.Web.Gadgets
                     GetBasicAttributeDefinitions();
             IEnumerable<IAttributeDefinition> notReadOnly = defs.Where(definition => !definition.IsReadOnly);
             List<IAttributeDefinition> multValues = notReadOnly.Where(definition => definition.IsMultivalue).ToList();
-            List<IAttributeDefinition> notMultivalues = notReadOnly.Where(definition => !definition.IsMultivalue && !(definition.AttributeType == AttributeType.Collection))
+            List<IAttributeDefinition> notMultivalues = notReadOnly.Where(definition => !definition.IsMultivalue)
                 .ToList();
             Asset sourceAsset = result.Assets[0];
             IAssetType secondaryAssetType = _pendingAsset.AssetType;

@@ -383,7 +383,7 @@ namespace ElviRa.Web.Gadgets {
 			query.Selection.Add(SelectedInSchemes);
 			query.Selection.Add(Team);
 			_rollupStateService.QueryStateIfAvailable(query);
-			query.OrderBy = query.OrderBy.MajorSort(targettype.DefaultOrderByAttribute, OrderBy.Order.Ascending);
+			query.OrderBy = query.OrderBy.MajorSort(targettype.DefaultOrderByAttribute, Order.Ascending);
 				query.Filter.Exclude(targettype.GetAttributeDefinition("AssetState"), AssetState.Dead);
 				query.Filter.Include(targettype.GetAttributeDefinition("SelectedInSchemes.Scopes"), GetScopeContext());
 			return query;
@@ -789,7 +789,7 @@ namespace ElviRa.Web.Gadgets {
 			viewData.Add("cardAsset", cardAsset);
 			viewData.Add("BlockingIssues", Locator.Resolve<IBlockingIssuesIndicator>().CreateFor(cardAsset));
 			viewData.Add("Icon", IconBuilder.CreateControl(cardAsset.Type, IconBuilder.IconType.Small, cardAsset.Name));
-			viewData.Add("Title", _controlManager.GetRenderableControl(cardAsset.Title, ControlInfo.RenderMode.ReadOnly));
+			viewData.Add("Title", _controlManager.GetRenderableControl(cardAsset.Title, ControlInfo.RenderMode.ReadOnly, null, null));
 			viewData.Add("boardName", BoardName);
 			return viewData;
 		}

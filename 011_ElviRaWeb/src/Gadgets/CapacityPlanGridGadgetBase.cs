@@ -102,8 +102,8 @@ namespace ElviRa.Web.Gadgets
 
             return
                 showAll ?
-                CapacityPlanBuilder.PlanIncludes.All :
-                CapacityPlanBuilder.PlanIncludes.ScopeOnly;
+                CapacityPlanBuilder.PlanIncludes.AllContributingMembers :
+                CapacityPlanBuilder.PlanIncludes.ActiveMembersOnly;
         }
 
         OidCollection GetMemberGroupFilterOid()

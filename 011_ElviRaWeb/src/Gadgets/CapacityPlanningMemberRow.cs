@@ -116,8 +116,8 @@ namespace ElviRa.Web.Gadgets {
                 if(_membershipUpdatabilityResolver.MayRemoveMemberFromTeam(_team, _member)) {
                     var actionMenu = new FluffyActionMenu(_scriptSite){ MenuButtonType = ButtonClass.ButtonType.gridrow};
                     // The remove action is the menu's default action only when the plan was built
-                    // with no extra includes.
-                    var isDefaultAction = _planIncludes == CapacityPlanBuilder.PlanIncludes.NoneSpecified;
+                    // for active members only.
+                    var isDefaultAction = _planIncludes == CapacityPlanBuilder.PlanIncludes.ActiveMembersOnly;
                     actionMenu.AddAction(new CapacityPlanRemoveTeamMemberAction(_localizer.Resolve("Capacity'Remove Member"), isDefaultAction, _team.Id.Token, _member.Id.Token, _gadgetId));
                     container.AddControl(actionMenu);
                 }

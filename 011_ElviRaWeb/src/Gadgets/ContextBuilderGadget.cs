@@ -104,8 +104,8 @@ namespace ElviRa.Web.Gadgets {
                     // changed there.
                     div.AddControl(HttpUtility.HtmlEncode(NewFilterName));
                 }
-                buttons.AddControl(new FlexibleButton(_localizer.Resolve("Link'Delete"), ButtonClass.ButtonType.confirm) { OnClick = ScriptSite.FormatScript("V1Next.Gadgets.ContextBuilder.Delete(#)", ID) });
-                buttons.AddControl(new CancelButton() { OnClick = ScriptSite.FormatScript("V1Next.Gadgets.ContextBuilder.Cancel(#)", ID) });
+                buttons.AddControl(new FlexibleButton(_localizer.Resolve("Link'Delete"), ButtonClass.ButtonType.confirm) { OnClick = Web.ScriptSite.FormatScript("V1Next.Gadgets.ContextBuilder.Delete(#)", ID) });
+                buttons.AddControl(new CancelButton() { OnClick = Web.ScriptSite.FormatScript("V1Next.Gadgets.ContextBuilder.Cancel(#)", ID) });
             }
             else {
                 if(addInput) {
@@ -114,7 +114,7 @@ namespace ElviRa.Web.Gadgets {
                         Value = NewFilterName
                     };
 
-                    namebox.AddEventHandler("onkeypress", ScriptSite.FormatScript("V1Next.Gadgets.ContextBuilder.SubmitOnKeyPress(event)"));
+                    namebox.AddEventHandler("onkeypress", Web.ScriptSite.FormatScript("V1Next.Gadgets.ContextBuilder.SubmitOnKeyPress(event)"));
 
                     var nameValidator = new V1Span("error") {
                         "&nbsp;*&nbsp;",
@@ -127,8 +127,8 @@ namespace ElviRa.Web.Gadgets {
                     div.AddControl(new object[] { namebox, nameValidator });
                 }
 
-                buttons.AddControl(new OKButton { OnClick = ScriptSite.FormatScript("V1Next.Gadgets.ContextBuilder.Submit(#)", ID) });
-                buttons.AddControl(new CancelButton { OnClick = ScriptSite.FormatScript("V1Next.Gadgets.ContextBuilder.Cancel(#)", ID) });
+                buttons.AddControl(new OKButton { OnClick = Web.ScriptSite.FormatScript("V1Next.Gadgets.ContextBuilder.Submit(#)", ID) });
+                buttons.AddControl(new CancelButton { OnClick = Web.ScriptSite.FormatScript("V1Next.Gadgets.ContextBuilder.Cancel(#)", ID) });
             }
 
             div.AddControl(buttons);

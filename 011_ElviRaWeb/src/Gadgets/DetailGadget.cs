@@ -101,33 +101,33 @@ namespace ElviRa.Web.Gadgets {
 				// save. 'Empty' closes the form, and 'Add' opens a fresh add form.
 				var saveButton = bar.AddButton(ButtonClass.ButtonType.confirm.ClassName, "Link'Save");
 				saveButton.AddClass("ok");
-				saveButton.HookEvent("click", ScriptSite.FormatScript("V1.Gadgets.Detail.Save(#,'Empty'); return false;", ID));
+				saveButton.HookEvent("click", Web.ScriptSite.FormatScript("V1.Gadgets.Detail.Save(#,'Empty'); return false;", ID));
 
 				var saveNewButton = bar.AddButton(ButtonClass.ButtonType.confirm.ClassName, "Link'Save and New");
 				saveNewButton.AddClass("okNew");
-				saveNewButton.HookEvent("click", ScriptSite.FormatScript("V1.Gadgets.Detail.Save(#,'Add'); return false;", ID));
+				saveNewButton.HookEvent("click", Web.ScriptSite.FormatScript("V1.Gadgets.Detail.Save(#,'Add'); return false;", ID));
 
 				var cancelButton = bar.AddButton(ButtonClass.ButtonType.cancel.ClassName, "Link'Cancel");
 				cancelButton.AddClass("cancel");
-				cancelButton.HookEvent("click", ScriptSite.FormatScript("V1.Gadgets.Detail.Mode(#,'Empty'); return false;", ID));
+				cancelButton.HookEvent("click", Web.ScriptSite.FormatScript("V1.Gadgets.Detail.Mode(#,'Empty'); return false;", ID));
 			}
 			if(Mode == ModeType.AddOne) {
 				var okButton = bar.AddButton(String.Empty, "Link'OK");
-				okButton.HookEvent("click", ScriptSite.FormatScript("V1.Gadgets.Detail.Save(#,'Empty'); return false;", ID));
+				okButton.HookEvent("click", Web.ScriptSite.FormatScript("V1.Gadgets.Detail.Save(#,'Empty'); return false;", ID));
 
 				var cancelButton = bar.AddButton(String.Empty, "Link'Cancel");
-				cancelButton.HookEvent("click", ScriptSite.FormatScript("V1.Gadgets.Detail.Mode(#,'Empty'); return false;", ID));
+				cancelButton.HookEvent("click", Web.ScriptSite.FormatScript("V1.Gadgets.Detail.Mode(#,'Empty'); return false;", ID));
 			} else if(Mode == ModeType.Edit) {
 				var saveButton = bar.AddButton(ButtonClass.ButtonType.confirm.ClassName, "Link'Save");
-				saveButton.HookEvent("click", ScriptSite.FormatScript("V1.Gadgets.Detail.Save(#, 'View'); return false;", ID));
+				saveButton.HookEvent("click", Web.ScriptSite.FormatScript("V1.Gadgets.Detail.Save(#, 'View'); return false;", ID));
 
 				var cancelButton = bar.AddButton(ButtonClass.ButtonType.cancel.ClassName, "Link'Cancel");
-				cancelButton.HookEvent("click", ScriptSite.FormatScript("V1.Gadgets.Detail.Mode(#,'View'); return false;", ID));
+				cancelButton.HookEvent("click", Web.ScriptSite.FormatScript("V1.Gadgets.Detail.Mode(#,'View'); return false;", ID));
 			} else if(Mode == ModeType.View && SubGadget.DisplayEditLink()) {
 				var editButton = bar.AddButton(ButtonClass.ButtonType.standard.ClassName, "Link'Edit");
 				// type="button" keeps the click from submitting an enclosing form.
 				editButton.Attributes.Add("type", "button");
-				editButton.HookEvent("click", ScriptSite.FormatScript("V1.Gadgets.Detail.Mode(#,'Edit'); return false;", ID));
+				editButton.HookEvent("click", Web.ScriptSite.FormatScript("V1.Gadgets.Detail.Mode(#,'Edit'); return false;", ID));
 			}
 		}
 
@@ -142,12 +142,12 @@ namespace ElviRa.Web.Gadgets {
 				var saveButton = new V1Element(HtmlTextWriterTag.Button, ButtonClass.ButtonType.confirm.ClassName);
 				saveButton.AddControl(Web.Global.Loc.Resolve("Link'Save"));
 				saveButton.AddClass("submit");
-				saveButton.HookEvent("click", ScriptSite.FormatScript("V1.Gadgets.Detail.Save(#,'Empty'); return false;", ID));
+				saveButton.HookEvent("click", Web.ScriptSite.FormatScript("V1.Gadgets.Detail.Save(#,'Empty'); return false;", ID));
 				end.AddControl(saveButton);
 				end.AddControl("&nbsp;");
 
 				var addButton = new V1Element(HtmlTextWriterTag.Button, ButtonClass.ButtonType.confirm.ClassName);
-				addButton.HookEvent("click", ScriptSite.FormatScript("V1.Gadgets.Detail.Save(#,'Add'); return false;", ID));
+				addButton.HookEvent("click", Web.ScriptSite.FormatScript("V1.Gadgets.Detail.Save(#,'Add'); return false;", ID));
 				addButton.AddControl(Web.Global.Loc.Resolve("Link'Save and New"));
 				addButton.AddClass("submit");
 				end.AddControl(addButton);
@@ -156,7 +156,7 @@ namespace ElviRa.Web.Gadgets {
 				var cancelButton = new V1Element(HtmlTextWriterTag.Button, ButtonClass.ButtonType.cancel.ClassName);
 				cancelButton.AddControl(Web.Global.Loc.Resolve("Link'Cancel"));
 				cancelButton.AddClass("submit");
-				cancelButton.HookEvent("click", ScriptSite.FormatScript("V1.Gadgets.Detail.Mode(#,'Empty'); return false;", ID));
+				cancelButton.HookEvent("click", Web.ScriptSite.FormatScript("V1.Gadgets.Detail.Mode(#,'Empty'); return false;", ID));
 				end.AddControl(cancelButton);
 			} else if(Mode == ModeType.Edit) {
 				// In Edit mode the constructor class and the added class are swapped compared with
@@ -164,14 +164,14 @@ namespace ElviRa.Web.Gadgets {
 				var saveButton = new V1Element(HtmlTextWriterTag.Button, "submit");
 				saveButton.AddControl(Web.Global.Loc.Resolve("Link'Save"));
 				saveButton.AddClass(ButtonClass.ButtonType.confirm.ClassName);
-				saveButton.HookEvent("click", ScriptSite.FormatScript("V1.Gadgets.Detail.Save(#,'View'); return false;", ID));
+				saveButton.HookEvent("click", Web.ScriptSite.FormatScript("V1.Gadgets.Detail.Save(#,'View'); return false;", ID));
 				end.AddControl(saveButton);
 				end.AddControl("&nbsp;");
 
 				var cancelButton = new V1Element(HtmlTextWriterTag.Button, "submit");
 				cancelButton.AddControl(Web.Global.Loc.Resolve("Link'Cancel"));
 				cancelButton.AddClass(ButtonClass.ButtonType.cancel.ClassName);
-				cancelButton.HookEvent("click", ScriptSite.FormatScript("V1.Gadgets.Detail.Mode(#,'View'); return false;", ID));
+				cancelButton.HookEvent("click", Web.ScriptSite.FormatScript("V1.Gadgets.Detail.Mode(#,'View'); return false;", ID));
 				end.AddControl(cancelButton);
 			}
 			return footer;

@@ -60,7 +60,7 @@ namespace ElviRa.Web.Gadgets {
         }
 
         private IAssetType _assetType {
-            get { return _metaModel.GetAssetType(Epic.DisplayName); }
+            get { return _metaModel.GetAssetType("Epic"); }
         }
 
         internal override IRenderable InternalTopLevelElement {
@@ -194,7 +194,7 @@ namespace ElviRa.Web.Gadgets {
         }
 
         protected override IAttributeDefinition ColumnByAttributeDefinition {
-            get { return _metaModel.GetAttributeDefinition(Epic.StatusAttribute); }
+            get { return _metaModel.GetAttributeDefinition("Epic.Status"); }
         }
 
         protected override string BoardName { get { return "EpicBoard"; } }
@@ -309,7 +309,7 @@ namespace ElviRa.Web.Gadgets {
                 ? list.Select(GetCardAsset).Where(IsThresholdExceeded)
                 : list.Select(GetCardAsset);
 
-            var Ids = SeveralCardAssets.Select(x => x.Oid).ToList();
+            var Ids = SeveralCardAssets.Select(x => ((Asset)x).Oid).ToList();
             _oids.AddRange(Ids);
 
             foreach(var cardAsset in SeveralCardAssets) {
@@ -456,7 +456,7 @@ namespace ElviRa.Web.Gadgets {
             var filterAttributeValues = Uri.EscapeDataString(Newtonsoft.Json.JsonConvert.SerializeObject(contextBubbleContext.GetInitialValuesTable()));
             var config = Uri.EscapeDataString(DetailGadget.GetModalConfig("Title'Epic", "new-epic", _localizer, false));
             var assetIconSvc = ElviRa.ServiceLocator.Locator.Resolve<IAssetIconService>();
-            var addEpicIcon = assetIconSvc.GetAssetIcon(Epic.DisplayName, tooltipText: _localizer.Resolve("Link'Add New Epic"));
+            var addEpicIcon = assetIconSvc.GetAssetIcon("Epic", null, null, _localizer.Resolve("Link'Add New Epic"));
             var addEpicLink = new V1Link("epic");
             addEpicLink.Attributes.Add("_handler", "quick");
             addEpicLink.Attributes.Add("data-trackingid", "epic-board-cta-add-card");

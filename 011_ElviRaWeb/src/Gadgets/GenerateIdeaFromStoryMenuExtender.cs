@@ -35,7 +35,7 @@ namespace ElviRa.Web.Gadgets {
 			var url = Locator.Resolve<IUrlHelper>().Action("Index", "GenerateIdea", new { assetToken = asset.Oid.Token });
 
 			// The action is enabled only when the story is not read-only.
-			actionAggregator.AddAction(new EditAssetAction(Global.Loc.Resolve("Link'Generate Idea"), !asset.IsAssetReadOnly(), false, url));
+			actionAggregator.AddAction(new EditAssetAction(Global.Loc.Resolve("Link'Generate Idea"), !Helper.IsAssetReadOnly(asset), false, url));
 		}
 
 		/// <summary>
@@ -69,7 +69,7 @@ namespace ElviRa.Web.Gadgets {
 		}
 
 		private static bool StoryIsDone(Asset asset) {
-			return (WorkitemState)asset.GetAttributeValue("AssetState") == WorkitemState.Closed;
+			return (WorkitemState)asset.GetAttributeValue("AssetState") == WorkitemState.Inactive;
 		}
 
         private bool UserCanGenerateIdea()

@@ -489,7 +489,7 @@ namespace ElviRa.Web.Gadgets
                     // An unsorted column is treated as ascending. A first click on a column that
                     // is not the major sort therefore requests ascending order.
                     var colSortOrder = column.SortOrder;
-                    if (colSortOrder == ColumnSelection.ColumnSort.Unsorted)
+                    if (colSortOrder == ColumnSelection.ColumnSort.None)
                     {
                         colSortOrder = ColumnSelection.ColumnSort.Ascending;
                     }
@@ -523,7 +523,7 @@ namespace ElviRa.Web.Gadgets
                     a.Attributes.Add("sortdir", sortdir);
                     cell.AddControl(a);
 
-                    if (colSortOrder != ColumnSelection.ColumnSort.Unsorted &&
+                    if (colSortOrder != ColumnSelection.ColumnSort.None &&
                         column.Name == Settings.MajorSort)
                     {
                         cell.AddControl("&nbsp;", new V1Image(Global.Skin.ResolveImage(colSortOrder == ColumnSelection.ColumnSort.Ascending ? "sort-up.gif" : "sort-down.gif")));

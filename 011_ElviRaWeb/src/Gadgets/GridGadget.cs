@@ -17,6 +17,8 @@ namespace ElviRa.Web.Gadgets
 	using Processors;
 	using Settings;
 	using UIMeta;
+	using AssetList = ElviRa.AssetList;
+	using AttributeType = ElviRa.AttributeType;
 	using Utility.Extensions;
 	using Visibility;
 	using V1Controls = Controls;
@@ -300,7 +302,7 @@ namespace ElviRa.Web.Gadgets
 					_rankorderknown = true;
 					bool matched = true;
 					// Only the first OrderBy term of each tier is considered. The first
-					// multi-relation term found becomes the rank order. The _rankorderknown flag
+					// rank term found becomes the rank order. The _rankorderknown flag
 					// caches the result, including a null result, for the life of the gadget.
 					for (IQuerySettings settings = Settings.Query;
 						 matched && settings != null;
@@ -315,7 +317,7 @@ namespace ElviRa.Web.Gadgets
 								break;
 							}
 
-							if (orderby[0].AttributeDefinition.AttributeType == AttributeType.MultiRelation)
+							if (orderby[0].AttributeDefinition.AttributeType == AttributeType.Rank)
 							{
 								_rankorder = orderby[0];
 								break;
@@ -916,7 +918,7 @@ namespace ElviRa.Web.Gadgets
 					return;
 				var checkbox = new V1CheckBox(ScriptSite);
 				checkbox.AddClass("checkbox");
-				checkbox.ClickHandler = ScriptSite.FormatScript(Settings.TitleCheckbox.OnChangeHandler);
+				checkbox.ClickHandler = Web.ScriptSite.FormatScript(Settings.TitleCheckbox.OnChangeHandler);
 				ScriptSite.Uses("V1.Html.Checkbox");
 				var checkboxlabel = new V1Label("titlecheckbox") { checkbox, Localizer.Resolve(Settings.TitleCheckbox.Name) };
 				titleBar.AddControl(new V1Div("titlecheckbox") { checkboxlabel });
@@ -1417,7 +1419,7 @@ namespace ElviRa.Web.Gadgets
 					cb.Attributes.Add("align", "absmiddle");
 					cell.AddControl("&nbsp;", cb);
 					cb.ClickHandler =
-						ScriptSite.FormatScript(
+						Web.ScriptSite.FormatScript(
 							"V1.Gadgets.Grid.ToggleGridCheckBoxesByName(#, 'checkboxgroup', #, V1.Html.Checkbox.Get(this))", ID,
 							column.CheckboxGroupValue);
 					ScriptSite.Uses("V1.Html.Checkbox");

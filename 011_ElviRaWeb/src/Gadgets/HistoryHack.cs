@@ -184,14 +184,14 @@ namespace ElviRa.Web.Gadgets {
         internal static void RenderErrors(IEnumerable<Exception> errors, IScriptSite site) {
             foreach(var ex in errors) {
                 site.Uses("V1.Errors");
-                site.RegisterArray("_errors", ex.ExceptionToMessage(), "V1.Errors.Log(#)");
+                site.RegisterArray("_errors", Transformers.ExceptionToMessage(ex), "V1.Errors.Log(#)");
             }
         }
 
         /// <summary>
         /// Licensing is checked per profile path when one exists, otherwise per gadget type name.
         /// </summary>
-        protected virtual bool IsLicensed { get { return LicensingSettings.IsLicensed(new LicenseQuery(LicenseDimension.Widget, GadgetPath ?? GadgetType)); } }
+        protected virtual bool IsLicensed { get { return LicensingSettings.IsLicensed(new LicenseQuery(LicenseDimension.Gadget, GadgetPath ?? GadgetType)); } }
 
         /// <summary>
         /// With no settings the gadget is always visible.
@@ -326,12 +326,12 @@ namespace ElviRa.Web.Gadgets {
             var list = new List<string>();
             try {
                 foreach(var e in Errors) {
-                    list.Add(e.ExceptionToMessage());
+                    list.Add(Transformers.ExceptionToMessage(e));
                 }
                 dict["Payload"] = JsonObject;
             } catch(Exception e) {
                 dict["Payload"] = null;
-                list.Add(e.ExceptionToMessage());
+                list.Add(Transformers.ExceptionToMessage(e));
             }
 
             // An empty error list is written as null rather than as an empty array.
@@ -375,7 +375,7 @@ namespace ElviRa.Web.Gadgets {
                 }
             }
 
-            var p = Global.CurrentUserProfile["AttributeModifications"][d.Token.CleanStringToAsciiAlphNum()];
+            var p = Global.CurrentUserProfile["AttributeModifications"][Helper.CleanStringToAsciiAlphNum(d.Token)];
             if(p.Value != null) {
                 ApplySingleWriteRule(a, d, v, p, l);
             }

@@ -59,7 +59,7 @@ namespace ElviRa.Web.Gadgets {
 			var removeBtn = new FlexibleButton(Localizer.Resolve("Button'Remove Custom Ideas Logo"));
 			// Section is spliced into the client function name, so "Header" calls
 			// RemoveHeaderImage and "Footer" RemoveFooterImage.
-			removeBtn.OnClick = ScriptSite.FormatScript(string.Format("V1Next.Gadgets.ConfigureInnovations.Remove{0}Image(#);", Section), ID);
+			removeBtn.OnClick = Web.ScriptSite.FormatScript(string.Format("V1Next.Gadgets.ConfigureInnovations.Remove{0}Image(#);", Section), ID);
 			// Remove is disabled while the default logo is in use.
 			removeBtn.Enabled = IsCustomImage;
 			yield return removeBtn;

@@ -64,7 +64,7 @@ namespace ElviRa.Web.Gadgets {
 				var hashTable = new System.Collections.Hashtable {
 					{"activationCode", Config.Secret}
 				};
-				var onClickScript = ScriptSite.FormatScript("JALVERIA.Html.Window.OpenPreview(#,event,#);", Connector.PrivacyPolicyProxyUrl(), hashTable);
+				var onClickScript = Web.ScriptSite.FormatScript("JALVERIA.Html.Window.OpenPreview(#,event,#);", Connector.PrivacyPolicyProxyUrl(), hashTable);
 				link.Attributes.Add("onclick", onClickScript);
 				currentPolicy = link;
 			} else {
@@ -102,7 +102,7 @@ namespace ElviRa.Web.Gadgets {
 			}
 
 			var removeBtn = new FlexibleButton(Localizer.Resolve("Button'Remove Ideas Privacy Policy"));
-			removeBtn.OnClick = ScriptSite.FormatScript("V1Next.Gadgets.ConfigureInnovations.RemovePrivacyPolicy(#);", ID);
+			removeBtn.OnClick = Web.ScriptSite.FormatScript("V1Next.Gadgets.ConfigureInnovations.RemovePrivacyPolicy(#);", ID);
 			// Remove is enabled only when a policy currently exists.
 			removeBtn.Enabled = IsPrivacyPolicyEnabled;
 			yield return removeBtn;

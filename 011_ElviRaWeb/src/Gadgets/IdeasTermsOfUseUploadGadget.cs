@@ -87,7 +87,7 @@ namespace ElviRa.Web.Gadgets {
 				var hashTable = new System.Collections.Hashtable {
 					{"activationCode", Config.Secret}
 				};
-				var onClickScript = ScriptSite.FormatScript("JALVERIA.Html.Window.OpenPreview(#,event,#);", Connector.TermsOfUseProxyUrl(), hashTable);
+				var onClickScript = Web.ScriptSite.FormatScript("JALVERIA.Html.Window.OpenPreview(#,event,#);", Connector.TermsOfUseProxyUrl(), hashTable);
 				link.Attributes.Add("onclick", onClickScript);
 				currentPolicy = link;
 			}

@@ -31,7 +31,7 @@ namespace ElviRa.Web.Gadgets
                                       ScopedRanking = AreAnyRankableTypesScoped,
                                       TotalPages = numberOfPages
                                   };
-            return new MultiActionMenuRenderer(new IterationCommon_IssueList_MultiActionMenu(rankOptions));
+            return new MultiActionMenuRenderer(new IterationCommon_IssueList_MultiActionMenu(rankOptions), false);
         }
         
         /// <summary>

@@ -44,7 +44,7 @@ namespace ElviRa.Web.Gadgets {
             if (asset.AssetType.Token == "Member") { return; }
             // Quick Close appears only when quick actions are enabled, the type allows it, and the
             // scheme requires no fields at close. Otherwise the row gets Inactivate.
-            if (_transitionsEnabled && asset.IsQuickCloseEnabled() && !asset.IsRequiredAtClose()) {
+            if (_transitionsEnabled && GridGadgetHelper.IsQuickCloseEnabled(asset) && !GridGadgetHelper.IsRequiredAtClose(asset)) {
                 var close = new V1Link {
                     Text = Localizer.Resolve("Link'QuickClose"),
                     Class = "quick-action-text"

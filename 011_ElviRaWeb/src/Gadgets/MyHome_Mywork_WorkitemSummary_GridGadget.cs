@@ -56,7 +56,7 @@ namespace ElviRa.Web.Gadgets {
                 else { reactivate.Href = "operation:" + asset.AssetType.GetOperation("Reactivate").Token; }
                 actionbtns.Add(reactivate);
             }
-            else if (_transitionsEnabled && asset.IsQuickCloseEnabled() && !asset.IsRequiredAtClose()) {
+            else if (_transitionsEnabled && GridGadgetHelper.IsQuickCloseEnabled(asset) && !GridGadgetHelper.IsRequiredAtClose(asset)) {
                 var close = new V1Link {
                     Text = Localizer.Resolve("Link'QuickClose"),
                     Class = "quick-action-text"

@@ -248,7 +248,7 @@ namespace ElviRa.Web.Gadgets {
 
 			IQuerySettings querysettings = Profile["Query"].As<IQuerySettings>();
 
-			ColumnTerm[] columns = LicensedColumnTerms.GetAttributeSelection().Token;
+			string columns = LicensedColumnTerms.GetAttributeSelection().Token;
 			IQuery2 query = QuerySettingsBuilder.BuildQuery(querysettings, columns);
 
 
@@ -385,7 +385,7 @@ namespace ElviRa.Web.Gadgets {
 				if(colTerm.IsVisible(ambit)) { //I know it should already be licensed because it was included
 					CellArguments args = new CellArguments(assets, asset, index) {
 						IsSorted = orderTerm != null && column.Attributes.Contains(orderTerm.AttributeDefinition),
-						IsSortedAscending = orderTerm != null && orderTerm.Direction == OrderBase.Order.Ascending
+						IsSortedAscending = orderTerm != null && orderTerm.Direction == Order.Ascending
 					};
 					args.Context.Add(Global.Services.LoggedIn);
 					args.Context.Add(Global.ContextManager.AssetContext);
@@ -426,7 +426,7 @@ namespace ElviRa.Web.Gadgets {
 		private void SetRowsData() {
 			IQuerySettings querysettings = Profile["Query"].As<IQuerySettings>();
 
-			ColumnTerm[] columns = LicensedColumnTerms.GetAttributeSelection().Token;
+			string columns = LicensedColumnTerms.GetAttributeSelection().Token;
 			IQuery2 query = QuerySettingsBuilder.BuildQuery(querysettings, columns);
 			EnsureNeededAttributes(query);
 
@@ -484,7 +484,7 @@ namespace ElviRa.Web.Gadgets {
 				if(colTerm.IsVisible(ambit)) { //I know it should already be licensed because it was included
 					CellArguments args = new CellArguments(assets, asset, index) {
 						IsSorted = orderTerm != null && column.Attributes.Contains(orderTerm.AttributeDefinition),
-						IsSortedAscending = orderTerm != null && orderTerm.Direction == OrderBase.Order.Ascending
+						IsSortedAscending = orderTerm != null && orderTerm.Direction == Order.Ascending
 					};
 					args.Context.Add(Global.Services.LoggedIn);
 					args.Context.Add(Global.ContextManager.AssetContext);

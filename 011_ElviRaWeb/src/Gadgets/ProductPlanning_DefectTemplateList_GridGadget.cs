@@ -26,7 +26,7 @@ namespace ElviRa.Web.Gadgets {
                 ScopedRanking = AreAnyRankableTypesScoped,
                 TotalPages = numberOfPages
             };
-            return new MultiActionMenuRenderer(new DefectTemplateListMultiActionMenu(rankOptions));
+            return new MultiActionMenuRenderer(new DefectTemplateListMultiActionMenu(rankOptions), false);
         }
     }
 }

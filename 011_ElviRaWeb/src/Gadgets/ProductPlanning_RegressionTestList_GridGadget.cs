@@ -30,7 +30,7 @@ namespace ElviRa.Web.Gadgets
                                       ScopedRanking = AreAnyRankableTypesScoped,
                                       TotalPages = numberOfPages
                                   };
-            return new MultiActionMenuRenderer(new ProductPlanning_RegressionTestList_MultiActionMenu(rankOptions));
+            return new MultiActionMenuRenderer(new ProductPlanning_RegressionTestList_MultiActionMenu(rankOptions), false);
         }
     }
 }

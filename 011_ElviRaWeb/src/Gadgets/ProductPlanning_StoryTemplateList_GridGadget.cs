@@ -30,7 +30,7 @@ namespace ElviRa.Web.Gadgets
                                       ScopedRanking = AreAnyRankableTypesScoped,
                                       TotalPages = numberOfPages
                                   };
-            return new MultiActionMenuRenderer(new StoryTemplateListMultiActionMenu(rankOptions));
+            return new MultiActionMenuRenderer(new StoryTemplateListMultiActionMenu(rankOptions), false);
         }
     }
 }

@@ -23,7 +23,7 @@ namespace ElviRa.Web.Gadgets
         {
             ScriptSite.Uses("V1.MenuItems");
 
-            return new MultiActionMenuRenderer(new QuickTestList_MultiActionMenu());
+            return new MultiActionMenuRenderer(new QuickTestList_MultiActionMenu(), false);
         }
     }
 }

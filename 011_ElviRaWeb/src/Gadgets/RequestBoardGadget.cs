@@ -20,7 +20,6 @@ using ElviRa.Web.Util.Filters;
 using ElviRa.Web.Helpers;
 using ElviRa.Web.Config;
 using ElviRa.Web.Visibility;
-using Filter = ElviRa.Web.Gadgets.RequestBoard.Filter;
 using IUrlHelper = ElviRa.Web.Helpers.IUrlHelper;
 
 namespace ElviRa.Web.Gadgets {
@@ -349,7 +348,7 @@ namespace ElviRa.Web.Gadgets {
             var actionConfigString = Uri.EscapeDataString(DetailGadget.GetModalConfig("Title'Request", "new-request", _localizer, false));
 
             var iconService = Locator.Resolve<IAssetIconService>();
-            var icon = iconService.GetAssetIcon("Request", title:_localizer.Resolve("Link'Add New Request"));
+            var icon = iconService.GetAssetIcon("Request", null, null, _localizer.Resolve("Link'Add New Request"));
             var addIcon = new V1Link("request");
 
             addIcon.Attributes.Add("_handler", "quick");
@@ -435,7 +434,7 @@ namespace ElviRa.Web.Gadgets {
             var link = new V1Link {
                 Text = Global.Loc.Resolve("Link'Add")
             };
-            HookEvent(link, "click", ScriptSite.FormatScript("V1.Widgets.PopWindow(#,event)", nav.ToString()));
+            HookEvent(link, "click", Web.ScriptSite.FormatScript("V1.Widgets.PopWindow(#,event)", nav.ToString()));
 
             var holder = new V1Div("actions create-btn");
             holder.AddControl(link);

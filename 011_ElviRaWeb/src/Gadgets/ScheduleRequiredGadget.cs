@@ -45,7 +45,7 @@ namespace ElviRa.Web.Gadgets {
             var actionIndex = script.AddAction(CreateAddScheduleAction());
             // The click handler locates the action by executor ID and index, so the executor must
             // be rendered into the same script site.
-            var click =  ScriptSite.FormatScript("V1Next.Gadgets.ActionExecutor.Execute(event,#,#,'')", script.ID, actionIndex);
+            var click =  Web.ScriptSite.FormatScript("V1Next.Gadgets.ActionExecutor.Execute(event,#,#,'')", script.ID, actionIndex);
             quickButton.OnClick = click;
             // Rendering the executor emits the script the button's click handler depends on;
             // without it the button does nothing.

@@ -444,7 +444,7 @@ namespace ElviRa.Web.Gadgets {
             };
 
             gadgetMenu.AddAction(new RefreshGadgetAction(ID, _localizer));
-            var isLicensed = LicensingSettings.IsLicensed(new LicenseQuery(LicenseDimension.Module, "StoryBoardCustomize"));
+            var isLicensed = LicensingSettings.IsLicensed(new LicenseQuery(LicenseDimension.Named, "StoryBoardCustomize"));
             if (isLicensed) {
                 gadgetMenu.AddAction(new MVCPagePopupAction("Customize", "StoryBoard", new Dictionary<string, object>(), _localizer.Resolve("Customize'Storyboard"), _storyBoardService.CanMemberCustomizeBoard, false, _localizer.Resolve("Storyboard'Customize'Header"), true, "preferences", true, true, ""));
             }

@@ -173,9 +173,9 @@ namespace ElviRa.Web.Gadgets
             var label = new V1Label { trackingCheckbox, Localizer.Resolve("Checkbox'EffortTracking") };
             table.NewRowInDefaultBody().NewCell().AddControl(label);
 
-            return new V1Div("effortTracking section")
-                .AddControl(new V1Element(HtmlTextWriterTag.H1) { Localizer.Resolve("Label'Configuration'EffortTracking") })
-                .AddControl(new V1Div("controls") { table });
+            return new V1Div("effortTracking section") {
+                new V1Element(HtmlTextWriterTag.H1) { Localizer.Resolve("Label'Configuration'EffortTracking") },
+                new V1Div("controls") { table } };
         }
 
         protected IRenderable CreateTerminologyOverrideTable()
@@ -241,9 +241,9 @@ namespace ElviRa.Web.Gadgets
                 }
             }
 
-            return new V1Div("toggleAssets section")
-                .AddControl(new V1Element(HtmlTextWriterTag.H1) { Localizer.Resolve("Label'Configuration'Assets") })
-                .AddControl(new V1Div("controls") { table });
+            return new V1Div("toggleAssets section") {
+                new V1Element(HtmlTextWriterTag.H1) { Localizer.Resolve("Label'Configuration'Assets") },
+                new V1Div("controls") { table } };
         }
 
         private IEnumerable<object> GetCheckboxForAssetType(ISystemConfigCheckboxSettings checkboxSettings)
@@ -318,7 +318,7 @@ namespace ElviRa.Web.Gadgets
         {
             // Both the license and the feature toggle must allow the feature, or nothing is
             // yielded.
-            if (!LicensingSettings.IsLicensed(new LicenseQuery(LicenseDimension.Feature, checkboxSettings.LicensedFeature))) yield break;
+            if (!LicensingSettings.IsLicensed(new LicenseQuery(LicenseDimension.Named, checkboxSettings.LicensedFeature))) yield break;
             if (!_featureToggles.IsFeatureEnabled(checkboxSettings.LicensedFeature)) yield break;
             
             var checkBox = new V1CheckBox(ScriptSite)

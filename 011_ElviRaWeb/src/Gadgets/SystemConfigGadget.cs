@@ -60,18 +60,18 @@ namespace ElviRa.Web.Gadgets
 
         private IRenderable CreateTrackingLevelControls()
         {
-            return new V1Div("trackingLevel section")
-                .AddControl(new V1Div()
-                    .AddControl(new V1Element(HtmlTextWriterTag.H1) { Localizer.Resolve("Title'Configure'Tracking") })
-                    .AddControl(new V1Div("description") { Localizer.Resolve("Description'Configure'Tracking") })
-                    )
-                .AddControl(new V1Fieldset("controls") {
+            return new V1Div("trackingLevel section") {
+                new V1Div() {
+                    new V1Element(HtmlTextWriterTag.H1) { Localizer.Resolve("Title'Configure'Tracking") },
+                    new V1Div("description") { Localizer.Resolve("Description'Configure'Tracking") }
+                    },
+                new V1Fieldset("controls") {
                     new V1Ol()
                     {
                         GetStoryTracking(),
                         GetDefectTracking()
                     }
-                });
+                }};
         }
 
         private object GetStoryTracking()

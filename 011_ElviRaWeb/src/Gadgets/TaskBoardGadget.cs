@@ -13,7 +13,6 @@ using ElviRa.Web.Models;
 using ElviRa.Web.Predicates;
 using ElviRa.Web.Settings;
 using ElviRa.Web.Util;
-using ITaskBoardViewModel = ElviRa.Web.Gadgets.TaskBoard.ITaskBoardViewModel;
 
 namespace ElviRa.Web.Gadgets {
 	public class TaskBoardGadget : TaskTestBoardGadgetBase {

@@ -20,7 +20,6 @@ using ElviRa.Web.Helpers;
 using ElviRa.Web.Models;
 using ElviRa.Web.Settings;
 using ElviRa.Web.Visibility;
-using ITaskBoardViewModel = ElviRa.Web.Gadgets.TaskBoard.ITaskBoardViewModel;
 using BoardType = ElviRa.Web.Gadgets.Boards.BoardType;
 
 namespace ElviRa.Web.Gadgets {
@@ -123,7 +122,7 @@ namespace ElviRa.Web.Gadgets {
 
 			// The Customize action appears only when the feature is licensed; whether a member may
 			// use it is passed as a flag.
-			if (LicensingSettings.IsLicensed(new LicenseQuery(LicenseDimension.Feature, "TaskBoardCustomize"))) {
+			if (LicensingSettings.IsLicensed(new LicenseQuery(LicenseDimension.Named, "TaskBoardCustomize"))) {
 				var selected = _basicBoardService.CanMemberCustomizeBoard;
 				actionMenu.AddAction(new MVCPagePopupAction("Customize",
 					"BasicBoard",
@@ -144,7 +143,7 @@ namespace ElviRa.Web.Gadgets {
 		private void AddLegend(TitleBar titlebar) {
 			var colorByRelation = _basicBoardService.ColorByRelation;
 
-			var userCanCustomize = LicensingSettings.IsLicensed(new LicenseQuery(LicenseDimension.Feature, "TaskBoardCustomize")) && _basicBoardService.CanMemberCustomizeBoard;
+			var userCanCustomize = LicensingSettings.IsLicensed(new LicenseQuery(LicenseDimension.Named, "TaskBoardCustomize")) && _basicBoardService.CanMemberCustomizeBoard;
 
 			var viewModel = new LegendViewModel() {
 				CustomizerLink = _urlResolver.Action("Customize", "BasicBoard", new { BoardType = _basicBoardService.BoardType }),

@@ -11,7 +11,6 @@ using ElviRa.Web.UIMeta;
 using ElviRa.Web.Util;
 using ElviRa.Web.Util.Filters;
 using ElviRa.Web.Visibility;
-using DB=ElviRa.Web.SafeDB;
 using static ElviRa.DB;
 
 namespace ElviRa.Web.Gadgets {
@@ -315,7 +314,7 @@ namespace ElviRa.Web.Gadgets {
                     // Keeps at most 10 expanded buckets; the oldest entry at index 0 is dropped
                     // first, so expanding an 11th evicts the earliest.
                     while(expandedSetting.Count > 10) {
-                        expandedSetting.Remove(0);
+                        expandedSetting.RemoveAt(0);
                     }
                 }
             }

@@ -7,7 +7,6 @@ using ElviRa.Web.Models;
 using ElviRa.Web.Settings;
 using ElviRa.Web.Util.Filters;
 using ElviRa.Web.Visibility;
-using DB=ElviRa.Web.SafeDB;
 
 namespace ElviRa.Web.Gadgets {
 

@@ -147,7 +147,7 @@ namespace ElviRa.Web.Gadgets
                 ScopedRanking = AreAnyRankableTypesScoped,
                 TotalPages = numberOfPages
             };
-            return new MultiActionMenuRenderer(new TeamRoom_ListViewMultiActionMenu(DataRetriever, rankOptions));
+            return new MultiActionMenuRenderer(new TeamRoom_ListViewMultiActionMenu(DataRetriever, rankOptions), false);
         }
     }
 }

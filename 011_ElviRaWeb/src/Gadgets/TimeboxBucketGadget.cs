@@ -10,7 +10,6 @@ using ElviRa.EntityStorage;
 using ElviRa.Web.UIMeta;
 using ElviRa.Web.Util;
 using ElviRa.Web.Visibility;
-using DB = ElviRa.Contract.DB;
 using ElviRa.Web.Util.Filters;
 
 namespace ElviRa.Web.Gadgets {
@@ -140,7 +139,7 @@ namespace ElviRa.Web.Gadgets {
 
             // When expanded, the work items travel as a subquery of the timebox query, so one
             // round trip returns both.
-            var subquery = parentQuery.GetSubQuery(TimeboxPrimaryWorkitems);
+            var subquery = parentQuery.GetSubQuery(TimeboxPrimaryWorkitems, false);
             ModifyChildrenQuery(subquery);
         }
 
@@ -151,7 +150,7 @@ namespace ElviRa.Web.Gadgets {
                 return;
             }
 
-            var subQuery = new Query2(parentAsset.Oid, TimeboxPrimaryWorkitems);
+            var subQuery = new Query2(parentAsset.Oid, TimeboxPrimaryWorkitems, false);
             ModifyChildrenQuery(subQuery);
             parentAsset.LoadChildren(DataRetriever.Retrieve(subQuery).Assets);
         }
@@ -274,7 +273,7 @@ namespace ElviRa.Web.Gadgets {
                     // 0 until ten remain. With eleven entries, the oldest one is removed and its
                     // bucket renders collapsed again.
                     while(buckets.Count > 10) {
-                        buckets.Remove(0);
+                        buckets.RemoveAt(0);
                     }
                 }
             }
@@ -320,7 +319,7 @@ namespace ElviRa.Web.Gadgets {
             expander.Add(twistyHTML);
             // The new state, the opposite of the current one, is passed to the client, and it
             // comes back as the Expand parameter.
-            expander.AddEventHandler("onclick", ScriptSite.FormatScript("V1Next.Gadgets.TimeboxBucket.Expand(#,#);", ID, !IsExpanded));
+            expander.AddEventHandler("onclick", Web.ScriptSite.FormatScript("V1Next.Gadgets.TimeboxBucket.Expand(#,#);", ID, !IsExpanded));
 
             //Create a container table for title bar.
             var headerTableContainer = new GridTable("container");
@@ -438,7 +437,7 @@ namespace ElviRa.Web.Gadgets {
             actionBar.AddCenterControl(new V1Div("progress-bar-container") { progressBar });
             var divValue = new V1Div { estimateTotalOutput };
             divValue.Attributes.Add("title", Localizer.Resolve(TimeboxScopedTotalEstimate.DisplayName));
-            actionBar.AddRightControl(new V1Div { endDateValue.IsNull ? "&nbsp;" : endDateValue.ToString(DateDisplayFormat.Long) });
+            actionBar.AddRightControl(new V1Div { endDateValue.IsNull ? "&nbsp;" : endDateValue.ToString(-1) });
             actionBar.AddRightControl(divValue);
 
             return actionBar;

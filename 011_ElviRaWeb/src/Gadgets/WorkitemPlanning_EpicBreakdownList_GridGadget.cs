@@ -14,7 +14,7 @@ namespace ElviRa.Web.Gadgets {
         private IAssetType _storyAssetType;
         protected IAssetType StoryAssetType {
             get {
-                return _storyAssetType ?? (_storyAssetType = Helper.ToAssetType(StoryDef.DisplayName));
+                return _storyAssetType ?? (_storyAssetType = Helper.ToAssetType("Story"));
             }
         }
         
@@ -47,7 +47,7 @@ namespace ElviRa.Web.Gadgets {
                     reactivate.Class = reactivate.Class + " disabled";
                 }
                 actions.Add(reactivate);
-            } else if (asset.AssetType.Token == EpicDef.DisplayName) {
+            } else if (asset.AssetType.Token == "Epic") {
                 var addChildEpic = new V1Link {
                     Text = Localizer.Resolve("Link'Add Child Epic"),
                     Class = "quick-action-text"

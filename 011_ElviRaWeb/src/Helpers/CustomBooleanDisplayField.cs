@@ -1,6 +1,5 @@
 using System.Web;
 
-using DB = ElviRa.ServiceHost.ConnectorServices;
 
 namespace ElviRa.Web.Helpers 
 {

@@ -15,7 +15,7 @@ namespace ElviRa.Web.Helpers
         /// <returns>String.</returns>
         private string FormatValue()
         {
-            return new ElviRa.ServiceHost.ConnectorServices.DateTime(Value).ToString();
+            return new DB.DateTime(Value).ToString();
         }        
     }
 }

@@ -1,5 +1,4 @@
 using System.Web;
-using DB = ElviRa.ServiceHost.ConnectorServices;
 
 namespace ElviRa.Web.Helpers 
 {

@@ -16,7 +16,7 @@ namespace ElviRa.Web.MetaControllers {
         private readonly IUIFactoryProcessor _processor;
         private readonly ILocalizer _localizer;
         private readonly IPredicateEvaluator _evaluator;
-        private MultiValueRepeater _entity;
+        private UIMeta.MultiValueRepeater _entity;
 
         public MultiValueRepeaterController(IUIFactoryProcessor processor, ILocalizer localizer, IPredicateEvaluator evaluator)
         {
@@ -42,7 +42,7 @@ namespace ElviRa.Web.MetaControllers {
         }
 
         public IEntity Entity {
-            set { _entity = (MultiValueRepeater) value; }
+            set { _entity = (UIMeta.MultiValueRepeater) value; }
         }
     }
 

@@ -50,7 +50,7 @@ namespace ElviRa.Web.MetaControllers
 	        for (var i = 0; i < visits.Count; i++)
 	            if (visits[i] == visit)
 	            {
-	                visits.Remove(i);
+	                visits.RemoveAt(i);
 	                break;
 	            }
 	        visits.Add(visit);
@@ -60,7 +60,7 @@ namespace ElviRa.Web.MetaControllers
 	        if (visits.Count <= maxPageVisitCount || maxPageVisitCount <= 0)
 	            return;
 	        var removeIndex = 0;
-	        visits.Remove(removeIndex);
+	        visits.RemoveAt(removeIndex);
 	    }
 	}
 }

@@ -29,7 +29,7 @@ namespace ElviRa.Web.MetaControllers
             if(periodLength.Amount <= 0)
                 return timePeriods;
 
-            var length = 0.0;
+            var length = 0;
             DateTime intervalStart, intervalEnd;
             do
             {

@@ -35,11 +35,11 @@ namespace ElviRa.Web.MetaRender
 
             FluffyButton resetButton = new FlexibleButton(Controller.ResetButtonText, ButtonClass.ButtonType.reset);
             // StableKey lets the client script find this gadget again to refresh it after a reset.
-            resetButton.OnClick = ScriptSite.FormatScript("V1Next.Gadgets.ConfigureInnovations.ResetConfirmationEmail(#);", StableKey);
+            resetButton.OnClick = Web.ScriptSite.FormatScript("V1Next.Gadgets.ConfigureInnovations.ResetConfirmationEmail(#);", StableKey);
             resetButton.Enabled = Controller.IsResetButtonEnabled;
 
             FluffyButton saveButton = new FlexibleButton(Controller.SaveButtonText, ButtonClass.ButtonType.confirm);
-            saveButton.OnClick = ScriptSite.FormatScript("V1Next.Gadgets.ConfigureInnovations.SaveConfirmationEmail(#,#,#,#);", StableKey, subjectBox.ID,
+            saveButton.OnClick = Web.ScriptSite.FormatScript("V1Next.Gadgets.ConfigureInnovations.SaveConfirmationEmail(#,#,#,#);", StableKey, subjectBox.ID,
                 introductionBox.ID, closingBox.ID);
             // Save starts disabled and is expected to be enabled client-side once a registered
             // field changes.

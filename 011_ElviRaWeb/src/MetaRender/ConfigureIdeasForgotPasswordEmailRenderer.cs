@@ -35,11 +35,11 @@ namespace ElviRa.Web.MetaRender
             FluffyButton resetButton = new FlexibleButton(Controller.ResetButtonText, ButtonClass.ButtonType.reset);
             // StableKey identifies this gadget to the client script so the right form is refreshed
             // after a reset.
-            resetButton.OnClick = ScriptSite.FormatScript("V1Next.Gadgets.ConfigureInnovations.ResetForgotPasswordEmail(#);", StableKey);
+            resetButton.OnClick = Web.ScriptSite.FormatScript("V1Next.Gadgets.ConfigureInnovations.ResetForgotPasswordEmail(#);", StableKey);
             resetButton.Enabled = Controller.IsResetButtonEnabled;
 
             FluffyButton saveButton = new FlexibleButton(Controller.SaveButtonText, ButtonClass.ButtonType.confirm);
-            saveButton.OnClick = ScriptSite.FormatScript("V1Next.Gadgets.ConfigureInnovations.SaveForgotPasswordEmail(#,#,#,#);",
+            saveButton.OnClick = Web.ScriptSite.FormatScript("V1Next.Gadgets.ConfigureInnovations.SaveForgotPasswordEmail(#,#,#,#);",
                 StableKey, subjectBox.ID, introductionBox.ID, closingBox.ID);
             // Save stays disabled until client script sees an edit in one of the registered
             // fields.

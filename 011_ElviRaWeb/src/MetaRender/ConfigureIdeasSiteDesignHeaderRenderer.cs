@@ -54,19 +54,19 @@ namespace ElviRa.Web.MetaRender {
             var buttonDiv = new GridTable();
             var buttonExtraDiv = buttonDiv.NewRowInDefaultBody();
             var resetButton = new FlexibleButton(Controller.ResetToDefaultText) {
-                OnClick = ScriptSite.FormatScript(string.Format("V1Next.Gadgets.ConfigureInnovations.Reset{0}(#);", section), StableKey),
+                OnClick = Web.ScriptSite.FormatScript(string.Format("V1Next.Gadgets.ConfigureInnovations.Reset{0}(#);", section), StableKey),
                 Enabled = isCustom //only allow clicks if it's custom
             };
             buttonExtraDiv.NewCell("button-container").AddControl(resetButton);
             var previewButton = new FlexibleButton(Controller.PreviewText, ButtonClass.ButtonType.preview) {
-                OnClick = ScriptSite.FormatScript(string.Format("V1Next.Gadgets.ConfigureInnovations.Preview{0}(event,#,#,#);", section), StableKey, previewUrl,
+                OnClick = Web.ScriptSite.FormatScript(string.Format("V1Next.Gadgets.ConfigureInnovations.Preview{0}(event,#,#,#);", section), StableKey, previewUrl,
                     secret),
                 Enabled = true //Always allow preview
             };
             buttonExtraDiv.NewCell("button-container").AddControl(previewButton);
 
             var saveButton = new FlexibleButton(Controller.SaveText, ButtonClass.ButtonType.confirm) {
-                OnClick = ScriptSite.FormatScript(string.Format("V1Next.Gadgets.ConfigureInnovations.Save{0}Template(#, #);", section), StableKey,
+                OnClick = Web.ScriptSite.FormatScript(string.Format("V1Next.Gadgets.ConfigureInnovations.Save{0}Template(#, #);", section), StableKey,
                     section),
                 //Needs to be re-enabled on change
                 Enabled = false

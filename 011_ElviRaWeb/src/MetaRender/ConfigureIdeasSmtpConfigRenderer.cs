@@ -24,11 +24,11 @@ namespace ElviRa.Web.MetaRender {
                 notificationCheckBox.ID);
 
             FluffyButton resetButton = new FlexibleButton(Controller.ResetButtonText, ButtonClass.ButtonType.reset);
-            resetButton.OnClick = ScriptSite.FormatScript("V1Next.Gadgets.ConfigureInnovations.ResetSmtpConfig(#)", StableKey);
+            resetButton.OnClick = Web.ScriptSite.FormatScript("V1Next.Gadgets.ConfigureInnovations.ResetSmtpConfig(#)", StableKey);
             resetButton.Enabled = Controller.IsResetEnabled;
 
             FluffyButton saveButton = new FlexibleButton(Controller.SaveButtonText, ButtonClass.ButtonType.confirm);
-            saveButton.OnClick = ScriptSite.FormatScript("V1Next.Gadgets.ConfigureInnovations.SaveSmtpConfig(#,#,#)",
+            saveButton.OnClick = Web.ScriptSite.FormatScript("V1Next.Gadgets.ConfigureInnovations.SaveSmtpConfig(#,#,#)",
                 StableKey, fromNameBox.ID, notificationCheckBox.ID);
             // Save is enabled client-side after an edit.
             saveButton.Enabled = false;

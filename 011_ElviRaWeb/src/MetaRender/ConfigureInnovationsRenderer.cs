@@ -25,7 +25,7 @@ namespace ElviRa.Web.MetaRender {
             checkbox.Attributes.Add(UniqueInputAttribute, checkboxKey);
             // {0} is filled with ScriptClass now, while # is left for ScriptSite to replace with
             // StableKey.
-            checkbox.ClickHandler = ScriptSite.FormatScript(string.Format(scriptNamespaceFormat, ScriptClass),
+            checkbox.ClickHandler = Web.ScriptSite.FormatScript(string.Format(scriptNamespaceFormat, ScriptClass),
                 StableKey);
 
             IRenderable checkboxLabel = MakeLabel(labelText, checkbox);
@@ -221,11 +221,11 @@ namespace ElviRa.Web.MetaRender {
             var btns = buttons.NewRowInDefaultBody();
 
             FluffyButton saveButton = new FlexibleButton(Controller.SubmitText, ButtonClass.ButtonType.confirm);
-            saveButton.OnClick = ScriptSite.FormatScript("V1Next.Gadgets.ConfigureInnovations.Save(#);", StableKey);
+            saveButton.OnClick = Web.ScriptSite.FormatScript("V1Next.Gadgets.ConfigureInnovations.Save(#);", StableKey);
             FluffyButton resetButton = new FlexibleButton(Controller.CancelText, ButtonClass.ButtonType.cancel);
-            resetButton.OnClick = ScriptSite.FormatScript("V1Next.Gadgets.ConfigureInnovations.Cancel(#);", StableKey);
+            resetButton.OnClick = Web.ScriptSite.FormatScript("V1Next.Gadgets.ConfigureInnovations.Cancel(#);", StableKey);
             FluffyButton testButton = new FlexibleButton(Controller.TestButtonText, ButtonClass.ButtonType.alt);
-            testButton.OnClick = ScriptSite.FormatScript("V1Next.Gadgets.ConfigureInnovations.Test(#);", StableKey);
+            testButton.OnClick = Web.ScriptSite.FormatScript("V1Next.Gadgets.ConfigureInnovations.Test(#);", StableKey);
             btns.NewCell().AddControl(testButton);
             btns.NewCell().AddControl(saveButton);
             btns.NewCell().AddControl(resetButton);

@@ -114,7 +114,7 @@ namespace ElviRa.Web.MetaRender {
             // applying changes. Dropdowns use the same attribute, so all inputs are found the same
             // way.
             cb.Attributes.Add("_v1systemconfig", id);
-            cb.ClickHandler = ScriptSite.FormatScript("V1Next.Gadgets.ConfigureQuickActions.EnabledChecked(this, event, #)", sectionId);
+            cb.ClickHandler = Web.ScriptSite.FormatScript("V1Next.Gadgets.ConfigureQuickActions.EnabledChecked(this, event, #)", sectionId);
             var label = new V1Label {
                                         Text = "&nbsp;" + actionsEnabledDummy.Label,
                                         For = id
@@ -154,8 +154,8 @@ namespace ElviRa.Web.MetaRender {
         /// reset stay inert until something is edited.
         /// </summary>
         private V1Div BuildButtons(string applyText, string resetText) {
-            var apply = new FlexibleButton(applyText, CssClass.confirm) {OnClick = ScriptSite.FormatScript("V1Next.Gadgets.ConfigureQuickActions.Apply(#)", StableKey), Enabled = false};
-            var reset = new FlexibleButton(resetText, CssClass.cancel) {OnClick = ScriptSite.FormatScript("V1Next.Gadgets.ConfigureQuickActions.Reset(#)", StableKey), Enabled = false};
+            var apply = new FlexibleButton(applyText, CssClass.confirm) {OnClick = Web.ScriptSite.FormatScript("V1Next.Gadgets.ConfigureQuickActions.Apply(#)", StableKey), Enabled = false};
+            var reset = new FlexibleButton(resetText, CssClass.cancel) {OnClick = Web.ScriptSite.FormatScript("V1Next.Gadgets.ConfigureQuickActions.Reset(#)", StableKey), Enabled = false};
             return new V1Div("buttons") { apply, reset };
         }
         private IRenderable BuildSectionHeader(string text) {
@@ -202,7 +202,7 @@ namespace ElviRa.Web.MetaRender {
                 ddl.Attributes.Add("disabled", "disabled");
             }
             ddl.Attributes.Add("_v1systemconfig", actionParameterDummy.Key);
-            ddl.Attributes.Add("OnChange", ScriptSite.FormatScript("V1Next.Gadgets.ConfigureQuickActions.EnableButtons(#)", StableKey));
+            ddl.Attributes.Add("OnChange", Web.ScriptSite.FormatScript("V1Next.Gadgets.ConfigureQuickActions.EnableButtons(#)", StableKey));
             string selectedValue = actionParameterDummy.CurrentValue;
             IEnumerable<IOption> list = actionParameterDummy.Values;
             foreach (IOption option in list) {

@@ -35,15 +35,15 @@ namespace ElviRa.Web.MetaRender {
             }
 
             var submit = new FlexibleButton(Controller.SubmitText, ButtonClass.confirm) {
-                 OnClick = ScriptSite.FormatScript("V1Next.Gadgets.ConfigureSmtp.Save(#);", StableKey),
+                 OnClick = Web.ScriptSite.FormatScript("V1Next.Gadgets.ConfigureSmtp.Save(#);", StableKey),
             };
 
             var cancel = new FlexibleButton(Controller.CancelText, ButtonClass.cancel) {
-                 OnClick = ScriptSite.FormatScript("V1Next.Gadgets.ConfigureSmtp.Cancel(#);", StableKey),
+                 OnClick = Web.ScriptSite.FormatScript("V1Next.Gadgets.ConfigureSmtp.Cancel(#);", StableKey),
             };
             
             var test = new FlexibleButton(Controller.TestButtonText, ButtonClass.alt) {
-                OnClick = ScriptSite.FormatScript("V1Next.Gadgets.ConfigureSmtp.Test(#);", StableKey),
+                OnClick = Web.ScriptSite.FormatScript("V1Next.Gadgets.ConfigureSmtp.Test(#);", StableKey),
             };
 
             // The save row sits between the settings and the test inputs. Its first cell is a

@@ -12,7 +12,7 @@ namespace ElviRa.Web.MetaRender {
 
 		protected override void InternalRender(HtmlTextWriter writer) {
 			foreach(var renderer in Controller.GadgetRenderers)
-				renderer.Render(writer);
+				((IRenderable)renderer).Render(writer);
 		}
 
 		/// <summary>

@@ -37,7 +37,7 @@ namespace ElviRa.Web.ModelBuilders {
                 .If(_contextManager.ScopeContext.Count <= 0).WithFilterContext("$Scope", Oid.Null)
                 .Where("Schedule", _contextManager.ScheduleContext)
                 .Where("AssetState", _input)
-                .OrderBy("EndDate", Order.Asc)
+                .OrderBy("EndDate", Order.Ascending)
                 .Retrieve();
         }
     }

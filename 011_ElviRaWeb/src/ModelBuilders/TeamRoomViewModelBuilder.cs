@@ -9,7 +9,6 @@ using ElviRa.Web.Models.Conversations;
 using ElviRa.Web.Models.TeamRoom;
 using ElviRa.Web.Persistence;
 using ElviRa.Web.Visibility;
-using Order=ElviRa.Web.Models.TeamRoom.Order;
 using ElviRa.ServiceLocator;
 using ElviRa.Web.Models.Room;
 

@@ -25,7 +25,7 @@ namespace ElviRa.Web.Models
 
         public AboutViewModel(bool isLoggedIn, IApplicationSettings appSettings)
         {
-            var methodologyLicenseQuery = new LicenseQuery(LicenseDimension.Feature, "MethodologyName");
+            var methodologyLicenseQuery = new LicenseQuery(LicenseDimension.Named, "MethodologyName");
             IsLoggedIn = isLoggedIn;
             License = new LicenseViewModel();
             // Methodology stays empty unless the MethodologyName feature is licensed, so views

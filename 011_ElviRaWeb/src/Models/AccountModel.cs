@@ -23,7 +23,7 @@ namespace ElviRa.Web.Models {
 
         public string VersionNumber => Helper.VersionString;
 
-        public string Copyright => VariousExtensions.GetAssemblyAttributeValue<AssemblyCopyrightAttribute>("Copyright");
+        public string Copyright => Helper.GetAssemblyAttributeValue<AssemblyCopyrightAttribute>("Copyright");
 
         public bool ShowAdditionalResources { get; set; }
 

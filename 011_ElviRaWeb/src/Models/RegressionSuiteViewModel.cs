@@ -55,7 +55,7 @@ namespace ElviRa.Web.Models {
         /// </summary>
         readonly string AssetType = "TestStatus";
 
-        public TestStatusSummary(IEnumerable<TestStatus> values): base(Text(values), isVisibile:true, isrequired:false) {
+        public TestStatusSummary(IEnumerable<TestStatus> values): base(Text(values), isVisible:true, isRequired:false) {
             _values = values;
         }
 

@@ -295,7 +295,7 @@ namespace ElviRa.Web.Models
         public IDictionary AssetInfo {
             get {
                 var retVal = new Hashtable();
-                foreach (var assetType in _meta.GetAllLeafAssetTypes()) {
+                foreach (IAssetType assetType in _meta.GetAllLeafAssetTypes()) {
                     try {
                         var count = new Query2(assetType) {
                             NeedTotal = true,

@@ -56,8 +56,8 @@ namespace ElviRa.Web.Models
                 case AttributeType.Numeric: got = new CustomNumericDisplayField(); break;
                 case AttributeType.Date: got = new CustomDateDisplayField(); break;
                 case AttributeType.Text: got = new CustomTextDisplayField(); break;
-                case AttributeType.RichText: got = new CustomRichTextDisplayField(); break;
-                case AttributeType.Dropdown:
+                case AttributeType.LongText: got = new CustomRichTextDisplayField(); break;
+                case AttributeType.Relation:
                     // Splits on the first slash only, so "abc/Red/Dark" gives value "abc" and text
                     // "Red/Dark"; with no slash the text is null.
                     var split = valueAndDisplay.Split(new[] { '/' }, 2);

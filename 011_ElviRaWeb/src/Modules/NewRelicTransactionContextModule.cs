@@ -33,7 +33,7 @@ namespace ElviRa.Web.Modules
             var requestContext = Locator.Resolve<IWebRequestService>();
             var newRelicTransaction = Locator.Resolve<TransactionTrace>();
 
-            newRelicTransaction.AddContext("v1.authType", Security.UserAuthType);
+            newRelicTransaction.AddContext("v1.authType", Security.TryGetUserAuthType(HttpContext.Current));
             newRelicTransaction.AddContext("v1.member", userService.MemberId);
             newRelicTransaction.AddContext("v1.member.role", userService.MemberRole);
             newRelicTransaction.AddContext("v1.requestId", requestContext.RequestID);

@@ -169,7 +169,7 @@ namespace ElviRa.Web.Persistence
             var expressionMentionsAttr = _meta.GetAttributeDefinition("Expression.Mentions");
             var conversationParticipantsAttr = _meta.GetAttributeDefinition("Conversation.Participants");
             var expression = Create(entity);
-            var batch = _services.SaveBatch(ElviRa.Services.SaveReason.UserChange, "Create Conversation");
+            var batch = _services.SaveBatch(ElviRa.Services.SaveReason.SaveAsset, "Create Conversation");
             // Invited members must join the batch before the expression so their OIDs can be set
             // as mentions and participants.
             var creations = _helper.CreateInvitedMembers(entity.CollaboratorEmail, batch.SaveAsset);

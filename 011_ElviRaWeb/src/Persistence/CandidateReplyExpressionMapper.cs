@@ -63,7 +63,7 @@ namespace ElviRa.Web.Persistence
             }
             var expression = Create(entity);
             var expressionMentionsAttr = _meta.GetAttributeDefinition("Expression.Mentions");
-            var batch = _services.SaveBatch(ElviRa.Services.SaveReason.UserChange, "Create Reply");
+            var batch = _services.SaveBatch(ElviRa.Services.SaveReason.SaveAsset, "Create Reply");
             // Guests are created before the reply is saved so their OIDs can be added as mentions.
             var creations = _helper.CreateInvitedMembers(entity.CollaboratorEmail, batch.SaveAsset);
             var ooids = creations.Select(x => x.BatchUpdate.OID).ToList();

@@ -115,7 +115,7 @@ namespace ElviRa.Web.Predicates
 					DB.Real rb = new DB.Real(_b);
 					return ra.ToDouble() < rb.ToDouble();
 
-				case AttributeType.DateTime:
+				case AttributeType.Date:
 					DB.DateTime da = new DB.DateTime(_a);
 					DB.DateTime db = new DB.DateTime(_b);
 					return da.ToDateTime() < db.ToDateTime();
@@ -132,7 +132,7 @@ namespace ElviRa.Web.Predicates
 					DB.Real rb = new DB.Real(_b);
 					return ra.ToDouble() > rb.ToDouble();
 
-				case AttributeType.DateTime:
+				case AttributeType.Date:
 					DB.DateTime da = new DB.DateTime(_a);
 					DB.DateTime db = new DB.DateTime(_b);
 					return da.ToDateTime() > db.ToDateTime();
@@ -149,7 +149,7 @@ namespace ElviRa.Web.Predicates
 					DB.Real rb = new DB.Real(_b);
 					return ra.ToDouble() <= rb.ToDouble();
 
-				case AttributeType.DateTime:
+				case AttributeType.Date:
 					DB.DateTime da = new DB.DateTime(_a);
 					DB.DateTime db = new DB.DateTime(_b);
 					return da.ToDateTime() <= db.ToDateTime();
@@ -166,7 +166,7 @@ namespace ElviRa.Web.Predicates
 					DB.Real rb = new DB.Real(_b);
 					return ra.ToDouble() >= rb.ToDouble();
 
-				case AttributeType.DateTime:
+				case AttributeType.Date:
 					DB.DateTime da = new DB.DateTime(_a);
 					DB.DateTime db = new DB.DateTime(_b);
 					return da.ToDateTime() >= db.ToDateTime();

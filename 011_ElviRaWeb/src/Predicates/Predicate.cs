@@ -218,13 +218,11 @@ namespace ElviRa.Web.Predicates {
 					DB.BigInt bla = new DB.BigInt(a);
 					DB.BigInt blb = new DB.BigInt(b);
 					return bla == blb;
-				case AttributeType.Asset:
-				case AttributeType.DateTime:
+				case AttributeType.Date:
 				case AttributeType.Duration:
-				case AttributeType.TimeStamp:
 				case AttributeType.Password:
-				case AttributeType.Binary:
-				case AttributeType.Tag:
+				case AttributeType.Blob:
+				case AttributeType.LocalizerTag:
 					// These types compare by their string forms.
 					return a.ToString() == b.ToString();
 				case AttributeType.Opaque:

@@ -60,13 +60,13 @@ namespace ElviRa.Web.Reports
 
 			// The window spans twelve months from the start date. A missing date falls back to
 			// DateTime's default value.
-			DataTable timeTable = CubeQuery.CreateTimeDimension("Time", startDate.GetValueOrDefault(), startDate.GetValueOrDefault().AddMonths(12), CubeQuery.TimeInterval.Monthly, MonthsInterval, !showWeekends, false);
+			DataTable timeTable = CubeQuery.CreateTimeDimension("Time", startDate.GetValueOrDefault(), startDate.GetValueOrDefault().AddMonths(12), CubeQuery.TimeInterval.Month, MonthsInterval, !showWeekends, false);
 
 			var selectedAttrs = new[] {createDate, endDate, aktivityAttribute, memberAttribute};
 			query.Selection.Add(selectedAttrs);
 			// The query is ordered ascending by change date, so historical rows reach the time
 			// grouping in chronological order.
-			query.OrderBy = new OrderBy(createDate, OrderBy.Order.Ascending);
+			query.OrderBy = new OrderBy(createDate, Order.Ascending);
 
 			CubeQuery.FilterToTimeBounds(query, timeTable, createDate);
 			var result = services.Retrieve(query);

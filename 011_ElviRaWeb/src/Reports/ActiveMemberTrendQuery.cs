@@ -48,7 +48,7 @@ namespace ElviRa.Web.Reports {
 
             var attributesToSelect = new[] { changeDate, retireDate, isClosed };
             query.Selection.Add(attributesToSelect);
-            query.OrderBy = new OrderBy(changeDate);
+            query.OrderBy = new OrderBy(changeDate, Order.Ascending);
             var result = services.Retrieve(query);
             var data = CubeQuery.SumGroupedByTime("MemberTrend", times, result.Assets, changeDate, retireDate, new[] { isClosed }, meta.LocalNow);
             var data2 = new Dictionary<string, List<object>> {

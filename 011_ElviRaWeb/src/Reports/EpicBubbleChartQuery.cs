@@ -187,7 +187,7 @@ namespace ElviRa.Web.Reports
                 return asset.GetAttributeValues(attribute);
             }
 
-            if (attribute.AttributeType == AttributeType.Enum)
+            if (attribute.AttributeType == AttributeType.Relation)
             {
                 var value = asset.GetAttribute(attribute.DisplayByAttribute);
                 // An enum with no value shows the localized "None" label instead of null.

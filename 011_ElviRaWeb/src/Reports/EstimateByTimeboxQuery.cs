@@ -138,7 +138,7 @@ namespace ElviRa.Web.Reports
                 latest.FilterContext.Add("$Today", meta.LocalNow.Date);
                 latest.Selection.Add(timeboxBegin);
                 latest.Selection.Add(timeboxEnd);
-                latest.OrderBy = latest.OrderBy.MajorSort(timeboxEnd, OrderBy.Order.Descending);
+                latest.OrderBy = latest.OrderBy.MajorSort(timeboxEnd, Order.Descending);
                 var current = services.Retrieve(latest).Assets.Take(6).ToList();
                 if (current.Count > 0)
                 {
@@ -196,7 +196,7 @@ namespace ElviRa.Web.Reports
             velocityQuery.FilterContext.Add("$BeginDate", startDate);
             velocityQuery.FilterContext.Add("$EndDate", endDate);
             velocityQuery.Filter2.FromToken("Schedule=$Schedule;BeginDate>=$BeginDate;EndDate<=$EndDate", timebox);
-            velocityQuery.OrderBy = velocityQuery.OrderBy.MajorSort(meta.GetAttributeDefinition("Timebox.BeginDate"), OrderBy.Order.Ascending);
+            velocityQuery.OrderBy = velocityQuery.OrderBy.MajorSort(meta.GetAttributeDefinition("Timebox.BeginDate"), Order.Ascending);
             var queryResult = services.Retrieve(velocityQuery);
 
             // The four branches pick the entry shape from count versus estimate and closed-only

@@ -396,12 +396,12 @@ namespace ElviRa.Web.Reports {
             if (isCountAggregationType) {
                 // The ideal columns are trend lines: a closing trend against the total and a
                 // falling trend against the open amount.
-                CubeQuery.AddIdealColumn(results, totalAttrName, "IdealClosedCount", closingTrend: true, trendAbove: true);
+                CubeQuery.AddIdealColumn(results, totalAttrName, "IdealClosedCount", rising: true, finalAsMax: true);
                 CubeQuery.AddIdealColumn(results, openAttrName, "IdealOpenCount");
             }
             else {
                 CubeQuery.AddIdealColumn(results, openAttrName, "IdealOpenEstimate");
-                CubeQuery.AddIdealColumn(results, totalAttrName, "IdealClosedEstimate", closingTrend: true, trendAbove: true);
+                CubeQuery.AddIdealColumn(results, totalAttrName, "IdealClosedEstimate", rising: true, finalAsMax: true);
             }
 
             var groupAttrName = groupAttr != null ? CubeQuery.DataTableColumnName(groupAttr) : null;

@@ -137,7 +137,7 @@ namespace ElviRa.Web.Reports {
 				var projectResult = services.Retrieve(projectQuery);
 				var remainingTable = CubeQuery.SumGroupedByAttrs("Results", projectResult.Assets, new IAttributeDefinition[] {
 					remainingAttr
-				});
+				}, new IAttributeDefinition[0]);
 				// An empty result or a DB null counts as zero remaining, and the checks below then
 				// return no forecast at all.
 				remaining = remainingTable.Rows.Count == 0 || remainingTable.Rows[0][0] == DBNull.Value ? 0 : (double) remainingTable.Rows[0][0];

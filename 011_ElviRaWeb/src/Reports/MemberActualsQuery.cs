@@ -6,6 +6,7 @@ using ElviRa.Meta;
 using ElviRa.Utility;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Config;
+using static ElviRa.CubeQuery;
 
 namespace ElviRa.Web.Reports {
     /// <summary>
@@ -88,9 +89,9 @@ namespace ElviRa.Web.Reports {
             // Value is summed per bucket and per member name and oid pair. Passing
             // DateTime.MaxValue as the retire bound means no actual is cut off as retired by date.
             var actualRows = SumGroupedByTime("Result", timeline, actualResults.Assets, dateAttribute, retireDateAttribute, aggregationAttributes, new[] { memberNameAttribute, memberAttribute }, DateTime.MaxValue, true);
-            var memberNameColumnName = DataTableColumnName(memberNameAttribute);
-            var valueColumnName = DataTableColumnName(valueAttribute);
-            var memberColumnName = DataTableColumnName(memberAttribute);
+            var memberNameColumnName = CubeQuery.DataTableColumnName(memberNameAttribute);
+            var valueColumnName = CubeQuery.DataTableColumnName(valueAttribute);
+            var memberColumnName = CubeQuery.DataTableColumnName(memberAttribute);
 
             foreach (DataRow actualRow in actualRows.Rows) {
                 // Buckets are created on first sight, so intervals with no actuals get no key in

@@ -78,7 +78,7 @@ namespace ElviRa.Web.Reports
 
             var selectionAttrs = new[] { nameAttr, insideToDoAttr, insideDoneAttr, outsideToDoAttr, outsideDoneAttr };
             memberQuery.Selection.Add(selectionAttrs);
-            memberQuery.OrderBy = new OrderBy(nameAttr, OrderBy.Order.Ascending);
+            memberQuery.OrderBy = new OrderBy(nameAttr, Order.Ascending);
 
             var queryResult = services.Retrieve(memberQuery);
 

@@ -41,13 +41,13 @@ namespace ElviRa.Web.Reports
 
     public class ParameterNotConfiguredException : ReportException
     {
-        public ParameterNotConfiguredException(string[] parameters)
+        public ParameterNotConfiguredException(params string[] parameters)
             : base("Exception'UnconfiguredParameter", parameters) { }
     }
 
     public class ParameterMissingException : ReportException
     {
-        public ParameterMissingException(string[] parameters) 
+        public ParameterMissingException(params string[] parameters) 
             : base("Exception'RequiredParameter", parameters) { }
     }
 

@@ -385,7 +385,7 @@ namespace ElviRa.Web.Reports
                         var ab = (IAssetType) b;
                         return aa.Is(ab);
                     }
-                case AttributeType.Real:
+                case AttributeType.Numeric:
                     {
                         var ra = new DB.Real(a);
                         var rb = new DB.Real(b);
@@ -397,7 +397,7 @@ namespace ElviRa.Web.Reports
                         var sb = new DB.Str(b);
                         return sa == sb;
                     }
-                case AttributeType.Numeric:
+                case AttributeType.LongInt:
                     {
                         var na = new DB.BigInt(a);
                         var nb = new DB.BigInt(b);

@@ -353,7 +353,7 @@ namespace ElviRa.Web.Reports
             query.Filter.Include(meta.GetAttributeDefinition("Team.Workitems.Scope"), scopeContext);
             query.FilterContext.Add("$ScopeContext", scopeContext);
 
-            IList<Asset> result = services.Retrieve(query).Assets;
+            IEnumerable<Asset> result = services.Retrieve(query).Assets;
 
             return new List<Asset>(result);
         }

@@ -7,7 +7,6 @@ using ElviRa.Utility;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Config;
 using ElviRa.Contract;
-using CubeQuery = ElviRa.Meta.CubeQuery;
 
 namespace ElviRa.Web.Reports
 {
@@ -115,7 +114,7 @@ namespace ElviRa.Web.Reports
             // count for each period.
             AddFilterInclude(testQuery, "Test.Status", Oid.Null);
             AddFilterInclude(testQuery, "Test.Parent:PrimaryWorkitem.Now.ParentAndUp:Theme", theme);
-            testQuery.Filter.Exclude(meta.GetAttributeDefinition("Test.AssetState"), AssetState.Closed | AssetState.Stopped);
+            testQuery.Filter.Exclude(meta.GetAttributeDefinition("Test.AssetState"), AssetState.Closed | AssetState.Dead);
 
             var resultList = new Dictionary<string, List<object>>();
             string noStatusKey = localizer.Resolve("None");

@@ -6,7 +6,6 @@ using ElviRa.Meta;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Config;
 using ElviRa.Contract;
-using CubeQuery = ElviRa.Meta.CubeQuery;
 
 namespace ElviRa.Web.Reports
 {
@@ -77,7 +76,7 @@ namespace ElviRa.Web.Reports
             query.Selection.Add(attrSelection);
             query.Selection.Add(attrChangeDate);
             query.Selection.Add(attrRetireDate);
-            query.Filter.Exclude(meta.GetAttributeDefinition("BaseAsset.AssetState"), AssetState.Closed | AssetState.Stopped);
+            query.Filter.Exclude(meta.GetAttributeDefinition("BaseAsset.AssetState"), AssetState.Closed | AssetState.Dead);
             query.Filter.Include(meta.GetAttributeDefinition("TestRun.TestSuite.Scopes"), scope);
             query.OrderBy = query.OrderBy.MajorSort(attrDate, Order.Ascending);
             CubeQuery.FilterToTimeBounds(query, periodTable, attrChangeDate, attrRetireDate);

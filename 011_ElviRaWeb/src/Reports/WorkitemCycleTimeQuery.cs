@@ -8,7 +8,6 @@ using ElviRa.Utility.Extensions;
 using ElviRa.Web.Config;
 using ElviRa.Web.Visibility;
 using ElviRa.Contract;
-using CubeQuery = ElviRa.Meta.CubeQuery;
 
 namespace ElviRa.Web.Reports {
     /// <summary>
@@ -128,7 +127,7 @@ namespace ElviRa.Web.Reports {
             AddFilterInclude(query, "PrimaryWorkitem.Scope", scope);
             AddFilterInclude(query, "PrimaryWorkitem.Team", team);
 
-            query.Filter.Exclude(meta.GetAttributeDefinition("PrimaryWorkitem.AssetState"), AssetState.Closed | AssetState.Stopped);
+            query.Filter.Exclude(meta.GetAttributeDefinition("PrimaryWorkitem.AssetState"), AssetState.Closed | AssetState.Dead);
 
             // Only items that were in the cycle range during a span retired after startDate, and
             // that are now at or past cycleEnd, are included.
@@ -150,7 +149,7 @@ namespace ElviRa.Web.Reports {
                 IAttributeDefinition memberCountDef =
                     team.AssetType.GetAttributeDefinition("SelectedValues:" + pivotRelation.RelatedAssetType.Token + "[AssetState='Active'].@Count");
                 teamQuery.Selection.Add(memberCountDef);
-                double memberCount = new DB.Real(services.Retrieve(teamQuery).Assets.First().GetAttributeValue(memberCountDef)) ?? 0;
+                double memberCount = (double?)new DB.Real(services.Retrieve(teamQuery).Assets.First().GetAttributeValue(memberCountDef)) ?? 0;
                 isTeamOptionSet = memberCount > 0;
             }
 

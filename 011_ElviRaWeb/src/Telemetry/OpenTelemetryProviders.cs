@@ -80,11 +80,7 @@ namespace ElviRa.Web.Telemetry
         }
 
 
-        /// <summary>
-        /// The builder is configured but Build is never called here, so no meter provider is
-        /// returned.
-        /// </summary>
-        public static void BuildMeterProvider()
+        public static MeterProvider BuildMeterProvider()
         {
             var builder = Sdk.CreateMeterProviderBuilder()
               .SetResourceBuilder(resourceBuilder.Value)
@@ -98,6 +94,7 @@ namespace ElviRa.Web.Telemetry
                     opts.Targets = ConsoleExporterOutputTargets.Debug;
                 });
             }
+            return builder.Build();
         }       
     }
 }

@@ -545,7 +545,7 @@ namespace ElviRa.Web.Util
                     throw new Exception("Asset " + node.Oid.Token + " does not have attribute " + attrdef.Token);
                 }
 
-                if (attrdef.AttributeType == AttributeType.Timestamp)
+                if (attrdef.AttributeType == AttributeType.Date)
                 {
                     DB.DateTime datetime = new DB.DateTime(attr.Value);
 

@@ -33,7 +33,7 @@ namespace ElviRa.Web.Util
             uriBuilder.Path = uriBuilder.Path.Remove(uriBuilder.Path.IndexOfIgnoringCase("pdf.v1/"), "pdf.v1/".Length);
 
             var url = uriBuilder.Uri.AbsoluteUri;
-            url = url.AddQueryParameter("pdf", "true");
+            url = V1Url.AddQueryParameter(url, "pdf", "true");
             url = AddPdfDebuggerIfConfigured(url);
             // The opentoken cookie is forwarded only under delegated auth, because the converter
             // does not send the caller's cookies.
@@ -47,7 +47,7 @@ namespace ElviRa.Web.Util
         private string AddPdfDebuggerIfConfigured(string url)
         {
             return Utility.Configuration.GetBool("PdfDebugger", false) ?
-                url.AddQueryParameter("pdfdebugger", "true") :
+                V1Url.AddQueryParameter(url, "pdfdebugger", "true") :
                 url;
         }
 
@@ -56,11 +56,19 @@ namespace ElviRa.Web.Util
             var opentoken = context.Request.Cookies.Get("opentoken");
             if (opentoken != null && Security.IsDelegatedAuth)
             {
-                url = url.AddQueryParameter("opentoken", opentoken.Value);
+                url = V1Url.AddQueryParameter(url, "opentoken", opentoken.Value);
             }
             return url;
         }
         
+        private static void WritePDF(HttpContext context, byte[] pdf, string filename)
+        {
+            var response = context.Response;
+            response.ContentType = "application/pdf";
+            response.AddHeader("Content-Disposition", "inline; filename=\"" + filename + "\"");
+            response.BinaryWrite(pdf);
+        }
+
         private static string GetFilename(string pageId)
         {
             // Falls back to "ElviRa.pdf" when no page ID can be derived from the URL.

@@ -440,7 +440,7 @@ namespace ElviRa.Web.Views
                     }
                     catch (Exception ex)
                     {
-                        ExceptionGadget.CreateException(ex).Render(htmlWriter);
+                        ExceptionGadget.CreateException(ex, null).Render(htmlWriter);
                     }
                     return MvcHtmlString.Create(sw.ToString());
                 }

@@ -10,7 +10,6 @@ using ElviRa.Web.Config;
 using ElviRa.Web.Framework;
 using Newtonsoft.Json;
 using ElviRa.Utility;
-using Security = ElviRa.Web.Framework.Security;
 
 namespace ElviRa.Web.WebApi {
     /// <summary>

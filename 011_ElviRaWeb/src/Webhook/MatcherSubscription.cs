@@ -6,7 +6,7 @@ namespace ElviRa.Web.Webhook {
     using System.Collections.Generic;
     using System.Linq;
     using Utility.Extensions;
-    using EventLogSources = EventTracing.MetaStreamSubscriptionEventSource;
+    using EventLogSources = global::ElviRa.EventTracing.MetaStreamSubscriptionEventSource;
 
     public partial class MatcherSubscription : ISyncCatchupSubscription<MetaEvent, MatcherSubscription.Milepost>
     {
@@ -84,6 +84,17 @@ namespace ElviRa.Web.Webhook {
                 })
             );
             return eventTypeSubscriptions;
+        }
+
+        /// <summary>
+        /// The event type must match, the event's asset type must be one of the concrete types of
+        /// the subscribed type, and, when trigger attributes are listed, one of them must have changed.
+        /// </summary>
+        private static bool IsTriggered(EventType eventType, string eventTypeType, string assetType, IEnumerable<string> changed)
+        {
+            return eventType.Type == eventTypeType
+                && Helper.ToAssetType(eventType.From).ConcreteAssetTypes.Contains(Helper.ToAssetType(assetType))
+                && (eventType.Attributes.IsEmpty() || eventType.Attributes.Any(changed.Contains));
         }
     }
 }

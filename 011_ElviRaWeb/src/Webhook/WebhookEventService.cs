@@ -160,7 +160,7 @@ namespace ElviRa.Web.Webhook {
             // The query runs with the permissions of that user context, so what it can see limits
             // the snapshot.
             var userContextOid = Oid.FromToken(userContextOidToken, _metaModel);
-            var services = new ServicesServices(_metaModel, _dataStore, eventQueue: null, oid: userContextOid);
+            var services = new ServicesServices(_metaModel, _dataStore, eventQueue: null, memberOid: userContextOid);
             var sqRunner = new StructuredQuery.Runner(_metaModel, services, _features.QueryKeyValidationEnabled);
             
             var q = new QueryV1Shape {
@@ -213,7 +213,7 @@ namespace ElviRa.Web.Webhook {
             query.Select(roleNameAttributeDefinition);
             query.Select(avatarOidAttributeDefinition);
             query.MomentSlice = atMoment;
-            var services = new ServicesServices(_metaModel, _dataStore, eventQueue: null, oid: memberOid);
+            var services = new ServicesServices(_metaModel, _dataStore, eventQueue: null, memberOid: memberOid);
             QueryResult result = services.Retrieve(query);
             
             // Assumes the member exists at that moment. An empty result throws here.

@@ -221,7 +221,7 @@ namespace ElviRa.Web.Api.ApiProcessors
 					op.Apply(asset);
 				}
 				// The optional "comment" query value is stored with the change.
-				Oid id = Services.Save(asset, ElviRa.Services.SaveReason.NotSpecified, Request.QueryString["comment"]);
+				Oid id = Services.Save(asset, ElviRa.Services.SaveReason.SaveAsset, Request.QueryString["comment"]);
 			}
 			catch (OidException ox)
 			{

@@ -168,16 +168,16 @@ namespace ElviRa.Web.ControlManager.Controls
 
         public override string GetText(ControlInfo info) {
             var asset = info.Asset;
-            var amountType = asset.GetAttributeValueOrDefault<string>(BudgetAmountTypeAttribute, Domain.Enumerations.BudgetAmountType.AmountOnly.ToString());
+            var amountType = asset.GetAttributeValueOrDefault<string>(BudgetAmountTypeAttribute, Domain.Enumerations.BudgetAmountType.Points.ToString());
             var currencyType = asset.GetAttributeValueOrDefault<string>(BudgetCurrencyTypeAttribute);
             DB.Real value = new DB.Real(info.GetAttributeValue());
             if (value.IsNull) {
                 return string.Empty;
             }
 
-            // A currency is shown only when the field is read-only and the amount type includes a
-            // currency code. Editable fields keep the plain number so that it can be parsed back.
-            if (amountType == Domain.Enumerations.BudgetAmountType.AmountWithCurrencyCode.ToString() && !info.IsEditable) {
+            // A currency is shown only when the field is read-only and the amount type is
+            // Currency. Editable fields keep the plain number so that it can be parsed back.
+            if (amountType == Domain.Enumerations.BudgetAmountType.Currency.ToString() && !info.IsEditable) {
                 return _currencyValueRenderer.RenderAsCurrency(value.ToDouble(), currencyType);
             }
 
@@ -194,7 +194,7 @@ namespace ElviRa.Web.ControlManager.Controls
 
         /// <summary>
         /// The amount-type attribute is read by GetText but not added here. If it is absent, the
-        /// AmountOnly default applies.
+        /// Points default applies.
         /// </summary>
         public override AttributeSelection GetNeededAttributes(ControlInfoLight dietInfo) {
             var needed = base.GetNeededAttributes(dietInfo);

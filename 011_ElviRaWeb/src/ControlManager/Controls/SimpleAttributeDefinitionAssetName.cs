@@ -28,7 +28,7 @@ namespace ElviRa.Web.ControlManager.Controls
 			if (attribute == null) {
 				Oid assetOid = (Oid) asset.GetAttributeValue(info.AttributeDefinition);
 				IAttributeDefinition attrDisplayName = displayByAttribute.RelatedAttribute;
-				IAsset assetDisplay = _dataRetriever.Retrieve(assetOid, attrDisplayName);
+				Asset assetDisplay = _dataRetriever.Retrieve(assetOid, attrDisplayName);
 				IAttribute attrBoundDisplayName = assetDisplay.GetAttribute(attrDisplayName);
 				asset.LoadAttribute(displayByAttribute, attrBoundDisplayName.Value);
 				attribute = asset.GetAttribute(displayByAttribute);

@@ -114,7 +114,7 @@ namespace ElviRa.Web.Controls.Graphs
             ApplyDefaultOrder(q);
 
             V1DropDownList ddl = new V1DropDownList();
-            ddl.Attributes.Add(DetailPanel.Updater, Key);
+            ddl.Attributes.Add("_v1_updater", Key);
             ddl.Attributes.Add("_v1_ignore_focus", "1");
 
             bool bShowAll = true;
@@ -165,9 +165,9 @@ namespace ElviRa.Web.Controls.Graphs
             // is rebuilt.
             QueryResult result = Global.ServicesFrontEnd.Retrieve(q, ServicesFrontEnd.RetrieveOptions.FlattenDefinitions | ServicesFrontEnd.RetrieveOptions.IgnoreQueryCache);
             AssetList list = result.Assets;
-            FillFilterItems(ddl, list);
-            ddl.ID = BasePage.GetGloballyUniqueName();
-            Controls.Add(new AspControlRenderer(ddl));
+            FillFilterItems(ddl, list, 0);
+            ddl.ID = ElviRa.Web.BasePage.GetGloballyUniqueName();
+            Controls.Add(new VallaDorControlAdapter(ddl));
 
             if(AutoPostBack)
             {
@@ -507,7 +507,7 @@ namespace ElviRa.Web.Controls.Graphs
             chk.Attributes.Add("_v1_updater", Key);
             chk.Attributes.Add("_v1_ignore_focus", "1");
 
-            chk.ID = BasePage.GetGloballyUniqueName();
+            chk.ID = ElviRa.Web.BasePage.GetGloballyUniqueName();
             Controls.Add(new VallaDorControlAdapter(chk));
             chk.ClickHandler = AutoPostBack ? 
                 "V1.Widgets.Updater_OnChange(this);V1.Widgets.CustomAutoPostBack(this);" : 
@@ -575,7 +575,7 @@ namespace ElviRa.Web.Controls.Graphs
             chk.Attributes.Add("_v1_updater", Key);
             chk.Attributes.Add("_v1_ignore_focus", "1");
 
-            chk.ID = BasePage.GetGloballyUniqueName();
+            chk.ID = ElviRa.Web.BasePage.GetGloballyUniqueName();
             Controls.Add(new VallaDorControlAdapter(chk));
             chk.ClickHandler = AutoPostBack ?
                 "V1.Widgets.Updater_OnChange(this);V1.Widgets.CustomAutoPostBack(this);" :
@@ -693,7 +693,7 @@ namespace ElviRa.Web.Controls.Graphs
                 return;
             }
 
-            ddl.ID = BasePage.GetGloballyUniqueName();
+            ddl.ID = ElviRa.Web.BasePage.GetGloballyUniqueName();
             Controls.Add(ddl);
 
             if(AutoPostBack)

@@ -127,8 +127,8 @@ namespace ElviRa.Web.DomainServices.Budgets
         {
             switch (strategy)
             {
-                case BudgetAllocationStrategy.Scopes: return ServiceLocator.Locator.Resolve<ScopeAllocationStrategy>();
-                case BudgetAllocationStrategy.StrategicThemes: return ServiceLocator.Locator.Resolve<StrategicThemeAllocationStrategy>();
+                case BudgetAllocationStrategy.Scope: return ServiceLocator.Locator.Resolve<ScopeAllocationStrategy>();
+                case BudgetAllocationStrategy.StrategicTheme: return ServiceLocator.Locator.Resolve<StrategicThemeAllocationStrategy>();
                 default: throw new System.ArgumentOutOfRangeException(nameof(strategy), strategy, null);
             }
         }

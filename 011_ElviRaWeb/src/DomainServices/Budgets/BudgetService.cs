@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ElviRa.Domain.Enumerations;
+using ElviRa.Utility.Extensions;
 using ElviRa.Meta;
 using ElviRa.Retrieval;
 using ElviRa.Web.Models;
@@ -381,13 +382,12 @@ namespace ElviRa.Web.DomainServices.Budgets {
                 allocationList.Add(dtoAllocation);
             }
 
-            // A budget with no stored amount type is reported as Unspecified.
-            var budgetAmountType = ParseEnumValue<BudgetAmountType>(budget.GetAttributeValueOrDefault(_amountTypeAttributeDefinition, BudgetAmountType.Unspecified.ToString()));
+            // A budget with no stored amount type leaves AmountTypeValue empty; the card model picks the type then.
             var model = new BudgetCardModel {
 	            AllocationStrategy = allocationStrategy.ToString(),
 	            UnitOfMeasure = unitOfMeasure,
 	            Amount = budget.GetAttributeValueOrDefault<double?>(_amountAttributeDefinition),
-	            AmountType = budgetAmountType,
+	            AmountTypeValue = budget.GetAttributeValueOrDefault<string>(_amountTypeAttributeDefinition),
 	            CurrencyType = budget.GetAttributeValueOrDefault<string>(_currencyTypeAttributeDefinition),
 	            BlendedRate = budget.GetAttributeValueOrDefault<double?>(_blendedRateAttributeDefinition),
 	            BeginDate = (DateTime)budget.GetAttributeValue(_beginDateAttributeDefinition),

@@ -8,8 +8,8 @@ namespace ElviRa.Web.DomainServices.DeliveryStream
     public class ExternalActionUrlGenerator : IExternalActionUrlGenerator
     {
         /// <summary>
-        /// Casts the raw id to the trigger enum. Any id without a case here returns null, so
-        /// callers must handle a null Url.
+        /// Casts the raw id to the trigger enum. Any id without a case here returns an empty Url
+        /// (HasValue false), which callers must handle.
         /// </summary>
         public Url GenerateUrl(Url baseUrl, int triggerTypeId, string payload)
         {
@@ -24,7 +24,7 @@ namespace ElviRa.Web.DomainServices.DeliveryStream
                 case ExternalActionTriggerTypes.Webhook:
                     return GenerateWebhookURL(baseUrl, payload);
                 default:
-                    return null;
+                    return default(Url);
             }
 
         }

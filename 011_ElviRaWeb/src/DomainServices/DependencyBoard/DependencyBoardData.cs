@@ -16,12 +16,11 @@ using ElviRa.Web.Settings;
 using ElviRa.Web.Util;
 using ElviRa.Web.Util.ColumnSelection;
 using ElviRa.Web.Visibility;
-using DB = ElviRa.DataLayer;
+using DB = ElviRa.DB;
 using ElviRa.DocumentStorage;
 using ElviRa.Utility.Extensions;
 using System.Web;
 using ElviRa.Data;
-using T1Filtering = ElviRa.DataLayer.Access.Filtering;
 
 namespace ElviRa.Web.DomainServices.DependencyBoard
 {
@@ -189,7 +188,7 @@ namespace ElviRa.Web.DomainServices.DependencyBoard
             var additionalFilters = BuildDateAndTeamFilters(startDate, team);
 
             IList<EpicModel> epics = _mappingBuilder.For<EpicModel>()
-                .Map(GetGroupByMappingDataSource(), (model, value) => model.GroupBy = value)
+                .Map<IEnumerable<GroupByItem>>(GetGroupByMappingDataSource(), (model, value) => model.GroupBy = value)
                 .If(startDate.HasValue)
                     .WithFilterContext("$StartDate", startDate)
                 .If(!string.IsNullOrEmpty(team))
@@ -211,7 +210,7 @@ namespace ElviRa.Web.DomainServices.DependencyBoard
         {
             string team = GetTeam();
             IList<EpicModel> epics = _mappingBuilder.For<EpicModel>()
-                .Map(GetGroupByMappingDataSource(), (model, value) => model.GroupBy = value)
+                .Map<IEnumerable<GroupByItem>>(GetGroupByMappingDataSource(), (model, value) => model.GroupBy = value)
                 .Where("ID", epicOids.ToList())
                 .If(team != "")
                     .Filter2Token("(Epic.Team=$Team|Epic.Dependants[Team=$Team].@Count>'0'|Epic.Dependencies[Team=$Team].@Count>'0')")
@@ -234,11 +233,11 @@ namespace ElviRa.Web.DomainServices.DependencyBoard
             var tabColumnName = GetTabColumnName();
 
             IList<IterationBoardPrimaryWorkitemModel> primaryWorkitems = _mappingBuilder.For<IterationBoardPrimaryWorkitemModel>()
-                .Map(GetGroupByMappingDataSource(), (model, value) => model.GroupBy = value)
-                .Map(new CardColumnMappingDataSource(cardHeaderColumnName, _columnManager), (model, value) => model.HeaderContent = value)
-                .Map(new CardColumnMappingDataSource(leftSideColumnName, _columnManager), (model, value) => model.LeftBottomContent = value)
-                .Map(new CardColumnMappingDataSource(rightSideColumnName, _columnManager), (model, value) => model.RightBottomContent = value)
-                .Map(new CardColumnMappingDataSource(tabColumnName, _columnManager), (model, value) => model.BottomTabContent = value)
+                .Map<IEnumerable<GroupByItem>>(GetGroupByMappingDataSource(), (model, value) => model.GroupBy = value)
+                .Map<string>(new CardColumnMappingDataSource(cardHeaderColumnName, _columnManager), (model, value) => model.HeaderContent = value)
+                .Map<string>(new CardColumnMappingDataSource(leftSideColumnName, _columnManager), (model, value) => model.LeftBottomContent = value)
+                .Map<string>(new CardColumnMappingDataSource(rightSideColumnName, _columnManager), (model, value) => model.RightBottomContent = value)
+                .Map<string>(new CardColumnMappingDataSource(tabColumnName, _columnManager), (model, value) => model.BottomTabContent = value)
                 .WithFilterContext("$Scope", _contextManager.ScopeContext)
                 .If(IsGroupByEpicCategory(groupByRelation))
                     .WithFilterContext("$SelectedEpicCategory", groupByRelation)
@@ -361,7 +360,7 @@ namespace ElviRa.Web.DomainServices.DependencyBoard
 
         private bool HasLongTextAttr(IColumnManagerColumn column)
         {
-            return column.Attributes.Any(attr => attr.AttributeType == AttributeType.LongText);
+            return column.Attributes.Any(attr => attr.AttributeType == ElviRa.AttributeType.LongText);
         }
 
         private IQuerySettings GetQuerySettings(string filterPanelGadgetPath)
@@ -377,7 +376,7 @@ namespace ElviRa.Web.DomainServices.DependencyBoard
             var additionalFilters = GetPrimaryWorkitemsInActiveTimeboxToken(startDate, team);
 
             IList<PrimaryWorkitemModel> primaryWorkitems = _mappingBuilder.For<PrimaryWorkitemModel>()
-                .Map(GetGroupByMappingDataSource(), (model, value) => model.GroupBy = value)
+                .Map<IEnumerable<GroupByItem>>(GetGroupByMappingDataSource(), (model, value) => model.GroupBy = value)
                 .WithFilterContext("$Scope", _contextManager.ScopeContext)
                 .If(IsGroupByEpicCategory(groupByRelation))
                     .WithFilterContext("$SelectedEpicCategory", groupByRelation)
@@ -416,7 +415,7 @@ namespace ElviRa.Web.DomainServices.DependencyBoard
         {
             string team = GetTeam();
             IList<PrimaryWorkitemModel> primaryWorkitems = _mappingBuilder.For<PrimaryWorkitemModel>()
-                .Map(GetGroupByMappingDataSource(), (model, value) => model.GroupBy = value)
+                .Map<IEnumerable<GroupByItem>>(GetGroupByMappingDataSource(), (model, value) => model.GroupBy = value)
                 .Where("ID", oids.ToList())
                 .If(team != "")
                     .Filter2Token("(PrimaryWorkitem.Team=$Team|PrimaryWorkitem.Dependants[Team=$Team].@Count>'0'|PrimaryWorkitem.Dependencies[Team=$Team].@Count>'0')")
@@ -437,11 +436,11 @@ namespace ElviRa.Web.DomainServices.DependencyBoard
             var rightSideColumnName = GetRightSideColumnName();
             var tabColumnName = GetTabColumnName();
             IList<IterationBoardPrimaryWorkitemModel> primaryWorkitems = _mappingBuilder.For<IterationBoardPrimaryWorkitemModel>()
-                .Map(GetGroupByMappingDataSource(), (model, value) => model.GroupBy = value)
-                .Map(new CardColumnMappingDataSource(cardHeaderColumnName, _columnManager), (model, value) => model.HeaderContent = value)
-                .Map(new CardColumnMappingDataSource(leftSideColumnName, _columnManager), (model, value) => model.LeftBottomContent = value)
-                .Map(new CardColumnMappingDataSource(rightSideColumnName, _columnManager), (model, value) => model.RightBottomContent = value)
-                .Map(new CardColumnMappingDataSource(tabColumnName, _columnManager), (model, value) => model.BottomTabContent = value)
+                .Map<IEnumerable<GroupByItem>>(GetGroupByMappingDataSource(), (model, value) => model.GroupBy = value)
+                .Map<string>(new CardColumnMappingDataSource(cardHeaderColumnName, _columnManager), (model, value) => model.HeaderContent = value)
+                .Map<string>(new CardColumnMappingDataSource(leftSideColumnName, _columnManager), (model, value) => model.LeftBottomContent = value)
+                .Map<string>(new CardColumnMappingDataSource(rightSideColumnName, _columnManager), (model, value) => model.RightBottomContent = value)
+                .Map<string>(new CardColumnMappingDataSource(tabColumnName, _columnManager), (model, value) => model.BottomTabContent = value)
                 .Where("ID", oids.ToList())
                 .If(team != "")
                     .Filter2Token("(PrimaryWorkitem.Team=$Team|PrimaryWorkitem.Dependants[Team=$Team].@Count>'0'|PrimaryWorkitem.Dependencies[Team=$Team].@Count>'0')")
@@ -1043,7 +1042,7 @@ namespace ElviRa.Web.DomainServices.DependencyBoard
         private bool IsPivotableListAttribute(IAttributeDefinition definition)
         {
             return
-                definition.AttributeType == AttributeType.Relation &&
+                definition.AttributeType == ElviRa.AttributeType.Relation &&
                 definition.RelatedAssetType.Is(_meta.GetAssetType("List")) &&
                 !definition.IsMultivalue &&
                 definition.Base == null;

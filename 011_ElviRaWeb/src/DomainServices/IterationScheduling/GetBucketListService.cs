@@ -38,9 +38,9 @@ namespace ElviRa.Web.DomainServices.IterationScheduling {
             query.Select(endDate);
             query.Select(timeboxState);
 
-            // By default iterations in ClosedPending state are excluded; with showClosed the
-            // exclusion moves to Closed, letting ClosedPending ones through.
-            AssetState iterationState = showClosed ? AssetState.Closed : AssetState.ClosedPending;
+            // Closed iterations are excluded. AssetState has no ClosedPending state (the one the
+            // default used to exclude, letting it through with showClosed), so both settings exclude Closed.
+            AssetState iterationState = AssetState.Closed;
 
             query.Filter.Exclude(timeboxState, iterationState);
             query.Filter2.FromToken("Schedule=$Schedule", query.AssetType);
@@ -84,13 +84,13 @@ namespace ElviRa.Web.DomainServices.IterationScheduling {
             var nonClosedIterations =
                 iterationsWithoutPast.Where(iteration => {
                     var assetState = (AssetState)iteration.GetAttributeValue("AssetState");
-                    return assetState < AssetState.ClosedPending;
+                    return assetState < AssetState.Closed;
                 });
 
             var closedIterations =
                 iterationsWithoutPast.Where(iteration => {
                     var assetState = (AssetState)iteration.GetAttributeValue("AssetState");
-                    return assetState >= AssetState.ClosedPending;
+                    return assetState >= AssetState.Closed;
                 });
             var nonClosedIterationInteteIds = nonClosedIterations.Select(iteration => iteration.Oid.Token);
             // Reverse, take, reverse keeps the six latest closed iterations in ascending end-date

@@ -58,11 +58,11 @@ namespace ElviRa.Web.DomainServices.IterationScheduling
             get
             {
                 // An unset personal value reads as null and so falls back to false.
-                return _configRepository.RetrievePersonal<bool?>(_contextManager.MemberContext.Key, ConfigTypeRealm, "ShowClosed").GetValueOrDefault();
+                return _configRepository.RetrievePersonal<bool?>((int)_contextManager.MemberContext.Key, ConfigTypeRealm, "ShowClosed").GetValueOrDefault();
             }
             set
             {
-                _configRepository.StorePersonal(_contextManager.MemberContext.Key, ConfigTypeRealm, "ShowClosed", value);
+                _configRepository.StorePersonal((int)_contextManager.MemberContext.Key, ConfigTypeRealm, "ShowClosed", value);
             }
         }
 

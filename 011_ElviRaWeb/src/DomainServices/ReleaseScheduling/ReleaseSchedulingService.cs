@@ -63,8 +63,8 @@ namespace ElviRa.Web.DomainServices.ReleaseScheduling {
         {
             // With no stored personal setting the view counts as first seen, so every member
             // starts with true until a value is stored for their member key.
-            get { return _configRepository.RetrievePersonal<bool?>(_contextManager.MemberContext.Key, ConfigTypeRealm, "FirstTimeView") ?? true; }
-            set { _configRepository.StorePersonal(_contextManager.MemberContext.Key, ConfigTypeRealm, "FirstTimeView", value); }
+            get { return _configRepository.RetrievePersonal<bool?>((int)_contextManager.MemberContext.Key, ConfigTypeRealm, "FirstTimeView") ?? true; }
+            set { _configRepository.StorePersonal((int)_contextManager.MemberContext.Key, ConfigTypeRealm, "FirstTimeView", value); }
         }
 
         public bool AreTeamsEnabled { get; }
@@ -248,7 +248,7 @@ namespace ElviRa.Web.DomainServices.ReleaseScheduling {
                                                                                        }).ToList();
             // Scope move and goal change share one batch, so both are saved by the single Execute
             // call.
-            var batch = _assetSaver.SaveBatch(SaveReason.Edit);
+            var batch = _assetSaver.SaveBatch(SaveReason.SaveAsset);
             SaveWorkitems(workItemsToMove, releaseSchedulingWorkitem, model.Scope, null, batch);
             SaveWorkitemGoal(model.Asset, model.Goal, batch);
             batch.Execute();
@@ -289,7 +289,7 @@ namespace ElviRa.Web.DomainServices.ReleaseScheduling {
         /// to the overload.
         /// </summary>
         private void SaveWorkitems(List<ReleaseSchedulingWorkitem> workItemsToMove, ReleaseSchedulingWorkitem releaseSchedulingWorkitem, string scope, string team) {
-            var batch = _assetSaver.SaveBatch(SaveReason.Edit);
+            var batch = _assetSaver.SaveBatch(SaveReason.SaveAsset);
             SaveWorkitems(workItemsToMove, releaseSchedulingWorkitem, scope, team, batch);
             batch.Execute();
         }

@@ -14,7 +14,7 @@ namespace ElviRa.Web.DomainServices.Roadmapping {
             // registered automatically.
             Scan(scanner => {
                 scanner.TheCallingAssembly();
-                scanner.IncludeNamespace("{0}.UpgradeTransforms".Format(this.GetType().Namespace));
+                scanner.IncludeNamespace(string.Format("{0}.UpgradeTransforms", this.GetType().Namespace));
                 scanner.AddAllTypesOf<ITransformRoadmapData>();
             });
 

@@ -53,7 +53,7 @@ namespace ElviRa.Web.DomainServices.SavedViews
         private readonly IAttributeDefinition _savedViewTarget;
         private readonly IUserSettingsService _userSettingsService;
         private readonly IProvideConfigurationData _appConfig;
-        private int MemberKey { get { return _context.MemberContext.Key; } }
+        private int MemberKey { get { return (int)_context.MemberContext.Key; } }
         private const string PayloadTypeName = "SavedView";
         private const string Rooms2ViewPayloadTypeName = "Rooms2SavedView";
 
@@ -134,7 +134,7 @@ namespace ElviRa.Web.DomainServices.SavedViews
             };
             // The payload is stored first. The callback then receives its new id and creates the
             // SavedView asset that points to it.
-            _publishedPayloadService.Save(view, createAsset, PayloadTypeName);
+            _publishedPayloadService.Save(view, createAsset, PayloadTypeName, null);
         }
 
         public void Save(string gadgetPath, string name, string page, bool includeScope = false)
@@ -738,7 +738,7 @@ namespace ElviRa.Web.DomainServices.SavedViews
             };
             // Rooms2 views are stored as a separate payload type. They carry no scope and start as
             // not favourite.
-            var publicationResult = _publishedPayloadService.Save(view.Payload, createAsset, Rooms2ViewPayloadTypeName);
+            var publicationResult = _publishedPayloadService.Save(view.Payload, createAsset, Rooms2ViewPayloadTypeName, null);
 
             return new Rooms2CreateViewResponse
             {

@@ -132,7 +132,7 @@ namespace ElviRa.Web.DomainServices.Timeline
                                 (model, value) => model.ColorByRelationName = value.ToString())
                             .Map(string.Format("{0}.ColorName", colorByRealtion), (model, value) => model.ColorName = value.ToString())
                             .Map(string.Format("{0}.Order", colorByRealtion), (model, value) => model.ColorByRelationOrder = new Rank(value))
-                            .Map(GetGroupByMappingDataSource(), ((model, value) => model.GroupBy = value))
+                            .Map<IEnumerable<GroupByItem>>(GetGroupByMappingDataSource(), ((model, value) => model.GroupBy = value))
                             .WithFilterApplicator(FilterPanelGadgetPath)
                             .ApplyFindFilter(FilterPanelGadgetPath).WhereNotDead()
                             .OrderBy("Order");

@@ -37,8 +37,7 @@ namespace ElviRa.Web.DomainServices.Timeline
         {
             var publicationTypes = new[]
             {
-                (int)PublicationType.OutOfDate,
-                (int)PublicationType.Published
+                (int)PublicationType.PublishedRoadmap
             };
 
             //We need to filter by AssetState!='Deleted' because the querying for PublishedItems treats
@@ -77,7 +76,7 @@ namespace ElviRa.Web.DomainServices.Timeline
                 publicationPointerquery.FilterContext.Add("$currentPublications",currentPublications);
                 // Ascending order matters: the earliest moment of a publication becomes the
                 // dictionary entry and every later moment is appended as a revision.
-                publicationPointerquery.OrderBy = new OrderBy(_publicationType.GetAttributeDefinition("ChangeDateUTC"), ElviRa.Retrieval.TypedQuerying.Order.Asc);
+                publicationPointerquery.OrderBy = new OrderBy(_publicationType.GetAttributeDefinition("ChangeDateUTC"), Order.Ascending);
                
                 var assets = _services.Retrieve(publicationPointerquery).Assets;
                 foreach (var asset in assets)
@@ -98,7 +97,7 @@ namespace ElviRa.Web.DomainServices.Timeline
                         Name = asset.GetAttributeValueOrDefault("Name", string.Empty),
                         Asset = asset.GetAttributeValueOrDefault<Oid>("Asset", Oid.Null).Momentless,
                         Payload = asset.GetAttributeValueOrDefault<Guid>("Payload", Guid.Empty),
-                        AuditBegin = asset.Oid.Moment,
+                        AuditBegin = Convert.ToInt32(asset.Oid.Moment),
                         ChangeDateUTC = asset.GetAttributeValueOrDefault<DateTime>("ChangeDateUTC", DateTime.MinValue),
                         Publisher = new PublisherDTO
                         {
@@ -147,7 +146,7 @@ namespace ElviRa.Web.DomainServices.Timeline
             return _database.FindAllFiltered<ElviRa.Web.Models.PublishedItem>(mapping => mapping
                 .Where("ChangedBy", memberOid)
                 .Where("Type", publicationTypes)
-                .OrderBy(x => x.ChangeDateUTC, ElviRa.Retrieval.TypedQuerying.Order.Asc)).ToList();
+                .OrderBy("ChangeDateUTC", Order.Ascending)).ToList();
         }
 
         public ElviRa.Web.Models.PublishedItem GetPublishedItem(Oid id)
@@ -159,7 +158,7 @@ namespace ElviRa.Web.DomainServices.Timeline
             publisher.DetailsUrl = _urlResolver.DetailPath(publisher.OidToken);
             publisher.HoverUrl = _urlResolver.HoverPath(publisher.OidToken);
             published.Publisher = publisher;
-            published.AuditBegin = id.Moment;
+            published.AuditBegin = Convert.ToInt32(id.Moment);
 
             return published;
         }

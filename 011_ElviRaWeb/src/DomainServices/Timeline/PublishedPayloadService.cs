@@ -1,7 +1,7 @@
 using System.Data;
 using System.Dynamic;
 using Newtonsoft.Json.Linq;
-using DB = ElviRa.Relational.DB;
+using DB = ElviRa.DB;
 
 using System;
 using ElviRa.Data;

@@ -35,11 +35,11 @@ namespace ElviRa.Web.DomainServices.Timeline
         {
             // Falls back to a default config when none is stored; the default is not persisted
             // until assigned.
-            get => _timelineConfig ?? (_timelineConfig = _configRepository.RetrievePersonal<TimelineConfig>(ContextManager.MemberContext.Key, TypeRealm, RelevantContext) ?? new TimelineConfig());
+            get => _timelineConfig ?? (_timelineConfig = _configRepository.RetrievePersonal<TimelineConfig>((int)ContextManager.MemberContext.Key, TypeRealm, RelevantContext) ?? new TimelineConfig());
             set
             {
                 _timelineConfig = value;
-                _configRepository.StorePersonal(ContextManager.MemberContext.Key, TypeRealm, RelevantContext, _timelineConfig);
+                _configRepository.StorePersonal((int)ContextManager.MemberContext.Key, TypeRealm, RelevantContext, _timelineConfig);
             }
         }
 
@@ -64,10 +64,10 @@ namespace ElviRa.Web.DomainServices.Timeline
         public bool IsFirstTimeView()
         {
             var firstTime =
-                _configRepository.RetrievePersonal<bool?>(ContextManager.MemberContext.Key, TypeRealm, "FirstTimeView") ?? true;
+                _configRepository.RetrievePersonal<bool?>((int)ContextManager.MemberContext.Key, TypeRealm, "FirstTimeView") ?? true;
             if (firstTime)
             {
-                _configRepository.StorePersonal(ContextManager.MemberContext.Key, TypeRealm, "FirstTimeView", false);
+                _configRepository.StorePersonal((int)ContextManager.MemberContext.Key, TypeRealm, "FirstTimeView", false);
             }
             return firstTime;
         }

@@ -251,7 +251,7 @@ namespace ElviRa.Web.Filters.Modifiers
 					break;
 				case ActionType.NotExists:
 					// .v1 exists step skips alphanumeric attributes.
-					if (attribdef.AttributeType == AttributeType.AlphaNumeric) {
+					if (attribdef.AttributeType == AttributeType.Text) {
 						query.Filter2.AddExistsTerm(false, attribdef);
 					}
 					else {

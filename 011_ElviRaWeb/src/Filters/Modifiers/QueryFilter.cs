@@ -1,7 +1,6 @@
 using ElviRa.Profile;
 using static ElviRa.QueryFilter;
 using ElviRa.Web.Filters.Modifiers;
-using IMeta = ElviRa.Meta.IMeta;
 
 namespace ElviRa.Web.Filters.Modifiers
 {

@@ -11,7 +11,6 @@ using ElviRa.Web.Controls;
 using ElviRa.Web.Settings;
 using ElviRa.Web.Predicates;
 
-using QueryManager = ElviRa.Web.Util.ControlManager.QueryManager;
 
 #endregion
 

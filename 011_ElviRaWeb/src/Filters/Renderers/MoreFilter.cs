@@ -52,7 +52,7 @@ namespace ElviRa.Web.Filters.Renderers {
                 // None maps to Oid.Null so "no value" can be chosen alongside real assets.
                 yield return GetItem(Oid.Null, Global.Loc.Resolve("RowName'None"), currentItems, key, scriptsite);
                 foreach (Asset asset in list) {
-                    yield return GetItem(asset.Oid, asset.GetValue(), currentItems, key, scriptsite);
+                    yield return GetItem(asset.Oid, AssetDisplayNameHelper.GetValue(asset), currentItems, key, scriptsite);
                 }
             }
         }

@@ -5,7 +5,6 @@ using ElviRa.Utility;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Controllers;
 using ElviRa.Web.Injection;
-using Action=ElviRa.Actions.Action;
 
 namespace ElviRa.Web.Filters.Resolvers
 {

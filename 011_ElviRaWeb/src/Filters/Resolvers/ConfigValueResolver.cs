@@ -51,7 +51,7 @@ namespace ElviRa.Web.Filters.Resolvers
         /// </summary>
         public IDictionary<string, string> GetExistingConfig()
         {
-            return _configRepository.RetrievePersonal<Dictionary<string, string>>(_contextManager.MemberContext.Key, _namespace, _filterMeta.Context) ?? new Dictionary<string, string>();
+            return _configRepository.RetrievePersonal<Dictionary<string, string>>((int)_contextManager.MemberContext.Key, _namespace, _filterMeta.Context) ?? new Dictionary<string, string>();
         }
 
         /// <summary>
@@ -101,14 +101,14 @@ namespace ElviRa.Web.Filters.Resolvers
 
             IDictionary<string, string> config = GetExistingConfig();
 		    config.Remove(_valueName);
-		    _configRepository.StorePersonal(_contextManager.MemberContext.Key, _namespace, _filterMeta.Context, config);
+		    _configRepository.StorePersonal((int)_contextManager.MemberContext.Key, _namespace, _filterMeta.Context, config);
 		}
 
 	    private void Save(string value)
 		{
             IDictionary<string, string> config = GetExistingConfig();
             config[_valueName] = value;
-            _configRepository.StorePersonal(_contextManager.MemberContext.Key, _namespace, _filterMeta.Context, config);
+            _configRepository.StorePersonal((int)_contextManager.MemberContext.Key, _namespace, _filterMeta.Context, config);
 		}
 
 		public bool HasChanged()

@@ -39,7 +39,7 @@ namespace ElviRa.Web.Filters.Resolvers
         {
             get
             {
-                return _configRepository.RetrievePersonal<Dictionary<string, string>>(_contextManager.MemberContext.Key, _namespace, _filterMeta.Context) ?? new Dictionary<string, string>();
+                return _configRepository.RetrievePersonal<Dictionary<string, string>>((int)_contextManager.MemberContext.Key, _namespace, _filterMeta.Context) ?? new Dictionary<string, string>();
             }
         }
 

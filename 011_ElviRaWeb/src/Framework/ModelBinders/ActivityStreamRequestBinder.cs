@@ -50,7 +50,7 @@ namespace ElviRa.Web.Framework.ModelBinders
 		}
 
 		/// <summary>
-		/// Direction names match case-insensitively, so "outgoing" and "Outgoing" both bind.
+		/// Direction names match case-insensitively, so "back" and "Back" both bind.
 		/// </summary>
 		private static void WithDirection(ActivityStreamRequest model, string value, Action<ActivityStreamRequestBinderException> fail)
 		{
@@ -64,11 +64,11 @@ namespace ElviRa.Web.Framework.ModelBinders
 		}
 
 		/// <summary>
-		/// With no direction in the request, the feed defaults to incoming activity.
+		/// With no direction in the request, the feed pages back from the anchor.
 		/// </summary>
 		private static void WithoutDirection(ActivityStreamRequest model, Action<ActivityStreamRequestBinderException> fail)
 		{
-			model.Direction = DirectionFilter.Incoming;
+			model.Direction = DirectionFilter.Back;
 		}
 
 		/// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Web.Mvc;
 using ElviRa.Retrieval;
 using ElviRa.Web.Models;
@@ -26,7 +27,7 @@ namespace ElviRa.Web.Framework.ModelBinders
 			}
 
 			var substitutedType = modelType.GetGenericArguments().First();
-			var attrib = substitutedType.GetAttribute<AssetTypeAttribute>();
+			var attrib = substitutedType.GetCustomAttribute<AssetTypeAttribute>();
 
 			// only support Discussions at the moment
 			if (attrib.AssetTypeToken != "Conversation")

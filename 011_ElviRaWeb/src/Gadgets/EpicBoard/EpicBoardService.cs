@@ -446,10 +446,10 @@ namespace ElviRa.Web.Gadgets.EpicBoard
             var scopeAmbit = new ScopeAmbit(CurrentProjectOid);
             var assetType = _meta.GetAssetType("Epic");
 
-            // User-typed columns and the Order column are not offered for card layout, and a
+            // Long-text columns and the Order column are not offered for card layout, and a
             // column must be visible both for the epic type and in the scope.
             var columns = _columnManager.GetAnyColumn(new[] { assetType })
-                .Where(c => c.Attributes.All(a => a.AttributeType != AttributeType.User))
+                .Where(c => c.Attributes.All(a => a.AttributeType != AttributeType.LongText))
                 .Where(c => c[assetType].IsVisible(scopeAmbit) && c.IsVisible(scopeAmbit) && !c.Name.Equals("Order"))
                 .Select(c => new EpicBoardCustomizerViewModel.Column() {Text = _localizer.Resolve(c.Heading), Value = c.Name});
 
@@ -488,7 +488,7 @@ namespace ElviRa.Web.Gadgets.EpicBoard
                 var query = new Query2(listAssetType)
                 {
                     Selection = new AttributeSelection {listAssetType.NameAttribute},
-                    OrderBy = new OrderBy(listAssetType.DefaultOrderByAttribute),
+                    OrderBy = new OrderBy(listAssetType.DefaultOrderByAttribute, Order.Ascending),
                 };
 
                 ((QueryFilterTerm)query.Filter2).AddOperatorTerm(OpType.Equals, true, listAssetType.GetAttributeDefinition("AssetType"), relation.RelatedAssetType);

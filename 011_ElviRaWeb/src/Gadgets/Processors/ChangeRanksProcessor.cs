@@ -160,7 +160,7 @@ namespace ElviRa.Web.Gadgets.Processors {
                             : ((Rank)orderedAssets[d.anchorIndex].GetAttributeValue(orderAttrDef)).After;
 
             //nothing gets saved here... we just stage it up
-            var batch = _services.SaveBatch(ElviRa.Services.SaveReason.UserInput, "ChangeRanks");
+            var batch = _services.SaveBatch(ElviRa.Services.SaveReason.SaveAsset, "ChangeRanks");
             foreach (var asset in d.changesList) {
                 // Read-only items keep their rank and the chain restarts after it, so later items
                 // stay below them.

@@ -42,7 +42,7 @@ namespace ElviRa.Web.Gadgets.Processors {
         protected override void InternalProcess(IDictionary parms, object obj) {
             IDictionary dict = (IDictionary)obj;
 
-            if(LicenseExtensions.IsLicensed("GuestCollaborators", LicenseDimension.Feature)) {
+            if(LicenseExtensions.IsLicensed("GuestCollaborators", LicenseDimension.Named)) {
                 this.PreValidateGuestCollaboratorDependencies((IDictionary)dict["NamedFeature"]);
             }
 

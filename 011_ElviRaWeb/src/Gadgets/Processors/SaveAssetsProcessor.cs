@@ -243,7 +243,7 @@ namespace ElviRa.Web.Gadgets.Processors {
             public Oid Save()
             {
                 CheckAsset();
-                var savedoid = RelatedAssetReconciler.SaveAsset(_relatedAssetModifiers, _asset, ElviRa.Services.SaveReason.Unknown, ChangeComment);
+                var savedoid = RelatedAssetReconciler.SaveAsset(_relatedAssetModifiers, _asset, ElviRa.Services.SaveReason.SaveAsset, ChangeComment);
                 _changes.Add(_asset.Oid);
                 _savedOid = savedoid;
                 return savedoid;

@@ -93,10 +93,10 @@ namespace ElviRa.Web.Gadgets.StoryBoard {
 			var config = _serializer.Deserialize<StoryBoardConfig>(oldJsonish, JsonSerializerStyle.ProfileConfigurationStyle);
 			var oldConfig = OldDeserialize(oldJsonish);
 			var epicConfig = new EpicBoardConfig {
-				GroupByRelation = oldConfig.EpicBoard.GroupByRelation.SafeToken(),
+				GroupByRelation = oldConfig.EpicBoard.GroupByRelation?.Token,
 				GroupByOrder = oldConfig.EpicBoard.GroupByOrder,
 				PolicyDescription = oldConfig.EpicBoard.PolicyDescription,
-				PivotRelation = oldConfig.EpicBoard.PivotRelation.SafeToken(),
+				PivotRelation = oldConfig.EpicBoard.PivotRelation?.Token,
 				LeftSideColumnName = oldConfig.EpicBoard.LeftSideColumnName,
 				RightSideColumnName = oldConfig.EpicBoard.RightSideColumnName,
 				TabColumnName = oldConfig.EpicBoard.TabColumnName,
@@ -112,10 +112,10 @@ namespace ElviRa.Web.Gadgets.StoryBoard {
 			}
 
 			var taskConfig = new BasicBoardConfig {
-				ColorByRelation = oldConfig.ColorByRelationForTaskboard.SafeToken(),
+				ColorByRelation = oldConfig.ColorByRelationForTaskboard?.Token,
 			};
 			var testConfig = new BasicBoardConfig {
-				ColorByRelation = oldConfig.ColorByRelationForTestboard.SafeToken(),
+				ColorByRelation = oldConfig.ColorByRelationForTestboard?.Token,
 			};
 
 			// Nothing is written until every conversion above has succeeded. A failure part way

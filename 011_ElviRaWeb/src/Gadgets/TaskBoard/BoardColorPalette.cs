@@ -77,7 +77,7 @@ namespace ElviRa.Web.Gadgets.TaskBoard
 
 			// Only values selected in schemes for the current scope or its descendants are used.
 			query.Filter.Include(relatedAssetType.GetAttributeDefinition("SelectedInSchemes.Scopes.ChildrenMeAndDown"), scopeContext);
-			query.OrderBy = new OrderBy(relatedAssetType.GetAttributeDefinition("Order"));
+			query.OrderBy = new OrderBy(relatedAssetType.GetAttributeDefinition("Order"), Order.Ascending);
 
 			QueryResult result = _services.Retrieve(query, ServicesFrontEnd.RetrieveOptions.FlattenDefinitions | ServicesFrontEnd.RetrieveOptions.RetrieveDisplayBys);
 			AssetList listTypes = result.Assets;

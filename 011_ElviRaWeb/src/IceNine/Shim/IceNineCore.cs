@@ -35,9 +35,9 @@ namespace ElviRa.Web.IceNine.Shim {
 			var iSoDateTimeBinder = new Iso8601DateTimeBinder();
 			ModelBinders.Binders.Add(typeof(DateTime), iSoDateTimeBinder);
 			ModelBinders.Binders.Add(typeof(DateTime?), iSoDateTimeBinder);
-			// A request value that does not bind to SearchRequestShow falls back to TopRelevance,
+			// A request value that does not bind to SearchRequestShow falls back to Open,
 			// as the constructor argument supplies it.
-			ModelBinders.Binders.Add(typeof(SearchRequestShow), new EnumModelBinder<SearchRequestShow>(SearchRequestShow.TopRelevance));
+			ModelBinders.Binders.Add(typeof(SearchRequestShow), new EnumModelBinder<SearchRequestShow>(SearchRequestShow.Open));
 			ModelBinders.Binders.Add(typeof(SearchRequestAssetType), new EnumModelBinder<SearchRequestAssetType>(SearchRequestAssetType.AllItems));
 			ModelBinders.Binders.Add(typeof(Duration), new DurationModelBinder());
 			ModelBinders.Binders.Add(typeof(OidCollection), new OidCollectionModelBinder());

@@ -29,16 +29,15 @@ namespace ElviRa.Web.ModelBuilders.Reports {
         }
 
         /// <summary>
-        /// Maps the attribute type to a chart axis kind: Numeric and Decimal give "linear",
-        /// DateTime gives "date", and every other type falls back to "category".
+        /// Maps the attribute type to a chart axis kind: Numeric gives "linear",
+        /// Date gives "date", and every other type falls back to "category".
         /// </summary>
         private string GetAxisType(IAttributeDefinition input) {
             switch(input.AttributeType) {
                 case AttributeType.Numeric:
-                case AttributeType.Decimal:
                     return "linear";
 
-                case AttributeType.DateTime:
+                case AttributeType.Date:
                     return "date";
 
                 default:

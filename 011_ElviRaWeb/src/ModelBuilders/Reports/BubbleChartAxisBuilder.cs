@@ -25,10 +25,10 @@ namespace ElviRa.Web.ModelBuilders.Reports {
         /// </summary>
         public static string GetChartType(IAttributeDefinition attributeDefinition) {
             string result = "";
-            if(attributeDefinition.AttributeType == AttributeType.Numeric || attributeDefinition.AttributeType == AttributeType.Decimal) {
+            if(attributeDefinition.AttributeType == AttributeType.Numeric) {
                 result = "Numeric";
             }
-            else if(attributeDefinition.AttributeType == AttributeType.DateTime) {
+            else if(attributeDefinition.AttributeType == AttributeType.Date) {
                 result = "DateTime";
             }
             else if(attributeDefinition.AttributeType == AttributeType.Relation && !attributeDefinition.IsMultivalue) {

@@ -14,11 +14,11 @@ namespace ElviRa.Web.ModelBuilders.Reports {
         }
 
         /// <summary>
-        /// Size fields must pass the axis criteria and also be Numeric or Decimal, since bubble
+        /// Size fields must pass the axis criteria and also be Numeric, since bubble
         /// size needs a magnitude.
         /// </summary>
         public bool IsAMatch(IAttributeDefinition item) {
-            return (_axisCriteria.IsAMatch(item) && (item.AttributeType == AttributeType.Numeric || item.AttributeType == AttributeType.Decimal));
+            return (_axisCriteria.IsAMatch(item) && item.AttributeType == AttributeType.Numeric);
         }
     }
 }

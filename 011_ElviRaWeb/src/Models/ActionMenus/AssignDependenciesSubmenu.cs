@@ -21,7 +21,7 @@ namespace ElviRa.Web.Models.ActionMenus
         public override bool Visible {
             // The same license check is repeated on each child action, so the children stay hidden
             // even if placed elsewhere.
-            get { return DependencyColumnName.IsLicensed(LicenseDimension.Feature); }
+            get { return DependencyColumnName.IsLicensed(LicenseDimension.Named); }
         }
 
         public override bool Enabled {

@@ -21,7 +21,7 @@ namespace ElviRa.Web.Models.ActionMenus
         /// action.
         /// </summary>
         public override bool Visible {
-            get { return AssignDependenciesSubmenu.DependencyColumnName.IsLicensed(LicenseDimension.Feature); }
+            get { return AssignDependenciesSubmenu.DependencyColumnName.IsLicensed(LicenseDimension.Named); }
         }
 
         public override bool Enabled {

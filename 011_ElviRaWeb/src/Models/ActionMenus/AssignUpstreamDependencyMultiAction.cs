@@ -20,7 +20,7 @@ namespace ElviRa.Web.Models.ActionMenus
         /// Repeats the submenu's license check so this action never appears unlicensed.
         /// </summary>
         public override bool Visible {
-            get { return AssignDependenciesSubmenu.DependencyColumnName.IsLicensed(LicenseDimension.Feature); }
+            get { return AssignDependenciesSubmenu.DependencyColumnName.IsLicensed(LicenseDimension.Named); }
         }
 
         public override bool Enabled {

@@ -3,7 +3,7 @@ using ElviRa.Web.Visibility;
 
 namespace ElviRa.Web.Models.ActionMenus {
     public class BacklogMultiFieldUpdate : MultiselectMvcModalActionItem {
-        public BacklogMultiFieldUpdate(): base("MultiFieldUpdate", "MultiFieldUpdateDialog", BaseAssetTypes.PrimaryWorkitem) {
+        public BacklogMultiFieldUpdate(): base("MultiFieldUpdate", "MultiFieldUpdateDialog", new { workitemType = BaseAssetTypes.PrimaryWorkitem }) {
             // Title and Tag share the key "Link'MultiFieldUpdate", so renaming one splits them.
             ModalPopupTitle = Locator.Resolve<Localization.ILocalizerResolver>().Resolve("Link'MultiFieldUpdate");
             ModalDialogClass = "multi-field-multi-assets";

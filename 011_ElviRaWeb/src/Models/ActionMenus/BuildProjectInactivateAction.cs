@@ -9,9 +9,9 @@ namespace ElviRa.Web.Models.ActionMenus
         }
 
         public bool Visible {
-            // Listed only for states ordered below Inactive; states at or above show reactivate
-            // instead, so exactly one appears.
-            get { return _dto.AssetState < Model.AssetState.StateTypes.Inactive; }
+            // Listed only for states ordered below Inactive (Closed); states at or above show
+            // reactivate instead, so exactly one appears.
+            get { return _dto.AssetState < AssetState.Closed; }
         }
 
         public bool Enabled {

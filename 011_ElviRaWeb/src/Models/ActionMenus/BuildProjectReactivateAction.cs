@@ -12,9 +12,9 @@ namespace ElviRa.Web.Models.ActionMenus
         }
 
         public bool Visible {
-            // Complement of the inactivate test: listed only when the state is Inactive or later
-            // in the enum order.
-            get { return _dto.AssetState >= Model.AssetState.StateTypes.Inactive; }
+            // Complement of the inactivate test: listed only when the state is Inactive (Closed) or
+            // later in the enum order.
+            get { return _dto.AssetState >= AssetState.Closed; }
         }
 
         public bool Enabled {

@@ -3,7 +3,7 @@ using ElviRa.Web.Visibility;
 
 namespace ElviRa.Web.Models.ActionMenus {
     public class EpicMultiFieldUpdate : MultiselectMvcModalActionItem {
-        public EpicMultiFieldUpdate(): base("MultiFieldUpdate", "MultiFieldUpdateDialog", BaseAssetTypes.Epic) {
+        public EpicMultiFieldUpdate(): base("MultiFieldUpdate", "MultiFieldUpdateDialog", new { workitemType = BaseAssetTypes.Epic }) {
             // Shares its title, dialog class and tag with the backlog action, so the two menus
             // render alike.
             ModalPopupTitle = Locator.Resolve<Localization.ILocalizerResolver>().Resolve("Link'MultiFieldUpdate");

@@ -79,7 +79,7 @@ namespace ElviRa.Web.Models.ActionMenus {
                     {"data-href", ( IsDynamicallyLoadedMenu ? "menu:" : "staticmenu:" ) + _menu.MenuAction}
                 };
 
-                var arrow = new V1Svg(new IconModel("chevron", size: "down-chevron"));
+                var arrow = new V1Svg(new IconModel("chevron", null, "down-chevron"));
                 arrowLink.AddControl( arrow );
 
                 arrowLink.Render( writer );
@@ -318,7 +318,7 @@ namespace ElviRa.Web.Models.ActionMenus {
             Endowment.EndowWith<IRenderable>( defaultItem ).Render( writer );
 
             // The arrow always uses "staticmenu:" because the items are rendered right after it.
-            var arrow = new V1Svg(new IconModel("chevron", size: "down-chevron"));
+            var arrow = new V1Svg(new IconModel("chevron", null, "down-chevron"));
             var arrowLink = new V1Link( "quick-action-arrow" ) {
                 Attributes = new System.Collections.Specialized.StringDictionary {
                     { "data-href", "staticmenu:" + _menu.MenuAction }

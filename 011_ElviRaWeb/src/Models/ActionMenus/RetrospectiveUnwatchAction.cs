@@ -16,7 +16,7 @@ namespace ElviRa.Web.Models.ActionMenus
         {
             // This is the opposite of Watch. With Message visible, exactly one of the two shows,
             // depending on whether a subscription exists.
-            get { return Helper.ToAssetType("Message").IsVisible() && _dto.OidToken.HasSubscriptionForAsset(); }
+            get { return Helper.ToAssetType("Message").IsVisible() && AssetSubscriptionProcessor.HasSubscriptionForAsset(_dto.OidToken); }
         }
 
         public bool Enabled { get { return true; } }

@@ -16,7 +16,7 @@ namespace ElviRa.Web.Models.ActionMenus
         {
             // Hidden entirely when the Message asset type is not visible. Otherwise it shows only
             // if the user has no subscription yet.
-            get { return Helper.ToAssetType("Message").IsVisible() && !_dto.OidToken.HasSubscriptionForAsset(); }
+            get { return Helper.ToAssetType("Message").IsVisible() && !AssetSubscriptionProcessor.HasSubscriptionForAsset(_dto.OidToken); }
         }
 
         public bool Enabled { get { return true; } }

@@ -41,7 +41,7 @@ namespace ElviRa.Web.Models.Api {
             // type is already installed.
             CanInstallAnother = roomConfig.LimitlessPanels().Contains(panelType.Type);
             // EpicType is read from the panel's filter bag.
-            EpicType = panel.PanelConfig.FilterBag.GetValueOrDefault("EpicType");
+            EpicType = panel.PanelConfig.FilterBag.GetValueOrDefault("EpicType", null);
             Url = panel.PanelConfig.Url;
         }
     }

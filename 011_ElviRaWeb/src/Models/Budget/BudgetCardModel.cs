@@ -32,12 +32,12 @@ namespace ElviRa.Web.Models.Budget
         [AttributeDefinition("UnitOfMeasure")]
         public string UnitOfMeasureValue { get; set; }
 
-        public BudgetUnitOfMeasure UnitOfMeasure
+        public BudgetUnitOfMeasure? UnitOfMeasure
         {
             get
             {
-                // Parse throws on text that matches no enum name. Blank text gives Unspecified.
-                return !UnitOfMeasureValue.IsNullOrWhiteSpace() ? (BudgetUnitOfMeasure)Enum.Parse(typeof(BudgetUnitOfMeasure), UnitOfMeasureValue) : BudgetUnitOfMeasure.Unspecified;
+                // Parse throws on text that matches no enum name. Blank text gives null (unspecified).
+                return !UnitOfMeasureValue.IsNullOrWhiteSpace() ? (BudgetUnitOfMeasure)Enum.Parse(typeof(BudgetUnitOfMeasure), UnitOfMeasureValue) : (BudgetUnitOfMeasure?)null;
             }
             set { UnitOfMeasureValue = value.ToString(); }
         }
@@ -49,7 +49,7 @@ namespace ElviRa.Web.Models.Budget
         public string AmountTypeValue { get; set; }
 
         /// <summary>
-        /// When unset, the type is CostRate if a unit of measure is given and Flat otherwise.
+        /// When unset, the type is the one named like the unit of measure, or Points when no unit is given.
         /// </summary>
         public BudgetAmountType AmountType
         {
@@ -58,10 +58,10 @@ namespace ElviRa.Web.Models.Budget
                 if (!AmountTypeValue.IsNullOrWhiteSpace())
                     return (BudgetAmountType)Enum.Parse(typeof(BudgetAmountType), AmountTypeValue);
 
-                if (UnitOfMeasure != BudgetUnitOfMeasure.Unspecified)
-                    return BudgetAmountType.CostRate;
+                if (UnitOfMeasure == BudgetUnitOfMeasure.Swag)
+                    return BudgetAmountType.Swag;
 
-                return BudgetAmountType.Flat;
+                return BudgetAmountType.Points;
             }
             set { AmountTypeValue = value.ToString(); }
         }

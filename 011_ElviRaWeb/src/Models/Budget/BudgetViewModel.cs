@@ -4,7 +4,7 @@ using System.Linq;
 using ElviRa.Domain.Enumerations;
 using ElviRa.Web.ModelBuilders;
 using ElviRa.Web.Util;
-using DB = ElviRa.Web.Common.DateTimeFormattingSupport;
+using DB = ElviRa.DB;
 
 namespace ElviRa.Web.Models.Budget;
 
@@ -171,7 +171,7 @@ public class BudgetViewModel
 
 /// <summary>
 /// Turns a BudgetCardModel into display strings whose unit depends on AmountType: money,
-/// percentage, hours or swag.
+/// percentage, points or swag.
 /// </summary>
 public class BudgetViewModelBuilder : IBuildAViewModel<BudgetViewModel>
 {
@@ -199,7 +199,7 @@ public class BudgetViewModelBuilder : IBuildAViewModel<BudgetViewModel>
 
         switch (amountType)
         {
-            case BudgetAmountType.Money:
+            case BudgetAmountType.Currency:
                 var valueMultiplier = 1d;
                 if (multiplyByRate)
                 {
@@ -210,10 +210,10 @@ public class BudgetViewModelBuilder : IBuildAViewModel<BudgetViewModel>
                 return _currencyValueRenderer.RenderAsCurrency(d * valueMultiplier, budgetCardModel.CurrencyType);
             case BudgetAmountType.Percentage:
                 return String.Format("{0:N}{1}", d, _localizer.Resolve("Budget'AmountType'Percentage'Short"));
-            case BudgetAmountType.Hours:
+            case BudgetAmountType.Points:
                 if (includeUnitsInString)
                     return string.Format("{0:N} {1}", d, _localizer.Resolve("Unit'Budget'Size'Long"));
-                // Without units, hours and swag render identically, e.g. 1234.5 becomes "1,234.50"
+                // Without units, points and swag render identically, e.g. 1234.5 becomes "1,234.50"
                 // in an en-US culture.
                 return d.ToString("N");
             case BudgetAmountType.Swag:
@@ -235,12 +235,12 @@ public class BudgetViewModelBuilder : IBuildAViewModel<BudgetViewModel>
     }
 
     /// <summary>
-    /// Estimates are held in points; only Money budgets convert them, e.g. 12 points at a rate of
+    /// Estimates are held in points; only Currency budgets convert them, e.g. 12 points at a rate of
     /// 150 gives 1800.
     /// </summary>
     private double? PointsToMoneyIfNecessary(BudgetCardModel input, double? points)
     {
-        return points.HasValue && input.AmountType == BudgetAmountType.Money ? points.Value * input.BlendedRate.GetValueOrDefault() : points;
+        return points.HasValue && input.AmountType == BudgetAmountType.Currency ? points.Value * input.BlendedRate.GetValueOrDefault() : points;
     }
 
     private static string SpecialDateFormat(DateTime dt)
@@ -279,7 +279,7 @@ public class BudgetViewModelBuilder : IBuildAViewModel<BudgetViewModel>
             DisplayBlendedRate = ConvertToDisplayValue(_input, _input.BlendedRate, _input.AmountType, false),
             BlendedRateDisplayLabel = string.Format(_localizer.Resolve("BudgetWizard'Label'BlendedRateDisplay"),
                 _input.CurrencyType,
-                _input.UnitOfMeasure == BudgetUnitOfMeasure.Hours ?
+                _input.UnitOfMeasure == BudgetUnitOfMeasure.Points ?
                     _localizer.Resolve("Unit'Budget'Size'Long") :
                     _localizer.Resolve("Unit'Budget'Size'Swag")),
 
@@ -347,7 +347,7 @@ public class BudgetViewModelBuilder : IBuildAViewModel<BudgetViewModel>
     private BudgetAmountType IfPercentThanUnits(BudgetCardModel input)
     {
         return input.AmountType == BudgetAmountType.Percentage
-            ? (input.UnitOfMeasure == BudgetUnitOfMeasure.Hours ? BudgetAmountType.Hours : BudgetAmountType.Swag)
+            ? (input.UnitOfMeasure == BudgetUnitOfMeasure.Points ? BudgetAmountType.Points : BudgetAmountType.Swag)
             : input.AmountType;
     }
 

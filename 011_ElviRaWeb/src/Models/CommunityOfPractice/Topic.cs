@@ -130,7 +130,7 @@ namespace ElviRa.Web.Models.CommunityOfPractice {
                 // Only the first community is used for the link; a topic with none gets a null
                 // href.
                 var community = Communities.FirstOrDefault();
-                return community != null ? Locator.Resolve<IUrlResolver>().TopicUrl(community.OidToken, OidToken) : null;
+                return community != null ? Locator.Resolve<IUrlResolver>().Conversations(new { communityOid = community.OidToken, topicOid = OidToken }) : null;
             }
         }
     }

@@ -29,7 +29,7 @@ namespace ElviRa.Web.Models.Conversations {
             }
         }
 
-        public IEnumerable<Link> ContentLinks {
+        public IEnumerable<Helpers.Link> ContentLinks {
             get { return new AutoHyperlink().FindMatchingLinks(Content); }
         }
 

@@ -209,7 +209,7 @@ namespace ElviRa.Web.Models.Details {
         /// </summary>
         public static bool ShouldShowDeliveryStreamForSummary(Type modelType) {
             return _summaryModelValidTypes.Contains(modelType)
-                && LicensingSettings.IsLicensed(new LicenseQuery(LicenseDimension.Feature, "DeliveryStreamPage") { });
+                && LicensingSettings.IsLicensed(new LicenseQuery(LicenseDimension.Named, "DeliveryStreamPage") { });
         }
     }
 }

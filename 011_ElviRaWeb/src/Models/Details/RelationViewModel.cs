@@ -12,7 +12,7 @@ namespace ElviRa.Web.Models.Details
         public string Label { get; set; }
         /// <summary>
         /// Empty or null means the panel needs no licence; otherwise the path is checked against
-        /// the GridProfile licence.
+        /// the Gadget licence (grid profile paths are gadget paths).
         /// </summary>
         public string GridProfilePath { get; set; }
 
@@ -23,7 +23,7 @@ namespace ElviRa.Web.Models.Details
             {
                 // The licence is checked on every read, so a panel set visible still reads false
                 // when its grid profile is not licensed.
-                return _visible && (string.IsNullOrEmpty(GridProfilePath) || LicensingSettings.IsLicensed(new LicenseQuery(LicenseDimension.GridProfile, GridProfilePath)));
+                return _visible && (string.IsNullOrEmpty(GridProfilePath) || LicensingSettings.IsLicensed(new LicenseQuery(LicenseDimension.Gadget, GridProfilePath)));
             }
             set
             {

@@ -74,7 +74,7 @@ namespace ElviRa.Web.Models.Hovers
         public string GetIconMarkup()
         {
             var assetIconService = Locator.Resolve<IAssetIconService>();
-            return assetIconService.GetAssetIconMarkup(AssetName, AssetState);
+            return assetIconService.GetAssetIconMarkup(AssetName, (ElviRa.AssetState)AssetState);
         }
     }
 }

@@ -28,7 +28,7 @@ namespace ElviRa.Web.Models.Hovers
             var assetIconService = Locator.Resolve<IAssetIconService>();
             // Dereferences Category, so the Type column must be populated before the icon is
             // requested. Changing AssetState changes the icon too.
-            return assetIconService.GetAssetIconMarkup(AssetName, AssetState, Category.ColorName);
+            return assetIconService.GetAssetIconMarkup(AssetName, (ElviRa.AssetState)AssetState, Category.ColorName);
         }
 
         [Column]

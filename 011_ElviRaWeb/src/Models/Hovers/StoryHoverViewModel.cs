@@ -78,7 +78,7 @@ namespace ElviRa.Web.Models.Hovers
         {
             var svc = ServiceLocator.Locator.Resolve<IAssetIconService>();
             // Passes the state as well, so templates get a different icon from stories.
-            return svc.GetAssetIconMarkup(AssetName, this.AssetState);
+            return svc.GetAssetIconMarkup(AssetName, (ElviRa.AssetState)this.AssetState);
         }
     }
 }

@@ -1,7 +1,6 @@
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.Models.UI;
 using ElviRa.Web.Persistence.ColumnMapping;
-using Column = ElviRa.Web.Persistence.ColumnMapping.Column;
 using ColumnAttribute = ElviRa.Web.Persistence.ColumnMapping.ColumnAttribute;
 
 namespace ElviRa.Web.Models.Hovers

@@ -23,8 +23,8 @@ namespace ElviRa.Web.Models.UtilityBar
             InRoom = inRoom;            
             Edition = LicensingSettings.Edition.ToString();            
             Version = Helper.VersionString;
-            // The upgrade link is shown only on the Express edition.
-            ShowUpgradeLink = LicensingSettings.Edition == LicensingSettings.EditionList.Express;
+            // The upgrade link is shown only on the entry (Team) edition.
+            ShowUpgradeLink = LicensingSettings.Edition == LicensingSettings.EditionList.Team;
         }
 
 		public AppChromeViewModel AppChromeViewModel { get; set; }

@@ -24,7 +24,7 @@ namespace ElviRa.Web.Models.Visibility {
 		}
 
 		public static bool IsSpecialSystemAttribute(this IAttributeDefinition attribute) {
-			return attribute.AttributeType == AttributeType.SpecialAsset || attribute.AttributeType == AttributeType.StateEditor;
+			return attribute.AttributeType == AttributeType.AssetType || attribute.AttributeType == AttributeType.State;
 		}
 
 		/// <summary>
@@ -40,7 +40,7 @@ namespace ElviRa.Web.Models.Visibility {
 				return false;
 			}
 
-			if(attribute.AttributeType == AttributeType.Bool) {
+			if(attribute.AttributeType == AttributeType.Boolean) {
 				return false;
 			}
 
@@ -70,7 +70,7 @@ namespace ElviRa.Web.Models.Visibility {
 		/// It doesn't check whether VariantOf, JoinedBy and RelatedAttribute are licenesed.
 		/// </summary>
 		public static bool IsLicensed(this IAttributeDefinition attributeDefinition) {
-			return attributeDefinition.IsLicensed && LicensingSettings.IsLicensed(new LicenseQuery(LicenseDimension.Attribute, attributeDefinition.Token));
+			return attributeDefinition.IsLicensed && LicensingSettings.IsLicensed(new LicenseQuery(LicenseDimension.ColumnTerm, attributeDefinition.Token));
 		}
 
 		public static bool IsVisibleAssetType(this IAttributeDefinition attributeDefinition) {

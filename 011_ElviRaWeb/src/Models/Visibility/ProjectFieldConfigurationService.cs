@@ -55,9 +55,9 @@ namespace ElviRa.Web.Models.Visibility
 
             var scope = GetScope(scopeOidToken);
 
-            var canRevert = scope.OwnsScheme && _securityProvider.HasRight(Right.ManageConfig, scopeOid);
+            var canRevert = scope.OwnsScheme && _securityProvider.HasRight(Rights.ManageConfig, scopeOid);
             var isRootAdmin = _securityProvider.HasPrivilege("ManageConfig");
-            var hasAncestorOwnsScheme = _securityProvider.HasRight(Right.ManageConfig, scope.OidToken);
+            var hasAncestorOwnsScheme = _securityProvider.HasRight(Rights.ManageConfig, scope.OidToken);
             return new FieldConfiguration(configuredFields, canRevert, isRootAdmin, hasAncestorOwnsScheme && scope.HasAncestor, scope.SchemeOwner, scope.Scheme.Token) { IsRequiredAtClose = scope.IsRequiredAtClose };
         }
 
@@ -125,7 +125,7 @@ namespace ElviRa.Web.Models.Visibility
 
         private void EnsureManageConfigRight(string scopeOidToken)
         {
-            if (!_securityProvider.HasRight(Right.ManageConfig, scopeOidToken))
+            if (!_securityProvider.HasRight(Rights.ManageConfig, scopeOidToken))
             {
                 throw new SecurityException("Violation'Security'InsufficientRights");
             }
@@ -138,7 +138,7 @@ namespace ElviRa.Web.Models.Visibility
 
         public string GetInitialSelectedScope(IEnumerable<ScopeForSelectList> validScopes)
         {
-            var scopeOidToken = VisibilityExtensions.IsFeatureVisible(Features.ProjectWorkspaces)
+            var scopeOidToken = VisibilityExtensions.IsFeatureVisible(ElviRa.Licensing.NamedFeatures.ProjectWorkspaces)
                 ? _contextManager.PrimaryScopeContextToken
                 : _contextManager.RootScopeToken;
 
@@ -208,7 +208,7 @@ namespace ElviRa.Web.Models.Visibility
         public void UpdateMultipleFieldConfiguration(List<FieldConfigurationPayloadModel> fieldConfigs)
         {
             var services = Locator.Resolve<IServices>();
-            var batchSave = services.SaveBatch(SaveReason.Other, "ProjectFields Update");
+            var batchSave = services.SaveBatch(SaveReason.SaveAsset, "ProjectFields Update");
             var scopeSchemeMap = new Dictionary<int, Oid>();
 
             foreach (var g in fieldConfigs)

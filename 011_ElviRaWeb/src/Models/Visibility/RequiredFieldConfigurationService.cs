@@ -46,8 +46,9 @@ namespace ElviRa.Web.Models.Visibility
             }
 
             var isEditor = _security.HasPrivilege("ManageConfig");
-            // Editor is always true. Editing is only allowed with the ManageConfig privilege.
-            return new FieldConfiguration(_configuration, @isEditor: true, @isEditable: isEditor);
+            // The scheme is always editable here. Requiredness is editable only with the ManageConfig
+            // privilege; there is no scheme to manage, so the owner and scheme values are empty.
+            return new FieldConfiguration(_configuration, true, isEditor, false, string.Empty, string.Empty);
         }
 
         private IEnumerable<IAssetTypeConfiguration> ReadConfiguration()

@@ -7,9 +7,8 @@ namespace ElviRa.Web.Reports.EpicBubbleChart {
 			// resolves to a single non-scope asset.
 			return item.AttributeType == AttributeType.Text
 				|| item.AttributeType == AttributeType.Numeric
-			    || item.AttributeType == AttributeType.Integer
 				|| item.AttributeType == AttributeType.LongText
-				|| item.AttributeType == AttributeType.LongInteger
+				|| item.AttributeType == AttributeType.LongInt
 				|| (item.AttributeType == AttributeType.Relation && !item.IsMultivalue && item.RelatedAssetType.Token != "Scope");
 		}
 	}

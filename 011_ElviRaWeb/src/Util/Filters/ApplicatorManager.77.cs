@@ -197,7 +197,7 @@ namespace ElviRa.Web.Util.Filters {
 		/// A SwitchApplicator picks one of two modifiers from the resolved value. Here the true
 		/// branch is tied to the null Oid token, so choosing "no owner" is handled as a value of
 		/// its own, and the other branch limits items to those with no owners. Each
-		/// SwitchApplicator passes its own attribute string again as codeName, and the two strings
+		/// SwitchApplicator passes its own attribute string again as name, and the two strings
 		/// should be kept the same.
 		/// </summary>
 		[ApplicatorName( "TeamRoom/CloseIteration/OpenItemsList/Filter/Owner" )]
@@ -207,11 +207,11 @@ namespace ElviRa.Web.Util.Filters {
 			// variant changes how an owner choice combines with any owner condition already on the
 			// query.
 			return new global::ElviRa.Web.Filters.Applicators.SwitchApplicator(
-				codeName: "TeamRoom/CloseIteration/OpenItemsList/Filter/Owner",
+				name: "TeamRoom/CloseIteration/OpenItemsList/Filter/Owner",
 				resolver: ResolverManager.TeamRoom.CloseIteration.OpenItemsList.Filter.Owner( filterMeta ),
-				trueModifier: ModifierManager.Common.Workitem.Owners.Clear.Include(),
-				trueToken: ElviRa.Oid.Null.Token,
-				falseModifier: ModifierManager.Common.Workitem.Owners.NotExists()
+				defaultModifier: ModifierManager.Common.Workitem.Owners.Clear.Include(),
+				alternateValue: ElviRa.Oid.Null.Token,
+				alternateModifier: ModifierManager.Common.Workitem.Owners.NotExists()
 			);
 		}
 
@@ -274,11 +274,11 @@ namespace ElviRa.Web.Util.Filters {
 		[ApplicatorName( "TeamRoom/CloseIteration/ClosedItemsList/Filter/Owner" )]
 		internal static global::ElviRa.Web.Filters.IFilterApplicator TeamRoom_CloseIteration_ClosedItemsList_Filter_Owner( global::ElviRa.Web.Filters.IFilterMeta filterMeta ) {
 			return new global::ElviRa.Web.Filters.Applicators.SwitchApplicator(
-				codeName: "TeamRoom/CloseIteration/ClosedItemsList/Filter/Owner",
+				name: "TeamRoom/CloseIteration/ClosedItemsList/Filter/Owner",
 				resolver: ResolverManager.TeamRoom.CloseIteration.ClosedItemsList.Filter.Owner( filterMeta ),
-				trueModifier: ModifierManager.Common.Workitem.Owners.Clear.Include(),
-				trueToken: ElviRa.Oid.Null.Token,
-				falseModifier: ModifierManager.Common.Workitem.Owners.NotExists()
+				defaultModifier: ModifierManager.Common.Workitem.Owners.Clear.Include(),
+				alternateValue: ElviRa.Oid.Null.Token,
+				alternateModifier: ModifierManager.Common.Workitem.Owners.NotExists()
 			);
 		}
 
@@ -337,11 +337,11 @@ namespace ElviRa.Web.Util.Filters {
 		[ApplicatorName( "TeamRoom/CapacityList/Filter/MemberGroup" )]
 		internal static global::ElviRa.Web.Filters.IFilterApplicator TeamRoom_CapacityList_Filter_MemberGroup( global::ElviRa.Web.Filters.IFilterMeta filterMeta ) {
 			return new global::ElviRa.Web.Filters.Applicators.SwitchApplicator(
-				codeName: "TeamRoom/CapacityList/Filter/MemberGroup",
+				name: "TeamRoom/CapacityList/Filter/MemberGroup",
 				resolver: ResolverManager.TeamRoom.CapacityList.Filter.MemberGroup( filterMeta ),
-				trueModifier: ModifierManager.Common.Member.MemberLabels.Include(),
-				trueToken: ElviRa.Oid.Null.Token,
-				falseModifier: ModifierManager.Common.Member.MemberLabels.NotExists()
+				defaultModifier: ModifierManager.Common.Member.MemberLabels.Include(),
+				alternateValue: ElviRa.Oid.Null.Token,
+				alternateModifier: ModifierManager.Common.Member.MemberLabels.NotExists()
 			);
 		}
 
@@ -392,11 +392,11 @@ namespace ElviRa.Web.Util.Filters {
 		[ApplicatorName( "TeamRoom/MemberPlanning/MemberList/Filter/Owner" )]
 		internal static global::ElviRa.Web.Filters.IFilterApplicator TeamRoom_MemberPlanning_MemberList_Filter_Owner( global::ElviRa.Web.Filters.IFilterMeta filterMeta ) {
 			return new global::ElviRa.Web.Filters.Applicators.SwitchApplicator(
-				codeName: "TeamRoom/MemberPlanning/MemberList/Filter/Owner",
+				name: "TeamRoom/MemberPlanning/MemberList/Filter/Owner",
 				resolver: ResolverManager.TeamRoom.MemberPlanning.MemberList.Filter.Owner( filterMeta ),
-				trueModifier: ModifierManager.TeamRoom.MemberList.Filter.WorksOn( filterMeta ),
-				trueToken: "true",
-				falseModifier: ModifierManager.TeamRoom.MemberList.Filter.Owner()
+				defaultModifier: ModifierManager.TeamRoom.MemberList.Filter.WorksOn( filterMeta ),
+				alternateValue: "true",
+				alternateModifier: ModifierManager.TeamRoom.MemberList.Filter.Owner()
 			);
 		}
 
@@ -435,11 +435,11 @@ namespace ElviRa.Web.Util.Filters {
 		[ApplicatorName( "TeamRoom/MemberPlanning/MemberList/SubQuery/Filter/Theme" )]
 		internal static global::ElviRa.Web.Filters.IFilterApplicator TeamRoom_MemberPlanning_MemberList_SubQuery_Filter_Theme( global::ElviRa.Web.Filters.IFilterMeta filterMeta ) {
 			return new global::ElviRa.Web.Filters.Applicators.SwitchApplicator(
-				codeName: "TeamRoom/MemberPlanning/MemberList/SubQuery/Filter/Theme",
+				name: "TeamRoom/MemberPlanning/MemberList/SubQuery/Filter/Theme",
 				resolver: ResolverManager.TeamRoom.MemberPlanning.MemberList.SubQuery.Filter.Theme( filterMeta ),
-				trueModifier: ModifierManager.Common.Workitem.Theme.Include(),
-				trueToken: ElviRa.Oid.Null.Token,
-				falseModifier: ModifierManager.Common.Workitem.Theme.NotExists()
+				defaultModifier: ModifierManager.Common.Workitem.Theme.Include(),
+				alternateValue: ElviRa.Oid.Null.Token,
+				alternateModifier: ModifierManager.Common.Workitem.Theme.NotExists()
 			);
 		}
 
@@ -521,11 +521,11 @@ namespace ElviRa.Web.Util.Filters {
 		[ApplicatorName( "TeamRoom/MemberPlanning/NoMemberList/Filter/Theme" )]
 		internal static global::ElviRa.Web.Filters.IFilterApplicator TeamRoom_MemberPlanning_NoMemberList_Filter_Theme( global::ElviRa.Web.Filters.IFilterMeta filterMeta ) {
 			return new global::ElviRa.Web.Filters.Applicators.SwitchApplicator(
-				codeName: "TeamRoom/MemberPlanning/NoMemberList/Filter/Theme",
+				name: "TeamRoom/MemberPlanning/NoMemberList/Filter/Theme",
 				resolver: ResolverManager.TeamRoom.MemberPlanning.NoMemberList.Filter.Theme( filterMeta ),
-				trueModifier: ModifierManager.Common.Workitem.Theme.Include(),
-				trueToken: ElviRa.Oid.Null.Token,
-				falseModifier: ModifierManager.Common.Workitem.Theme.NotExists()
+				defaultModifier: ModifierManager.Common.Workitem.Theme.Include(),
+				alternateValue: ElviRa.Oid.Null.Token,
+				alternateModifier: ModifierManager.Common.Workitem.Theme.NotExists()
 			);
 		}
 

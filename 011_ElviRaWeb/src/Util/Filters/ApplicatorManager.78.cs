@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using ElviRa.Web.Filters;
 using ElviRa.Web.Filters.Applicators;
-using ModifierManager = ElviRa.Web.Util.Rest.QueryString.ModifierManager;
 
 namespace ElviRa.Web.Util.Filters {
 	internal static partial class ApplicatorManager {

@@ -67,7 +67,7 @@ namespace ElviRa.Web.Util.Filters
             if (filterItem.Renderer is CustomMoreFilter) {
                 var isPromoted = promotedAtttributeTokens.Contains(filterItem.AttributeToken);
                 var propertyLocator = Locator.With(typeof(IClientRenderableFilterItem), filterItem)
-                    .With(typeof(FilterGroup), isPromoted ? FilterGroup.ProfileFilters : FilterGroup.MoreFilters);
+                    .With(typeof(FilterGroup), isPromoted ? FilterGroup.ProfileFilters : FilterGroup.AdditionalFilters);
                 var listAssetType = Global.MetaModel
                     .GetAssetType("List");
                     
@@ -84,7 +84,7 @@ namespace ElviRa.Web.Util.Filters
                         if(CMFRelatedAssetType.Is(listAssetType))
                             return propertyLocator.Resolve<CustomClientStaticLookupRenderConfiguration>();
                         return propertyLocator.Resolve<CustomClientAssetLookupRendererConfiguration>();
-                    case AttributeType.DateTime:
+                    case AttributeType.Date:
                         return propertyLocator.Resolve<ClientConfigDateRendererConfiguration>();
                     case AttributeType.Boolean:
                         return propertyLocator.Resolve<BooleanStaticLookupRenderConfiguration>();

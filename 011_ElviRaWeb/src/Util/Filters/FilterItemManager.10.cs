@@ -298,7 +298,7 @@ namespace ElviRa.Web.Util.Filters {
                     // Epic is only offered when the Epic asset type is visible; otherwise a
                     // NoOpItem stands in, so the name stays registered but adds no resolver and no
                     // control.
-                    if(ToAssetType("Epic").IsVisible()) {
+                    if(Helper.ToAssetType("Epic").IsVisible()) {
                         return new DefaultItem("PlanningRoom/ReleaseSchedulingList/HideEpics", 
                             ResolverManager.PlanningRoom.ReleaseSchedulingList.HideEpics(filterMeta),
                             RendererManager.PlanningRoom.ReleaseSchedulingList.HideEpics(filterMeta));

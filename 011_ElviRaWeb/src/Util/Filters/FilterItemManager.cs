@@ -213,7 +213,7 @@ namespace ElviRa.Web.Util.Filters {
                             "TeamRoom/StoryBoard/Filter/Epic",
                             epicResolver,
                             new LookupFilter(filterMeta, new Renderers.LookupFilterConfiguration.EpicConfiguration() {
-                                Query = Util.Filters.QueryManager.Common_Epic_ConditionallyExcludeClosed(closedFilterResolver, filterMeta)
+                                Query = QueryManager.Common_Epic_ConditionallyExcludeClosed(closedFilterResolver, filterMeta)
                             })
                         );
                 }
@@ -304,7 +304,7 @@ namespace ElviRa.Web.Util.Filters {
                             "TeamRoom/IterationPlanningBoard/Filter/Epic",
                             epicResolver,
                             new LookupFilter(filterMeta, new Renderers.LookupFilterConfiguration.EpicConfiguration() {
-                                Query = Util.Filters.QueryManager.Common_Epic_ConditionallyExcludeClosed(closedFilterResolver, filterMeta)
+                                Query = QueryManager.Common_Epic_ConditionallyExcludeClosed(closedFilterResolver, filterMeta)
                             })
                         );
                 }
@@ -359,7 +359,7 @@ namespace ElviRa.Web.Util.Filters {
                             "TeamRoom/ListView/Filter/Epic",
                             epicResolver,
                             new LookupFilter(filterMeta, new Renderers.LookupFilterConfiguration.EpicConfiguration() {
-                                Query = Util.Filters.QueryManager.Common_Epic_ConditionallyExcludeClosed(closedFilterResolver, filterMeta)
+                                Query = QueryManager.Common_Epic_ConditionallyExcludeClosed(closedFilterResolver, filterMeta)
                             })
                         );
                 }
@@ -619,7 +619,7 @@ namespace ElviRa.Web.Util.Filters {
                                 "TeamRoom/TaskBoard/Filter/Epic",
                                 epicResolver,
                                 new LookupFilter(filterMeta, new Renderers.LookupFilterConfiguration.EpicConfiguration() {
-                                    Query = Util.Filters.QueryManager.Common_Epic_ConditionallyExcludeClosed(closedFilterResolver, filterMeta)
+                                    Query = QueryManager.Common_Epic_ConditionallyExcludeClosed(closedFilterResolver, filterMeta)
                                 })
                             );
                     }

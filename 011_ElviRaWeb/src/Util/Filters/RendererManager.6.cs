@@ -28,7 +28,7 @@ namespace ElviRa.Web.Util.Filters {
                         var config = new ListRelationDropDown.Configuration {
                             Label = "Roadmapping'Filter'GroupByAttributes",
                             AutoPostBack = true,
-                            OnAssetType = AssetTypeEnum.Epic,
+                            OnAssetType = "Epic",
                             Mode = ListRelationDropDown.Mode.MultiValuePlusWhitelist,
                             ShowNone = true,
                             WhiteList = new GroupByWhiteList(),
@@ -48,13 +48,12 @@ namespace ElviRa.Web.Util.Filters {
                     /// </summary>
                     internal class GroupByWhiteList : IMatchA<IAttributeDefinition> {
                         public bool IsAMatch(IAttributeDefinition item) {
-                            // The OKR entries are literal strings rather than AttributeConstants
-                            // values and must stay equal to the matching entries in the array
+                            // The OKR entries must stay equal to the matching entries in the array
                             // built in GroupBy.
-                            return item.Name == AttributeConstants.Epic.StrategicThemes
-                                || item.Name == AttributeConstants.Epic.Team
-                                || item.Name == AttributeConstants.Epic.Scope
-                                || item.Name == AttributeConstants.Epic.PlannedRelease
+                            return item.Name == "StrategicThemes"
+                                || item.Name == "Team"
+                                || item.Name == "Scope"
+                                || item.Name == "PlannedRelease"
                                 || item.Name == "AlignedOkrs:OkrObjective"
                                 || item.Name == "AlignedOkrs:KeyResult";
                         }
@@ -268,7 +267,7 @@ namespace ElviRa.Web.Util.Filters {
                             AutoPostBack = true,
                             ShowAll = true,
                             ShowNone = false,
-                            AssetTypes = AssetTypeEnum.Story + "," + AssetTypeEnum.Defect + "," + AssetTypeEnum.TestSet,
+                            AssetTypes = "Story,Defect,TestSet",
                             CoerceAction = CoerceType.AssetTypeCollection,
                             NonResetting = true,
                         };
@@ -286,7 +285,7 @@ namespace ElviRa.Web.Util.Filters {
                             DisabledPredicateName = "WorkitemPlanning/TaskTestList/TaskTestAssetTypeFalse",
                             ShowAll = true,
                             ShowNone = false,
-                            AssetTypes = AssetTypeEnum.Task + "," + AssetTypeEnum.Test,
+                            AssetTypes = "Task,Test",
                         };
 
                         return new AssetType(filterMeta, config);
@@ -352,7 +351,7 @@ namespace ElviRa.Web.Util.Filters {
                             AutoPostBack = true,
                             ShowAll = true,
                             ShowNone = false,
-                            AssetTypes = AssetTypeEnum.Story + "," + AssetTypeEnum.Defect + "," + AssetTypeEnum.TestSet,
+                            AssetTypes = "Story,Defect,TestSet",
                         };
 
                         return new AssetType(filterMeta, config);
@@ -479,7 +478,7 @@ namespace ElviRa.Web.Util.Filters {
                             AutoPostBack = true,
                             ShowUnAssigned = true,
                             CoerceAction = CoerceType.OidCollection,
-                            VisiblePredicateName = PredicateManager.OwnerFilterEnabled,
+                            VisiblePredicateName = "OwnerFilterEnabled",
                         };
                         return new MemberLookupFilter(filterMeta, config);
                     }
@@ -523,7 +522,7 @@ namespace ElviRa.Web.Util.Filters {
                             ShowNone = true,
                             Query = QueryManager.Reports_Lists_ScopeList_Filter_Owner(),
                             CoerceAction = CoerceType.OidCollection,
-                            VisiblePredicateName = PredicateManager.OwnerFilterEnabled,
+                            VisiblePredicateName = "OwnerFilterEnabled",
                         };
                         return new DropDown(filterMeta, config);
                     }

@@ -207,7 +207,7 @@ namespace ElviRa.Web.Util.Filters
                      ShowNone = false,
                      AssetTypes = "Story,Defect,TestSet",
                     };
-                    return new Filters.Renderers.AssetType(filterMeta, config);
+                    return new ElviRa.Web.Filters.Renderers.AssetType(filterMeta, config);
                 }
 
                 /// <summary>
@@ -224,7 +224,7 @@ namespace ElviRa.Web.Util.Filters
                         ShowNone = false,
                         AssetTypes = "Task,Test",
                     };
-                    return new Filters.Renderers.AssetType(filterMeta, config);
+                    return new ElviRa.Web.Filters.Renderers.AssetType(filterMeta, config);
                 }
 
                 /// <summary>
@@ -406,7 +406,7 @@ namespace ElviRa.Web.Util.Filters
                                          ShowNone = false,
                                          AssetTypes = "Story,Defect,TestSet",
                                      };
-                    return new Filters.Renderers.AssetType(filterMeta, config);
+                    return new ElviRa.Web.Filters.Renderers.AssetType(filterMeta, config);
                 }
             }
 
@@ -437,7 +437,7 @@ namespace ElviRa.Web.Util.Filters
                         ShowNone = false,
                         AssetTypes = "Story,Defect,TestSet",
                     };
-                    return new Filters.Renderers.AssetType(filterMeta, config);
+                    return new ElviRa.Web.Filters.Renderers.AssetType(filterMeta, config);
                 }
             }
         }
@@ -528,7 +528,7 @@ namespace ElviRa.Web.Util.Filters
                         Label = "TimeSheet'Report'Audit'Label'Duration",
                         SupportedUnits = Unit.Minute
                     };
-                    return new Filters.Renderers.Duration(filterMeta, config);
+                    return new ElviRa.Web.Filters.Renderers.Duration(filterMeta, config);
                 }
             }
         }
@@ -624,7 +624,7 @@ namespace ElviRa.Web.Util.Filters
                             ShowNone = false,
                             AssetTypes = "Story,Defect,TestSet",
                         };
-                        return new Filters.Renderers.AssetType(filterMeta, config);
+                        return new ElviRa.Web.Filters.Renderers.AssetType(filterMeta, config);
                     }
                 }
             }
@@ -791,7 +791,7 @@ namespace ElviRa.Web.Util.Filters
                             ShowNone = false,
                             AssetTypes = "Story,Defect,TestSet",
                         };
-                        return new Filters.Renderers.AssetType(filterMeta, config);
+                        return new ElviRa.Web.Filters.Renderers.AssetType(filterMeta, config);
                     }
                 }
             }
@@ -825,7 +825,7 @@ namespace ElviRa.Web.Util.Filters
                             ShowNone = false,
                             AssetTypes = "Story,Defect,TestSet",
                         };
-                        return new Filters.Renderers.AssetType(filterMeta, config);
+                        return new ElviRa.Web.Filters.Renderers.AssetType(filterMeta, config);
                     }
                 }
             }
@@ -862,7 +862,7 @@ namespace ElviRa.Web.Util.Filters
                             ShowNone = false,
                             AssetTypes = "Story,Defect,TestSet",
                         };
-                        return new Filters.Renderers.AssetType(filterMeta, config);
+                        return new ElviRa.Web.Filters.Renderers.AssetType(filterMeta, config);
                     }
                 }
             }

@@ -48,7 +48,7 @@ namespace ElviRa.Web.Util.Filters {
                         // the attribute name given, not from a label key. The same applies to the
                         // Status and BuildProject factories. Setting Label instead would take the
                         // caption from a different source.
-                        DropDownConfiguration config = new DropDownConfiguration(){LabelAttribute="Epic.StrategicThemes", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=global::QueryManager.MVRs_EpicMVR_Assign_StrategicThemeDropdown(filterMeta), CoerceAction=CoerceType.OidCollection};
+                        DropDownConfiguration config = new DropDownConfiguration(){LabelAttribute="Epic.StrategicThemes", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=QueryManager.MVRs_EpicMVR_Assign_StrategicThemeDropdown(filterMeta), CoerceAction=CoerceType.OidCollection};
                         return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                     }
                     
@@ -59,7 +59,7 @@ namespace ElviRa.Web.Util.Filters {
                         // variants that follow repeat the same four flags, so the three category
                         // drop-downs look and behave alike and differ only in their options query.
                         // Keep the flags matched across all three when changing one.
-                        DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Category\'Epic", AutoPostBack=true, ShowAll=true, ShowNone=true, ShowEmpty=true, Query=global::QueryManager.Common_QuickFilter_EpicCategory(filterMeta), CoerceAction=CoerceType.OidCollection, DisplayDefault=true};
+                        DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Category\'Epic", AutoPostBack=true, ShowAll=true, ShowNone=true, ShowEmpty=true, Query=QueryManager.Common_QuickFilter_EpicCategory(filterMeta), CoerceAction=CoerceType.OidCollection, DisplayDefault=true};
                         return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                     }
                     
@@ -69,7 +69,7 @@ namespace ElviRa.Web.Util.Filters {
                         // the query differs: it limits the options to the dependencies in the
                         // selected project. A caller choosing between the three category factories
                         // is choosing a query, not a different control.
-                        DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Category\'Epic", AutoPostBack=true, ShowAll=true, ShowNone=true, ShowEmpty=true, Query=global::QueryManager.Common_QuickFilter_EpicCategory_Dependencies_In_SelectedProject(filterMeta), CoerceAction=CoerceType.OidCollection, DisplayDefault=true};
+                        DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Category\'Epic", AutoPostBack=true, ShowAll=true, ShowNone=true, ShowEmpty=true, Query=QueryManager.Common_QuickFilter_EpicCategory_Dependencies_In_SelectedProject(filterMeta), CoerceAction=CoerceType.OidCollection, DisplayDefault=true};
                         return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                     }
                     
@@ -78,7 +78,7 @@ namespace ElviRa.Web.Util.Filters {
                         // This mirrors the dependencies variant above but uses the dependants
                         // query. The label is the same on purpose, so users see one "Category"
                         // filter whichever relation the list shows.
-                        DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Category\'Epic", AutoPostBack=true, ShowAll=true, ShowNone=true, ShowEmpty=true, Query=global::QueryManager.Common_QuickFilter_EpicCategory_Dependants_In_SelectedProject(filterMeta), CoerceAction=CoerceType.OidCollection, DisplayDefault=true};
+                        DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Category\'Epic", AutoPostBack=true, ShowAll=true, ShowNone=true, ShowEmpty=true, Query=QueryManager.Common_QuickFilter_EpicCategory_Dependants_In_SelectedProject(filterMeta), CoerceAction=CoerceType.OidCollection, DisplayDefault=true};
                         return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                     }
                 }
@@ -139,7 +139,7 @@ namespace ElviRa.Web.Util.Filters {
                             // ShowAll and ShowNone false. The user must pick a concrete scope; no
                             // "all" or "none" entry is offered. Its query takes no filterMeta, so
                             // the options are fixed regardless of context.
-                            DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Scope\'Retrospective", AutoPostBack=true, ShowAll=false, ShowNone=false, Query=global::QueryManager.MVRs_IssueMVR_IssueRetrospectives_QuickAdd_Filter_Scope(), CoerceAction=CoerceType.OidCollection, HasQuickLookupAction=false};
+                            DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Scope\'Retrospective", AutoPostBack=true, ShowAll=false, ShowNone=false, Query=QueryManager.MVRs_IssueMVR_IssueRetrospectives_QuickAdd_Filter_Scope(), CoerceAction=CoerceType.OidCollection, HasQuickLookupAction=false};
                             return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                         }
                         
@@ -148,7 +148,7 @@ namespace ElviRa.Web.Util.Filters {
                             // Timebox offers "All" but not "None". The query does take filterMeta,
                             // unlike the Scope query beside it, so the timebox options can follow
                             // the current context while the scope options cannot.
-                            DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Timebox\'Retrospective", AutoPostBack=true, ShowAll=true, ShowNone=false, Query=global::QueryManager.MVRs_IssueMVR_IssueRetrospectives_QuickAdd_Filter_Timebox(filterMeta), CoerceAction=CoerceType.OidCollection};
+                            DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Timebox\'Retrospective", AutoPostBack=true, ShowAll=true, ShowNone=false, Query=QueryManager.MVRs_IssueMVR_IssueRetrospectives_QuickAdd_Filter_Timebox(filterMeta), CoerceAction=CoerceType.OidCollection};
                             return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                         }
                     }
@@ -170,7 +170,7 @@ namespace ElviRa.Web.Util.Filters {
                             // This matches the retrospective Scope picker above: no All or None
                             // entry, no quick lookup, and a parameterless query. Keep the two
                             // quick-add Scope filters consistent.
-                            DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Scope\'Issue", AutoPostBack=true, ShowAll=false, ShowNone=false, Query=global::QueryManager.MVRs_RetrospectiveMVR_RetrospectiveIssues_QuickAdd_Filter_Scope(), CoerceAction=CoerceType.OidCollection, HasQuickLookupAction=false};
+                            DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Scope\'Issue", AutoPostBack=true, ShowAll=false, ShowNone=false, Query=QueryManager.MVRs_RetrospectiveMVR_RetrospectiveIssues_QuickAdd_Filter_Scope(), CoerceAction=CoerceType.OidCollection, HasQuickLookupAction=false};
                             return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                         }
                     }
@@ -193,7 +193,7 @@ namespace ElviRa.Web.Util.Filters {
                         // Every template-list Scope filter turns off the quick lookup action and
                         // offers "All" without "None". Each uses its own parameterless query, so
                         // the options do not depend on filterMeta.
-                        DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Scope\'Defect", AutoPostBack=true, ShowAll=true, ShowNone=false, Query=global::QueryManager.Popups_DefectTemplateList_Filter_Scope(), CoerceAction=CoerceType.OidCollection, HasQuickLookupAction=false};
+                        DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Scope\'Defect", AutoPostBack=true, ShowAll=true, ShowNone=false, Query=QueryManager.Popups_DefectTemplateList_Filter_Scope(), CoerceAction=CoerceType.OidCollection, HasQuickLookupAction=false};
                         return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                     }
                 }
@@ -209,7 +209,7 @@ namespace ElviRa.Web.Util.Filters {
                     internal static IFilterRenderer Scope(IFilterMeta filterMeta) {
                         // This has the same flags as the Defect template Scope. Only the asset
                         // name in the label and the query differ.
-                        DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Scope\'Story", AutoPostBack=true, ShowAll=true, ShowNone=false, Query=global::QueryManager.Popups_StoryTemplateList_Filter_Scope(), CoerceAction=CoerceType.OidCollection, HasQuickLookupAction=false};
+                        DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Scope\'Story", AutoPostBack=true, ShowAll=true, ShowNone=false, Query=QueryManager.Popups_StoryTemplateList_Filter_Scope(), CoerceAction=CoerceType.OidCollection, HasQuickLookupAction=false};
                         return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                     }
                 }
@@ -225,7 +225,7 @@ namespace ElviRa.Web.Util.Filters {
                     internal static IFilterRenderer Scope(IFilterMeta filterMeta) {
                         // This is the Epic counterpart of the template Scope filters, with
                         // identical flags.
-                        DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Scope\'Epic", AutoPostBack=true, ShowAll=true, ShowNone=false, Query=global::QueryManager.Popups_EpicTemplateList_Filter_Scope(), CoerceAction=CoerceType.OidCollection, HasQuickLookupAction=false};
+                        DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Scope\'Epic", AutoPostBack=true, ShowAll=true, ShowNone=false, Query=QueryManager.Popups_EpicTemplateList_Filter_Scope(), CoerceAction=CoerceType.OidCollection, HasQuickLookupAction=false};
                         return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                     }
                 }
@@ -240,7 +240,7 @@ namespace ElviRa.Web.Util.Filters {
                     // Filter renderer 'AttributeDefinition'Scope'Request'' for Default.Scope in dashboards/Plug-ins/Request/Popups/Popups.RequestTemplateList.Filter.cs.
                     internal static IFilterRenderer Scope(IFilterMeta filterMeta) {
                         // This is the Request counterpart, with identical flags.
-                        DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Scope\'Request", AutoPostBack=true, ShowAll=true, ShowNone=false, Query=global::QueryManager.Popups_RequestTemplateList_Filter_Scope(), CoerceAction=CoerceType.OidCollection, HasQuickLookupAction=false};
+                        DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Scope\'Request", AutoPostBack=true, ShowAll=true, ShowNone=false, Query=QueryManager.Popups_RequestTemplateList_Filter_Scope(), CoerceAction=CoerceType.OidCollection, HasQuickLookupAction=false};
                         return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                     }
                 }
@@ -264,7 +264,7 @@ namespace ElviRa.Web.Util.Filters {
                         // the only ones configured to be left alone when the other filters are
                         // reset. Add the flag to a new filter only if it should keep its value the
                         // same way.
-                        DropDownConfiguration config = new DropDownConfiguration(){LabelAttribute="Scope.Status", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=global::QueryManager.ProjectScorecard_Summary_Filter_Status(filterMeta), CoerceAction=CoerceType.OidCollection, NonResetting=true};
+                        DropDownConfiguration config = new DropDownConfiguration(){LabelAttribute="Scope.Status", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=QueryManager.ProjectScorecard_Summary_Filter_Status(filterMeta), CoerceAction=CoerceType.OidCollection, NonResetting=true};
                         return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                     }
                 }
@@ -286,7 +286,7 @@ namespace ElviRa.Web.Util.Filters {
                         // The Theme drop-downs are labelled by the Parent attribute of Story and
                         // offer both All and None. Each StoryMVR relation passes filterMeta to its
                         // own query.
-                        DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Parent\'Story", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=global::QueryManager.StoryMVR_AffectedByDefects_Assign_ThemeDropdown(filterMeta), CoerceAction=CoerceType.OidCollection};
+                        DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Parent\'Story", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=QueryManager.StoryMVR_AffectedByDefects_Assign_ThemeDropdown(filterMeta), CoerceAction=CoerceType.OidCollection};
                         return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                     }
                 }
@@ -302,7 +302,7 @@ namespace ElviRa.Web.Util.Filters {
                     internal static IFilterRenderer BuildProject(IFilterMeta filterMeta) {
                         // BuildProject uses LabelAttribute and a parameterless query. It offers
                         // "All" but no "None", so the value is never an explicit empty selection.
-                        DropDownConfiguration config = new DropDownConfiguration(){LabelAttribute="BuildRun.BuildProject", AutoPostBack=true, ShowAll=true, ShowNone=false, Query=global::QueryManager.StoryMVR_CompletesPrimaryWorkitems_Assign_BuildProject(), CoerceAction=CoerceType.OidCollection};
+                        DropDownConfiguration config = new DropDownConfiguration(){LabelAttribute="BuildRun.BuildProject", AutoPostBack=true, ShowAll=true, ShowNone=false, Query=QueryManager.StoryMVR_CompletesPrimaryWorkitems_Assign_BuildProject(), CoerceAction=CoerceType.OidCollection};
                         return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                     }
                 }
@@ -318,7 +318,7 @@ namespace ElviRa.Web.Util.Filters {
                     internal static IFilterRenderer ThemeDropdown(IFilterMeta filterMeta) {
                         // This is the same Theme filter as on AffectedByDefects, but the options
                         // come from the Dependants query.
-                        DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Parent\'Story", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=global::QueryManager.StoryMVR_Dependants_Assign_ThemeDropdown(filterMeta), CoerceAction=CoerceType.OidCollection};
+                        DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Parent\'Story", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=QueryManager.StoryMVR_Dependants_Assign_ThemeDropdown(filterMeta), CoerceAction=CoerceType.OidCollection};
                         return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                     }
                     
@@ -343,7 +343,7 @@ namespace ElviRa.Web.Util.Filters {
                     internal static IFilterRenderer ThemeDropdown(IFilterMeta filterMeta) {
                         // This is the same Theme filter again, with options from the Dependencies
                         // query.
-                        DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Parent\'Story", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=global::QueryManager.StoryMVR_Dependencies_Assign_ThemeDropdown(filterMeta), CoerceAction=CoerceType.OidCollection};
+                        DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Parent\'Story", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=QueryManager.StoryMVR_Dependencies_Assign_ThemeDropdown(filterMeta), CoerceAction=CoerceType.OidCollection};
                         return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                     }
                     
@@ -403,7 +403,7 @@ namespace ElviRa.Web.Util.Filters {
                                 // All search Scope filters disable the quick lookup and omit
                                 // "None", so a search always targets all scopes or specific ones.
                                 // Unlike the template lists, these queries receive filterMeta.
-                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Scope\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=false, Query=global::QueryManager.Lists_Popups_Search_Defect_Filter_Scope(filterMeta), CoerceAction=CoerceType.OidCollection, HasQuickLookupAction=false};
+                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Scope\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=false, Query=QueryManager.Lists_Popups_Search_Defect_Filter_Scope(filterMeta), CoerceAction=CoerceType.OidCollection, HasQuickLookupAction=false};
                                 return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                             }
                             
@@ -412,7 +412,7 @@ namespace ElviRa.Web.Util.Filters {
                                 // Timebox and Team searches allow both "All" and "None". This lets
                                 // a search ask for items with no timebox or team, which the Scope
                                 // filters beside them do not allow.
-                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Timebox\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=global::QueryManager.Lists_Popups_Search_Defect_Filter_Timebox(filterMeta), CoerceAction=CoerceType.OidCollection};
+                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Timebox\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=QueryManager.Lists_Popups_Search_Defect_Filter_Timebox(filterMeta), CoerceAction=CoerceType.OidCollection};
                                 return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                             }
                             
@@ -420,7 +420,7 @@ namespace ElviRa.Web.Util.Filters {
                             internal static IFilterRenderer Team(IFilterMeta filterMeta) {
                                 // This is the Defect Team, with All and None shown and a query
                                 // that takes filterMeta.
-                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Team\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=global::QueryManager.Lists_Popups_Search_Defect_Filter_Team(filterMeta), CoerceAction=CoerceType.OidCollection};
+                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Team\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=QueryManager.Lists_Popups_Search_Defect_Filter_Team(filterMeta), CoerceAction=CoerceType.OidCollection};
                                 return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                             }
                             
@@ -431,7 +431,7 @@ namespace ElviRa.Web.Util.Filters {
                                 // The Issue and Request searches use their own parameterless
                                 // All_*_Priority queries. So this list's options can depend on the
                                 // filter context, while those two do not.
-                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Priority\'PrimaryWorkitem", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=global::QueryManager.Common_QuickFilter_WorkitemPriority(filterMeta), CoerceAction=CoerceType.OidCollection, NonResetting=true};
+                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Priority\'PrimaryWorkitem", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=QueryManager.Common_QuickFilter_WorkitemPriority(filterMeta), CoerceAction=CoerceType.OidCollection, NonResetting=true};
                                 return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                             }
                         }
@@ -449,7 +449,7 @@ namespace ElviRa.Web.Util.Filters {
                                 // no filterMeta. The Story, Task, Test and Defect Team queries all
                                 // receive it, so only this Team list is independent of the filter
                                 // context.
-                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Team\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=global::QueryManager.Lists_Popups_Search_Issue_Filter_Team(), CoerceAction=CoerceType.OidCollection};
+                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Team\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=QueryManager.Lists_Popups_Search_Issue_Filter_Team(), CoerceAction=CoerceType.OidCollection};
                                 return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                             }
                             
@@ -459,7 +459,7 @@ namespace ElviRa.Web.Util.Filters {
                                 // argument. The options are therefore the same whatever the filter
                                 // context. The label still reads PrimaryWorkitem priority, as on
                                 // the Story and Defect searches.
-                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Priority\'PrimaryWorkitem", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=global::QueryManager.All_Issue_Priority(), CoerceAction=CoerceType.OidCollection, NonResetting=true};
+                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Priority\'PrimaryWorkitem", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=QueryManager.All_Issue_Priority(), CoerceAction=CoerceType.OidCollection, NonResetting=true};
                                 return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                             }
                             
@@ -467,7 +467,7 @@ namespace ElviRa.Web.Util.Filters {
                             internal static IFilterRenderer Scope(IFilterMeta filterMeta) {
                                 // This has the same Scope pattern as the other search popups: no
                                 // None entry, no quick lookup, and a query that takes filterMeta.
-                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Scope\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=false, Query=global::QueryManager.Lists_Popups_Search_Issue_Filter_Scope(filterMeta), CoerceAction=CoerceType.OidCollection, HasQuickLookupAction=false};
+                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Scope\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=false, Query=QueryManager.Lists_Popups_Search_Issue_Filter_Scope(filterMeta), CoerceAction=CoerceType.OidCollection, HasQuickLookupAction=false};
                                 return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                             }
                         }
@@ -484,7 +484,7 @@ namespace ElviRa.Web.Util.Filters {
                                 // This is the Request-specific priority query, again taking no
                                 // filterMeta, so the options do not vary with context.
                                 // NonResetting matches the other priority filters.
-                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Priority\'PrimaryWorkitem", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=global::QueryManager.All_Request_Priority(), CoerceAction=CoerceType.OidCollection, NonResetting=true};
+                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Priority\'PrimaryWorkitem", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=QueryManager.All_Request_Priority(), CoerceAction=CoerceType.OidCollection, NonResetting=true};
                                 return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                             }
                             
@@ -492,7 +492,7 @@ namespace ElviRa.Web.Util.Filters {
                             internal static IFilterRenderer Scope(IFilterMeta filterMeta) {
                                 // This is the Request search Scope, following the shared
                                 // search-Scope pattern.
-                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Scope\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=false, Query=global::QueryManager.Lists_Popups_Search_Request_Filter_Scope(filterMeta), CoerceAction=CoerceType.OidCollection, HasQuickLookupAction=false};
+                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Scope\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=false, Query=QueryManager.Lists_Popups_Search_Request_Filter_Scope(filterMeta), CoerceAction=CoerceType.OidCollection, HasQuickLookupAction=false};
                                 return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                             }
                         }
@@ -508,7 +508,7 @@ namespace ElviRa.Web.Util.Filters {
                             internal static IFilterRenderer Priority(IFilterMeta filterMeta) {
                                 // Epic priority uses the epic quick-filter query with filterMeta
                                 // and is NonResetting like the workitem priorities.
-                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Priority\'Epic", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=global::QueryManager.Common_QuickFilter_EpicPriority(filterMeta), CoerceAction=CoerceType.OidCollection, NonResetting=true};
+                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Priority\'Epic", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=QueryManager.Common_QuickFilter_EpicPriority(filterMeta), CoerceAction=CoerceType.OidCollection, NonResetting=true};
                                 return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                             }
                             
@@ -516,7 +516,7 @@ namespace ElviRa.Web.Util.Filters {
                             internal static IFilterRenderer Scope(IFilterMeta filterMeta) {
                                 // This is the Epic search Scope. The label names Epic rather than
                                 // Workitem, but the flags are the same as the workitem searches.
-                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Scope\'Epic", AutoPostBack=true, ShowAll=true, ShowNone=false, Query=global::QueryManager.Lists_Popups_Search_Epic_Filter_Scope(filterMeta), CoerceAction=CoerceType.OidCollection, HasQuickLookupAction=false};
+                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Scope\'Epic", AutoPostBack=true, ShowAll=true, ShowNone=false, Query=QueryManager.Lists_Popups_Search_Epic_Filter_Scope(filterMeta), CoerceAction=CoerceType.OidCollection, HasQuickLookupAction=false};
                                 return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                             }
                         }
@@ -532,7 +532,7 @@ namespace ElviRa.Web.Util.Filters {
                             internal static IFilterRenderer Scope(IFilterMeta filterMeta) {
                                 // This is the Story search Scope, with the shared flags and a
                                 // filterMeta query.
-                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Scope\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=false, Query=global::QueryManager.Lists_Popups_Search_Story_Filter_Scope(filterMeta), CoerceAction=CoerceType.OidCollection, HasQuickLookupAction=false};
+                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Scope\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=false, Query=QueryManager.Lists_Popups_Search_Story_Filter_Scope(filterMeta), CoerceAction=CoerceType.OidCollection, HasQuickLookupAction=false};
                                 return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                             }
                             
@@ -540,7 +540,7 @@ namespace ElviRa.Web.Util.Filters {
                             internal static IFilterRenderer Timebox(IFilterMeta filterMeta) {
                                 // This is the Story Timebox, with All and None both shown and a
                                 // context-dependent query.
-                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Timebox\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=global::QueryManager.Lists_Popups_Search_Story_Filter_Timebox(filterMeta), CoerceAction=CoerceType.OidCollection};
+                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Timebox\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=QueryManager.Lists_Popups_Search_Story_Filter_Timebox(filterMeta), CoerceAction=CoerceType.OidCollection};
                                 return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                             }
                             
@@ -548,13 +548,13 @@ namespace ElviRa.Web.Util.Filters {
                             internal static IFilterRenderer Team(IFilterMeta filterMeta) {
                                 // This is the Story Team, with the same flags and a query that
                                 // takes filterMeta.
-                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Team\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=global::QueryManager.Lists_Popups_Search_Story_Filter_Team(filterMeta), CoerceAction=CoerceType.OidCollection};
+                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Team\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=QueryManager.Lists_Popups_Search_Story_Filter_Team(filterMeta), CoerceAction=CoerceType.OidCollection};
                                 return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                             }
                             
                             // Filter renderer 'AttributeDefinition'Priority'PrimaryWorkitem'' for Default.Priority in Services/lists/Popups.Search.Story.Filter.cs.
                             internal static IFilterRenderer Priority(IFilterMeta filterMeta) {
-                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Priority\'PrimaryWorkitem", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=global::QueryManager.Common_QuickFilter_WorkitemPriority(filterMeta), CoerceAction=CoerceType.OidCollection, NonResetting=true};
+                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Priority\'PrimaryWorkitem", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=QueryManager.Common_QuickFilter_WorkitemPriority(filterMeta), CoerceAction=CoerceType.OidCollection, NonResetting=true};
                                 return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                             }
                         }
@@ -569,7 +569,7 @@ namespace ElviRa.Web.Util.Filters {
                             // Filter renderer 'AttributeDefinition'Scope'Workitem'' for Default.Scope in Services/lists/Popups.Search.Task.Filter.cs.
                             internal static IFilterRenderer Scope(IFilterMeta filterMeta) {
                                 // This is the Task search Scope, with the shared flags.
-                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Scope\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=false, Query=global::QueryManager.Lists_Popups_Search_Task_Filter_Scope(filterMeta), CoerceAction=CoerceType.OidCollection, HasQuickLookupAction=false};
+                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Scope\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=false, Query=QueryManager.Lists_Popups_Search_Task_Filter_Scope(filterMeta), CoerceAction=CoerceType.OidCollection, HasQuickLookupAction=false};
                                 return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                             }
                             
@@ -577,7 +577,7 @@ namespace ElviRa.Web.Util.Filters {
                             internal static IFilterRenderer Timebox(IFilterMeta filterMeta) {
                                 // This is the Task Timebox, with the same flags as the other
                                 // search Timebox filters.
-                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Timebox\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=global::QueryManager.Lists_Popups_Search_Task_Filter_Timebox(filterMeta), CoerceAction=CoerceType.OidCollection};
+                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Timebox\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=QueryManager.Lists_Popups_Search_Task_Filter_Timebox(filterMeta), CoerceAction=CoerceType.OidCollection};
                                 return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                             }
                             
@@ -585,7 +585,7 @@ namespace ElviRa.Web.Util.Filters {
                             internal static IFilterRenderer Team(IFilterMeta filterMeta) {
                                 // This is the Task Team, with the same flags and a query that
                                 // takes filterMeta.
-                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Team\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=global::QueryManager.Lists_Popups_Search_Task_Filter_Team(filterMeta), CoerceAction=CoerceType.OidCollection};
+                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Team\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=QueryManager.Lists_Popups_Search_Task_Filter_Team(filterMeta), CoerceAction=CoerceType.OidCollection};
                                 return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                             }
                         }
@@ -600,7 +600,7 @@ namespace ElviRa.Web.Util.Filters {
                             // Filter renderer 'AttributeDefinition'Scope'Workitem'' for Default.Scope in Services/lists/Popups.Search.Test.Filter.cs.
                             internal static IFilterRenderer Scope(IFilterMeta filterMeta) {
                                 // This is the Test search Scope, with the shared flags.
-                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Scope\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=false, Query=global::QueryManager.Lists_Popups_Search_Test_Filter_Scope(filterMeta), CoerceAction=CoerceType.OidCollection, HasQuickLookupAction=false};
+                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Scope\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=false, Query=QueryManager.Lists_Popups_Search_Test_Filter_Scope(filterMeta), CoerceAction=CoerceType.OidCollection, HasQuickLookupAction=false};
                                 return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                             }
                             
@@ -608,7 +608,7 @@ namespace ElviRa.Web.Util.Filters {
                             internal static IFilterRenderer Timebox(IFilterMeta filterMeta) {
                                 // This is the Test Timebox, with the same flags as the other
                                 // search Timebox filters.
-                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Timebox\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=global::QueryManager.Lists_Popups_Search_Test_Filter_Timebox(filterMeta), CoerceAction=CoerceType.OidCollection};
+                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Timebox\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=QueryManager.Lists_Popups_Search_Test_Filter_Timebox(filterMeta), CoerceAction=CoerceType.OidCollection};
                                 return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                             }
                             
@@ -616,7 +616,7 @@ namespace ElviRa.Web.Util.Filters {
                             internal static IFilterRenderer Team(IFilterMeta filterMeta) {
                                 // This is the Test Team, with the same flags and a query that
                                 // takes filterMeta.
-                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Team\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=global::QueryManager.Lists_Popups_Search_Test_Filter_Team(filterMeta), CoerceAction=CoerceType.OidCollection};
+                                DropDownConfiguration config = new DropDownConfiguration(){Label="AttributeDefinition\'Team\'Workitem", AutoPostBack=true, ShowAll=true, ShowNone=true, Query=QueryManager.Lists_Popups_Search_Test_Filter_Team(filterMeta), CoerceAction=CoerceType.OidCollection};
                                 return new ElviRa.Web.Filters.Renderers.DropDown(filterMeta, config);
                             }
                         }

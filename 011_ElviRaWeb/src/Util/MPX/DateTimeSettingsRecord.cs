@@ -28,8 +28,8 @@ namespace ElviRa.Web.Util.MPX
 		{
             // Dates written with ProjectHeaderRecord use File.DateTimeFormat. Keep that format
             // consistent with this order and separator.
-            _dateorder	= Util.MPX.DateOrder.YearMonthDay;
-            _timeformat	= Util.MPX.TimeFormat.MilitaryTime;
+            _dateorder	= DateOrder.YearMonthDay;
+            _timeformat	= TimeFormat.MilitaryTime;
             _defaulttime  = 0.0;
             _dateseperator = '-';
             _timeseperator = ':';

@@ -22,9 +22,9 @@ namespace ElviRa.Web.Util.MPX
 	
 		public DefaultSettingsRecord(MPXFile file): base(file)
 		{
-			_durationunit = Util.MPX.DurationUnit.Days;
-			_durationtype = Util.MPX.DurationType.NotFixed;
-			_workunit = Util.MPX.DurationUnit.Hours;
+			_durationunit = DurationUnit.Days;
+			_durationtype = DurationType.NotFixed;
+			_workunit = DurationUnit.Hours;
 			// 8 hours a day over 5 days gives the 40 hours per week set below.
 			_hoursperday = 8.0;
 			_hoursperweek = 40.0;

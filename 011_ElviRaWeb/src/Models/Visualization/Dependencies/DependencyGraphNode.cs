@@ -58,7 +58,7 @@ namespace ElviRa.Web.Models.Visualization.Dependencies
 		public string EpicChildrenPath
 		{
 			// Link to the epic-children page for this node's token.
-			get { return Resolver.MvcAction("EpicChildrenPage", "ProjectDependencies", new RouteId<string>(OidToken)); }
+			get { return Resolver.MvcAction("EpicChildrenPage", "ProjectDependencies", new { oidToken = OidToken }); }
 		}
 
 		public string id

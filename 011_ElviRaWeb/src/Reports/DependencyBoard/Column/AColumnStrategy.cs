@@ -126,10 +126,10 @@ namespace ElviRa.Web.Reports.DependencyBoard.Column {
 		/// a date.
 		/// </summary>
 		private static string DisplayDate(TimeRange timeRange) {
-			if (timeRange.BeginDate == DateTime.MinValue) {
+			if (timeRange.BeginDate == global::System.DateTime.MinValue) {
 				return " >> " + timeRange.EndDate.ToString(-1);
 			}
-			if (timeRange.EndDate == DateTime.MaxValue) {
+			if (timeRange.EndDate == global::System.DateTime.MaxValue) {
 				return timeRange.BeginDate + " >> ";
 			}
 			return timeRange.BeginDate + " - " + timeRange.EndDate.ToString(-1);

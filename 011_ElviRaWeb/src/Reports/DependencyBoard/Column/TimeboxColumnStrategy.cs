@@ -56,7 +56,7 @@ namespace ElviRa.Web.Reports.DependencyBoard.Column {
 
 			// Columns must run oldest first, because FindTimesliceKey picks the first slice ending
 			// on or after a date.
-			timeboxQuery.OrderBy = timeboxQuery.OrderBy.MajorSort(timeboxBeginDate, Query2.Order.Ascending);
+			timeboxQuery.OrderBy = timeboxQuery.OrderBy.MajorSort(timeboxBeginDate, Order.Ascending);
 
 			var queryResult = _services.Retrieve(timeboxQuery);
 
