@@ -30,7 +30,7 @@ namespace ElviRa {
         /// Given a start and end date, create a timeline using the specified interval and multiplier to manipulate
         /// the spacing of each date.
         /// </summary>
-        public static DataTable CreateTimeDimension(string title, DateTime startDate, DateTime endDate, TimeInterval interval, int multiplier, bool skipWeekends, bool includeStart) {
+        public static DataTable CreateTimeDimension(string title, DateTime startDate, DateTime endDate, TimeInterval interval, int multiplier, bool skipWeekends, bool includeStart = false) {
             //If not day by 1, then don't skip weekends to avoid uneven data points along the timeline
             if(interval != TimeInterval.Day || multiplier != 1)
                 skipWeekends = false;
@@ -79,7 +79,7 @@ namespace ElviRa {
             return CreateTimeDimension(title, interval, start, periods, 1, skipWeekends, includeStart);
         }
 
-        public static DataTable CreateTimeDimension(string title, TimeInterval interval, DateTime start, int periods, int multiplier, bool skipWeekends, bool includeStart) {
+        public static DataTable CreateTimeDimension(string title, TimeInterval interval, DateTime start, int periods, int multiplier, bool skipWeekends, bool includeStart = false) {
             //If not day by 1, then don't skip weekends to avoid uneven data points along the timeline
             if(interval != TimeInterval.Day || multiplier != 1)
                 skipWeekends = false;

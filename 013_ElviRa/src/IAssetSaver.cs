@@ -9,6 +9,6 @@ namespace ElviRa {
 		Oid Save(Asset asset, string changecomment);
 		Oid Save(Asset asset, SaveReason reason, string changecomment);
 		Oid Save(Asset asset);
-		IBatchSave SaveBatch(SaveReason reason, string changecomment);
+		IBatchSave SaveBatch(SaveReason reason = SaveReason.SaveAsset, string changecomment = null);
 	}
 }

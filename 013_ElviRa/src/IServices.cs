@@ -17,6 +17,6 @@ namespace ElviRa
         /// <summary>
         /// args may be null when an operation has no arguments.
         /// </summary>
-        object Execute(IOperation operationDefinition, Oid oid, IDictionary args, string changeComment);
+        object Execute(IOperation operationDefinition, Oid oid, IDictionary args = null, string changeComment = null);
     }
 }

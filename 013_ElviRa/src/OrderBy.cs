@@ -34,6 +34,13 @@ namespace ElviRa {
 			return new OrderBy(token, svc);
 		}
 
+		/// <summary>
+		/// Ascending, the default direction of a sort term.
+		/// </summary>
+		public OrderBy MajorSort(IAttributeDefinition attribdef) {
+			return this.MajorSort(attribdef, Order.Ascending);
+		}
+
 		public OrderBy MajorSort(IAttributeDefinition attribdef, Order direction) {
 			// int.MaxValue keeps every existing term.
 			return this.MajorSort(attribdef, direction, int.MaxValue);

@@ -299,7 +299,7 @@ namespace ElviRa
         /// </param>
         /// <param name="changeComment">Description of the reason for the change.</param>
         /// <returns>Returns the result from the executed operation. Normally NULL if successful, returns list of generated Oids if operation creates new Assets.</returns>
-        public object Execute(IOperation operationDefinition, Oid oid, IDictionary args, string changeComment)
+        public object Execute(IOperation operationDefinition, Oid oid, IDictionary args = null, string changeComment = null)
         {
             CheckLoggedIn();
             return _servicesServices.Execute(operationDefinition, oid, args, changeComment);
@@ -323,7 +323,7 @@ namespace ElviRa
             return _servicesServices.GetDuplicateAsset(assetType, oid);
         }
 
-        public IBatchSave SaveBatch(SaveReason reason, string changecomment)
+        public IBatchSave SaveBatch(SaveReason reason = SaveReason.SaveAsset, string changecomment = null)
         {
             CheckLoggedIn();
             return _servicesServices.SaveBatch(reason, changecomment);

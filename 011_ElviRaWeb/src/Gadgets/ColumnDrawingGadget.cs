@@ -217,8 +217,8 @@ namespace ElviRa.Web.Gadgets {
 
         static void JustifyCell(GridCell cell, IColumnManagerColumn column) {
             switch(column.Justify) {
-                case ColumnManager.JustifyOption.center:
-                case ColumnManager.JustifyOption.right:
+                case ColumnManager.JustifyOption.Center:
+                case ColumnManager.JustifyOption.Right:
                     cell.Attributes.Add("align", column.Justify.ToString().ToLowerInvariant());
                     break;
                 default:
@@ -246,7 +246,7 @@ namespace ElviRa.Web.Gadgets {
             var args = new CellArguments(assets, asset, index) {
                                                                    RowKey = asset.Oid.Token,
                                                                    ControlMode =
-                                                                       IsEditable(column) ? ControlMode.Editable : ControlMode.ReadOnly,
+                                                                       IsEditable(column) ? ControlMode.Edit : ControlMode.View,
                                                                    Gadget = this,
                                                                    Query = query,
                                                                    IsSorted = false

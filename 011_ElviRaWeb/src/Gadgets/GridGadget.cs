@@ -1206,9 +1206,9 @@ namespace ElviRa.Web.Gadgets
 			for (int Index = 0; Index < Columns.Count; Index++)
 			{
 				IColumnManagerColumn column = Columns[Index];
-				if (!column.IsVisible()) continue;
+				if (!column.IsVisible(Ambit.Global)) continue;
 				ColumnTerm columnTerm = ColumnSelection[Index];
-				if (!columnTerm.IsVisible()) continue;
+				if (!columnTerm.IsVisible(Ambit.Global)) continue;
 				yield return new VisibleColumn { Column=column, ColumnTerm=columnTerm, Index=Index };
 			}
 		}
@@ -1276,13 +1276,13 @@ namespace ElviRa.Web.Gadgets
 			}
 			DoForVisibleColumns((column, colTerm, i) =>
 			{
-                if (colTerm.IsIconColumn())
+                if (ColumnSelection.IsIconColumn(colTerm))
                     return; // don't show headers on icon columns
 
 				V1Controls.GridCell cell = headerRow.NewCell();
 				// The expand-all and collapse-all links sit in the first header cell that is not a
 				// rank column, mirroring where the row expanders go.
-				if (addTreeControls && !colTerm.IsRankColumn())
+				if (addTreeControls && !ColumnSelection.IsRankColumn(colTerm))
 				{
 					addTreeControls = false;
 
@@ -1301,7 +1301,7 @@ namespace ElviRa.Web.Gadgets
 					
 					cell.AddControl(linkCollapse, "&nbsp;");
 				}
-				if (column.Justify != ColumnManager.JustifyOption.Automatic)
+				if (column.Justify != ColumnManager.JustifyOption.Left)
 				{
 					cell.AddClass(column.Justify.ToString());
 				}
@@ -2343,12 +2343,12 @@ namespace ElviRa.Web.Gadgets
 			// values from the pending updates kept under their new-row key.
 			if (GridGadgetRequest.AddRowOnly || asset.Oid.IsNull)
 			{
-				args.ControlMode = canColumnBeEditable ? ControlMode.NewRowEditable : ControlMode.Display;
+				args.ControlMode = canColumnBeEditable ? ControlMode.Add : ControlMode.View;
 				args.PendingUpdates = PendingUpdatesController.GetPendingUpdatesForNewRow(contextOid.Token, rowKey);
 			}
 			else
 			{
-				args.ControlMode = canColumnBeEditable && isColumnEditable ? ControlMode.EditMode : ControlMode.Display;
+				args.ControlMode = canColumnBeEditable && isColumnEditable ? ControlMode.Edit : ControlMode.View;
 			}
 			foreach (Oid oid in FilterBubbleContext.Oids)
 			{
@@ -2625,7 +2625,7 @@ namespace ElviRa.Web.Gadgets
 				    
 					foreach (ColumnTerm t in columnselection)
 					{
-						if (t.IsVisible())
+						if (t.IsVisible(Ambit.Global))
 						{
 							_licensedterms.Add(t);
 						}
