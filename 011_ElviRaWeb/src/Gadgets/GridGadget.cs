@@ -1961,7 +1961,7 @@ namespace ElviRa.Web.Gadgets
 			DoForVisibleColumns((column, columnTerm, columnIndex) => {
                 // Icon columns get no cell of their own. Their control is drawn inside the next
                 // visible column, at columnIndex - 1.
-                if (columnTerm.IsIconColumn())
+                if (ColumnSelection.IsIconColumn(columnTerm))
                 {
                     iconColumnIndex = columnIndex;
                     return;
@@ -2000,7 +2000,7 @@ namespace ElviRa.Web.Gadgets
 				// The expander is attached to the first rendered cell that is not a rank column.
 				// ApplyTreeCells prepends it only after every row exists, and only if the grid
 				// turned out to be a tree.
-				if (!usedExpander && !columnTerm.IsRankColumn())
+				if (!usedExpander && !ColumnSelection.IsRankColumn(columnTerm))
 				{
 					_treecells.Add(new TreeCell(cell, expanderlink));
 					usedExpander = true;
@@ -2026,7 +2026,7 @@ namespace ElviRa.Web.Gadgets
 				{
 					LoadCellContents(cell, columnTerm, cellargs);
 
-					if (columnTerm.IsRankColumn())
+					if (ColumnSelection.IsRankColumn(columnTerm))
 					{
 						cell.AddClass(RankCellClass(asset.AssetType));
 					}

@@ -95,7 +95,7 @@ namespace ElviRa.Web.Util
 			
 			var meta = Utility.Configuration.GetString("Meta", null);
 			// The configured Meta set is included only when licensed.
-			if (meta != null && meta.IsLicensed(LicenseDimension.Meta))
+			if (meta != null && meta.IsLicensed(LicenseDimension.Localization))
 			{
 				names.Add(meta);
 			}

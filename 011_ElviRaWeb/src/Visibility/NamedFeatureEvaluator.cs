@@ -13,7 +13,7 @@ namespace ElviRa.Web.Visibility {
 		public override bool CanEvaluate(object obj) { return obj is NamedFeature; }
 		protected override bool InternalEvaluate(object obj) {
 			var namedFeature = (NamedFeature)obj;
-			return ElviRa.Licensing.LicensingSettings.IsLicensed(new LicenseQuery(LicenseDimension.Feature, namedFeature.Name));
+			return ElviRa.Licensing.LicensingSettings.IsLicensed(new LicenseQuery(LicenseDimension.Named, namedFeature.Name));
 		}
 		#endregion
 	}

@@ -18,7 +18,7 @@ namespace ElviRa.Web.Visibility {
 		/// feature toggle.
 		/// </summary>
 		public bool IsVisible(Ambit ambit) {
-			return Licensing.LicensingSettings.IsLicensed(new Licensing.Managers.LicenseQuery(Licensing.Managers.LicenseDimension.Feature, _feature.Name)) &&
+			return Licensing.LicensingSettings.IsLicensed(new Licensing.Managers.LicenseQuery(Licensing.Managers.LicenseDimension.Named, _feature.Name)) &&
 					_visibilityStore.Read(_feature) &&
 					_featureToggles.IsFeatureEnabled(_feature.Name);
 		}

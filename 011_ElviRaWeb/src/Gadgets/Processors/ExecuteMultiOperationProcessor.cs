@@ -29,7 +29,7 @@ namespace ElviRa.Web.Gadgets.Processors {
                 AssetList allAssets = Global.Services.Retrieve(query).Assets;
                 OidCollection primaryWorkitemsLastOnList = GetPrimaryWorkitemsLast(allAssets, name);
 
-                var exceptions = new MultiException();
+                var exceptions = new List<Exception>();
                 primaryWorkitemsLastOnList.ForEach(oid => {
                     try {
                         ExecuteOperation(oid, name);
@@ -41,7 +41,7 @@ namespace ElviRa.Web.Gadgets.Processors {
                 ChangeMarker.MarkDataChanged(parms);
 
                 if(exceptions.Count > 0) {
-                    throw exceptions;
+                    throw new MultipleException(exceptions);
                 }
             }
         }

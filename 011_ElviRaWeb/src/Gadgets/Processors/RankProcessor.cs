@@ -42,7 +42,7 @@ namespace ElviRa.Web.Gadgets.Processors
 				    query.Selection.Add(order);
 				    // Both assets are fetched in one query on the root type's ID so each can be
 				    // looked up by oid.
-				    query.Filter2.AddOperatorTerm(FilterOperators.BinaryOperator.Equal, true, sourceOid.AssetType.Root.IDAttribute, new[] { sourceOid, targetOid });
+				    query.Filter2.AddOperatorTerm(OpType.Equal, true, sourceOid.AssetType.Root.IDAttribute, new[] { sourceOid, targetOid });
                     
                     QueryResult result = _services.Retrieve(query);
 					Asset sourceAsset = result.Assets[sourceOid];
