@@ -20,7 +20,6 @@ using ElviRa.Web.Models.ImportantFields;
 using ElviRa.Web.Predicates;
 using ElviRa.Web.Visibility;
 using static ElviRa.Extensions;
-using Attribute = ElviRa.Model.Attribute;
 
 namespace ElviRa.Web.Controls
 {
@@ -2140,7 +2139,7 @@ namespace ElviRa.Web.Controls
                     RowKey = GridAssetToken,
                     Context = Bubble.Concat(coordinateContexts).Distinct().ToList(),
                     Control = this,
-                    Page = Page
+                    Page = (IBasePage)Page
                 };
 
                 // Tracking switch columns appear only when they can be edited.
@@ -2338,7 +2337,7 @@ namespace ElviRa.Web.Controls
 
                         var oldargs = new CellArguments(_priorasset)
                         {
-                            Page = Page,
+                            Page = (IBasePage)Page,
                             Control = this,
                             Context = contexts
                         };
@@ -2668,7 +2667,7 @@ namespace ElviRa.Web.Controls
                     IOperation op = Services.Meta.GetOperation(opName);
                     try
                     {
-                        op.Execute(NewAssetContextOid, Services);
+                        op.Execute(NewAssetContextOid, Services, null);
                         CloseWindowAndRefreshOpener();
                     }
                     catch (DataException e)
@@ -2703,7 +2702,7 @@ namespace ElviRa.Web.Controls
                     IOperation deleteOp = Services.Meta.GetOperation(deleteOpName);
                     try
                     {
-                        deleteOp.Execute(Asset.Oid, Services);
+                        deleteOp.Execute(Asset.Oid, Services, null);
                         CloseWindowAndRefreshOpener();
                     }
                     catch (DataException e)
@@ -2798,7 +2797,7 @@ namespace ElviRa.Web.Controls
                     IOperation optoinactivate = AssetType.GetOperation(opnametoinactivate);
                     try
                     {
-                        optoinactivate.Execute(Asset.Oid, Services);
+                        optoinactivate.Execute(Asset.Oid, Services, null);
                         CloseWindowAndRefreshOpener();
                     }
                     catch (DataException e)

@@ -118,7 +118,7 @@ namespace ElviRa.Web.Controls
 
             // Non-drawer options fall back to a plain icon button, and extraInnerHtml is not
             // passed through on that path.
-            if (option.SidebarDisplayMode != SidebarMenuDisplayMode.Drawer)
+            if (option.SidebarDisplayMode != SidebarDisplayMode.Drawer)
             {
                 return MenuIconButton(helper, option, cssClass);
             }

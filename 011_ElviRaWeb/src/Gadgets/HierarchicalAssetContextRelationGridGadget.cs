@@ -4,7 +4,6 @@ using System.Linq;
 using ElviRa.Utility.Extensions;
 using ElviRa.Web.Controls;
 using ElviRa.Web.Settings;
-using NonModifiableColumnType = ElviRa.Web.NonModifiableColumnType;
 
 namespace ElviRa.Web.Gadgets
 {
@@ -28,7 +27,7 @@ namespace ElviRa.Web.Gadgets
 
             if (GridGadgetRequest.IsExpandingRow)
             {
-                savedRows = ExecuteQuery(Settings.Query, MyOid, RootOid);
+                savedRows = ExecuteQuery(Settings.Query, MyOid, RootOid, QueryLevel);
                 unSavedRows = GetFakeQueryResultForMultipleNewAssets(newRowSettings);
             }
             else if (GridGadgetRequest.RowOnly)

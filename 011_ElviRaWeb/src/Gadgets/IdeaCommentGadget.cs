@@ -11,7 +11,6 @@ using ElviRa.Web.Util;
 using ElviRa.Domain.Ideas;
 using ElviRa.Web.Visibility;
 
-using DB = ElviRa.ServiceHost.Core.Configuration.DatabaseTypes;
 
 namespace ElviRa.Web.Gadgets {
     /// <summary>

@@ -5,7 +5,6 @@ using ElviRa.Web.ControlManager;
 using ElviRa.Web.Util;
 using ElviRa.Domain.Ideas;
 
-using DB = ElviRa.ServiceHost.Core.Configuration.DatabaseTypes;
 
 namespace ElviRa.Web.Gadgets {
     /// <summary>

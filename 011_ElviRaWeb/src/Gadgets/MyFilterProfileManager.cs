@@ -154,7 +154,7 @@ namespace ElviRa.Web.Gadgets
 
         public bool IsNullOidSelected(IAssetType type)
         {
-            foreach (var item in QueryContext.Terms)
+            foreach (ElviRa.QueryContext.Term item in QueryContext.Terms)
             {
                 if (item.AssetType.Is(type))
                 {
@@ -167,7 +167,7 @@ namespace ElviRa.Web.Gadgets
 
         public bool IsSelected(Asset asset)
         {
-            foreach (var item in QueryContext.Terms)
+            foreach (ElviRa.QueryContext.Term item in QueryContext.Terms)
             {
                 if (item.Returns(asset.Oid))
                 {
@@ -205,7 +205,7 @@ namespace ElviRa.Web.Gadgets
 
         public bool IsSelected(IAssetType type)
         {
-            foreach (var item in QueryContext.Terms)
+            foreach (ElviRa.QueryContext.Term item in QueryContext.Terms)
             {
                 if (item.AssetType.Is(type))
                 {

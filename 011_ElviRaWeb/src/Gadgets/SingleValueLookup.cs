@@ -134,9 +134,9 @@ namespace ElviRa.Web.Gadgets {
 
             return new V1Container
             {
-                RazorUtility
-                    .Dyn2ViewDict(RazorUtility.Dyn2(updaterID, dropDownID, hiddenOidID, "50", "single"))
-                    .RazorViewRenderable("~/Views/Shared/_asset-lookup.cshtml"),
+                RazorUtility.RazorViewRenderable(
+                    RazorUtility.Dyn2ViewDict(new { UpdaterId = updaterID, DivId = dropDownID, UiInputId = hiddenOidID, tabindex = "50", lookupType = "single" }),
+                    "~/Views/Shared/_asset-lookup.cshtml"),
                 attributeIsRequired || elementIsRequired 
                     ? this.BuildRequiredValidator(info, _scriptSite, updaterID)
                     : (info.IsControlRequiredAtClose 

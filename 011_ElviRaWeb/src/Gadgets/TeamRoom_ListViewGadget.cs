@@ -48,9 +48,7 @@ namespace ElviRa.Web.Gadgets
             // global one.
             var title = new V1Span(){_localizer.Resolve(Settings.Title)}
                        as IRenderable;
-            var titleContainer = new V1Span()
-                .Tap(_ => _.Add(title))
-                .Tap(_ => _.Add(reloadButton));
+            var titleContainer = new V1Span() { title, reloadButton };
 
             titlebar.Title = titleContainer;
 

@@ -68,7 +68,7 @@ namespace ElviRa.Web.Gadgets
                 if (parameters["showChanges"] != null && parameters["ChangedAssets"] != null)
                 {
                     dict["ChangedAssets"] =
-                        ((IEnumerable<string>) parameters["ChangedAssets"]).Select(oid => new mg<string, string>(oid, urlResolver.DetailPath(oid))).ToList();
+                        ((IEnumerable<string>) parameters["ChangedAssets"]).Select(oid => new { Oid = oid, Url = urlResolver.DetailPath(oid) }).ToList();
                 }
                 // Failed assets are reported whenever present, with showErrors or showChanges
                 // alone.

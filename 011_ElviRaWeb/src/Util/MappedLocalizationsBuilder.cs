@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ElviRa.Web.Util.Localization;
 
 namespace ElviRa.Web.Util
 {

@@ -21,7 +21,7 @@ namespace ElviRa.Web.Util
 
         private bool IsAssetDeleted(string oidToken)
         {
-            return Database.FindByIdIncludingDeleted<BaseAsset>(oidToken).AssetState == AssetState.Deleted;
+            return Database.FindByIdIncludingDeleted<BaseAsset>(oidToken).AssetState == (byte)AssetState.Deleted;
         }
     }
 }

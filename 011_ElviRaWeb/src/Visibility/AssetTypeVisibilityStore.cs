@@ -20,7 +20,7 @@ namespace ElviRa.Web.Visibility {
 			foreach(IProfile profile in profiles) {
 				var nodeData = (string)profile.Value;
 				if(nodeData == assetType.Token) {
-					return profile.ProfileBool("Enabled", true);
+					return Helper.ProfileBool(profile, "Enabled", true);
 				}
 			}
 			return null;

@@ -204,7 +204,7 @@ namespace ElviRa.Web.Gadgets.Processors {
                 query.Paging = new Paging(0, 1);
                 query.OrderBy = new OrderBy(rankAttributeDef,
                                              (rankPosition == RankPosition.Top) ? Order.Ascending : Order.Descending);
-                IQueryResult response = _services.Retrieve(query);
+                QueryResult response = _services.Retrieve(query);
                 var assetRank = (Rank)response.GetOnlyAsset().GetAttributeValue(rankAttributeDef);
                 result[nextAssetType] = new List<Rank> { assetRank };
             }

@@ -64,10 +64,10 @@ namespace ElviRa.Web.Util.Filters {
 				// days or fewer stays in days. A year of exactly 365 days is therefore still shown
 				// weekly.
 				if (days > 365) {
-					return result.AsMonthlyPeriods();
+					return result.As(ElviRa.Duration.Unit.Months);
 				}
 				if (days > 30) {
-					return result.AsWeeklyPeriods();
+					return result.As(ElviRa.Duration.Unit.Weeks);
 				}
 				return result;
 			}

@@ -53,7 +53,7 @@ namespace ElviRa.Web.Util.Visibility {
 			// values are left out.
 			return new ListItem().Concat(
 				_query.ValidValuesFor<ListItem, D>(token, dto, oid => new ListItem { Value = oid.Token })
-					  .Map("Name", (item, name) => item.Text = name)
+					  .Map<string>("Name", (item, name) => item.Text = name)
 					  .WhereNotClosed().Retrieve()
 				);
 		}

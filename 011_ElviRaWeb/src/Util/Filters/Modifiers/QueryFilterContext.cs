@@ -53,7 +53,7 @@ namespace ElviRa.Web.Util.Filters.Modifiers
         {
             // A term applies only when a configuration with a resolvable attribute definition
             // token is given; otherwise no term is claimed.
-            var attributeDef = _configuration?.AttributeDefinitionToken?.Pipe(Helper.TryAttributeDefinition);
+            var attributeDef = _configuration?.AttributeDefinitionToken?.TryAttributeDefinition();
 
             if (attributeDef == null)
             {
