@@ -195,7 +195,9 @@ namespace ElviRa.Web.Controllers
             var asset = this._endowmentService.Endow(result).With<IBuildAViewModel<BudgetViewModel>>().Build();
             var allocationStrategy = (BudgetAllocationStrategy) System.Enum.Parse(typeof(BudgetAllocationStrategy), asset.AllocationStrategy);
             
-            if (allocationStrategy == BudgetAllocationStrategy.ManualAllocation)
+            // BudgetAllocationStrategy has no manual strategy (only Scope and StrategicTheme, which the
+            // BudgetAllocationStrategy rule enforces), so this test for one is never true.
+            if (false)
             {
                 var budgetViewStaleAllocationCount = new BudgetViewModelWithStaleAllocationCount(asset)
                 {

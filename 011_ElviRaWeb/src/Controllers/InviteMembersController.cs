@@ -55,7 +55,7 @@ namespace ElviRa.Web.Controllers {
                     .ToList();
 
             IList<Project> tree = TreeProject.Treeify(projects, false);
-            IList<Role> roles = _query.For<Role>().Filter2Token(LicensingSettings.GetConfigurationValue(ConfigurationKey.DefaultMemberRole)).Retrieve();
+            IList<Models.Role> roles = _query.For<Models.Role>().Filter2Token(LicensingSettings.GetConfigurationValue(ConfigurationKey.DefaultMemberRole)).Retrieve();
 
             ViewData.Model = new InviteMemberOptionsModel { Tree = tree, Roles = roles, CanInviteToProject = CanInviteToProject()};
             return View();
@@ -75,7 +75,7 @@ namespace ElviRa.Web.Controllers {
                 : Oid.Null.Token;
 
             IEnumerable<InvitedMember> createdMembers = _memberService.CreateMembersFromEmailAddress(result.MembersToCreate, invitedMembers.Role, projectId);
-            _invitationService.CreateInvitation(createdMembers.Concat(result.MembersToReinvite)).Send();
+            _invitationService.CreateInvitation(createdMembers.Concat(result.MembersToReinvite), false).Send();
 
             return View("invited", new InvitedMembersViewModel {
                 CreatedMembers = createdMembers,

@@ -111,14 +111,14 @@ namespace ElviRa.Web.Controllers
                                          ViewTemplate = viewTemplate,
                                          Payload = payload,
                                          FetchUrl = _urlResolver.MvcAction("GetRoadmapPayload", "Published", new { id = guid, revision = revision }),
-                                         Localizations = _jsonService.Serialize(_localizer.ResolveAll(
+                                         Localizations = _jsonService.Serialize(_localizer.ResolveAll(new[] {
                                                 "Roadmapping'Timeline'CenterOnToday",
                                                 "Roadmapping'Timeline'ZoomIn",
                                                 "Roadmapping'Timeline'ZoomOut",
                                                 "Roadmapping'Timeline'MoveLeft",
                                                 "Roadmapping'Timeline'MoveRight",
                                                 "Roadmapping'ShowAll",
-                                                "Roadmapping'Hide"), JsonSerializerStyle.MvcStyle)
+                                                "Roadmapping'Hide" }), JsonSerializerStyle.MvcStyle)
                                      };
             return View(view, viewModel);
         }

@@ -3,12 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web.Mvc;
 using Newtonsoft.Json;
+using ElviRa.Licensing;
 using ElviRa.Web.Config;
 using ElviRa.Web.DomainServices;
 using ElviRa.Web.DomainServices.Reports;
 using ElviRa.Web.Framework;
 using ElviRa.Web.Gadgets.StoryBoard;
 using ElviRa.Web.Helpers;
+using ElviRa.Web.Models;
 using ElviRa.Web.Models.UI;
 using ElviRa.Web.Util;
 
@@ -164,6 +166,53 @@ namespace ElviRa.Web.Controllers
             _scriptSite.Uses("JALVERIA.AssetLookup");
 
             return View("Dashboard_Redux");
+        }
+
+        /// <summary>
+        /// View data that the report and dashboard pages share: system settings, the session
+        /// context (scope dates, user choices and the caller's settings and filter values), the
+        /// report query URLs and the localized report texts.
+        /// </summary>
+        private void AddCommonViewData(Dictionary<string, object> settings, Dictionary<string, object> filterValues, bool autoRun)
+        {
+            var scopeParams = _reportService.GetScopeParams();
+            ViewData["systemSettings"] = new Dictionary<string, object>
+            {
+                { "edition", LicensingSettings.Edition.ToString() },
+                { "effortTracking", Global.EffortTracking },
+                { "storyboardPivotRelationType", _storyBoardService.PivotRelation.RelatedAssetType.ToString() },
+            };
+            ViewData["sessionContext"] = new Dictionary<string, object>
+            {
+                { "primaryScopeContext", _contextManager.PrimaryScopeContext.Token },
+                { "primaryScopeBeginDate", scopeParams.primaryScopeBeginDate },
+                { "primaryScopeEndDate", scopeParams.primaryScopeEndDate },
+                { "duration", scopeParams.primaryScopeDuration },
+                { "scopeContextBeginDate", scopeParams.scopeContextBeginDate },
+                { "scopeContextEndDate", scopeParams.scopeContextEndDate },
+                { "scopeContextDuration", scopeParams.scopeContextDuration },
+                { "scopeHasChildren", scopeParams.scopeHasChildren },
+                { "showClosedProjects", _contextManager.ShowClosedProjects },
+                { "userSchedule", _contextManager.UserSelectedSchedule.Token },
+                { "projectSchedule", _contextManager.ScheduleContext.Token },
+                { "isSingleLevel", !_contextManager.ScopeRollup },
+                { "program", _contextManager.ScopeLabelContext.Token },
+                { "showWeekends", _userSettings.ShowWeekends },
+                { "byCount", _userSettings.ByCount },
+                { "reportSettings", settings },
+                { "filterValues", filterValues },
+                { "autoRun", autoRun }
+            };
+            // Same {name, url} shape as the entries the report views append.
+            ViewData["reportApiUrls"] = _queries.GetQueryUrlList()
+                .Select(pair => new { name = pair.Key, url = pair.Value })
+                .Concat(new[] { new { name = "Configuration", url = _urlHelper.HttpRouteUrl("ReportConfiguration", null) } })
+                .ToList();
+            ViewData["localizations"] = new LocalizationModel
+            {
+                name = "reports",
+                localizations = LocalizationKeys.Distinct().ToDictionary(key => key, dmn)
+            };
         }
 
         /// <summary>

@@ -227,8 +227,8 @@ namespace ElviRa.Web.Controllers
 
             return Json(new
                             {
-                                start = range.Start == IterationUtil.NullTimeboxToken ? "" : range.Start,
-                                end = range.End == IterationUtil.NullTimeboxToken ? "" : range.End,
+                                start = range.Start == Oid.Null.Token ? "" : range.Start,
+                                end = range.End == Oid.Null.Token ? "" : range.End,
                                 team,
                                 timebox,
                                 currentbegin = currentBegin,

@@ -246,7 +246,7 @@ namespace ElviRa.Web.Controllers
             var requiredMask = _metaModel.Rights("EditStories").Mask;
             // A role qualifies only if its rights mask contains every bit of the EditStories mask.
             // Partial overlap is not enough.
-            ViewData["Roles"] = _query.For<Role>().Retrieve().Where(role => (role.RightsMask & requiredMask) == requiredMask).Select(role => new { value = role.Oid.Momentless.Token, text = _loc.Resolve(role.Name) });
+            ViewData["Roles"] = _query.For<Models.Role>().Retrieve().Where(role => (role.RightsMask & requiredMask) == requiredMask).Select(role => new { value = role.Oid.Momentless.Token, text = _loc.Resolve(role.Name) });
             ViewData["URLs"] = new Dictionary<string, string>
             {
                 { "getTeamWorkflow", _urlHelper.Action("GetTeamWorkflow", "Workflow") },

@@ -109,7 +109,7 @@ namespace ElviRa.Web.Controllers
             result.ViewData["legendId"] = legendId;
             // Labels are resolved on the server and serialized once so client script can read them
             // without further requests.
-            result.ViewData["localizations"] = _jsonSerializer.Serialize(_localizer.ResolveAll(
+            result.ViewData["localizations"] = _jsonSerializer.Serialize(_localizer.ResolveAll(new[] {
                 "Roadmapping'Timeline'CenterOnToday",
                 "Roadmapping'Timeline'ZoomIn",
                 "Roadmapping'Timeline'ZoomOut",
@@ -119,7 +119,7 @@ namespace ElviRa.Web.Controllers
                 "Roadmapping'Hide",
                 "None",
                 "Timeline'ChangeComment"
-            ), JsonSerializerStyle.MvcStyle);
+            }), JsonSerializerStyle.MvcStyle);
             return result;
         }
 
@@ -156,8 +156,9 @@ namespace ElviRa.Web.Controllers
             viewModel.range = new { start, end };
             viewModel.graphDataSelection = graphDataSelection;
 
-            // The name is passed twice, filling both the name and the final argument of Save.
-            var id = _publishedService.Save(viewModel, name, publicationType, name);
+            // The name is passed twice, filling both the name and the description; a timeline is
+            // tied to no asset.
+            var id = _publishedService.Save(viewModel, name, publicationType, name, null);
             // Returns an absolute link on the request's own scheme so it can be copied outside the
             // app.
             return Url.Action("Index", "Published", new { id = id.Guid }, HttpContext.Request.Url.Scheme);

@@ -48,7 +48,7 @@ namespace ElviRa.Web.Controllers
         public ViewResult BasicUtility(AppChromeViewModel viewModel)
         {
             ViewData["notifications"] = new NotificationsIconViewModel(_userSettings, _services.LoggedIn.Token);
-            ViewData["utilityBarModel"] = new UtilityBarViewModel(viewModel, isCollaborator: false);
+            ViewData["utilityBarModel"] = new UtilityBarViewModel(viewModel, inRoom: false);
             return View();
         }
 

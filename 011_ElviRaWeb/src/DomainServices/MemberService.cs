@@ -247,7 +247,7 @@ namespace ElviRa.Web.DomainServices
         /// </summary>
         private void CreateMember(Models.InvitedMember member)
         {
-            StandardAsset memberAsset = member.ToStandardAsset();
+            Asset memberAsset = member.ToStandardAsset();
             member.OidToken = _saver.Save(memberAsset).Momentless.Token;
         }
 

@@ -6,7 +6,7 @@ namespace ElviRa.Web.MetaRender
 	/// <summary>
 	/// Top-level page renderer that hands title and root control to the controller's layout.
 	/// </summary>
-	public class PageRenderer : IPageRenderer {
+	public class PageRenderer : IPageRenderer, IRenderer {
 		protected IPageController _controller;
 
 		private IPageLayoutRenderer _layoutRenderer;

@@ -16,6 +16,13 @@ namespace ElviRa.Web.Util
 		/// Resolves a batch of keys in one call.
 		/// </summary>
 		IDictionary<string, string> ResolveAll(IEnumerable<string> localizationKeys);
+
+		/// <summary>
+		/// Changes whenever any localized text changes.
+		/// </summary>
+		string Signature { get; }
+
+		ElviRa.Web.Util.Localization.TemplateStack GetTemplateStack();
 	}
 
 	/// <summary>
