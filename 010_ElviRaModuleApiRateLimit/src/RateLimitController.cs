@@ -11,7 +11,7 @@ namespace ElviRa.Module.ApiRateLimit {
 	/// 404.
 	/// </summary>
 	[RateLimitModuleEnabled]
-	[RequiredAuthorization(AuthorizationType.BearerToken, Order = 0)]
+	[RequiredAuthorization(AuthorizationType.MustBeAuthorized, Order = 0)]
 	public class RateLimitController : Controller {
 		[HttpGet]
 		public ActionResult QuotaPolicy() {

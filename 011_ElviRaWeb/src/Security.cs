@@ -40,7 +40,8 @@ namespace ElviRa.Web {
             WIA,
             V1Header,
             Basic,
-            UserCredentials
+            UserCredentials,
+            Unknown
         }
 
         private static string _ticketName;

@@ -5,6 +5,8 @@ namespace ElviRa {
     public enum AssetState : byte {
         /// <summary>Future</summary>
 		Future        = 0, //A bit important, so let's do this explicitly
+        /// <summary>Proposed (the value is assumed: a free value between Future and Active)</summary>
+		Proposed      = 32,
         /// <summary>Active</summary>
 		Active        = 64,
         /// <summary>Closed</summary>

@@ -151,7 +151,7 @@ namespace ElviRa.Web.Controllers
             if (!_features.AreApplicationGrantsEnabled)
                 throw new SecurityException("Security'Cannot Access'Member Applications");
 
-            if (formdata.client_type == Categories.Confidential.ToString())
+            if (formdata.client_type == Categories.TOKN.ToString())
             {
                 var accessToken = _accessTokenService.GenerateToken();
                 var newApplicationOid = formdata.ispublic
@@ -159,7 +159,7 @@ namespace ElviRa.Web.Controllers
                     : _applicationService.CreateApplication(formdata.client_name, formdata.description, oidToken,
                         formdata.ispublic);
 
-                _grantService.CreateGrant(newApplicationOid, Categories.Confidential.ToString(), accessToken, oidToken);
+                _grantService.CreateGrant(newApplicationOid, Categories.TOKN.ToString(), accessToken, oidToken);
                 return RedirectToAction("AccessTokenClient", new { oidToken, tokenKey = SetTokenToCache(accessToken) });
             }
 
@@ -315,7 +315,7 @@ namespace ElviRa.Web.Controllers
                                             {"Theme", true},
                                             {"FontFamily", true},
                                             {"FontSize", _features.IsFontSizeSelectionEnabled},
-                                            {"UseClassicEpicTree", _features.IsClassicPortfolioTreeEnabled && (LicensingSettings.Edition == LicensingSettings.EditionList.Portfolio || LicensingSettings.Edition == LicensingSettings.EditionList.PPM)},
+                                            {"UseClassicEpicTree", false}, // the Portfolio and PPM editions it was limited to do not exist
                                             {"AIMEnabled", "AI".IsFeatureVisible()}
                                         };
             

@@ -202,7 +202,7 @@ namespace ElviRa.Web.Controllers
         public ActionResult Update(string oid)
         {
             //Check for null oid, which means new.
-            oid = _database.Save(oid ?? AssetTypeName.RegressionPlan, Request.Form);
+            oid = _database.Save(oid ?? "RegressionPlan", Request.Form);
             return Json(new UpdateSuccessModel { PlanOid = oid });
         }
 

@@ -63,10 +63,9 @@ namespace ElviRa.Web.Persistence {
 
                                 var list = fullAsset.GetAttributeValues(attribute);
 
-                                    // if this is a dropdownlist, we don't
-                                    // need to request the "Name", since 
-                                    // that is what the list is.
-                                    if (attribute.AttributeType == AttributeType.OrderedList) {
+                                    // An ordered list would need no "Name", since that is what the list
+                                    // is; but no AttributeType is an ordered list, so this never runs.
+                                    if (false) {
                                         // Add throws on a duplicate token, so attribute tokens
                                         // must be unique within a type.
                                         customs.Add(name,

@@ -22,7 +22,7 @@ namespace ElviRa.Web.Util
 		/// </summary>
 		string Signature { get; }
 
-		ElviRa.Web.Util.Localization.TemplateStack GetTemplateStack();
+		ElviRa.Localization.TemplateStack GetTemplateStack();
 	}
 
 	/// <summary>

@@ -2067,6 +2067,191 @@ namespace ElviRa.Web.Reports.Scorecard
         }
 
         /// <summary>
+        /// Member branch, computed as the team branch is, over the member's own work items in open
+        /// projects; $Team narrows them to a team when bound. The team-only figures (member count,
+        /// ownerless estimate) are left out.
+        /// </summary>
+        private List<object> ExecuteForMember(Oid assetOid, bool byCount, string breakdownQuery, string breakdownSort,
+            string noneFilterToken, int? page)
+        {
+            var result = new List<object>();
+            var memberClass = meta.GetAssetType("Member");
+            var hasBreakdownQuery = breakdownQuery != null;
+
+            Query2 query;
+            if (hasBreakdownQuery)
+            {
+                query = new Query2(memberClass);
+                query.Filter2.FromToken(breakdownQuery, memberClass);
+                AddFilterContext(query, assetOid);
+
+                if (breakdownSort != null)
+                {
+                    var sortAttr = memberClass.GetAttributeDefinition(breakdownSort);
+                    query.OrderBy = query.OrderBy.MajorSort(sortAttr, Order.Ascending);
+                }
+
+                ApplyQueryPaging(page, query);
+            }
+            else
+                query = new Query2(assetOid);
+
+            if (assetOid.AssetType == meta.GetAssetType("Team"))
+                query.FilterContext.Add("$TimeboxState", "ACTV");
+
+            // The "None" epic row counts work with no epic or an inactive one, as in the team branch.
+            var epic = noneFilterToken == "$Epic" ? "(-Super|Super.EffectiveAssetState!='Active')" : "Super=$Epic";
+            var where = $"Team=$Team;Timebox.State.Code=$TimeboxState;Scope.AssetState!='Closed';{epic};Scope=$Scope;Timebox=$Timebox";
+            var measure = byCount ? "@Count" : "Estimate.@Sum";
+            Func<string, IAttributeDefinition> attr = memberClass.GetAttributeDefinition;
+
+            var totalPrimaryWorkitemCountAttr = attr($"OwnedWorkitems:PrimaryWorkitem[{where};AssetState!='Dead'].{measure}");
+            var closedPrimaryWorkitemCountAttr = attr($"OwnedWorkitems:PrimaryWorkitem[{where};EffectiveAssetState='Closed'].{measure}");
+            var unestimatedAttr = attr($"OwnedWorkitems:Story[{where};EffectiveAssetState!='Closed';Estimate=''].@Count");
+            var activeWorkitemsAttr = attr($"OwnedWorkitems:Story[{where};EffectiveAssetState!='Closed'].@Count");
+            var defectCountAttr = attr($"OwnedWorkitems:Defect[{where};EffectiveAssetState!='Closed'].@Count");
+            var testSetCountAttr = attr($"OwnedWorkitems:TestSet[{where};EffectiveAssetState!='Closed'].@Count");
+            var childrenTimeboxAttr = attr($"OwnedWorkitems:PrimaryWorkitem[{where}].ChildrenMeAndDown.Actuals[Timebox=$Timebox].Value.@Sum");
+            var timeboxAttr = attr("Capacities[Team=$Team;Scope=$Scope;Timebox.State.Code=$TimeboxState;Scope.AssetState!='Closed';AssetState!='Closed';Timebox=$Timebox].Value.@Sum");
+            var blockedItemsAttr = attr($"OwnedWorkitems:PrimaryWorkitem[{where};BlockingIssues[AssetState!='Closed'];EffectiveAssetState!='Closed'].@Count");
+            var nameAttr = attr("Name");
+            var detailEstimateAttr = attr($"OwnedWorkitems:PrimaryWorkitem[{where};AssetState!='Dead'].ChildrenMeAndDown[AssetState!='Dead'].DetailEstimate.@Sum");
+            var totalToDoAttr = attr($"OwnedWorkitems:PrimaryWorkitem[{where};AssetState!='Dead'].ChildrenMeAndDown[AssetState!='Dead'].ToDo.@Sum");
+            var countTimeboxAttr = attr($"OwnedWorkitems[{where};AssetState!='Dead'].Timebox.@DistinctCount");
+            var countCommonAttr = attr($"OwnedWorkitems:Task[{where};AssetState!='Dead'].@Count");
+            var countTestsAttr = attr($"OwnedWorkitems:Test[{where};AssetState!='Dead'].@Count");
+            var startDateAttr = attr($"OwnedWorkitems[{where};AssetState!='Dead'].Timebox.BeginDate.@MinDate");
+            var endDateAttr = attr($"OwnedWorkitems[{where};AssetState!='Dead'].Timebox.EndDate.@MaxDate");
+            var scopeCountAttr = attr($"OwnedWorkitems[{where};AssetState!='Dead'].Scope.@DistinctCount");
+            var scopesAttr = attr($"OwnedWorkitems[{where};AssetState!='Dead'].Scope");
+            var productivityAttr = attr($"OwnedWorkitems:PrimaryWorkitem[Team=$Team;Scope.AssetState!='Closed';{epic};Scope=$Scope;EffectiveAssetState='Closed';ChangeDate>$weeksAgo;Timebox=$Timebox].@Count");
+
+            query.Selection.Add(
+                totalPrimaryWorkitemCountAttr, closedPrimaryWorkitemCountAttr, unestimatedAttr,
+                activeWorkitemsAttr, defectCountAttr, testSetCountAttr,
+                blockedItemsAttr, nameAttr, totalToDoAttr,
+                detailEstimateAttr, countTimeboxAttr, countCommonAttr, countTestsAttr,
+                startDateAttr, endDateAttr, scopeCountAttr, productivityAttr,
+                childrenTimeboxAttr, timeboxAttr, scopesAttr
+            );
+
+            query.FilterContext.Add("$weeksAgo",
+                CubeQuery.DateIncrement(CubeQuery.TimeInterval.Week, meta.LocalNow, -4));
+
+            if (noneFilterToken != null)
+            {
+                query.FilterContext.Remove(noneFilterToken);
+                query.FilterContext.Add(noneFilterToken, Oid.Null);
+            }
+
+            var queryResult = services.Retrieve(query);
+
+            var queryOids = queryResult.Assets.SelectMany(asset => asset.GetAttributeValues(scopesAttr).Cast<Oid>()).ToList();
+
+            var removals = DetermineVisibility(queryOids);
+
+            foreach (var queryResultAsset in queryResult.Assets)
+            {
+                var results = new Dictionary<string, List<object>>();
+
+                var totalEstimate = ToDouble(queryResultAsset.GetAttributeValue(totalPrimaryWorkitemCountAttr));
+                var closedEstimate = ToDouble(queryResultAsset.GetAttributeValue(closedPrimaryWorkitemCountAttr));
+                var unestimated = ToDouble(queryResultAsset.GetAttributeValue(unestimatedAttr));
+                var storyCount = ToDouble(queryResultAsset.GetAttributeValue(activeWorkitemsAttr));
+                var defectCount = ToDouble(queryResultAsset.GetAttributeValue(defectCountAttr));
+                var testSetCount = ToDouble(queryResultAsset.GetAttributeValue(testSetCountAttr));
+                var totalEffort = Global.EffortTracking ? ToDouble(queryResultAsset.GetAttributeValue(childrenTimeboxAttr)) : 0.0;
+                var totalCapacity = Global.CapacityTracking ? ToDouble(queryResultAsset.GetAttributeValue(timeboxAttr)) : 0.0;
+                var blockedItemCount = ToDouble(queryResultAsset.GetAttributeValue(blockedItemsAttr));
+                var detailEstimateCount = ToDouble(queryResultAsset.GetAttributeValue(detailEstimateAttr));
+                var toDo = ToDouble(queryResultAsset.GetAttributeValue(totalToDoAttr));
+                var countTests = ToDouble(queryResultAsset.GetAttributeValue(countTestsAttr));
+                var countCommon = ToDouble(queryResultAsset.GetAttributeValue(countCommonAttr));
+                var productivity = ToDouble(queryResultAsset.GetAttributeValue(productivityAttr));
+                var startDate = queryResultAsset.GetAttributeValueOrDefault<DateTime?>(startDateAttr);
+                var endDate = queryResultAsset.GetAttributeValueOrDefault<DateTime?>(endDateAttr);
+
+                var days = CalculateDays(startDate, endDate, _userSettings.ShowWeekends);
+                var workitemTotal = CalculateTotalPrimaryWorkitemCount(storyCount, defectCount, testSetCount);
+
+                results.Add("_meta",
+                    _Meta(queryResultAsset.Oid, queryResultAsset.GetAttributeValue(nameAttr).ToString(),
+                    startDate, endDate, noneFilterToken));
+
+                var timeboxBreakdown = hasBreakdownQuery && (assetOid.AssetType == meta.GetAssetType("Timebox") ||
+                                                             assetOid.AssetType == meta.GetAssetType("TeamRoom"));
+                if (!hasBreakdownQuery)
+                {
+                    results.Add("expectedComplete",
+                        PercentageOfTotalDataPoint("Scorecard'Element'TotalExpectedPercentComplete",
+                            days.TotalDays, days.PastDays));
+                    results.Add("scopeCount",
+                        DataPoint("Scorecard'Element'ScopeCount", ToDouble(queryResultAsset.GetAttributeValue(scopeCountAttr))));
+                    results.Add("sprintCount",
+                        DataPoint("Scorecard'Element'SprintCount", ToDouble(queryResultAsset.GetAttributeValue(countTimeboxAttr))));
+                    results.Add("taskPercentage",
+                        PercentageOfTotalDataPoint("Scorecard'Element'TaskPercentage",
+                            countCommon + countTests, countCommon));
+                    results.Add("testPercentage",
+                        PercentageOfTotalDataPoint("Scorecard'Element'TestPercentage",
+                            countCommon + countTests, countTests));
+                }
+                if (!hasBreakdownQuery || timeboxBreakdown)
+                {
+                    results.Add("totalCapacity",
+                        DataPoint("Scorecard'Element'TotalCapacity",
+                            double.IsNaN(totalCapacity) ? 0 : totalCapacity));
+                    results.Add("toDo",
+                        DataPoint("Scorecard'Element'ToDo", toDo));
+                    results.Add("detailEstimate",
+                        DataPoint("Scorecard'Element'DetailEstimate", detailEstimateCount));
+                }
+
+                results.Add("actualComplete",
+                    PercentageOfTotalDataPoint("Scorecard'Element'TotalActualPercentComplete",
+                        totalEstimate, closedEstimate));
+                if (!byCount)
+                {
+                    results.Add("unestimatedWorkitems",
+                        PercentageOfTotalDataPoint("Scorecard'Element'UnestimatedWorkitems",
+                            storyCount, unestimated));
+                }
+                results.Add("storyPercentage",
+                    PercentageOfTotalDataPoint("Scorecard'Element'StoryPercentage",
+                        workitemTotal, storyCount));
+                results.Add("defectPercentage",
+                    PercentageOfTotalDataPoint("Scorecard'Element'DefectPercentage",
+                        workitemTotal, defectCount));
+                results.Add("testSetPercentage",
+                    PercentageOfTotalDataPoint("Scorecard'Element'TestSetPercentage",
+                        workitemTotal, testSetCount));
+                if (!timeboxBreakdown)
+                {
+                    results.Add("productivity",
+                        RateCalculationDataPoint("Scorecard'Element'Productivity",
+                            productivity, 4.0));
+                }
+                results.Add("totalEffort",
+                    DataPoint("Scorecard'Element'TotalEffort",
+                        double.IsNaN(totalEffort) ? 0 : totalEffort));
+                results.Add("blockedCount",
+                    DataPoint("Scorecard'Element'BlockedItemCount", blockedItemCount));
+                results.Add("totalEstimate",
+                    DataPoint(byCount ? "Scorecard'Element'WorkitemCount" : "Scorecard'Element'TotalEstimate",
+                        totalEstimate));
+                results.Add("contributionEstimate",
+                    DataPoint("Scorecard'Element'PercentContribution", totalEstimate));
+
+                result.Add(FilterForVisibility(results, removals));
+            }
+            if (hasBreakdownQuery && ShouldIncludeContextlessRow(page, result.Count, queryResult.TotalAvailable))
+                result.Add(NoneAttributeList(result.First(),
+                    ExecuteAssetQuery(assetOid.IsNull ? "NULL" : assetOid.AssetType.Token,
+                        assetOid, byCount, noneFilterToken: "$Member").First()));
+            return result;
+        }
+
+        /// <summary>
         /// Iteration branch. It always returns the given iteration's own row. A breakdown query
         /// only adds the blocked count and does not produce one row per item.
         /// </summary>
