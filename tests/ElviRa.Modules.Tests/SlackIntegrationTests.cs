@@ -10,14 +10,18 @@ using System.Web.Http;
 using System.Web.Http.Dependencies;
 using ElviRa.Contract.Domain.Events;
 using ElviRa.DocumentStorage;
+using ElviRa.Infrastructure.Messaging;
 using ElviRa.MemberServices;
+using ElviRa.Module.SlackIntegration;
 using ElviRa.Module.SlackIntegration.Config;
 using ElviRa.Module.SlackIntegration.Controllers;
 using ElviRa.Module.SlackIntegration.Handlers;
 using ElviRa.Module.SlackIntegration.Services;
+using ElviRa.ServiceLocator;
+using ElviRa.Web;
+using ElviRa.Web.Framework.ModelBinders;
 using ElviRa.Web.Util;
 using Newtonsoft.Json.Linq;
-using Newtonsoft.Json.Serialization;
 using WebApi.Hal;
 using Xunit;
 
@@ -26,16 +30,30 @@ namespace ElviRa.Modules.Tests
 	public class SlackIntegrationTests
 	{
 		private readonly MemoryConfigRepository _store = new MemoryConfigRepository();
+		private readonly InternalMessenger _messenger = new InternalMessenger();
 		private readonly HttpClient _client;
 
 		public SlackIntegrationTests()
 		{
-			// Joined as the module joins the host: attribute routes, and the HAL formatter that
-			// SlackIntegrationModule adds to the Web API configuration.
+			// Joined as Global.Application_Start joins the host: one set of services behind both the
+			// locator and Web API's dependency resolver (there StructureMap; here the test's own
+			// instances), then the module, which subscribes its handler and adds its HAL formatter to
+			// the global Web API configuration, then attribute routes. Web API also maps 011's
+			// controllers, whose attributes reach for the locator.
+			var services = new Services
+			{
+				[typeof(SlackApiController)] = () => new SlackApiController(new SlackService(new LoggedIn(), _store, _store), new AppProperties()),
+				[typeof(FullCaseJsonSerializerFormatter)] = () => new FullCaseJsonSerializerFormatter(new V1JsonSerializer()),
+				[typeof(HandleMessageSent)] = () => new HandleMessageSent(new AppProperties(), new SlackService(new LoggedIn(), _store, _store)),
+				// Built only when Web API maps 011's ActivityStream action; it binds nothing here.
+				[typeof(ActivityStreamRequestBinder)] = () => new ActivityStreamRequestBinder(null, null)
+			};
+			Locator.InitializeWith(services);
+			new SlackIntegrationModule(_messenger);
 			var config = new HttpConfiguration();
 			config.MapHttpAttributeRoutes();
-			config.Formatters.Add(new JsonHalMediaTypeFormatter { SerializerSettings = { ContractResolver = new CamelCasePropertyNamesContractResolver() } });
-			config.DependencyResolver = new Resolver(() => new SlackApiController(new SlackService(new LoggedIn(), _store, _store), new AppProperties()));
+			config.Formatters.Add(GlobalConfiguration.Configuration.Formatters.OfType<JsonHalMediaTypeFormatter>().Last());
+			config.DependencyResolver = services;
 			config.IncludeErrorDetailPolicy = IncludeErrorDetailPolicy.Always;
 			_client = new HttpClient(new HttpServer(config));
 			_client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/hal+json"));
@@ -96,7 +114,7 @@ namespace ElviRa.Modules.Tests
 			var saved = new ManualResetEventSlim();
 			_store.Stored += () => saved.Set();
 
-			new HandleMessageSent(new AppProperties(), new SlackService(new LoggedIn(), _store, _store)).Handle(new MessageSent
+			_messenger.Publish(new MessageSent
 			{
 				RecipientOidToken = "Member:42",
 				Title = "Hello",
@@ -118,14 +136,18 @@ namespace ElviRa.Modules.Tests
 			public string ApplicationVirtualPath => "/";
 		}
 
-		private class Resolver : IDependencyResolver
+		/// <summary>The services the program's container would give, built by the test.</summary>
+		private class Services : Dictionary<Type, Func<object>>, IResolver, IDependencyResolver
 		{
-			private readonly Func<SlackApiController> _create;
-			public Resolver(Func<SlackApiController> create) { _create = create; }
-			public object GetService(Type serviceType) => serviceType == typeof(SlackApiController) ? _create() : null;
+			public object GetService(Type serviceType) => TryGetValue(serviceType, out var create) ? create() : null;
 			public IEnumerable<object> GetServices(Type serviceType) => Enumerable.Empty<object>();
 			public IDependencyScope BeginScope() => this;
 			public void Dispose() { }
+			public T Resolve<T>() where T : class => (T)this[typeof(T)]();
+			public T Resolve<T>(string name) where T : class => Resolve<T>();
+			public T Resolve<T>(Type subType) where T : class => (T)this[subType]();
+			public IList<T> ResolveAll<T>() where T : class => new List<T> { Resolve<T>() };
+			public IResolver With(Type argType, object a) => this;
 		}
 
 		/// <summary>Personal and global configuration kept in memory, keyed as the repositories key it.</summary>

@@ -20,6 +20,15 @@ namespace ElviRa.DocumentStorage {
 
 		static V1JsonSerializer() {
 			Settings = new Dictionary<JsonSerializerStyle, JsonSerializerSettings> {
+				{JsonSerializerStyle.WebApiStyle, new JsonSerializerSettings {
+					DateTimeZoneHandling = DateTimeZoneHandling.Utc,
+					ContractResolver = new CamelCasePropertyNamesContractResolver(),
+					Converters = new JsonConverter[] { new StringEnumConverter() }
+				}},
+				{JsonSerializerStyle.FullCaseWebApiStyle, new JsonSerializerSettings {
+					DateTimeZoneHandling = DateTimeZoneHandling.Utc,
+					Converters = new JsonConverter[] { new StringEnumConverter() }
+				}},
 				{JsonSerializerStyle.MvcStyle, new JsonSerializerSettings {
 					DateTimeZoneHandling = DateTimeZoneHandling.Utc,
 					ContractResolver = new CamelCasePropertyNamesContractResolver(),
@@ -44,7 +53,6 @@ namespace ElviRa.DocumentStorage {
 			if (Settings.TryGetValue(x, out var it)) {
 				return it;
 			}
-			// Any style without a mapping here fails at first use, not at startup.
 			throw new UnknownJsonSerializerStyleMapping();
 		}
 
