@@ -19,7 +19,7 @@ namespace ElviRa.Web.Infrastructure.Composition
         public override void ScanTypes(TypeSet types, Registry registry) {
             base.ScanTypes(types, registry);
 
-            foreach (var type in types.AllTypes()) {
+            foreach (var type in types.FindTypes(TypeClassification.Concretes)) {
                 if (typeof(IModule).IsAssignableFrom(type)) {
                     registry.For(type).Singleton().Use(type);
                 }

@@ -1,0 +1,81 @@
+using System;
+using System.Web;
+using System.Web.Mvc;
+using System.Web.Routing;
+using Xunit;
+
+namespace ElviRa.Web.Tests {
+	/// <summary>The MVC route table as Application_Start has IceNineCore.Configure build it.</summary>
+	public class MvcRouteTests {
+		static readonly Lazy<RouteCollection> Routes = new Lazy<RouteCollection>(() => {
+			Env.UseLocator();
+			typeof(Global).Assembly.GetType("ElviRa.Web.IceNine.Shim.IceNineCore", true)
+				.GetMethod("Configure").Invoke(null, null);
+			return RouteTable.Routes;
+		});
+
+		class Request : HttpRequestBase {
+			readonly string _path;
+			public Request(string path) { _path = path; }
+			public override string AppRelativeCurrentExecutionFilePath => _path;
+			public override string PathInfo => "";
+			public override string HttpMethod => "GET";
+		}
+
+		class Context : HttpContextBase {
+			readonly Request _request;
+			public Context(string path) { _request = new Request(path); }
+			public override HttpRequestBase Request => _request;
+		}
+
+		static RouteData Match(string url) => Routes.Value.GetRouteData(new Context(url));
+
+		[Theory]
+		[InlineData("~/TeamRoom.mvc/ctx/plugins/5", "TeamRoomPlugins", "Index")]
+		[InlineData("~/TeamRoom.mvc/Summary/7", "TeamRoom", "Summary")]
+		[InlineData("~/PlanningRoom.mvc/Summary/7", "PlanningRoom", "Summary")]
+		[InlineData("~/TeamRoom.mvc/Add", "TeamRoomPanels", "Add")]
+		[InlineData("~/conversations.v1/Create", "expression", "Create")]
+		[InlineData("~/api.v1/Publish", "RoadmappingIntegration", "Publish")]
+		[InlineData("~/storytemplate.mvc/Summary", "Story", "Summary")]
+		[InlineData("~/defecttemplate.mvc/Summary", "Defect", "Summary")]
+		[InlineData("~/published.mvc/42", "Published", "Index")]
+		[InlineData("~/published.mvc/data/42", "Published", "Data")]
+		[InlineData("~/published.mvc/payload/42/3", "Published", "GetRoadmapPayload")]
+		[InlineData("~/Roadmap.mvc/anything", "Roadmapping", "LegacySunset")]
+		[InlineData("~/rooms2.mvc/a/b/c", "Rooms2", "Index")]
+		[InlineData("~/Member.mvc/Summary", "Member", "Summary")]
+		[InlineData("~/Member.mvc", "Member", "index")]
+		public void MvcUrlsReachTheirControllerAndAction(string url, string controller, string action) {
+			var data = Match(url);
+			Assert.IsType<MvcRouteHandler>(data.RouteHandler);
+			Assert.Equal(controller, data.Values["controller"]);
+			Assert.Equal(action, data.Values["action"]);
+		}
+
+		// Handler URLs are left to the .v1/.img handlers: routing stops on them.
+		[Theory]
+		[InlineData("~/rest-1.v1/Data/Story")]
+		[InlineData("~/meta.v1")]
+		[InlineData("~/blob.img/Attachment/5")]
+		public void HandlerUrlsAreIgnored(string url) {
+			Assert.IsType<StopRoutingHandler>(Match(url).RouteHandler);
+		}
+
+		// Only the room controllers take the three-segment {controller}.mvc/{action}/{id}; other
+		// URLs without .mvc match no route.
+		[Theory]
+		[InlineData("~/Member.mvc/Summary/7")]
+		[InlineData("~/TeamRoomPanels.mvc/Summary/7")]
+		[InlineData("~/Default.aspx")]
+		public void UrlsOutsideTheTableMatchNoRoute(string url) {
+			Assert.Null(Match(url));
+		}
+
+		[Fact]
+		public void ControllersComeFromTheIceNineFactory() {
+			Assert.NotNull(Routes.Value);
+			Assert.Equal("IceNineControllerFactory", ControllerBuilder.Current.GetControllerFactory().GetType().Name);
+		}
+	}
+}
