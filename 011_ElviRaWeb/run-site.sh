@@ -3,7 +3,7 @@
 # nginx on 127.0.0.1:$PORT passes every request to fastcgi-mono-server4 (TCP 127.0.0.1:$FCGI_PORT).
 # Installs nothing; needs Debian's nginx, mono-fastcgi-server4 and mono-complete (with
 # libmono-microsoft-web-infrastructure1.0-cil), and a built 011 (dotnet build ElviRa.Web.csproj).
-#   run-site.sh [start|stop]      SITE, BIN, PORT, FCGI_PORT override the defaults below.
+#   run-site.sh [start|stop]      SITE, BIN, PORT, FCGI_PORT, MODULES override the defaults below.
 set -e
 HERE=$(cd "$(dirname "$0")" && pwd)
 SITE=${SITE:-$HERE/bin/site}
@@ -30,9 +30,11 @@ for v in "$HERE"/src/Views "$HERE"/src/*/Views "$HERE"/src/Projects/*/*/Views; d
 	[ -d "$v" ] && (cd "$v" && find . -name '*.cshtml' -exec cp -n --parents {} "$SITE/Views/" \;)
 done
 cp "$BIN"/*.dll "$SITE/bin/"
-# Web modules (ElviRa.Module.*), found in bin by name, when built.
-for m in 001_ElviRaModule 010_ElviRaModuleApiRateLimit 016_ElviRaModuleSlackIntegration; do
+# Web modules (ElviRa.Module.*), found in bin by name, when built. 001 (federated sign-in) is left
+# out by default: its pre-start code needs System.IdentityModel.Services, which Mono lacks.
+for m in ${MODULES-010_ElviRaModuleApiRateLimit 016_ElviRaModuleSlackIntegration}; do
 	cp "$HERE/../$m"/bin/Debug/ElviRa.Module*.dll "$SITE/bin/" 2>/dev/null || true
+	cp -n "$HERE/../$m"/bin/Debug/*.dll "$SITE/bin/" 2>/dev/null || true
 done
 # This instance's own settings (overriding Web.config): a ticket signing key, as the installer makes one.
 if [ ! -f "$SITE/user.config" ]; then

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
-using Microsoft.Data.SqlClient;
+using System.Data.SqlClient;
 using ElviRa.Relational;
 
 namespace ElviRa.Data.Sql2k

@@ -1,6 +1,6 @@
 using System.Data;
 using System.IO;
-using Microsoft.Data.SqlClient;
+using System.Data.SqlClient;
 using ElviRa.Relational;
 
 namespace ElviRa.Data.Sql2k

@@ -5,8 +5,8 @@ namespace ElviRa.Data.Sql2k {
     using System.Data;
     using System.Linq;
     using System.Text;
-    using Microsoft.Data.SqlClient;
-    using Microsoft.Data.SqlClient.Server;
+    using System.Data.SqlClient;
+    using Microsoft.SqlServer.Server;
     using ElviRa.Utility.Diagnostics;
     using ElviRa.Utility.Extensions;
 

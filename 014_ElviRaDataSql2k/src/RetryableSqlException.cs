@@ -1,4 +1,4 @@
-using Microsoft.Data.SqlClient;
+using System.Data.SqlClient;
 using ElviRa.Data;
 
 namespace ElviRa.Data.Sql2k

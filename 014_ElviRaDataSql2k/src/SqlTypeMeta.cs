@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using System.Globalization;
-using Microsoft.Data.SqlClient;
+using System.Data.SqlClient;
 using ElviRa.Utility;
 using ElviRa.Utility.Extensions;
 
