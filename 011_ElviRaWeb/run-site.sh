@@ -3,7 +3,8 @@
 # nginx on 127.0.0.1:$PORT passes every request to fastcgi-mono-server4 (TCP 127.0.0.1:$FCGI_PORT).
 # Installs nothing; needs Debian's nginx, mono-fastcgi-server4 and mono-complete (with
 # libmono-microsoft-web-infrastructure1.0-cil), and a built 011 (dotnet build ElviRa.Web.csproj).
-#   run-site.sh [start|stop]      SITE, BIN, PORT, FCGI_PORT, MODULES override the defaults below.
+#   run-site.sh [start|stop|layout]   SITE, BIN, PORT, FCGI_PORT, MODULES override the defaults below;
+#   layout only lays out the site folder (the view check in tests/ElviRa.Web.Tests uses it).
 set -e
 HERE=$(cd "$(dirname "$0")" && pwd)
 SITE=${SITE:-$HERE/bin/site}
@@ -41,6 +42,7 @@ if [ ! -f "$SITE/user.config" ]; then
 	key=$(od -An -tx1 -N32 /dev/urandom | tr -d ' \n')
 	printf '<appSettings>\n  <add key="ElviRa.Web.Authenticator.SigningKey" value="%s" />\n</appSettings>\n' "$key" > "$SITE/user.config"
 fi
+if [ "$1" = layout ]; then exit 0; fi
 
 cat > "$RUN/nginx.conf" <<EOF
 worker_processes 1;
