@@ -3,12 +3,13 @@ using System.Web.Mvc;
 using System.Web.WebPages;
 using RazorGenerator.Mvc;
 
-[assembly: WebActivatorEx.PreApplicationStartMethod(typeof(ElviRa.Web.RazorGeneratorMvcStart), "Start")]
+[assembly: WebActivatorEx.PostApplicationStartMethod(typeof(ElviRa.Web.RazorGeneratorMvcStart), "Start")]
 
 namespace ElviRa.Web
 {
     /// <summary>
-    /// Registers the precompiled Razor views before the application starts.
+    /// Registers the precompiled Razor views once the application has started, ahead of the engines
+    /// that Application_Start sets.
     /// </summary>
     public static class RazorGeneratorMvcStart
     {

@@ -1,10 +1,14 @@
 using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 using ElviRa.Web.Tools;
 using Moq;
 using Xunit;
 
 namespace ElviRa.Web.Tests {
-	/// <summary>The URL builders of the blob, attachment, download and expression-image handlers.</summary>
+	/// <summary>The URL builders of the blob, attachment, download and expression-image handlers, and
+	/// the site's Web.config that maps those URLs.</summary>
 	public class HandlerUrlTests {
 		static Oid O(string token) => Oid.FromToken(token, Env.Meta);
 
@@ -47,6 +51,21 @@ namespace ElviRa.Web.Tests {
 			} finally {
 				UrlContext._currentOverride = null;
 			}
+		}
+
+		[Theory]
+		[InlineData("blob.img", typeof(BlobHandler))]
+		[InlineData("attachment.img", typeof(AttachmentHandler))]
+		[InlineData("download.img", typeof(DownloadBlobHandler))]
+		[InlineData("expressionimage.img", typeof(ExpressionImageHandler))]
+		[InlineData("notificationfeed.v1", typeof(NotificationFeedHandler))]
+		[InlineData("assetdetail.v1", typeof(AssetDetailHandler))]
+		public void WebConfigMapsEachHandlerUrlToItsClass(string path, Type handler) {
+			var dir = new DirectoryInfo(AppContext.BaseDirectory);
+			while (!File.Exists(Path.Combine(dir.FullName, "011_ElviRaWeb/Web.config")))
+				dir = dir.Parent;
+			var handlers = XDocument.Load(Path.Combine(dir.FullName, "011_ElviRaWeb/Web.config")).Descendants("httpHandlers").Elements("add");
+			Assert.Equal(handler, Type.GetType(handlers.Single(a => (string)a.Attribute("path") == path).Attribute("type").Value, true));
 		}
 	}
 }

@@ -5,10 +5,11 @@ using System.Web.Routing;
 using Xunit;
 
 namespace ElviRa.Web.Tests {
-	/// <summary>The MVC route table as Application_Start has IceNineCore.Configure build it.</summary>
+	/// <summary>The MVC route table and view engines as Application_Start has IceNineCore.Configure set them.</summary>
 	public class MvcRouteTests {
-		static readonly Lazy<RouteCollection> Routes = new Lazy<RouteCollection>(() => {
+		internal static readonly Lazy<RouteCollection> Routes = new Lazy<RouteCollection>(() => {
 			Env.UseLocator();
+			ViewEngines.Engines.Clear();
 			typeof(Global).Assembly.GetType("ElviRa.Web.IceNine.Shim.IceNineCore", true)
 				.GetMethod("Configure").Invoke(null, null);
 			return RouteTable.Routes;

@@ -74,7 +74,7 @@ namespace ElviRa.Web.Controllers
         public ActionResult SidebarMenu()
         {
             // The view receives only the Menus URL and fetches the menus from it.
-            return View("index", _urlHelper.Action("Menus", "SiteNavigator"));
+            return View("index", (object)_urlHelper.Action("Menus", "SiteNavigator"));
         }
 
         private static ColumnedMenuOption GetOptions(IColumnedMenuController columnedMenu)

@@ -1,6 +1,8 @@
 using System.Web;
 using OpenTelemetry.Instrumentation.AspNet;
 
+[assembly: WebActivatorEx.PreApplicationStartMethod(typeof(ElviRa.Web.Telemetry.OpenTelemetryApplicationStart), "Start")]
+
 namespace ElviRa.Web.Telemetry
 {
     public static class OpenTelemetryApplicationStart

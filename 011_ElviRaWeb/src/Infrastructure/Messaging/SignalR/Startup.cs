@@ -2,6 +2,8 @@ using Microsoft.AspNet.SignalR;
 using Newtonsoft.Json;
 using Owin;
 
+[assembly: Microsoft.Owin.OwinStartup(typeof(ElviRa.Web.Infrastructure.Messaging.SignalR.Startup))]
+
 namespace ElviRa.Web.Infrastructure.Messaging.SignalR
 {
     public class Startup
