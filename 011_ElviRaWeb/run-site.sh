@@ -29,6 +29,12 @@ cp "$HERE"/src/Config/Profile/*.xml "$SITE/"
 for v in "$HERE"/src/Views "$HERE"/src/*/Views "$HERE"/src/Projects/*/*/Views; do
 	[ -d "$v" ] && (cd "$v" && find . -name '*.cshtml' -exec cp -n --parents {} "$SITE/Views/" \;)
 done
+# First-commit views kept outside a Views folder, laid where their controllers look (Timeline,
+# IterationScheduling, Issue), and the Web Forms pages at the root where the code names them.
+for v in "$HERE"/src/ElviRa.Web/App_Code/Razor/Views "$HERE"/src/ElviRa.Web/10a_Archive-QA1/_Views; do
+	(cd "$v" && find . -name '*.cshtml' -exec cp -n --parents {} "$SITE/Views/" \;)
+done
+cp "$HERE"/src/*.aspx "$SITE/"
 cp "$BIN"/*.dll "$SITE/bin/"
 # Web modules (ElviRa.Module.*), found in bin by name, when built. 001 (federated sign-in) is left
 # out by default: its pre-start code needs System.IdentityModel.Services, which Mono lacks.
@@ -41,6 +47,7 @@ if [ ! -f "$SITE/user.config" ]; then
 	key=$(od -An -tx1 -N32 /dev/urandom | tr -d ' \n')
 	printf '<appSettings>\n  <add key="ElviRa.Web.Authenticator.SigningKey" value="%s" />\n</appSettings>\n' "$key" > "$SITE/user.config"
 fi
+if [ "$1" = layout ]; then exit 0; fi
 
 cat > "$RUN/nginx.conf" <<EOF
 worker_processes 1;
@@ -70,7 +77,7 @@ http {
 }
 EOF
 
-nohup fastcgi-mono-server4 --applications=/:"$SITE" --socket=tcp:127.0.0.1:$FCGI_PORT \
+MONO_IOMAP=all nohup fastcgi-mono-server4 --applications=/:"$SITE" --socket=tcp:127.0.0.1:$FCGI_PORT \
 	--printlog --loglevels=Standard > "$RUN/fastcgi.log" 2>&1 &
 echo $! > "$RUN/fastcgi.pid"
 nginx -c "$RUN/nginx.conf"
