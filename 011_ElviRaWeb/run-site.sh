@@ -30,6 +30,18 @@ cp "$HERE"/src/Config/Profile/*.xml "$SITE/"
 for v in "$HERE"/src/Views "$HERE"/src/*/Views "$HERE"/src/Projects/*/*/Views; do
 	[ -d "$v" ] && (cd "$v" && find . -name '*.cshtml' -exec cp -n --parents {} "$SITE/Views/" \;)
 done
+# First-commit views kept outside a Views folder, laid where their controllers look (Timeline,
+# IterationScheduling, Issue), and the Web Forms pages at the root where the code names them.
+for v in "$HERE"/src/ElviRa.Web/App_Code/Razor/Views "$HERE"/src/ElviRa.Web/10a_Archive-QA1/_Views; do
+	(cd "$v" && find . -name '*.cshtml' -exec cp -n --parents {} "$SITE/Views/" \;)
+done
+cp "$HERE"/src/*.aspx "$SITE/"
+# Mono finds files case-sensitively (MONO_IOMAP no longer maps names): a view file named in lower
+# case is laid out also under the spelling of the controller action it serves (page -> Page).
+find "$SITE/Views" -name '[a-z]*.cshtml' | while read -r f; do
+	a=$(grep -rhoiE "Result $(basename "$f" .cshtml)\(" "$HERE/src/Controllers" | head -n1 | sed 's/.* //; s/($//')
+	[ -n "$a" ] && [ ! -e "$(dirname "$f")/$a.cshtml" ] && cp "$f" "$(dirname "$f")/$a.cshtml"
+done
 cp "$BIN"/*.dll "$SITE/bin/"
 # Web modules (ElviRa.Module.*), found in bin by name, when built. 001 (federated sign-in) is left
 # out by default: its pre-start code needs System.IdentityModel.Services, which Mono lacks.
@@ -72,7 +84,7 @@ http {
 }
 EOF
 
-nohup fastcgi-mono-server4 --applications=/:"$SITE" --socket=tcp:127.0.0.1:$FCGI_PORT \
+MONO_IOMAP=all nohup fastcgi-mono-server4 --applications=/:"$SITE" --socket=tcp:127.0.0.1:$FCGI_PORT \
 	--printlog --loglevels=Standard > "$RUN/fastcgi.log" 2>&1 &
 echo $! > "$RUN/fastcgi.pid"
 nginx -c "$RUN/nginx.conf"
