@@ -31,7 +31,8 @@ for v in "$HERE"/src/Views "$HERE"/src/*/Views "$HERE"/src/Projects/*/*/Views; d
 done
 cp "$BIN"/*.dll "$SITE/bin/"
 # Web modules (ElviRa.Module.*), found in bin by name, when built. 001 (federated sign-in) is left
-# out by default: its pre-start code needs System.IdentityModel.Services, which Mono lacks.
+# out by default: ITfoxtec.Identity.Saml2, which it brings into bin, has types that need SAML classes
+# Mono's System.IdentityModel lacks, and Web API's controller scan in Application_Start stops on them.
 for m in ${MODULES-010_ElviRaModuleApiRateLimit 016_ElviRaModuleSlackIntegration}; do
 	cp "$HERE/../$m"/bin/Debug/ElviRa.Module*.dll "$SITE/bin/" 2>/dev/null || true
 	cp -n "$HERE/../$m"/bin/Debug/*.dll "$SITE/bin/" 2>/dev/null || true

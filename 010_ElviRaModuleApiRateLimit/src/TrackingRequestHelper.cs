@@ -65,7 +65,9 @@ namespace ElviRa.Module.ApiRateLimit
         private string GetUserIP(HttpRequestBase request)
         {
             var remoteAddr = request.ServerVariables["REMOTE_ADDR"];
-            var xForwardForSet = request.ServerVariables.GetValues("HTTP_X_FORWARDED_FOR") ?? EMPTY;
+            // Each proxy appends to one comma-separated header value: "client, proxy1, proxy2".
+            var xForwardForSet = (request.ServerVariables.GetValues("HTTP_X_FORWARDED_FOR") ?? EMPTY)
+                .SelectMany(value => value.Split(',')).ToArray();
 
             var ipAddress = IPAddresses(xForwardForSet, remoteAddr)
                 .FirstOrDefault(ipAddress => !IsTrustedForwarder(ipAddress));

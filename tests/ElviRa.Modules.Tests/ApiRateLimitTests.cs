@@ -138,6 +138,16 @@ namespace ElviRa.Modules.Tests
 			Assert.Equal((expectedIp, expectedToken), (identity.ClientIp, identity.AccessToken));
 		}
 
+		[Fact]
+		public void ForwardedChainInOneHeaderIsWalkedBackToTheFirstUntrustedAddress()
+		{
+			var helper = new TrackingRequestHelper(new[] { IPAddressRange.Parse("198.51.100.0/24") }, new IPAddressRange[0]);
+
+			var identity = helper.GetRequestIdentity(new FakeRequest("198.51.100.9", "203.0.113.7, 198.51.100.2", "Bearer t1"));
+
+			Assert.Equal("203.0.113.7", identity.ClientIp);
+		}
+
 		private class FakeRequest : HttpRequestBase
 		{
 			private readonly NameValueCollection _serverVariables = new NameValueCollection();
