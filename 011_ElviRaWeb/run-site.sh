@@ -43,9 +43,8 @@ find "$SITE/Views" -name '[a-z]*.cshtml' | while read -r f; do
 	[ -n "$a" ] && [ ! -e "$(dirname "$f")/$a.cshtml" ] && cp "$f" "$(dirname "$f")/$a.cshtml"
 done
 cp "$BIN"/*.dll "$SITE/bin/"
-# Web modules (ElviRa.Module.*), found in bin by name, when built. 001 (federated sign-in) is left
-# out by default: its pre-start code needs System.IdentityModel.Services, which Mono lacks.
-for m in ${MODULES-010_ElviRaModuleApiRateLimit 016_ElviRaModuleSlackIntegration}; do
+# Web modules (ElviRa.Module.*), found in bin by name, when built.
+for m in ${MODULES-001_ElviRaModule 010_ElviRaModuleApiRateLimit 016_ElviRaModuleSlackIntegration}; do
 	cp "$HERE/../$m"/bin/Debug/ElviRa.Module*.dll "$SITE/bin/" 2>/dev/null || true
 	cp -n "$HERE/../$m"/bin/Debug/*.dll "$SITE/bin/" 2>/dev/null || true
 done

@@ -1,9 +1,12 @@
 namespace ElviRa.Web {
+	using System;
 	using System.Collections.Generic;
 	using System.Net.Http.Formatting;
 	using System.Web;
 	using System.Web.Http;
+	using System.Web.Http.Controllers;
 	using System.Web.Http.Dependencies;
+	using System.Web.Http.Dispatcher;
 	using System.Web.Http.ExceptionHandling;
 	using System.Web.Http.Filters;
 
@@ -19,6 +22,12 @@ namespace ElviRa.Web {
 	/// </summary>
 	public static class WebApiConfig {
 		public static void Register(HttpConfiguration configuration) {
+			// The controller scan reads every type in bin; on Mono a type whose base is missing from its
+			// framework (001's SAML library) throws TypeLoadException there, and such a type is no controller.
+			configuration.Services.Replace(typeof(IHttpControllerTypeResolver), new DefaultHttpControllerTypeResolver(t => {
+				try { return t.IsClass && t.IsVisible && !t.IsAbstract && typeof(IHttpController).IsAssignableFrom(t) && t.Name.EndsWith("Controller", StringComparison.OrdinalIgnoreCase); }
+				catch (TypeLoadException) { return false; }
+			}));
 			configuration.MapHttpAttributeRoutes();
 			var routes = configuration.Routes;
 			// for activity stream service
