@@ -36,7 +36,7 @@ namespace ElviRa.Web.Tests {
 			return meta;
 		}
 
-		public static void UseLocator() {
+		public static Mock<IResolver> UseLocator() {
 			var json = new Mock<IJsonSerializer>().Object;
 			var r = new Mock<IResolver>();
 			r.Setup(x => x.Resolve<IMetaModel>()).Returns(Meta);
@@ -48,6 +48,7 @@ namespace ElviRa.Web.Tests {
 			r.Setup(x => x.Resolve<UnhandledExceptionHandler>()).Returns(new UnhandledExceptionHandler(new FullCaseJsonSerializerFormatter(json)));
 			r.Setup(x => x.Resolve<ElviRa.Web.Config.FeatureToggles>()).Returns(new ElviRa.Web.Config.FeatureToggles(new System.Collections.Specialized.NameValueCollection()));
 			Locator.InitializeWith(r.Object);
+			return r;
 		}
 	}
 }
