@@ -40,7 +40,7 @@ cp "$HERE"/src/*.aspx "$SITE/"
 # case is laid out also under the spelling of the controller action it serves (page -> Page).
 find "$SITE/Views" -name '[a-z]*.cshtml' | while read -r f; do
 	a=$(grep -rhoiE "Result $(basename "$f" .cshtml)\(" "$HERE/src/Controllers" | head -n1 | sed 's/.* //; s/($//')
-	[ -n "$a" ] && [ ! -e "$(dirname "$f")/$a.cshtml" ] && cp "$f" "$(dirname "$f")/$a.cshtml"
+	if [ -n "$a" ] && [ ! -e "$(dirname "$f")/$a.cshtml" ]; then cp "$f" "$(dirname "$f")/$a.cshtml"; fi
 done
 cp "$BIN"/*.dll "$SITE/bin/"
 # Web modules (ElviRa.Module.*), found in bin by name, when built.

@@ -40,7 +40,10 @@ namespace ElviRa.Web.Tests {
 		}
 
 		static (string, CompilerResults, string[]) CompileSite() {
-			var site = Path.Combine(Path.GetTempPath(), "elvira-view-check-" + Process.GetCurrentProcess().Id);
+			// One site path per checkout, laid out afresh by each run (run-site.sh copies without overwriting).
+			var site = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "view-check-site");
+			if (Directory.Exists(site))
+				Directory.Delete(site, true);
 			var layout = new ProcessStartInfo("sh", "run-site.sh layout") { WorkingDirectory = Path.Combine(Root(), "011_ElviRaWeb"), UseShellExecute = false };
 			layout.EnvironmentVariables["SITE"] = site;
 			using (var p = Process.Start(layout)) { p.WaitForExit(); Assert.Equal(0, p.ExitCode); }
