@@ -1,7 +1,13 @@
 using System;
+using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using System.Web.Routing;
+using ElviRa.Web.Controllers;
+using ElviRa.Web.Helpers;
+using ElviRa.Web.Models.ActionMenus;
+using ElviRa.Web.Util;
+using Moq;
 using Xunit;
 
 namespace ElviRa.Web.Tests {
@@ -21,12 +27,20 @@ namespace ElviRa.Web.Tests {
 			public override string AppRelativeCurrentExecutionFilePath => _path;
 			public override string PathInfo => "";
 			public override string HttpMethod => "GET";
+			public override string ApplicationPath => "/";
+		}
+
+		class Response : HttpResponseBase {
+			public override string ApplyAppPathModifier(string virtualPath) => virtualPath;
 		}
 
 		class Context : HttpContextBase {
 			readonly Request _request;
 			public Context(string path) { _request = new Request(path); }
 			public override HttpRequestBase Request => _request;
+			public override HttpResponseBase Response => new Response();
+			public override System.Collections.IDictionary Items { get; } = new System.Collections.Hashtable();
+			public override object GetService(Type serviceType) => null;
 		}
 
 		static RouteData Match(string url) => Routes.Value.GetRouteData(new Context(url));
@@ -71,6 +85,21 @@ namespace ElviRa.Web.Tests {
 		[InlineData("~/Default.aspx")]
 		public void UrlsOutsideTheTableMatchNoRoute(string url) {
 			Assert.Null(Match(url));
+		}
+
+		// A menu's link reaches its action with the value under the name the action binds.
+		[Fact]
+		public void EditCategoryLinkBindsTheActionsParameter() {
+			var mvc = new UrlHelper(new RequestContext(new Context("~/"), new RouteData()), Routes.Value);
+			var url = new Mock<IUrlHelper>();
+			url.Setup(u => u.Action(It.IsAny<string>(), It.IsAny<string>(), It.IsAny<object>()))
+				.Returns<string, string, object>((a, c, v) => mvc.Action(a, c, v));
+			var href = new IdeaEditCategoryAction(new IdeaActionMenuDto { OidToken = "Idea:5" }, url.Object, new Mock<ILocalizer>().Object).Href;
+			var link = new Uri(new Uri("http://localhost"), href.Substring("mvcmodal:".Length));
+			var data = Match("~" + link.AbsolutePath);
+			Assert.Equal("Idea", data.Values["controller"]);
+			var action = typeof(IdeaController).GetMethod((string)data.Values["action"]);
+			Assert.Equal("Idea:5", HttpUtility.ParseQueryString(link.Query)[action.GetParameters().Single().Name]);
 		}
 
 		[Fact]

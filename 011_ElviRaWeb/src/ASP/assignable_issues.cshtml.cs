@@ -66,7 +66,7 @@ WriteAttribute("title", Tuple.Create(" title=\"", 731), Tuple.Create("\"", 781)
 );
 
 WriteAttribute("href", Tuple.Create(" href=\"", 782), Tuple.Create("\"", 913)
-, Tuple.Create(Tuple.Create("", 789), Tuple.Create<System.Object, System.Int32>(Url.Action("BlockingIssues", "BlockingIssue", new { oid_token = oid_token, roomOidToken = roomOidToken, panelId = panelId })
+, Tuple.Create(Tuple.Create("", 789), Tuple.Create<System.Object, System.Int32>(Url.Action("BlockingIssues", "BlockingIssue", new { oidToken = oid_token, roomOidToken = roomOidToken, panelId = panelId })
 , 789), false)
 );
 
@@ -136,7 +136,7 @@ WriteLiteral("\r\n\t</div>\r\n\t<div id=\"filtered-issues\" class=\"scroll-conta
 
             
             #line 82 "..\..\Views\BlockingIssue\assignable_issues.cshtml"
-Write(Url.Action("FilterAssignableIssues", "BlockingIssue", new { oid_token = oid_token }));
+Write(Url.Action("FilterAssignableIssues", "BlockingIssue", new { oidToken = oid_token }));
 
             
             #line default

@@ -166,7 +166,7 @@ WriteLiteral(">\r\n");
 
 WriteLiteral("\t\t\t\t\t");
 
-                Write(Html.Action("configurationforproject", "Field", new { scheme = viewModel.SelectedScope }));
+                Write(Html.Action("configurationforproject", "Field", new { scopeToken = viewModel.SelectedScope }));
 
 WriteLiteral("\r\n\t\t\t\t</div>\r\n\t\t\t\t<div");
 

@@ -503,7 +503,7 @@ namespace ElviRa.Web.Controllers
             {
                 Text = "Link'Add New Story From Template",
                 Enabled = "StoryTemplate".IsFeatureVisible(),
-                Url = _url.MvcAction("RenderGadget", "GadgetView", new { path = "//Widgets/Popups/StoryTemplateList/Gadget" }),
+                Url = _url.MvcAction("RenderGadget", "GadgetView", new { gadgetPath = "//Widgets/Popups/StoryTemplateList/Gadget" }),
                 Name = "story-from-template",
                 IconMarkup = _assetIconService.GetAssetIconMarkup("Story", AssetState.Template, null, "Link'Add New Story From Template"),
                 OpenInLightboxView = true
@@ -513,7 +513,7 @@ namespace ElviRa.Web.Controllers
             {
                 Text = "Link'Add New Defect From Template",
                 Enabled = "DefectTemplate".IsFeatureVisible() && "Defect".IsAssetTypeVisible(),
-                Url = _url.MvcAction("RenderGadget", "GadgetView", new { path = "//Widgets/Popups/DefectTemplateList/Gadget" }),
+                Url = _url.MvcAction("RenderGadget", "GadgetView", new { gadgetPath = "//Widgets/Popups/DefectTemplateList/Gadget" }),
                 Name = "defect-from-template",
                 IconMarkup = _assetIconService.GetAssetIconMarkup("Defect", AssetState.Template, null, "Link'Add New Defect From Template"),
                 OpenInLightboxView = true

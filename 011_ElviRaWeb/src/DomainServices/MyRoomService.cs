@@ -49,8 +49,8 @@ namespace ElviRa.Web.DomainServices {
 			// Without an active timebox the summary panel shows a placeholder gadget instead of
 			// the dashboard.
 			var summaryPanelUrl = _contextManager.ActiveTimeboxes.Count > 0
-				? _urlHelper.Action("RenderGadget", "GadgetView", new { uiPathOfGadgetDefinition = "//Widgets/Containers/MyHome/Dashboard/Split/Gadget" })
-				: _urlHelper.Action("RenderGadgetByType", "GadgetView", new { type = "MyHomeInvalidContext" });
+				? _urlHelper.Action("RenderGadget", "GadgetView", new { gadgetPath = "//Widgets/Containers/MyHome/Dashboard/Split/Gadget" })
+				: _urlHelper.Action("RenderGadgetByType", "GadgetView", new { gadgetType = "MyHomeInvalidContext" });
 			// The summary panel is always added first, so panels[0] always exists for the fallback
 			// above.
 			panels.Add(new MyRoomPanelConfig("MyHomeSummary", _localizer.Resolve("Menu'MyHome'Dashboard'Dashboard"), summaryPanelUrl));
@@ -61,17 +61,17 @@ namespace ElviRa.Web.DomainServices {
 			// The timesheet panel exists only while effort tracking is enabled globally.
 			if (Global.EffortTracking) {
 				panels.Add(new MyRoomPanelConfig("Timesheet", _localizer.Resolve("Menu'MyHome'Timesheet"),
-					_urlHelper.Action("RenderPanel", "MyRoom", new { controller = "Timesheet", action = "Index" })));
+					_urlHelper.Action("RenderPanel", "MyRoom", new { controllerName = "Timesheet", actionName = "Index" })));
 			}
 
 			panels.Add(new MyRoomPanelConfig("Inbox", _localizer.Resolve("Menu'MyHome'Subscriptions'Inbox"),
-				_urlHelper.Action("RenderPanel", "MyRoom", new { controller = "MyHome", action = "Page" })));
+				_urlHelper.Action("RenderPanel", "MyRoom", new { controllerName = "MyHome", actionName = "Page" })));
 
 			panels.Add(new MyRoomPanelConfig("Subscriptions", _localizer.Resolve("Menu'MyHome'Subscriptions'Subscriptions"),
-				_urlHelper.Action("RenderPanel", "MyRoom", new { controller = "Home", action = "Subscriptions" })));
+				_urlHelper.Action("RenderPanel", "MyRoom", new { controllerName = "Home", actionName = "Subscriptions" })));
 
 			panels.Add(new MyRoomPanelConfig("MyFilters", _localizer.Resolve("Menu'MyHome'Filters'Filters"),
-				_urlHelper.Action("RenderGadget", "GadgetView", new { uiPathOfGadgetDefinition = "//Widgets/Lists/MyHomeFiltersList/Gadget"})));
+				_urlHelper.Action("RenderGadget", "GadgetView", new { gadgetPath = "//Widgets/Lists/MyHomeFiltersList/Gadget"})));
 
 			return panels;
 		}

@@ -102,7 +102,7 @@ namespace ElviRa.Web.Gadgets {
         public PrintCardAction(string path, Localization.ILocalizerResolver loc) : base(loc.Resolve("Link'PrintCard"), true, false) {
             // The URL is built once, when the action is made, through the resolved URL helper. The
             // path goes in as a route value.
-            _url = Locator.Resolve<IUrlHelper>().Action("PrintCardSummaryModal", "PrintCard", new { path });
+            _url = Locator.Resolve<IUrlHelper>().Action("PrintCardSummaryModal", "PrintCard", new { profilePath = path });
         }
 
         public override void Serialize(JsonWriter writer) {

@@ -32,7 +32,7 @@ namespace ElviRa.Web.Gadgets {
 				return;
 			}
 
-			var url = Locator.Resolve<IUrlHelper>().Action("Index", "GenerateIdea", new { assetToken = asset.Oid.Token });
+			var url = Locator.Resolve<IUrlHelper>().Action("Index", "GenerateIdea", new { id = asset.Oid.Token });
 
 			// The action is enabled only when the story is not read-only.
 			actionAggregator.AddAction(new EditAssetAction(Global.Loc.Resolve("Link'Generate Idea"), !Helper.IsAssetReadOnly(asset), false, url));

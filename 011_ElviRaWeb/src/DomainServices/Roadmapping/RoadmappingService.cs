@@ -217,9 +217,9 @@ namespace ElviRa.Web.DomainServices.Roadmapping
                                { "roadmapping/board/update/rank", _urlResolver.MvcAction("UpdateRank", "Roadmapping") },
                                { "roadmapping/scopedates",  _urlResolver.MvcAction("ScopeDates", "Roadmapping") },
                                { "roadmapping/board/retrieve/epics", _urlResolver.MvcAction("RefreshRoadmapData", "Roadmapping", new { panelId }) },
-                               { "roadmapping/gadget/mini", _urlResolver.MvcAction("RenderGadget", "GadgetView", new { Name = prefix + "MiniFilterPanel", panelId }) },
-                               { "roadmapping/gadget/namedRoadmap", _urlResolver.MvcAction("RenderGadget", "GadgetView", new { Name = prefix + "NamedRoadmapFilter", panelId }) },
-                               { "roadmapping/gadget/filter", _urlResolver.MvcAction("RenderGadget", "GadgetView", new { Name = prefix + "FilterPanel", panelId }) },
+                               { "roadmapping/gadget/mini", _urlResolver.MvcAction("RenderGadget", "GadgetView", new { gadgetPath = prefix + "MiniFilterPanel", panelId }) },
+                               { "roadmapping/gadget/namedRoadmap", _urlResolver.MvcAction("RenderGadget", "GadgetView", new { gadgetPath = prefix + "NamedRoadmapFilter", panelId }) },
+                               { "roadmapping/gadget/filter", _urlResolver.MvcAction("RenderGadget", "GadgetView", new { gadgetPath = prefix + "FilterPanel", panelId }) },
                                { "roadmapping/bucketConfiguration/setFilterValues", _urlResolver.MvcAction("MultiSet", "Filter", new { panelId }) },
                                { "roadmapping/gadget/add",  _urlResolver.MvcAction("AddEpicButton", "Roadmapping") },
                                { "roadmapping/addInlineEpic",  _urlResolver.MvcAction("AddInlineEpic", "Roadmapping", new { panelId, isTeamForecastView = false }) },
@@ -256,8 +256,8 @@ namespace ElviRa.Web.DomainServices.Roadmapping
                 { "roadmapping/bucketConfiguration/setFilterValues", _urlResolver.MvcAction("MultiSet", "Filter") },
                 { "roadmapping/addInlineEpic",  _urlResolver.MvcAction("AddInlineEpic", "Roadmapping", new { isTeamForecastView = true }) },
                 { "roadmapping/filter/view/set", _urlResolver.MvcAction("Set", "Filter") },
-                { "roadmapping/gadget/filter", _urlResolver.MvcAction("RenderGadget", "GadgetView", new { Name = prefix + "FilterPanel" }) },
-                { "roadmapping/gadget/mini", _urlResolver.MvcAction("RenderGadget", "GadgetView", new { Name = prefix + "MiniFilterPanel" }) },
+                { "roadmapping/gadget/filter", _urlResolver.MvcAction("RenderGadget", "GadgetView", new { gadgetPath = prefix + "FilterPanel" }) },
+                { "roadmapping/gadget/mini", _urlResolver.MvcAction("RenderGadget", "GadgetView", new { gadgetPath = prefix + "MiniFilterPanel" }) },
             };
             return urls;
         }

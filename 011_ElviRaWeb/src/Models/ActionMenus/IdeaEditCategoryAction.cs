@@ -32,7 +32,7 @@ namespace ElviRa.Web.Models.ActionMenus {
                 // The localized title is serialized to JSON and passed as the title route value.
                 // The modal therefore receives it already translated.
                 var title = new { title = titleloc }.ToJsonString();
-                var url = _urlHelper.Action("EditCategory", "Idea", new { oid = _dto.OidToken, title });
+                var url = _urlHelper.Action("EditCategory", "Idea", new { ideaOid = _dto.OidToken, title });
                 // Prefixed with mvcmodal rather than the popup or operation schemes the other idea
                 // entries use.
                 return "mvcmodal:" + url;
