@@ -83,7 +83,7 @@ namespace ElviRa.Web
 			var urlHelper = Locator.Resolve<IUrlHelper>();
 			var link = new V1Link("blocking-issues-link")
 			           	{
-							Href = urlHelper.Action("BlockingIssues","BlockingIssue", new { assetOid = asset.Oid }),
+							Href = urlHelper.Action("BlockingIssues","BlockingIssue", new { oidToken = asset.Oid }),
 							Title = Global.Loc.Resolve("Tooltip'BlockingIssues")
 			           	};
 			link.AddControl(CreateBlockingIssuesIcon(asset));

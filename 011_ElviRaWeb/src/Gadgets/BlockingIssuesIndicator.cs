@@ -36,7 +36,7 @@ namespace ElviRa.Web.Gadgets {
             }
 
             var blockingIssuesLink = new V1Link("blocking-issues blocking-issues-link") {
-                Href = _urlHelper.Action("BlockingIssues", "BlockingIssue", new { oid = item.Oid }),
+                Href = _urlHelper.Action("BlockingIssues", "BlockingIssue", new { oidToken = item.Oid }),
                 Title = string.Format(_localizer.Resolve("Tooltip'BlockingIssues'Icon"), GetCountOfBlockingIssuesFor(item))
             };
 

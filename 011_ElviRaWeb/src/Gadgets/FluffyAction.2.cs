@@ -856,7 +856,7 @@ namespace ElviRa.Web.Gadgets {
             // The dialog title is resolved at serialization time, through the located localizer.
             writer.Write("DialogTitle", Locator.Resolve<Localization.ILocalizerResolver>().Resolve("Tooltip'BlockingIssues"));
             // The same token is sent both in the route values and as Oid, so the two always match.
-            writer.Write("Url", Locator.Resolve<IUrlHelper>().Action("AssignableIssues", "BlockingIssue", new { assetOidToken = _oid.Token }));
+            writer.Write("Url", Locator.Resolve<IUrlHelper>().Action("AssignableIssues", "BlockingIssue", new { oidToken = _oid.Token }));
             writer.Write("Oid", _oid.Token);
             writer.Write("GadgetId", _gadgetId);
         }

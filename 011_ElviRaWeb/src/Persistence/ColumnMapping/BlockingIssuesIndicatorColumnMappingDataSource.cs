@@ -41,7 +41,7 @@ namespace ElviRa.Web.Persistence.ColumnMapping
                 Label = Localizer.Resolve(Column.Heading),
                 Title = string.Format(Localizer.Resolve("Tooltip'BlockingIssues'Icon"), assetStateClosedCount),
                 Value = rawValue,
-                Link = _mvcUrlHelper.Action("BlockingIssues", "BlockingIssue", new { oid = oid.Token }),
+                Link = _mvcUrlHelper.Action("BlockingIssues", "BlockingIssue", new { oidToken = oid.Token }),
                 ImagePath = assetStateClosedCount > 0
                     ? new Uri(UrlContext.Current.BaseApplicationUrl, "images/icons/blocking-issues-column-icon.png").AbsolutePath
                     : "",
