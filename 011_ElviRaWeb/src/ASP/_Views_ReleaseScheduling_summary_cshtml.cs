@@ -74,7 +74,7 @@ WriteLiteral(">\r\n");
 
       Html.RenderAction("HtmlProgressBar", new
 		{
-			bar = Model.SummaryInfo.SwagProgressBar,
+			progress = Model.SummaryInfo.SwagProgressBar,
 		} );
 
   }
@@ -83,7 +83,7 @@ WriteLiteral("\t");
 
            Html.RenderAction("HtmlProgressBar", new
 		{
-			bar = Model.SummaryInfo.EstimateProgressBar,
+			progress = Model.SummaryInfo.EstimateProgressBar,
 		} );
 
 WriteLiteral("\r\n\r\n\r\n\t<div");

@@ -124,7 +124,7 @@ namespace ASP
 
                 WriteLiteral(",\r\n\t\t\t\thref: ");
 
-                Write(json(Url.Action("ConfigurePanels", new { oidToken = teamRoomSummary.OidToken })));
+                Write(json(Url.Action("ConfigurePanels", new { roomcontext = teamRoomSummary.OidToken })));
 
                 WriteLiteral(",\r\n\t\t\t},\r\n\t\t\tplugins: {\r\n\t\t\t\ttitle: ");
 
