@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -13,27 +12,15 @@ namespace ElviRa.Web.Tests {
 	public class PageMarkupTests {
 		[Fact]
 		public void DefaultAspxCompilesAgainstItsCodeBehind() {
-			string bin = AppDomain.CurrentDomain.BaseDirectory;
-			// One site path per checkout, so Mono's compilation cache for it is reused, not added to, by each run.
-			string site = Path.Combine(bin, "markup-site");
-			var layout = new ProcessStartInfo("sh", "\"" + Path.Combine(bin, "../../../../011_ElviRaWeb/run-site.sh") + "\" layout") { UseShellExecute = false, RedirectStandardError = true };
-			layout.EnvironmentVariables["SITE"] = site;
-			try {
-				using(var sh = Process.Start(layout)) {
-					string err = sh.StandardError.ReadToEnd();
-					sh.WaitForExit();
-					Assert.True(sh.ExitCode == 0, err);
-				}
-				// The host type is loaded in the site's domain from its bin.
-				File.Copy(Path.Combine(bin, "ElviRa.Web.Tests.dll"), Path.Combine(site, "bin/ElviRa.Web.Tests.dll"));
-				var host = (CompilingHost)ApplicationHost.CreateApplicationHost(typeof(CompilingHost), "/", site);
-				Assert.Equal(typeof(DefaultPage), host.Compile("~/Default.aspx", out string[] own));
-				// The markup's ids fill the code-behind's fields instead of declaring new ones.
-				Assert.Empty(new[] { "FormPlaceHolder", "theForm", "Debug" }.Intersect(own));
-			} finally {
-				foreach(string dir in new[] { site, site + ".run" })
-					if(Directory.Exists(dir)) Directory.Delete(dir, true);
-			}
+			// The site the view check laid out with run-site.sh (one path per checkout, so Mono's
+			// compilation cache for it is reused, not added to, by each run).
+			string site = ViewTests.Site.Value.Site;
+			// The host type is loaded in the site's domain from its bin.
+			File.Copy(typeof(CompilingHost).Assembly.Location, Path.Combine(site, "bin/ElviRa.Web.Tests.dll"));
+			var host = (CompilingHost)ApplicationHost.CreateApplicationHost(typeof(CompilingHost), "/", site);
+			Assert.Equal(typeof(DefaultPage), host.Compile("~/Default.aspx", out string[] own));
+			// The markup's ids fill the code-behind's fields instead of declaring new ones.
+			Assert.Empty(new[] { "FormPlaceHolder", "theForm", "Debug" }.Intersect(own));
 		}
 	}
 
