@@ -22,6 +22,7 @@ namespace ElviRa.Web.Tests {
   <AssetType><Name>BaseAsset</Name></AssetType>
   <AssetType><Name>Story</Name><Base>BaseAsset</Base></AssetType>
   <AssetType><Name>Epic</Name><Base>BaseAsset</Base></AssetType>
+  <AssetType><Name>Team</Name><Base>BaseAsset</Base></AssetType>
   <AssetType><Name>Attachment</Name><Base>BaseAsset</Base></AssetType>
   <AttributeDefinition><Asset>BaseAsset</Asset><Name>Name</Name><AttributeType>Text</AttributeType></AttributeDefinition>
   <AttributeDefinition><Asset>Story</Asset><Name>Estimate</Name><AttributeType>Numeric</AttributeType></AttributeDefinition>

@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Web;
 using System.Web.Mvc;
 using System.Web.Routing;
 using ElviRa.Web.Controllers;
+using ElviRa.Web.DomainServices;
 using ElviRa.Web.Helpers;
 using ElviRa.Web.Models.ActionMenus;
 using ElviRa.Web.Util;
@@ -21,20 +24,23 @@ namespace ElviRa.Web.Tests {
 			return RouteTable.Routes;
 		});
 
-		class Request : HttpRequestBase {
+		internal class Request : HttpRequestBase {
 			readonly string _path;
 			public Request(string path) { _path = path; }
 			public override string AppRelativeCurrentExecutionFilePath => _path;
 			public override string PathInfo => "";
 			public override string HttpMethod => "GET";
 			public override string ApplicationPath => "/";
+			// Web API's routes read the request as a message when they build a URL.
+			public override Uri Url => new Uri("http://localhost" + _path.Substring(1));
+			public override System.Collections.Specialized.NameValueCollection Headers { get; } = new System.Collections.Specialized.NameValueCollection();
 		}
 
-		class Response : HttpResponseBase {
+		internal class Response : HttpResponseBase {
 			public override string ApplyAppPathModifier(string virtualPath) => virtualPath;
 		}
 
-		class Context : HttpContextBase {
+		internal class Context : HttpContextBase {
 			readonly Request _request;
 			public Context(string path) { _request = new Request(path); }
 			public override HttpRequestBase Request => _request;
@@ -100,6 +106,25 @@ namespace ElviRa.Web.Tests {
 			Assert.Equal("Idea", data.Values["controller"]);
 			var action = typeof(IdeaController).GetMethod((string)data.Values["action"]);
 			Assert.Equal("Idea:5", HttpUtility.ParseQueryString(link.Query)[action.GetParameters().Single().Name]);
+		}
+
+		// The team grid's HistoricalSwagColumn refreshes its text through this URL, with the team and
+		// the edited period; with no period it is the column's default window.
+		[Theory]
+		[InlineData(null, "2 Months")]
+		[InlineData("3 Weeks", "3 Weeks")]
+		public void HistoricalSwagRefreshReachesItsAction(string period, string window) {
+			var data = Match("~/HistoricalSwag.mvc/Refresh");
+			var request = new RequestContext(new Context("~/HistoricalSwag.mvc/Refresh"), data);
+			var factory = ControllerBuilder.Current.GetControllerFactory();
+			var type = (Type)factory.GetType().GetMethod("GetControllerType", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(RequestContext), typeof(string) }, null)
+				.Invoke(factory, new[] { request, data.Values["controller"] });
+			var teams = new Mock<ITeamService>();
+			teams.Setup(t => t.GetHistoricalSwagText(It.Is<Oid>(o => o.Token == "Team:5"), It.Is<Duration>(d => d.ToString() == window))).Returns("12 pts");
+			var controller = (ControllerBase)Activator.CreateInstance(type, teams.Object, Env.Meta);
+			var action = new ReflectedControllerDescriptor(type).FindAction(new ControllerContext(request, controller), (string)data.Values["action"]);
+			var result = action.Execute(new ControllerContext(request, controller), new Dictionary<string, object> { { "oid", "Team:5" }, { "period", period } });
+			Assert.Equal("12 pts", ((JsonResult)result).Data);
 		}
 
 		[Fact]

@@ -2,8 +2,15 @@ using System;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Formatting;
+using System.Reflection;
 using System.Web.Http;
+using System.Web.Http.Controllers;
 using System.Web.Http.Routing;
+using System.Web.Routing;
+using ElviRa.Shared;
+using ElviRa.Web.Helpers;
+using ElviRa.Web.Models;
+using Moq;
 using Xunit;
 
 namespace ElviRa.Web.Tests {
@@ -46,6 +53,57 @@ namespace ElviRa.Web.Tests {
 			var data = Match(path);
 			Assert.Equal(controller, data.Values["controller"]);
 			Assert.Equal(rest, data.Values["path"]);
+		}
+
+		// As Global.asax's GlobalConfiguration.Configure(WebApiConfig.Register): the routes, attribute
+		// routes included, stand in an MVC route table, where the site's URL helpers find them by name.
+		static readonly RouteCollection Table = new RouteCollection();
+		static readonly Lazy<HttpConfiguration> Hosted = new Lazy<HttpConfiguration>(() => {
+			Env.UseLocator();
+			var routes = (HttpRouteCollection)Activator.CreateInstance(typeof(GlobalConfiguration).Assembly.GetType("System.Web.Http.WebHost.Routing.HostedHttpRouteCollection", true),
+				BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { Table, "/" }, null);
+			var config = new HttpConfiguration(routes);
+			WebApiConfig.Register(config);
+			// Initializing binds each action's parameters; ActivityStreamRequest's binder comes from
+			// 011's container, whose meta model is otherwise read from the database.
+			ElviRaResolver.Container.Configure(x => {
+				x.For<ElviRa.Meta.IMetaModel>().Use(Env.Meta);
+				x.For<IRetrieveData>().Use(new Mock<IRetrieveData>().Object);
+			});
+			config.EnsureInitialized();
+			return config;
+		});
+
+		[Fact]
+		public void WebhookAdminPageGetsItsApiUrls() {
+			Assert.NotNull(Hosted.Value);
+			var mvc = new System.Web.Mvc.UrlHelper(new RequestContext(new MvcRouteTests.Context("~/"), new RouteData()), Table);
+			var url = new Mock<IUrlHelper>();
+			url.Setup(u => u.HttpRouteUrl(It.IsAny<string>(), It.IsAny<object>())).Returns<string, object>((n, v) => mvc.HttpRouteUrl(n, v));
+			var resolver = new UrlResolver(null, null, null, null, url.Object, null, null, null);
+			Assert.Equal("/api/webhook", resolver.WebApi("CreateWebhook", null));
+			Assert.Equal("/api/webhook", resolver.WebApi("GetWebhooks", null));
+			Assert.Equal("/api/webhook/status", resolver.WebApi("GetWebhookStatus", null));
+		}
+
+		[Theory]
+		[InlineData("POST", "api/webhook", "CreateWebhook")]
+		[InlineData("GET", "api/webhook?page=10,2", "GetWebhooks")]
+		[InlineData("GET", "api/webhook/6f9619ff-8b86-d011-b42d-00c04fc964ff", "GetWebhook")]
+		[InlineData("PUT", "api/webhook/6f9619ff-8b86-d011-b42d-00c04fc964ff", "UpdateSubscription")]
+		[InlineData("DELETE", "api/webhook/6f9619ff-8b86-d011-b42d-00c04fc964ff", "DeleteWebhook")]
+		[InlineData("GET", "api/webhook/status?guid=6f9619ff-8b86-d011-b42d-00c04fc964ff", "GetWebhookReceipts")]
+		[InlineData("POST", "api/webhook/delete", "DeleteWebooks")]
+		public void WebhookUrlsSelectTheirAction(string method, string path, string action) {
+			var config = Hosted.Value;
+			var request = new HttpRequestMessage(new HttpMethod(method), "http://localhost/" + path);
+			request.SetConfiguration(config);
+			var data = config.Routes.GetRouteData(request);
+			request.SetRouteData(data);
+			var context = new HttpControllerContext(config, data, request) {
+				ControllerDescriptor = config.Services.GetHttpControllerSelector().SelectController(request)
+			};
+			Assert.Equal(action, config.Services.GetActionSelector().SelectAction(context).ActionName);
 		}
 
 		[Fact]

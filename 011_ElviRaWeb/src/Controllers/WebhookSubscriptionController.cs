@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
@@ -35,6 +36,99 @@ namespace ElviRa.Web.Controllers
 
             _subscriptionService.DeleteWebhooks();
             return Request.CreateResponse(HttpStatusCode.OK);
+        }
+
+        [AuthorizeApi(RequiredPrivilege = "ManageConfig")]
+        [Route("api/webhook", Name = "CreateWebhook")]
+        [WebhookSubscriptionExceptionFilter]
+        [HttpPost]
+        public HttpResponseMessage CreateWebhook()
+        {
+            if (!AreWebhooksEnabled)
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound);
+            }
+
+            return Request.CreateResponse(HttpStatusCode.OK, _subscriptionService.CreateWebhook(GetContentAsString(Request.Content)));
+        }
+
+        [AuthorizeApi(RequiredPrivilege = "ManageConfig")]
+        [Route("api/webhook", Name = "GetWebhooks")]
+        [WebhookSubscriptionExceptionFilter]
+        [HttpGet]
+        public HttpResponseMessage GetWebhooks(string page = "")
+        {
+            if (!AreWebhooksEnabled)
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound);
+            }
+
+            return Request.CreateResponse(HttpStatusCode.OK, _subscriptionService.GetWebhooks(page));
+        }
+
+        [AuthorizeApi(RequiredPrivilege = "ManageConfig")]
+        [Route("api/webhook/{guid:guid}")]
+        [WebhookSubscriptionExceptionFilter]
+        [HttpGet]
+        public HttpResponseMessage GetWebhook(Guid guid)
+        {
+            if (!AreWebhooksEnabled)
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound);
+            }
+
+            return Found(_subscriptionService.GetWebhook(guid));
+        }
+
+        [AuthorizeApi(RequiredPrivilege = "ManageConfig")]
+        [Route("api/webhook/{guid:guid}")]
+        [WebhookSubscriptionExceptionFilter]
+        [HttpPut]
+        public HttpResponseMessage UpdateSubscription(Guid guid)
+        {
+            if (!AreWebhooksEnabled)
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound);
+            }
+
+            return Found(_subscriptionService.UpdateSubscription(guid, GetContentAsString(Request.Content)));
+        }
+
+        [AuthorizeApi(RequiredPrivilege = "ManageConfig")]
+        [Route("api/webhook/{guid:guid}")]
+        [WebhookSubscriptionExceptionFilter]
+        [HttpDelete]
+        public HttpResponseMessage DeleteWebhook(Guid guid)
+        {
+            if (!AreWebhooksEnabled)
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound);
+            }
+
+            return Found(_subscriptionService.DeleteWebhook(guid));
+        }
+
+        /// <summary>
+        /// The subscription's guid comes in the query string (?guid=), so the admin page gets this
+        /// route's URL without one.
+        /// </summary>
+        [AuthorizeApi(RequiredPrivilege = "ManageConfig")]
+        [Route("api/webhook/status", Name = "GetWebhookStatus")]
+        [WebhookSubscriptionExceptionFilter]
+        [HttpGet]
+        public HttpResponseMessage GetWebhookReceipts(Guid guid)
+        {
+            if (!AreWebhooksEnabled)
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound);
+            }
+
+            return Found(_subscriptionService.GetWebhookReceipts(guid));
+        }
+
+        private HttpResponseMessage Found<T>(T result) where T : class
+        {
+            return result == null ? Request.CreateResponse(HttpStatusCode.NotFound) : Request.CreateResponse(HttpStatusCode.OK, result);
         }
 
         private static string GetContentAsString(HttpContent payload)

@@ -109,11 +109,11 @@ namespace ElviRa.Web.Webhook {
                 var attributeDefinition = assetType.GetAttributeDefinition(attributeName);
                 if (attributeDefinition.AttributeType == AttributeType.Blob) {
                     var assetOid = Oid.FromToken(assetOidToken, _metaModel);
-                    newValue = assetOid.IsNull ? null : _routes.HttpRouteUrl("GetWebhookBlobMomented", new { assetType = assetTypeToken, id = assetOid.Key, moment = assetOid.Moment, attribute = attributeName });
+                    newValue = assetOid.IsNull ? null : _routes.HttpRouteUrl("GetWebhookBlobMomented", new { assetTypeToken, id = assetOid.Key, moment = assetOid.Moment, attributeName });
                     // The old value points at the moment just before this change, and is null for
                     // a newly created asset.
                     assetOid = assetOid.JustBeforeMe();
-                    oldValue = !hasPrior || assetOid.IsNull ? null : _routes.HttpRouteUrl("GetWebhookBlobMomented", new { assetType = assetTypeToken, id = assetOid.Key, moment = assetOid.Moment, attribute = attributeName });
+                    oldValue = !hasPrior || assetOid.IsNull ? null : _routes.HttpRouteUrl("GetWebhookBlobMomented", new { assetTypeToken, id = assetOid.Key, moment = assetOid.Moment, attributeName });
                 }
             }
         }
