@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using ElviRa.Utility.Extensions;
 using ElviRa.EntityStorage.Impl;
 
 namespace ElviRa.EntityStorage {
@@ -14,13 +15,7 @@ namespace ElviRa.EntityStorage {
 		private readonly Dictionary<string, Type> _names = new Dictionary<string, Type>();
 
 		public ImplementationMap(Assembly assembly) {
-			Type[] types;
-			try {
-				types = assembly.GetTypes();
-			} catch (ReflectionTypeLoadException ex) {
-				types = ex.Types.Where(t => t != null).ToArray();
-			}
-			foreach (var type in types) {
+			foreach (var type in assembly.LoadableTypes()) {
 				foreach (ImplementsEntityAttribute attribute in type.GetCustomAttributes(typeof(ImplementsEntityAttribute), false)) {
 					if (_implementations.ContainsKey(attribute.Entity))
 						continue;

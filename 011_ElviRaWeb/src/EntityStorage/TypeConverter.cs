@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using ElviRa.Utility.Extensions;
 
 namespace ElviRa.EntityStorage.Conversion {
 	/// <summary>
@@ -78,13 +79,7 @@ namespace ElviRa.EntityStorage.Conversion {
 		}
 
 		private void Load() {
-			Type[] types;
-			try {
-				types = _assembly.GetTypes();
-			} catch (ReflectionTypeLoadException ex) {
-				types = ex.Types.Where(t => t != null).ToArray();
-			}
-			foreach (var type in types) {
+			foreach (var type in _assembly.LoadableTypes()) {
 				foreach (ConverterAttribute attribute in type.GetCustomAttributes(typeof(ConverterAttribute), false)) {
 					var converter = (IConverter)Activator.CreateInstance(type);
 					Prepare(converter);

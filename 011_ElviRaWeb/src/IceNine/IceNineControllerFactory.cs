@@ -186,16 +186,11 @@ namespace ElviRa.Web.IceNine {
             /// </summary>
             private static bool IsRelevant(Assembly asm) =>
                 RelevantAssemblyNames.Contains(asm.GetName().Name) || asm.GetName().Name.StartsWithOrdinal("ElviRa.Module");
-            static IEnumerable<Type> ConcreteControllerImplementations(Assembly asm) => LoadableTypes(asm).Where(IsConcreteControllerImplementation);
-
             /// <summary>
-            /// On Mono a module type whose base is missing from its framework (001's SAML types) fails
-            /// GetTypes; such a type is no controller, and the module's other types still count.
+            /// On Mono a module type whose base is missing from its framework (001's SAML types) does
+            /// not load; such a type is no controller, and the module's other types still count.
             /// </summary>
-            static IEnumerable<Type> LoadableTypes(Assembly asm) {
-                try { return asm.GetTypes(); }
-                catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); }
-            }
+            static IEnumerable<Type> ConcreteControllerImplementations(Assembly asm) => asm.LoadableTypes().Where(IsConcreteControllerImplementation);
 
             static bool IsConcreteControllerImplementation(Type type) => !type.IsAbstract && typeof(IController).IsAssignableFrom(type);
 

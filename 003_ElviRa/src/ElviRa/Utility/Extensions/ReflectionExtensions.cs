@@ -221,6 +221,15 @@ namespace ElviRa.Utility.Extensions {
 			return (Action<T, V>) method.CreateDelegate(typeof(Action<T, V>));
 		}
 
+		/// <summary>
+		/// The assembly's types that load. Where some cannot (a base type missing from the
+		/// framework, as on Mono), GetTypes throws, and the types it did load are returned.
+		/// </summary>
+		public static IEnumerable<Type> LoadableTypes(this Assembly assembly) {
+			try { return assembly.GetTypes(); }
+			catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); }
+		}
+
 		public static string FullName(this PropertyInfo propertyInfo) {
 			// ReflectedType is the type the PropertyInfo was obtained through, which can differ
 			// from the declaring type for inherited properties.
