@@ -2,6 +2,7 @@ using Microsoft.IdentityModel.Tokens;
 using Newtonsoft.Json;
 using System;
 using System.Net.Http;
+using System.Threading;
 using ElviRa.Utility;
 using ElviRa.Web;
 
@@ -34,13 +35,13 @@ namespace ElviRa.Module.OidcAuth {
         public static OidcProviderConfig OidcProviderConfigInstance => singleInstance.Value;
 
         /// <summary>
-        /// Lazy makes the first access run the constructor once, so the discovery and key requests
-        /// happen on first use, not at startup; if the constructor throws, Lazy caches the
-        /// exception and later accesses rethrow it.
+        /// Lazy runs the constructor on first access, so the discovery and key requests
+        /// happen on first use, not at startup; if the constructor throws, nothing is cached
+        /// and the next access runs the constructor again.
         /// </summary>
         private static readonly Lazy<OidcProviderConfig> singleInstance = new Lazy<OidcProviderConfig>(() => {
             return new OidcProviderConfig();
-        });
+        }, LazyThreadSafetyMode.PublicationOnly);
 
         private OidcProviderConfig() {
             
