@@ -126,7 +126,7 @@ namespace ElviRa.Module.OidcAuth
                     return new TokenPayload
                     {
                         AccessToken = (string)json.access_token.Value,
-                        RefreshToken = (string)json.refresh_token.Value
+                        RefreshToken = (string)json.refresh_token?.Value
                     };
                 }
             }
