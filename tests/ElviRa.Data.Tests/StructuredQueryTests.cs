@@ -69,6 +69,16 @@ namespace ElviRa.Data.Tests
       Assert.Equal("abc", ((Query2)services.Last).Find.Value);
     }
 
+    [Fact]
+    public void NeedTotalIsReadInAQueryOfARootSequence()
+    {
+      var services = new Services();
+
+      NewRunner(services).QueryToResults("- from: Story\n  needTotal: true\n").ToList();
+
+      Assert.True(((Query2)services.Last).NeedTotal);
+    }
+
     [Theory]
     [InlineData("from: Story\nbogus: 1\npage:\n  start: 0\n  size: 1\n  foo: 2\n", "Invalid key at node(s): root->bogus | root->page->foo")]
     [InlineData("- from: Story\n- from: Story\n  selct: Name\n", "Invalid key at node(s): root at query 2->selct")]

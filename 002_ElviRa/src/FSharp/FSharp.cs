@@ -211,7 +211,7 @@ namespace ElviRa.StructuredQuery
     /// The labels are 1-based, so the first subquery is reported as "subquery 1".
     /// </summary>
     private static IList<Dto> validateMappingsInList(IList<Yaml> mappingList, string node)
-     => mappingList.Select((mapping, i) => validateYaml(mappingList[i], $"{node} {i + 1}").toDto()).ToList();
+     => mappingList.Select((mapping, i) => validateYaml(mappingList[i], $"{node} {i + 1}").toValidatedDto()).ToList();
 
     /// <summary>
     /// Builds a Dto without key checks at any depth. needTotal is not read here, so NeedTotal stays
