@@ -22,6 +22,7 @@ namespace ElviRa.Utility.Extensions {
 			/// </summary>
 			static PropertyDescriptor() {
 				_properties = typeof(T).GetProperties(BindingFlags.Public | BindingFlags.Instance)
+					.Where(info => info.GetIndexParameters().Length == 0)
 					.Select(info => new PropertyDescriptor<T>(info))
 					.ToArray();
 			}
@@ -192,9 +193,9 @@ namespace ElviRa.Utility.Extensions {
 			ILGenerator il = method.GetILGenerator();
 			il.Emit(OpCodes.Ldarg_0);
 			il.Emit(OpCodes.Callvirt, getMethod);
-			// Boxing happens only when V is a value type; this matches the declared return type V
-			// only when V is a reference type.
-			if (typeof (V).IsValueType) il.Emit(OpCodes.Box, typeof (V));
+			// Boxing happens only when the property type is a value type and V is not; this
+			// matches the declared return type V.
+			if (propertyInfo.PropertyType.IsValueType && !typeof (V).IsValueType) il.Emit(OpCodes.Box, propertyInfo.PropertyType);
 			il.Emit(OpCodes.Ret);
 			return (Func<T, V>)method.CreateDelegate(typeof(Func<T, V>));
 		}
@@ -215,7 +216,7 @@ namespace ElviRa.Utility.Extensions {
 			il.Emit(OpCodes.Ldarg_1);
 			// The cast targets the property type rather than V, so V must be compatible with it,
 			// e.g. V = object for an int property.
-			il.Emit(OpCodes.Unbox_Any, propertyInfo.PropertyType);
+			if (!typeof (V).IsValueType) il.Emit(OpCodes.Unbox_Any, propertyInfo.PropertyType);
 			il.Emit(OpCodes.Callvirt, setMethod);
 			il.Emit(OpCodes.Ret);
 			return (Action<T, V>) method.CreateDelegate(typeof(Action<T, V>));
