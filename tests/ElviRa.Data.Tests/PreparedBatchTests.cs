@@ -40,6 +40,19 @@ namespace ElviRa.Data.Tests
     }
 
     [Fact]
+    public void BinaryValueIsWrittenAsHex()
+    {
+      var batch = new Batch();
+      var select = new SimpleSelectStatement();
+      var story = select.From("Story", "s");
+      select.Select(story["Name"], "Name");
+      select.WhereEqual(story["Hash"], new byte[] { 0xAB, 0x01 });
+      batch.Statements.Add(select);
+
+      Assert.Contains("/*input*/ select @p0=0xAB01", Sql(batch));
+    }
+
+    [Fact]
     public void InsertWithOutput()
     {
       var batch = new Batch();

@@ -182,7 +182,7 @@ namespace ElviRa.Utility
         static uint HexPair(uint n)
         {
             uint lo = (n & 0x000f) << 0;
-            uint hi = (n & 0x00f0) << 8;
+            uint hi = (n & 0x00f0) << 0;
             // The high nibble is the first character, so it goes in the low 16 bits on
             // little-endian and the high 16 bits otherwise.
             uint base_ = BitConverter.IsLittleEndian ? lo << 16 | hi >> 4 : hi << 12 | lo;
