@@ -376,7 +376,13 @@ namespace ElviRa.Utility {
         private static void WriteRegex(Regex value, TextWriter output) {
             output.Write("/");
             if (value != null) {
-                output.Write(value.ToString());
+                var escaped = false;
+                foreach (char c in value.ToString()) {
+                    if (c == '/' && !escaped)
+                        output.Write('\\');
+                    output.Write(c);
+                    escaped = c == '\\' && !escaped;
+                }
             }
             output.Write("/");
         }
@@ -560,9 +566,9 @@ namespace ElviRa.Utility {
 
         static IDictionary PropertiesOf(object o) {
             IDictionary jt = new Dictionary<string,object>();
-            // Indexed properties are also readable, and GetValue with no index arguments throws
+            // Indexed properties are skipped, since GetValue with no index arguments throws
             // for them.
-            var properties = o.GetType().GetProperties().Where(propertyInfo => propertyInfo.CanRead);
+            var properties = o.GetType().GetProperties().Where(propertyInfo => propertyInfo.CanRead && propertyInfo.GetIndexParameters().Length == 0);
 
             foreach (PropertyInfo propertyInfo in properties) {
                 string name = propertyInfo.Name;
