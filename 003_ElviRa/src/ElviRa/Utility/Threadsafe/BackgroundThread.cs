@@ -137,7 +137,7 @@ namespace ElviRa.Utility.Threadsafe {
 		}
 
 		private void Dispatch(object message) {
-			var handlers = LookupHandlersFor(message.GetType());
+			var handlers = LookupHandlersFor(message.GetType()).ToList();
 			foreach(var handler in handlers) {
 				// Handler exceptions are posted back as messages, so Exception handlers see them
 				// on a later turn of the loop.
