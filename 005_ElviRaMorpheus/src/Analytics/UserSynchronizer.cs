@@ -122,12 +122,12 @@ namespace ElviRa.Morpheus.Analytics
 
 				while (reader.Read())
 				{
-					// Email is read through ToString so a null from the left join becomes an empty
+					// Email and name are read through ToString so a null from the left join becomes an empty
 					// string; the other columns are read with typed getters.
 					yield return new V1User(
 						reader.GetInt32(memberKeyIndex),
 						reader.GetString(userNameIndex),
-						reader.GetString(nameIndex),
+						reader[nameIndex].ToString(),
 						reader[emailIndex].ToString(),
 						reader.GetBoolean(isLoginDisabledIndex),
 						reader.GetInt32(defaultRoleIdIndex));
