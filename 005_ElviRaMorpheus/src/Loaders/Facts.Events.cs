@@ -85,7 +85,7 @@ namespace ElviRa.Morpheus.Loaders {
 					where 
 						BaseAsset.AssetState<192 
                         and BuildRun.AuditBegin<={1} and (BuildRun.[AuditEnd] is null or {1}<BuildRun.[AuditEnd])
-						and BuildRun.AuditBegin>{0}",
+						and (BuildRun.AuditBegin>{0} or BaseAsset.AuditBegin>{0})",
 						LastLoadedAudit, _moment.Id);
 					// Retention limits only full loads; incremental loads already start after the
 					// last audit.
