@@ -30,9 +30,9 @@ namespace ElviRa.Morpheus.Loaders
 
     private DateKey? MaxDateKey
     {
-      // Only Full mode reads the table's greatest DateKey. In every other mode this is null, so
+      // Only non-Full modes read the table's greatest DateKey. In Full mode this is null, so
       // LastLoaded is always the fixed start key.
-      get { return _options.Mode == Options.Modes.Full? OutputTable.AllRecords.GetMax<int?>("DateKey") : (int?)null; }
+      get { return _options.Mode != Options.Modes.Full? OutputTable.AllRecords.GetMax<int?>("DateKey") : (int?)null; }
     }
 
     protected override IDeletableRecords RecordsToDelete
