@@ -8,7 +8,7 @@ namespace ElviRa.Morpheus.Specifications {
 		public ClosedByNameFieldSpecification(DimensionSpecification dimension) : base(dimension, "ClosedByName") { }
 
 		public override Column GetColumn() {
-			return new NullableColumn(ColumnName, SqlDbType.DateTime, 0) {
+			return new NullableColumn(ColumnName, SqlDbType.NVarChar, 4000) {
 				Description = "Closed By Name",
 				Explanation = @"The user who closed this item."
 			};
