@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Data.SqlClient;
@@ -188,6 +189,19 @@ namespace ElviRa.Morpheus.Setup.Tests
 
 			Assert.Contains("Object named 'ETLActivityLog' defined multiple times", error.Message);
 			Assert.Contains("Meta.Copy.sql (1)", error.Message);
+		}
+
+		[Fact]
+		public void DatabaseUpgrade_SkipsAnExistingDboTableWrittenWithoutSchema()
+		{
+			WriteFile("Sql/Tables.sql", "CREATE TABLE ETLActivityLog (\n\tID int NOT NULL\n)\nGO\n");
+			var build = new BuildDatabase(Path.Combine(Dir, "Sql"), "Sales-datamart", null, true);
+			var existing = new Database.Descriptor("TABLE", "ETLActivityLog", "dbo");
+			build.ExistingObjects = new Hashtable { { existing, existing } };
+			var tables = (InstallStep)((Array)typeof(BuildDatabase).GetField("_phases", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(build)).GetValue(1);
+
+			// A skipped batch runs no SQL, so the missing connection is never touched.
+			Assert.Null(Record.Exception(() => tables.Execute(Monitor)));
 		}
 	}
 }

@@ -188,9 +188,9 @@ namespace ElviRa.Morpheus.Setup.Install
 
             string type = match.Groups["type"].Value.ToUpper(CultureInfo.InvariantCulture);
             string obj = match.Groups["obj"].Value.Trim('[', ']');
-            // An unmatched group yields an empty string, not null, so the "dbo" fallback never
-            // applies and the schema is empty when none is written.
-            string schema = (match.Groups["schema"].Value ?? "dbo").Trim('[', ']');
+            // An unmatched group yields an empty string, not null, so its Success flag decides
+            // whether "dbo" applies when no schema is written.
+            string schema = (match.Groups["schema"].Success ? match.Groups["schema"].Value : "dbo").Trim('[', ']');
             int phase = -1;
             switch (type)
             {
