@@ -183,14 +183,15 @@ namespace ElviRa.Setup.Progress
 
         public override void Dispose()
         {
-            if (_window != null)
+            var window = _window;
+            if (window != null)
             {
                 // Waits for the window handle because closing through BeginInvoke needs one.
-                while (!_window.Created)
+                while (!window.Created && !window.IsDisposed)
                 {
                     Thread.Sleep(0);
                 }
-                _window.SafeClose();
+                window.SafeClose();
                 _window = null;
             }
         }

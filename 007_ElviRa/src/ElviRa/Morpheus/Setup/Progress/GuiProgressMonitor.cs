@@ -224,13 +224,14 @@ namespace ElviRa.Morpheus.Setup.Progress
         /// </summary>
         public override void Dispose()
         {
-            if (_window != null)
+            ProgressForm window = _window;
+            if (window != null)
             {
                 // Closing before the handle exists would not reach the form, so this waits for
                 // creation first.
-                while (!_window.Created)
+                while (!window.Created && !window.IsDisposed)
                     Thread.Sleep(0);
-                _window.SafeClose();
+                window.SafeClose();
                 _window = null;
             }
         }
