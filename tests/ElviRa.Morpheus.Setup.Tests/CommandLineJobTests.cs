@@ -89,6 +89,17 @@ namespace ElviRa.Morpheus.Setup.Tests
 			Assert.Equal("Ops-datamart", p.Datamart.DbName);
 		}
 
+		[Fact]
+		public void Uninstall_KeepsTheDatabaseWhenTheWizardUnticksDeleteDatabase()
+		{
+			InstallSales();
+			var p = Parse("sales", "-Action", "Uninstall", "-DeleteDatabase", "-AppSourceDir", App);
+
+			p.DeleteDatabase = false;
+
+			Assert.False(p.DeleteDatabase);
+		}
+
 		[Theory]
 		[InlineData(true, true, SetupAction.Upgrade)]
 		[InlineData(false, true, SetupAction.Uninstall)]
