@@ -580,13 +580,12 @@ namespace ElviRa.Setup.Utility {
             readonly string _description;
 
             public override int GetHashCode() {
-                return _description.GetHashCode();
+                return StringComparer.OrdinalIgnoreCase.GetHashCode(_description);
             }
 
             /// <summary>
-            /// Comparison ignores case, but GetHashCode is case-sensitive. Descriptors that differ
-            /// only in case are equal yet may hash differently, which affects their use in
-            /// hash-based collections.
+            /// Comparison ignores case, as GetHashCode does, so descriptors that differ only in case
+            /// are equal and hash alike.
             /// </summary>
             public override bool Equals(object obj) {
                 Descriptor desc = obj as Descriptor;

@@ -22,8 +22,8 @@ namespace ElviRa.Morpheus.Setup.Utility
 		}
 		public override int GetHashCode()
 		{
-			// Lowercasing keeps hashes equal for values that differ only in case.
-			return _value.ToLower().GetHashCode();
+			// Ordinal ignore-case hashing keeps hashes equal for values that differ only in case.
+			return StringComparer.OrdinalIgnoreCase.GetHashCode(_value);
 		}
 		public override string ToString()
 		{

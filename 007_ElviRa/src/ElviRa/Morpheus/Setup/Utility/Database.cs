@@ -438,19 +438,19 @@ namespace ElviRa.Morpheus.Setup.Utility {
 			}
 
 			/// <summary>
-			/// The parts are hashed case-sensitively while Equals compares them ignoring case, so
-			/// descriptors that differ only in case can be equal but hash differently.
+			/// The parts are hashed ignoring case, as Equals compares them, so descriptors that
+			/// differ only in case are equal and hash alike.
 			/// </summary>
 			public override int GetHashCode() {
 				var result = 0;
 				if (Type!=null) {
-					result += Type.GetHashCode();
+					result += StringComparer.CurrentCultureIgnoreCase.GetHashCode(Type);
 				}
 				if (Name!=null) {
-					result += Name.GetHashCode();
+					result += StringComparer.CurrentCultureIgnoreCase.GetHashCode(Name);
 				}
 				if (SchemaName!=null) {
-					result += SchemaName.GetHashCode();
+					result += StringComparer.CurrentCultureIgnoreCase.GetHashCode(SchemaName);
 				}
 				return result;
 			}
