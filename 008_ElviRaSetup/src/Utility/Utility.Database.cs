@@ -230,7 +230,8 @@ namespace ElviRa.Setup.Utility {
 		/// <summary>
 		/// Forces every other connection off the database by taking it offline, then brings it back
 		/// online. The online step is guarded for hosts that expose a database named rdsadmin with
-		/// its own procedure for this. Any failure is ignored, so this call never throws.
+		/// its own procedure for this. A failure to take it offline is ignored; a failure to bring
+		/// it back online is passed on.
 		/// </summary>
 		public static void ShakeDatabase(string database, object cn) {
 			string sql1 = string.Format("ALTER DATABASE [{0}] SET OFFLINE WITH ROLLBACK IMMEDIATE", QuoteName(database));
@@ -241,9 +242,10 @@ namespace ElviRa.Setup.Utility {
 				// afterwards.
 				Database.UseMasterDatabase(cn);
 				Database.ExecuteSql(sql1, cn);
-				Database.ExecuteSql(sql2, cn);
 			} catch {
+				return;
 			}
+			Database.ExecuteSql(sql2, cn);
 		}
 
 		/// <summary>

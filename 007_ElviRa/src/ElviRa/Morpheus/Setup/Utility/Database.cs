@@ -142,13 +142,13 @@ namespace ElviRa.Morpheus.Setup.Utility {
 			var dbonline = string.Format(poke, EscapeName(database));
 
 			// Both statements run against master, since a database cannot be taken offline while
-			// the connection is using it. The connection is left on master afterwards, and every
-			// failure is swallowed, so the database can be left offline.
+			// the connection is using it. The connection is left on master afterwards. A failure
+			// to take the database offline is swallowed; a failure to bring it back online is passed on.
 			try {
 				UseMasterDatabase(cn);
 				ExecuteSql(dboffline, cn);
-				ExecuteSql(dbonline, cn);
-			} catch { }
+			} catch { return; }
+			ExecuteSql(dbonline, cn);
 		}
 
 		public static void TakeExclusiveUse(string database, object cn) {
