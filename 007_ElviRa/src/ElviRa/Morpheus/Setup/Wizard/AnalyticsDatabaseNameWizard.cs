@@ -38,7 +38,7 @@ namespace ElviRa.Morpheus.Setup.Wizard
 
             // Runs after the base activation so the credential choice stored in the context
             // overrides the form's default.
-            Form.SetUseExistingUser(_ctx.UseExistingUser, _ctx.Enterprise.WebAppDbParameters);
+            Form.SetUseExistingUser(_ctx.UseExistingUser, _ctx.Analytics.WebAppDbParameters);
         }
 
         public override bool PreActivate()

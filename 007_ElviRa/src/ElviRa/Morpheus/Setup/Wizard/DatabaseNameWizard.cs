@@ -167,8 +167,8 @@ namespace ElviRa.Morpheus.Setup.Wizard
         protected override void ActivateForm()
         {
             base.ActivateForm();
-            // Prefills the user choice and credentials from the Enterprise settings.
-            Form.SetUseExistingUser(_ctx.UseExistingUser, _ctx.Enterprise.WebAppDbParameters);
+            // Prefills the user choice and the Data Mart credentials saved in Proceeded.
+            Form.SetUseExistingUser(_ctx.UseExistingUser, _ctx.Datamart.WebAppDbParameters);
         }
 
         protected override bool CanProceed(string databaseName, bool exists, out string message)
