@@ -40,7 +40,7 @@ namespace Setup.Actions
 		/// Matches bare words and bracketed names; brackets are trimmed before lookup, so "[Foo]"
 		/// and "Foo" find the same batch.
 		/// </summary>
-		private static readonly Regex _rxIdentifier = new Regex(@"\b\w+|\[[^\]]+\]\b", RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.ExplicitCapture | RegexOptions.Compiled | RegexOptions.CultureInvariant);
+		private static readonly Regex _rxIdentifier = new Regex(@"\b\w+|\[[^\]]+\]", RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.ExplicitCapture | RegexOptions.Compiled | RegexOptions.CultureInvariant);
 
 		/// <summary>
 		/// Registers a batch that defines a database object. Names are unique per phase, ignoring
