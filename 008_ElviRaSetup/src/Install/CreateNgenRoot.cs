@@ -71,9 +71,9 @@ namespace ElviRa.Setup.Install
         public override void Rollback(ProgressMonitor monitor)
         {
             monitor.StepBackward();
-            monitor.Message($"Remove file {_rootBackup.Original}");
+            monitor.Message($"Remove file {_rootBackup?.Original}");
             _rootBackup?.Restore();
-            monitor.Message($"Remove file {_configBackup.Original}");
+            monitor.Message($"Remove file {_configBackup?.Original}");
             _configBackup?.Restore();
         }
     }
