@@ -44,8 +44,8 @@ namespace ElviRa.Setup.Install {
             monitor.StepBackward();
             monitor.Message("Remove virtual directory " + _appname);
 
-            // An existing directory gets its old path back, and a new one is removed. No
-            // CommitChanges call follows in this method.
+            // An existing directory gets its old path back, and a new one is removed. The
+            // change is then committed.
             if (_alreadyExists) {
                 using (var virtualDir = IIS.GetVirtualDir(_websiterootpath, _appname)) {
                     virtualDir.Path = _oldPath;
@@ -53,6 +53,7 @@ namespace ElviRa.Setup.Install {
             } else {
                 IIS.RemoveVirtualDir(_websiterootpath, _appname);
             }
+            IIS.CommitChanges();
         }
     }
 
