@@ -16,13 +16,15 @@ namespace ElviRa.Setup.Install
 		{
 			// Upserts by updating first and inserting only if no row matched. For example, name
 			// 'Version' with value 1.2 updates that row or adds it.
+			var literal = IsNullValue(value) ? "null" : "'" + value.ToString().Replace("'", "''") + "'";
 			var sql = string.Format(
-					"-- {0} = {1}" + "\r\n" +
+					"-- {0} = {2}" + "\r\n" +
 					"declare @name varchar(100),@val nvarchar(4000);select @name='{0}',@val={1}" + "\r\n" +
 					"update dbo.[SystemConfig] set [Value]=@val where [Name]=@name" + "\r\n" +
 					"if @@ROWCOUNT=0 insert dbo.[SystemConfig]([Name],[Value]) values (@name,@val)"
 				, name
-				, IsNullValue(value) ? "null" : "'" + value.ToString().Replace("'", "''") + "'");
+				, literal
+				, literal.Replace("\r", " ").Replace("\n", " "));
 			Add(new InstallSql(sql, cn, database));
 		}
 		/// <summary>
