@@ -158,10 +158,11 @@ namespace ElviRa.Setup.Install {
                 return;
             }
 
-            // Commit errors are swallowed, but the location is always disposed.
+            // Commit errors are passed on, but the location is always disposed.
             try {
                 _webDirObject.CommitChanges();
             } catch {
+                throw;
             } finally {
                 _webDirObject.Dispose();
             }
