@@ -23,7 +23,7 @@ namespace ElviRa.Setup.Install.Special
 		const string update_sql = @"
 				UPDATE Config
 				SET Value = @value
-				WHERE Instance = @id
+				WHERE Instance = @id AND Type = 'RoomConfiguration'
 			";
 
 		public EpicTimelinePanelConverter(object connection) : base(connection) {}
@@ -105,8 +105,7 @@ namespace ElviRa.Setup.Install.Special
 		}
 
 		/// <summary>
-		/// Updates by Instance alone, so every Config row with that Instance gets the value,
-		/// whatever its Type.
+		/// Updates the RoomConfiguration Config row with that Instance.
 		/// </summary>
 		void SaveConfigRow(string id, string serializedPoco)
 		{
