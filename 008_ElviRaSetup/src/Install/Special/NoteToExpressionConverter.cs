@@ -413,12 +413,16 @@ namespace ElviRa.Setup.Install.Special
 		const string insert_Expression = @"
 	insert into dbo.Expression(ID, AssetType, AuditBegin, AuditEnd, AuthoredAt, AuthorID, Content, BelongsToID, InReplyToID, AssetState)
 	select @ID, @AssetType, @AuditBegin, @AuditEnd, @AuthoredAt, @AuthorID, @Content, en.BelongsToID, @InReplyToID, @AssetState
-	from Expression en where en.ID = @TopicExpressionID";
+	from dbo.Expression_Now en where en.ID = @TopicExpressionID";
 
 		const string insert_TopicExpression = @"
 	declare @convoID int;
+	select @convoID = BelongsToID from dbo.Expression_Now where ID = @ID;
+	if @convoID is null
+	begin
 	insert into dbo.IDSource default values;
 	select @convoID = scope_identity();
+	end
 
 	insert dbo.Conversation(ID,AssetType,AuditBegin,AuditEnd,AssetState)
 	values (@convoID, 'Conversation', @AuditBegin, @AuditEnd,case @AssetState when 255 then 255 else 64 end);
