@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Reflection;
@@ -99,6 +100,13 @@ namespace Setup.Tests
 		{
 			Assert.Equal(allowed, Make(newProduct).CanUpgradeFrom(Make(oldProduct)));
 			Assert.Equal(newProduct, Make(newProduct).ToString());
+		}
+
+		[Fact]
+		public void SavedViewWithoutColumnsIsLeftAloneOnUpgrade()
+		{
+			var view = new Dictionary<string, object> { { "project", "Scope:1005" } };
+			Assert.Null(new ElviRa.Setup.Install.Special.SavedViewCustomColumnNameConverter(null).ConvertSavedView(view));
 		}
 	}
 }

@@ -9,7 +9,7 @@ namespace ElviRa.Setup.Install.Special
 		}
 
 		public override IDictionary<string, object> ConvertSavedView(IDictionary<string, object> deserialized) {
-			dynamic columns = deserialized["columns"];
+			dynamic columns = deserialized.ContainsKey("columns") ? deserialized["columns"] : null;
 			// A view with no columns entry, or a null one, is left untouched.
 			if(columns == null) {
 				return null;
