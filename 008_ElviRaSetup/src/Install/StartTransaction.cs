@@ -35,13 +35,14 @@ namespace ElviRa.Setup.Install
 			monitor.Message("Commit Database Transaction");
 			try
 			{
-				// Errors are swallowed so that a transaction already ended by the server does not
-				// stop setup.
+				// The @@TRANCOUNT check keeps a transaction already ended by the server from
+				// stopping setup.
 				Database.ExecuteSql("IF @@TRANCOUNT > 0 COMMIT TRANSACTION", _cn);
 			}
 			catch
 			{
-				//Ignore error
+				//Report error
+				throw;
 			}
 		}
 

@@ -287,9 +287,7 @@ if @@ROWCOUNT=0 insert dbo.[SystemConfig]([Name],[Value]) values (@name,@val)",
         {
             monitor.StepForward();
             monitor.Message("Commit Database Transaction");
-            //ignore exceptions
-            try { Database.ExecuteSql("IF @@TRANCOUNT > 0 COMMIT TRANSACTION", _cn); }
-            catch { }
+            Database.ExecuteSql("IF @@TRANCOUNT > 0 COMMIT TRANSACTION", _cn);
         }
 
         public override void Rollback(ProgressMonitor monitor)
