@@ -140,9 +140,10 @@ namespace ElviRa.Setup.Utility {
             var location = new DirectoryEntry(webpath);
             while(pendingChildren.Count > 0) {
                 DirectoryEntry newChild = location.Children.Add(pendingChildren.Pop(), "IIsWebVirtualDir");
-                // The parent is committed before the child is used, so the child's own commit has
-                // a persisted parent in the metabase.
+                // The child is committed before it is used as a parent, so the next level is added
+                // under a persisted entry in the metabase.
                 location.CommitChanges();
+                newChild.CommitChanges();
                 // Ownership passes to the child; only the last entry created, or the existing one
                 // if nothing was missing, is returned to the caller.
                 location.Dispose();
@@ -175,8 +176,8 @@ namespace ElviRa.Setup.Utility {
             }
 
             using(DirectoryEntry vdir = GetVirtualDir(websiterootpath, vdirname)) {
-                // Any status other than 4 from AppGetStatus2 counts as an application.
-                return !((int) vdir.Invoke("AppGetStatus2") == 4);
+                // Any status other than 2 (not defined) from AppGetStatus2 counts as an application.
+                return !((int) vdir.Invoke("AppGetStatus2") == 2);
             }
         }
 
