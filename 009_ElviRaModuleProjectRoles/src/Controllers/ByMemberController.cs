@@ -48,7 +48,7 @@ namespace ElviRa.Module.ProjectRoles.Controllers
                     // Projects are limited to those containing one of the returned members, which
                     // keeps the role lookups below to relevant projects.
                     var projects = _projectRolesQueryServices.QueryProjects(projectswhere, members.Select(m => m.OidToken).ToList());
-                    if (projects.Count > 0)
+                    if (projects.Count > 0 || string.IsNullOrWhiteSpace(projectswhere))
                     {
                         foreach (var member in members)
                         {
