@@ -115,6 +115,7 @@ namespace ElviRa.Modules.Tests
 				Assert.Contains(config.TrustedForwarders, r => r.Contains(System.Net.IPAddress.Parse("203.0.113.7")));
 				Assert.Contains(config.ReservedIps, r => r.Contains(System.Net.IPAddress.Parse("5.5.5.5")));
 				Assert.Equal(loopbackReserved, config.ReservedIps.Any(r => r.Contains(System.Net.IPAddress.Loopback)));
+				Assert.DoesNotContain(config.ReservedIps, r => r.Contains(System.Net.IPAddress.Parse("2a00:1450::1")));
 			}
 			finally
 			{

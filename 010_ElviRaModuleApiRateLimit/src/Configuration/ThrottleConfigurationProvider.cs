@@ -52,7 +52,6 @@ namespace ElviRa.Module.ApiRateLimit.Configuration
             // https://tools.ietf.org/html/rfc4291#section-2.4
             // http://www.iana.org/assignments/iana-ipv6-special-registry/iana-ipv6-special-registry.xhtml
             // https://tools.ietf.org/html/rfc4291#section-2.7
-            IPAddressRange.Parse("::/0"), // default route
             IPAddressRange.Parse("::/128"), // unspecified
             IPAddressRange.Parse("::1/128"), // loopback address
             IPAddressRange.Parse("::ffff:0:0/96"), // ipv4 mapping
