@@ -109,6 +109,7 @@ namespace ElviRa.Module.ApiRateLimit {
 				if(ServiceProvider.Config.QuotaPolicy.TrackAllRequests) {
 					ServiceProvider.TrackingHandler.StoreRequest(_trackingIdentity, GetTicketIdentity(), 0, 0, false, true);
 				}
+				_trackingIdentity = null;
 				return;
 			}
 
@@ -128,6 +129,7 @@ namespace ElviRa.Module.ApiRateLimit {
 			if (ServiceProvider.Config.QuotaPolicy.TrackAllRequests) {
 				ServiceProvider.TrackingHandler.StoreRequest(_trackingIdentity, GetTicketIdentity(), size, duration, error, false);
 			}
+			_trackingIdentity = null;
 		}
 
 		private string GetTicketIdentity() {
