@@ -35,14 +35,14 @@ namespace ElviRa.Module.ApiRateLimit {
 				ServiceProvider.TrackingHandler.AllRequests.GroupBy(
 													item => item.UserIdentity,
 													item => item,
-													(userIdentity, values) => (
+													(userIdentity, values) => new {
 														userIdentity,
-														Bytes: values.Sum(a => a.Bytes),
-														Requests: values.Sum(a => a.Requests),
-														Duration: values.Sum(a => a.Duration),
-														Errors: values.Sum(a => a.Errors),
-														Rejections: values.Sum(a => a.Rejections)
-													)));
+														Bytes = values.Sum(a => a.Bytes),
+														Requests = values.Sum(a => a.Requests),
+														Duration = values.Sum(a => a.Duration),
+														Errors = values.Sum(a => a.Errors),
+														Rejections = values.Sum(a => a.Rejections)
+													}));
 		}
 
 		[HttpGet]
