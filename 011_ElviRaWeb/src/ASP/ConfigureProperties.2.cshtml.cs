@@ -92,7 +92,7 @@ WriteLiteral(" id=\"name\"");
 
 WriteLiteral(" ");
 
-            Write(Html.Raw(track(teamRoomSummary.Title = "")));
+            Write(Html.Raw(track(teamRoomSummary.Title)));
 
 WriteLiteral(">\r\n\t\t\t\t</div>\r\n\t\t\t\t<div");
 
