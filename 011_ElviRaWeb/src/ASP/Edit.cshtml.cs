@@ -268,7 +268,7 @@ WriteLiteral("\r\n");
 
             
             #line 16 "..\..\Views\PlanningRoom\Edit.cshtml"
-     ScriptSite.Uses("JALVERIA.PlanningRoom");
+     ScriptSite.Uses("V1.PlanningRoom");
 
             
             #line default
