@@ -134,7 +134,7 @@ WriteLiteral("<link");
 WriteLiteral(" rel=\"analytics\"");
 
 WriteAttribute("href", Tuple.Create(" href=\"", 1863), Tuple.Create("\"", 2089)
-, Tuple.Create(Tuple.Create("", 1870), Tuple.Create<System.Object, System.Int32>(Url.Action("AnalyticsPanel", "AnalyticsIntegration", new { roomId = roomSummary.ID, scopeId = roomSummary.ScopeOid, programOid = roomSummary.ProgramOid, scheduleOid = roomSummary.ScheduleOid, readOnly = Convert.ToInt32(isEditable) }), 1870), false)
+, Tuple.Create(Tuple.Create("", 1870), Tuple.Create<System.Object, System.Int32>(Url.Action("AnalyticsPanel", "AnalyticsIntegration", new { roomId = roomSummary.ID, scopeId = roomSummary.ScopeOid, programOid = roomSummary.ProgramOid, scheduleOid = roomSummary.ScheduleOid, readOnly = Convert.ToInt32(!isEditable) }), 1870), false)
 );
 
 WriteLiteral(" data-label-name=\"");
@@ -158,7 +158,7 @@ WriteLiteral("<link");
 WriteLiteral(" rel=\"scorecard\"");
 
 WriteAttribute("href", Tuple.Create(" href=\"", 2233), Tuple.Create("\"", 2480)
-, Tuple.Create(Tuple.Create("", 2240), Tuple.Create<System.Object, System.Int32>(Url.Action("ScorecardPanel", "Scorecard", new { planningRoomId = roomSummary.ID, hash = roomSummary.OidToken, scopeId = roomSummary.ScopeOid, programOid = roomSummary.ProgramOid, scheduleOid = roomSummary.ScheduleOid, readOnly = Convert.ToInt32(isEditable) }), 2240), false)
+, Tuple.Create(Tuple.Create("", 2240), Tuple.Create<System.Object, System.Int32>(Url.Action("ScorecardPanel", "Scorecard", new { planningRoomId = roomSummary.ID, hash = roomSummary.OidToken, scopeId = roomSummary.ScopeOid, programOid = roomSummary.ProgramOid, scheduleOid = roomSummary.ScheduleOid, readOnly = Convert.ToInt32(!isEditable) }), 2240), false)
 );
 
 WriteLiteral(" data-label-name=\"");
