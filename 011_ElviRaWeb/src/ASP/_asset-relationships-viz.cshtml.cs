@@ -84,7 +84,7 @@ WriteLiteral("></div>\r\n\r\n");
 
             
             #line 20 "..\..\Views\Shared\_asset-relationships-viz.cshtml"
-            ScriptSite.RegisterIsolatedScript(string.Format("\r\n\t\tV1Next.entryPoints.Visualization.Topology.default();\r\n\t", json(ViewData["config"])));
+            ScriptSite.RegisterIsolatedScript(string.Format("\r\n\t\tV1Next.entryPoints.Visualization.Topology.default({0});\r\n\t", json(ViewData["config"])));
             
             #line default
             #line hidden
