@@ -34,6 +34,7 @@ namespace ElviRa.Web.Api.HealthCheck
             // Names match case-insensitively, so api/HealthCheck/sqlconnection resolves too.
             checks = new Dictionary<string, IHealthCheck>(StringComparer.OrdinalIgnoreCase);
             checks.Add(SQLConnectionCheckName, sqlConnectionHealthCheck);
+            checks.Add(MemoryCheckName, memoryHealthCheck);
         }
 
         [HttpGet]
