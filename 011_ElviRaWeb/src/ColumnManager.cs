@@ -112,11 +112,12 @@ namespace ElviRa.Web {
 			ColumnTerm columnTerm = new ColumnSelection(def.Token)[0];
 
 			foreach(Column col in GetAllColumns()) {
-				// Every custom column that selects the removed attribute is stripped of it and
-				// then deleted outright, not only updated.
+				// Every custom column that selects the removed attribute is stripped of it, and a
+				// column left with no selection is then deleted outright.
 				if(col is CustomProfileColumn csColumn && csColumn.Selection.IndexOf(columnTerm) >= 0) {
 					RemoveNonCannedAttributeFromColumn(csColumn, def);
-					customColumnsToDelete.Add(csColumn);
+					if(csColumn.Selection.Count == 0)
+						customColumnsToDelete.Add(csColumn);
 				}
 			}
 
