@@ -37,14 +37,15 @@ namespace ElviRa.Web.ControlManager.Controls
 		{
 			// Cleaning runs before the editability check, so read-only and editable views start
 			// from the same cleaned markup.
-			string result = Clean(info, RichTextCleaner.CleanForDisplay);
+			bool cleaned = false;
+			string result = Clean(info, t => { string r = RichTextCleaner.CleanForDisplay(t); cleaned = true; return r; });
 
 			if(!IsEditable(info)) {
-				return CreateReadOnlyControl(result);
+				return CreateReadOnlyControl(cleaned ? result : HttpUtility.HtmlEncode(result));
 			}
 
 			// The editable path encodes the cleaned markup so that the textarea receives it as
-			// text. The read-only path inserts the markup unencoded so that it renders.
+			// text. The read-only path inserts cleaned markup unencoded so that it renders.
 			string resultEncoded = HttpUtility.HtmlEncode(result);
 
 			return CreateEditableControl(info, resultEncoded);
