@@ -67,8 +67,8 @@ namespace ElviRa.Web.ControlManager
 		/// <param name="info"></param>
 		public bool IsEditable(ControlInfo info)
 		{
-			// Editable when the info says so, or otherwise when the asset is not read-only.
-			return info.IsEditable || !Helper.IsAssetReadOnly(info.Asset);
+			// Editable only when the info says so and the asset is not read-only.
+			return info.IsEditable && !Helper.IsAssetReadOnly(info.Asset);
 		}
 	}
 
