@@ -28,6 +28,7 @@ namespace ElviRa.Web.Controllers
             return PartialView();
         }
 
+        [HttpPost]
         public ActionResult Revoke(string oid)
         {
             // Returns an empty body, so callers must rely on the status code alone.
@@ -45,6 +46,7 @@ namespace ElviRa.Web.Controllers
             return PartialView();
         }
 
+        [HttpPost]
         public ActionResult Promote(string oid)
         {
             _applicationService.PromoteApplication(oid);
