@@ -638,8 +638,8 @@ namespace ElviRa.Web.Controllers {
 
             var request = new StreamRequest<Conversation>();
 
-            // Oid.FromToken is used here rather than the TryFromToken fallback in GetStreamOid.
-            Oid streamOid = Oid.FromToken(stream, _metaModel);
+            // GetStreamOid returns Oid.Null for a null or unparseable stream token.
+            Oid streamOid = GetStreamOid(stream);
 
             bool expressionSpace = !streamOid.IsNull && streamOid.AssetType.Is(_metaModel.GetAssetType("ExpressionSpace"));
             bool expression = !streamOid.IsNull && streamOid.AssetType.Is(_metaModel.GetAssetType("Expression"));
