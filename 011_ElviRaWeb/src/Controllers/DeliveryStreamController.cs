@@ -122,7 +122,6 @@ namespace ElviRa.Web.Controllers
             var request = new RestRequest(string.Empty);
             var payloadJson = payload.ToString();
             request.AddHeader("Authorization", "Token " + config.ContinuumInstanceToken);
-            request.AddParameter("application/json", payloadJson, ParameterType.RequestBody);
 
             var externalActionInvocationOid = _deliveryStreamService
                 .SaveNewExternalActionInvocation(externalActionOid, triggeringAssetOid, url, payloadJson);
@@ -131,6 +130,7 @@ namespace ElviRa.Web.Controllers
 
             url = _externalActionUrlGenerator.AddQueryParams(url, triggerType, queryParams);
             payload.UpdateCustomPayloadLinks(externalActionInvocationOid);
+            request.AddParameter("application/json", payload.ToString(), ParameterType.RequestBody);
 
             _deliveryStreamService
                 .UpdateExternalActionInvocationWithLinksUpdated(externalActionInvocationOid, url, payload.ToString());
