@@ -215,7 +215,7 @@ namespace ElviRa.Web.Controllers
                 .Select(node =>
                 {
                     var names = new Stack<string>();
-                    string stubGadgetWidgetTypeName = node.Attributes?["value"].Value;
+                    string stubGadgetWidgetTypeName = node.Attributes?["value"]?.Value;
                     // Stub widgets hold the real gadget in a Gadget child, so the path is built
                     // from that child instead.
                     if (stubGadgetWidgetTypeName != null && Type.GetType(stubGadgetWidgetTypeName) == typeof(StubGadgetWidget))
@@ -243,7 +243,7 @@ namespace ElviRa.Web.Controllers
 
         public ActionResult TestFilteredGadget(string path)
         {
-            return View(path);
+            return View((object)path);
         }
     }
 }
