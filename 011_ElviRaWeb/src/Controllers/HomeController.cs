@@ -26,7 +26,7 @@ namespace ElviRa.Web.Controllers
             ViewData["sidebarRoomsUrl"] = ViewData["editionView"] as string == "general-getting-started" ? Locator
                 .Resolve<IMenuOptionRepository>()
                 .SidebarMenu
-                .First(option => option.ID == TILES_GETTING_STARTED_STANDARD_MENU_ITEM_ID)
+                .FirstOrDefault(option => option.ID == TILES_GETTING_STARTED_STANDARD_MENU_ITEM_ID)
                 ?.Url
                 : null;
             ViewData["releaseNoteURL"] = _urlResolver.ContextualCommunitySiteUrl("AgilityReleaseNotes");
