@@ -23,15 +23,15 @@ namespace ElviRa.Web.Controllers
 
         public RedirectResult Resolve(string assetType, string oid)
         {
-            // Only Member icons are resolved to an avatar URL; every other asset type gets a
-            // redirect with a null URL.
+            // Only Member icons are resolved to an avatar URL; every other asset type gets an
+            // empty result.
             if (assetType == "Member")
             {
                 var member = _memberService.Get(oid);
                 return new RedirectResult(_urlHelper.Avatar(member.Avatar.Token));
             }
 
-            return new RedirectResult(null);
+            return null;
         }
     }
 }
