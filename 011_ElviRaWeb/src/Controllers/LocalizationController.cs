@@ -41,7 +41,7 @@ namespace ElviRa.Web.Controllers
         [HttpPost]
         [HttpPut]
         [HttpDelete]
-        [AuthorizeApi]
+        [AuthorizeApi(RequiredPrivilege = "ManageConfig")]
         [TrySkipIisCustomErrors]
         public HttpResponseMessage Api(string key, string value = null, string language = null)
         {
@@ -154,7 +154,10 @@ namespace ElviRa.Web.Controllers
             var payload = JsonConvert.DeserializeObject<LocalizationsPayload>(content);
             var language = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
             var lang = payload.Lang ?? language;
-            var requestedLocalizations = _localizationOverrideService.GetOverrides(payload.Keys ?? new List<string>());
+            var requestedLocalizations = (payload.Keys ?? new List<string>()).Distinct()
+                .Select(k => new { Key = k, Value = _localizationOverrideService.GetOverride(lang, k) })
+                .Where(o => o.Value != null)
+                .ToDictionary(o => o.Key, o => o.Value);
             var response = new LocalizationsResponse
             {
                 Lang = lang,
