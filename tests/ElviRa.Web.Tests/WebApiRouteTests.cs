@@ -46,6 +46,16 @@ namespace ElviRa.Web.Tests {
 			Assert.Equal(action, data.Values["action"]);
 		}
 
+		// The scorecard's optional asset type may come in the query string as well as in the path.
+		[Fact]
+		public void ScorecardQueryTakesTheAssetTypeFromTheQueryString() {
+			var builder = new Mock<ElviRa.Web.DomainServices.Reports.IReportQueryModelBuilder>();
+			var request = new HttpRequestMessage(HttpMethod.Get, "http://localhost/api/Reports/Scorecard/Epic:5?assetType=Story");
+			request.SetConfiguration(Config.Value);
+			new ElviRa.Web.Controllers.ReportsApiController(builder.Object) { Request = request }.QueryScorecard("Epic:5", "Story");
+			builder.Verify(b => b.BuildFor("Scorecard", It.Is<System.Collections.Generic.IDictionary<string, string>>(p => p["oid"] == "Epic:5" && p["assetType"] == "Story")));
+		}
+
 		[Theory]
 		[InlineData("api/ContinuumProxy/a/b", "ContinuumProxy", "a/b")]
 		[InlineData("api/DeliveryInsightsProxy/x", "DeliveryInsightsProxy", "x")]

@@ -66,11 +66,11 @@ namespace ElviRa.Web.Controllers
 
                 queryParameters = coll.AllKeys.ToDictionary(x => x, x => coll[x]);
             }
-            // Add throws if the query or body already carries "oid" or "assetType", so those names
-            // must not be sent as extra parameters.
-            queryParameters.Add("oid", oid);
-            // assetType may be null here; the entry is still added with a null value.
-            queryParameters.Add("assetType", assetType);
+            // The bound "oid" and "assetType" values replace any entries of those names from the
+            // query or body.
+            queryParameters["oid"] = oid;
+            // assetType may be null here; the entry is still set with a null value.
+            queryParameters["assetType"] = assetType;
 
             var response = Request.CreateResponse(HttpStatusCode.OK, _modelBuilder.BuildFor("Scorecard", queryParameters));
             response.Headers.CacheControl = new CacheControlHeaderValue
