@@ -177,6 +177,7 @@ namespace ElviRa.Web.Controllers
             return new JsonNetResult(new { url = Url.Action("Index", "Published", new { uniqueId = roadmapPublication.Id.Guid }, HttpContext.Request.Url.Scheme), item = roadmapPublication.Item }, JsonSerializerStyle.MvcStyle);
         }
 
+        [EnsureNamedFeatureAuthorized("Publishing")]
         public EmptyResult RemovePublishedRoadmaps(List<string> publishedItems)
         {
             _roadmappingService.RemovePublishedRoadmaps(publishedItems);

@@ -208,6 +208,7 @@ namespace ElviRa.Web.Controllers
             return new EmptyResult();
         }
 
+        [EnsureNamedFeatureAuthorized("Publishing")]
         public EmptyResult RemovePublishedTimelines(List<string> publishedItems)
         {
             // Deletes whatever ids the client posts, with no check on owner here.
