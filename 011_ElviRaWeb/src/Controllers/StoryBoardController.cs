@@ -211,19 +211,26 @@ namespace ElviRa.Web.Controllers
 
             var timebox = filterMeta.GetResolver("Planning/IterationCommon/Filter/Iteration").LoadValue();
             timebox = timebox == "-" ? "" : timebox;
-            var timeboxOid = Oid.FromToken(timebox, _metaModel);
-
             const string beginDateType = "Timebox.BeginDate";
             const string endDateType = "Timebox.EndDate";
 
-            var queryTime = new Query2(timeboxOid);
-            queryTime.Selection.Add(_metaModel.GetAttributeDefinition(beginDateType));
-            queryTime.Selection.Add(_metaModel.GetAttributeDefinition(endDateType));
+            object currentBegin = null;
+            object currentEnd = null;
+            if (timebox != "")
+            {
+                var timeboxOid = Oid.FromToken(timebox, _metaModel);
+                var queryTime = new Query2(timeboxOid);
+                queryTime.Selection.Add(_metaModel.GetAttributeDefinition(beginDateType));
+                queryTime.Selection.Add(_metaModel.GetAttributeDefinition(endDateType));
 
-            // Assets[0] assumes the query found the timebox; no result means an index error.
-            var times = _dataRetriever.Retrieve(queryTime);
-            var currentBegin = times.Assets[0].GetAttributeValue(_metaModel.GetAttributeDefinition(beginDateType));
-            var currentEnd = times.Assets[0].GetAttributeValue(_metaModel.GetAttributeDefinition(endDateType));
+                // A timebox the query does not find leaves both dates null.
+                var times = _dataRetriever.Retrieve(queryTime);
+                if (times.Assets.Count > 0)
+                {
+                    currentBegin = times.Assets[0].GetAttributeValue(_metaModel.GetAttributeDefinition(beginDateType));
+                    currentEnd = times.Assets[0].GetAttributeValue(_metaModel.GetAttributeDefinition(endDateType));
+                }
+            }
 
             return Json(new
                             {
