@@ -37,7 +37,7 @@ namespace ElviRa.Web.Controllers
             _userSettings = userSettings;
         }
 
-        [HttpGet]
+        [EstablishAssetContext("oidToken"), HttpGet]
         public ActionResult VisualizeSunburst(string oidToken)
         {
             // Members without sunburst access go to the summary page, so the default-visualization
