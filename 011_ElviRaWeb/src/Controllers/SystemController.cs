@@ -70,10 +70,13 @@ namespace ElviRa.Web.Controllers
 
             if (move)
             {
-                // On a move, nothing checks that the team is listed or that the statuses are
-                // valid. The string in Item2 is used as the scope whatever it holds, even when
-                // Item1 is null and Item2 is an error message.
-                MoveStatusesFromScopeToTeam(team, GetScopeForTeam(team).Item2);
+                // On a move, nothing checks that the team is listed. The statuses are moved only
+                // when the team has exactly one scope and none of its statuses conflict.
+                Tuple<string, string> moveScope = GetScopeForTeam(team);
+                if (moveScope.Item1 != null && GetAndValidateStatusesForTeamAndScope(team, moveScope.Item2).Item1)
+                {
+                    MoveStatusesFromScopeToTeam(team, moveScope.Item2);
+                }
                 return RedirectToAction("TeamStatusMover");
             }
             
@@ -164,7 +167,7 @@ namespace ElviRa.Web.Controllers
         }
 
         // Maps team name to token. Teams that already have StoryStatus selected values, and closed
-        // teams, are left out. Two teams with the same name make ToDictionary throw.
+        // teams, are left out. Teams that share a name are told apart by their token.
         private Dictionary<string, string> GetTeams()
         {
             IAssetType teamAsset = _metaModel.GetAssetType("Team");
@@ -173,10 +176,15 @@ namespace ElviRa.Web.Controllers
             teamQuery.Selection.Add(teamNameAttr);
             teamQuery.Filter2.FromToken("-SelectedValues:StoryStatus", teamAsset);
             teamQuery.Filter2.FromToken("AssetState!='Closed'", teamAsset);
-            return _retrieveData.Retrieve(teamQuery).Assets.ToDictionary(
-                asset => asset.GetAttributeValue(teamNameAttr).ToString(),
-                asset => asset.Oid.Momentless.Token
-            );
+            return _retrieveData.Retrieve(teamQuery).Assets
+                .GroupBy(asset => asset.GetAttributeValue(teamNameAttr).ToString())
+                .SelectMany(group => group.Select(asset => new KeyValuePair<string, string>(
+                    group.Count() > 1 ? group.Key + " (" + asset.Oid.Momentless.Token + ")" : group.Key,
+                    asset.Oid.Momentless.Token)))
+                .ToDictionary(
+                    pair => pair.Key,
+                    pair => pair.Value
+                );
         }
 
         // Returns (name, token) when exactly one scope matches. Otherwise it returns (null,
