@@ -178,6 +178,7 @@ namespace ElviRa.Web.Controllers
             return new EmptyResult();
         }
 
+        [EstablishAssetContext("oidToken")]
         [HttpGet]
         public ActionResult VisualizeDrilldown(string oidToken)
         {
@@ -200,6 +201,7 @@ namespace ElviRa.Web.Controllers
             return ViewWithAppropriateLayout("visualize");
         }
 
+        [EstablishAssetContext("oidToken")]
         [HttpGet]
         public ActionResult VisualizeTopology(string oidToken)
         {

@@ -77,6 +77,7 @@ namespace ElviRa.Web.Controllers
             return RedirectToAction(defaultView, new {oidToken});
         }
 
+        [EstablishAssetContext("oidToken")]
         [HttpGet]
         public ActionResult VisualizeTopology(string oidToken)
         {
