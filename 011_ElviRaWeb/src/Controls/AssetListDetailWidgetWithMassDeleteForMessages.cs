@@ -66,7 +66,7 @@ namespace ElviRa.Web.Controls
             // The postback is wrapped in a function passed to clearInbox, and the value returned
             // is called at once, so clearInbox decides when the postback runs.
             var buttonDeleteAllActionScript = string.Concat(
-                "if(JALVERIA.Html.Validate.ValidateGadget('", UniqueID, "')){ V1Next.entryPoints.MyInbox.clearInbox(", UniqueID, ",", InnerScriptToExecute, ")(); };");
+                "if(JALVERIA.Html.Validate.ValidateGadget('", UniqueID, "')){ V1Next.entryPoints.MyInbox.clearInbox('", UniqueID, "',", InnerScriptToExecute, ")(); };");
             HookEvent(buttonDeleteAll, "click", buttonDeleteAllActionScript);
             // Disabled when the selection already covers the whole inbox, where Delete All would
             // do the same as submit.
