@@ -16,8 +16,8 @@ namespace ElviRa.Web.Controls {
 	/// </summary>
 	public class ButtonContainer : ContainerWidget {
 		/// <summary>
-		/// Filled by CreateContainer; InternalRender assumes that has already run, or Container is
-		/// null.
+		/// Filled by CreateContainer; while Container is null (a rule failed), InternalRender
+		/// renders the base container with the rule's message.
 		/// </summary>
 		private V1Div Container;
 		protected override void CreateContainer() {
@@ -42,6 +42,7 @@ namespace ElviRa.Web.Controls {
 		}
 		protected override void InternalRender(HtmlTextWriter writer)
 		{
+			if (Container == null) { base.InternalRender(writer); return; }
 			Container.Render(writer);
 			if (RefreshOpener) ScriptSite.RegisterScript("V1.Widgets.RefreshMyOpenerOnClose()");
 		}
