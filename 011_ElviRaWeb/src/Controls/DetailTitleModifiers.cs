@@ -54,9 +54,9 @@ namespace ElviRa.Web.Controls
     {
         protected override string BuildTitle()
         {
-            // This returns null when Config is missing, when there is no context asset, or when
-            // the asset cannot be retrieved. Otherwise the configured attribute's value is
-            // returned as text.
+            // This returns null when Config is missing, when there is no context asset, when
+            // the asset cannot be retrieved, or when the attribute is unset. Otherwise the
+            // configured attribute's value is returned as text.
             if (Config == null)
                 return null;
 
@@ -81,7 +81,7 @@ namespace ElviRa.Web.Controls
             Asset workitem = list[0];
             var attrValue = workitem.GetAttribute(attr).Value;
 
-            string titlestring = attrValue.ToString();
+            string titlestring = attrValue == null ? null : attrValue.ToString();
             return titlestring;
         }
     }
@@ -94,6 +94,10 @@ namespace ElviRa.Web.Controls
                 return null;
 
             Oid oid = Helper.ResolveContextOid("//Context/AssetContext");
+            if (oid == null || oid.IsNull)
+            {
+                return null;
+            }
 
             ChildEnumeratingProfile assetstate = new ChildEnumeratingProfile(Config["AssetStates"]);
             // Each child's name is parsed as a WorkitemState member and compared with the asset's
