@@ -829,9 +829,11 @@ namespace ElviRa.Web.Controls
                 if (def.IsMultivalue)
                 {
                     List<IDictionary<string, object>> setTokens = new List<IDictionary<string, object>>();
+                    List<object> addValues = new List<object>();
 
                     if (value is Oid)
                     {
+                        addValues.Add(value);
                         value = ((Oid)value).Token;
 
                         setTokens.Add(new Dictionary<string, object> {
@@ -848,6 +850,7 @@ namespace ElviRa.Web.Controls
                         foreach (object val2 in coll)
                         {
                             string token = null;
+                            addValues.Add(val2);
 
                             if (val2 is Oid)
                             {
@@ -870,7 +873,7 @@ namespace ElviRa.Web.Controls
 
                     if (!setTokens.IsEmpty())
                     {
-                        asset.AddAttributeValues(attr, new List<object>((ICollection<object>)value));
+                        asset.AddAttributeValues(attr, addValues);
                         SetPendingMultiUpdate(attr, setTokens);
                     }
 
@@ -1034,14 +1037,15 @@ namespace ElviRa.Web.Controls
                     selection = AttributeSelection.Merge(selection, PaneSelection(pane));
                 }
 
-                selection.Add(ContextAsset.Oid.AssetType.DeletableAttribute);
-                selection.Add(ContextAsset.Oid.AssetType.ReadOnlyAttribute);
-                selection.Add(ContextAsset.Oid.AssetType.ScopeRelation);
+                IAssetType selectionType = ContextAsset != null ? ContextAsset.Oid.AssetType : AssetType;
+                selection.Add(selectionType.DeletableAttribute);
+                selection.Add(selectionType.ReadOnlyAttribute);
+                selection.Add(selectionType.ScopeRelation);
                 // These lookups throw for types that lack the attribute, and the empty catches let
                 // such types through.
                 try
                 {
-                    selection.Add(ContextAsset.Oid.AssetType.GetAttributeDefinition("AssetState"));
+                    selection.Add(selectionType.GetAttributeDefinition("AssetState"));
                 }
                 catch
                 {
@@ -1049,7 +1053,7 @@ namespace ElviRa.Web.Controls
                 }
                 try
                 {
-                    selection.Add(ContextAsset.Oid.AssetType.GetAttributeDefinition("FakeAssetState"));
+                    selection.Add(selectionType.GetAttributeDefinition("FakeAssetState"));
                 }
                 catch
                 {
@@ -1057,7 +1061,7 @@ namespace ElviRa.Web.Controls
                 }
                 try
                 {
-                    selection.Add(ContextAsset.Oid.AssetType.GetAttributeDefinition("IsInactive"));
+                    selection.Add(selectionType.GetAttributeDefinition("IsInactive"));
                 }
                 catch
                 {
@@ -1065,7 +1069,7 @@ namespace ElviRa.Web.Controls
                 }
                 try
                 {
-                    selection.Add(ContextAsset.Oid.AssetType.GetAttributeDefinition("IsDeleted"));
+                    selection.Add(selectionType.GetAttributeDefinition("IsDeleted"));
                 }
                 catch
                 {
@@ -1074,11 +1078,14 @@ namespace ElviRa.Web.Controls
                 IOperation undeleteOp;
                 // The Undelete validator is selected so that Asset.Can("Undelete") can be decided
                 // in view mode.
-                if (ContextAsset.AssetType.TryGetOperation("Undelete", out undeleteOp))
+                if (selectionType.TryGetOperation("Undelete", out undeleteOp))
                 {
                     selection.Add(undeleteOp.ValidatorAttribute);
                 }
-                selection = AttributeSelection.Merge(selection, GetVisibleCustomSelection(ContextAsset));
+                if (ContextAsset != null)
+                {
+                    selection = AttributeSelection.Merge(selection, GetVisibleCustomSelection(ContextAsset));
+                }
 
                 // Adds the attributes each selected attribute needs to work out its valid values.
                 foreach (IAttributeDefinition def in selection)
