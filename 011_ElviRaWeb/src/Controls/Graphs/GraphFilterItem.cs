@@ -776,7 +776,7 @@ namespace ElviRa.Web.Controls.Graphs
                 }
                 else if(term.Values == null)
                 {
-                    strValue = Oid.Null.Token;
+                    strValue = bShowNone ? Oid.Null.Token : GetDefaultSelectedValue(bShowAll, bShowNone, ddl);
                 }
                 else if(term.Values.Count > 1)
                 {
