@@ -30,8 +30,8 @@ namespace ElviRa.Web.Controls
             {
                 Title = PopupText ?? _loc.Resolve("Search'Popup")
             };
-            // PopupURL is inserted into a quoted script string without escaping.
-            Widget.HookEvent(searchLink, "click", "JALVERIA.Widgets.CrossPopWindow('" + PopupURL + "',event,this);");
+            // PopupURL is escaped before being inserted into a quoted script string.
+            Widget.HookEvent(searchLink, "click", "JALVERIA.Widgets.CrossPopWindow('" + HttpUtility.JavaScriptStringEncode(PopupURL) + "',event,this);");
 
             var span = new V1Span
             {
