@@ -539,7 +539,7 @@ namespace ElviRa.Web.Controls {
 				case AttributeType.Rank:
 				case AttributeType.Opaque:
 				case AttributeType.State: {
-					return a.ToString() == b.ToString();
+					return (a == null ? null : a.ToString()) == (b == null ? null : b.ToString());
 				}
 				case AttributeType.Password:
 					return false;

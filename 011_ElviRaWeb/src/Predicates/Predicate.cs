@@ -224,7 +224,7 @@ namespace ElviRa.Web.Predicates {
 				case AttributeType.Blob:
 				case AttributeType.LocalizerTag:
 					// These types compare by their string forms.
-					return a.ToString() == b.ToString();
+					return (a == null ? null : a.ToString()) == (b == null ? null : b.ToString());
 				case AttributeType.Opaque:
 					return false;
 				case AttributeType.Boolean:

@@ -411,7 +411,7 @@ namespace ElviRa.Web.Reports
                 case AttributeType.Blob:
                 case AttributeType.State:
                     {
-                        return a.ToString() == b.ToString();
+                        return (a == null ? null : a.ToString()) == (b == null ? null : b.ToString());
                     }
                 // Rank values never compare equal, so any compared rank attribute reports a
                 // change.
