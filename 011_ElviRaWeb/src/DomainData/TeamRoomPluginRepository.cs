@@ -94,16 +94,15 @@ namespace ElviRa.Web.DomainData
 
             var plugins = GetPluginDefinitions();
             // Plugins are matched by URL. Registering an existing URL again replaces the old
-            // definition, and the replacement always gets a new Id.
+            // definition, and the replacement keeps the old Id.
             var updatingPlugin = plugins.FirstOrDefault(p => p.PluginUrl == plugin.PluginUrl);
             if (updatingPlugin != null)
             {
                 DeleteDefinition(updatingPlugin.Id.ToString());
             }
 
-            // Instances installed against the old Id now point at a definition that no longer
-            // exists.
-            plugin.Id = Guid.NewGuid();
+            // Instances installed against the old Id still point at the replacement definition.
+            plugin.Id = updatingPlugin != null ? updatingPlugin.Id : Guid.NewGuid();
             StoreDefinition(plugin, plugin.Id.ToString());
             return true;
         }
@@ -213,8 +212,8 @@ namespace ElviRa.Web.DomainData
             }
 
             // An empty instanceid means nothing was replaced, so the plugin gets a new Id.
-            // Otherwise it keeps the Id it came with, which may not equal instanceid.
-            plugin.Id = instanceid == Guid.Empty ? Guid.NewGuid() : plugin.Id;
+            // Otherwise it takes instanceid.
+            plugin.Id = instanceid == Guid.Empty ? Guid.NewGuid() : instanceid;
 
             instances.Add(plugin);
             StoreInstance(instances, key);
