@@ -296,13 +296,15 @@ namespace ElviRa.Web.DomainServices.Budgets
 
         /// <summary>
         /// Used when rebuilding from scratch: every open asset's allocation is saved and every
-        /// closed one deleted.
+        /// closed one that was saved is deleted.
         /// </summary>
         protected static void MarkOpenAssetAllocationsForSave(IList<IAllocation> allocations)
         {
             foreach (var allocation in allocations.SelectMany(a => a.Flatten()))
             {
-                allocation.Action = allocation.AssetIsClosed ? AllocationAction.Delete : AllocationAction.Save;
+                allocation.Action = !allocation.AssetIsClosed
+                    ? AllocationAction.Save
+                    : allocation.AllocationOidToken == null ? AllocationAction.None : AllocationAction.Delete;
             }
         }
     }
