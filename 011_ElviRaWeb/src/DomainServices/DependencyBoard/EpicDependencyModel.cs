@@ -33,9 +33,9 @@ namespace ElviRa.Web.DomainServices.DependencyBoard
         public DateTime? ScopeEndDate { get; set; }
 
         /// <summary>
-        /// Unlike EpicModel, the project end date here is used without the one-day shift.
+        /// As in EpicModel, the project end date here is used with the one-day shift.
         /// </summary>
         [JsonProperty("relevantEndDate")]
-        public DateTime? RelevantEndDate => EpicPlannedEnd ?? ScopeEndDate;
+        public DateTime? RelevantEndDate => EpicPlannedEnd ?? ScopeEndDate?.AddDays(-1);
     }
 }
