@@ -129,9 +129,9 @@ namespace ElviRa.Web.DomainServices
             var decodedUrl = System.Web.HttpUtility.UrlDecode(url);
             var split = decodedUrl.Split(new[] { "oid=" }, StringSplitOptions.None);
             var oidToken = split.Last();
-            // A member whose Avatar is null makes the next line throw.
+            // A member whose Avatar is null gets the default avatar path.
             var memberOid = Get(oidToken);
-            var avatarPath = Avatar(memberOid.Avatar.Token);
+            var avatarPath = Avatar(memberOid.Avatar?.Token);
 
             return avatarPath;
         }
