@@ -156,9 +156,9 @@ namespace ElviRa.Web.DomainServices.PrintCard
                         });
                     count++;});
 
-                // Last() throws when the list is empty, so an empty query result throws here
-                // instead of returning no cards.
-                returnValue.Last().LastCard = true;
+                // The last card is flagged only when there is one, so an empty query result
+                // returns no cards.
+                if (returnValue.Count > 0) returnValue.Last().LastCard = true;
                 return returnValue;
             }
 
