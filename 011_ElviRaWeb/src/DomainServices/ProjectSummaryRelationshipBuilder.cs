@@ -130,7 +130,7 @@ namespace ElviRa.Web.DomainServices
                 },
                 BuildProjects = new RelationViewModel
                 {
-                    Name = "Goals",
+                    Name = "BuildProjects",
                     Label = "AttributeDefinition'BuildProjects'Scope",
                     GridProfilePath = "/Widgets/MVRs/ScopeMVR/ScopeBuildProjects",
                     IsVisible = Helper.ToAttributeDefinition("Scope.BuildProjects").IsVisible(ambit),
