@@ -123,7 +123,7 @@ namespace ElviRa.Web.Controllers
                                                     newEpic.AddAttributeValue(relatedDef, value);
 
                                                 if (value is System.Collections.ICollection)
-                                                    newEpic.AddAttributeValues(relatedDef, new List<object>((ICollection<object>)value));
+                                                    newEpic.AddAttributeValues(relatedDef, new List<object>(((System.Collections.ICollection)value).Cast<object>()));
                                             }
                                             else
                                             {

@@ -11,6 +11,7 @@ namespace ElviRa.Web.Controllers
     using Models;
     using Newtonsoft.Json.Linq;
     using System.Collections.Generic;
+    using System.Linq;
     using System.Web.Mvc;
     using ElviRa.Meta;
     using ElviRa.Web.Config;
@@ -152,7 +153,7 @@ namespace ElviRa.Web.Controllers
                                 newPrimaryWorkitem.AddAttributeValue(relatedDef, value);
  
                             if (value is System.Collections.ICollection)
-                                newPrimaryWorkitem.AddAttributeValues(relatedDef, new List<object>((ICollection<object>)value));
+                                newPrimaryWorkitem.AddAttributeValues(relatedDef, new List<object>(((System.Collections.ICollection)value).Cast<object>()));
                         }
                         else
                         {

@@ -528,7 +528,7 @@ namespace ElviRa.Web.DomainServices.Roadmapping
                 (relatedDef, value) =>
                 {
                     // Multivalue relations accept either a single Oid or a collection. A
-                    // collection is cast to ICollection<object> before it is copied. A value that
+                    // collection has each of its items copied as an object. A value that
                     // is neither is ignored.
                     if (relatedDef.IsMultivalue)
                     {
@@ -540,7 +540,7 @@ namespace ElviRa.Web.DomainServices.Roadmapping
                         if (value is ICollection)
                         {
                             newEpic.AddAttributeValues(relatedDef,
-                                new List<object>((ICollection<object>)value));
+                                new List<object>(((ICollection)value).Cast<object>()));
                         }
                     }
                     else
