@@ -74,6 +74,15 @@ namespace ElviRa.Web.Tests {
 			Assert.Equal(action, data.Values["action"]);
 		}
 
+		// published.mvc/payload runs the upgrade transforms over a published roadmap; one already in
+		// the current shape comes out as it went in.
+		[Fact]
+		public void PublishedMilestonesSurviveTheUpgrade() {
+			var payload = Newtonsoft.Json.Linq.JObject.Parse("{'Roadmapping':{'roadmappingStateAtom':{'milestones':{'Milestone:1':{'oidToken':'Milestone:1'}}}}}");
+			var upgraded = new ElviRa.Web.DomainServices.Roadmapping.UpgradeTransforms.MilestonesArrayToDictionary().Execute((Newtonsoft.Json.Linq.JObject)payload.DeepClone());
+			Assert.True(Newtonsoft.Json.Linq.JToken.DeepEquals(payload, upgraded));
+		}
+
 		// Handler URLs are left to the .v1/.img handlers: routing stops on them.
 		[Theory]
 		[InlineData("~/rest-1.v1/Data/Story")]

@@ -25,7 +25,7 @@ namespace ElviRa.Web.DomainServices.Roadmapping.UpgradeTransforms {
                         }
                         json.Add(oidToken.Name, milestone);
                     });
-                roadmappingRoot.Add("Roadmapping.roadmappingStateAtom.milestones", json);
+                milestonesToken.Replace(json);
                 return roadmappingRoot;
             }
             
