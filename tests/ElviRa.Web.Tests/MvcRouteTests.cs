@@ -77,6 +77,13 @@ namespace ElviRa.Web.Tests {
 		// published.mvc/payload runs the upgrade transforms over a published roadmap; one already in
 		// the current shape comes out as it went in.
 		[Fact]
+		public void PublishedTimelineDataSurvivesTheUpgrade() {
+			var payload = Newtonsoft.Json.Linq.JObject.Parse("{'Roadmapping':{'roadmappingStateAtom':{'timelineData':[{'id':1}]}}}");
+			var upgraded = new ElviRa.Web.DomainServices.Roadmapping.UpgradeTransforms.RelocateTimelineData().Execute((Newtonsoft.Json.Linq.JObject)payload.DeepClone());
+			Assert.True(Newtonsoft.Json.Linq.JToken.DeepEquals(payload, upgraded));
+		}
+
+		[Fact]
 		public void PublishedMilestonesSurviveTheUpgrade() {
 			var payload = Newtonsoft.Json.Linq.JObject.Parse("{'Roadmapping':{'roadmappingStateAtom':{'milestones':{'Milestone:1':{'oidToken':'Milestone:1'}}}}}");
 			var upgraded = new ElviRa.Web.DomainServices.Roadmapping.UpgradeTransforms.MilestonesArrayToDictionary().Execute((Newtonsoft.Json.Linq.JObject)payload.DeepClone());

@@ -36,6 +36,9 @@ namespace ElviRa.Web.DomainServices.Roadmapping.UpgradeTransforms {
         private static JObject MoveTimeLineData(JObject input) {
             var timeline = GetTimeline(input);
             var timelineData = GetTimelineDataPath(input);
+            if (timeline == null || timelineData.HasValues) {
+                return input;
+            }
             timelineData.Replace(timeline);
             return input;
         }
