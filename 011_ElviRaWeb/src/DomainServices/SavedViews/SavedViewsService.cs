@@ -612,7 +612,7 @@ namespace ElviRa.Web.DomainServices.SavedViews
             var queryProfile = gadgetProfile["Query"];
 
             var filterNamesProfile = filterProfile["FilterItems"];
-            var allFilterItems = filterNamesProfile.Value?.Split(',').Select(filterName =>
+            var allFilterItems = (filterNamesProfile.Value?.Split(',') ?? new string[0]).Select(filterName =>
                 {
                     var value = filterNamesProfile[filterName].Value;
                     if (string.IsNullOrEmpty(value))
@@ -678,7 +678,7 @@ namespace ElviRa.Web.DomainServices.SavedViews
                 // Config filters are matched between the trees by label, through the old filter's
                 // attribute token. Each matched filter keeps its value and operation but gets the
                 // new tree's attribute token.
-                var newGadgetConfigFilter = newGadgetConfigFilters.FirstOrDefault(o => o.label.Equals(oldGadgetConfigFilter.label));
+                var newGadgetConfigFilter = newGadgetConfigFilters.FirstOrDefault(o => o.label.Equals(oldGadgetConfigFilter?.label));
                 if (newGadgetConfigFilter != null)
                 {
                     var newSavedConfigFilter = new StoredFilter
