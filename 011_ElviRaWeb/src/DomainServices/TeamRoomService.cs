@@ -76,7 +76,7 @@ namespace ElviRa.Web.DomainServices {
         public bool IsKanban {
             get {
                 var scheduleOid = GetOidFromResolver(ResolverManager.TeamRoom.Schedule(_filterMeta));
-                return scheduleOid.IsNull;
+                return scheduleOid == null || scheduleOid.IsNull;
             }
         }
 
