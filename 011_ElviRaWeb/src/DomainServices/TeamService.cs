@@ -76,16 +76,18 @@ namespace ElviRa.Web.DomainServices {
         private double GetHistoricalSwag(Oid teamOid, Duration window) {
             var query = new Query2(teamOid) { ConsiderDeleted = true };
 
-            query.Select("Workitems:Epic[EffectiveAssetState='Closed';Team=$Team;Days<$Window].Swag.@Sum");
+            var windowStart = _time.LocalNow.AddDays(-window.Days);
+
+            query.Select("Workitems:Epic[EffectiveAssetState='Closed';Team=$Team;DoneDate>$WindowStart].Swag.@Sum");
 
             query.FilterContext.Add("$Team", teamOid);
-            // This filters on closed epics whose Days value is below the sample window length.
-            query.FilterContext.Add("$Window", window.Days);
+            // This filters on closed epics that were done within the sample window.
+            query.FilterContext.Add("$WindowStart", windowStart.ToIsoDateString());
 
             var result = _retriever.Retrieve(query);
 
             // This string must match the Select above exactly.
-            var sum = result.GetOnlyAsset().GetAttributeValueOrDefault("Workitems:Epic[EffectiveAssetState='Closed';Team=$Team;Days<$Window].Swag.@Sum", 0.0);
+            var sum = result.GetOnlyAsset().GetAttributeValueOrDefault("Workitems:Epic[EffectiveAssetState='Closed';Team=$Team;DoneDate>$WindowStart].Swag.@Sum", 0.0);
 
             return sum;
         }
