@@ -31,7 +31,7 @@ namespace ElviRa.Web.DomainServices.Timeline
         [JsonProperty("countDone")]
         public double? CountDone { get; set; }
 
-        [AttributeDefinition("SubsMeAndDown:PrimaryWorkitem[EffectiveAssetState!='Closed'].@Count")]
+        [AttributeDefinition("SubsMeAndDown:PrimaryWorkitem[AssetState!='Dead';EffectiveAssetState!='Closed'].@Count")]
         [JsonProperty("countToDo")]
         public double? CountToDo { get; set; }
 
