@@ -528,10 +528,10 @@ namespace ElviRa.Web.DomainServices.Visualization {
         }
 
         /// <summary>
-        /// This hub uses RelationType.Theme, so it gets the same hub id as theme hubs.
+        /// This hub uses RelationType.Epic, so its hub id stays apart from theme hubs.
         /// </summary>
         public AssetNetwork LinkWorkitemEpicHub(object setConfig = null) {
-            return AddAHub(RelationType.Theme, "Workitems:Epic", (network, s) => network.StackUpThemes().UnstackUrl("Children", "Epic"), setConfig);
+            return AddAHub(RelationType.Epic, "Workitems:Epic", (network, s) => network.StackUpEpics().UnstackUrl("Subs", "Epic"), setConfig);
         }
 
         public AssetNetwork LinkThemeHub(object setConfig = null) {
