@@ -68,10 +68,12 @@ namespace ElviRa.Web.DomainServices.Visualization
         {
             var mapping = _mapping.For<D3Node>("Idea");
             var del = "Idea:" + id;
-            return new AssetNetwork(mapping, del, _iconService)
+            var network = new AssetNetwork(mapping, del, _iconService)
                 .MapIdea(del)
                 .MapType(relationType)
                 .MapHrefs(_resolver, _skin, _iconService);
+            nodeInstructions(network, del);
+            return network;
         }
 
         /// <summary>
