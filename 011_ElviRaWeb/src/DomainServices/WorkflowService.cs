@@ -117,6 +117,12 @@ namespace ElviRa.Web.DomainServices {
         /// </summary>
         private void UpdateTransition(ElviRa.Services.IBatchSave batch, WorkflowTransitionModel model, WorkflowTransitionModel current) {
             var asset = new StandardAsset(Oid.FromToken(model.ID, _metaModel));
+            if (!Equals(model.ToStatusId, current.ToStatusId)) {
+                asset.SetAttributeValue("ToStatus", model.ToStatusId);
+            }
+            if (!Equals(model.ValidForAssetType, current.ValidForAssetType)) {
+                asset.SetAttributeValue("ValidForAssetType", model.ValidForAssetType);
+            }
             var currentSet = current.AllowedStatusIds ?? new List<string>();
             var updatedSet = model.AllowedStatusIds ?? new List<string>();
             foreach (var added in updatedSet.Except(currentSet)) {
