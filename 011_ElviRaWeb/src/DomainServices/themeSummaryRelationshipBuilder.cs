@@ -68,7 +68,7 @@ namespace ElviRa.Web.DomainServices
                 },
                 Defects = new RelationViewModel
                 {
-                    Name = "ChildStories",
+                    Name = "ChildDefects",
                     Label = "AttributeDefinition'Children:Defect'Theme",
                     GridProfilePath = "/Widgets/MVRs/ThemeMVR/ThemeChildrenDefect",
                     IsVisible = "Theme.Children:Defect".ToAttributeDefinition().IsVisible((Ambit)ambit),
@@ -76,7 +76,7 @@ namespace ElviRa.Web.DomainServices
                 }, 
                 TestSets = new RelationViewModel
                 {
-                    Name = "ChildStories",
+                    Name = "ChildTestSets",
                     Label = "AttributeDefinition'Children:TestSet'Theme",
                     GridProfilePath = "/Widgets/MVRs/ThemeMVR/ThemeChildrenTestSet",
                     IsVisible = "Theme.Children:TestSet".ToAttributeDefinition().IsVisible((Ambit)ambit),
@@ -84,7 +84,7 @@ namespace ElviRa.Web.DomainServices
                 },
                 Goals = new RelationViewModel
                 {
-                    Name = "ChildStories",
+                    Name = "Goals",
                     Label = "AttributeDefinition'Goals'Theme",
                     GridProfilePath = "/Widgets/MVRs/ThemeMVR/ThemeGoals",
                     IsVisible = "Theme.Goals".ToAttributeDefinition().IsVisible((Ambit)ambit),
