@@ -101,7 +101,7 @@ namespace ElviRa.Web {
 		/// Terms are separated by '|'; a term equal by Token to one already added throws.
 		/// </summary>
 		public DynamicFilter(string token, IMetaModel meta) : this() {
-			string[] parts = token.Split('|');
+			string[] parts = token.Length == 0 ? new string[0] : token.Split('|');
 			foreach(string s in parts) {
 				DynamicFilterTerm term = new DynamicFilterTerm(s, meta);
 				if(_terms.Contains(term)) {
