@@ -181,8 +181,9 @@ namespace ElviRa.EntityStorage
                 {
                     serializer.Serialize(space, writer);
                 }
-                catch (SerializationFailureException)
+                catch (SerializationFailureException ex)
                 {
+                    Log(ex);
                     return null;
                 }
                 return buffer.ToString();
@@ -295,8 +296,9 @@ namespace ElviRa.EntityStorage
 
                 EnrichContext();
 
+                var revision = _space.Revision;
                 if (_store.SaveEntitySpace(_id, _space))
-                    _lastRevision = _space.Revision;
+                    _lastRevision = revision;
             }
 
             private void EnrichContext()
