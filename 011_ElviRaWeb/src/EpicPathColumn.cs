@@ -95,9 +95,9 @@ namespace ElviRa.Web
             subquery.Select("AssetState");
             subquery.Select("IsInactive");
             subquery.Select("IsDeleted");
-            // Sorting by how many supers each epic has, descending, puts the top-level epic first
+            // Sorting by how many supers each epic has, ascending, puts the top-level epic first
             // and the row's own epic last.
-            subquery.OrderBy = subquery.OrderBy.MajorSort(countAttributeDefinition, Order.Descending);
+            subquery.OrderBy = subquery.OrderBy.MajorSort(countAttributeDefinition, Order.Ascending);
             return query;
         }
 
