@@ -22,7 +22,7 @@ namespace ElviRa.Web.Eventing
         /// together.
         /// </summary>
         private const string EmailRecipientFilterToken =
-            "+Email&SendConversationEmails='true'&AssetState!='Closed'|AssetState='209'";
+            "+Email&SendConversationEmails='true'&(AssetState!='Closed'|AssetState='209')";
 
         /// <summary>
         /// One selection covers every mentionable type. The VirtualNameResolver resolves each
@@ -256,11 +256,12 @@ namespace ElviRa.Web.Eventing
         /// </summary>
         private static Member HydrateMember(Asset member)
         {
+            object email = member.GetAttributeValue("Email");
             return new Member
             {
                 Id = member.Oid.Momentless.Token,
                 Name = member.GetAttributeValue("Name").ToString(),
-                Email = member.GetAttributeValue("Email").ToString()
+                Email = email == null ? null : email.ToString()
             };
         }
 
