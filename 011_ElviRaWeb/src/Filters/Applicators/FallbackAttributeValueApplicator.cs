@@ -23,6 +23,7 @@ namespace ElviRa.Web.Filters.Applicators {
                 }
                 _currentResolverIndex++;
             }
+            _currentResolverIndex = 0;
             return "-";
         }
 
