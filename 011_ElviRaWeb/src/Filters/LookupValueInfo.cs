@@ -115,7 +115,7 @@ namespace ElviRa.Web.Filters {
         /// <summary>
         /// Returns null when the saved value equals the default, or when no saved key still
         /// resolves to a name; in the second case the saved value is also reset. When only some
-        /// keys resolve, the surviving keys are saved back. This saving drops the leading negation
+        /// keys resolve, the surviving keys are saved back. This saving keeps the leading negation
         /// prefix.
         /// </summary>
         public static LookupValueInfo[] GetRelationValuesAndSanitizeResolver(
@@ -129,7 +129,8 @@ namespace ElviRa.Web.Filters {
             if(filterValues == filterDefault) { return null; }
 
             // A leading "is not" marker is stripped before the keys are parsed.
-            if(filterValues.Length > 0 && filterValues[0] == ClientRendererConfiguration.isNotPrefix) {
+            bool isNot = filterValues.Length > 0 && filterValues[0] == ClientRendererConfiguration.isNotPrefix;
+            if(isNot) {
                 filterValues = filterValues.Substring(1);
             }
 
@@ -146,7 +147,7 @@ namespace ElviRa.Web.Filters {
 
             if(filterOptions.Length != filterKeys.Count) {
                 var filteredFilterKeys = new OidCollection(filterOptions.Select(i => i.id), nameResolver);
-                filterResolver.SaveValue(filteredFilterKeys.Token);
+                filterResolver.SaveValue((isNot ? ClientRendererConfiguration.isNotPrefix.ToString() : "") + filteredFilterKeys.Token);
             }
 
             return filterOptions;
