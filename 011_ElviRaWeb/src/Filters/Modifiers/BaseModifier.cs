@@ -77,7 +77,7 @@ namespace ElviRa.Web.Filters.Modifiers
 			var attribdef = term.Definition;
 			// Base definitions are compared, so a term on a derived attribute is saved by the
 			// modifier of its base.
-			if (!MatchingDefinition(attribdef, Definition)) {
+			if (Definition == null || !MatchingDefinition(attribdef, Definition)) {
 				return false;
 			}
 
