@@ -99,7 +99,7 @@ namespace ElviRa.Web.Filters.Renderers {
             }
             // Runs an uncached query on each call.
             AssetList options = RetrieveAssetList();
-            return options.Count == 0 || resolver.LoadCurrentValue() != options[0].Oid.Token;
+            return options == null || options.Count == 0 || resolver.LoadCurrentValue() != options[0].Oid.Token;
         }
 
         protected virtual bool IsLicensed {
