@@ -122,10 +122,10 @@ namespace ElviRa.Web.Filters.Resolvers
 		private static Duration Ceiling(Duration input)
 		{
 			int days = input.Days;
-			// 150 days or more goes to rounded-up months of 365/12 days, stored in the Years unit:
+			// 150 days or more goes to rounded-up months of 365/12 days, stored in the Months unit:
 			// 200 days gives ceil(2400/365) = 7.
 			if (days >= 150)
-				return new Duration((int) Math.Ceiling(((double) days*12)/365), Duration.Unit.Years);
+				return new Duration((int) Math.Ceiling(((double) days*12)/365), Duration.Unit.Months);
 			// From 35 to 149 days goes to rounded-up weeks: 36 days gives 6; under 35 is left as
 			// it is.
 			if (days >= 35)
