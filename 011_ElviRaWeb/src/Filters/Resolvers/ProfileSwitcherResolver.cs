@@ -37,9 +37,9 @@ namespace ElviRa.Web.Filters.Resolvers
             var value = _switcher.LoadValue();
             Func<IFilterMeta, IFilterResolver> createResolver;
 
-            // A null switch value makes TryGetValue throw. An unmapped value yields the configured
+            // A null or unmapped switch value yields the configured
             // default.
-            if (!_configuration.ValueMap.TryGetValue(value, out createResolver))
+            if (value == null || !_configuration.ValueMap.TryGetValue(value, out createResolver))
             {
                 return _configuration.DefaultValue;
             }
