@@ -32,7 +32,8 @@ namespace ElviRa.Web.Framework {
         /// throws here.
         /// </summary>
         protected bool IsSafePath(string destination) {
-            return destination.StartsWithOrdinal("~/") || IsPathWithin(destination, Request.ApplicationPath);
+            return destination.StartsWithOrdinal("~/") ||
+                (!destination.StartsWithOrdinal("//") && !destination.StartsWithOrdinal("/\\") && IsPathWithin(destination, Request.ApplicationPath));
         }
 
         /// <summary>
