@@ -26,7 +26,7 @@ namespace ElviRa.Web.Framework.ModelBinders
 				return null;
 			}
 
-			var substitutedType = modelType.GetGenericArguments().First();
+			var substitutedType = GetStreamRequestArgument(modelType);
 			var attrib = substitutedType.GetCustomAttribute<AssetTypeAttribute>();
 
 			// only support Discussions at the moment
@@ -51,6 +51,16 @@ namespace ElviRa.Web.Framework.ModelBinders
 				modelType = modelType.BaseType;
 			}
 			return false;
+		}
+
+		private static Type GetStreamRequestArgument(Type modelType)
+		{
+			// Walks up to the StreamRequest<T> level and returns its T.
+			while (!modelType.IsGenericType || modelType.GetGenericTypeDefinition() != StreamRequestType)
+			{
+				modelType = modelType.BaseType;
+			}
+			return modelType.GetGenericArguments().First();
 		}
 	}
 
