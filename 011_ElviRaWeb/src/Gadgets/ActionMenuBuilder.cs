@@ -472,7 +472,7 @@ namespace ElviRa.Web.Gadgets
                             att = Global.Services.Meta.GetAttributeDefinition(link.AttributeDefinition);
                         }
                     }
-                    else if(value == "POPUPSELECT") {
+                    else if(value.EqualsIgnoringCase("POPUPSELECT")) {
                         if(link.Target != null) {
                             att = Global.Services.Meta.GetAttributeDefinition(link.Target).DisplayByAttribute.RelatedAttribute;
                         }
