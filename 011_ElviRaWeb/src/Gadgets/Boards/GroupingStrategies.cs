@@ -41,9 +41,10 @@ namespace ElviRa.Web.Gadgets.Boards {
         }
 
         public bool IsAttrValueNone(Asset asset) {
-            // True when the item's type lacks the group-by attribute or its single value is
-            // Oid.Null; this decides whether a "None" lane is added.
-            return !asset.AssetType.TryGetAttributeDefinition(_groupByAttributeDefinition.Name, out IAttributeDefinition groupDefinition) || (Oid)asset.GetAttributeValue(_groupByAttributeDefinition) == Oid.Null;               
+            // True when the item's type lacks the group-by attribute or it has no group values
+            // (or a null one); this decides whether a "None" lane is added.
+            var groupOids = GetGroupOidsFromAsset(asset).ToList();
+            return !groupOids.Any() || groupOids.Contains(Oid.Null);
         }
 
         public IQueryResult ExecuteQuery(IQuery2 query) {
