@@ -173,7 +173,7 @@ namespace ElviRa.Web.Gadgets
 
 		private Oid GetFirstContextOidFromInitialVaues(IAssetType assetType) {
 			var firstInitialValueOfSpecifiedAssetType = 
-				InitialValues.FirstOrDefault((entry => entry.Key.RelatedAssetType.Is(assetType)));
+				InitialValues.FirstOrDefault((entry => entry.Key.RelatedAssetType != null && entry.Key.RelatedAssetType.Is(assetType)));
 			var initialValue = firstInitialValueOfSpecifiedAssetType.Value;
 			if (initialValue != null) {
 				if (initialValue.Value is OidCollection) {
