@@ -2236,7 +2236,7 @@ namespace ElviRa.Web.Gadgets
 			// The menu extenders apply only when a context is resolved and the configured context
 			// does not refer to AssetContext. This reads Settings.ContextOid, which may be null
 			// when the context came from parameters.
-			var thinkingSurface = !ContextOid.IsNull && !Settings.ContextOid.Contains("AssetContext");
+			var thinkingSurface = !ContextOid.IsNull && (string.IsNullOrEmpty(Settings.ContextOid) || !Settings.ContextOid.Contains("AssetContext"));
 			return thinkingSurface;
 		}
 
@@ -2503,8 +2503,8 @@ namespace ElviRa.Web.Gadgets
 			// Re-query while Start lies past TotalAvailable, e.g. after rows were deleted. The
 			// page is pulled back to the last one that has rows: with 30 rows and a page size of
 			// 25, Page becomes (30-1)/25 = 1 and Start becomes 25. When Start equals
-			// TotalAvailable exactly, the loop does not run and the page comes back empty.
-			while (result.TotalAvailable > 0 && query.Paging.Start > result.TotalAvailable)
+			// TotalAvailable exactly, the loop also runs, since that page would be empty.
+			while (result.TotalAvailable > 0 && query.Paging.Start >= result.TotalAvailable)
 			{
 				Parameters["Page"] = (result.TotalAvailable - 1)/query.Paging.Size;
 				ApplyPagingToQuery(query);
@@ -2875,8 +2875,8 @@ namespace ElviRa.Web.Gadgets
 		protected virtual AttributeSelection NeededOperationSelection(IAssetType tgt)
 		{
 			AttributeSelection sel = FluffyActionMenuBuilder.NeededAttributes(Settings.Links, tgt);
-		    // The merged result is discarded, so only the selection for Settings.Links is kept.
-		    AttributeSelection.Merge(sel, FluffyActionMenuBuilder.NeededAttributes(MenuExtender, tgt));
+		    // The selection for the menu extenders is merged with the one for Settings.Links.
+		    sel = AttributeSelection.Merge(sel, FluffyActionMenuBuilder.NeededAttributes(MenuExtender, tgt));
 
 			sel.Add(Helper.ImportantFieldsAttribute(tgt));
 			sel.Add(Helper.RequiredAtCloseAttribute(tgt));
