@@ -287,7 +287,7 @@ namespace ElviRa.Web.Gadgets
                     scopeID = (Oid)DataRetriever.RetrieveValue(AssetContext, AssetContext.AssetType.SecurityScopeRelation);
             }
 
-            if (scopeID.IsNull)
+            if (scopeID.IsNull && ContextManager != null)
                 scopeID = ContextManager.DefaultScope;
 
             return CanAdd(scopeType, scopeID, newtype.UseViewPermissionsForUpdate);
