@@ -48,7 +48,7 @@ namespace ElviRa.Web.Gadgets
 			form.AddControl("<p>", OptionHeadingMessage, "</p>");
 			// Showing the checkbox triggers a call through the connector to read the current
 			// setting.
-			V1CheckBox pendingMethodCheckBox = new V1CheckBox(ScriptSite){Checked = InitialStatusIsPending};
+			V1CheckBox pendingMethodCheckBox = new V1CheckBox(ScriptSite){Checked = InitialStatusIsPending, ID = CheckBox};
 			pendingMethodCheckBox.ClickHandler = "V1Next.Gadgets.ConfigureInnovations.SetInitialStatusPending(this)";
 			V1Label pendingMethodLabel = new V1Label { Text = PendingOptionMessage, For = pendingMethodCheckBox.ID };
 			form.AddControl(pendingMethodCheckBox, pendingMethodLabel, "<br>");
@@ -70,10 +70,9 @@ namespace ElviRa.Web.Gadgets
 		}
 
 		protected override void ProcessFile(HttpPostedFile file) {
-			bool filterStatus;
-			// An absent or unparsable checkbox value falls back to false, which turns the pending
+			// A checkbox posts its field only when checked, so an absent field turns the pending
 			// status off.
-			Helper.ToEnum(HttpContext.Current.Request[CheckBox], out filterStatus, false);
+			bool filterStatus = HttpContext.Current.Request[CheckBox] != null;
 
 			_initialStatusIsPending = filterStatus;
 			Connector.SetInitialStatusPending(Config.Secret, InitialStatusIsPending);
