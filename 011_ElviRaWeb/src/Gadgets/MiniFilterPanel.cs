@@ -62,10 +62,9 @@ namespace ElviRa.Web.Gadgets
             table.AddColumnGroup(columns);
             
             // CreateActions returns null in auto-apply mode, so no action bar is added then.
-            body.AddControl(table, CreateActions());
+            body.AddControl(table, checkboxColumn, CreateActions());
             AddFilterItems(leftColumn, BodyFilterItems.Where(i => !i.IsCheckbox));
-            // The checkbox filter items go into a column that is never added to the body, so with
-            // this code only non-checkbox items are rendered.
+            // The checkbox filter items go into their own column, rendered below the table.
             AddFilterItems(checkboxColumn, BodyFilterItems.Where(i => i.IsCheckbox));
             // Keydown is handled on the input column only, letting the client script react to keys
             // such as Enter.
