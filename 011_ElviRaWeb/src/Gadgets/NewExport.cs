@@ -360,8 +360,8 @@ namespace ElviRa.Web.Gadgets {
 
 			DoForVisibleColumns((column, ctb, i) => {
 				//T-12416, new logic to check IsVisible for a given asset
-				if(!column.IsVisible(ambit) || 
-				   !ctb.IsVisible(ambit)) {
+				if((!column.IsVisible(ambit) || 
+				   !ctb.IsVisible(ambit)) && !(i == 0 && ColumnSelection.IsIconColumn(ctb))) {
 					Export.AddValue(exportcolnum++, string.Empty, typeof(string));
 					return;
 				}
@@ -463,8 +463,8 @@ namespace ElviRa.Web.Gadgets {
 
 			DoForVisibleColumns((column, ctb, i) => {
 				//T-12416, new logic to check IsVisible for a given asset
-				if(!column.IsVisible(ambit) || 
-				   !ctb.IsVisible(ambit)) {
+				if((!column.IsVisible(ambit) || 
+				   !ctb.IsVisible(ambit)) && !(i == 0 && ColumnSelection.IsIconColumn(ctb))) {
 					Export.AddValue(exportcolnum++, string.Empty, typeof(string));
 					return;
 				}
