@@ -164,7 +164,8 @@ namespace ElviRa.Web.Gadgets {
         /// New items are added under the first scope found in the filter bubble context.
         /// </summary>
         protected override Oid GetContextOidForAdd() {
-            return FilterBubbleContext.GetFirstContextOidForAssetType(_scopeAssetType);
+            Oid oid = FilterBubbleContext.GetFirstContextOidForAssetType(_scopeAssetType);
+            return oid == null || oid == Oid.Null ? base.GetContextOidForAdd() : oid;
         }
     }
 }
