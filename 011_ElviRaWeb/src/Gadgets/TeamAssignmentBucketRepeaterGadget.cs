@@ -130,7 +130,7 @@ namespace ElviRa.Web.Gadgets {
         private V1Container CreateEstimateSection(Scope scope) {
             var estimateSection = new V1Container{
                 new V1Span{ Localizer.Resolve("Label'Total Open Estimate") },
-                new V1Span("estimate"){ string.Format("{0:0.00}", scope.TotalEstimateRollup.GetValueOrDefault()) },
+                new V1Span("estimate"){ string.Format("{0:0.00}", scope.TotalOpenEstimate.GetValueOrDefault()) },
                 new V1Span("separator"){ "/" },
                 new V1Span{ Localizer.Resolve("Label'Scheduled Estimate") },
                 new V1Span("estimate"){ string.Format("{0:0.00}", scope.TotalScheduledEstimate.GetValueOrDefault()) }
