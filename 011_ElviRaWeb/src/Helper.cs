@@ -549,14 +549,11 @@ namespace ElviRa.Web {
             return def.Base != null && ColumnNameService.HasColumnHeading(def.Base.AssetType, def.Base.Name);
         }
 
-        private static AttributeSelection _hiddencustomtypes;
         public static AttributeSelection HiddenCustomTypes {
             get {
-                // Read lazily from the current user's profile, then held for the life of the
-                // process in a static field, so later users see the value loaded first.
-                if (_hiddencustomtypes == null)
-                    _hiddencustomtypes = new AttributeSelection(Global.CurrentUserProfile["SelectionLists/HiddenCustomTypes"].Value, Global.MetaModel);
-                return _hiddencustomtypes;
+                // Read from the current user's profile on each access, so every user sees their
+                // own list.
+                return new AttributeSelection(Global.CurrentUserProfile["SelectionLists/HiddenCustomTypes"].Value, Global.MetaModel);
             }
         }
 
