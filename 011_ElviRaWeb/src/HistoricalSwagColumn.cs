@@ -16,7 +16,7 @@ namespace ElviRa.Web {
         static IAttributeDefinition PeriodAttribute { get { return _periodAttribute.Value; } }
 
         static ITeamService TeamService { get { return _teamService.Value; } }
-        static IUrlHelper Resolver { get { return _resolver.Value; } }
+        static IUrlHelper Resolver { get { return Locator.Resolve<IUrlHelper>(); } }
 
         /// <summary>
         /// Lazy so the attribute definitions and services resolve on first use and then are shared
@@ -25,7 +25,6 @@ namespace ElviRa.Web {
         static readonly Lazy<IAttributeDefinition> _swagAttribute = new Lazy<IAttributeDefinition>(() => Helper.ToAttributeDefinition("Team.TargetSwagValue"));
         static readonly Lazy<IAttributeDefinition> _periodAttribute = new Lazy<IAttributeDefinition>(() => Helper.ToAttributeDefinition("Team.TargetSwagPeriod"));
         static readonly Lazy<ITeamService> _teamService = new Lazy<ITeamService>(Locator.Resolve<ITeamService>);
-        static readonly Lazy<IUrlHelper> _resolver = new Lazy<IUrlHelper>(Locator.Resolve<IUrlHelper>);
         /// <summary>
         /// Used when a team has no target period, giving a window of two months.
         /// </summary>
