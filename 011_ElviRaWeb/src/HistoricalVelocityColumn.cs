@@ -19,7 +19,6 @@ namespace ElviRa.Web
         private static readonly Lazy<IAttributeDefinition> _velocityAttribute = new Lazy<IAttributeDefinition>(() => Helper.ToAttributeDefinition("Team.TargetVelocityValue"));
         private static readonly Lazy<IAttributeDefinition> _periodAttribute = new Lazy<IAttributeDefinition>(() => Helper.ToAttributeDefinition("Team.TargetVelocityPeriod"));
         private static readonly Lazy<ITeamService> _teamService = new Lazy<ITeamService>(Locator.Resolve<ITeamService>);
-        private static readonly Lazy<IUrlHelper> _resolver = new Lazy<IUrlHelper>(Locator.Resolve<IUrlHelper>);
 
         /// <summary>
         /// Used when a team has no target velocity period set.
@@ -30,7 +29,7 @@ namespace ElviRa.Web
         private static IAttributeDefinition PeriodAttribute { get { return _periodAttribute.Value; } }
 
         private static ITeamService TeamService { get { return _teamService.Value; } }
-        private static IUrlHelper Resolver { get { return _resolver.Value; } }
+        private static IUrlHelper Resolver { get { return Locator.Resolve<IUrlHelper>(); } }
 
         public HistoricalVelocityColumn(Profile.IProfile config) : base(config, "AssetTypeKey") { Token = Name = "%" + Config.Name; }
 
