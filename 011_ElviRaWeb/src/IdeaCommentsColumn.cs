@@ -83,9 +83,8 @@ namespace ElviRa.Web {
 
         public override string GetStringValue(CellArguments args) {
             Asset asset = args.Asset;
-            // Unlike the icon, this calls ToString on the raw value, so it assumes the count is
-            // never null.
-            return asset.GetAttribute(this.NoteCountAttdef).Value.ToString();
+            // Convert.ToString turns a null count into an empty string.
+            return Convert.ToString(asset.GetAttribute(this.NoteCountAttdef).Value);
         }
 
         public override object GetExportValue(CellArguments args) {
