@@ -26,7 +26,7 @@ namespace ElviRa.Web
         }
 
         /// <summary>
-        /// Plain Dictionary without locking; concurrent use of one instance is not guarded here.
+        /// Plain Dictionary; every access is made while holding a lock on the dictionary itself.
         /// </summary>
         private readonly IDictionary<PersonalConfigRepositoryKey, object> _cache
             = new Dictionary<PersonalConfigRepositoryKey, object>();
@@ -38,7 +38,10 @@ namespace ElviRa.Web
 
         public void InvalidateCache(PersonalConfigRepositoryKey key)
         {
-            _cache.Remove(key);
+            lock (_cache)
+            {
+                _cache.Remove(key);
+            }
         }
 
         public T RetrievePersonal<T>(int member, string type, string instance)
@@ -46,12 +49,18 @@ namespace ElviRa.Web
             var key = new PersonalConfigRepositoryKey(member, type, instance);
             // A cached null or default value also counts as a hit, so a missing setting is not
             // fetched again until invalidated.
-            if (_cache.ContainsKey(key))
+            lock (_cache)
             {
-                return (T)_cache[key];
+                if (_cache.ContainsKey(key))
+                {
+                    return (T)_cache[key];
+                }
             }
             var result = _configRepositoryImplementation.RetrievePersonal<T>(key.Member, key.Type, key.Instance);
-            _cache[key] = result;
+            lock (_cache)
+            {
+                _cache[key] = result;
+            }
             return result;
         }
         public IEnumerable<KeyValuePair<string, T>> RetrievePersonal<T>(int member, string type)
@@ -68,13 +77,19 @@ namespace ElviRa.Web
             // directly instead of being read back.
             StoreChanged(member, type, instance);
             _configRepositoryImplementation.StorePersonal(member, type, instance, value);
-            _cache[new PersonalConfigRepositoryKey(member, type, instance)] = value;
+            lock (_cache)
+            {
+                _cache[new PersonalConfigRepositoryKey(member, type, instance)] = value;
+            }
         }
         public void DeletePersonal(int member, string type, string instance)
         {
             StoreChanged(member, type, instance);
             this._configRepositoryImplementation.DeletePersonal(member, type, instance);
-            _cache.Remove(new PersonalConfigRepositoryKey(member, type, instance));
+            lock (_cache)
+            {
+                _cache.Remove(new PersonalConfigRepositoryKey(member, type, instance));
+            }
         }
     }
 
