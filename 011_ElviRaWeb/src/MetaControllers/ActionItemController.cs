@@ -29,7 +29,7 @@ namespace ElviRa.Web.MetaControllers {
         }
 
         public IActionItemController TopRowPrecedent {
-            get { return (IActionItemController)EntityControllerFactory.GetController(_item.Precedents[1]); }
+            get { return (IActionItemController)EntityControllerFactory.GetController(_item.Precedents[0]); }
         }
 
         public string ID {
