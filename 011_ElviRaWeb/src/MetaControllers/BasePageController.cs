@@ -199,6 +199,7 @@ namespace ElviRa.Web.MetaControllers
             get
             {
                 IPageLayoutRenderer layout = base.Layout;
+                if (layout == null) return null;
                 foreach (IEntity content in _page.Contents)
                 {
                     // Gadgets whose Active predicate evaluates false are skipped; every other
@@ -247,6 +248,7 @@ namespace ElviRa.Web.MetaControllers
             get
             {
                 IPageLayoutRenderer layout = base.Layout;
+                if (layout == null) return null;
                 // Contents is a comma-separated list of widget names; each piece is added as it
                 // stands, without trimming, so "a, b" adds " b" with a leading space.
                 if (!String.IsNullOrEmpty(_page.Contents))
