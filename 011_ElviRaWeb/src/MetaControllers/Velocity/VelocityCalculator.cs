@@ -352,8 +352,8 @@ namespace ElviRa.Web.MetaControllers.Velocity
 
       double estimate;
       // An estimate that cannot be parsed leaves the value at 0, so it adds nothing. A null
-      // estimate throws at ToString.
-      double.TryParse(asset.GetAttributeValue(EstimateAttribute).ToString(), out estimate);
+      // estimate is treated the same way.
+      double.TryParse((asset.GetAttributeValue(EstimateAttribute) ?? string.Empty).ToString(), out estimate);
       
       currentSlice.Velocity += estimate;
     }
