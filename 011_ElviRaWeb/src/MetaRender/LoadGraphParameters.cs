@@ -38,8 +38,8 @@ namespace ElviRa.Web.MetaRender {
             Oid timebox = Oid.FromToken((string)parameters["Timebox"], metaModel);
             DateTime beginDate = new DB.DateTime((string)parameters["BeginDate"]).ToDateTime();
             DateTime endDate = new DB.DateTime((string)parameters["EndDate"]).ToDateTime();
-            Oid start = Oid.FromToken((string)parameters["StartTimebox"], metaModel);
-            Oid end = Oid.FromToken((string)parameters["EndTimebox"], metaModel);
+            Oid start = Oid.FromToken((string)parameters["startTimebox"], metaModel);
+            Oid end = Oid.FromToken((string)parameters["endTimebox"], metaModel);
 
             Scope = scope;
             SelectedTimebox = timebox;
