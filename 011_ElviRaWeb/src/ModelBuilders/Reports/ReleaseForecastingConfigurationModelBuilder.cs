@@ -60,7 +60,7 @@ namespace ElviRa.Web.ModelBuilders.Reports {
             foreach (Asset asset in result.Assets) {
                 // Calling ToString on an attribute value throws if that value is null, and Parent
                 // may be empty.
-                themes.Add(new { Id = asset.GetAttributeValue(idDefinition).ToString(), Name = asset.GetAttributeValue(nameDefinition).ToString(),Parent = asset.GetAttributeValue(parentDefinition).ToString()});
+                themes.Add(new { Id = asset.GetAttributeValue(idDefinition).ToString(), Name = asset.GetAttributeValue(nameDefinition).ToString(),Parent = asset.GetAttributeValue(parentDefinition)?.ToString()});
             }
             
             return new ReleaseForecastingConfigurationModel{Priorities=priorities,WorkitemTypes = types,Themes=themes};
