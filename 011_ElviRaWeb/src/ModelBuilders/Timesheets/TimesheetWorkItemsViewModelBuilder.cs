@@ -86,11 +86,11 @@ namespace ElviRa.Web.ModelBuilders.Timesheets
             {
                 var day = input.BeginDate.Date.AddDays(i);
 
-                if (i <= 7)
+                if (i < 7)
                 {
                     totalHoursQuery.Select($"Actuals[Date>=$date{i};Date<$date{i+1}].Value.@Sum");
-                    beginningOfWeekHours.Add(day, 0);
                 }
+                beginningOfWeekHours.Add(day, 0);
 
                 totalHoursQuery.FilterContext.Add($"$date{i}", day);
             }
