@@ -18,7 +18,7 @@ namespace ElviRa.Web.Models.ActionMenus {
         }
 
         public bool Enabled {
-            get { return true; }
+            get { return _dto.CheckCopy; }
         }
 
         public string Href {

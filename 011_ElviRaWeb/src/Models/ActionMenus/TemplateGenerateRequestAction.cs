@@ -54,7 +54,7 @@ namespace ElviRa.Web.Models.ActionMenus {
         }
 
         public bool Enabled {
-            get { return true; }
+            get { return _dto.CheckCopy; }
         }
 
         public string Href {
