@@ -83,7 +83,7 @@ namespace ElviRa.Web.Models.Details {
 		[AttributeDefinition("SuperMeAndUp.Links[AssetState!='Dead'].@Count")]
 		public int SuperMeAndUpLinksCount { get; set; }
 
-		[AttributeDefinition("Requests[AssetState!='Dead';Links[AssetState!='Dead']].@Count")]
+		[AttributeDefinition("Requests[AssetState!='Dead'].Links[AssetState!='Dead'].@Count")]
 		public int RequestsLinksCount { get; set; }
 
 		/// <summary>

@@ -63,7 +63,7 @@ namespace ElviRa.Web.Models.Details
         /// <summary>
         /// Counts live links that sit on live requests of this epic, not the requests themselves.
         /// </summary>
-        [AttributeDefinition("Requests[AssetState!='Dead';Links[AssetState!='Dead']].@Count")]
+        [AttributeDefinition("Requests[AssetState!='Dead'].Links[AssetState!='Dead'].@Count")]
         public int RequestsLinksCount { get; set; }
 
         /// <summary>

@@ -71,9 +71,9 @@ namespace ElviRa.Web.Models.Details
         public int SuperMeAndUpLinksCount { get; set; }
 
         /// <summary>
-        /// Counts live requests that have at least one live link, not the links themselves.
+        /// Counts live links that sit on live requests of this story.
         /// </summary>
-        [AttributeDefinition("Requests[AssetState!='Dead';Links[AssetState!='Dead']].@Count")]
+        [AttributeDefinition("Requests[AssetState!='Dead'].Links[AssetState!='Dead'].@Count")]
         public int RequestsLinksCount { get; set; }
 
         /// <summary>
