@@ -17,7 +17,7 @@ namespace ElviRa.Web.Models.Details {
 		/// <summary>
 		/// Links on the requests, counted apart from the issue's own links.
 		/// </summary>
-		[AttributeDefinition("Requests[AssetState!='Dead';Links[AssetState!='Dead']].@Count")]
+		[AttributeDefinition("Requests[AssetState!='Dead'].Links[AssetState!='Dead'].@Count")]
 		public int RequestsLinksCount { get; set; }
 
 		/// <summary>
