@@ -25,7 +25,7 @@ public class SummaryInfo
     /// Null until Completed is known; a missing Planned counts as 0, e.g. completed 8 with no plan
     /// gives 8.
     /// </summary>
-    public double? PlannedVsCompleted => Completed.HasValue ? (Completed.Value - Planned).GetValueOrDefault() : null;
+    public double? PlannedVsCompleted => Completed.HasValue ? Completed.Value - Planned.GetValueOrDefault() : null;
     public bool IsCurrent { get; set; }
     public bool IsLocked { get; set; }
 }
