@@ -17,11 +17,11 @@ namespace ElviRa.Web.Models
 		{
 			InstalledPanels = roomConfiguration.InstalledPanels.Select(p =>
 			{
-				// Throws a NullReferenceException when no available type matches an installed
-				// panel.
+				// Installed panels with no matching available type are left out of the
+				// list.
 				var panelType = roomConfiguration.AvailablePanels().FirstOrDefault(x => x.Type == p.Type);
-				return new InstalledPanelViewModel(p, panelType, localizer);
-			});
+				return panelType == null ? null : new InstalledPanelViewModel(p, panelType, localizer);
+			}).Where(x => x != null);
 
 			AvailablePanels = roomConfiguration.AvailablePanels().Select(x => new AvailablePanelViewModel(x, roomConfiguration, localizer));
 		}
