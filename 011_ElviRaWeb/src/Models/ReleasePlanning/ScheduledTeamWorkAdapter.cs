@@ -121,9 +121,11 @@ namespace ElviRa.Web.Models.ReleasePlanning
         private double GetMultiplier(TeamOtherAssignedWorkScopesDto o)
         {
             var overlap = Util.IntervalCalculator.OverlappingDays(ScopeBeginDate, ScopeEndDate, o.BeginDate, o.EndDate);
-            // A release that begins and ends on the same day gives a duration of zero, so the
-            // division below is by zero.
+            // A release that begins and ends on the same day gives a duration of zero, so it
+            // contributes no share here.
             var duration = (o.EndDate - o.BeginDate).Days;
+            if (duration == 0)
+                return 0d;
 
             return overlap / duration;
         }
