@@ -161,8 +161,6 @@ namespace ElviRa.Setup.Install {
             // Commit errors are passed on, but the location is always disposed.
             try {
                 _webDirObject.CommitChanges();
-            } catch {
-                throw;
             } finally {
                 _webDirObject.Dispose();
             }

@@ -33,17 +33,9 @@ namespace ElviRa.Setup.Install
 		{
 			monitor.StepForward();
 			monitor.Message("Commit Database Transaction");
-			try
-			{
-				// The @@TRANCOUNT check keeps a transaction already ended by the server from
-				// stopping setup.
-				Database.ExecuteSql("IF @@TRANCOUNT > 0 COMMIT TRANSACTION", _cn);
-			}
-			catch
-			{
-				//Report error
-				throw;
-			}
+			// The @@TRANCOUNT check keeps a transaction already ended by the server from
+			// stopping setup.
+			Database.ExecuteSql("IF @@TRANCOUNT > 0 COMMIT TRANSACTION", _cn);
 		}
 
 		public override void Rollback(ProgressMonitor monitor)
