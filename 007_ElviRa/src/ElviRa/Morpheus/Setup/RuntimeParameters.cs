@@ -30,7 +30,6 @@ namespace ElviRa.Morpheus.Setup
 	    private readonly InstanceManager _instances;
 	    private readonly Instance _newInstance;
         private string _useExistingUser;
-        private bool _deleteDatabaseChosen;
 
         public RuntimeParameters(CommandLine commandLine, SavedParameters saved, InstanceManager instances)
 	    {
@@ -132,8 +131,8 @@ namespace ElviRa.Morpheus.Setup
 
         public bool DeleteDatabase
         {
-            get { return _deleteDatabaseChosen ? _wizardInput.DeleteDatabase : _commandLine.DeleteDatabase; }
-            set { _wizardInput.DeleteDatabase = value; _deleteDatabaseChosen = true; }
+            get { return _wizardInput.DeleteDatabase ?? _commandLine.DeleteDatabase; }
+            set { _wizardInput.DeleteDatabase = value; }
         }
 
 	    public bool IntegrateAnalytics { get { return Instance.IntegrateAnalytics || _commandLine.IntegrateAnalytics; } }

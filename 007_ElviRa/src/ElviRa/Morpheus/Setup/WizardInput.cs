@@ -8,6 +8,6 @@ namespace ElviRa.Morpheus.Setup
     {
         public SetupAction Action { get; set; }
         public Instance Instance { get; set; }
-        public bool DeleteDatabase { get; set; }
+        public bool? DeleteDatabase { get; set; }
     }
 }
