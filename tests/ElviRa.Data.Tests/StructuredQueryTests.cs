@@ -63,19 +63,10 @@ namespace ElviRa.Data.Tests
     {
       var services = new Services();
 
-      var results = NewRunner(services).QueryToResults("- from: Story\n- from: Story\n  find: abc\n").ToList();
+      var results = NewRunner(services).QueryToResults("- from: Story\n- from: Story\n  find: abc\n  needTotal: true\n").ToList();
 
       Assert.Equal(2, results.Count);
       Assert.Equal("abc", ((Query2)services.Last).Find.Value);
-    }
-
-    [Fact]
-    public void NeedTotalIsReadInAQueryOfARootSequence()
-    {
-      var services = new Services();
-
-      NewRunner(services).QueryToResults("- from: Story\n  needTotal: true\n").ToList();
-
       Assert.True(((Query2)services.Last).NeedTotal);
     }
 

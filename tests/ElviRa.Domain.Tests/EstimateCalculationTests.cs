@@ -26,7 +26,7 @@ namespace ElviRa.Domain.Tests {
 			"<AttributeDefinition><Asset>Story</Asset><Name>Estimate</Name><AttributeType>Numeric</AttributeType></AttributeDefinition>" +
 			"<AttributeDefinition><Asset>Story</Asset><Name>EffectiveAssetState</Name><AttributeType>State</AttributeType></AttributeDefinition>";
 
-		static string SelectSql(IMetaModel meta, string attribute) {
+		internal static string SelectSql(IMetaModel meta, string attribute) {
 			IAssetType story = meta.GetAssetType("Story");
 			ISelectStatement select = meta.GetSelectStatement(story, false, DB.Null, Oid.Null);
 			select.Select(story.GetAttributeDefinition(attribute));

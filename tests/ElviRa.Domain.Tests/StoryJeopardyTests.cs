@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Text;
 using ElviRa.Meta;
 using Xunit;
@@ -20,11 +19,7 @@ namespace ElviRa.Domain.Tests {
   <ManyToMany><Asset1>Story</Asset1><Relation1>Dependencies</Relation1><Asset2>Story</Asset2><Relation2>Dependants</Relation2></ManyToMany>
   <SyntheticAttributeDefinition><Asset>Story</Asset><Name>Jeopardy</Name><Calculation>ElviRa.Domain.Calculations.StoryJeopardy, ElviRa.Domain</Calculation></SyntheticAttributeDefinition>
 </MetaDataSet>")));
-			IAssetType story = ((IMetaModel)meta).GetAssetType("Story");
-			ISelectStatement select = ((IMetaModel)meta).GetSelectStatement(story, false, DB.Null, Oid.Null);
-			select.Select(story.GetAttributeDefinition("Jeopardy"));
-			var store = new SqlCapturingStore();
-			select.Execute(store);
+			string sql = EstimateCalculationTests.SelectSql(meta, "Jeopardy");
 
 			// Dependency end less own begin over both lengths (own timebox \1, a dependency's \2),
 			// as a max over the story's dependency links: no dependency, no row, so null.
@@ -33,7 +28,7 @@ namespace ElviRa.Domain.Tests {
 				@"from dbo\.\[StoryDependencies\] (_\d+)\n.*\n" +
 				@"join dbo\.\[Timebox_Now\] \2 .*\n" +
 				@"where \(\3\.\[AuditEnd\] is null and \3\.\[StoryID1\]=(_\d+)\.\[ID\]\)\n[\s\S]*" +
-				@"left join dbo\.\[Timebox_Now\] \1 on \1\.\[ID\]=\4\.\[TimeboxID\]", store.Scripts.Single());
+				@"left join dbo\.\[Timebox_Now\] \1 on \1\.\[ID\]=\4\.\[TimeboxID\]", sql);
 		}
 	}
 }

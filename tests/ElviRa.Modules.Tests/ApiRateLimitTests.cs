@@ -129,6 +129,8 @@ namespace ElviRa.Modules.Tests
 		[InlineData("203.0.113.5", "8.8.4.4", "Bearer t1", "8.8.4.4", "Bearer t1")]
 		[InlineData("8.8.8.8", "8.8.4.4", "Bearer t1", "8.8.8.8", "Bearer t1")]
 		[InlineData("203.0.113.5", "192.168.1.10", "Basic dXNlcg==", "", "")]
+		// A chain in one header is walked back to the first untrusted address.
+		[InlineData("203.0.113.9", "8.8.4.4, 203.0.113.2", "Bearer t1", "8.8.4.4", "Bearer t1")]
 		public void CallerAddressIsFoundBehindTrustedForwardersAndReservedAddressesAreBlanked(string remoteAddr, string forwardedFor, string authorization, string expectedIp, string expectedToken)
 		{
 			var helper = new TrackingRequestHelper(new[] { IPAddressRange.Parse("203.0.113.0/24") }, new[] { IPAddressRange.Parse("192.168.0.0/16") });
@@ -137,16 +139,6 @@ namespace ElviRa.Modules.Tests
 			var identity = helper.GetRequestIdentity(request);
 
 			Assert.Equal((expectedIp, expectedToken), (identity.ClientIp, identity.AccessToken));
-		}
-
-		[Fact]
-		public void ForwardedChainInOneHeaderIsWalkedBackToTheFirstUntrustedAddress()
-		{
-			var helper = new TrackingRequestHelper(new[] { IPAddressRange.Parse("198.51.100.0/24") }, new IPAddressRange[0]);
-
-			var identity = helper.GetRequestIdentity(new FakeRequest("198.51.100.9", "203.0.113.7, 198.51.100.2", "Bearer t1"));
-
-			Assert.Equal("203.0.113.7", identity.ClientIp);
 		}
 
 		private class FakeRequest : HttpRequestBase

@@ -61,10 +61,7 @@ namespace ElviRa.Web.Tests {
 		[InlineData("notificationfeed.v1", typeof(NotificationFeedHandler))]
 		[InlineData("assetdetail.v1", typeof(AssetDetailHandler))]
 		public void WebConfigMapsEachHandlerUrlToItsClass(string path, Type handler) {
-			var dir = new DirectoryInfo(AppContext.BaseDirectory);
-			while (!File.Exists(Path.Combine(dir.FullName, "011_ElviRaWeb/Web.config")))
-				dir = dir.Parent;
-			var handlers = XDocument.Load(Path.Combine(dir.FullName, "011_ElviRaWeb/Web.config")).Descendants("httpHandlers").Elements("add");
+			var handlers = XDocument.Load(Path.Combine(ViewTests.Root(), "011_ElviRaWeb/Web.config")).Descendants("httpHandlers").Elements("add");
 			Assert.Equal(handler, Type.GetType(handlers.Single(a => (string)a.Attribute("path") == path).Attribute("type").Value, true));
 		}
 	}

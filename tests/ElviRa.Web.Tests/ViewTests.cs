@@ -32,7 +32,7 @@ namespace ElviRa.Web.Tests {
 			}
 		}
 
-		static string Root() {
+		internal static string Root() {
 			var dir = AppDomain.CurrentDomain.BaseDirectory;
 			while (!Directory.Exists(Path.Combine(dir, "011_ElviRaWeb")))
 				dir = Path.GetDirectoryName(dir.TrimEnd('/'));
