@@ -176,7 +176,14 @@ namespace ElviRa.Web.Util
 		}
 		public string Signature {
 			get {
-				return Loc.Signature;
+				// Kept per culture until Refresh clears it; computing it hashes every template.
+				lock (_signatureCache)
+				{
+					string signature;
+					if (!_signatureCache.TryGetValue(BaseCultureInfo.Name, out signature))
+						_signatureCache[BaseCultureInfo.Name] = signature = Loc.Signature;
+					return signature;
+				}
 			}
 		}
 		public TemplateStack GetTemplateStack() {
