@@ -21,12 +21,13 @@ namespace ElviRa.Web.Framework.ModelBinders
 		/// </summary>
 		public IModelBinder GetBinder(Type modelType)
 		{
-			if (!IsStreamRequest(modelType))
+			var streamRequest = FindStreamRequest(modelType);
+			if (streamRequest == null)
 			{
 				return null;
 			}
 
-			var substitutedType = GetStreamRequestArgument(modelType);
+			var substitutedType = streamRequest.GetGenericArguments().First();
 			var attrib = substitutedType.GetCustomAttribute<AssetTypeAttribute>();
 
 			// only support Discussions at the moment
@@ -38,7 +39,10 @@ namespace ElviRa.Web.Framework.ModelBinders
 			return (IModelBinder) Activator.CreateInstance(typeof(StreamRequestModelBinder<>).MakeGenericType(substitutedType));
 		}
 
-		private static bool IsStreamRequest(Type modelType)
+		/// <summary>
+		/// The StreamRequest&lt;T&gt; that modelType is or derives from, or null.
+		/// </summary>
+		private static Type FindStreamRequest(Type modelType)
 		{
 			// Walks up the base types so subclasses of StreamRequest<T> are also matched.
 			while (modelType != null && modelType != typeof (object))
@@ -46,21 +50,11 @@ namespace ElviRa.Web.Framework.ModelBinders
 				var cur = modelType.IsGenericType ? modelType.GetGenericTypeDefinition() : modelType;
 				if (StreamRequestType == cur)
 				{
-					return true;
+					return modelType;
 				}
 				modelType = modelType.BaseType;
 			}
-			return false;
-		}
-
-		private static Type GetStreamRequestArgument(Type modelType)
-		{
-			// Walks up to the StreamRequest<T> level and returns its T.
-			while (!modelType.IsGenericType || modelType.GetGenericTypeDefinition() != StreamRequestType)
-			{
-				modelType = modelType.BaseType;
-			}
-			return modelType.GetGenericArguments().First();
+			return null;
 		}
 	}
 
