@@ -4,6 +4,7 @@ using System.Linq.Expressions;
 using System.Web;
 using System.Web.Mvc;
 using System.Web.Routing;
+using ElviRa.Utility.Extensions;
 using ElviRa.Web.Config;
 
 namespace ElviRa.Web.Helpers
@@ -68,12 +69,7 @@ namespace ElviRa.Web.Helpers
 			{
 				routes[parameters[i].Name] = Expression.Lambda(call.Arguments[i]).Compile().DynamicInvoke();
 			}
-			var controllerName = typeof(TController).Name;
-			if (controllerName.EndsWith("Controller", StringComparison.Ordinal))
-			{
-				controllerName = controllerName.Substring(0, controllerName.Length - "Controller".Length);
-			}
-			return Action(call.Method.Name, controllerName, routes);
+			return Action(call.Method.Name, typeof(TController).Name.WithoutTrailing("Controller"), routes);
 		}
 
 		public string RouteUrl(string routeName)
