@@ -33,7 +33,7 @@ namespace ElviRa.Web.Framework {
         /// </summary>
         protected bool IsSafePath(string destination) {
             return destination.StartsWithOrdinal("~/") ||
-                (!destination.StartsWithOrdinal("//") && !destination.StartsWithOrdinal("/\\") && IsPathWithin(destination, Request.ApplicationPath));
+                (Url.IsLocalUrl(destination) && IsPathWithin(destination, Request.ApplicationPath));
         }
 
         /// <summary>
