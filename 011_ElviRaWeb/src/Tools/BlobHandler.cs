@@ -52,11 +52,7 @@ namespace ElviRa.Web.Tools {
 
             // The blob's cache key changes when the content is replaced, so the browser keeps its
             // copy privately and revalidates it with the ETag.
-            var etag = "\"" + info.CacheKey + "\"";
-            Response.Cache.SetCacheability(HttpCacheability.Private);
-            Response.AddHeader("ETag", etag);
-            if (RequestEtag == etag) {
-                RespondCached();
+            if (RespondCachedIfEtag(info.CacheKey)) {
                 return;
             }
             info.Render(Response);

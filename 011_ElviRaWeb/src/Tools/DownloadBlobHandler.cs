@@ -24,11 +24,7 @@ namespace ElviRa.Web.Tools {
 
             // The key is the hash of the content, so a blob under a key never changes and a
             // browser holding the tag needs nothing more.
-            var etag = "\"" + key + "\"";
-            Response.Cache.SetCacheability(HttpCacheability.Private);
-            Response.AddHeader("ETag", etag);
-            if (RequestEtag == etag) {
-                RespondCached();
+            if (RespondCachedIfEtag(key)) {
                 return;
             }
 

@@ -174,6 +174,23 @@ namespace ElviRa.Web.Util
             Response.SuppressContent = true;
         }
 
+        /// <summary>
+        /// Sends key as the response's ETag, cached privately; when the browser already holds that
+        /// tag it answers 304 and returns true.
+        /// </summary>
+        protected bool RespondCachedIfEtag(string key)
+        {
+            var etag = "\"" + key + "\"";
+            Response.Cache.SetCacheability(HttpCacheability.Private);
+            Response.AddHeader("ETag", etag);
+            if (RequestEtag != etag)
+            {
+                return false;
+            }
+            RespondCached();
+            return true;
+        }
+
         // Determines by checking the url if it contains oauth term. 
         public static bool IsOauthEndpoint()
         {
