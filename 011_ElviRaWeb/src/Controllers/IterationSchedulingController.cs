@@ -227,7 +227,7 @@ namespace ElviRa.Web.Controllers
         {
             // The summary uses the common team filter, not this page's team filter.
             ViewData["summary"] = _iterationSchedulingService.GetSummaryBits(timebox, PageCommonTeamFilterResolver.LoadValue(), false);
-            return PartialView();
+            return PartialView("summary");
         }
         
         public PartialViewResult SummaryInfo(SummaryInfo summaryInfo)
