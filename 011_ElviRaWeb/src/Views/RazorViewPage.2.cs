@@ -141,6 +141,17 @@ namespace ElviRa.Web.Views
             return RenderToMvcHtmlString(ScriptSite);
         }
 
+        /// <summary>
+        /// The RelationViewModel properties of a relations, summary or delivery model, in the order
+        /// the model declares them.
+        /// </summary>
+        public IEnumerable<Models.Details.RelationViewModel> RelationsOf(object model)
+        {
+            return model.GetType().GetProperties()
+                .Where(p => p.PropertyType == typeof(Models.Details.RelationViewModel))
+                .Select(p => (Models.Details.RelationViewModel)p.GetValue(model));
+        }
+
         public string AssetStateTag(AssetState assetState)
         {
             // Returns the tag prefix followed by the numeric byte value of the state, so
