@@ -359,15 +359,15 @@ namespace ElviRa.Web.Gadgets {
 			AssetAmbit ambit = new AssetAmbit(asset);
 
 			DoForVisibleColumns((column, ctb, i) => {
-				//T-12416, new logic to check IsVisible for a given asset
-				if((!column.IsVisible(ambit) || 
-				   !ctb.IsVisible(ambit)) && !(i == 0 && ColumnSelection.IsIconColumn(ctb))) {
-					Export.AddValue(exportcolnum++, string.Empty, typeof(string));
-					return;
-				}
 				//HACK: Since Column 0 is icons, and we need a dummy column to place in the 
 				//      top left ... instead of special casing, we skip this column all together
 				if(i == 0 && ColumnSelection.IsIconColumn(ctb)) {
+					return;
+				}
+				//T-12416, new logic to check IsVisible for a given asset
+				if(!column.IsVisible(ambit) || 
+				   !ctb.IsVisible(ambit)) {
+					Export.AddValue(exportcolnum++, string.Empty, typeof(string));
 					return;
 				}
 
@@ -462,15 +462,15 @@ namespace ElviRa.Web.Gadgets {
 			AssetAmbit ambit = new AssetAmbit(asset);
 
 			DoForVisibleColumns((column, ctb, i) => {
-				//T-12416, new logic to check IsVisible for a given asset
-				if((!column.IsVisible(ambit) || 
-				   !ctb.IsVisible(ambit)) && !(i == 0 && ColumnSelection.IsIconColumn(ctb))) {
-					Export.AddValue(exportcolnum++, string.Empty, typeof(string));
-					return;
-				}
 				//HACK: Since Column 0 is icons, and we need a dummy column to place in the 
 				//      top left ... instead of special casing, we skip this column all together
 				if(i == 0 && ColumnSelection.IsIconColumn(ctb)) {
+					return;
+				}
+				//T-12416, new logic to check IsVisible for a given asset
+				if(!column.IsVisible(ambit) || 
+				   !ctb.IsVisible(ambit)) {
+					Export.AddValue(exportcolnum++, string.Empty, typeof(string));
 					return;
 				}
 
