@@ -165,7 +165,7 @@ namespace ElviRa.Web.Gadgets {
         /// </summary>
         protected override Oid GetContextOidForAdd() {
             Oid oid = FilterBubbleContext.GetFirstContextOidForAssetType(_scopeAssetType);
-            return oid == null || oid == Oid.Null ? base.GetContextOidForAdd() : oid;
+            return oid.IsNull ? base.GetContextOidForAdd() : oid;
         }
     }
 }
