@@ -490,6 +490,7 @@ namespace ElviRa.Web {
 
         public static AttributeSelection GetCustomRelationAttributes(IEnumerable<IAssetType> types) {
             var sel = new AttributeSelection();
+            var hidden = HiddenCustomTypes;
             foreach(var type in types) {
                 var atts = GetCustomAttributes(type);
                 foreach(var att in atts) {
@@ -497,7 +498,7 @@ namespace ElviRa.Web {
                         // Derived attributes are reduced to their base so each relation appears
                         // once across types and can be matched against the hidden list.
                         var realatt = att.Base ?? att;
-                        if(!HiddenCustomTypes.Contains(realatt))
+                        if(!hidden.Contains(realatt))
                             sel.Add(realatt);
                     }
                 }
