@@ -130,10 +130,11 @@ namespace ElviRa.Web.Controllers
 
             url = _externalActionUrlGenerator.AddQueryParams(url, triggerType, queryParams);
             payload.UpdateCustomPayloadLinks(externalActionInvocationOid);
-            request.AddParameter("application/json", payload.ToString(), ParameterType.RequestBody);
+            payloadJson = payload.ToString();
+            request.AddParameter("application/json", payloadJson, ParameterType.RequestBody);
 
             _deliveryStreamService
-                .UpdateExternalActionInvocationWithLinksUpdated(externalActionInvocationOid, url, payload.ToString());
+                .UpdateExternalActionInvocationWithLinksUpdated(externalActionInvocationOid, url, payloadJson);
 
             try
             {
