@@ -154,10 +154,7 @@ namespace ElviRa.Web.Controllers
             var payload = JsonConvert.DeserializeObject<LocalizationsPayload>(content);
             var language = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
             var lang = payload.Lang ?? language;
-            var requestedLocalizations = (payload.Keys ?? new List<string>()).Distinct()
-                .Select(k => new { Key = k, Value = _localizationOverrideService.GetOverride(lang, k) })
-                .Where(o => o.Value != null)
-                .ToDictionary(o => o.Key, o => o.Value);
+            var requestedLocalizations = _localizationOverrideService.GetOverrides(lang, payload.Keys ?? new List<string>());
             var response = new LocalizationsResponse
             {
                 Lang = lang,
@@ -201,7 +198,7 @@ namespace ElviRa.Web.Controllers
                 }
             });
             _dataStore.Execute(batch);
-            var requestedLocalizations = _localizationOverrideService.GetOverrides(payload.Keys ?? new List<string>());
+            var requestedLocalizations = _localizationOverrideService.GetOverrides(lang, payload.Keys ?? new List<string>());
             foreach (var requested in requestedLocalizations)
             {
                 if (!response.OverridesByKey.ContainsKey(requested.Key)) response.OverridesByKey.Add(requested.Key, requested.Value);

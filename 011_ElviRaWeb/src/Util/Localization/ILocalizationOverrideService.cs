@@ -19,12 +19,13 @@ namespace ElviRa.Web.Util.Localization
 	    Dictionary<string, string> GetOverrides(string language);
 
         /// <summary>
-        /// Retrieve a dictionary of overrides given a set of keys
+        /// Retrieve a dictionary of overrides in one language given a set of keys
         /// Keys will be the localization key, values will be the localized strings
         /// </summary>
+        /// <param name="language">The target language, represented as a standard locale code (e.g. en-US)</param>
         /// <param name="keys">The localization keys to retrieve</param>
         /// <returns>A dictionary containing the requested translations</returns>
-        Dictionary<string, string> GetOverrides(IEnumerable<string> keys);
+        Dictionary<string, string> GetOverrides(string language, IEnumerable<string> keys);
 
         /// <summary>
         /// Retrieve a single overridden translation, given a language and key

@@ -40,15 +40,15 @@ namespace ElviRa.Web.Util.Localization {
         }
 
         /// <summary>
-        /// The results span every language, so a key overridden in two languages makes ToDictionary
-        /// throw on the duplicate key. Rows with an empty Value are included here.
+        /// Rows with an empty Value are included here.
         /// </summary>
-        public Dictionary<string, string> GetOverrides(IEnumerable<string> keys) {
+        public Dictionary<string, string> GetOverrides(string language, IEnumerable<string> keys) {
             var select = new PagedSelectStatement();
             var from = select.From(TableName);
             select.Select(from[LanguageColumn]);
             select.Select(from[KeyColumn]);
             select.Select(from[ValueColumn]);
+            select.WhereEqual(from[LanguageColumn], language);
             select.Where(Predicate.In(from[KeyColumn], keys));
 
             var batch = new Batch();
