@@ -35,8 +35,8 @@ namespace ElviRa.Web.Models.UI
                 // go to advanced search.
                 if (Type == "Conversation")
                 {
-                    // Term is appended as is, with no URL encoding.
-                    var path = "~/Default.aspx?menu=Conversations&stream=GlobalStream:GlobalStream&search=" + Term;
+                    // Term is URL encoded before it is appended.
+                    var path = "~/Default.aspx?menu=Conversations&stream=GlobalStream:GlobalStream&search=" + System.Uri.EscapeDataString(Term ?? "");
                     return new V1Url(path).ToString();
                 }
                 if (Type == "PlanningRoom")
@@ -53,7 +53,7 @@ namespace ElviRa.Web.Models.UI
                 // than a URL.
                 if (VisibilityExtensions.IsFeatureVisible("AdvancedSearch"))
                 {
-                    string path = "~/Search.mvc/Advanced?q=" + Term;
+                    string path = "~/Search.mvc/Advanced?q=" + System.Uri.EscapeDataString(Term ?? "");
                     if (HasAdvancedTab)
                     {
                         // For example, Type "Defect" and Term "login" give
