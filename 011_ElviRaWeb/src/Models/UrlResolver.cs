@@ -112,7 +112,7 @@ namespace ElviRa.Web.Models
         public string SearchPathTemplate(IAssetType assetType) {
             var name = _assetNamingService.AssetName(assetType);
             // Placeholders in braces are left for the client to fill in.
-            return _mvcUrlHelper.Action("Advanced", "Search", new { tagName = "{tagName}", assetType = "{" + name + "}" });
+            return _mvcUrlHelper.Action("Advanced", "Search", new { tagName = "{tagName}", assetType = name });
         }
 
         public string DetailPathTemplate(IAssetType assetType) {
