@@ -5,9 +5,9 @@ namespace ElviRa.Web.Models {
     public class UserMetricsPerRequestInstrumentation {
 
         /// <summary>
-        /// The flag is false here and true for logged-in users, so client code sees it inverted.
+        /// The flag is true here and false for logged-in users.
         /// </summary>
-        private static readonly object _anonymousUser = new { isAnonymous = false };
+        private static readonly object _anonymousUser = new { isAnonymous = true };
 
         private readonly UserMetricsPerEnvironmentInstrumentation _perEnvironment;
         private readonly ILocalizer _localizer;
@@ -35,7 +35,7 @@ namespace ElviRa.Web.Models {
                     return _anonymousUser;
                 var member = _memberService.Get(Security.LoggedInUser.Token);
                 return new {
-                    isAnonymous = true, id = member.Oid.Key.ToString(), oid = member.Oid.Key, firstUseDate = member.CreateDateUTC, defaultRoleName = _localizer.Resolve(member.DefaultRoleName), displayName = member.DisplayName, email = member.Email, nickname = member.Nickname, theme = _userSettingsService.Theme
+                    isAnonymous = false, id = member.Oid.Key.ToString(), oid = member.Oid.Key, firstUseDate = member.CreateDateUTC, defaultRoleName = _localizer.Resolve(member.DefaultRoleName), displayName = member.DisplayName, email = member.Email, nickname = member.Nickname, theme = _userSettingsService.Theme
                 };
             }
         }
