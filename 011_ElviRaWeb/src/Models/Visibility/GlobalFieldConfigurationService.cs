@@ -60,7 +60,7 @@ namespace ElviRa.Web.Models.Visibility
             var attribute = _metaModel.GetAttributeDefinition(attributeToken);
             // Refuses to hide an attribute that cannot be hidden at global scope right now and
             // reports a required-field violation.
-            if (!attribute.IsValidToHideRightNow(Ambit.Global))
+            if (!visible && !attribute.IsValidToHideRightNow(Ambit.Global))
             {
                 throw new DataException("Violation'RequiredFieldHidden");
             }

@@ -83,7 +83,7 @@ namespace ElviRa.Web.Models.Visibility
 
             var oid = _oidBuilder.BuildOidWith(scopeOidToken);
             var attributeDef = _metaModel.GetAttributeDefinition(attributeToken);
-            if (!attributeDef.IsValidToHideRightNow(new ScopeAmbit(oid)))
+            if (!visible && !attributeDef.IsValidToHideRightNow(new ScopeAmbit(oid)))
             {
                 throw new DataException("Violation'RequiredFieldHidden");
             }
