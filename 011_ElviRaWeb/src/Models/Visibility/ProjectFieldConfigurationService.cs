@@ -179,7 +179,9 @@ namespace ElviRa.Web.Models.Visibility
             {
                 return;
             }
+            EnsureManageConfigRight(scopeOidToken);
             var scope = GetScope(scopeOidToken);
+            EnsureScopeOwnsScheme(scope);
             var asset = new StandardAsset(scope.Scheme);
             SetImportantness(asset, attributeToken, isImportant);
             var services = Locator.Resolve<IServices>();
@@ -198,7 +200,9 @@ namespace ElviRa.Web.Models.Visibility
             {
                 return;
             }
+            EnsureManageConfigRight(scopeOidToken);
             var scope = GetScope(scopeOidToken);
+            EnsureScopeOwnsScheme(scope);
             var asset = new StandardAsset(scope.Scheme);
             SetIsRequiredAtClose(asset, isRequiredAtClose);
             var services = Locator.Resolve<IServices>();
