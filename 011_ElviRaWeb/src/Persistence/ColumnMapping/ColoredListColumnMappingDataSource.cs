@@ -35,8 +35,8 @@ namespace ElviRa.Web.Persistence.ColumnMapping {
                 // Options URL is keyed by asset type token, item key and attribute name.
                 optionsUrl = UrlResolver.WebApi("ValidValuesForAsset", new { asset.AssetType.Token, asset.Oid.Key, attributeColumnTerm.Definition.Name });
             }
-            // HoverUrlTemplate reads attributeColumnTerm without a null check, so a term that is
-            // not attribute-backed throws here even though the block above allowed for it.
+            // HoverUrlTemplate stays null when the term is not attribute-backed, matching the
+            // defaults left by the block above.
             return new ColoredListViewModel {
                 Label = Localizer.Resolve(ColumnTerm.Title),
                 DisplayValue = rawText,
@@ -51,7 +51,7 @@ namespace ElviRa.Web.Persistence.ColumnMapping {
                 ColorName = colorName,
                 IsNeverEditable = Column.IsNeverEditable,
                 Description = Helper.GetDescriptionText(Column),
-                HoverUrlTemplate = UrlResolver.HoverPathTemplate(attributeColumnTerm.Definition.RelatedAssetType.Base)
+                HoverUrlTemplate = attributeColumnTerm != null ? UrlResolver.HoverPathTemplate(attributeColumnTerm.Definition.RelatedAssetType.Base) : null
             };
         }
     }
