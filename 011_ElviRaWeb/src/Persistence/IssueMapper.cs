@@ -37,7 +37,7 @@ namespace ElviRa.Web.Persistence
                 BlockedEpics = retrieveIssue.GetAttribute("BlockedEpics").Values.Cast<Oid>().Select(t => t.Token).ToList(),
                 Title = retrieveIssue.GetAttributeValue("Name").ToString(),
                 AssetState = (AssetState)retrieveIssue.GetAttributeValue("AssetState"),
-                Description = retrieveIssue.GetAttributeValue("Description").ToString()
+                Description = Convert.ToString(retrieveIssue.GetAttributeValue("Description"))
             };
         }
 
