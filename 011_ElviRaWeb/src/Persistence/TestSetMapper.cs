@@ -16,14 +16,14 @@ namespace ElviRa.Web.Persistence {
         }
 
         /// <summary>
-        /// Expects exactly one asset for the token. Timebox and Timebox.Name are read without being
-        /// in the selection, so they have to arrive by some other route.
+        /// Expects exactly one asset for the token. Timebox and Timebox.Name are read as part of
+        /// the selection.
         /// </summary>
         protected override TestSet Read(string oidToken) {
             Oid oid = _oidBuilder.BuildOidWith(oidToken);
 
             var query = new Query2(oid){
-                Selection = new AttributeSelection("Name,Description,RegressionSuite,Estimate,Scope", oid.AssetType)
+                Selection = new AttributeSelection("Name,Description,RegressionSuite,Estimate,Scope,Timebox,Timebox.Name", oid.AssetType)
             };
             Asset testset = _retriever.Retrieve(query).GetOnlyAsset();
 
