@@ -166,6 +166,8 @@ namespace ElviRa.Web.PlatformServices
         readonly byte[] _contentBytes;
         readonly MediaTypeHeaderValue _contentType;
 
+        static readonly HttpClient SharedHttpClient = GetHttpClient();
+
         readonly HttpClient _httpClient;
         readonly IExceptionLogger _logger;
 
@@ -212,7 +214,7 @@ namespace ElviRa.Web.PlatformServices
             _contentBytes = GetContentBytes(clientId, clientSecret);
             _contentType = new MediaTypeHeaderValue("application/x-www-form-urlencoded");
 
-            _httpClient = GetHttpClient();
+            _httpClient = SharedHttpClient;
 
             _logger = logger;
         }
