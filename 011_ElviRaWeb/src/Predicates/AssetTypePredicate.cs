@@ -20,6 +20,10 @@ namespace ElviRa.Web.Predicates
 
 		public override bool Evaluate(PredicateArguments args)
 		{
+			if(args == null || args.Asset == null)
+			{
+				return false;
+			}
 			return args.Asset.AssetType == AssetType;
 		}
 
