@@ -215,8 +215,8 @@ namespace ElviRa.Web.Predicates {
 					DB.Str sb = new DB.Str(b);
 					return sa == sb;
 				case AttributeType.LongText:
-					DB.BigInt bla = new DB.BigInt(a);
-					DB.BigInt blb = new DB.BigInt(b);
+					DB.Str bla = new DB.Str(a);
+					DB.Str blb = new DB.Str(b);
 					return bla == blb;
 				case AttributeType.Date:
 				case AttributeType.Duration:
