@@ -592,13 +592,17 @@ namespace ElviRa.Web
         }
 
         /// <summary>
-        /// The query is built once and reused. Each FullQuery call re-applies the context steps to
-        /// the cached query, including when that query was first built for sort info.
+        /// The full query is built once and reused. Each FullQuery call re-applies the context steps
+        /// to the cached query. A sort info query requested before it is built is not cached.
         /// </summary>
         private IQuery2 Query(BuilderReason reason)
         {
             if (_query == null)
             {
+                if (reason == BuilderReason.SortInfo)
+                {
+                    return BuildQuery(reason);
+                }
                 _query = BuildQuery(reason);
             }
 
