@@ -126,8 +126,8 @@ namespace ElviRa.Web.Reports {
 				query.Selection.Add(workItemOwnersAttr);
 			}
 			query.Selection.Add(valueAttrAll);
-			// With includeClosed, both Active and Closed are excluded here, and without it only
-			// Closed is excluded.
+			// Active | Closed has the value of Dead, so with includeClosed only Dead items are excluded
+			// here, and without it Closed items are excluded too.
 			query.Filter.Exclude(this.meta.GetAttributeDefinition("BaseAsset.AssetState"), (includeClosed ? AssetState.Active | AssetState.Closed : AssetState.Closed));
 			query.Filter.Exclude(this.meta.GetAttributeDefinition("Workitem.AssetType"), this.meta.GetAssetType("Epic"));
 			query.Filter.Exclude(this.meta.GetAttributeDefinition("Workitem.AssetType"), this.meta.GetAssetType("Theme"));
