@@ -175,7 +175,7 @@ namespace ElviRa.Web.Reports
             workitemQuery.Filter2.FromToken("Timebox.Schedule=$Schedule;Timebox.BeginDate>=$BeginDate;Timebox.EndDate<=$EndDate", workitemType);
             // GetBool returns a nullable value, so a missing includeActive is treated like false
             // and only closed items are counted.
-            if(includeActive == false)
+            if(includeActive != true)
             {
                 workitemQuery.Filter.Include(meta.GetAttributeDefinition("PrimaryWorkitem.EffectiveAssetState"), AssetState.Closed);
             }
