@@ -90,7 +90,7 @@ namespace ElviRa.Web.Reports
 
                 var result = new Dictionary<string, List<dynamic>> { { Name, new List<dynamic>() } };
 
-                if (startDates.Count == 0)
+                if (startDates.Count == 0 || endDates.Count == 0)
                 {
                     return result;
                 }
