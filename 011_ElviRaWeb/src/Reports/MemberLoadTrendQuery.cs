@@ -107,9 +107,11 @@ namespace ElviRa.Web.Reports
             var localStartTimebox = localQueryParameters.GetOid(meta, "startTimebox");
             var localEndTimebox = localQueryParameters.GetOid(meta, "endTimebox");
 
-            // $Schedule is always bound to null here, so every "Timebox.Schedule!=$Schedule"
-            // clause compares against null.
-            var localSchedule = (Oid)null;
+            // $Schedule is bound to the start timebox's schedule, so every "Timebox.Schedule!=$Schedule"
+            // clause compares against the selected schedule.
+            var localScheduleQuery = new Query2(localStartTimebox);
+            localScheduleQuery.Selection.Add(_timeboxScheduleAttributeDefinition);
+            var localSchedule = (Oid)services.Retrieve(localScheduleQuery).Assets[0].GetAttribute(_timeboxScheduleAttributeDefinition).Value;
             // A member label switches every query and attribute to the group variants; otherwise
             // the individual variants are used.
             var localGroup = localMemberGroup != null;
