@@ -20,7 +20,7 @@ namespace ElviRa.Web.Reports {
 			if (AssetCreator.IsGroupAttributeDefinition(attribdef)) return attribdef.Coerce(groupKey);
 			// Falls back to "NONE" when no name was loaded for this group key, as with rollup
 			// grouping.
-			if (AssetCreator.IsGroupNameAttributeDefinition(attribdef)) return AssetCreator.GroupNames.ContainsKey(groupKey) ? AssetCreator.GroupNames[groupKey] : "NONE";
+			if (AssetCreator.IsGroupNameAttributeDefinition(attribdef)) return groupKey != null && AssetCreator.GroupNames.ContainsKey(groupKey) ? AssetCreator.GroupNames[groupKey] : "NONE";
 			return null;
 		}
 		public override void LoadAttribute(IAttributeDefinition attribdef, object value) {
