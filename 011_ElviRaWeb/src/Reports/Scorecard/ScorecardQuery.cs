@@ -1222,15 +1222,15 @@ namespace ElviRa.Web.Reports.Scorecard
             var productivity =
                 queryResult.Assets.Sum(asset => ToDoublePadZeroes(asset.GetAttributeValue(productivityAttr)));
 
-            // Begin and end dates are read from the first project row only.
+            // The begin date is the earliest and the end date the latest across the project rows.
             var beginDate =
-                (DateTime?) queryResult.Assets.First().GetAttributeValueOrDefault<DateTime?>(beginDateAttr);
+                queryResult.Assets.Select(asset => asset.GetAttributeValueOrDefault<DateTime?>(beginDateAttr)).Min();
             
             var hasNullEndDate =
                 queryResult.Assets.Sum(asset => ToDoublePadZeroes(asset.GetAttributeValue(nullEndScopeCountAttr))) >
                 0;
             var endDate =
-                queryResult.Assets.First().GetAttributeValueOrDefault<DateTime?>(endDateAttr);
+                queryResult.Assets.Select(asset => asset.GetAttributeValueOrDefault<DateTime?>(endDateAttr)).Max();
 
             var totalValue = queryResult.Assets.Sum(
                     asset =>
