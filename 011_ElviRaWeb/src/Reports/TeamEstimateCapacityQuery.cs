@@ -320,8 +320,8 @@ namespace ElviRa.Web.Reports
         }
 
         /// <summary>
-        /// Returns teams with workitems in the given scopes. Closed teams are always excluded, and
-        /// Dead teams are excluded only when showInactiveTeams is true.
+        /// Returns teams with workitems in the given scopes. Dead teams are always excluded, and
+        /// Closed teams are excluded only when showInactiveTeams is false.
         /// </summary>
         public static IEnumerable<Asset> GetTeams(ElviRa.Meta.IMetaModel meta, IDataRetriever services, IEnumerable<Oid> scopeContext, bool showInactiveTeams)
         {
