@@ -154,7 +154,7 @@ namespace ElviRa.Web.Reports {
             }
 
             IAttributeDefinition attr;
-            if (filterBy.RelatedAssetType.TryGetAttributeDefinition("SelectedInSchemes", out attr)) {
+            if (filterBy.RelatedAssetType != null && filterBy.RelatedAssetType.TryGetAttributeDefinition("SelectedInSchemes", out attr)) {
                 // A custom attribute is tested with ='NULL' and a built-in one with a leading "-".
                 // Either way, unset values are kept alongside the scheme match.
                 string modifier = filterBy.IsCustom ? filterBy.Name + "='NULL'" : "-" + filterBy.Name;
