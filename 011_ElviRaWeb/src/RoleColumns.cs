@@ -266,7 +266,8 @@ namespace ElviRa.Web {
         }
 
         private string GetValueToken(Oid o, Asset a) {
-            return o.Token;
+            string other = a.AssetType == Meta.GetAssetType("Member") ? ScopeOid.Token : MemberOid.Token;
+            return o.Token + "," + other;
         }
 
         /// <summary>
