@@ -19,7 +19,7 @@ namespace ElviRa.Web.Rooms2Config
         {
             get
             {
-                return roomId == null;
+                return roomId == null || roomId == "GLOBAL";
             }
         }
 

@@ -242,7 +242,7 @@ namespace ElviRa.Web.Rooms2Config
         }
 
         /// <summary>
-        /// The generated default gets roomId GLOBAL, so its isGlobal reports false.
+        /// The generated default gets roomId GLOBAL, so its isGlobal reports true.
         /// </summary>
         public Config RetrieveGlobalUserConfig(int memberId)
         {
