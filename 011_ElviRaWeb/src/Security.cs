@@ -294,9 +294,15 @@ namespace ElviRa.Web {
             }
 
             var encoded = m.Groups[1].Value;
-            // The character check does not ensure valid padding or length, so FromBase64String can
-            // still throw FormatException here.
-            var binary = Convert.FromBase64String(encoded);
+            // The character check does not ensure valid padding or length, so a FormatException
+            // here is treated as unrecognized.
+            byte[] binary;
+            try {
+                binary = Convert.FromBase64String(encoded);
+            } catch(FormatException) {
+                AddAuthAttempt(AuthResult.Unrecognized, AuthSchemes.Basic);
+                return null;
+            }
             var text = request.ContentEncoding.GetString(binary);
 
             // Splits at the first colon only, so passwords may contain colons, e.g. "ann:a:b"
