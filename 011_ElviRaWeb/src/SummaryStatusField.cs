@@ -112,10 +112,10 @@ namespace ElviRa.Web {
         }
 
         public Settings GenerateSettings() {
-            // Open values plus "None" give the bar values, while colors cover every value, closed
-            // ones included, so the two lists can differ in length.
+            // Open values plus "None" give the bar values, and colors are taken from the same
+            // values, so the two lists line up.
             var lists = Groups.Where(listValue => !listValue.IsClosed).Select(listValue => listValue.GraphicCount).ToList();
-            var colors = Groups.Select(listValue => listValue.ColorName).ToList();
+            var colors = Groups.Where(listValue => !listValue.IsClosed).Select(listValue => listValue.ColorName).ToList();
             var title = GetTitle(Groups);
             var url = MultiBarHandler.GetUrl(new MultiBarHandler.Parameters {
                       Values	= lists,
