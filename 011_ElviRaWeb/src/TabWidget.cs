@@ -246,6 +246,7 @@ namespace ElviRa.Web
                 {
                     return Predicate.CreatePredicate(showExpression).Evaluate(pageargs);
                 }
+                return hideExpression == null;
             }
             return true;
         }

@@ -594,8 +594,8 @@ namespace ElviRa.Web.Controls
 
         /// <summary>
         /// This returns false for a null profile. It also returns false when NotHidden is set and
-        /// evaluates false, provided Hidden is absent or evaluates true. Every other case is
-        /// treated as visible.
+        /// evaluates false, provided Hidden is absent or evaluates true, and when Hidden evaluates
+        /// true with no NotHidden set. Every other case is treated as visible.
         /// </summary>
         private bool IsItemVisible(IProfile selectedProfile)
         {
@@ -608,6 +608,7 @@ namespace ElviRa.Web.Controls
             if (hidden == null || Predicate.CreatePredicate(hidden).Evaluate(pargs))
             {
                 if (nothidden != null) return Predicate.CreatePredicate(nothidden).Evaluate(pargs);
+                return hidden == null;
             }
             return true;
         }
