@@ -34,11 +34,10 @@ namespace ElviRa.Web.Util {
                         return testval.IsNull ? string.Empty : Loc.Resolve("StateCode'" + (string)testval);
                     }
                     if (definition.Token.EndsWithOrdinal("AttributeType")) {
-                        // Text and default values are not null-checked, so a missing value throws
-                        // here.
-                        return Loc.Resolve(val.ToString());
+                        // A missing text value gives an empty string here.
+                        return val == null ? string.Empty : Loc.Resolve(val.ToString());
                     }
-                    return val.ToString();
+                    return val == null ? string.Empty : val.ToString();
                 case AttributeType.LongText:
                     var str = new Str(val);
                     return str.IsNull ? string.Empty : Loc.Resolve((string)str);
