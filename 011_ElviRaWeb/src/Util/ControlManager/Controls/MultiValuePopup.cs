@@ -9,10 +9,12 @@ namespace ElviRa.Web.Util.ControlManager.Controls {
     public class MultiValuePopup : IControlBuilder, IRawTextBuilder {
         private readonly IScriptSite _scriptSite;
         /// <summary>
-        /// Caches the first list built; later calls return it even for a different asset or
+        /// Caches the last list built; later calls return it only for the same asset and
         /// attribute.
         /// </summary>
         private AssetList _currentvalues;
+        private Asset _currentAsset;
+        private IAttributeDefinition _currentDefinition;
 
         public MultiValuePopup(IScriptSite scriptSite)
         {
@@ -65,7 +67,7 @@ namespace ElviRa.Web.Util.ControlManager.Controls {
 
         private AssetList CurrentValuesList(IAttributeDefinition definition, Asset asset)
         {
-            if(_currentvalues != null)
+            if(_currentvalues != null && ReferenceEquals(_currentAsset, asset) && ReferenceEquals(_currentDefinition, definition))
             {
                 return _currentvalues;
             }
@@ -83,6 +85,8 @@ namespace ElviRa.Web.Util.ControlManager.Controls {
                 currentValues = Helper.BuildRelatedValuesList(definition, asset);
             }
 
+            _currentAsset = asset;
+            _currentDefinition = definition;
             return _currentvalues = currentValues;
         }
 
