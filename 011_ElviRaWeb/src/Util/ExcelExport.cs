@@ -396,9 +396,9 @@ namespace ElviRa.Web.Util
                 bool isTree = IsTree(i);
                 if (isTree)
                 {
-                    // The header's tree layout uses the first data row's depth, so the export
-                    // needs at least one row when TreeDepth > 1. With no rows this throws.
-                    object obj = _data.Rows[0][0];
+                    // The header's tree layout uses the first data row's depth. With no rows
+                    // it uses depth 1.
+                    object obj = _data.Rows.Count > 0 ? _data.Rows[0][0] : 1;
                     int depth = Convert.ToInt32(obj);
                     // The header passes i (always 1 here) as its sheet row number. The header
                     // really sits on row 1, so any merge it adds points at row 1.
@@ -474,10 +474,9 @@ namespace ElviRa.Web.Util
             }
             else if (type == typeof(double))
             {
-                // The double is narrowed to float before formatting. This drops digits beyond
-                // float precision, so the cell text comes out short, for example 0.1 instead of
-                // 0.1000000000000000055.
-                string value1 = ((float)(double)value).ToString(CultureInfo.InvariantCulture);
+                // The double is formatted with round-trip precision, so the cell text reads
+                // back as the same double.
+                string value1 = ((double)value).ToString("R", CultureInfo.InvariantCulture);
                 cell.DataType = CellValues.Number;
                 cell.CellValue = new CellValue(value1);
                 cell.StyleIndex = _CellFormats.Double;
