@@ -46,7 +46,8 @@ namespace ElviRa.Web.Util
         private IAttributeDefinition ScopeTimeboxes { get { return ScopeAssetType.GetAttributeDefinition("Schedule.Timeboxes"); } }
         private IAttributeDefinition ScopeDescription { get { return ScopeAssetType.GetAttributeDefinition("Description"); } }
         private IAttributeDefinition ScopeActualsValueSum { get { return ScopeAssetType.GetAttributeDefinition("Actuals.Value.@Sum"); } }
-        private IAttributeDefinition ScopeWorkitemsToDoSum { get { return ScopeAssetType.GetAttributeDefinition("Workitems[AssetState!=\"Dead\"].DetailEstimate.@Sum"); } }
+        private IAttributeDefinition ScopeWorkitemsToDoSum { get { return ScopeAssetType.GetAttributeDefinition("Workitems[AssetState!=\"Dead\"].ToDo.@Sum"); } }
+        private IAttributeDefinition ScopeWorkitemsEstimateSum { get { return ScopeAssetType.GetAttributeDefinition("Workitems[AssetState!=\"Dead\"].DetailEstimate.@Sum"); } }
         private IAttributeDefinition ScopeStartDate { get { return ScopeAssetType.GetAttributeDefinition("BeginDate"); } }
         private IAttributeDefinition ScopeEndDate { get { return ScopeAssetType.GetAttributeDefinition("EndDate"); } }
         private IAttributeDefinition ScopeDuration { get { return ScopeAssetType.GetAttributeDefinition("Duration"); } }
@@ -288,7 +289,7 @@ namespace ElviRa.Web.Util
             _projectSpecificItemsCount = TaskFields.Count - start;
 
             ArrayList scope = new ArrayList {
-                ScopeName, ScopeID, ScopeWorkitemsToDoSum, ScopeActualsValueSum, ScopeWorkitemsToDoSum,
+                ScopeName, ScopeID, ScopeWorkitemsEstimateSum, ScopeActualsValueSum, ScopeWorkitemsToDoSum,
                 ScopeStartDate, ScopeDuration, ScopeStartDate, ScopeEndDate, cEmptyField};
 
             ArrayList timebox = new ArrayList {
