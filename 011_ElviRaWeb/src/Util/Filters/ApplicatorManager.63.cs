@@ -456,7 +456,7 @@ namespace ElviRa.Web.Util.Filters {
 		}
 		[ApplicatorName("Admin/PermittedApplicationList/Filter/ShowOwner")]
 		internal static IFilterApplicator Admin_PermittedApplicationList_Filter_ShowOwner(IFilterMeta filterMeta) {
-			const string SetName = "Admin/PermittedApplicationList/Filter/Closed";
+			const string SetName = "Admin/PermittedApplicationList/Filter/ShowOwner";
 			// Both entries read the same ShowOwner setting, so one choice drives the application
 			// side and the grant side together. Each switch has an Include modifier and a
 			// NotExists modifier, chosen around the Null token.
@@ -473,7 +473,7 @@ namespace ElviRa.Web.Util.Filters {
 					ResolverManager.Admin.PermittedApplicationList.Filter.ShowOwner(filterMeta),
 					ModifierManager.Grant.Owner.Include(),
 					ElviRa.Oid.Null.Token,
-					ModifierManager.Application.Owner.NotExists()
+					ModifierManager.Grant.Owner.NotExists()
 				),
 			};
 			return new MultiApplicator(SetName, applicators);
