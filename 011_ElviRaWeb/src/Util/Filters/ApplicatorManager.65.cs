@@ -259,24 +259,22 @@ namespace ElviRa.Web.Util.Filters {
         }
         [ApplicatorName("TestSetMVR/Dependencies/Assign/Defaults")]
         internal static IFilterApplicator TestSetMVR_Dependencies_Assign_Defaults(IFilterMeta filterMeta) {
-            // Unlike the dependants defaults, this list also carries the IncludeClosed toggle, so
-            // the closed check sits next to the NotClosed default here. Its Filters list does not
-            // repeat the toggle, and moving it into Filters would apply the closed check twice.
+            // Like the dependants defaults, this list holds the NotClosed default, while the
+            // IncludeClosed toggle sits in the Filters list.
             return new MultiApplicator("TestSetMVR/Dependencies/Assign/Defaults",
                 TestSetMVR_Dependencies_Assign_TestSetContext(filterMeta),
                 Common_BaseAsset_AssetState_NotClosed(filterMeta),
-                Common_BaseAsset_ID_Exclude_AssetContext(filterMeta),
-                TestSetMVR_Dependencies_Assign_IncludeClosed(filterMeta)
+                Common_BaseAsset_ID_Exclude_AssetContext(filterMeta)
             );
         }
         [ApplicatorName("TestSetMVR/Dependencies/Assign/Filters")]
         internal static IFilterApplicator TestSetMVR_Dependencies_Assign_Filters(IFilterMeta filterMeta) {
-            // This list has three parts, with no IncludeClosed, because the Defaults preset above
-            // already holds that toggle.
+            // This list holds the IncludeClosed toggle, as the other assign pickers do.
             return new MultiApplicator("TestSetMVR/Dependencies/Assign/Filters",
                 TestSetMVR_Dependencies_Assign_Scope(filterMeta),
                 TestSetMVR_Dependencies_Assign_Theme(filterMeta),
-                TestSetMVR_Dependencies_Assign_AssetType(filterMeta)
+                TestSetMVR_Dependencies_Assign_AssetType(filterMeta),
+                TestSetMVR_Dependencies_Assign_IncludeClosed(filterMeta)
             );
         }
         [ApplicatorName("TestSetMVR/Dependencies/Assign/Scope")]
