@@ -17,14 +17,14 @@ namespace ElviRa.Web.Util.Filters {
             name = filterItem.Name;
             label = filterItem.RendererLabel;
             resolverName = filterItem.ResolverName;
-            _resolverDefaultValue = filterItem.Resolver.LoadDefaultValue();
-            visible = _clientFilterRenderer.Visible;
-            disabled = _clientFilterRenderer.Disabled;
-            hasQuickAction = _clientFilterRenderer.HasQuickLookupAction;
+            _resolverDefaultValue = filterItem.Resolver?.LoadDefaultValue();
+            visible = _clientFilterRenderer?.Visible ?? false;
+            disabled = _clientFilterRenderer?.Disabled ?? false;
+            hasQuickAction = _clientFilterRenderer?.HasQuickLookupAction ?? false;
             // A missing resolver or renderer falls back to removable and not displayed by default.
             isRemovable = filterItem.Resolver?.IsRemovable ?? true;
             displayDefault = filterItem.Renderer?.DisplayDefault ?? false;
-            resolverValue = filterItem.Resolver.LoadValue();
+            resolverValue = filterItem.Resolver?.LoadValue();
             groupName = group.ToString();
             attributeToken = filterItem.AttributeToken;
             shouldNotRefreshBoardOnApplyFilter = filterItem.ShouldNotRefreshBoardOnApplyFilter;
