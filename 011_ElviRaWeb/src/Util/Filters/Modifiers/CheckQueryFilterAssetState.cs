@@ -26,7 +26,8 @@ namespace ElviRa.Web.Util.Filters.Modifiers
             
             // Each comma-separated part must parse as an AssetState name or number; an unknown
             // part makes Enum.Parse throw.
-            var strAssetStates = resolver.LoadValue().Split(',');
+            var rawAssetStates = resolver.LoadValue();
+            var strAssetStates = (rawAssetStates == null || rawAssetStates == "-") ? new string[0] : rawAssetStates.Split(',');
             var assetStates = strAssetStates.Select(assetState=>(AssetState)System.Enum.Parse(typeof(AssetState),assetState));
             var isProposedState = assetStates.Any(assetState => assetState==AssetState.Proposed);
             // With polarity false, the gated value is used only when no Proposed state is
