@@ -2,18 +2,12 @@ using ElviRa.Localization;
 
 namespace ElviRa.Web.Util.Localization {
     public class SystemValueTemplateProvider : ITemplateProvider {
-        private readonly ITemplateSet _set;
-
-        public SystemValueTemplateProvider() {
-            _set = new SystemValueTemplateSet();
-        }
-
         /// <summary>
-        /// The culture is ignored because the value holds no text to translate. The same single-use
-        /// set is returned on every call.
+        /// The culture is ignored because the value holds no text to translate. A new single-use
+        /// set is created on every call.
         /// </summary>
         public ITemplateSet Load(string culture) {
-            return _set;
+            return new SystemValueTemplateSet();
         }
     }
 
