@@ -33,7 +33,7 @@ namespace ElviRa.Web.Util
 
         public class Parameters
         {
-            public IList<string> ColorName;
+            public IList<string> ColorName = new string[0];
             public IEnumerable<int> Values = new int[0];
             public int Width = 100;
             public string Type = "";
