@@ -280,9 +280,8 @@ namespace ElviRa.Web {
                 return;
             EnsureParameters();
             foreach (string key in rhs._params.Keys) {
-                // Dictionary.Add throws if a key already exists here, unlike the indexer which
-                // overwrites.
-                _params.Add(key, rhs._params[key]);
+                // Overwrites any existing value for the name, as the other Add overloads do.
+                _params[key] = rhs._params[key];
             }
         }
         public void Add(string name) {
