@@ -103,7 +103,12 @@ namespace ElviRa.Web.WebApi
             }
             catch (WebException ex)
             {
-                return CreateHttpResponseMessage((HttpWebResponse)ex.Response);
+                var errorResponse = ex.Response as HttpWebResponse;
+                if (errorResponse == null)
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadGateway);
+                }
+                return CreateHttpResponseMessage(errorResponse);
             }
         }
 
