@@ -148,7 +148,7 @@ namespace ElviRa.Web.WebApi
 
                 var response = (HttpWebResponse)(await request.GetResponseAsync());
 
-                if ( response.StatusCode == HttpStatusCode.OK || response.StatusCode == HttpStatusCode.NoContent)
+                if ( (int)response.StatusCode >= 200 && (int)response.StatusCode < 300)
                 {
                     return CreateHttpResponseMessage(response);
                 }
@@ -159,6 +159,10 @@ namespace ElviRa.Web.WebApi
             }
             catch (WebException ex)
             {
+                if (ex.Response == null)
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadGateway);
+                }
                 return CreateHttpResponseMessage((HttpWebResponse)ex.Response);
             }
         }
