@@ -21,7 +21,7 @@ namespace ElviRa.Web.WebRealtime
 
 		public AssetUpdateContext(AssetUpdateContext assetUpdateContext)
 		{
-            EventTypes = new List<EventType>(assetUpdateContext.EventTypes);
+            EventTypes = new List<EventType>(assetUpdateContext.EventTypes ?? new List<EventType>());
             EventConnections = new List<AssetUpdateConnection>(assetUpdateContext.EventConnections);
         }
 
