@@ -91,9 +91,11 @@ namespace ElviRa.Web.Webhook
             if (result.Assets.Count > 0)
             {
                 var memberAsset = result.Assets[0];
-                // Only the first returned asset is used. ToString on the attribute values assumes
-                // both values are present.
-                webhookOwnerEmail = new EmailAddress(memberAsset.GetAttributeValue("Email").ToString(), memberAsset.GetAttributeValue("Name").ToString());
+                // Only the first returned asset is used. A member without an Email value yields
+                // null; ToString on Name assumes that value is present.
+                var emailValue = memberAsset.GetAttributeValue("Email");
+                if (emailValue != null)
+                    webhookOwnerEmail = new EmailAddress(emailValue.ToString(), memberAsset.GetAttributeValue("Name").ToString());
             }
 
             return webhookOwnerEmail;
