@@ -609,6 +609,12 @@ namespace ElviRa
                 AssetList children = AssetList.FromXml(childrennode, svc);
                 returnvalue.LoadChildren(children);
             }
+            foreach (XmlNode relnode in node.SelectNodes("RelatedAssets"))
+            {
+                XmlNode relatt = relnode.Attributes.GetNamedItem("Relation");
+                IAttributeDefinition relation = (IAttributeDefinition)svc.ResolveName(relatt.Value);
+                returnvalue.LoadRelatedAssets(relation, AssetList.FromXml(relnode, svc));
+            }
             return returnvalue;
 		}
 
