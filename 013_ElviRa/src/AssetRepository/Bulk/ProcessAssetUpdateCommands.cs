@@ -88,8 +88,12 @@ namespace ElviRa.AssetRepository.Bulk
                 {
                     ProcessTypeSpecificUpdates(asset.Oid, attribDef, assetAttributeNode, services, metaModel);
                 }
+                else if (assetAttributeNode is YamlScalarNode)
+                {
+                    valuesToAdd.Add(assetAttributeNode.ToString());
+                }
 
-                // Adds run before removes. When neither list was filled (scalars or type-specific
+                // Adds run before removes. When neither list was filled (type-specific
                 // updates), both calls do nothing.
                 AddAttributeValues(asset, valuesToAdd, attribDef, services, metaModel, changeComment);
                 RemoveAttributeValues(asset, valuesToRemove, attribDef, services, metaModel, changeComment);
