@@ -95,11 +95,11 @@ namespace ElviRa.AssetRepository.Helpers
         }
 
         /// <summary>
-        /// Wraps the node under a fresh prefix-plus-GUID key, giving every call a distinct alias.
+        /// Wraps the node under a fresh prefix-plus-GUID-plus-suffix key, giving every call a distinct alias.
         /// </summary>
         internal static YamlMappingNode CreateAliasedNode(this YamlMappingNode node)
         {
-            var generatedAlias = AssetRepositoryConstants.AliasPrefix + Guid.NewGuid();
+            var generatedAlias = AssetRepositoryConstants.AliasPrefix + Guid.NewGuid() + AssetRepositoryConstants.AutoAliasSuffix;
 
             var aliasedMappingNode = new YamlMappingNode
                 {
