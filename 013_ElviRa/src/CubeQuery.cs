@@ -430,7 +430,8 @@ namespace ElviRa {
                     int? storyEndIndex = FindTimelineIndexByDate(timeDimension, storyEndDate);
 
                     //The End Index is the first timeline range that contains the end time. If it doesn't find it, then it's still in progress, 
-                    int storyEndLoopIndex = (pointEvents) ? storyBeginIndex.GetValueOrDefault() + 1 : storyEndIndex.GetValueOrDefault(maxTimelineIndex);
+                    int storyEndLoopIndex = (pointEvents) ? (storyBeginIndex.HasValue ? storyBeginIndex.Value + 1 : 0) : storyEndIndex.GetValueOrDefault(maxTimelineIndex);
+                    storyEndLoopIndex = Math.Min(storyEndLoopIndex, maxTimelineIndex);
 
                     //add all sums for all time ranges up to the end point (or current time if end point not found)
                     for (int time = storyBeginIndex.GetValueOrDefault(); time < storyEndLoopIndex; time++) {
@@ -543,9 +544,11 @@ namespace ElviRa {
                     object val;
                     bool present = detail.TryGetAttributeValue(sumDefs[i], out val);
                     if (present) {
-                        // A missing attribute adds nothing. A present but null value goes through
-                        // the same null-start rule as the time-based sums.
-                        accumulatedResults[etempKey].Add(i, new DB.Real(val));
+                        // A missing attribute adds nothing. A present but null value adds nothing
+                        // either, as in the time-based sums.
+                        var sumVal = new DB.Real(val);
+                        if (!sumVal.IsNull)
+                            accumulatedResults[etempKey].Add(i, sumVal);
                     }
                 }
             });

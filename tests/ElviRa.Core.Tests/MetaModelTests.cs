@@ -12,6 +12,7 @@ namespace ElviRa.Core.Tests {
   <AssetType><Name>Story</Name><Base>BaseAsset</Base><ViewRights>ViewStories</ViewRights></AssetType>
   <AttributeDefinition><Asset>BaseAsset</Asset><Name>Name</Name><AttributeType>Text</AttributeType><IsRequired>true</IsRequired></AttributeDefinition>
   <AttributeDefinition><Asset>Story</Asset><Name>Estimate</Name><AttributeType>Numeric</AttributeType></AttributeDefinition>
+  <AttributeDefinition><Asset>Story</Asset><Name>ClosedDate</Name><AttributeType>Date</AttributeType></AttributeDefinition>
 </MetaDataSet>";
 
 		internal static MetaModel Load() {
