@@ -452,10 +452,10 @@ namespace ElviRa
 
 		protected override bool ShouldCopyAttribute(IAttribute attrib, IDictionary<object, object> replacements) {
 			string attribname = attrib.Definition.Name;
-			// A multi-value attribute not on the allowed list still passes through the second test
-			// unless its name is denied.
+			// Multi-value attributes are copied only when allowed; single-value ones unless their
+			// name is denied.
 			return (attrib.Definition.IsMultivalue && AllowedMultiAttributes.Contains(attribname))
-				|| !DeniedSingleAttributes.Contains(attrib.Definition.Name);
+				|| (!attrib.Definition.IsMultivalue && !DeniedSingleAttributes.Contains(attrib.Definition.Name));
 		}
 	}
 
