@@ -52,6 +52,7 @@ namespace ElviRa.EventStore
             // While a delay timer is pending for this subscription, signals are dropped, so an
             // early Post cannot cut a retry delay short. The timer callback posts again once it
             // ends.
+            lock (_subscriptionDelayTimers)
             if (_subscriptionDelayTimers.ContainsKey(msg.SubscriptionName))
             {
                 return;
@@ -91,7 +92,7 @@ namespace ElviRa.EventStore
             // fire the callback before the dictionary holds it.
             var timer = new Timer(TimerCallbackHandler, name, Timeout.InfiniteTimeSpan, Timeout.InfiniteTimeSpan);
 
-            _subscriptionDelayTimers[name] = timer;
+            lock (_subscriptionDelayTimers) _subscriptionDelayTimers[name] = timer;
 
             timer.Change(delay, Timeout.InfiniteTimeSpan);
         }
@@ -102,6 +103,7 @@ namespace ElviRa.EventStore
 
             // The timer is removed before posting so that Handle stops skipping this subscription.
             // Posting after removal makes the retry run.
+            lock (_subscriptionDelayTimers)
             if (_subscriptionDelayTimers.ContainsKey(subscriptionName))
             {
                 _subscriptionDelayTimers[subscriptionName].Dispose();
@@ -281,9 +283,11 @@ namespace ElviRa.EventStore
                 if (!state.Events.MoveNext())
                 {
                     state.Events.Dispose();
+                    bool hasEvent = false;
                     try
                     {
                         state.Events = state.Subscription.GetPendingEvents(state.MilePost).GetEnumerator();
+                        hasEvent = state.Events.MoveNext();
                         // The retrieval backoff resets only after a fetch succeeds.
                         state.EventRetrievalAttempt = 0;
                     }
@@ -296,7 +300,7 @@ namespace ElviRa.EventStore
                         TryGetPendingEventLater(state);
                     }
 
-                    if (!state.Events.MoveNext())
+                    if (!hasEvent)
                     {
                         ev = default(EVENT);
                         return false;
