@@ -31,7 +31,7 @@ namespace ElviRa.EventStore.MetaStream
 
         private static bool ValuesDiffer(object a, object b)
         {
-            return !GetComparisonValue(a).Equals(GetComparisonValue(b));
+            return !Equals(GetComparisonValue(a), GetComparisonValue(b));
         }
 
         private bool AttrsDiffer(IAttribute attr, Dictionary<string, IAttribute> oldState)
