@@ -45,8 +45,8 @@ namespace ElviRa.EventStore.MetaStream
 
         public void SaveEvent(MetaEvent ev)
         {
-            // The commit GUID comes from the asset token alone, so it stays the same each time the
-            // same asset is saved.
+            // The commit GUID comes from the asset token, which carries the audit ID as its moment, so
+            // each change gets its own GUID and only a replay of the same change repeats it.
             var commitId = MetaStreamNamespace.Create(ev.Body.Asset);
             ev.Headers.GUID = commitId;
             ev.Headers.SourceStream = StreamName;
