@@ -100,6 +100,11 @@ namespace ElviRa.Meta
             // direction of EnlistRelatedTable.
             table.OnFieldEqual(fkcolumnname, parent["ID"]);
             SaveSelectTable(table);
+
+            EndAuditsValueProvider = () =>
+            {
+                return MomentTable["NextAuditID"];
+            };
         }
 
         /// <summary>
