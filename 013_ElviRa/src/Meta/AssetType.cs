@@ -1504,7 +1504,7 @@ namespace ElviRa.Meta
                         // When the new-asset scope relation differs, a second rule is built for
                         // inserts. The update rule already added keeps checking the existing
                         // scope, and the insert rule checks the new-asset scope.
-                        if (_newsecurityscoperelation != _securityscoperelation)
+                        if (secureViaRelatedAssetType._newsecurityscoperelation != secureViaRelatedAssetType._securityscoperelation)
                         {
                             assertupdaterightsrule = new AssertSecuredViaRelationUpdateRightsRule(Meta, this,
                                 GetAttributeDefinition(_secureViaRelation + "." + secureViaRelatedAssetType._newsecurityscoperelation), secureViaAssetType, _useViewPermissionsForUpdate);
