@@ -239,6 +239,7 @@ namespace ElviRa.Meta
             {
                 // The single-value path builds its subquery with a fresh alias generator, so
                 // aliases inside it do not collide with or advance the outer statement's aliases.
+                AliasGenerator outergenerate = generate;
                 generate = AliasGenerator.Create();
                 SimpleSelectStatement subselect = new SimpleSelectStatement();
                 FromClause subtable = RelatedAssetType.EnlistTable(subselect, null, map, generate, momentslice);
@@ -254,7 +255,7 @@ namespace ElviRa.Meta
                     map.Add(filterjoinkey, subselect);
                     // Inner join: related rows that fail the filter are dropped from the outer
                     // statement rather than kept with nulls.
-                    JoinClause filterjoin = relatedtable.Unwrapped.InnerJoin(subselect, generate.Alias(filterjoinname));
+                    JoinClause filterjoin = relatedtable.Unwrapped.InnerJoin(subselect, outergenerate.Alias(filterjoinname));
                     SelectColumn subselectkey = subselect.Select(subtable["ID"], generate.Alias("Key"));
                     filterjoin.OnFieldEqual(subselectkey.Alias, relatedtable.Key);
                     // A null moment slice means the current version; only for a historical slice
