@@ -446,14 +446,15 @@ namespace ElviRa.Meta {
             }
 
             // As with adds, one statement per update covers every removed value, because the list
-            // it holds keeps growing after it is built.
-            if (!update.Map.Contains(removed)) {
+            // it holds keeps growing after it is built; a remove-all always queues its own
+            // unfiltered statement.
+            if (!update.Map.Contains(removed) || expr == null) {
                 // A null value builds a statement without the value filter, which closes every
                 // open row of this link for the key; once built, later specific values still land
                 // in the list but the statement stays unfiltered.
                 Statement remove = BuildBulkRemoveStatement(update, removed, expr == null);
                 update.AddMultiMultiUpdate(remove);
-                update.Map.Add(removed, remove);
+                update.Map[removed] = remove;
             }
         }
 

@@ -379,11 +379,12 @@ namespace ElviRa.Meta {
 
             // Same once-per-update rule as for adds. Note that if the first call passes a null
             // value, the statement is built with removeAll true, and later values in the list are
-            // then ignored by that statement.
-            if (!update.Map.Contains(removed)) {
+            // then ignored by that statement; a remove-all always queues its own unfiltered
+            // statement.
+            if (!update.Map.Contains(removed) || expression == null) {
                 Statement stmt = BuildBulkRemoveStatement(update, removed, expression == null);
                 update.AddMultiMultiUpdate(stmt);
-                update.Map.Add(removed, stmt);
+                update.Map[removed] = stmt;
             }
         }
 
