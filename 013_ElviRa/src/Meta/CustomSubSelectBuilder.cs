@@ -91,7 +91,7 @@ namespace ElviRa.Meta
 		{
 			// Multi relational custom subqueries generate union structures which don't 
 			// play well with excluding the deleted attribute in the where clause.
-			if (ValueType == AttributeType.Relation)
+			if (ValueType != AttributeType.Relation)
 				base.ExcludeDeleted();
 		}
 	}
