@@ -56,8 +56,8 @@ namespace ElviRa.Meta {
         protected override void InternalSetFind(string searchText,SearchBuilder searchBuilder) {
             
             // Text search runs against the shared string table, so it is narrowed to rows for this
-            // attribute's token; otherwise matches from other attributes would count.
-            searchBuilder.SearchText(searchText,Strings.Table).WhereAttributeIs(Token);
+            // attribute's definition; otherwise matches from other attributes would count.
+            searchBuilder.SearchText(searchText,Strings.Table).WhereAttributeIs(Definition);
         }
 
         protected override Expression ValueToAdd(AssetUpdateBase update,object value) {

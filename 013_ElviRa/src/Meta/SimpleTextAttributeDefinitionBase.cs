@@ -78,9 +78,9 @@ namespace ElviRa.Meta
         
         protected override void InternalSetFind(string searchText, SearchBuilder searchBuilder)
         {
-            // Restricting to Token keeps a search from matching the same text stored under other
+            // Restricting to Definition keeps a search from matching the same text stored under other
             // attributes in the shared table.
-            searchBuilder.SearchText(searchText, Strings.Table).WhereAttributeIs(Token);
+            searchBuilder.SearchText(searchText, Strings.Table).WhereAttributeIs(Definition);
         }
 
         /// <summary>
