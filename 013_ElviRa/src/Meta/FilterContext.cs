@@ -49,7 +49,8 @@ namespace ElviRa.Meta {
         }
 
         public override bool ReversesPolarity(IDictionary context) {
-            return FilterContextResolver.ReversesPolarity(Parameters, context);
+            return FilterContextResolver.PolarityReversableAttributeTypes.Contains(Definition.AttributeType)
+                   && FilterContextResolver.ReversesPolarity(Parameters, context);
         }
 
         protected override bool ShouldApplyFilter(object value) {
