@@ -309,9 +309,9 @@ namespace ElviRa.Meta
 
 		public override void SetOrder(Order direction, AssetJoin join)
 		{
-			// When multivalue, the base ordering is applied and then the join-based ordering is
-			// still added, because there is no return after it.
-			if(IsMultivalue) base.SetOrder(direction, join);
+			// When multivalue, only the base SetOrder runs, which refuses the ordering; the
+			// join-based ordering is skipped.
+			if(IsMultivalue) { base.SetOrder(direction, join); return; }
 
 			AssetJoin main = JoinedBy.JoinTo(join);
 			RelatedAttribute.SetOrder(direction, main);
