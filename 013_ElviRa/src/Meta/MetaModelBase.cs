@@ -371,7 +371,7 @@ namespace ElviRa.Meta
 
                     // Caches the definition under the full dotted token, so later calls take the
                     // unlocked path.
-                    SaveAttributeDefinition(attribdef);
+                    _nameMap.Add(token, attribdef);
                 }
             }
 
@@ -599,8 +599,7 @@ namespace ElviRa.Meta
         #region INameResolver Members
         /// <summary>
         /// Throws MetaException when the scope before the first dot is unknown. A null result from
-        /// the scope would go through Add into the map, leaving the token to be resolved again on
-        /// the next call.
+        /// the scope is not cached, leaving the token to be resolved again on the next call.
         /// </summary>
         object INameResolver.ResolveName(string token)
         {
@@ -623,7 +622,8 @@ namespace ElviRa.Meta
                     throw new MetaException("Unknown token", token);
 
                 val = scope.ResolveName(subtoken);
-                _nameMap.Add(token, val);
+                if (val != null)
+                    _nameMap.Add(token, val);
                 return val;
             }
         }
