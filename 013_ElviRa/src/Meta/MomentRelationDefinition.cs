@@ -61,8 +61,8 @@ namespace ElviRa.Meta {
 		/// </summary>
 		private FromClause PriorMomentSlice(FromClause table, AliasGenerator generate, ref Expression momentslice) {
 			var aa = table.LeftJoin("AssetAuditWithPrior", generate.Alias("AAV"));
-			aa.OnFieldsEqual("ID", "ID");
-			aa.OnFieldsEqual("AssetType", "AssetType");
+			aa.OnFieldsEqual("ID", IDColumn);
+			aa.OnFieldsEqual("AssetType", TypeColumn);
 			aa.OnFieldEqual("AuditID", momentslice);
 			momentslice = aa["PriorAuditID"];
 			return aa;
