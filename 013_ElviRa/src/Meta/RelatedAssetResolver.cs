@@ -69,7 +69,7 @@ namespace ElviRa.Meta
             // doubled backslash is an escaped literal, so the search skips back past each pair.
             var lastbackslash = name.LastIndexOf('\\');
             while (lastbackslash > 0 && name[lastbackslash-1] == '\\')
-                lastbackslash = name.LastIndexOf('\\', lastbackslash-2);
+                lastbackslash = lastbackslash > 1 ? name.LastIndexOf('\\', lastbackslash-2) : -1;
         
             var tokenref = string.Empty; var path = string.Empty;
             if (lastbackslash == -1)
