@@ -480,7 +480,7 @@ namespace ElviRa.Meta {
             // A parent relation takes precedence over paging in SQL; every row is fetched and
             // paging is applied to top-level assets in memory.
             if(_parentrelation != null) {
-                return ExecuteParentRelation(start, count, store, out total);
+                return ExecuteParentRelation(start, count, store, out total, assetCreator);
             }
             
             // Start 0 with count int.MaxValue means no paging, so the plain execution runs and
@@ -522,9 +522,9 @@ namespace ElviRa.Meta {
 
         protected virtual void PreExecute() {}
 
-        private AssetList ExecuteParentRelation(int start, int count, ElviRa.Data.IDataStore store, out int total) {
+        private AssetList ExecuteParentRelation(int start, int count, ElviRa.Data.IDataStore store, out int total, IAssetCreator assetCreator) {
             _parentrelationpaging = new ParentRelationPaging(start, count);
-            AssetList assets = ((ISelectStatement)this).Execute(store);
+            AssetList assets = ((ISelectStatement)this).Execute(store, assetCreator);
             total = _parentrelationpaging.Total;
             return assets;
         }
@@ -537,8 +537,10 @@ namespace ElviRa.Meta {
 
         ISelectStatement ISelectStatement.GetGroupStatement(IAttributeDefinition relation) {
             SelectBuilder groupstatement = CreateGroupStatement((AttributeDefinition) relation);
-            // The group statement is added even if CreateGroupStatement returned null.
-            _groupselects.Add(groupstatement);
+            // The group statement is added only if CreateGroupStatement returned one.
+            if(groupstatement != null) {
+                _groupselects.Add(groupstatement);
+            }
             return groupstatement;
         }
 
