@@ -66,7 +66,7 @@ namespace ElviRa {
 			get { 
 				if(this.Size == 0) return 1;
 				// Ceiling division: Total 25 with Size 10 gives 3 pages.
-				return (this.Total + this.Size - 1) / this.Size;
+				return (int)(((long)this.Total + this.Size - 1) / this.Size);
 			}
 		}
 
@@ -93,6 +93,9 @@ namespace ElviRa {
 		public Paging Last() {
 			if(this.Total == 0) {
 				return new Paging(0, this.Size);
+			}
+			if(this.Size == 0) {
+				return new Paging(0, this.Size, this.Total);
 			}
 			// Start of the last full-size window: Total 25 with Size 10 gives 20.
 			int max = ((this.Total - 1) / this.Size) * this.Size;
