@@ -24,7 +24,7 @@ namespace ElviRa.Profile.Relational {
             // Depth counts slashes, so "/a/b" gives 2 and the first two path segments are treated
             // as the root prefix.
             _rootDepth = 0;
-            var characters = root;
+            var characters = root.Length > 1 ? root : "";
             foreach(var t in characters)
             {
                 if(t == '/') _rootDepth += 1;
