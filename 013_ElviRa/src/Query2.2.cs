@@ -427,8 +427,8 @@ namespace ElviRa
     #region QueryFilter2
 
     /// <summary>
-    /// Top-level filter: an implicit And whose children are never wrapped in parentheses, because
-    /// TermToToken is overridden.
+    /// Top-level filter: an implicit And whose nested Or groups are wrapped in parentheses, as
+    /// the base TermToToken does.
     /// </summary>
     public class QueryFilter2 : QueryFilterTerm
     {
@@ -466,7 +466,7 @@ namespace ElviRa
 
         protected override string TermToToken(IQueryFilterTerm term)
         {
-            return term.Token;
+            return base.TermToToken(term);
         }
     }
 

@@ -17,5 +17,17 @@ namespace ElviRa.Core.Tests {
 			query.Filter2.FromToken(token, Meta.GetAssetType("Story"));
 			Assert.Equal(written, query.Filter2.Token);
 		}
+
+		[Fact]
+		public void OrGroupBuiltInCodeIsWrittenInParentheses() {
+			var story = Meta.GetAssetType("Story");
+			var name = story.GetAttributeDefinition("Name");
+			var query = new Query2(story);
+			query.Filter2.AddOperatorTerm(OpType.Equal, true, name, "x");
+			var or = query.Filter2.Or();
+			or.AddOperatorTerm(OpType.Equal, true, name, "a");
+			or.AddOperatorTerm(OpType.Equal, true, name, "b");
+			Assert.Equal("Name='x'&(Name='a'|Name='b')", query.Filter2.Token);
+		}
 	}
 }
