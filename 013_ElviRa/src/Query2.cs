@@ -338,8 +338,8 @@ namespace ElviRa
                 {
                     // Other values are int or DateTime (enforced by the setter) and are serialized
                     // by their runtime type.
-                    var ser = XmlSerializer.FromTypes(new[] { _momentslice.GetType() });
-                    ser[0].Serialize(writer, _momentslice);
+                    var ser = new XmlSerializer(_momentslice.GetType());
+                    ser.Serialize(writer, _momentslice);
                 }
                 writer.WriteEndElement();
             }
