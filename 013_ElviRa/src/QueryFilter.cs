@@ -79,7 +79,7 @@ namespace ElviRa
                     sb.Append(_polarity ? "=" : "!=");
                     foreach (var o in _values)
                     {
-                        var value = o.ToString();
+                        var value = o == null ? string.Empty : o.ToString();
                         // Null converts to an empty string and is written as an empty quoted
                         // value.
                         if (!string.IsNullOrEmpty(value) && value[0] == '$')
