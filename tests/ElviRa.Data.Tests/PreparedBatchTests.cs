@@ -40,6 +40,19 @@ namespace ElviRa.Data.Tests
     }
 
     [Fact]
+    public void NegatedOrInsideNegatedOrKeepsItsNot()
+    {
+      var batch = new Batch();
+      var select = new SimpleSelectStatement();
+      var story = select.From("Story", "s");
+      select.Select(story["Name"], "Name");
+      select.Where(Predicate.NotOr(Predicate.NotOr(Predicate.IsNull(story["Estimate"]), Predicate.IsNull(story["ScopeID"])), Predicate.IsNull(story["Name"])));
+      batch.Statements.Add(select);
+
+      Assert.Contains("where not (not (s.[Estimate] is null or s.[ScopeID] is null) or s.[Name] is null)", Sql(batch));
+    }
+
+    [Fact]
     public void BinaryValueIsWrittenAsHex()
     {
       var batch = new Batch();

@@ -360,9 +360,9 @@ namespace ElviRa.Relational
 			{
 				foreach (Predicate p in terms)
 				{
-					// Flattens nested terms of the same type and polarity; for example, And(And(a,
+					// Flattens nested non-negated terms of the same type; for example, And(And(a,
 					// b), c) holds a, b and c directly.
-					if (p.Type == predicateType && p.Polarity == polarity)
+					if (p.Type == predicateType && p.Polarity)
 						pred.Terms.AddRange(((LogicPredicate)p).Terms);
 					else
 						pred.Terms.Add(p);
