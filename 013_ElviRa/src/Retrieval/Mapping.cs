@@ -114,23 +114,25 @@ namespace ElviRa.Retrieval {
 
 		private IList<T> ProjectItems(IQueryResult results) {
 			var items = new Dictionary<Asset, T>();
+			var provided = new List<T>();
 			// Recurse reaches a parent before its children, so the parent's item is already in the
 			// dictionary when a child looks it up.
 			results.Assets.Recurse((asset, parent, depth) => {
 				var t = ItemFromAsset(asset);
 				if(_visitItem != null) {
-					// With provideRootsOnly set, only roots are stored, so a visitor given for a
-					// child of a non-root would fail this lookup with KeyNotFoundException.
+					// Every visited asset is stored for this lookup, even when only roots are
+					// provided.
 					var parentItem = (parent == null) ? default(T) : items[parent];
 					_visitItem(t, parentItem, depth);
 				}
+				items[asset] = t;
 				// Without a tree, every asset counts as a root and is kept.
 				if(parent == null || !_provideRootsOnly) {
-					items.Add(asset, t);
+					provided.Add(t);
 				}
 			});
-			// Order follows dictionary insertion, which in practice matches the visit order.
-			return items.Values.ToList();
+			// Order follows the visit order.
+			return provided;
 		}
 
 		public PagedResult<T> RetrievePagedResult() {
