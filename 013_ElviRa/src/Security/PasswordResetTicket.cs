@@ -75,8 +75,11 @@ namespace ElviRa.Security
 
 		private byte[] GenerateSignature(byte[] key)
 		{
-			byte[] binary = GetBytes(key);
-			return CryptoHash.MD5.ComputeHash(binary);
+			byte[] binary = GetBytes(new byte[0]);
+			using (System.Security.Cryptography.HMACSHA256 hmac = new System.Security.Cryptography.HMACSHA256(key))
+			{
+				return hmac.ComputeHash(binary);
+			}
 		}
 
 		public int UserId { get { return _userId; } }
