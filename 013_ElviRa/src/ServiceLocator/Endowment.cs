@@ -68,7 +68,7 @@ namespace ElviRa.ServiceLocator
 			{
 				AssemblyName referencedAssemblyName = referencedAssembly.GetName();
 				return (from asm in AppDomain.CurrentDomain.GetAssemblies()
-						where asm.GetReferencedAssemblies().Contains(referencedAssemblyName)
+						where asm.GetReferencedAssemblies().Any(name => name.FullName == referencedAssemblyName.FullName)
 						select asm);
 			}
 
