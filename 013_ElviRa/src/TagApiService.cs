@@ -676,7 +676,8 @@ namespace ElviRa
             var selectedTag = selectStatement.Select(tags[tagVector.FieldName]);
             var selectedColor = selectStatement.Select(colors[ColorNameColumn]);
             var batch = new Batch { Statements = { selectStatement } };
-            _data.Execute(batch);
+            lock (_data)
+                _data.Execute(batch);
             var result = selectStatement.Result.Rows.Cast<System.Data.DataRow>().ToDictionary(
                                                                                     row => (string)row[selectedTag.Index],
                                                                                     row => (string)row[selectedColor.Index]);
