@@ -218,9 +218,9 @@ namespace ElviRa
                 start++;
                 // Check for end
                 var end = start;
-                // Only letters and digits count, so "$Due_Date" yields "Due", unlike the \w regex
+                // Letters, digits and underscores count, so "$Due_Date" yields "Due_Date", like the \w regex
                 // used for substitution.
-                while (end < token.Length && char.IsLetterOrDigit(token[end]))
+                while (end < token.Length && (char.IsLetterOrDigit(token[end]) || token[end] == '_'))
                 {
                     end++;
                 }
