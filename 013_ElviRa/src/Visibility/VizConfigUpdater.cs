@@ -126,12 +126,13 @@ namespace ElviRa.Visibility
         /// </summary>
         private Batch CopySchemeVisibilitiesBatch(int fromSchemeID, int toSchemeId, int toScopeID, int instigatorID)
         {
-            var toScheme = Expression.Literal(toSchemeId, System.Data.DbType.Int32);
             var fromScheme = Expression.Literal(fromSchemeID, System.Data.DbType.Int32);
 
             var batch = new Batch();
             batch.Statements.Add(SecurityCheck(toScopeID, instigatorID));
             batch.Statements.Add(RootOfSchemeCheck(toScopeID));
+            // The target scheme is resolved from the checked scope inside the batch.
+            var toScheme = GetSchemeFromScope(batch, toScopeID, "scheme");
             // The delete must come before the copy, or the copied rows would sit beside the
             // target's existing rows.
             batch.Statements.Add(DeleteVisibilities(toScheme));
