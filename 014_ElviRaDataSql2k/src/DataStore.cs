@@ -459,8 +459,8 @@ namespace ElviRa.Data.Sql2k
         using (var select = new SqlCommand(sql, _cn))
         using (var reader = select.ExecuteReader(CommandBehavior.SingleResult | CommandBehavior.SingleRow))
         {
-          // If no row comes back, IsDBNull throws outside the SqlException catch.
-          reader.Read();
+          // If no row comes back, no values are stored.
+          if (!reader.Read()) return;
           for (int f = 0; f < reader.FieldCount; f++)
             if (!reader.IsDBNull(f))
               info[reader.GetName(f)] = reader.GetValue(f);
