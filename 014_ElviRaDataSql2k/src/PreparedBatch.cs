@@ -1032,9 +1032,13 @@ namespace ElviRa.Data.Sql2k {
             }
 
             if (statement.RowCount != null) {
-                writer.Write("\nselect ");
-                writer.Write(statement.RowCount.Name);
-                writer.Write("=@@ROWCOUNT");
+                _tempvariables.EnterScope();
+                var errorVar = _tempvariables.Get(DbType.Int32);
+                WriteErrorRowCountIdentityCaptures(errorVar, statement.RowCount, null, writer);
+                WriteIfErrorGoto(errorVar, writer);
+                _tempvariables.LeaveScope();
+            } else {
+                WriteIfErrorGoto(writer);
             }
         }
 

@@ -91,6 +91,25 @@ namespace ElviRa.Data.Tests
     }
 
     [Fact]
+    public void AFailedDeleteRollsTheBatchBack()
+    {
+      var batch = new Batch();
+      var delete = new DeleteStatement("Story");
+      delete.WhereFieldEqual("ID", 5);
+      batch.Statements.Add(delete);
+
+      // A delete that fails, say on a foreign key, jumps to the rollback like any other write.
+      Assert.Equal(Lines(
+        "/*parameters*/ declare @p0 int",
+        "/*input*/ select @p0=5",
+        "set nocount on;set xact_abort off;begin tran;save tran TX",
+        "delete dbo.[Story]",
+        "where [ID]=@p0",
+        "if @@ERROR<>0 goto ER",
+        "goto OK;ER:rollback tran TX;OK:commit"), Sql(batch));
+    }
+
+    [Fact]
     public void ProcedureCallTakesValuesAsParameters()
     {
       var batch = new Batch();
