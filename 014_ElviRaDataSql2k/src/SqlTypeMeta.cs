@@ -57,7 +57,7 @@ namespace ElviRa.Data.Sql2k
             // DbType.UInt64
             new SqlTypeInfo("bigint", SqlDbType.BigInt, 0, IntegerFormatter),
             // DbType.VarNumeric
-            new SqlTypeInfo("decimal", SqlDbType.Variant, 0, IntegerFormatter),
+            new SqlTypeInfo("decimal", SqlDbType.Variant, 0, RealFormatter),
             // DbType.AnsiStringFixedLength
             new SqlTypeInfo("varchar(8000)", SqlDbType.VarChar, 8000, AnsiStringFormatter),
             // DbType.StringFixedLength
