@@ -122,8 +122,11 @@ namespace ElviRa.Domain.CapacityPlanning
             var memberType = _metaModel.GetAssetType("Member");
             var query = new Query2(memberType);
             ModifyQueryForActiveMembers(query, memberType, planIncludes);
-            // This term is always added; $MemberLabel is bound only when a filter is given.
-            query.Filter2.AddTokenTerm("MemberLabels=$MemberLabel", memberType);
+            // This term is added only when a filter is given; $MemberLabel is bound below.
+            if (memberLabelFilterOids != null)
+            {
+                query.Filter2.AddTokenTerm("MemberLabels=$MemberLabel", memberType);
+            }
             var orTerm = query.Filter2.Or();
             orTerm.AddTokenTerm(MemberWorksOnFilterToken, memberType);
             orTerm.AddTokenTerm("Capacities[Scope=$Scope;Team=$Team]", memberType);
