@@ -52,9 +52,11 @@ namespace ElviRa.Domain.Eventing {
 				// whether it fits the value before or after the change.
 				if(relevantAttribute != null && relevantAttribute == attribute.Definition) {
 					IAttribute previousAttribute = oldAsset.GetAttribute(relevantAttribute);
-					// For a relevant attribute that is not a relation, this appends to the asset's
-					// own value list and casts each old value to Oid.
-					foreach(Oid oid in previousAttribute.Values) { values.Add(oid.Momentless);}
+					// For a relevant attribute that is not a relation, the values are copied first
+					// so the asset's own list is untouched, and old values are added as they are.
+					bool isRelation = attribute.Definition.AttributeType == AttributeType.Relation;
+					if(!isRelation) { values = new ArrayList(values); map[attribute.Definition] = values; }
+					foreach(object value in previousAttribute.Values) { values.Add(isRelation ? ((Oid) value).Momentless : value);}
 				}
 			}
 			return map;
