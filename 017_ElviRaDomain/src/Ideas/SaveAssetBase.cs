@@ -82,8 +82,8 @@ namespace ElviRa.Domain.Ideas
                     value = ((Oid)value).Key;
                 }
                 
-                // A null value throws here; a repeated mapped name keeps the last value.
-                attributes[MetaModel.ResolveSelectName(definition)] = value.ToString();
+                // A null value is sent as empty; a repeated mapped name keeps the last value.
+                attributes[MetaModel.ResolveSelectName(definition)] = value == null ? string.Empty : value.ToString();
             }
         }
 
