@@ -45,7 +45,10 @@ namespace ElviRa.Domain.Operations
 
             Oid realOid = message.Oid;
             AssetList children = message.Children;
-            var recipients = new OidCollection(message.GetAttributeValues(_messageRecipientsAttdef));
+            IQuery2 receiptQuery = _query.BuildQueryFor(oid);
+            receiptQuery.Select(_messageRecipientsAttdef);
+            Asset receiptMessage = services.Retrieve(receiptQuery).GetOnlyAsset();
+            var recipients = new OidCollection(receiptMessage.GetAttributeValues(_messageRecipientsAttdef));
 
             // Receipts are written before the e-mail check, so they exist even when e-mail is off
             // or sending fails.
@@ -69,7 +72,7 @@ namespace ElviRa.Domain.Operations
             query.Selection = _messageFormatter.MessageNeededAttributes();
             query.Select(_messageRecipientsAttdef);
             // The recipient subquery keeps only members who have an e-mail address and have opted
-            // in, which also limits the recipients that get receipts.
+            // in; receipts use a separate, unfiltered recipient list.
             IQuery2 recipientQuery = query.GetSubQuery(_messageRecipientsAttdef, false);
             recipientQuery.Selection = _messageFormatter.RecipientNeededAttributes();
             recipientQuery.Exclude(_memberEmailAttdef, DB.Null);
