@@ -25,9 +25,10 @@ namespace ElviRa.Domain.Rules
             var whenClause = Predicate.Equal(Expression.Subquery(select), 1);
 
             var insertSelectedValues = new InsertStatement("SchemeSelectedValues");
-            // The insert selects from every Scheme_Now row, dead ones included. With one live
-            // scheme and some dead ones, the list would also be linked to the dead schemes.
+            // The insert selects only from Scheme_Now rows that are not dead, so the list is
+            // linked to the single live scheme.
             var schemes = insertSelectedValues.From("Scheme_Now");
+            insertSelectedValues.Where(Predicate.NotEqual(schemes["AssetState"], (byte)255));
             insertSelectedValues.Insert("SchemeID", schemes["ID"]);
             insertSelectedValues.Insert("ListID", ctx.ID);
             insertSelectedValues.Insert("AuditBegin", ctx.Audit);
