@@ -101,9 +101,17 @@ namespace ElviRa.Domain.Rules
 			assetState.OnFieldEqual("MemberID", ctx.ChangedBy);
 			assetState.OnFieldEqual("ScopeID", worktiemInfo["SecurityScopeID"]);
 
-			// Every bit of both EditStories and EditDefects is required, since a primary workitem
-			// may be either kind.
-			updateStatement.Where(Predicate.AllBitsSet(Expression.IfNull(assetState["RightsMask"], Expression.Zero()), _primaryWorkitemRights));
+			// Every bit of EditDefects is required on defect rows, and every bit of EditStories on
+			// the other primary workitems.
+			Expression rightsMask = Expression.IfNull(assetState["RightsMask"], Expression.Zero());
+			Expression defectType = Expression.Ansi("Defect");
+			updateStatement.Where(Predicate.Or(
+				Predicate.And(
+					Predicate.Equal(updateStatement["AssetType"], defectType),
+					Predicate.AllBitsSet(rightsMask, _editDefectRights)),
+				Predicate.And(
+					Predicate.NotEqual(updateStatement["AssetType"], defectType),
+					Predicate.AllBitsSet(rightsMask, _editStoriesRights))));
 
 			updateStatement.Where(Predicate.GreaterThan(superHierarchy["Distance"], Expression.Zero()));
 			updateStatement.Where(Predicate.LessThan(worktiemInfo["AssetState"], _closed));
