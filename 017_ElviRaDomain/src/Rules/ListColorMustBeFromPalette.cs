@@ -8,7 +8,7 @@ namespace ElviRa.Domain.Rules
     /// <summary>
     /// Rejects a list whose final color name is not one of the palette's names.
     /// </summary>
-    public class ListColorMustBeFromPalette : RuleBase
+    public class ListColorMustBeFromPalette : RuleBase, IBusinessRule
     {
         private IAttributeDefinition _listColorName;
 
