@@ -22,6 +22,7 @@ namespace ElviRa.Domain.Rules
             var update = ctx.UpdateStatementWithHistoryTracking("BaseAsset_Now");
             update.Update("AuditBegin", ctx.Audit);
             update.Update("ClosedAuditID", ctx.Audit);
+            update.Update("AssetState", _assetStateClosed);
             // Children that are already Closed or beyond keep their own AuditBegin and
             // ClosedAuditID.
             update.Where(((Expression) update["AssetState"]).IsLessThan(_assetStateClosed));
