@@ -16,6 +16,7 @@ namespace ElviRa.Domain.Rules
 			hierarchy.OnFieldEqual("DescendantID", ctx.ID);
 			hierarchy.OnFieldsEqual("AncestorID", "ID");
 			hierarchy.On(Predicate.IsNull(hierarchy["AuditEnd"]));
+			hierarchy.On(Predicate.GreaterOrEqual(hierarchy["Distance"], 1));
 			Expression x = Expression.Subquery(subquery);
 
 			// With no ancestors the subquery returns null and the comparison is not true.
