@@ -44,9 +44,9 @@ namespace ElviRa.Domain.Rules
 			hierarchy.OnFieldEqual("AncestorID", ctx.ID);
 			hierarchy.OnFieldIsNull("AuditEnd");
 			updateCasetitems.WhereFieldEqual("ID", workitems["ID"]);
-			// ScopeID was already rewritten by the first update, so this filter sees the new scope
-			// and may match nothing; the order of the two updates matters.
-			updateCasetitems.Where(Predicate.NotIn(updateCasetitems["ScopeID"], Expression.Subquery(subquery)));
+			// ScopeID was already rewritten by the first update, so this filter checks the
+			// security scope, which still holds the previous value.
+			updateCasetitems.Where(Predicate.NotIn(updateCasetitems["SecurityScopeID"], Expression.Subquery(subquery)));
 			ctx.AddCascadingChange(updateCasetitems);
 		}
 	}
