@@ -285,11 +285,6 @@ namespace ElviRa.Meta
             _nameMap.Add(assettype.Token, assettype);
         }
 
-        private void SaveAttributeDefinition(AttributeDefinition attribdef)
-        {
-            _nameMap.Add(attribdef.Token, attribdef);
-        }
-
         private void SaveOperation(string token, Operation op)
         {
             _nameMap.Add(token, op);

@@ -18,14 +18,12 @@ namespace ElviRa.Domain.Rules
 		private IAttributeDefinition _epicRelease;
 		private Expression _editStoriesRights;
 		private Expression _editDefectRights;
-		private Expression _primaryWorkitemRights;
 
 		protected override void InternalInitialize(IMetaModel meta, string initializer)
 		{
 			_epicRelease = meta.GetAttributeDefinition("Epic.PlannedRelease");
 			_editStoriesRights = meta.Rights("EditStories").Mask;
 			_editDefectRights = meta.Rights("EditDefects").Mask;
-			_primaryWorkitemRights = Expression.BitwiseOr(_editStoriesRights, _editDefectRights);
 		}
 
 		public void Process(IBusinessRuleContext ctx)
