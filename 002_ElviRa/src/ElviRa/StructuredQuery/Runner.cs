@@ -85,7 +85,7 @@ namespace ElviRa.StructuredQuery {
           (k, vals) => { query.FilterContext.Add(k, new List<string>(vals)); }
         );
 
-      query.Selection.Add(dto.Selections.@do((expression, asname) => (object)rootType.ResolveName(expression)).oftype<IAttributeDefinition>());
+      query.Selection.Add(dto.Selections.@do((expression, asname) => rootType.ResolveName(expression)).oftype<IAttributeDefinition>());
       foreach (var subq in dto.Subqueries) {
         if (rootType.ResolveName(subq.From) is IAttributeDefinition def) {
           var type = def.RelatedAssetType;
