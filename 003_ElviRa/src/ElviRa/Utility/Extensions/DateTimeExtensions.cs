@@ -51,7 +51,7 @@ namespace ElviRa.Utility.Extensions {
 			TimeSpan span = lastDay - firstDay;
 			// Integer division of 5/7 of the span with a weekday correction; e.g. Monday to
 			// Friday: (5*4 - 2*(1-5))/7 = 4, plus 1 gives 5.
-			int businessDays = (int)((5 * span.Days - 2 * (firstDay.DayOfWeek - lastDay.DayOfWeek)) / 7);
+			int businessDays = (5 * span.Days - 2 * (firstDay.DayOfWeek - lastDay.DayOfWeek)) / 7;
 
 			if(firstDay.DayOfWeek == DayOfWeek.Sunday) --businessDays;
 			if(lastDay.DayOfWeek == DayOfWeek.Saturday) --businessDays;
@@ -68,7 +68,7 @@ namespace ElviRa.Utility.Extensions {
 				throw new ArgumentException("Incorrect last day " + endDay.ToString());
 
 			TimeSpan span = endDay - firstDay;
-			int businessDays = (int)((5 * span.Days - 2 * (firstDay.DayOfWeek - endDay.DayOfWeek)) / 7);
+			int businessDays = (5 * span.Days - 2 * (firstDay.DayOfWeek - endDay.DayOfWeek)) / 7;
 
 			if(firstDay.DayOfWeek == DayOfWeek.Sunday) --businessDays;
 			// Removes the end day from the count unless it is a Sunday, which the inclusive
