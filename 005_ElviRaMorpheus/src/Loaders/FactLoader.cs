@@ -173,7 +173,7 @@ namespace ElviRa.Morpheus.Loaders
                     if (maxDateKey != null)
                     {
                         var result = maxDateKey;
-                        return result == null ? (DateKey?)null : (DateKey)result.Value;
+                        return result == null ? null : (DateKey)result.Value;
                     }
                 }
 

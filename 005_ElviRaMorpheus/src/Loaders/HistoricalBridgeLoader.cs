@@ -32,7 +32,7 @@ namespace ElviRa.Morpheus.Loaders
     {
       // Only non-Full modes read the table's greatest DateKey. In Full mode this is null, so
       // LastLoaded is always the fixed start key.
-      get { return _options.Mode != Options.Modes.Full? OutputTable.AllRecords.GetMax<int?>("DateKey") : (int?)null; }
+      get { return _options.Mode != Options.Modes.Full? OutputTable.AllRecords.GetMax<int?>("DateKey") : null; }
     }
 
     protected override IDeletableRecords RecordsToDelete

@@ -246,7 +246,7 @@ namespace ElviRa.Morpheus.Specifications
 
     protected void AddCustomStringField(string name, string attributeDefinition)
     {
-      AddCustomStringField(name, attributeDefinition, null, (string)null);
+      AddCustomStringField(name, attributeDefinition, null, null);
     }
     protected void AddCustomStringField(string name, string attributeDefinition, string explanation)
     {

@@ -102,7 +102,7 @@ namespace ElviRa.Morpheus.Sql {
 			// column.
 			return () => 
 				record.IsDBNull(index) 
-					? (DateTime?)null 
+					? null 
 					: record.GetDateTime(index);
 		}
 
