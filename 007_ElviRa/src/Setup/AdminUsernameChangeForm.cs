@@ -49,7 +49,7 @@ namespace Setup {
 				// 
 				// label1
 				// 
-				this.label1.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
+				this.label1.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
 				this.label1.Name = "label1";
 				this.label1.Size = new System.Drawing.Size(376, 25);
 				this.label1.TabIndex = 0;

@@ -270,11 +270,11 @@ namespace Setup {
         public static bool? FeatureGuidanceFromCommandLine {
             // Any value that bool.TryParse rejects, including a missing one, gives null so the
             // next source is used.
-            get { bool result; return bool.TryParse(GlobalBase.CommandLine["FeatureGuidance"], out result) ? (bool?) result : null; }
+            get { bool result; return bool.TryParse(GlobalBase.CommandLine["FeatureGuidance"], out result) ? result : null; }
         }
 
         public static bool? FeatureGuidanceFromDatabase {
-            get { return DatabaseExists(DbName) ? (Database.IsFeatureGuidanceEnabled(DbName, Connection)) : (bool?) null; }
+            get { return DatabaseExists(DbName) ? (Database.IsFeatureGuidanceEnabled(DbName, Connection)) : null; }
         }
 
         public static bool FeatureGuidanceEnabled {

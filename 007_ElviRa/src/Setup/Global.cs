@@ -537,7 +537,7 @@ if exists (select * from dbo.Login where Username='{0}' and ID<>20) raiserror('U
 		/// the thumbprints differ.
 		/// </summary>
 		static Func<bool> DbUpgradeCondition {
-			get { return ForceDbUpgrade ? (Func<bool>) null : ThumbprintsDoNotMatch; }
+			get { return ForceDbUpgrade ? null : ThumbprintsDoNotMatch; }
 		}
 
 		/// <summary>

@@ -29,7 +29,7 @@ namespace ElviRa.Morpheus.Setup
 					var value = Reg.Default.GetValue(key, propertyName);
 					// Missing registry values leave the property unchanged.
 					if (value != null)
-						((Action<T, int, object>)PropertySetter<T>.SetValue)(t, i, value);
+						PropertySetter<T>.SetValue(t, i, value);
 				}
 			}
 		}
@@ -41,7 +41,7 @@ namespace ElviRa.Morpheus.Setup
 				foreach (var i in PropertyGetter<T>.Count.Do())
 				{
 					var propertyName = PropertyGetter<T>.GetName(i);
-					var value = ((Func<T, int, object>)PropertyGetter<T>.GetValue)(t, i);
+					var value = PropertyGetter<T>.GetValue(t, i);
 					Reg.Default.SetValue(key, propertyName, value);
 				}
 			}

@@ -42,8 +42,8 @@ namespace ElviRa.Morpheus.Setup.Wizard
         protected const int ButtonHeight = 25;
         protected const int HeaderLabelHeight = 30;
 
-        public Font StandardFont = new Font("Arial", 9, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));  
-        public Font LargeFont = new Font("Arial", 11, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));  
+        public Font StandardFont = new Font("Arial", 9, FontStyle.Regular, GraphicsUnit.Point, 0);  
+        public Font LargeFont = new Font("Arial", 11, FontStyle.Regular, GraphicsUnit.Point, 0);  
         protected int MaxControlWidth;
         private System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(ElviRa.Morpheus.Setup.Wizard.BaseForm));
 

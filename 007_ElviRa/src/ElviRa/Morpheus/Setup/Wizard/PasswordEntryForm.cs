@@ -57,7 +57,7 @@ namespace ElviRa.Morpheus.Setup.Wizard
 			// 
 			// label1
 			// 
-			label1.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
+			label1.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
 			label1.Location = new System.Drawing.Point(0, 0);
 			label1.Name = "label1";
 			label1.Size = new System.Drawing.Size(376, 25);
@@ -83,7 +83,7 @@ namespace ElviRa.Morpheus.Setup.Wizard
 			// 
 			// lblError
 			// 
-			lblError.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
+			lblError.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
 			lblError.Location = new System.Drawing.Point(0, 117);
 			lblError.Name = "lblError";
 			lblError.Size = new System.Drawing.Size(376, 25);
