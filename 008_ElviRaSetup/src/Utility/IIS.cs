@@ -192,7 +192,7 @@ namespace ElviRa.Setup.Utility
 			{
 				// 700 and above means version 7 or later. Anything lower, including a failed
 				// version read, uses the IIS6 implementation. Chosen once per process.
-				return _impl ?? (_impl = VersionInstalled >= 700 ? new IIS7() : (IISImpl)new IIS6());
+				return _impl ?? (_impl = VersionInstalled >= 700 ? new IIS7() : new IIS6());
 			}
 		}
 

@@ -295,7 +295,7 @@ namespace ElviRa.Setup.Utility {
                 get {
                     // The ScriptMaps values are copied into an array, so callers enumerate a
                     // snapshot and not the live property.
-                    return new TransformEnumerable<object, IIS.ScriptMapEntry>(new ArrayList((ICollection) _vdir.Properties["ScriptMaps"]).ToArray(), entry => new IIS.ScriptMapEntry((string) entry));
+                    return new TransformEnumerable<object, IIS.ScriptMapEntry>(new ArrayList(_vdir.Properties["ScriptMaps"]).ToArray(), entry => new IIS.ScriptMapEntry((string) entry));
                 }
             }
 
@@ -433,7 +433,7 @@ namespace ElviRa.Setup.Utility {
                         return;
                     }
                 }
-                IISMimeType obj = (IISMimeType) new MimeMapClass();
+                IISMimeType obj = new MimeMapClass();
                 obj.Extension = extension;
                 obj.MimeType = mimeType;
                 mimemap.Add(obj);

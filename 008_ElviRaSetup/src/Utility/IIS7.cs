@@ -190,7 +190,7 @@ namespace ElviRa.Setup.Utility
                 Section("system.webServer/handlers").Set("accessPolicy", "Read");
 
                 // remove all headers
-                ((ConfigurationElement)Section("system.webServer/httpProtocol"))
+                Section("system.webServer/httpProtocol")
                     .GetCollection("customHeaders").Clear();
 
                 // enable static compression
@@ -258,7 +258,7 @@ namespace ElviRa.Setup.Utility
 
             private ConfigurationElement ClientCache
             {
-                get { return ((ConfigurationElement)Section("system.webServer/staticContent")).GetChildElement("clientCache"); }
+                get { return Section("system.webServer/staticContent").GetChildElement("clientCache"); }
             }
 
             private ConfigurationSection Section(string sectionPath)
@@ -294,7 +294,7 @@ namespace ElviRa.Setup.Utility
 
             private void RegisterHandler(string namePrefix, string path, IEnumerable<IIS.AspNetHandler> handlers, Version requiredRuntimeVersion)
             {
-                var handlerCollection = ((ConfigurationElement)Section("system.webServer/handlers")).GetCollection();
+                var handlerCollection = Section("system.webServer/handlers").GetCollection();
 
                 // Handlers with an unknown or older runtime are skipped; the negated less-than
                 // keeps a handler whose version compares as not lower.

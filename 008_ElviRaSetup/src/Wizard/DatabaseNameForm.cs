@@ -256,7 +256,7 @@ namespace ElviRa.Setup.Wizard
 		{
 			// Focus goes to the New option only when a database can be created and New is already
 			// selected.
-			get { return this.CanCreateDatabase && this.ValueIsNew ? (Control)this.radioNew : (Control)this.radioExisting; }
+			get { return this.CanCreateDatabase && this.ValueIsNew ? this.radioNew : this.radioExisting; }
 		}
 
 		#region Public interface

@@ -20,7 +20,7 @@ namespace ElviRa.Setup.Install.Special
 
 		private static int? AsInt(object value)
 		{
-			return value == null || value is DBNull ? (int?) null : Convert.ToInt32(value);
+			return value == null || value is DBNull ? null : Convert.ToInt32(value);
 		}
 
 		public int ID { get; private set; }

@@ -157,7 +157,7 @@ namespace ElviRa.Setup.Install.Special
 					insert.Parameters.AddWithValue("AuthorID", expression.AuthorID);
 					insert.Parameters.AddWithValue("Content", contentID);
                     insert.Parameters.AddWithValue("TopicExpressionID", expression.TopicExpressionID);
-					insert.Parameters.AddWithValue("InReplyToID", expression.InReplyToID.HasValue ? (object)expression.InReplyToID.Value : DBNull.Value);
+					insert.Parameters.AddWithValue("InReplyToID", expression.InReplyToID.HasValue ? expression.InReplyToID.Value : DBNull.Value);
 					insert.Parameters.AddWithValue("AssetState", 64);
 					insert.ExecuteNonQuery();
 				}
@@ -299,7 +299,7 @@ namespace ElviRa.Setup.Install.Special
 					insert.Parameters.AddWithValue("AuthorID", expression.AuthorID);
 					insert.Parameters.AddWithValue("Content", contentID);
                     insert.Parameters.AddWithValue("TopicExpressionID", expression.TopicExpressionID);
-					insert.Parameters.AddWithValue("InReplyToID", expression.InReplyToID.HasValue ? (object)expression.InReplyToID.Value : DBNull.Value);
+					insert.Parameters.AddWithValue("InReplyToID", expression.InReplyToID.HasValue ? expression.InReplyToID.Value : DBNull.Value);
 					// 64 is the state given to every converted expression, and the topic SQL sets
 					// the conversation to 64 too unless the state is 255.
 					insert.Parameters.AddWithValue("AssetState", 64);

@@ -35,7 +35,7 @@ namespace ElviRa.Setup.Install.Special
             {
                 return null;
             }
-            dynamic filterItems = ((dynamic)deserializedProfileFilters).ToObject<Dictionary<string, string>>();
+            dynamic filterItems = deserializedProfileFilters.ToObject<Dictionary<string, string>>();
             if (filterItems == null)
             {
                 return null;
