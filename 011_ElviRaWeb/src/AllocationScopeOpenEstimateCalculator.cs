@@ -60,7 +60,7 @@ namespace ElviRa.Web
       foreach (var scope in scopesList) {
         var scopeName = (string)scope.GetAttributeValue(_scopeNameAttributeDefinition);
         var scopeIsClosed = (bool)scope.GetAttributeValue(_scopeIsClosedAttributeDefinition);
-        var scopeEndDate = (DateTime?)scope.GetAttributeValueOrDefault<DateTime?>(_scopeEndDateAttributeDefinition);
+        var scopeEndDate = scope.GetAttributeValueOrDefault<DateTime?>(_scopeEndDateAttributeDefinition);
         var scopeBeginDate = (DateTime)scope.GetAttributeValue(_scopeBeginDateAttributeDefinition);
         // A project with no open workitems has no sum and counts as 0.
         var workitemSum = scope.GetAttributeValueOrDefault<double>(_workitemSumAttributeDefinition);

@@ -283,7 +283,7 @@ namespace ElviRa.Web
     {
       var workitemName = (string)workitem.GetAttributeValue(_workitemNameAttributeDefinition);
       var workitemIsClosed = (bool)workitem.GetAttributeValue(_workitemIsClosedAttributeDefinition);
-      var scopeEndDate = (DateTime?)workitem.GetAttributeValueOrDefault<DateTime?>(_workitemScopeEndDateAttributeDefinition);
+      var scopeEndDate = workitem.GetAttributeValueOrDefault<DateTime?>(_workitemScopeEndDateAttributeDefinition);
       var scopeBeginDate = (DateTime)workitem.GetAttributeValue(_workitemScopeBeginDateAttributeDefinition);
       var scopePercentage = OpenBudgetSegmentPercentageOverlap.Calculate(budgetBeginDate, budgetEndDate, scopeBeginDate, scopeEndDate.Value, Global.Time.LocalNow.Date);
       var openEstimate = workitem.GetAttributeValueOrDefault<double>(_workitemEstimateAttributeDefinition);

@@ -27,7 +27,7 @@ namespace ElviRa.Web
 			IAttribute attr = args.Asset.GetAttribute(def);
 			// Multivalue attributes return the Values collection, others return the single Value.
 			// A missing attribute yields null.
-			return attr == null ? null : (def.IsMultivalue ? (object)attr.Values : attr.Value);
+			return attr == null ? null : (def.IsMultivalue ? attr.Values : attr.Value);
 		}
 
 		public override bool IsSortable

@@ -39,11 +39,11 @@ namespace ElviRa.Web
             var totalEstimate = args.Asset.GetAttribute(_totaldef).Value;
             var targetEstimate = args.Asset.GetAttribute(_targetdef).Value;
             string text; string cls;
-            if (targetEstimate != (object)DB.Null)
+            if (targetEstimate != DB.Null)
             {
                 // A missing total counts as 0. With target 10 and total 12 the difference is -2,
                 // and the cell gets the OverallocatedClass.
-                var available = totalEstimate == (object)DB.Null ? 0 : (double)totalEstimate;
+                var available = totalEstimate == DB.Null ? 0 : (double)totalEstimate;
                 var difference = (double)targetEstimate - available;
                 text = string.Format(Config["Format"].Value, difference);
                 over = difference < 0;

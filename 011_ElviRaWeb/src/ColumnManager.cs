@@ -561,7 +561,7 @@ namespace ElviRa.Web {
 
 			private JustifyOption? LoadJustification(IProfile config) {
 				string s = config["Justify"].Value;
-				return s == null ? (JustifyOption?)null : (JustifyOption)Enum.Parse(typeof(JustifyOption), s);
+				return s == null ? null : (JustifyOption)Enum.Parse(typeof(JustifyOption), s);
 			}
 
 			private bool LoadNeverEditable(IProfile config) {

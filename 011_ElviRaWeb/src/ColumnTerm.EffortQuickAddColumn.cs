@@ -107,7 +107,7 @@ namespace ElviRa.Web {
 		}
 
 		protected V1ControlRenderer CreateDateBox(IUpdaterSite updaterSite, String valueId, Boolean hidden = false) {
-			var dateBox = hidden ? new V1TextBox("hidden") : (V1TextBox) new DatePicker { TabIndex = 50 };
+			var dateBox = hidden ? new V1TextBox("hidden") : new DatePicker { TabIndex = 50 };
 			// The date only counts when the value box with this ID holds something.
 			dateBox.Attributes.Add("_v1_required_elements", valueId);
 			dateBox.Attributes["_v1_dt"] = "Date";

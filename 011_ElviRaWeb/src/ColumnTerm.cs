@@ -309,11 +309,11 @@ namespace ElviRa.Web
                     var ob = OrderBy.FromToken(qs.OrderByToken, Global.MetaModel);
                     // Makes def the major sort and rewrites the token. The 3 is passed through to
                     // MajorSort unchanged.
-                    qs.OrderByToken = ((OrderBase) ob.MajorSort(def, dir, 3)).Token;
+                    qs.OrderByToken = ob.MajorSort(def, dir, 3).Token;
                 }
                 // Only the first sub-query is followed at each level. Sibling sub-queries are
                 // never sorted.
-                qs = qs.SubQueries.FirstOrDefault() as IQuerySettings;
+                qs = qs.SubQueries.FirstOrDefault();
             }
         }
 

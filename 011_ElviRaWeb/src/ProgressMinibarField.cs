@@ -36,12 +36,12 @@ namespace ElviRa.Web
                 double countToDo = GetReal(Config["CountToDo"].Value);
                 string countTitle = GetTitle("TitleCount");
                 if (showGoal)
-                    return new ProgressBarWithGoal(goalStart, ((ITimeProvider)Meta).LocalNow, goalEnd, amountDone, amountToDo, countDone, countToDo, ClassNames, title, countTitle);
+                    return new ProgressBarWithGoal(goalStart, Meta.LocalNow, goalEnd, amountDone, amountToDo, countDone, countToDo, ClassNames, title, countTitle);
                 return new ProgressBar(amountDone, amountToDo, countDone, countToDo, ClassNames, title, countTitle);
             }
 
             if (showGoal)
-                return new ProgressBarWithGoal(goalStart, ((ITimeProvider)Meta).LocalNow, goalEnd, amountDone, amountToDo, ClassNames, title);
+                return new ProgressBarWithGoal(goalStart, Meta.LocalNow, goalEnd, amountDone, amountToDo, ClassNames, title);
             return new ProgressBar(amountDone, amountToDo, ClassNames, title);
         }
 

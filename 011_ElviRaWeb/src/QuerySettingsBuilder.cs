@@ -208,10 +208,10 @@ namespace ElviRa.Web
 			IAttributeDefinition rel = Global.MetaModel.GetAttributeDefinition(qs.RelationToken);
 
 			if(qs.ParentRelationToken == null) {
-				return new Query2((Oid)null, rel, false);
+				return new Query2(null, rel, false);
 			}
 
-			return new Query2((Oid)null, rel, Global.MetaModel.GetAttributeDefinition(qs.ParentRelationToken));
+			return new Query2(null, rel, Global.MetaModel.GetAttributeDefinition(qs.ParentRelationToken));
 		}
 
 		private static IQuery2 CreateBaseQuery(IQuerySettings qs, IQuery2 parent) {
@@ -338,7 +338,7 @@ namespace ElviRa.Web
 			// "Scope=$Scope" or the same terms each wrapped in parentheses.
 			string filterTerm = String.Join(";", filterTerms);
 			//Epic Alernate Filter
-			string alternateFilterTerm = isAlternate ? "Scope=$Scope" : String.Join(";", filterTerms.Select((f) => "(" + ((QueryFilterTerm)new QueryFilter2(f, Global.MetaModel)).Token + ")")) + ";ID=$Search" + MORE_FILTER_TOKEN_REPLACE;
+			string alternateFilterTerm = isAlternate ? "Scope=$Scope" : String.Join(";", filterTerms.Select((f) => "(" + new QueryFilter2(f, Global.MetaModel).Token + ")")) + ";ID=$Search" + MORE_FILTER_TOKEN_REPLACE;
 
 			string actualfilterTerm = $"{filterTerm};-Epic.SuperAndUp:Epic[{alternateFilterTerm}]";
 

@@ -173,7 +173,7 @@ namespace ElviRa.Web {
                 var checkSvg = new V1Svg(new IconModel("checked-dark"));
 
                 span.AddControl(
-                    role != null ? (object)AssetDisplayNameHelper.GetValue(role) : new V1Container(),
+                    role != null ? AssetDisplayNameHelper.GetValue(role) : new V1Container(),
                     new V1Container(),
                     owner ? checkSvg : null);
                 return span;

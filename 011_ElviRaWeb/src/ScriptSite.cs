@@ -309,7 +309,7 @@ namespace ElviRa.Web {
             }
             for(int i = 1; i < fragments.Length; i++) {
                 if(i <= values.Length) {
-                    new JavascriptExpressionWriter((TextWriter)writer).Write(values[i - 1]);
+                    new JavascriptExpressionWriter(writer).Write(values[i - 1]);
                 } else {
                     writer.Write('#');
                 }

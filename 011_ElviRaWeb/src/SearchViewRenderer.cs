@@ -31,7 +31,7 @@ namespace ElviRa.Web
             GridCell cell = table.NewRowInDefaultBody("content").NewCell(mode);
             IRenderable displayControl = model.SearchResultsViewModel.DisplayResults
                 ? CreateSearchResultsContent(model.SearchRequestViewModel)
-                : new V1Span("prompt"){model.SearchResultsViewModel.DoNotDisplayResultsText} as IRenderable;
+                : new V1Span("prompt"){model.SearchResultsViewModel.DoNotDisplayResultsText};
             cell.AddControl(displayControl);
 
             return table;

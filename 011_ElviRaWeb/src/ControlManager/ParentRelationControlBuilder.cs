@@ -33,7 +33,7 @@ namespace ElviRa.Web.ControlManager
             // With no value an empty placeholder link stands in for the readonly link, so the
             // container always has a child.
             span.Add(oidValue.IsNull
-                ? (Web.Controls.V1ControlRenderer)new Web.Controls.V1Link { Href = "javascript:void(0);", Text = string.Empty }
+                ? new Web.Controls.V1Link { Href = "javascript:void(0);", Text = string.Empty }
                 : CreateReadonlyControl(info));
             popup.AssetLink = span;
             // Keeping the starting token lets client script tell an unchanged value from an edit.

@@ -87,7 +87,7 @@ namespace ElviRa.Web.Controllers
                     // sub-options.
                     if (adminMenuOption.ID != "MainMenu.Admin.ListTypes")
                     {
-                        var adminMenuSubOptions = adminMenuOption.Options as IEnumerable<MenuOption>;
+                        var adminMenuSubOptions = adminMenuOption.Options;
                         foreach (var item in adminMenuSubOptions)
                         {
                             // Breadcrumbs are set on the repository's option objects, so each
@@ -132,7 +132,7 @@ namespace ElviRa.Web.Controllers
                 var roomText = pnMenuItem.Text;
                 foreach (var adminSubMenu in pnMenuItem.Columns)
                 {
-                    var adminMenuOptions = adminSubMenu.Options as IEnumerable<MenuOption>;
+                    var adminMenuOptions = adminSubMenu.Options;
                     foreach (var item in adminMenuOptions)
                     {
                         item.BreadcrumbString = roomText + " / " + item.Text;

@@ -41,7 +41,7 @@ namespace ElviRa.Web.Controllers
             var q = new Query2(Oid.FromToken(oid, _metaModel));
             q.Select("IsKanban");
             q.Select("ShowReportByWorkItemCount");
-            var room = ((IRetrieveData)_retriever).Retrieve(q).GetOnlyAsset();
+            var room = _retriever.Retrieve(q).GetOnlyAsset();
 
             ViewData["isKanban"] = room.GetAttributeValue("IsKanban");
             ViewData["byCount"] = room.GetAttributeValue("ShowReportByWorkItemCount");

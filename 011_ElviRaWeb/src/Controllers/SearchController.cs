@@ -114,7 +114,7 @@ namespace ElviRa.Web.Controllers
             };
 
             //based on the request, return JSON or a html partial template rendering
-            return accept.HasValue() && accept.Contains("html") ? (ActionResult)View(results) : Json(results, JsonRequestBehavior.AllowGet);
+            return accept.HasValue() && accept.Contains("html") ? View(results) : Json(results, JsonRequestBehavior.AllowGet);
         }
 
         private AssetLink GetAssetLink(AssetPick pick, SearchHelper searchHelper)

@@ -80,7 +80,7 @@ namespace ElviRa.Web.Controllers
             // parent is set through PrimaryWorkitem.Super instead of the board's group-by
             // relation.
             if (grandPivotValue.IsNotNull()
-                && Oid.TryFromToken(grandPivotValue, (INameResolver) _metaModel, out potentialEpicOid)
+                && Oid.TryFromToken(grandPivotValue, _metaModel, out potentialEpicOid)
                 && potentialEpicOid.AssetType.Is(_metaModel.GetAssetType("Epic")))
                 pivotRelation = _metaModel.GetAttributeDefinition("PrimaryWorkitem.Super");
             

@@ -106,7 +106,7 @@ namespace ElviRa.Web.Controllers
 					Selected = listValue.OidToken == selectedValue
 				});
 			var view = PartialView("FilterDropdown");
-			view.ViewData["Term"] = term as SubscriptionTermViewModel;
+			view.ViewData["Term"] = term;
 			return view;
 		}
 
@@ -153,7 +153,7 @@ namespace ElviRa.Web.Controllers
 					Selected = team.OidToken == selectedValue
 				});
 			var view = PartialView("FilterDropdown");
-			view.ViewData["Term"] = term as SubscriptionTermViewModel;
+			view.ViewData["Term"] = term;
 			return view;
 		}
 
@@ -230,7 +230,7 @@ namespace ElviRa.Web.Controllers
 						Selected = team.OidToken == selectedValue
 					});
 			var view = PartialView("FilterDropdown");
-			view.ViewData["Term"] = term as SubscriptionTermViewModel;
+			view.ViewData["Term"] = term;
 			return view;
 		}
 

@@ -33,7 +33,7 @@ namespace ElviRa.Web.Controllers
         public ValidValueResponse Retrieve(string relation)
         {
             var queryParameters = Request.GetQueryNameValuePairs().ToDictionary(x => x.Key, x => x.Value);
-            var memberAttributeDefinition = (IAttributeDefinition)_metaModel.GetAttributeDefinition(relation);
+            var memberAttributeDefinition = _metaModel.GetAttributeDefinition(relation);
             var selection = GetSelection(memberAttributeDefinition.RelatedAssetType, queryParameters).ToList();
             IAttributeDefinition sortOrder;
             IAttributeDefinition sortAttribute = queryParameters.ContainsKey("sort") &&

@@ -752,7 +752,7 @@ namespace ElviRa.Web.Controls
 
             // Restricts results to the oids from SourceContext; an empty array keeps any selected
             // asset out of the result set.
-            q.Filter.Include(idRef, (object)Oids);
+            q.Filter.Include(idRef, Oids);
 
             return q;
         }

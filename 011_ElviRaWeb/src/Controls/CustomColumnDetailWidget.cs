@@ -284,7 +284,7 @@ namespace ElviRa.Web.Controls
           }
         }
 
-        ((IUpdaterSite) (IBasePage) Page).RegisterUpdater(dl, "_def");
+        ((IBasePage)Page).RegisterUpdater(dl, "_def");
         // Added to Controls as well as the cell so the control takes part in the page lifecycle
         // and gets a ClientID for the validator.
         Controls.Add(dl);
@@ -352,7 +352,7 @@ namespace ElviRa.Web.Controls
         if (Mode == ModeType.Add)
         {
           var ta = new TextBox {CssClass = "text", ID = "_title"};
-          ((IUpdaterSite) (IBasePage) Page).RegisterUpdater(ta, "_title");
+          ((IBasePage)Page).RegisterUpdater(ta, "_title");
           Controls.Add(ta);
           c3.AddControl(ta);
 

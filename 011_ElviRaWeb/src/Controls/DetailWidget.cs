@@ -2407,7 +2407,7 @@ namespace ElviRa.Web.Controls
                 // The column value is cast to Oid, so predicates belong on relation columns. A
                 // null or null oid passes a null asset to the predicate.
                 var tempAsset = columnTerm.GetValue(cellArguments);
-                var a = tempAsset == null || ((Oid)tempAsset).IsNull ? (StandardAsset)null : new StandardAsset((Oid)tempAsset);
+                var a = tempAsset == null || ((Oid)tempAsset).IsNull ? null : new StandardAsset((Oid)tempAsset);
 
                 PredicateArguments predargs = new PredicateArguments();
                 predargs.Source = this;

@@ -168,7 +168,7 @@ namespace ElviRa.Web.Controls
              get
              {
                  var attribute = Services.Meta.GetAttributeDefinition(this.Config["GroupSelection"].Value);
-                 return ((IEnumerable)(this.Asset.GetAttribute(attribute).Values)).Cast<Oid>();
+                 return this.Asset.GetAttribute(attribute).Values.Cast<Oid>();
              }
         }
 

@@ -55,9 +55,9 @@ namespace ElviRa.Web.DomainServices {
             return memberAsset == null
                 ? null
                 : new PendingInvitationMemberDetails {
-                    Name = ((object)memberAsset.GetAttributeValue("Name"))?.ToString(),
-                    Nickname = ((object)memberAsset.GetAttributeValue("Nickname"))?.ToString(),
-                    PhoneNumber = ((object)memberAsset.GetAttributeValue("Phone"))?.ToString()
+                    Name = memberAsset.GetAttributeValue("Name")?.ToString(),
+                    Nickname = memberAsset.GetAttributeValue("Nickname")?.ToString(),
+                    PhoneNumber = memberAsset.GetAttributeValue("Phone")?.ToString()
                 };
         }
         public void CompleteInvitation(CompleteInvitationCommand command, out IInviteData inviteData) {

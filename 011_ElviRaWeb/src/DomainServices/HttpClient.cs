@@ -68,7 +68,7 @@ namespace ElviRa.Web.DomainServices
                     // Headers are copied into a plain dictionary; a repeated header arrives as one
                     // comma-joined value.
                     foreach (var responseHeader in client.ResponseHeaders.Keys) {
-                        resulHeaders[(string) responseHeader] = (string) client.ResponseHeaders[(string) responseHeader];
+                        resulHeaders[(string) responseHeader] = client.ResponseHeaders[(string)responseHeader];
                     }
                     return new HttpResponse(resulHeaders, stream);
                 }

@@ -56,7 +56,7 @@ namespace ElviRa.Web.DomainServices {
             // nothing is saved for the requesting member.
             if ((string)dict["Result"] == "EMAIL_TAKEN") {
                 var idsToQuery = new ArrayList { dict["ExistingUserID"] };
-                var membersForUserIds = (IList<ForumAdminMember>)_database.ExecuteQuery<ForumAdminMember>(new RetrieveMembersForIdeasUserIDs(idsToQuery));
+                var membersForUserIds = _database.ExecuteQuery<ForumAdminMember>(new RetrieveMembersForIdeasUserIDs(idsToQuery));
                 // No local member owns the existing ideas user yet, so the caller may still link
                 // it.
                 if (membersForUserIds.Count() == 0) {

@@ -280,7 +280,7 @@ namespace ElviRa.Web.DomainServices
                     DisplayValue = displayValue,
                     IsVisible = true,
                     IsCustom = attributeDefinition.IsCustom,
-                    IsEditable = IsFieldEditable(term, asset, args, (object)displayValue, column),
+                    IsEditable = IsFieldEditable(term, asset, args, displayValue, column),
                     IsRequired = term.IsRequired,
                     IsImportant = Helper.IsImportant(asset, attributeDefinition),
                     IsCustomListType = !attributeColumnTerm.Definition.RelatedAssetType.IsCanned,

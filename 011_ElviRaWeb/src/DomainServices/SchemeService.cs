@@ -229,7 +229,7 @@ namespace ElviRa.Web.DomainServices
             query.OrderBy = query.OrderBy.MajorSort(storyStatusType.DefaultOrderByAttribute, Order.Ascending);
 
             IAttributeDefinition assetStateAttr = storyStatusType.GetAttributeDefinition("AssetState");
-            query.Filter.Exclude(assetStateAttr, (object)AssetState.Dead);
+            query.Filter.Exclude(assetStateAttr, AssetState.Dead);
 
             query.Filter.Include(storyStatusType.GetAttributeDefinition(attributeToken), filterValue);
 

@@ -303,7 +303,7 @@ namespace ElviRa.Web.DomainServices {
                     "$SearchResults",
                     oidsOfInterest
                         .Select(baseAsset => Helper.ToOid(baseAsset.OidToken))
-						.ToList() as IList
+						.ToList()
                 ).Filter2Token("BaseAsset.ID=$SearchResults");
 	       
             if (!includeInactive) {

@@ -41,7 +41,7 @@ namespace ElviRa.Web.DomainServices {
                 this.DaysLeft = 0;
             }
             else {
-                double pastDays = (double)totalAndPastDays.PastDays;
+                double pastDays = totalAndPastDays.PastDays;
                 double totalDays = totalAndPastDays.TotalDays;
 
                 // With 3 of 10 days past, the position is 30. The result is capped at 100.

@@ -37,7 +37,7 @@ namespace ElviRa.Web.DomainServices
                     Name = "Links",
                     Label = "Title'Links",
                     GridProfilePath = "/Widgets/Lists/Details/LinksList/Grids/BaseAssetLinks/Gadget",
-                    IsVisible = "Test.Links".ToAttributeDefinition().IsVisible((Ambit)ambit),
+                    IsVisible = "Test.Links".ToAttributeDefinition().IsVisible(ambit),
                     Count = themeCounts.LinksCount,
                     ShowAlways = true
                 },
@@ -46,7 +46,7 @@ namespace ElviRa.Web.DomainServices
                     Name = "Attachments",
                     Label = "Title'Attachments",
                     GridProfilePath = "/Widgets/Lists/Details/AttachmentsList/Grids/BaseAssetAttachments/Gadget",
-                    IsVisible = "Test.Attachments".ToAttributeDefinition().IsVisible((Ambit)ambit),
+                    IsVisible = "Test.Attachments".ToAttributeDefinition().IsVisible(ambit),
                     Count = themeCounts.AttachmentsCount,
                     ShowAlways = true
                 },
@@ -55,7 +55,7 @@ namespace ElviRa.Web.DomainServices
                     Name = "ChildThemes",
                     Label = "AttributeDefinition'Children:Theme'Theme",
                     GridProfilePath = "/Widgets/MVRs/ThemeMVR/ThemeChildrenTheme",
-                    IsVisible = "Theme.Children:Theme".ToAttributeDefinition().IsVisible((Ambit)ambit),
+                    IsVisible = "Theme.Children:Theme".ToAttributeDefinition().IsVisible(ambit),
                     Count = themeCounts.ChildThemesCount
                 },
                 Stories = new RelationViewModel
@@ -63,7 +63,7 @@ namespace ElviRa.Web.DomainServices
                     Name = "ChildStories",
                     Label = "AttributeDefinition'Children:Story'Theme",
                     GridProfilePath = "/Widgets/MVRs/ThemeMVR/ThemeChildrenStory",
-                    IsVisible = "Theme.Children:Story".ToAttributeDefinition().IsVisible((Ambit)ambit),
+                    IsVisible = "Theme.Children:Story".ToAttributeDefinition().IsVisible(ambit),
                     Count = themeCounts.StoriesCount
                 },
                 Defects = new RelationViewModel
@@ -71,7 +71,7 @@ namespace ElviRa.Web.DomainServices
                     Name = "ChildDefects",
                     Label = "AttributeDefinition'Children:Defect'Theme",
                     GridProfilePath = "/Widgets/MVRs/ThemeMVR/ThemeChildrenDefect",
-                    IsVisible = "Theme.Children:Defect".ToAttributeDefinition().IsVisible((Ambit)ambit),
+                    IsVisible = "Theme.Children:Defect".ToAttributeDefinition().IsVisible(ambit),
                     Count = themeCounts.DefectsCount
                 }, 
                 TestSets = new RelationViewModel
@@ -79,7 +79,7 @@ namespace ElviRa.Web.DomainServices
                     Name = "ChildTestSets",
                     Label = "AttributeDefinition'Children:TestSet'Theme",
                     GridProfilePath = "/Widgets/MVRs/ThemeMVR/ThemeChildrenTestSet",
-                    IsVisible = "Theme.Children:TestSet".ToAttributeDefinition().IsVisible((Ambit)ambit),
+                    IsVisible = "Theme.Children:TestSet".ToAttributeDefinition().IsVisible(ambit),
                     Count = themeCounts.TestSetsCount
                 },
                 Goals = new RelationViewModel
@@ -87,7 +87,7 @@ namespace ElviRa.Web.DomainServices
                     Name = "Goals",
                     Label = "AttributeDefinition'Goals'Theme",
                     GridProfilePath = "/Widgets/MVRs/ThemeMVR/ThemeGoals",
-                    IsVisible = "Theme.Goals".ToAttributeDefinition().IsVisible((Ambit)ambit),
+                    IsVisible = "Theme.Goals".ToAttributeDefinition().IsVisible(ambit),
                     Count = themeCounts.GoalsCount
                 }
             };

@@ -37,7 +37,7 @@ namespace ElviRa.Web.Eventing
             var inviter = _mapping.For<SpaceMember>().Retrieve(args.Inviter.Token);
 
             // All invited members are loaded in one query by passing the ID array.
-            var spaceMemberQuery = _mapping.For<SpaceMember>().Where("ID", (object)args.Invited.ToArray());
+            var spaceMemberQuery = _mapping.For<SpaceMember>().Where("ID", args.Invited.ToArray());
 
             IList<SpaceMember> invited = spaceMemberQuery.Retrieve();
 

@@ -12,7 +12,7 @@ namespace ElviRa.Web.Extensions {
 			// of it.
 			config.For<TInterface>().HybridHttpOrThreadLocalScoped().Use<TInterface>("ForTeamRoom", ctx => {
 				var cm = ctx.GetInstance<IContextManager>();
-				return cm.RoomContext.IsNull ? (TInterface)ctx.GetInstance<TScope>() : ctx.GetInstance<TRoom>();
+				return cm.RoomContext.IsNull ? ctx.GetInstance<TScope>() : ctx.GetInstance<TRoom>();
 			});
 		}
 	}

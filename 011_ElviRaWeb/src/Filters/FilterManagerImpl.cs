@@ -102,12 +102,12 @@ namespace ElviRa.Web.Filters
 
 		IEnumerator<IFilterApplicator> IEnumerable<IFilterApplicator>.GetEnumerator()
 		{
-			return (IEnumerator<IFilterApplicator>) _applicators.GetEnumerator();
+			return _applicators.GetEnumerator();
 		}
 
 		IEnumerator IEnumerable.GetEnumerator()
 		{
-			return (IEnumerator) _applicators.GetEnumerator();
+			return _applicators.GetEnumerator();
 		}
 
 		private readonly List<IFilterApplicator> _applicators = new List<IFilterApplicator>();

@@ -204,7 +204,7 @@ namespace ElviRa.Web.Gadgets
             // an empty menu.
             return this.ActionAggregator.Count > 0
                        ? new V1Container {this.ActionAggregator}
-                       : (V1ControlRenderer) new V1Container();
+                       : new V1Container();
         }
 
         private void RegisterQuickActionDisplay() {

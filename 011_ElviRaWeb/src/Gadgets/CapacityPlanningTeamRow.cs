@@ -116,7 +116,7 @@ namespace ElviRa.Web.Gadgets {
 
             return team.IsInactive
                        ? new V1Span("disabledname") { encodedName }
-                       : new V1Container { encodedName } as IRenderable;
+                       : new V1Container { encodedName };
         }
 
         private IDictionary GetTeamLoadParameters() {

@@ -329,7 +329,7 @@ namespace ElviRa.Web.Gadgets {
             div.Attributes.Add("_v1_type", item.AssetType.Token);
             // Holds the value of the type's default order attribute, which drag-and-drop reads as
             // the card's rank.
-            div.Attributes.Add("_v1_rank", ((object)item.GetAttributeValue(item.AssetType.DefaultOrderByAttribute)).ToString());
+            div.Attributes.Add("_v1_rank", item.GetAttributeValue(item.AssetType.DefaultOrderByAttribute).ToString());
             if (Helper.IsReadOnly(item)) {
                 div.Attributes.Add("_v1_readonly", "true");
             }

@@ -58,7 +58,7 @@ namespace ElviRa.Web.Gadgets {
             v1Url.SetParameter("subType", "OpenXMLFormat");
             writer.Write("URL", v1Url.ToString());
             // The cast makes the writer use the context manager's own JSON form.
-            writer.Write("Context", (IJsonSerializable)_contextManager);
+            writer.Write("Context", _contextManager);
             writer.Write("FilterMetaContext", _filterMeta.Context);
             writer.Write("iconPath", _iconPath);
             writer.Write("helpText", _helpText);
@@ -89,7 +89,7 @@ namespace ElviRa.Web.Gadgets {
             // This key is lower-case "subtype", unlike ExportGridAction's "subType".
             v1Url.SetParameter("subtype", "HtmlTemplate");
             writer.Write("URL", v1Url.ToString());
-            writer.Write("Context", (IJsonSerializable)_contextManager);
+            writer.Write("Context", _contextManager);
             writer.Write("FilterMetaContext", _filterMeta.Context);
             writer.Write("iconPath", _iconPath);
             writer.Write("helpText", _helpText);
@@ -388,8 +388,8 @@ namespace ElviRa.Web.Gadgets {
             writer.Write("GadgetID", _gadgetId);
             // The casts make the writer see plain sequences of token strings, one per oid, in
             // collection order. Both collections must not be null.
-            writer.Write("Targets", (IEnumerable)(from Oid target in _targets select target.Token));
-            writer.Write("Sources", (IEnumerable)(from Oid source in _sources select source.Token));
+            writer.Write("Targets", from Oid target in _targets select target.Token);
+            writer.Write("Sources", from Oid source in _sources select source.Token);
             // The attribute definition is sent under the key "AttributeName", not
             // "AttributeDefinition" as in AssignRelationAction.
             writer.Write("AttributeName", _attributeDefinition);

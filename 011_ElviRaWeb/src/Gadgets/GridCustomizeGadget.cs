@@ -471,7 +471,7 @@ namespace ElviRa.Web.Gadgets
                 gridprofile.Value = dict["PageSize"].ToString();
             }
             // handle displayed columns
-            var newcolorder = new StringList((string)null);
+            var newcolorder = new StringList(null);
             if (dict.Contains("ChangeColumnsOrder"))
             {
                 // if order changed
@@ -483,7 +483,7 @@ namespace ElviRa.Web.Gadgets
                 // Reorders by walking the stored comma-separated order, skipping the source column
                 // and re-inserting it next to the target. Example: "A,B,C,D" with source D, target
                 // B and "columnbefore" gives "A,D,B,C" with Order values 0..3.
-                var list = (string[])columnprofile.Value.Split(',');
+                var list = columnprofile.Value.Split(',');
                 var index = -1;
                 foreach (var col in list)
                 {

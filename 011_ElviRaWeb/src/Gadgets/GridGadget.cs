@@ -1364,7 +1364,7 @@ namespace ElviRa.Web.Gadgets
 
 					// Clicking a header asks for the opposite direction. An unsorted column asks
 					// for ascending.
-					colDir = (ColumnSelection.ColumnSort)(curDir == ColumnSelection.ColumnSort.Ascending ? ColumnSelection.ColumnSort.Descending : ColumnSelection.ColumnSort.Ascending);
+					colDir = curDir == ColumnSelection.ColumnSort.Ascending ? ColumnSelection.ColumnSort.Descending : ColumnSelection.ColumnSort.Ascending;
 
 					cell.AddControl(new V1Link("sortable") { columnHeaderRenderer });
 

@@ -117,7 +117,7 @@ namespace ElviRa.Web.Gadgets {
         /// fresh UniqueID is generated and written back into the parameters, so the ExceptionGadget
         /// and client scripts that share these parameters see the same id.
         /// </summary>
-        internal string ID { get { return _id ?? (_id = (string)Parameters["id"]) ?? (string)(_id = (string)(Parameters["id"] = UniqueID())); } }
+        internal string ID { get { return _id ?? (_id = (string)Parameters["id"]) ?? (_id = (string)(Parameters["id"] = UniqueID())); } }
         private string _id;
 
         private IList<Exception> _errors;
@@ -417,11 +417,11 @@ namespace ElviRa.Web.Gadgets {
         /// </summary>
         public GadgetParameters(IDictionary parameters) { _parameters = parameters ?? new ListDictionary(); }
 
-        public GadgetParameters() : this((IDictionary)null) { }
+        public GadgetParameters() : this(null) { }
 
         public GadgetParameters(int initialSize) { _parameters = new HybridDictionary(initialSize); }
 
-        public GadgetParameters(IProfile profileOverride, IProfile settingsProfileOverride) : this((IDictionary)null) {
+        public GadgetParameters(IProfile profileOverride, IProfile settingsProfileOverride) : this(null) {
             _profile = profileOverride;
             _settingsProfile = settingsProfileOverride;
         }
@@ -464,9 +464,9 @@ namespace ElviRa.Web.Gadgets {
             }
         }
 
-        private IProfile Profile { get { return _profile ?? (_profile = (GadgetPath != null) ? Global.CurrentUserProfile[GadgetPath] : (IProfile)new EmptyProfile()); } }
+        private IProfile Profile { get { return _profile ?? (_profile = (GadgetPath != null) ? Global.CurrentUserProfile[GadgetPath] : new EmptyProfile()); } }
 
-        private IProfile SettingsProfile { get { return _settingsProfile ?? (_settingsProfile = (SettingsPath != null) ? Global.CurrentUserProfile[SettingsPath] : (IProfile)new EmptyProfile()); } }
+        private IProfile SettingsProfile { get { return _settingsProfile ?? (_settingsProfile = (SettingsPath != null) ? Global.CurrentUserProfile[SettingsPath] : new EmptyProfile()); } }
 
         public Type GadgetType {
             // Resolved lazily from "GadgetType" or the profile value; assigning a type also clears

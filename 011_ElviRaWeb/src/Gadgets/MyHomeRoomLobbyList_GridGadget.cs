@@ -39,7 +39,7 @@ namespace ElviRa.Web.Gadgets
                 // The mvcoperation href, the confirm URL and the locked modal together send
                 // deletion through a confirmation dialog. The gadget refreshes afterwards.
                 deleteLink.Href = "mvcoperation:" + asset.AssetType.GetOperation("Delete").Token;
-                deleteLink.Attributes.Add("data-url", _urlHelper.Action("ConfirmDelete", ((object)asset.AssetType).ToString()));
+                deleteLink.Attributes.Add("data-url", _urlHelper.Action("ConfirmDelete", asset.AssetType.ToString()));
                 deleteLink.Attributes.Add("data-modal-locked", "true");
                 deleteLink.Attributes.Add("data-refresh-gadget", "true");
             }

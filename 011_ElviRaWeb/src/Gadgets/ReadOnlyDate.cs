@@ -22,7 +22,7 @@ namespace ElviRa.Web.Gadgets {
         public object GetExportData(ControlInfo info) {
             DB.DateTime value = new DB.DateTime(info.GetAttributeValue());
             // Export data is a real DateTime, or null when the attribute has no value.
-            return value.IsNull ? null : (object)value.ToDateTime();
+            return value.IsNull ? null : value.ToDateTime();
         }
 
         public AttributeSelection GetNeededAttributes(ControlInfoLight dietInfo) {

@@ -15,7 +15,7 @@ namespace ElviRa.Web.Gadgets {
             base.InternalConfigure();
             // The panel is built during configuration, so TopLevelElement can decorate and return
             // it without rebuilding.
-            FilterPanel = new ReportFilterPanel((System.Collections.IEnumerable)Settings.Filter.FilterItems, (string)Parameters["FocusKey"]).BuildControls();
+            FilterPanel = new ReportFilterPanel(Settings.Filter.FilterItems, (string)Parameters["FocusKey"]).BuildControls();
         }
 
         protected override ICompositeRenderable TopLevelElement {
@@ -37,7 +37,7 @@ namespace ElviRa.Web.Gadgets {
             base.InternalConfigure();
             // base.InternalConfigure builds a plain panel first, which is then replaced by the
             // style-toggle panel.
-            FilterPanel = new StyleToggleableReportFilterPanel((System.Collections.IEnumerable)Settings.Filter.FilterItems, (string)Parameters["FocusKey"]).BuildControls();
+            FilterPanel = new StyleToggleableReportFilterPanel(Settings.Filter.FilterItems, (string)Parameters["FocusKey"]).BuildControls();
         }
     }
 }

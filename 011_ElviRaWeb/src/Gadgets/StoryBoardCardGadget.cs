@@ -49,7 +49,7 @@ namespace ElviRa.Web.Gadgets {
 			_storyBoardColorService.AddColorByFieldTo(storyQuery);
 
 			SelectedNeededAttributes(storyQuery);
-			var storyAsset = ((IRetrieveData)_dataRetriever).Retrieve((IQuery2)storyQuery).GetOnlyAsset();
+			var storyAsset = _dataRetriever.Retrieve(storyQuery).GetOnlyAsset();
 
 			return storyAsset;
 		}
@@ -142,7 +142,7 @@ namespace ElviRa.Web.Gadgets {
             SelectCycleAge(storyQuery);
 
             foreach (IAttributeDefinition selectableAttribute in new AttributeSelection("Name,Owners,Estimate,Number,BlockingIssues[AssetState!='Closed'].@Count,Status.Name,Team,Team.HasProcess",
-			                                                                            (INameResolver)ColumnByAssetType)) {
+			                                                                            ColumnByAssetType)) {
 				storyQuery.Selection.Add(selectableAttribute);
 				// Each concrete type may resolve the same attribute name to a different
 				// definition, so every type's control needs are added.

@@ -473,7 +473,7 @@ namespace ElviRa.Web.Gadgets {
         protected override IQueryResult ExecuteQuery() {
             IQuery2 query = QuerySettingsBuilder.BuildQuery(Settings.Query, Settings.Query.ColumnSelectionToken);
             var types = ColumnByAssetType.ConcreteAssetTypes.Where(type => _visibilityManager.IsVisible(type)).ToList();
-            ((QueryFilterTerm)query.Filter2).AddOperatorTerm(OpType.Equal, true, ColumnByAssetType.GetAttributeDefinition("AssetType"), types);
+            query.Filter2.AddOperatorTerm(OpType.Equal, true, ColumnByAssetType.GetAttributeDefinition("AssetType"), types);
             SelectedNeededAttributes(query);
             _storyBoardColorService.AddColorByFieldTo(query);
             return MyGroupingStrategy.ExecuteQuery(query);

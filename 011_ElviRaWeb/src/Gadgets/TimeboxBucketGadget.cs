@@ -172,7 +172,7 @@ namespace ElviRa.Web.Gadgets {
                     concreteTypes.Add(type);
                 }
             }
-            ((QueryFilterTerm) subquery.Filter2).AddOperatorTerm(OpType.Equal, true, PrimaryWorkitemType.GetAttributeDefinition("AssetType"), concreteTypes);
+            subquery.Filter2.AddOperatorTerm(OpType.Equal, true, PrimaryWorkitemType.GetAttributeDefinition("AssetType"), concreteTypes);
 
             // Rows come out in backlog rank order, so the expanded list matches the planning
             // order.

@@ -29,7 +29,7 @@ namespace ElviRa.Web.Helpers
 		{
 			// The cast picks the dictionary overload, which accepts null, and not the object
 			// overload.
-			return Action(actionName, controllerName, (IDictionary<string, object>)null);
+			return Action(actionName, controllerName, null);
 		}
 
 		public MvcHtmlString ActionLink(string linkText, string actionName, string controllerName, object routeValues, IDictionary<string, object> htmlAttributes)

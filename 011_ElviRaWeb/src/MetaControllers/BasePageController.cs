@@ -134,7 +134,7 @@ namespace ElviRa.Web.MetaControllers
                                                                                IMetaController controller)
                                                                           {
                                                                               ((IPageLayoutController) controller).
-                                                                                  CurrentPage = (Page) _page;
+                                                                                  CurrentPage = _page;
                                                                           });
                 }
                 else
@@ -166,7 +166,7 @@ namespace ElviRa.Web.MetaControllers
         {
             get
             {
-                MenuItem currentPage = _page as MenuItem;
+                MenuItem currentPage = _page;
                 while (currentPage != null && 
                     _visibilityManager.IsVisible(currentPage) && 
                     _predicateEvaluator.Evaluate((currentPage).VisibleIf)) 

@@ -23,7 +23,7 @@ namespace ElviRa.Web.Models
         /// </summary>
         public IMapping<PlanEditingModel> GetMapping()
         {
-            return ((PlanEditMappingBuilder)_mappingBuilder.For<PlanEditingModel>())
+            return _mappingBuilder.For<PlanEditingModel>()
                 .Map<string>("Name", (plan, name) => { plan.Name.Value = name; })
                 .Map<string>("Number", (plan, number) => { plan.Number.Value = number; })
                 .Map<string>("Description", (plan, description) => { plan.Description.Value = description; })
@@ -42,7 +42,7 @@ namespace ElviRa.Web.Models
         /// </summary>
         public PlanEditingModel FindById(string oid)
         {
-            var regressionPlan = ((PlanEditMappingBuilder)(GetMapping()))
+            var regressionPlan = GetMapping()
                 .Each(plan =>
                     {
                         // Lets Name and Number be edited in place against this plan.

@@ -47,7 +47,7 @@ namespace ElviRa.Web.Models
         public PlanSummaryModel FindById(string oid)
         {
             var regressionPlanSummary =
-                ((PlanSummaryMappingBuilder) _mappingBuilder.For<PlanSummaryModel>("RegressionPlan"))
+                _mappingBuilder.For<PlanSummaryModel>("RegressionPlan")
                 .Map<string>("Name", (plan, name) =>
                     {
                         // Name and Number also record the plan oid, so they can be edited in

@@ -21,7 +21,7 @@ namespace ElviRa.Web.Panels {
 			// Settings are loaded by instance id, and a missing entry leaves the panel
 			// unconfigured. The repository must implement IGlobalConfigRepository, or the cast
 			// throws.
-			InstalledPanels.ForEach(instance => instance.PanelConfig = ((IGlobalConfigRepository)config).RetrieveGlobal<PanelConfig>("PanelConfig", instance.Id.ToString()) ?? new NullPanelConfig());
+			InstalledPanels.ForEach(instance => instance.PanelConfig = config.RetrieveGlobal<PanelConfig>("PanelConfig", instance.Id.ToString()) ?? new NullPanelConfig());
 			// Without a saved order, the saved sequence stands and PanelOrder keeps the empty
 			// array set by the base.
 			if(roomConfiguration.PanelOrder == null) {

@@ -24,13 +24,13 @@ namespace ElviRa.Web.Persistence
 
 		public override IList<Scope> Execute(IMappingBuilder mappingBuilder)
 		{
-			var mapping = ((IMappingIntermediate<Scope>) mappingBuilder
+			var mapping = mappingBuilder
 			                                             	.For<Scope>()
-			                                             	.TreeBy("Parent", false, (item, parent, depth) => item.Indent = depth)).OrderBy("Name");
+			                                             	.TreeBy("Parent", false, (item, parent, depth) => item.Indent = depth).OrderBy("Name");
 			// Closed scopes are left out by default.
 			if (!_showClosed)
 			{
-				((IMappingIntermediate<Scope>) mapping).WhereNotClosed();
+				mapping.WhereNotClosed();
 			}
 			return mapping.Retrieve();
 		}

@@ -23,13 +23,13 @@ namespace ElviRa.Web.Persistence
 
 		public override IList<ScopeForSelectList> Execute(IMappingBuilder mappingBuilder)
 		{
-			var mapping = ((IMappingIntermediate<ScopeForSelectList>) mappingBuilder
+			var mapping = mappingBuilder
 			                                                          	.For<ScopeForSelectList>()
-			                                                          	.TreeBy("Parent", false, (item, parent, depth) => item.Indent = depth)).OrderBy("Name");
+			                                                          	.TreeBy("Parent", false, (item, parent, depth) => item.Indent = depth).OrderBy("Name");
 			// Closed scopes are left out unless requested.
 			if (!_showClosed)
 			{
-				((IMappingIntermediate<ScopeForSelectList>) mapping).WhereNotClosed();
+				mapping.WhereNotClosed();
 			}
 			return mapping.Retrieve();
 		}

@@ -140,7 +140,7 @@ namespace ElviRa.Web.Persistence {
         	
 			// This cast needs the services object to also implement IAssetSaver, or it throws
 			// InvalidCastException.
-			token = ((IAssetSaver)_services).Save(asset).Momentless.Token;
+			token = _services.Save(asset).Momentless.Token;
 			
 			entity.OidToken = token;
 		}

@@ -76,7 +76,7 @@ namespace ElviRa.Web.Persistence
         public T FindByIdIncludingDeleted<T>(string oid, string assetTypeToken = null) where T : new()
         {
             var mappingBuilder = new MappingBuilder(_retriever, _meta);
-            var mapping = ((IMappingIntermediate<T>)mappingBuilder.For<T>(assetTypeToken)).ConsiderDeleted();
+            var mapping = mappingBuilder.For<T>(assetTypeToken).ConsiderDeleted();
 
             _uiMappingBuilder.MapColumns(mapping);
             _uiMappingBuilder.Map(mapping);

@@ -44,7 +44,7 @@ namespace ElviRa.Web.Persistence
                 PlanScopeOid = (Oid)asset.GetAttributeValue("RegressionPlan.Scope"),
                 Name = asset.GetAttributeValue("Name").ToString(),
                 Number = asset.GetAttributeValue("Number").ToString(),
-                Estimate = asset.GetAttributeValue("Estimate") != DB.Null ? (decimal?)Convert.ToDecimal(asset.GetAttributeValue("Estimate")) : null,
+                Estimate = asset.GetAttributeValue("Estimate") != DB.Null ? Convert.ToDecimal(asset.GetAttributeValue("Estimate")) : null,
                 Reference = asset.GetAttributeValue("Reference").ToString(),
                 OwnerOidToken = (Oid)asset.GetAttributeValue("Owner") == Oid.Null ? null : asset.GetAttributeValue("Owner").ToString(),
                 OwnerDisplayName = asset.GetAttributeValue("Owner.Name").ToString(),

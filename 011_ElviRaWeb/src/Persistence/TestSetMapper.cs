@@ -31,7 +31,7 @@ namespace ElviRa.Web.Persistence {
                              OidToken = testset.Oid.Token, 
                              SuiteOidToken = testset.GetAttributeValue("RegressionSuite").ToString(), 
                              Name = testset.GetAttributeValue("Name").ToString(), 
-                             Estimate = (testset.GetAttributeValue("Estimate") != DB.Null ? Convert.ToDouble(testset.GetAttributeValue("Estimate")) : (double?) null), 
+                             Estimate = (testset.GetAttributeValue("Estimate") != DB.Null ? Convert.ToDouble(testset.GetAttributeValue("Estimate")) : null), 
                              Description = testset.GetAttributeValue("Description").ToString(), 
                              ScopeOidToken =  (Oid) testset.GetAttributeValue("Scope") == Oid.Null ? null : testset.GetAttributeValue("Scope").ToString(), 
                              TimeboxOidToken = (Oid)testset.GetAttributeValue("Timebox") == Oid.Null ? null : testset.GetAttributeValue("Timebox").ToString(),
@@ -55,7 +55,7 @@ namespace ElviRa.Web.Persistence {
             result.SetAttributeValue(source.GetAttributeDefinition("Description"),
                                      entity.Description);
             result.SetAttributeValue(source.GetAttributeDefinition("Estimate"),
-                                    entity.Estimate == null ? DB.Null : (object) entity.Estimate);
+                                    entity.Estimate == null ? DB.Null : entity.Estimate);
             // A null scope, timebox or suite token is passed to BuildOidWith as it stands.
             result.SetAttributeValue(source.GetAttributeDefinition("Scope"), _oidBuilder.BuildOidWith(entity.ScopeOidToken));
             result.SetAttributeValue(source.GetAttributeDefinition("Timebox"), _oidBuilder.BuildOidWith(entity.TimeboxOidToken));

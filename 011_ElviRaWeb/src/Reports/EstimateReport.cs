@@ -163,7 +163,7 @@ namespace ElviRa.Web.Reports {
             // With endToday, a start date in the future returns an empty "results" series rather
             // than an empty time range.
             if (endToday) {
-                if (startDate > ((ITimeProvider)meta).LocalNow.Date) {
+                if (startDate > meta.LocalNow.Date) {
                     var emptyData = new Dictionary<string, List<object>>();
                     emptyData.Add("results", new List<object>());
                     return emptyData;
@@ -173,7 +173,7 @@ namespace ElviRa.Web.Reports {
                 // Duration runs from start to today in interval units, then is divided by
                 // intervalSize and rounded up. Example: 20 days, Week, size 2 gives 3 buckets.
                 duration =
-                    new Duration(((ITimeProvider)meta).LocalNow.Date.Subtract(startDate).Days, Duration.Unit.Day).As(interval.ToDurationUnit()).Amount;
+                    new Duration(meta.LocalNow.Date.Subtract(startDate).Days, Duration.Unit.Day).As(interval.ToDurationUnit()).Amount;
                 duration = (int)Math.Ceiling((double)duration / intervalSize);
             }
             DataTable timeLine;
@@ -383,8 +383,8 @@ namespace ElviRa.Web.Reports {
             var isCountAggregationType = aggregationType == "count";
 
             var results = groupAttr != null
-                ? CubeQuery.SumGroupedByTime("Result", timeLine, assets, changeDateAttr, retireDateAttr, attrList, new [] { groupAttr }, ((ITimeProvider)meta).LocalNow, false)
-                : CubeQuery.SumGroupedByTime("Result", timeLine, assets, changeDateAttr, retireDateAttr, attrList, ((ITimeProvider)meta).LocalNow);
+                ? CubeQuery.SumGroupedByTime("Result", timeLine, assets, changeDateAttr, retireDateAttr, attrList, new [] { groupAttr }, meta.LocalNow, false)
+                : CubeQuery.SumGroupedByTime("Result", timeLine, assets, changeDateAttr, retireDateAttr, attrList, meta.LocalNow);
 
             // A name already used by another member gets the oid token appended, which keeps
             // same-named members apart.

@@ -111,7 +111,7 @@ namespace ElviRa.Web.Reports
                                 OpenIssues = row.GetAttributeValue(meOnlyOpenIssuesAttr),
                                 OpenEstimate = (double)meOpenEstimate,
                                 TotalEstimate = (double)meTotalEstimate,
-                                PercentComplete = (decimal) Decimal.Round(completion, 2)
+                                PercentComplete = Decimal.Round(completion, 2)
 				            });
                             // After the root's own row, the rolled-up figures for the root go to
                             // "Total"; every other scope's rolled-up figures go to "Projects".
@@ -134,7 +134,7 @@ namespace ElviRa.Web.Reports
                                 OpenIssues = row.GetAttributeValue(openIssuesAttr),
                                 OpenEstimate = (double)openEstimate,
                                 TotalEstimate = (double)totalEstimate,
-                                PercentComplete = (decimal) Decimal.Round(completion, 2)
+                                PercentComplete = Decimal.Round(completion, 2)
 				            });
                         }});
 

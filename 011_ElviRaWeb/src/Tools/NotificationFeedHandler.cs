@@ -54,7 +54,7 @@ namespace ElviRa.Web.Tools {
 
             INotificationFeedWriter feed = _feedType == NotificationFeedType.ATOM
                 ? new AtomNotificationFeedWriter(Response.Output)
-                : (INotificationFeedWriter) new RssNotificationFeedWriter(Response.Output);
+                : new RssNotificationFeedWriter(Response.Output);
 
             var title = Global.Loc.Resolve(receiptType.DisplayName);
             feed.WriteStart();

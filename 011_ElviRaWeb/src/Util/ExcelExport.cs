@@ -470,7 +470,7 @@ namespace ElviRa.Web.Util
                 // Dates with no time of day use style 2 (date only), and all others use style 1
                 // (date and time). The style indexes must match the order in which
                 // _CellFormats.Get appends the formats.
-                cell.StyleIndex = (uint)(dateTime.TimeOfDay == TimeSpan.Zero ? _CellFormats.Date : _CellFormats.DateTime);
+                cell.StyleIndex = dateTime.TimeOfDay == TimeSpan.Zero ? _CellFormats.Date : _CellFormats.DateTime;
             }
             else if (type == typeof(double))
             {

@@ -20,7 +20,7 @@ namespace ElviRa.Web.Util
             if (page is LegacyPage)
             {
                 permanent = true;
-                return ((MenuItem)page).RedirectIfInvisible;
+                return page.RedirectIfInvisible;
             }
 
             MenuItem current = page;
@@ -31,7 +31,7 @@ namespace ElviRa.Web.Util
             {
                 // An item is hidden when the visibility manager says so or when its VisibleIf
                 // predicate is false.
-                if (!visiblityManager.IsVisible(current) || ((IVisibleEntity)current).VisibleIf != null && !predicateEvaluator.Evaluate(((IVisibleEntity)current).VisibleIf))
+                if (!visiblityManager.IsVisible(current) || current.VisibleIf != null && !predicateEvaluator.Evaluate(current.VisibleIf))
                 {
                     redirector = current;
                 }

@@ -38,7 +38,7 @@ namespace ElviRa.Web.Util
 			{
 				Begin = begin.Date;
 				Today = today.Date;
-				End = end.HasValue ? end.Value.Date as DateTime? : null;
+				End = end.HasValue ? end.Value.Date : null;
 				ShowWeekends = showWeekends;
 			}
 

@@ -57,7 +57,7 @@ namespace ElviRa.Web.Util {
 			MetaRender.IRenderer renderer =
 				isStubbed ?
 				new StubRenderer(obj.ID) :
-				(MetaRender.IRenderer) GetRendererFromIoC(obj);
+				GetRendererFromIoC(obj);
 			
 			// Only three services are injected into the renderer here; the full InjectDependencies
 			// set is applied to controllers, not renderers.

@@ -367,7 +367,7 @@ namespace ElviRa.Web.Views
             {
                 value = string.Empty;
             }
-            else if (value != null && Oid.TryFromToken(value.ToString(), (INameResolver)Meta, out theValue))
+            else if (value != null && Oid.TryFromToken(value.ToString(), Meta, out theValue))
             {
                 if (theValue.IsNull) value = string.Empty;
             }

@@ -18,7 +18,7 @@ namespace ElviRa.Web.Visibility {
 		public bool? IsEnabled(IAssetType assetType) {
 			var profiles = new EnumeratedProfile(_profile);
 			foreach(IProfile profile in profiles) {
-				var nodeData = (string)profile.Value;
+				var nodeData = profile.Value;
 				if(nodeData == assetType.Token) {
 					return Helper.ProfileBool(profile, "Enabled", true);
 				}

@@ -12,7 +12,7 @@ namespace ElviRa.Web.Visibility {
 		}
 
 		public bool IsVisible(Ambit ambit) {
-			if(!((ColumnTerm)_column).IsLicensed()) {
+			if(!_column.IsLicensed()) {
 				return false;
 			}
 

@@ -9,7 +9,7 @@ namespace ElviRa.Web.Visibility {
 		/// <summary>
 		/// A scope given by its oid; the null oid gives no scope, as for the global ambit.
 		/// </summary>
-		public ScopeAmbit(Oid scopeOid) : this(scopeOid.IsNull ? (int?)null : (int)scopeOid.Key) {}
+		public ScopeAmbit(Oid scopeOid) : this(scopeOid.IsNull ? null : (int)scopeOid.Key) {}
 		readonly int? _scopeID;
 		protected override int? ScopeID { get { return _scopeID; } }
 	}

@@ -84,7 +84,7 @@ namespace ElviRa.Web.Webhook
             _dataStore.Execute(batch);
             // The returned sequence is deferred: payloads are decoded from JSON each time it is
             // enumerated.
-            var selectedEvents = ((DataTable)select.Result).Rows.Cast<DataRow>()
+            var selectedEvents = select.Result.Rows.Cast<DataRow>()
                                                             .Select(row => ((byte[])row[ixPayload]).FromJson<WebhookEvent>());
 
             return selectedEvents;

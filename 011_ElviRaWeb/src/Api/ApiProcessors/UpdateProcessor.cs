@@ -301,11 +301,11 @@ namespace ElviRa.Web.Api.ApiProcessors
 				// With no arguments the overload without a data dictionary is called.
 				if (data.Count == 0)
 				{
-					result = opobj.Execute(ctx.Oid, (IServices)Services, changeComment);
+					result = opobj.Execute(ctx.Oid, Services, changeComment);
 				}
 				else
 				{
-					result = opobj.Execute(ctx.Oid, (IServices)Services, data, changeComment);
+					result = opobj.Execute(ctx.Oid, Services, data, changeComment);
 				}
 			}
 			catch (DataException dx)

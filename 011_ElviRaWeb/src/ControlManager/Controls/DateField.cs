@@ -27,7 +27,7 @@ namespace ElviRa.Web.ControlManager.Controls
 
         public V1ControlRenderer GetRenderableControl(ControlInfo info)
         {
-            return (IsEditable(info)) ? CreateEditableControl(info) : (V1ControlRenderer) CreateReadOnlyControl(info);
+            return (IsEditable(info)) ? CreateEditableControl(info) : CreateReadOnlyControl(info);
         }
 
         private V1ControlRenderer CreateReadOnlyControl(ControlInfo info)

@@ -14,7 +14,7 @@ namespace ElviRa.Web.ControlManager.Controls
 			// An empty value renders as an empty container rather than a bare "mailto:" link. The
 			// href uses the raw text and the link text is encoded.
 			return string.IsNullOrEmpty(text) ? 
-				(V1ControlRenderer) new V1Container() :
+				new V1Container() :
 				new V1Link("link")
 					{
 						Href = "mailto:" + text,

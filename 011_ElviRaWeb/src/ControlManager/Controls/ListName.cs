@@ -16,7 +16,7 @@ namespace ElviRa.Web.ControlManager.Controls
 			// The text is encoded once here, because both branches below insert it as raw content.
 			string text = HttpUtility.HtmlEncode(GetText(info));
 			return GetClosed(info) ?
-				(V1ControlRenderer)new V1Span(StruckThrough) { text } :
+				new V1Span(StruckThrough) { text } :
 				new V1Container { text };
 		}
 		/// <summary>

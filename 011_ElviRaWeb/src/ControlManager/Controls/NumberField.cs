@@ -36,7 +36,7 @@ namespace ElviRa.Web.ControlManager.Controls
 
         public override object GetExportData(ControlInfo info) {
             var attributeValue = new DB.Real(info.GetAttributeValue());
-            return attributeValue.IsNull ? null : (object) attributeValue.ToDouble();
+            return attributeValue.IsNull ? null : attributeValue.ToDouble();
         }
 
 		public override string GetText(ControlInfo info) {

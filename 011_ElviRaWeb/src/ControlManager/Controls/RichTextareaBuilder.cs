@@ -94,7 +94,7 @@ namespace ElviRa.Web.ControlManager.Controls
 		private static V1ControlRenderer CreateReadOnlyControl(string value)
 		{
 			return 
-				string.IsNullOrEmpty(value) ? (V1ControlRenderer)new V1Container() :
+				string.IsNullOrEmpty(value) ? new V1Container() :
 				new V1Container { value };
 		}
 		private V1ControlRenderer CreateEditableControl(ControlInfo info, string value)

@@ -30,7 +30,7 @@ namespace ElviRa.Web.ControlManager.Controls
 
         public V1ControlRenderer GetRenderableControl(ControlInfo info)
         {
-            return IsEditable(info) ? CreateEditableControl(info) : (V1ControlRenderer)CreateReadonlyControl(info);
+            return IsEditable(info) ? CreateEditableControl(info) : CreateReadonlyControl(info);
         }
 
         public bool IsEditable(ControlInfo info)

@@ -44,7 +44,7 @@ namespace ElviRa.Web.ControlManager.Controls
 
         public V1ControlRenderer GetRenderableControl(ControlInfo info)
         {
-            return (IsEditable(info)) ? CreateEditableControl(info) : (V1ControlRenderer)CreateReadonlyControl(info);
+            return (IsEditable(info)) ? CreateEditableControl(info) : CreateReadonlyControl(info);
         }
 
         protected virtual V1ControlRenderer CreateEditableControl(ControlInfo info)
@@ -141,7 +141,7 @@ namespace ElviRa.Web.ControlManager.Controls
         private object TagContent(string tag, bool isCustom)
         {
             return isCustom
-                ? (object)HttpUtility.HtmlEncode(tag)
+                ? HttpUtility.HtmlEncode(tag)
                 : new V1Link("tag-link")
                 {
                     Href = _urlHelper.Action("Tagged", "Search", new { tag }),

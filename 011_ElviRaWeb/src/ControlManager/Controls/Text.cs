@@ -60,7 +60,7 @@ namespace ElviRa.Web.ControlManager.Controls
 		{
 			string text = GetText(info);
 			return string.IsNullOrEmpty(text) ? 
-			       (V1ControlRenderer) new V1Container() :
+			       new V1Container() :
 			       new V1Container{HttpUtility.HtmlEncode(text)};
 		}
 

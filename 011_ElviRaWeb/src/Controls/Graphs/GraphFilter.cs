@@ -164,7 +164,7 @@ namespace ElviRa.Web.Controls.Graphs
                 span.Attributes.Add("_v1_filteritem", "1");
                 span.AddControl(widget.Title != null ? widget.Title + ":&nbsp;" : "&nbsp;");
                 span.AddControl(widget);
-                FilterContainer.Add((V1ControlRenderer)span);
+                FilterContainer.Add(span);
             }
         }
 

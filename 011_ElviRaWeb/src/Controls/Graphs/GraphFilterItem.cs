@@ -592,11 +592,11 @@ namespace ElviRa.Web.Controls.Graphs
 
             bool bSelected;
 
-            if((string)strValue == (string)strCheck)
+            if(strValue == strCheck)
             {
                 bSelected = true;
             } else
-                if((string)strValue == (string)strUncheck)
+                if(strValue == strUncheck)
                 {
                     bSelected = false;
                 }

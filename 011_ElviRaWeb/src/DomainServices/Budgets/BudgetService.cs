@@ -399,7 +399,7 @@ namespace ElviRa.Web.DomainServices.Budgets {
 	            Scope = ((Oid)budget.GetAttributeValue(_scopeAttributeDefinition)).Token,
 	            ScopeName = (string)budget.GetAttributeValue(_scopeNameAttributeDefinition),
 	            ScopeLabel = (budget.GetAttributeValueOrDefault<Oid>(_scopeLabelAttributeDefinition, Oid.Null)).Token,
-	            ScopeLabelName = (string)budget.GetAttributeValueOrDefault<string>(_scopeLabelNameAttributeDefinition),
+	            ScopeLabelName = budget.GetAttributeValueOrDefault<string>(_scopeLabelNameAttributeDefinition),
 	            OidToken = budget.Oid.Token,
 	            Allocations = allocationList,
 	            ActualAllocations = actualAllocations,

@@ -462,7 +462,7 @@ namespace ElviRa.Web.DomainServices.IterationScheduling
                 // estimate and no division by zero occurs.
                 if (velocityDuration.Days > 0 && velocityValue > 0)
                 {
-                    targetEstimate = Math.Round(velocityValue * ((double)specifiedTimePeriod / (double)velocityDuration.Days), 2);
+                    targetEstimate = Math.Round(velocityValue * (specifiedTimePeriod / (double)velocityDuration.Days), 2);
                 }
             }
             return targetEstimate;

@@ -49,7 +49,7 @@ namespace ElviRa.Web.DomainServices.ProjectDependencies
 								   // Jeopardy is sticky: a node already flagged stays flagged even
 								   // if its OidToken is absent from epicsInJeopardy.
 								   InJeopardy = epicsInJeopardy.Contains(dv.OidToken) || dv.InJeopardy,
-								   InScope = ((List<Oid>)_contextManager.ScopeContext).Contains(Helper.ToOid(dv.Scope))
+								   InScope = _contextManager.ScopeContext.Contains(Helper.ToOid(dv.Scope))
 							   })
 				.ToList();
 

@@ -661,7 +661,7 @@ namespace ElviRa.Web.DomainServices.Roadmapping
                 // One query on the root type loads both items by ID, which avoids two round trips.
                 var query = new Query2(draggedOid.AssetType.Root);
                 query.Selection.Add(order);
-                ((QueryFilterTerm)query.Filter2)
+                query.Filter2
                     .AddOperatorTerm(OpType.Equal, true, draggedOid.AssetType.Root.IDAttribute,
                                      new[] { draggedOid, relatedOid });
 

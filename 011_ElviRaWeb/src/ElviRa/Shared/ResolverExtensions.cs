@@ -46,7 +46,7 @@ namespace ElviRa.Shared {
 				// per HTTP request or thread, not per call.
 				return contextManager.RoomContext.IsNull
 						? ctx.GetInstance<TScope>()
-						: (TInterface)ctx.GetInstance<TRoom>();
+						: ctx.GetInstance<TRoom>();
 			});
 		}
 

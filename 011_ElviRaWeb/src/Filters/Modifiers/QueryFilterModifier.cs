@@ -16,7 +16,7 @@ namespace ElviRa.Web.Filters.Modifiers
 			// Only positive terms on this modifier's own definition are claimed, and only when its
 			// action is Include.
 			if (!MatchingDefinition(term.Definition, Definition)) return false;
-			return (((ElviRa.FilterValues)term).Polarity && Action == ActionType.Include);
+			return (term.Polarity && Action == ActionType.Include);
 		}
 
 		public override bool IsValid

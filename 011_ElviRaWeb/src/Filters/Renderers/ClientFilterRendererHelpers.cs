@@ -13,7 +13,7 @@ namespace ElviRa.Web.Filters.Renderers {
 
             var filter = query.Filter.Token2;
             // The cast throws if Filter2 is not a QueryFilterTerm.
-            var filter2 = ((QueryFilterTerm) query.Filter2).Token;
+            var filter2 = query.Filter2.Token;
 
             var hasFilter = !string.IsNullOrEmpty(filter);
             var hasFilter2 = !string.IsNullOrEmpty(filter2);

@@ -66,7 +66,7 @@ namespace ElviRa.Web.Filters.Resolvers
                 IAttributeDefinition ad = _metaModel.GetAttributeDefinition(_configuration.AttributeDefinitionToken);
 			                Asset a = _dataRetriever.Retrieve(o, new[] { ad });
                 IAttribute attribute = a.GetAttribute(ad);
-                object v = ad.IsMultivalue ? (object)attribute.Values : attribute.Value;
+                object v = ad.IsMultivalue ? attribute.Values : attribute.Value;
                 // A DB null attribute value falls through to "-".
                 if (v != DB.Null)
                 {

@@ -262,8 +262,9 @@ namespace ElviRa.Web.Gadgets.EpicBoard
                    query.Selection.Add(_meta.GetAttributeDefinition("Epic.Status.RollupState"));
                 }
                
-                ((QueryFilterTerm)query.Filter2).AddOperatorTerm(OpType.Equals, true, _meta.GetAttributeDefinition("Epic.Scope"), GetScopeContext());
-                ((QueryFilterTerm)query.Filter2).AddOperatorTerm(OpType.Equals, false, _meta.GetAttributeDefinition("Epic.AssetState"), AssetState.Closed);
+               
+                query.Filter2.AddOperatorTerm(OpType.Equals, true, _meta.GetAttributeDefinition("Epic.Scope"), GetScopeContext());
+                query.Filter2.AddOperatorTerm(OpType.Equals, false, _meta.GetAttributeDefinition("Epic.AssetState"), AssetState.Closed);
                 // Keeps only top-level epics within the scope: an epic whose parent chain is also
                 // in the same scope is left out, so children are not counted twice in a column.
                 query.Filter.NotExists(_meta.GetAttributeDefinition("Epic.SuperAndUp[Scope=$Scope;Super=$Super]"));
@@ -281,7 +282,7 @@ namespace ElviRa.Web.Gadgets.EpicBoard
                         visibleEpicTypes.Add(type);
                     }
                 }
-                ((QueryFilterTerm)query.Filter2).AddOperatorTerm(OpType.EqualsOr, true, _meta.GetAttributeDefinition("Epic.AssetType"), visibleEpicTypes);
+                query.Filter2.AddOperatorTerm(OpType.EqualsOr, true, _meta.GetAttributeDefinition("Epic.AssetType"), visibleEpicTypes);
                 return ExecuteWorkitemSumQuery(_services.Retrieve(query).Assets, group => group.Children.Count, Enumerable.Sum);
             }
         }
@@ -491,9 +492,9 @@ namespace ElviRa.Web.Gadgets.EpicBoard
                     OrderBy = new OrderBy(listAssetType.DefaultOrderByAttribute, Order.Ascending),
                 };
 
-                ((QueryFilterTerm)query.Filter2).AddOperatorTerm(OpType.Equals, true, listAssetType.GetAttributeDefinition("AssetType"), relation.RelatedAssetType);
-                ((QueryFilterTerm)query.Filter2).AddOperatorTerm(OpType.Equals, false, listAssetType.GetAttributeDefinition("AssetState"), AssetState.Closed);
-                ((QueryFilterTerm)query.Filter2).AddOperatorTerm(OpType.Equals, true, listAssetType.GetAttributeDefinition("SelectedInSchemes.Scopes"), CurrentProjectOid);
+                query.Filter2.AddOperatorTerm(OpType.Equals, true, listAssetType.GetAttributeDefinition("AssetType"), relation.RelatedAssetType);
+                query.Filter2.AddOperatorTerm(OpType.Equals, false, listAssetType.GetAttributeDefinition("AssetState"), AssetState.Closed);
+                query.Filter2.AddOperatorTerm(OpType.Equals, true, listAssetType.GetAttributeDefinition("SelectedInSchemes.Scopes"), CurrentProjectOid);
 
                 var allListsForRelationAssetType = _services.Retrieve(query).Assets;
                 // The query can return subtypes too; only values of exactly the related type, or

@@ -160,13 +160,13 @@ namespace ElviRa.Web.MetaControllers.Velocity
       switch (mode)
       {
         case VelocityCalculationMode.Low:
-          velocity = ((IList<Period>)periods).Min(period => period[0].Velocity);
+          velocity = periods.Min(period => period[0].Velocity);
           break;
         case VelocityCalculationMode.Average:
-          velocity = ((IList<Period>)periods).Average(period => period[0].Velocity);
+          velocity = periods.Average(period => period[0].Velocity);
           break;
         case VelocityCalculationMode.High:
-          velocity = ((IList<Period>)periods).Max(period => period[0].Velocity);
+          velocity = periods.Max(period => period[0].Velocity);
           break;
       }
       

@@ -136,7 +136,7 @@ namespace ElviRa.Web.ModelBuilders.Timesheets
                                       number = wi.Key.Number,
                                       assetType = wi.Key.AssetType == null ? null : wi.Key.AssetType.Token,
                                       oidToken = wi.Key.Oid.Token,
-                                      id = wi.Key.Oid.IsNull ? (int?)null : (int)wi.Key.Oid.Key,
+                                      id = wi.Key.Oid.IsNull ? null : (int)wi.Key.Oid.Key,
                                       scopeOidToken = wi.Key.Scope.Token,
                                       toDo = wi.Key.ToDo,
                                       isClosed = wi.Key.IsClosed,

@@ -37,7 +37,7 @@ namespace ElviRa.Web.Models.Budget
             get
             {
                 // Parse throws on text that matches no enum name. Blank text gives null (unspecified).
-                return !UnitOfMeasureValue.IsNullOrWhiteSpace() ? (BudgetUnitOfMeasure)Enum.Parse(typeof(BudgetUnitOfMeasure), UnitOfMeasureValue) : (BudgetUnitOfMeasure?)null;
+                return !UnitOfMeasureValue.IsNullOrWhiteSpace() ? (BudgetUnitOfMeasure)Enum.Parse(typeof(BudgetUnitOfMeasure), UnitOfMeasureValue) : null;
             }
             set { UnitOfMeasureValue = value.ToString(); }
         }

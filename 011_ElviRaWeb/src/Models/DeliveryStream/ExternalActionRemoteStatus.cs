@@ -8,8 +8,8 @@ namespace ElviRa.Web.Models.DeliveryStream
 		/// </summary>
 		public IRemoteStatus GetStatusCategory(int httpStatusCodeValue)
 		{
-		    return httpStatusCodeValue >= 100 && httpStatusCodeValue <= 299 ? (IRemoteStatus)new SuccessStatus() :
-		           httpStatusCodeValue >= 300 ? (IRemoteStatus)new FailureStatus() : new UnKnownStatus();
+		    return httpStatusCodeValue >= 100 && httpStatusCodeValue <= 299 ? new SuccessStatus() :
+		           httpStatusCodeValue >= 300 ? new FailureStatus() : new UnKnownStatus();
 		}
 	}
 }

@@ -31,7 +31,7 @@ namespace ElviRa.Web.Models.IterationScheduling
                 lockDate = timeboxDto.CreateDate.AddDays(1);
             }
 
-            IsLocked = lockDate < ((ITimeProvider)Global.MetaModel).LocalNow;
+            IsLocked = lockDate < Global.MetaModel.LocalNow;
         }
 
         public string Name { get; private set; }

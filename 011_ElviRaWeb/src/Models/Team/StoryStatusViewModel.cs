@@ -18,8 +18,8 @@ namespace ElviRa.Web.Models.Team
             // RollupState must hold an AssetState, otherwise the cast throws.
             category = ((AssetState)statusAsset.GetAttributeValue("RollupState")).ToString();            
             description = statusAsset.GetAttributeValue("Description").ToString();
-            threshold = thresholds.ContainsKey(id) ? (int?)thresholds[id] : null;
-            wiplimit = wiplimits.ContainsKey(id) ? (int?)wiplimits[id] : null;
+            threshold = thresholds.ContainsKey(id) ? thresholds[id] : null;
+            wiplimit = wiplimits.ContainsKey(id) ? wiplimits[id] : null;
         }
 
         public string id {get; set;}

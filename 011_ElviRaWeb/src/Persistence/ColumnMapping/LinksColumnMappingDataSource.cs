@@ -32,7 +32,7 @@ namespace ElviRa.Web.Persistence.ColumnMapping {
                 WidgetAssetContext = "{AssetContext:" + asset.Oid.Token + "}",
                 baseAssetId = asset.Oid.Token
             };
-            return UrlResolver.GadgetPath((object) urlArgs);
+            return UrlResolver.GadgetPath(urlArgs);
         }
     }
 }

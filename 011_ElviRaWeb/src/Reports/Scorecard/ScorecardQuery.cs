@@ -177,7 +177,7 @@ namespace ElviRa.Web.Reports.Scorecard
 
                     foreach (var zeroKey in gatheredDetails.Keys)
                         sanitizedData.Add(zeroKey.ToString(),
-                            gatheredDetails[zeroKey] is string ? gatheredDetails[zeroKey] : (object) 0.0);
+                            gatheredDetails[zeroKey] is string ? gatheredDetails[zeroKey] : 0.0);
 
                     var listData = new List<object> {sanitizedData};
 
@@ -1549,9 +1549,9 @@ namespace ElviRa.Web.Reports.Scorecard
                 // For example, an epic with no PlannedStart in a project beginning on 1 March uses
                 // 1 March.
                 var beginDate =
-                    (DateTime) queryResultAsset.GetAttributeValueOrDefault(beginDateAttr, scopeBeginDate);
+                    queryResultAsset.GetAttributeValueOrDefault(beginDateAttr, scopeBeginDate);
                 var endDate =
-                    (DateTime) queryResultAsset.GetAttributeValueOrDefault(endDateAttr, scopeEndDate);
+                    queryResultAsset.GetAttributeValueOrDefault(endDateAttr, scopeEndDate);
 
                 var unestimated =
                     ToDouble(queryResultAsset.GetAttributeValue(unestimatedAttr));

@@ -59,7 +59,7 @@ namespace ElviRa.Web.UIMeta.Implementation {
             set {
                 // Compared by reference, so an equal but distinct predicate instance still counts
                 // as a change.
-                if ((object)value == _Active)
+                if (value == _Active)
                     return;
                _Active = value;
                 AnnounceChanged();

@@ -46,11 +46,11 @@ namespace ElviRa.Web.UIMeta.Implementation {
         /// which sees the child already points here and does nothing, so there is no loop back.
         /// </summary>
         void IColumnedMenu.AddToColumns(Menu value) {
-            ((ICollection<Menu>)_Columns).Add(value);
+            _Columns.Add(value);
         }
 
         void IColumnedMenu.RemoveFromColumns(Menu value) {
-            ((ICollection<Menu>)_Columns).Remove(value);
+            _Columns.Remove(value);
         }
 
         
@@ -117,11 +117,11 @@ namespace ElviRa.Web.UIMeta.Implementation {
         }
 
         void IMenu.AddToItems(MenuItem value) {
-            ((ICollection<MenuItem>)_Items).Add(value);
+            _Items.Add(value);
         }
 
         void IMenu.RemoveFromItems(MenuItem value) {
-            ((ICollection<MenuItem>)_Items).Remove(value);
+            _Items.Remove(value);
         }
 
         

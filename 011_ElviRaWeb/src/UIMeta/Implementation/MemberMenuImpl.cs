@@ -39,11 +39,11 @@ namespace ElviRa.Web.UIMeta.Implementation {
         /// AddToParentMenu, which returns because the link is already set.
         /// </summary>
         void IMenu.AddToItems(MenuItem value) {
-            ((ICollection<MenuItem>)_Items).Add(value);
+            _Items.Add(value);
         }
 
         void IMenu.RemoveFromItems(MenuItem value) {
-            ((ICollection<MenuItem>)_Items).Remove(value);
+            _Items.Remove(value);
         }
 
         

@@ -123,7 +123,7 @@ namespace ElviRa.Web.UIMeta.Implementation {
                 return _Active;
             }
             set {
-                if ((object)value == _Active)
+                if (value == _Active)
                     return;
                _Active = value;
                 AnnounceChanged();

@@ -68,11 +68,11 @@ namespace ElviRa.Web.UIMeta.Implementation {
         /// already linked and stops.
         /// </summary>
         void IMenu.AddToItems(MenuItem value) {
-            ((ICollection<MenuItem>)_Items).Add(value);
+            _Items.Add(value);
         }
 
         void IMenu.RemoveFromItems(MenuItem value) {
-            ((ICollection<MenuItem>)_Items).Remove(value);
+            _Items.Remove(value);
         }
 
         

@@ -348,7 +348,7 @@ namespace ElviRa.Web.Util.Filters {
             // empty dictionary is sent, so the client never receives null.
             tagColors = filterItem.AttributeToken == "BaseAsset.TaggedWith" && value != null && value.Any()
                 ? tagApi.GetTagColors(value)
-                : new Dictionary<string, string>() as IDictionary<string, string>;
+                : new Dictionary<string, string>();
             
             loadingText = localizer.Resolve("Tag'Search'Loading");
             searchPromptText = localizer.Resolve("Tag'Search'Placeholder");

@@ -415,7 +415,7 @@ namespace ElviRa.Web.Util.Filters {
                 // The time of day is dropped, so the trend starts on the calendar date of the
                 // first change. With no matching rows the result is null, and StartDate then falls
                 // back to today's local date.
-                return assets.Count > 0 ? new ElviRa.DB.DateTime(assets[0].GetAttributeValue("ChangeDate")).ToDateTime().Date : (DateTime?)null;
+                return assets.Count > 0 ? new ElviRa.DB.DateTime(assets[0].GetAttributeValue("ChangeDate")).ToDateTime().Date : null;
             }
         }
     }

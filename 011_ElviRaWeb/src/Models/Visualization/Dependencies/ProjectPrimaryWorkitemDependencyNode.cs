@@ -41,7 +41,7 @@ namespace ElviRa.Web.Models.Visualization.Dependencies
             get
             {
                 // Rounded to 2 places; null stays null.
-                return _estimate == null ? null : (double?)Math.Round(_estimate.Value, 2);
+                return _estimate == null ? null : Math.Round(_estimate.Value, 2);
             }
         }
 

@@ -36,7 +36,7 @@ namespace ElviRa.Web.Models.Visualization.DrillDown
         /// <summary>
         /// Rounded to 2 places; for example 3.14159 becomes 3.14. Null stays null.
         /// </summary>
-        public double? Size { get { return _size.HasValue ? ( double? ) System.Math.Round(_size.Value, 2) : null; } }
+        public double? Size { get { return _size.HasValue ? System.Math.Round(_size.Value, 2) : null; } }
 
         [AttributeDefinition("Epic.Category.ColorName")]
         public string IconColorClass { get; set; }
