@@ -3,8 +3,8 @@ namespace ElviRa {
         /// <summary>
         /// Values reuse AssetState bytes, so a value casts directly between the two enums.
         /// </summary>
-        Active = (byte)AssetState.Active,
+        Active = AssetState.Active,
         /// <summary>Revoked</summary>
-        Revoked = (byte)AssetState.Closed // A.k.a. Deleted
+        Revoked = AssetState.Closed // A.k.a. Deleted
     }
 }

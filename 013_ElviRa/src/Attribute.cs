@@ -141,7 +141,7 @@ namespace ElviRa {
             }
             var token = attributeName.Value;
             var def = (IAttributeDefinition) svc.ResolveName(token);
-            var attribToFill = asset == null ? (def.IsMultivalue ? (Attribute) new MultiValueAttribute(def, null) : new SingleValueAttribute(def, null)) : asset.GetAttribute(def) as Attribute;
+            var attribToFill = asset == null ? (def.IsMultivalue ? new MultiValueAttribute(def, null) : new SingleValueAttribute(def, null)) : asset.GetAttribute(def) as Attribute;
 
             XmlNodeList originalvalues = node.SelectNodes("OriginalValue");
             XmlNodeList newvalues = node.SelectNodes("NewValue");

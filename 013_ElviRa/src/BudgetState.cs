@@ -3,7 +3,7 @@ namespace ElviRa {
         /// <summary>
         /// Values reuse AssetState bytes, so a value casts directly between the two enums.
         /// </summary>
-        Active = (byte)AssetState.Active,
-        Inactive = (byte)AssetState.Closed
+        Active = AssetState.Active,
+        Inactive = AssetState.Closed
     }
 }

@@ -37,7 +37,7 @@ namespace ElviRa {
 		/// check.
 		/// </summary>
 		protected override Attribute BuildAttribute(IAttributeDefinition attribdef) {
-			return attribdef.IsMultivalue ? (Attribute)new MultiValueAttribute(attribdef, this) :
+			return attribdef.IsMultivalue ? new MultiValueAttribute(attribdef, this) :
 				new CandidateSingleValueAttribute(attribdef, this);
 		}
 		#endregion

@@ -64,7 +64,7 @@ namespace ElviRa {
             /// Ready to use as a database parameter value: DBNull when null, otherwise the boxed
             /// int.
             /// </summary>
-            public Object Value { get { return !_notnull ? Null : (Object)_value; } }
+            public Object Value { get { return !_notnull ? Null : _value; } }
             public int ToInt32() {
                 if (_notnull)
                     return _value;
@@ -81,7 +81,7 @@ namespace ElviRa {
             /// Implicit because it is lossless: null maps to a null int?. The explicit int
             /// conversion above throws on null instead.
             /// </summary>
-            public static implicit operator int?(Int x) { return (x._notnull) ? (int?)x._value : null; }
+            public static implicit operator int?(Int x) { return (x._notnull) ? x._value : null; }
             /// <summary>
             /// Two nulls compare equal and a null never equals a value. This differs from SQL,
             /// where NULL = NULL is unknown.
@@ -120,7 +120,7 @@ namespace ElviRa {
             /// </summary>
             int IConvertible.ToInt32(IFormatProvider provider) { return this.ToInt32(); }
             System.Int64 IConvertible.ToInt64(IFormatProvider provider) { return this.ToInt32(); }
-            decimal IConvertible.ToDecimal(IFormatProvider provider) { return (decimal) (this.ToInt32()); }
+            decimal IConvertible.ToDecimal(IFormatProvider provider) { return this.ToInt32(); }
             System.UInt16 IConvertible.ToUInt16(IFormatProvider provider) { return Generic.ToUInt16(provider); }
             System.Byte IConvertible.ToByte(IFormatProvider provider) { return Generic.ToByte(provider); }
             System.UInt32 IConvertible.ToUInt32(IFormatProvider provider) { return Generic.ToUInt32(provider); }
@@ -164,7 +164,7 @@ namespace ElviRa {
                     throw new InvalidCastException(UnknownConversionMessage(o));
             }
             public bool IsNull { get { return !_notnull; } }
-            public Object Value { get { return !_notnull ? Null : (Object)_value; } }
+            public Object Value { get { return !_notnull ? Null : _value; } }
             public long ToInt64() {
                 if (_notnull)
                     return _value;
@@ -177,7 +177,7 @@ namespace ElviRa {
             public static implicit operator BigInt(long? i) { return new BigInt(i); }
             public static explicit operator BigInt(string s) { return new BigInt(s); }
             public static explicit operator long(BigInt x) { return x.ToInt64(); }
-            public static implicit operator long?(BigInt x) { return (x._notnull) ? (long?)x._value : null; }
+            public static implicit operator long?(BigInt x) { return (x._notnull) ? x._value : null; }
             /// <summary>
             /// Nulls are equal to each other and unequal to any value.
             /// </summary>
@@ -194,7 +194,7 @@ namespace ElviRa {
             System.Int16 IConvertible.ToInt16(IFormatProvider provider) { return Generic.ToInt16(provider); }
             int IConvertible.ToInt32(IFormatProvider provider) { return Generic.ToInt32(provider); }
             System.Int64 IConvertible.ToInt64(IFormatProvider provider) { return this.ToInt64(); }
-            decimal IConvertible.ToDecimal(IFormatProvider provider) { return (decimal)(this.ToInt64()); }
+            decimal IConvertible.ToDecimal(IFormatProvider provider) { return this.ToInt64(); }
             System.UInt16 IConvertible.ToUInt16(IFormatProvider provider) { return Generic.ToUInt16(provider); }
             System.Byte IConvertible.ToByte(IFormatProvider provider) { return Generic.ToByte(provider); }
             System.UInt32 IConvertible.ToUInt32(IFormatProvider provider) { return Generic.ToUInt32(provider); }
@@ -237,7 +237,7 @@ namespace ElviRa {
                     throw new InvalidCastException(UnknownConversionMessage(o));
             }
             public bool IsNull { get { return !_notnull; } }
-            public Object Value { get { return !_notnull ? Null : (Object)_value; } }
+            public Object Value { get { return !_notnull ? Null : _value; } }
             public double ToDouble() {
                 if (_notnull)
                     return _value;
@@ -257,7 +257,7 @@ namespace ElviRa {
             public static implicit operator Real(double? d) { return new Real(d); }
             public static explicit operator Real(string s) { return new Real(s); }
             public static explicit operator double(Real x) { return x.ToDouble(); }
-            public static implicit operator double?(Real x) { return (x._notnull) ? (double?)x._value : null; }
+            public static implicit operator double?(Real x) { return (x._notnull) ? x._value : null; }
             /// <summary>
             /// Uses double equality, so a stored NaN does not equal itself here, even though
             /// GetHashCode is the same for both.
@@ -321,7 +321,7 @@ namespace ElviRa {
                     throw new InvalidCastException(UnknownConversionMessage(o));
             }
             public bool IsNull { get { return !_notnull; } }
-            public Object Value { get { return !_notnull ? Null : (Object)_value; } }
+            public Object Value { get { return !_notnull ? Null : _value; } }
             public System.DateTime ToDateTime() {
                 if (_notnull)
                     return _value;
@@ -355,7 +355,7 @@ namespace ElviRa {
             public static implicit operator DateTime(global::System.DateTime? d) { return new DateTime(d); }
             public static explicit operator DateTime(string s) { return new DateTime(s); }
             public static explicit operator global::System.DateTime(DateTime x) { return x.ToDateTime(); }
-            public static implicit operator global::System.DateTime?(DateTime x) { return (x._notnull) ? (global::System.DateTime?)x._value : null; }
+            public static implicit operator global::System.DateTime?(DateTime x) { return (x._notnull) ? x._value : null; }
             /// <summary>
             /// Compares ticks only. A Utc and an Unspecified value with the same ticks compare
             /// equal.
@@ -373,7 +373,7 @@ namespace ElviRa {
             System.Int16 IConvertible.ToInt16(IFormatProvider provider) { return Generic.ToInt16(provider); }
             int IConvertible.ToInt32(IFormatProvider provider) { return Generic.ToInt32(provider); }
             System.Int64 IConvertible.ToInt64(IFormatProvider provider) { return Generic.ToInt32(provider); }
-            decimal IConvertible.ToDecimal(IFormatProvider provider) { return (decimal) Generic.ToInt32(provider); }
+            decimal IConvertible.ToDecimal(IFormatProvider provider) { return Generic.ToInt32(provider); }
             System.UInt16 IConvertible.ToUInt16(IFormatProvider provider) { return Generic.ToUInt16(provider); }
             System.Byte IConvertible.ToByte(IFormatProvider provider) { return Generic.ToByte(provider); }
             System.UInt32 IConvertible.ToUInt32(IFormatProvider provider) { return Generic.ToUInt32(provider); }
@@ -494,7 +494,7 @@ namespace ElviRa {
                     throw new InvalidCastException(UnknownConversionMessage(o));
             }
             public bool IsNull { get { return _value == null; } }
-            public Object Value { get { return (_value==null) ? Null : (Object) _value.Value; } }
+            public Object Value { get { return (_value==null) ? Null : _value.Value; } }
             /// <summary>
             /// Treats null as false, so code can test a flag without checking IsNull first.
             /// </summary>

@@ -6,10 +6,10 @@ namespace ElviRa {
        /// <summary>
        /// Active
        /// </summary>
-		Active = (byte)AssetState.Active,
+		Active = AssetState.Active,
        /// <summary>
        /// Inactive
        /// </summary>
-		Inactive = (byte)AssetState.Closed
+		Inactive = AssetState.Closed
     }
 }

@@ -206,14 +206,14 @@ namespace ElviRa
         public override string ToString()
         {
             StringBuilder str = new StringBuilder(Definition.Token);
-            str.Append(" =[").Append(string.Join(",", (object[])_values.ToArray())).Append(']');
+            str.Append(" =[").Append(string.Join(",", _values.ToArray())).Append(']');
             if (_added.Count > 0)
             {
-                str.Append(" +[").Append(string.Join(",", (object[])_added.ToArray())).Append(']');
+                str.Append(" +[").Append(string.Join(",", _added.ToArray())).Append(']');
             }
             if (_removed.Count > 0)
             {
-                str.Append(" -[").Append(string.Join(",", (object[])_removed.ToArray())).Append(']');
+                str.Append(" -[").Append(string.Join(",", _removed.ToArray())).Append(']');
             }
             return str.ToString();
         }

@@ -43,7 +43,7 @@ namespace ElviRa {
 		/// The asset number; DBNull for the null oid. Moniker returns its name instead.
 		/// </summary>
 		public virtual object Key {
-			get { return IsNull ? (object)DB.Null : _id; }
+			get { return IsNull ? DB.Null : _id; }
 		}
 
 		public bool IsNull {

@@ -94,7 +94,7 @@ namespace ElviRa
 
                 var values = new Oid[terms.Length - 2];
                 for (int i = 2; i < terms.Length; i++)
-                    values[i - 2] = (Oid) Oid.FromToken(terms[i], svc);
+                    values[i - 2] = Oid.FromToken(terms[i], svc);
 
                 return new Term(reltd, polarity, values);
             }

@@ -187,7 +187,7 @@ namespace ElviRa
 
         protected virtual Attribute BuildAttribute(IAttributeDefinition attribdef)
         {
-            return attribdef.IsMultivalue ? (Attribute)new MultiValueAttribute(attribdef, this) : new SingleValueAttribute(attribdef, this);
+            return attribdef.IsMultivalue ? new MultiValueAttribute(attribdef, this) : new SingleValueAttribute(attribdef, this);
         }
 
         public override bool IsOperationValid(IOperation op)

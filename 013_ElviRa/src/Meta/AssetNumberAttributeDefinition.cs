@@ -200,7 +200,7 @@ namespace ElviRa.Meta
 				var field = GetField(join);
 				// A reference comparison; this relies on Expression.Null() returning the same
 				// instance that GetSearchExpression returned.
-				if ((object)Expression.Null() == numericValue)
+				if (Expression.Null() == numericValue)
 				{
 					predicate = polarity ? Predicate.IsNull(field) : Predicate.IsNotNull(field);
 				}
@@ -234,7 +234,7 @@ namespace ElviRa.Meta
 			if (numericValue != null)
 			{
 				var field = GetField(select, table, map, generate, momentslice);
-				if ((object)Expression.Null() == numericValue)
+				if (Expression.Null() == numericValue)
 				{
 					predicate = polarity ? Predicate.IsNull(field) : Predicate.IsNotNull(field);
 				}

@@ -59,7 +59,7 @@ namespace ElviRa.Meta
 			SimpleSelectStatement assign_null = new SimpleSelectStatement();
 				// The variable starts NULL so the first resolution attribute that matches wins;
 				// later ones run only while it is still NULL.
-				assign_null.Assign(vassetid, (Expression) Expression.Null());
+				assign_null.Assign(vassetid, Expression.Null());
 			ctx.AddNewValueAssignment(assign_null);
 			string earlyerror = sourceassettype.Token + "." + sourceattribdef.Name + "'" + _assettype.Token;
 			// Reused after each attempt: more than one matching row throws an Ambiguous error

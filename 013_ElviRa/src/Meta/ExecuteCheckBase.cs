@@ -153,8 +153,8 @@ namespace ElviRa.Meta {
             // Rights are checked only for asset types that have a security scope relation; the
             // others are checked on privileges alone.
             IAttributeCalculation calculation=assettype.SecurityScopeRelation!=null ?
-                (IAttributeCalculation)new ExecuteRightsAndPrivilegesCheck(isvalidcalculation) :
-                (IAttributeCalculation)new ExecutePrivilegesCheck(isvalidcalculation);
+                new ExecuteRightsAndPrivilegesCheck(isvalidcalculation) :
+                new ExecutePrivilegesCheck(isvalidcalculation);
             calculation.Initialize(null,assettype,opname);
             return calculation;
         }

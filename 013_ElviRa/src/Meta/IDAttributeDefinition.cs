@@ -51,7 +51,7 @@ namespace ElviRa.Meta {
             get {
                 IAttributeDefinition attr=AssetType.DefaultDisplayByAttribute;
                 // Falls back to the ID itself when the asset type defines no display attribute.
-                return (AttributeDefinition)(attr!=null ? (IAttributeDefinition)attr : this);
+                return (AttributeDefinition)(attr!=null ? attr : this);
             }
         }
 

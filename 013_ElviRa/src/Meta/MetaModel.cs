@@ -942,7 +942,7 @@ namespace ElviRa.Meta
                 AssetType assetType = GetAssetType(row.Asset);
                 var operation = (IOperationExecutor)Activator.CreateInstance(Type.GetType(row.Implementation, true));
                 operation.MetaModel = this;
-                var validator = (AttributeDefinition)assetType.GetAttributeDefinition(row.Validator);
+                var validator = assetType.GetAttributeDefinition(row.Validator);
                 var executeRights = new NamedBitCollection();
                 if ( !row.IsExecuteRightsNull() )
                     executeRights.FromToken(row.ExecuteRights, LookupRight);

@@ -152,7 +152,7 @@ namespace ElviRa.Meta
                 executor.MetaModel=this;
                 // The validator is looked up by name on the owner, so it has to be an attribute
                 // loaded earlier, such as an ExecuteSecurityCheck attribute.
-                AttributeDefinition validator = (AttributeDefinition) owner.GetAttributeDefinition(StringValue(asset, "Validator"));
+                AttributeDefinition validator = owner.GetAttributeDefinition(StringValue(asset, "Validator"));
                 NamedBitCollection executeRights = new NamedBitCollection();
                 Object value = Value(asset, "ExecuteRights");
                 // A null mask leaves the collection empty, so no right is set from this row. The
@@ -456,7 +456,7 @@ namespace ElviRa.Meta
                 }
                 if( validvaluefilter!=null )
                 {
-                    owner.OverrideValidValuesFilter(name, (String) validvaluefilter);
+                    owner.OverrideValidValuesFilter(name, validvaluefilter);
                 }
                 if( calculation!=null )
                 {

@@ -169,12 +169,12 @@ namespace ElviRa.Meta {
 
         private SimpleSelectStatement ChangeCheckStatement(IBusinessRuleContext ctx) {
             var query1 = new SimpleSelectStatement();
-            query1.From((Source)((SubqueryExpression)ctx.Original(this)).SelectStatement,
+            query1.From(((SubqueryExpression)ctx.Original(this)).SelectStatement,
                 ctx.Generate.Alias("original_" + Token));
             query1.Where(Predicate.NotIn(query1[OtherKeyColumn], (SubqueryExpression)ctx.Final(this)));
 
             var query2 = new SimpleSelectStatement();
-            query2.From((Source)((SubqueryExpression)ctx.Final(this)).SelectStatement,
+            query2.From(((SubqueryExpression)ctx.Final(this)).SelectStatement,
                 ctx.Generate.Alias("final_" + Token));
             query2.Where(Predicate.NotIn(query2[OtherKeyColumn], (SubqueryExpression)ctx.Original(this)));
 
@@ -417,7 +417,7 @@ namespace ElviRa.Meta {
         private UpdateStatement TrackedUpdate(AssetUpdateBase update) {
             Target t = update.Tracked(_isAssetHistory, _isAssetHistory2);
 
-            if (t == null) return new UpdateStatement(Table, (ElviRa.Relational.Target)null);
+            if (t == null) return new UpdateStatement(Table, null);
 
             UpdateStatement u = new UpdateStatement(Table, t);
             TrackOutputInto(update, u.OutputClause);

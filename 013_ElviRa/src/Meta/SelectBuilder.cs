@@ -755,7 +755,7 @@ namespace ElviRa.Meta {
                 // Keys are cloned because the stack keeps being popped. Inner levels get a cloned
                 // group asset so the same group appearing under different outer groups has its own
                 // child list; the outermost level (count 1) uses the loaded asset itself.
-                _groups.Add((Stack) keys.Clone(), (keys.Count > 1) ? (Asset) group.Clone() : group);
+                _groups.Add((Stack) keys.Clone(), (keys.Count > 1) ? group.Clone() : group);
                 keys.Pop();
             }
         }

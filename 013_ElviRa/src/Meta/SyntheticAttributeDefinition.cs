@@ -369,7 +369,7 @@ namespace ElviRa.Meta
 					{
 						// When view permissions govern updates, no privilege is required, so the
 						// needed privilege mask is zero.
-						pneed = assettype.UseViewPermissionsForUpdate ? Expression.Zero() : (Expression)((long) secureViaType.UpdatePrivileges.Mask);
+						pneed = assettype.UseViewPermissionsForUpdate ? Expression.Zero() : (Expression)secureViaType.UpdatePrivileges.Mask;
 						return secureViaType.GetActualUpdateRights( assettype.UseViewPermissionsForUpdate ).Mask;
 					}
 

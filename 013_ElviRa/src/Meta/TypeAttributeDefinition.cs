@@ -45,7 +45,7 @@ namespace ElviRa.Meta
 				throw new ArgumentTypeException(value);
 			// A type that has subtypes matches every concrete subtype token, not its own token
 			// alone.
-			return assettype.HasTypes ? (Expression) assettype.ConcreteTokenExpressions : (Expression) assettype.TokenExpression;				
+			return assettype.HasTypes ? assettype.ConcreteTokenExpressions : assettype.TokenExpression;				
 		}
 
 		private Predicate TypeEquals(Object value, FromClause.Field field)

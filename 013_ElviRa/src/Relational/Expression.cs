@@ -421,7 +421,7 @@ namespace ElviRa.Relational
 			{
 				return Expression.Null();
 			}
-			return Literal(s, ((string)s).Length > 4000 ? DbType.String : DbType.StringFixedLength);
+			return Literal(s, s.Length > 4000 ? DbType.String : DbType.StringFixedLength);
 		}
 
 		public static implicit operator Expression(bool b) 

@@ -262,7 +262,7 @@ namespace ElviRa.Retrieval {
 		public IMappingIntermediate<T> If(bool condition) {
 			// When false, the next single fluent call is swallowed and the real mapping is
 			// returned so the chain continues.
-			return condition ? this : (IMappingIntermediate<T>)new Skipper<T>(this);
+			return condition ? this : new Skipper<T>(this);
 		}
 
 		public T From(Asset asset) {

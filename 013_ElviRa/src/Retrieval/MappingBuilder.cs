@@ -48,7 +48,7 @@ namespace ElviRa.Retrieval {
 		private void PerformAutoMaps<T>(IMapping<T> mapping) {
 			foreach(var assigner in AutoMapHelper<T>.AttributeProperties.Values) {
 				try {
-					((IMappingIntermediate<T>)mapping).Map(assigner.AttributeName, assigner.Set);
+					mapping.Map(assigner.AttributeName, assigner.Set);
 				} catch(Exception ex) {
 					// Wraps the failure with the property name so a bad attribute name can be
 					// traced to its property.
@@ -59,7 +59,7 @@ namespace ElviRa.Retrieval {
 				try {
 					// Captured per iteration so each lambda keeps its own relation.
 					var closedRelation = relation;
-					((IMappingIntermediate<T>)mapping).Map(relation.AttributeName, (t, a) => closedRelation.Set(t, a, this));
+					mapping.Map(relation.AttributeName, (t, a) => closedRelation.Set(t, a, this));
 				} catch(Exception ex) {
 					throw new Exception("Cannot map relation " + relation.PropertyName, ex);
 				}

@@ -71,7 +71,7 @@ namespace ElviRa.AssetRepository.Bulk
                         // Attribute is not an asset.
                         var attributeDefinition = parentAsset.AssetType.GetAttributeDefinition(childAssetListName);
                         var childAssetValue = ValueFromObject(attributeDefinition, (string) item);
-                        ((Asset)parentAsset).AddAttributeValue(attributeDefinition, childAssetValue);
+                        parentAsset.AddAttributeValue(attributeDefinition, childAssetValue);
                     }
                     else
                     {

@@ -70,9 +70,9 @@ namespace ElviRa.AssetRepository.Bulk
 
                 // Every remaining command is normalised to both an add and a remove sequence,
                 // either of which may be empty.
-                value.Children[(YamlNode)AssetRepositoryConstants.AddKey] = (YamlNode)new YamlSequenceNode(addAttributes.Select(v => new YamlScalarNode(v)));
-                value.Children[(YamlNode)AssetRepositoryConstants.RemoveKey] = (YamlNode)new YamlSequenceNode(removeAttributes.Select(v => new YamlScalarNode(v)));
-                assetUpdates.Children[commandPair.Key] = (YamlNode)value;
+                value.Children[(YamlNode)AssetRepositoryConstants.AddKey] = new YamlSequenceNode(addAttributes.Select(v => new YamlScalarNode(v)));
+                value.Children[(YamlNode)AssetRepositoryConstants.RemoveKey] = new YamlSequenceNode(removeAttributes.Select(v => new YamlScalarNode(v)));
+                assetUpdates.Children[commandPair.Key] = value;
             }
             //handle any add objects
             var subselects = updateAttributes.GetMappingNodesPassingFilter(AssetRepositoryConstants.AddKey, map => map.MapContainsKey(AssetRepositoryConstants.AssetTypeKey)).ToList();

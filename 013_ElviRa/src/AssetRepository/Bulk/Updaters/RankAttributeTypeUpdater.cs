@@ -47,14 +47,14 @@ namespace ElviRa.AssetRepository.Bulk.Updaters
                 query.Selection.Add(matchingAttribDef);
                 // A single query loads both assets at once.
                 query.Filter2.AddOperatorTerm(OpType.EqualsIgnoreCase, true, assetToUpdateOid.AssetType.Root.IDAttribute, new Oid[]{assetToUpdateOid, otherRankOid});
-                QueryResult result = ((IRetrieveData)_services).Retrieve(query);
+                QueryResult result = _services.Retrieve(query);
 
                 Asset assetToUpdate = result.Assets[assetToUpdateOid];
                 Asset otherRankAsset = result.Assets[otherRankOid];
                 Rank assetToUpdateRank = new Rank(otherRankAsset.GetAttributeValue(matchingAttribDef));
                 Rank newRank = keyToken.EqualsIgnoringCase("before") ? assetToUpdateRank.Before : assetToUpdateRank.After;
                 assetToUpdate.SetAttributeValue(matchingAttribDef, newRank);
-                ((IAssetSaver)_services).Save(assetToUpdate, AssetRepositoryConstants.ServicesSaveComment);
+                _services.Save(assetToUpdate, AssetRepositoryConstants.ServicesSaveComment);
             }
         }
     }

@@ -103,13 +103,13 @@ namespace ElviRa.AssetRepository.Bulk.YamlCommands
                 else if (assetExecuteMapValue.MapContainsKey(AssetRepositoryConstants.ListKey))
                     argsOrList = assetExecuteMapValue.GetChildNode<YamlSequenceNode>(AssetRepositoryConstants.ListKey);
                 else
-                    argsOrList.Add((string)null);
+                    argsOrList.Add(null);
             }
             else
             {
                 operationName = node.GetChildNodeString(AssetRepositoryConstants.AssetExecuteKey);
                 // Some operations can have NO arguments, so we can 
-                argsOrList.Add((string)null);
+                argsOrList.Add(null);
             }
 
             //There may be multiple targets when the bulk query returns multiple targets.

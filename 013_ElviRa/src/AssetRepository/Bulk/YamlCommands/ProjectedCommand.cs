@@ -202,13 +202,13 @@ namespace ElviRa.AssetRepository.Bulk.YamlCommands
                 {
                     // This guarantees at least one projection so the operation still runs without
                     // arguments.
-                    argsNodes.Add((string) null);
+                    argsNodes.Add(null);
                 }
             }
             else
             {
                 operationName = node.GetChildNodeString(AssetRepositoryConstants.AssetExecuteKey);
-                argsNodes.Add((string)null);
+                argsNodes.Add(null);
             }
 
             List<YamlMappingNode> projectedNodes = new List<YamlMappingNode>();
