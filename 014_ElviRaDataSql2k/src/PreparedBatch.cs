@@ -1278,7 +1278,7 @@ namespace ElviRa.Data.Sql2k {
         private static IEnumerable<Selection> _GetSelections(Relational.InsertColumnCollection columns) {
             if (columns == null || columns.Count == 0)
                 return null;
-            return from column in columns select new Selection(column.Expression, (string)null);
+            return from column in columns select new Selection(column.Expression, null);
         }
 
         private IEnumerable<Selection> _GetSelections(Relational.SelectOrderCollection columns) {
