@@ -3,9 +3,9 @@ namespace ElviRa.Model {
     /// Stored AssetState values of members, grants and applications.
     /// </summary>
     public enum AssetStates : byte {
-        Active = (byte)AssetState.Active,
-        Revoked = (byte)GrantState.Revoked,
-        Collaborator = (byte)MemberState.Collaborator,
-        Deleted = (byte)AssetState.Deleted
+        Active = AssetState.Active,
+        Revoked = GrantState.Revoked,
+        Collaborator = MemberState.Collaborator,
+        Deleted = AssetState.Deleted
     }
 }

@@ -57,7 +57,7 @@ namespace ElviRa.Model {
             var query = namedQuery.GetQuery(_meta);
             // The collection is built as it is enumerated. Each pass creates new entity instances
             // from the retrieved assets.
-            return new EntityCollection<T>(((IRetrieveData)_services).Retrieve(query).Assets, this);
+            return new EntityCollection<T>(_services.Retrieve(query).Assets, this);
         }
 
         IEnumerable<T> IAssociationFinder.FindAssociated<T>(Entity forParent, string relationToken) {
@@ -74,7 +74,7 @@ namespace ElviRa.Model {
             var attributeDefinition = metaAware.Oid.AssetType.GetAttributeDefinition(relationToken);
             // Retrieves the assets reached from the parent through the relation token.
             var query = new Query2(metaAware.Oid, attributeDefinition, false);
-            return new EntityCollection<T>(((IRetrieveData)_services).Retrieve(query).Assets, this);
+            return new EntityCollection<T>(_services.Retrieve(query).Assets, this);
         }
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace ElviRa.Model {
         Asset IAssociationFinder.Fetch(Oid oid) {
             var query = new Query2(oid);
             query.Selection.Add(oid.AssetType.GetBasicAttributeDefinitions());
-            return ((IRetrieveData)_services).Retrieve(query).Assets[0];
+            return _services.Retrieve(query).Assets[0];
         }
 
         /// <summary>

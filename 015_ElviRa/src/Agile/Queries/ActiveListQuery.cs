@@ -40,7 +40,7 @@ namespace ElviRa.Agile.Queries
         {
             var type = meta.GetAssetType(AssetTypeToken);
             // A null current value gives Oid.Null, so the ID term below matches nothing.
-            var oid = _currentValue != null ? (Oid)(Entity)_currentValue : Oid.Null;
+            var oid = _currentValue != null ? (Oid)_currentValue : Oid.Null;
 
             var query = new Query2(type);
             query.Selection.Add(type.GetAttributeDefinition("Name"));
@@ -63,7 +63,7 @@ namespace ElviRa.Agile.Queries
             
             // This keeps rows that are either not closed (the false flag) or the current value
             // itself.
-            var orTerm = ((QueryFilterTerm)query.Filter2).Or();
+            var orTerm = query.Filter2.Or();
             orTerm.AddOperatorTerm(OpType.Equal, false, type.GetAttributeDefinition("AssetState"), AssetState.Closed);
             orTerm.AddOperatorTerm(OpType.Equal, true, type.GetAttributeDefinition("ID"), oid);
 
