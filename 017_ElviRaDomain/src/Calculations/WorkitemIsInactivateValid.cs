@@ -44,7 +44,7 @@ namespace ElviRa.Domain.Calculations
             // than Theme must also have every open child updatable.
             return assetStateExpr
                    < _closed
-                   & (isNotEpicAssetType | (Predicate) subAssetsExpression.NotExists)
+                   & (isNotEpicAssetType | subAssetsExpression.NotExists)
                    & (isThemeAssetType | (Predicate) canUpdateChildrenExpr);
                 
         }

@@ -28,7 +28,7 @@ namespace ElviRa.Domain.Ideas {
             query.Selection.Add(_userIdDef);
             query.Filter.Include(_memberDef, memberId);
             var assets = _services.Retrieve(query).Assets;
-            var userId = new DB.BigInt(assets.Count > 0 ? (object)assets[0].GetAttributeValue(_userIdDef) : DB.Null);
+            var userId = new DB.BigInt(assets.Count > 0 ? assets[0].GetAttributeValue(_userIdDef) : DB.Null);
             return new IdeasUserInfo(userId, memberId);
         }
     }

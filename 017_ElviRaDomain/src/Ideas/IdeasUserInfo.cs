@@ -18,7 +18,7 @@ namespace ElviRa.Domain.Ideas {
 
         public long? IdeasUserID {
             get {
-                return _ideasUserID.IsNull ? null : (long?)_ideasUserID.ToInt64();
+                return _ideasUserID.IsNull ? null : _ideasUserID.ToInt64();
             }
         }
 

@@ -43,7 +43,7 @@ namespace ElviRa.Domain.Initializers
           IAttributeDefinition issueIdentifiedByAtt = meta.GetAttributeDefinition("Issue.IdentifiedBy");
 
           // The cast is a no-op, since context is already an Oid.
-          IQuery2 queryRequest = new Query2((Oid) context);
+          IQuery2 queryRequest = new Query2(context);
           queryRequest.Selection.Add(requestNameAtt);
           queryRequest.Selection.Add(requestDescAtt);
           queryRequest.Selection.Add(requestScopeAtt);

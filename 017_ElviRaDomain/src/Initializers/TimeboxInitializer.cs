@@ -63,7 +63,7 @@ namespace ElviRa.Domain.Initializers {
                 // Start date fallback order: last EndDate plus the gap, then the earliest scope
                 // BeginDate, then today in local time. For example, an end of the 10th with a
                 // 1-day gap starts on the 11th, and a 14-day length then ends it on the 25th.
-                var lastEndDate = ((ITimeProvider) meta).LocalNow.Date;
+                var lastEndDate = meta.LocalNow.Date;
                 if(scheduleAsset.GetAttribute(attrLastEndDateDef).Value != DB.Null) {
                     lastEndDate = timeGapBtwBoxDuration.AddTo((DateTime) scheduleAsset.GetAttribute(attrLastEndDateDef).Value);
                 } else {

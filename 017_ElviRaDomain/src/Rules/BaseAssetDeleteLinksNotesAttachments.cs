@@ -38,7 +38,7 @@ namespace ElviRa.Domain.Rules
             update.Update("AssetState", (byte)0xFF);
             update.WhereFieldEqual("AssetID", ctx.ID);
             // Rows already deleted are left alone, so they get no new history version.
-            update.Where(((Expression)update["AssetState"]).IsLessThan((byte)0xFF));
+            update.Where(update["AssetState"].IsLessThan((byte)0xFF));
             return update;
         }
     }

@@ -52,7 +52,7 @@ namespace ElviRa.Domain.Rules
             update.Update("AssetState", prior["AssetState"]);
             update.WhereFieldEqual("AssetID", ctx.ID);
             // Children whose state already matches get no new history row.
-            update.Where(((Expression)update["AssetState"]).NotEqualTo(prior["AssetState"]));
+            update.Where(update["AssetState"].NotEqualTo(prior["AssetState"]));
 
             return update;
         }

@@ -37,8 +37,8 @@ namespace ElviRa.Domain.Rules
             // The inner asset-state test keeps the blob when an attachment whose asset is deleted
             // still refers to it.
             anyLiveAttachments.Where(
-                ((Expression)attachment["AssetState"]).NotEqualTo(Deleted) |
-                ((Expression)attachmentAsset["AssetState"]).EqualTo(Deleted)
+                attachment["AssetState"].NotEqualTo(Deleted) |
+                attachmentAsset["AssetState"].EqualTo(Deleted)
             );
 
             // Any live referrer, including the attachment being changed, prevents clearing.

@@ -23,9 +23,9 @@ namespace ElviRa.Domain.Rules
 
 		public void Process(IBusinessRuleContext ctx)
 		{
-			var wasstate = (Expression) ctx.Original(_assetstate);
-			var isnowstate = (Expression) ctx.Final(_assetstate);
-			var supernow = (Expression) ctx.Final(_superstate);
+			var wasstate = ctx.Original(_assetstate);
+			var isnowstate = ctx.Final(_assetstate);
+			var supernow = ctx.Final(_superstate);
 
 			// Only items that were Closed, but not Dead or beyond, count as reopened.
 			var waswas = (wasstate >= _closed & wasstate < _dead);

@@ -28,7 +28,7 @@ namespace ElviRa.Domain.Rules
 			updateStatement.Update("AuditBegin", ctx.Audit);
 			updateStatement.WhereFieldEqual("ExpressionID", ctx.ID);
 			// Images already deleted are skipped so their history is not rewritten.
-			updateStatement.Where(((Expression)updateStatement["AssetState"]).IsLessThan(Deleted));
+			updateStatement.Where(updateStatement["AssetState"].IsLessThan(Deleted));
 
 			// The cascade runs only when the expression goes from open to exactly closed or
 			// deleted; edits to an already closed expression do nothing.

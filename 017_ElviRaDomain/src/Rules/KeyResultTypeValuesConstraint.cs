@@ -46,10 +46,10 @@ namespace ElviRa.Domain.Rules {
         /// The type codes are emitted as inline literals rather than parameters, taken from the
         /// database code of each enum value.
         /// </summary>
-        private static readonly LiteralExpression IncreaseTo = Expression.Ansi((string)(DbCode<KeyResultTypeCode>)KeyResultTypeCode.IncreaseTo).DoNotParameterize();
-        private static readonly LiteralExpression DecreaseTo = Expression.Ansi((string)(DbCode<KeyResultTypeCode>)KeyResultTypeCode.DecreaseTo).DoNotParameterize();
-        private static readonly LiteralExpression StayAbove = Expression.Ansi((string)(DbCode<KeyResultTypeCode>)KeyResultTypeCode.StayAbove).DoNotParameterize();
-        private static readonly LiteralExpression StayBelow = Expression.Ansi((string)(DbCode<KeyResultTypeCode>)KeyResultTypeCode.StayBelow).DoNotParameterize();
-        private static readonly LiteralExpression AchievedOrNot = Expression.Ansi((string)(DbCode<KeyResultTypeCode>)KeyResultTypeCode.AchievedOrNot).DoNotParameterize();
+        private static readonly LiteralExpression IncreaseTo = Expression.Ansi((string)KeyResultTypeCode.IncreaseTo).DoNotParameterize();
+        private static readonly LiteralExpression DecreaseTo = Expression.Ansi((string)KeyResultTypeCode.DecreaseTo).DoNotParameterize();
+        private static readonly LiteralExpression StayAbove = Expression.Ansi((string)KeyResultTypeCode.StayAbove).DoNotParameterize();
+        private static readonly LiteralExpression StayBelow = Expression.Ansi((string)KeyResultTypeCode.StayBelow).DoNotParameterize();
+        private static readonly LiteralExpression AchievedOrNot = Expression.Ansi((string)KeyResultTypeCode.AchievedOrNot).DoNotParameterize();
     }
 }

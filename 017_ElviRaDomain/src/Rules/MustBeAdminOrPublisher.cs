@@ -39,7 +39,7 @@ namespace ElviRa.Domain.Rules
             var joinClause = from.Join("Role_Now");
             joinClause.OnFieldsEqual("ID", "DefaultRoleID");
             // The instigator's default role must contain every ManageMembers bit.
-            selectClause.Where(Predicate.AllBitsSet((Expression)(joinClause["PrivilegesMask"]), _requiredprivileges));
+            selectClause.Where(Predicate.AllBitsSet(joinClause["PrivilegesMask"], _requiredprivileges));
 
             var publisherInfo = ctx.Final(_publisher);
             var typeOfPublisher = ctx.Final(_type);

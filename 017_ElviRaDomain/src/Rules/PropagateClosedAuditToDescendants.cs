@@ -25,7 +25,7 @@ namespace ElviRa.Domain.Rules
             update.Update("AssetState", _assetStateClosed);
             // Children that are already Closed or beyond keep their own AuditBegin and
             // ClosedAuditID.
-            update.Where(((Expression) update["AssetState"]).IsLessThan(_assetStateClosed));
+            update.Where(update["AssetState"].IsLessThan(_assetStateClosed));
 
             JoinClause workitems = update.UpdateTable.Join("Workitem_Now");
             workitems.OnFieldsEqual("ID", "ID");

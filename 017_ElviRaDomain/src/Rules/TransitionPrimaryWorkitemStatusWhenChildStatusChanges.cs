@@ -88,13 +88,13 @@ namespace ElviRa.Domain.Rules
                 statement.Update("StatusID", select["StatusID"]);
                 statement.Update("AuditBegin", ctx.Audit); // workaround for now. history tracking doesn't set AuditBegin to what you'd think in batch.  Not worth hacking at this time. been hacking around it since v1.
             }
-            statement.Where(Predicate.Equal((Expression)child["ID"], ctx.ID)); // only those PrimaryWorkitems whose children are being updated
-            statement.Where(Predicate.Equal((Expression)child["ParentID"], statement["ID"])); // only PrimaryWorkitems
+            statement.Where(Predicate.Equal(child["ID"], ctx.ID)); // only those PrimaryWorkitems whose children are being updated
+            statement.Where(Predicate.Equal(child["ParentID"], statement["ID"])); // only PrimaryWorkitems
             statement.Where(Predicate.Or(
                 Predicate.IsNull(parentorder),
-                Predicate.LessThan(parentorder, (Expression)select["Order"]))); // only those PrimaryWorkitems whose statuses are being transitioned up
+                Predicate.LessThan(parentorder, select["Order"]))); // only those PrimaryWorkitems whose statuses are being transitioned up
             // Status list entries with an asset state of 192 or above are excluded.
-            statement.Where(Predicate.LessThan((Expression)status["AssetState"], (Expression)(byte)192));
+            statement.Where(Predicate.LessThan(status["AssetState"], (Expression)(byte)192));
 
             // The cascade fires only when this child gets its first status and none of its Task or
             // Test siblings already has one.
@@ -180,22 +180,22 @@ namespace ElviRa.Domain.Rules
             // shared ParentID.
             var wi = statement.From("Workitem_Now","WI");
             var silbings = wi.InnerJoin("Workitem_Now", "SIBLINGS");
-            silbings.OnFieldEqual("ParentID", (Expression)wi["ParentID"]);
-            silbings.On(Predicate.NotEqual((Expression)silbings["ID"], (Expression)wi["ID"]));
+            silbings.OnFieldEqual("ParentID", wi["ParentID"]);
+            silbings.On(Predicate.NotEqual(silbings["ID"], wi["ID"]));
             var tasks = silbings.LeftJoin("Task_Now","TK");
-            tasks.OnFieldEqual("ID", (Expression)silbings["ID"]);
+            tasks.OnFieldEqual("ID", silbings["ID"]);
             var tests = silbings.LeftJoin("Test_Now","TS");
-            tests.OnFieldEqual("ID", (Expression)silbings["ID"]);
+            tests.OnFieldEqual("ID", silbings["ID"]);
 
-            statement.WhereEqual((Expression)wi["ID"], workitemId);
+            statement.WhereEqual(wi["ID"], workitemId);
 
             // Only Task and Test siblings are considered.
-            statement.Where(Predicate.Equal((Expression)silbings["AssetType"], (Expression)"Task").Or(Predicate.Equal((Expression)silbings["AssetType"], (Expression)"Test")));
+            statement.Where(Predicate.Equal(silbings["AssetType"], (Expression)"Task").Or(Predicate.Equal(silbings["AssetType"], (Expression)"Test")));
 
             // A sibling passes when it has no row in the typed table or its status is set; either
             // typed table may be missing, hence the left joins.
-            statement.Where((Predicate)Predicate.IsNull((Expression)tasks["ID"]).Or(Predicate.IsNotNull((Expression)tasks["StatusID"])));
-            statement.Where((Predicate)Predicate.IsNull((Expression)tests["ID"]).Or(Predicate.IsNotNull((Expression)tests["StatusID"])));
+            statement.Where(Predicate.IsNull(tasks["ID"]).Or(Predicate.IsNotNull(tasks["StatusID"])));
+            statement.Where(Predicate.IsNull(tests["ID"]).Or(Predicate.IsNotNull(tests["StatusID"])));
         
             return statement;
         }

@@ -23,12 +23,12 @@ namespace ElviRa.Domain.Rules
             statement.Update("AuditBegin", ctx.Audit);
             statement.Update("AssetState", Deleted); 
             // Rows already deleted are skipped, which leaves their history untouched.
-            statement.Where(Predicate.LessThan((Expression)statement["AssetState"], Deleted));
+            statement.Where(Predicate.LessThan(statement["AssetState"], Deleted));
 
             JoinClause children = statement.UpdateTable.Join("WorkitemParentHierarchy", ctx.Generate.Alias("L"));
             children.OnFieldsEqual("DescendantID", "ID");
             children.OnFieldEqual("AncestorID", ctx.ID);
-            children.On(Predicate.GreaterThan((Expression)children["Distance"], Expression.Zero()));
+            children.On(Predicate.GreaterThan(children["Distance"], Expression.Zero()));
             children.OnFieldIsNull("AuditEnd");
             ctx.Batch.Comment("Deleted");
             // Runs only when the work item's final state is deleted.

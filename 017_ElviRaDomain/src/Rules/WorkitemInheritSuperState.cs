@@ -22,7 +22,7 @@ namespace ElviRa.Domain.Rules {
 				var superAssetState = ctx.Final(_superAssetState);
 				var active = Expression.Infer(AssetState.Active);
 				// With no parent, the workitem becomes Active.
-				ctx.SetNewValue(_assetstate, (Expression) Expression.IfNull(superAssetState, active));
+				ctx.SetNewValue(_assetstate, Expression.IfNull(superAssetState, active));
 			}
 		}
 	}

@@ -41,10 +41,10 @@ namespace ElviRa.Domain.Rules
             JoinClause children = statement.UpdateTable.Join("WorkitemParentHierarchy", ctx.Generate.Alias("L"));
             children.OnFieldsEqual("DescendantID", "ID");
             children.OnFieldEqual("AncestorID", ctx.ID);
-            children.On(Predicate.GreaterThan((Expression)children["Distance"], Expression.Zero()));
+            children.On(Predicate.GreaterThan(children["Distance"], Expression.Zero()));
             children.OnFieldIsNull("AuditEnd");
             // optimization: undelete only those that are currently deleted
-            statement.Where( ((Expression)statement["AssetState"]).NotEqualTo(prior["AssetState"]) );
+            statement.Where(statement["AssetState"].NotEqualTo(prior["AssetState"]) );
             Predicate orig = ctx.Original(State).EqualTo(Deleted);
             Predicate final = ctx.Final(State).NotEqualTo(Deleted);
             // Runs only when this work item moves out of the deleted state.
