@@ -41,7 +41,7 @@ namespace System.IdentityModel.Services
 			Thread.CurrentPrincipal = sessionToken.ClaimsPrincipal;
 			if (writeCookie)
 				CookieHandler.Write(context, HttpServerUtility.UrlTokenEncode(MachineKey.Protect(Serialize(sessionToken), Purpose)),
-					sessionToken.IsPersistent ? sessionToken.ValidTo : (DateTime?)null);
+					sessionToken.IsPersistent ? sessionToken.ValidTo : null);
 		}
 
 		/// <summary>
