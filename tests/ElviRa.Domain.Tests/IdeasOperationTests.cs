@@ -27,7 +27,7 @@ namespace ElviRa.Domain.Tests {
 
 		class UserInfo : IIdeaUserInfoResolver {
 			public bool Linked = true;
-			public IdeasUserInfo ResolveForMember(Oid member) { return new IdeasUserInfo(new DB.BigInt(Linked ? (object)7L : DB.Null), member); }
+			public IdeasUserInfo ResolveForMember(Oid member) { return new IdeasUserInfo(new DB.BigInt(Linked ? 7L : DB.Null), member); }
 		}
 
 		// Runs operations the way Services does: through the operation's executor.

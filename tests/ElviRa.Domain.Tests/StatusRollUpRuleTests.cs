@@ -64,7 +64,7 @@ namespace ElviRa.Domain.Tests {
 			var resolver = new DictionaryResolver();
 			resolver.Instances[typeof(SystemConfigStatusTransitionHelper)] = new SystemConfigStatusTransitionHelper(_meta, _config);
 			Type teamHelper = typeof(MetaModelHelper).Assembly.GetType("ElviRa.Domain.Operations.TeamStatusTransitionHelper");
-			resolver.Instances[teamHelper] = Activator.CreateInstance(teamHelper, (IGlobalConfigRepository)null, _meta, new NoTeamProcess(_meta));
+			resolver.Instances[teamHelper] = Activator.CreateInstance(teamHelper, null, _meta, new NoTeamProcess(_meta));
 			Locator.InitializeWith(resolver);
 		}
 
