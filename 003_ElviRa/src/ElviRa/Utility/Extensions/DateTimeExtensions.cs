@@ -80,14 +80,12 @@ namespace ElviRa.Utility.Extensions {
 
 		public static int DaysInclusive(this DateTime firstDay, DateTime lastDay) {
 			TimeSpan span = lastDay.Date - firstDay.Date;
-			int days = span.Days + 1;
-			return days;
+			return span.Days + 1;
 		}
 
 		public static int DaysExclusive(this DateTime firstDay, DateTime endDay) {
 			TimeSpan span = endDay.Date - firstDay.Date;
-			int days = span.Days;
-			return days;
+			return span.Days;
 		}
 	}
 }
