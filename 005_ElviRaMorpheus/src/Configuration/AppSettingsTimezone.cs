@@ -37,8 +37,7 @@ namespace ElviRa.Morpheus.Configuration
 				}
 				// Only whole hours are kept, so +5:30 becomes 5 and the minutes are lost. Daylight
 				// saving applies as of the moment this runs.
-				var hours = localtimezone.GetUtcOffset(DateTime.Now).Hours;
-				return hours;
+				return localtimezone.GetUtcOffset(DateTime.Now).Hours;
 			}
 		}
 	}

@@ -113,8 +113,7 @@ namespace ElviRa.Morpheus.Utility {
                 }
                 // The null key comes last in Keys and Values but first during enumeration, so Keys
                 // and Values do not line up by position with the enumerator.
-                var keys = new List<K>(_innerDictionary.Keys) { default(K) };
-                return keys;
+                return new List<K>(_innerDictionary.Keys) { default(K) };
             }
         }
 
@@ -123,8 +122,7 @@ namespace ElviRa.Morpheus.Utility {
                 if(!_hasValueAtNull){ 
                     return _innerDictionary.Values;
                 }
-                var values = new List<V>(_innerDictionary.Values) { _valueAtNull };
-                return values;
+                return new List<V>(_innerDictionary.Values) { _valueAtNull };
             }
         }
 
