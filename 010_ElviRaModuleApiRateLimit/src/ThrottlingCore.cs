@@ -18,8 +18,7 @@ namespace ElviRa.Module.ApiRateLimit {
 
 		private byte[] GetHash(string inputString) {
 			var bytes = Encoding.UTF8.GetBytes(inputString);
-			var hashedBytes = SHA256.ComputeHash(bytes);
-			return hashedBytes;
+			return SHA256.ComputeHash(bytes);
 		}
 
 		public string GetIdentityKey(RequestIdentity identity, QuotaDefinition quota) {
@@ -47,8 +46,7 @@ namespace ElviRa.Module.ApiRateLimit {
 			keyString.Append(quota.UtcEnd.ToString("hhmmss"));
 
 			// Hashing gives a fixed-length key and keeps raw tokens out of the cache key names.
-			string identityKey = Hex.Encode(GetHash(keyString.ToString()));
-			return identityKey;
+			return Hex.Encode(GetHash(keyString.ToString()));
 		}
 
 		/// <summary>
