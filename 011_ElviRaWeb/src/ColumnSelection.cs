@@ -156,8 +156,7 @@ namespace ElviRa.Web {
 				// Custom column types must have a public constructor taking the profile node as
 				// their only argument.
 				object instance = Activator.CreateInstance(t, new object[] { prof });
-				var ctb = (CustomColumnTerm)instance;
-		 		return ctb;
+				return (CustomColumnTerm)instance;
 			}
 			throw new Exception("Token is not in custom column list.\n" + token);
 		}

@@ -92,8 +92,7 @@ namespace ElviRa.Web
 
 		public List<string> GetBrowserTags()
 		{
-			var list = new List<string>();
-			return list;
+			return new List<string>();
 		}
 
 		public string GetEditionTag()

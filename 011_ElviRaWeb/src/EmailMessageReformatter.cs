@@ -26,8 +26,7 @@ namespace ElviRa.Web {
 
             // The base URL and virtual path are inserted before the relative path while the
             // attribute name and quotes are kept.
-            var fixedMessage = pattern.Replace(message, "$1" + assetDetailUrlBase + "$3");
-            return fixedMessage;
+            return pattern.Replace(message, "$1" + assetDetailUrlBase + "$3");
         }
     }
 }

@@ -81,8 +81,7 @@ namespace ElviRa.Web {
 
         private IProfile GetConfigForSetting(string assetTypeToken) {
             string key = GoalStyleSettingManager.GoalStyleSetting.ToString();
-            IProfile config = Config["AssetTypes/" + assetTypeToken + "/" + key];
-            return config;
+            return Config["AssetTypes/" + assetTypeToken + "/" + key];
         }
 
         public override string GetStringValue(CellArguments args) {

@@ -274,8 +274,7 @@ namespace ElviRa.Web {
         public static string GetAssemblyAttributeValue<T>(string key) {
             Type attributetype = typeof(T);
             var assemblyAttribute = System.Attribute.GetCustomAttribute(Assembly.GetExecutingAssembly(), attributetype);
-            var value = assemblyAttribute == null ? string.Empty : GetPropertyValue(attributetype, assemblyAttribute, key);
-            return value;
+            return assemblyAttribute == null ? string.Empty : GetPropertyValue(attributetype, assemblyAttribute, key);
         }
 
         public static string GetAssemblyMetadataValue(string key) {
@@ -284,8 +283,7 @@ namespace ElviRa.Web {
             // The first AssemblyMetadata attribute whose Key matches wins; when none matches the
             // result is an empty string, never null.
             var assemblyAttribute = assemblyAttributes.FirstOrDefault(a => GetPropertyValue(attributetype, a, "Key") == key);
-            var value = assemblyAttribute == null ? string.Empty : GetPropertyValue(attributetype, assemblyAttribute, "Value");
-            return value;
+            return assemblyAttribute == null ? string.Empty : GetPropertyValue(attributetype, assemblyAttribute, "Value");
         }
         
         private static string GetPropertyValue(Type type, System.Attribute a, string property) {

@@ -37,8 +37,7 @@ namespace ElviRa.Web
         public override object GetValue(CellArguments args)
         {
             // Convert.ToInt32 rounds a fractional value and turns a null value into 0.
-            var value = Convert.ToInt32(args.Asset.GetAttributeValue(BlockedWorkitemsCountDefinition));
-            return value;
+            return Convert.ToInt32(args.Asset.GetAttributeValue(BlockedWorkitemsCountDefinition));
         }
 
         public override string GetStringValue(CellArguments args)

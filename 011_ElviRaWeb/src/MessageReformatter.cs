@@ -61,8 +61,7 @@ namespace ElviRa.Web {
                 bag.Add("ChangedBy.Oid.Momentless", changedByOid.Momentless);
             }
 
-            var translatedMessage = Translator.Translate(localizedMessage, GetMessageLocalizer(bag), NeedPrefix, NeedSuffix);
-            return translatedMessage;
+            return Translator.Translate(localizedMessage, GetMessageLocalizer(bag), NeedPrefix, NeedSuffix);
         }
 
 

@@ -73,8 +73,7 @@ namespace ElviRa.Web
                     var respContent = content.ReadAsStringAsync().Result;
                     // The wrapped form is tried first, and the flat form is used when
                     // "configuration" is absent.
-                    var oidcInfo = JsonConvert.DeserializeObject<GardezoPlatformDiscovery>(respContent).configuration ?? JsonConvert.DeserializeObject<OidcDiscovery>(respContent);
-                    return oidcInfo;
+                    return JsonConvert.DeserializeObject<GardezoPlatformDiscovery>(respContent).configuration ?? JsonConvert.DeserializeObject<OidcDiscovery>(respContent);
                 }
             }
         }

@@ -84,8 +84,7 @@ namespace ElviRa.Web {
             // = 8 weeks.
             var estimateForGaps = timeboxGap * (int)(remainingTimeboxes - 1.0);
             try {
-                var endDate = estimateForGaps.AddTo(estimateForTimeboxes.AddTo(startingPoint));
-                return endDate;
+                return estimateForGaps.AddTo(estimateForTimeboxes.AddTo(startingPoint));
             } catch (System.ArgumentOutOfRangeException) {
                 return null;
             }

@@ -442,8 +442,7 @@ namespace ElviRa.Web
                 if (fields.Length > 0 && value.Length > 0)
                 {
                     AttributeSelection attributeSelection = new AttributeSelection(fields, Global.MetaModel);
-                    QueryFind queryFind = new QueryFind(attributeSelection, value);
-                    return queryFind;
+                    return new QueryFind(attributeSelection, value);
                 }
 
                 return null;
@@ -470,8 +469,7 @@ namespace ElviRa.Web
                 if (fields.Length > 0 && value.Length > 0)
                 {
                     AttributeSelection attributeSelection = new AttributeSelection(fields,Global.MetaModel);
-                    QueryFind queryFind  = new QueryFind(attributeSelection, value);
-                    return queryFind;
+                    return new QueryFind(attributeSelection, value);
                 }
                 
                 return null;

@@ -231,8 +231,7 @@ namespace ElviRa.Web {
             // Code containing a closing script tag is cached and served as an external file, so it
             // is never placed inline.
             if(UnsafeScript.IsMatch(script)) {
-                IScriptlet virtualScriptlet = new ScriptFile(CachedHandler.Cache("text/javascript", System.Text.Encoding.UTF8.GetBytes(script)));
-                return virtualScriptlet;
+                return new ScriptFile(CachedHandler.Cache("text/javascript", System.Text.Encoding.UTF8.GetBytes(script)));
             }
             // Returns the already rendered text, so values are evaluated once and not again during
             // output.
@@ -242,8 +241,7 @@ namespace ElviRa.Web {
         private string GetScript(IScriptlet scriptlet) {
             using(StringWriter stringWriter = new StringWriter()) {
                 scriptlet.Render(new V1HtmlTextWriter(stringWriter));
-                string script = stringWriter.ToString();
-                return script;
+                return stringWriter.ToString();
             }
         }
 

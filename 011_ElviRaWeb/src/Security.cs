@@ -330,8 +330,7 @@ namespace ElviRa.Web {
             // Both values are required; a missing header means no attempt is made.
             if(username != null && password != null) {
                 try {
-                    var ticket = Global.Authenticator.Authenticate(username, password);
-                    return ticket;
+                    return Global.Authenticator.Authenticate(username, password);
                 } catch(SecurityException) {
                 }
             }

@@ -42,8 +42,7 @@ namespace ElviRa.Web {
         private static AssetState GetState(Asset asset, string attributeName) {
             IAttributeDefinition attrDef = asset.AssetType.GetAttributeDefinition(attributeName);
             IAttribute attr = asset.GetAttribute(attrDef);
-            var state = (AssetState)attr.Value;
-            return state;
+            return (AssetState)attr.Value;
         }
     }
 }

@@ -34,8 +34,7 @@ namespace ElviRa.Web.Config
                 // A missing setting passes null to OidCollection; the getter re-reads and
                 // re-parses on every access.
                 var rawString = Configuration.GetString("PollingEnabledTeamRoomOids", null);
-                var oidCollection = new OidCollection(rawString, Locator.Resolve<IMetaModel>());
-                return oidCollection;
+                return new OidCollection(rawString, Locator.Resolve<IMetaModel>());
             }
         }
         public static int RoomPollingInterval
@@ -45,8 +44,7 @@ namespace ElviRa.Web.Config
                 // The key includes the unit suffix literally; 60 seconds becomes 60000 ms, and
                 // values above about 2147483 seconds overflow int.
                 var intervalInSeconds = Configuration.GetInt("RoomPollingInterval(Seconds)", 60);
-                var intervalInMilliseconds = intervalInSeconds * 1000;
-                return intervalInMilliseconds;
+                return intervalInSeconds * 1000;
             }
         }
         public static int RoomPollingInactiveTimeout
@@ -55,8 +53,7 @@ namespace ElviRa.Web.Config
             {
                 // Minutes to milliseconds: the default 3 gives 180000.
                 var intervalInMinutes = Configuration.GetInt("RoomPollingInactiveTimeout(Minutes)", 3);
-                var intervalInMilliseconds = intervalInMinutes * 60000;
-                return intervalInMilliseconds;
+                return intervalInMinutes * 60000;
             }
         }
 

@@ -424,8 +424,7 @@ namespace ElviRa.Web.Controllers {
             }
 
             var spaceOnAStream = _expressionSpaceService.GetSpace(stream);
-            IEnumerable<ExpressionSpaceViewModel> result = spaceOnAStream == null ? expressionSpaces : expressionSpaces.Concat(new List<ExpressionSpaceViewModel> { new ExpressionSpaceViewModel(spaceOnAStream) });
-            return result;
+            return spaceOnAStream == null ? expressionSpaces : expressionSpaces.Concat(new List<ExpressionSpaceViewModel> { new ExpressionSpaceViewModel(spaceOnAStream) });
 
         }
 

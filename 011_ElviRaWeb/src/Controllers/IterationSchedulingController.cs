@@ -121,8 +121,7 @@ namespace ElviRa.Web.Controllers
             
             ViewData["expandedTimeboxes"] = expandedTimeboxes;
 
-            var initialData = new {InitialFilterData = new {expandedTimeboxes}, IterationScheduling = new {timeboxes = timeboxesAndTeams}};
-            return initialData;
+            return new {InitialFilterData = new {expandedTimeboxes}, IterationScheduling = new {timeboxes = timeboxesAndTeams}};
         }
 
         /// <summary>

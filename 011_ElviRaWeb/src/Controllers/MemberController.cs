@@ -238,8 +238,7 @@ namespace ElviRa.Web.Controllers
                 )
                 members = members.Concat(new object[] {new InviteEmailAddressAsCollaborator(unencodedQuery, avatarEnabled)});
 
-            var jsonResult = Json(members, JsonRequestBehavior.AllowGet);
-            return jsonResult;
+            return Json(members, JsonRequestBehavior.AllowGet);
         }
 
         [HttpGet]

@@ -36,8 +36,7 @@ namespace ElviRa.Web.Controllers
                 var roomOid = body.roomOid;
                 // The third argument is passed as false here.
                 var roomInfo = _rooms2Config.Create(roomOid, config, false);
-                var message = Request.CreateResponse(HttpStatusCode.OK, roomInfo);
-                return message;
+                return Request.CreateResponse(HttpStatusCode.OK, roomInfo);
             }
             catch (Exception e)
             {
@@ -70,8 +69,7 @@ namespace ElviRa.Web.Controllers
             try
             {
                 var room = _rooms2Config.Update(configObject, roomId);
-                var message = Request.CreateResponse(HttpStatusCode.OK, room);
-                return message;
+                return Request.CreateResponse(HttpStatusCode.OK, room);
             }
             catch (Exception e)
             {

@@ -27,8 +27,7 @@ namespace ElviRa.Web.Controls
 		{
 			var message = Config["Message"].Value;
 			// No message key means no localisation call and an empty span.
-			var resolved_message = message is null ? null : Global.Loc.Resolve(message);
-			return resolved_message;
+			return message is null ? null : Global.Loc.Resolve(message);
 		}
 
 		/// <summary>

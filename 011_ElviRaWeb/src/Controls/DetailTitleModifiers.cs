@@ -81,8 +81,7 @@ namespace ElviRa.Web.Controls
             Asset workitem = list[0];
             var attrValue = workitem.GetAttribute(attr).Value;
 
-            string titlestring = attrValue == null ? null : attrValue.ToString();
-            return titlestring;
+            return attrValue == null ? null : attrValue.ToString();
         }
     }
 

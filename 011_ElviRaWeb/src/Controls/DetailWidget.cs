@@ -1260,8 +1260,7 @@ namespace ElviRa.Web.Controls
                     }
                 }
 
-                ColumnSelection result = new ColumnSelection(atts.Token);
-                return result;
+                return new ColumnSelection(atts.Token);
             }
         }
 

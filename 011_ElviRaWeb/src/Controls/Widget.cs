@@ -267,8 +267,7 @@ namespace ElviRa.Web.Controls {
 				throw new NullReferenceException("'" + typeName + "' is an invalid type.");
 			}
 		
-			object o = Activator.CreateInstance(t);
-			return o;
+			return Activator.CreateInstance(t);
 		}
 
 		public virtual string DefaultSourceContext { get { return null; } }

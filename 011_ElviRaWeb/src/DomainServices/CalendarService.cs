@@ -109,8 +109,7 @@ namespace ElviRa.Web.DomainServices {
         }
 
         private CalendarEvent GetEvent(string eventToken) {
-            var calendarEvent = _query.For<CalendarEvent>().Retrieve(eventToken);
-            return calendarEvent;
+            return _query.For<CalendarEvent>().Retrieve(eventToken);
         }
 
         public object FileImportProps() {

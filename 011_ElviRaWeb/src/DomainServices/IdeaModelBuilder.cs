@@ -78,8 +78,7 @@ namespace ElviRa.Web.DomainServices
 		public override TabBarViewModel TabBar(string oidToken, string selected)
 		{
 			// Adds a voters tab, always shown, ahead of the standard idea tabs.
-			var vm = _tabBarViewModelBuilder.WithTab("Label'Details'UsersVotedFor", "VotersTab", true).Build("idea", oidToken, selected);
-			return vm;
+			return _tabBarViewModelBuilder.WithTab("Label'Details'UsersVotedFor", "VotersTab", true).Build("idea", oidToken, selected);
 		}
 	}
 

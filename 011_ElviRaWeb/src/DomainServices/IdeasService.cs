@@ -270,8 +270,7 @@ namespace ElviRa.Web.DomainServices {
         }
         private string GetIdeasRole(IEnumerable roles) {
             // Only the first role counts; with no roles the result is null, which maps to no tabs.
-            var rolename = roles.Cast<string>().FirstOrDefault();
-            return rolename;
+            return roles.Cast<string>().FirstOrDefault();
         }
         public bool IsEnabled {
             get { return _config.IsEnabled; }

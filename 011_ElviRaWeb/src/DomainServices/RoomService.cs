@@ -121,8 +121,7 @@ namespace ElviRa.Web.DomainServices
                 (item, parent, depth) => item.Indent = depth
             ).OrderBy("Name");
 
-            var list = query.Retrieve();
-            return list;
+            return query.Retrieve();
         }
 
         public IList<RoomMember> GetParticipantsList()

@@ -138,8 +138,7 @@ namespace ElviRa.Web.DomainServices {
             if (!IsReleaseFilterEnabled()) {
                 return null;
             }
-            var valueStreams = _mapping.For<ElviRa.Web.Models.ValueStream>().OrderBy("Name").Retrieve();
-            return valueStreams;
+            return _mapping.For<ElviRa.Web.Models.ValueStream>().OrderBy("Name").Retrieve();
         }
 
         private bool IsReleaseFilterEnabled() {

@@ -123,8 +123,7 @@ namespace ElviRa.Web.Gadgets
         CapacityPlanTeamMemberOverride GetAndUpdateMemberOverride(IDictionary parameters)
         {
             var helper = new CapacityOverrideHelper();
-            var memberOverride = helper.Deserialize((IDictionary)parameters["CapacityPlanTeamMemberOverrides"], MetaModel);
-            return memberOverride;
+            return helper.Deserialize((IDictionary)parameters["CapacityPlanTeamMemberOverrides"], MetaModel);
         }
 
         public override OrderBase.OrderTerm RankOrder

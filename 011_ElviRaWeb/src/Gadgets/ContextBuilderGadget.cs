@@ -194,8 +194,7 @@ namespace ElviRa.Web.Gadgets {
                 _localizer.Resolve(string.Format("Filter'{0}", Mode))
             };
 
-            var titlebar = new V1Div("titlebar") {title};
-            return titlebar;
+            return new V1Div("titlebar") {title};
         }
 
         private AssetList GetSelectedAssets(IAssetType type) {

@@ -189,8 +189,7 @@ namespace ElviRa.Web.Gadgets {
                 Description = !String.IsNullOrEmpty(descr) ? RichTextCleaner.CleanForDisplay(descr) : "",
                 UserCanCustomize = EpicBoardService.CanMemberCustomizeBoard
             };
-            var html = RazorUtility.GetRazorViewAsString(model, "~/Views/EpicBoard/policy.cshtml");
-            return html;
+            return RazorUtility.GetRazorViewAsString(model, "~/Views/EpicBoard/policy.cshtml");
         }
 
         protected override IAttributeDefinition ColumnByAttributeDefinition {
@@ -205,8 +204,7 @@ namespace ElviRa.Web.Gadgets {
 
         private object CreateCard(CardAsset cardAsset, AssetList siblings) {
             var viewData = CreateEpicCardViewData(cardAsset, siblings, new V1Container());
-            string html = RazorUtility.GetRazorViewAsString(viewData, "~/Views/EpicBoard/card.cshtml");
-            return html;
+            return RazorUtility.GetRazorViewAsString(viewData, "~/Views/EpicBoard/card.cshtml");
         }
 
         private CardAsset GetCardAsset(Asset asset) {

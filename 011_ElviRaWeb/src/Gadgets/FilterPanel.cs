@@ -342,8 +342,7 @@ namespace ElviRa.Web.Gadgets
         /// </summary>
         private IClientRendererConfiguration CreateMyFilterClientRendererConfiguration()
         {
-            var configuration = new MyFilterLookupRenderConfiguration(MyFilterValues, EnsureSelectedMyFilterResolverKey(), Localizer);
-            return configuration;
+            return new MyFilterLookupRenderConfiguration(MyFilterValues, EnsureSelectedMyFilterResolverKey(), Localizer);
         }
 
         /// <summary>

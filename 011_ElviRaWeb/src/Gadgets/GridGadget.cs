@@ -2236,8 +2236,7 @@ namespace ElviRa.Web.Gadgets
 			// The menu extenders apply only when a context is resolved and the configured context
 			// does not refer to AssetContext. This reads Settings.ContextOid, which may be null
 			// when the context came from parameters.
-			var thinkingSurface = !ContextOid.IsNull && (string.IsNullOrEmpty(Settings.ContextOid) || !Settings.ContextOid.Contains("AssetContext"));
-			return thinkingSurface;
+			return !ContextOid.IsNull && (string.IsNullOrEmpty(Settings.ContextOid) || !Settings.ContextOid.Contains("AssetContext"));
 		}
 
 		private bool IsEditable(IColumnManagerColumn column)

@@ -49,8 +49,7 @@ namespace ElviRa.Web.Gadgets
 		protected override IRenderable GetLogoImage() {
 			// Without a custom footer logo a text notice is shown instead of the preview image.
 			if(!IsCustomImage) {
-				IRenderable images = new V1Container { Localizer.Resolve("ConfigureInnovations'FooterImageUploadMissing") };
-				return images;
+				return new V1Container { Localizer.Resolve("ConfigureInnovations'FooterImageUploadMissing") };
 			}
 			return base.GetLogoImage();
 		}

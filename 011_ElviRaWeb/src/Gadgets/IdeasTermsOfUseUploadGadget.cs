@@ -147,8 +147,7 @@ namespace ElviRa.Web.Gadgets {
 
 		protected override IRenderable RenderProcessResult()
 		{
-			var div = new V1Div { Localizer.Resolve("ConfigureInnovations'UploadTermsOfUse'SaveSuccessful") };
-			return div;
+			return new V1Div { Localizer.Resolve("ConfigureInnovations'UploadTermsOfUse'SaveSuccessful") };
 		}
 
 		protected override V1Url BuildFormUrl(string fileboxid) {

@@ -47,8 +47,7 @@ namespace ElviRa.Web.Gadgets
         protected override IRenderable CreateMultiActionRow(int numberOfPages)
         {
             var publicationMultiActionMenu = new PublicationMultiActionMenu();
-            IRenderable actionMenuRen = new MultiActionMenuRenderer(publicationMultiActionMenu, false);
-            return actionMenuRen;
+            return new MultiActionMenuRenderer(publicationMultiActionMenu, false);
         }
     }
 

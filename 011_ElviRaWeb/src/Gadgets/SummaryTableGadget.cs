@@ -116,8 +116,7 @@ namespace ElviRa.Web.Gadgets
 				CreateRow(tbl, ps);
 			}
 
-			var div = new V1Div("section-body") { tbl };
-			return div;
+			return new V1Div("section-body") { tbl };
 		}
 
 		/// <summary>

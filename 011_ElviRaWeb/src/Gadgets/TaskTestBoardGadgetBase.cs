@@ -357,8 +357,7 @@ namespace ElviRa.Web.Gadgets {
 			var cardSummary = new CardSummary();
 			cardSummary.AddSummaryItems(ConvertToViewModel(item, SummaryColumns));
 			var viewData = CreateSummaryCardViewData(cardSummary);
-			string html = RazorUtility.GetRazorViewAsString(viewData, "~/Views/TaskBoard/summary.cshtml");	
-			return html;
+			return RazorUtility.GetRazorViewAsString(viewData, "~/Views/TaskBoard/summary.cshtml");
 		}
 		
 		/// <summary>
@@ -373,8 +372,7 @@ namespace ElviRa.Web.Gadgets {
 			};
 
 		    System.Web.Mvc.ViewDataDictionary viewData = CreateSecondaryCardViewData(cardAsset, siblings);
-		    string html = RazorUtility.GetRazorViewAsString(viewData, "~/Views/TaskBoard/card.cshtml");
-			return html;
+		    return RazorUtility.GetRazorViewAsString(viewData, "~/Views/TaskBoard/card.cshtml");
 		}
 
 		private System.Web.Mvc.ViewDataDictionary CreateSummaryCardViewData(CardSummary cardSummary) {

@@ -517,8 +517,7 @@ namespace ElviRa.Web.Gadgets {
         }
 
         private string FormatLabel(string localizerTag) {
-            string label = Localizer.Resolve(localizerTag).WithTrailing(':');
-            return label;
+            return Localizer.Resolve(localizerTag).WithTrailing(':');
         }
 
         /// <summary>

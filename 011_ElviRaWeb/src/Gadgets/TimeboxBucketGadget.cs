@@ -551,8 +551,7 @@ namespace ElviRa.Web.Gadgets {
         }
 
         private string FormatLabel(string localizerTag) {
-            var labelText = Localizer.Resolve(localizerTag).WithTrailing(':');
-            return labelText;
+            return Localizer.Resolve(localizerTag).WithTrailing(':');
         }
 
         /// <summary>

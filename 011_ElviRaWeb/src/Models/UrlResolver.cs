@@ -136,8 +136,7 @@ namespace ElviRa.Web.Models
         public string GetAssetActionUrl(string oidToken, string actionName)
         {
             var name = _assetNamingService.AssetNameFrom(_oidBuilder.BuildOidWith(oidToken));
-            var url = _mvcUrlHelper.Action(actionName, name);
-            return url;
+            return _mvcUrlHelper.Action(actionName, name);
         }
 
         public string GetAssetShowUrl(Oid oid) {

@@ -31,8 +31,7 @@ namespace ElviRa.Web.Panels {
 
 		internal PanelInstance GetPanel(Guid panelId) {
 			// Returns null when no panel has the id, and throws when two do.
-			var panelInstance = InstalledPanels.SingleOrDefault(x => x.Id == panelId);
-			return panelInstance;
+			return InstalledPanels.SingleOrDefault(x => x.Id == panelId);
 		}
 
 		public List<PanelInstance> InstalledPanels { get; protected set; }

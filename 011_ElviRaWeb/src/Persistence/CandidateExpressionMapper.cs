@@ -207,8 +207,7 @@ namespace ElviRa.Web.Persistence
 
         protected override Asset Create(CandidateExpression entity)
         {
-            var expressionAsset = CreateBasicExpressionAsset(_meta, _retriever, entity);
-            return expressionAsset;
+            return CreateBasicExpressionAsset(_meta, _retriever, entity);
         }
 
         /// <summary>

@@ -34,8 +34,7 @@ namespace ElviRa.Web.Persistence
 
         protected override Asset Create(ExpressionSpace entity)
         {
-            Asset asset = CreateBasicExpressionAsset(_meta, _retriever, entity);
-            return asset;
+            return CreateBasicExpressionAsset(_meta, _retriever, entity);
         }
 
         /// <summary>

@@ -25,8 +25,7 @@ namespace ElviRa.Web.Persistence
 
         public Member FindById(string oid)
         {
-            var member = Read(oid);
-            return member;
+            return Read(oid);
         }
 
         /// <summary>

@@ -42,8 +42,7 @@ namespace ElviRa.Web.Predicates
 		public static AST ParsePredicate(string token) {
 			PredicateParser parser = new PredicateParser(token);
 			parser.Expression();
-			AST pAst = parser.returnAST;
-			return pAst;
+			return parser.returnAST;
 		}
 		
 		private PredicateParser(string ins) : base(new PredicateLexer(ins))

@@ -175,8 +175,7 @@ namespace ElviRa.Web.Reports
             string value;
             GetParamConfigAndValue(paramName, out config, out value);
             if (value == null) return null;
-            var oid = new OidCollection(value, meta);
-            return oid;
+            return new OidCollection(value, meta);
         }
 
         public bool? GetBool(string paramName, string overriddenDefault = null)

@@ -43,8 +43,7 @@ namespace ElviRa.Web.Util
 			get
 			{
 				Node node = GetNode(key);
-				V value = GetValue(node, key);		
-				return value;
+				return GetValue(node, key);
 			}
 		}
 

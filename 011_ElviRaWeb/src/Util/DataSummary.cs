@@ -65,8 +65,7 @@ namespace ElviRa.Web.Util
 
         private static int ConvertFieldNameToColumnIndex(string field, DataView data)
         {
-            int ret = data.Table.Columns.IndexOf(field);
-            return ret;
+            return data.Table.Columns.IndexOf(field);
         }
 
         private static int[] ConvertFieldNamesToColumnIndexes(string[] fields, DataView data)

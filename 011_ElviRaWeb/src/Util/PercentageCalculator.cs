@@ -39,8 +39,7 @@ namespace ElviRa.Web.Util
         {
             var percentage = (double)(current - min) / (max - min);
             var minimumBounded = Math.Max(percentage, MIN);
-            var maximumBounded = Math.Min(minimumBounded, 1d);
-            return maximumBounded;
+            return Math.Min(minimumBounded, 1d);
         }
 
         public static double PostiveValueOnly(this double? value)

@@ -28,16 +28,14 @@ namespace ElviRa.Web.WebApi
                 return request.CreateResponse(isContinuumAvailable);
             }
 
-            var response = await GetResponse(path);
-            return response;
+            return await GetResponse(path);
         }
 
         [HttpPost]
         [AuthorizeApi]
         public async System.Threading.Tasks.Task<HttpResponseMessage> Post(string path)
         {
-            var response = await GetResponse(path);
-            return response;
+            return await GetResponse(path);
         }
 
         private async System.Threading.Tasks.Task<bool> CheckContinuumAvailable()

@@ -35,40 +35,35 @@ namespace ElviRa.Web.WebApi
                 return request.CreateResponse(isAvailable);
             }
 
-            var response = await ProxyResponse(path);
-            return response;
+            return await ProxyResponse(path);
         }
 
         [HttpPost]
         [AuthorizeApi]
         public async System.Threading.Tasks.Task<HttpResponseMessage> Post(string path)
         {
-            var response = await ProxyResponse(path);
-            return response;
+            return await ProxyResponse(path);
         }
 
         [HttpPut]
         [AuthorizeApi]
         public async System.Threading.Tasks.Task<HttpResponseMessage> Put(string path)
         {
-            var response = await ProxyResponse(path);
-            return response;
+            return await ProxyResponse(path);
         }
 
         [HttpPatch]
         [AuthorizeApi]
         public async System.Threading.Tasks.Task<HttpResponseMessage> Patch(string path)
         {
-            var response = await ProxyResponse(path);
-            return response;
+            return await ProxyResponse(path);
         }
 
         [HttpDelete]
         [AuthorizeApi]
         public async System.Threading.Tasks.Task<HttpResponseMessage> Delete(string path)
         {
-            var response = await ProxyResponse(path);
-            return response;
+            return await ProxyResponse(path);
         }
 
         [HttpGet]
@@ -77,8 +72,7 @@ namespace ElviRa.Web.WebApi
         public async Task<HttpResponseMessage> GetProgressions()
         {
             var total = await GetTotalAvailable(progressionsPath);
-            var response = await GetResponse("GET", progressionsPath, string.Format("?start=0&count={0}", total));
-            return response;
+            return await GetResponse("GET", progressionsPath, string.Format("?start=0&count={0}", total));
         }
 
         [HttpGet]
@@ -87,8 +81,7 @@ namespace ElviRa.Web.WebApi
         public async Task<HttpResponseMessage> GetPackages()
         {
             var total = await GetTotalAvailable(packagesPath);
-            var response = await GetResponse("GET", packagesPath, string.Format("?start=0&count={0}", total));
-            return response;
+            return await GetResponse("GET", packagesPath, string.Format("?start=0&count={0}", total));
         }
 
         private async Task<bool> CheckDeliveryInsightsAvailable()
@@ -186,8 +179,7 @@ namespace ElviRa.Web.WebApi
         {
             var responseMessage = await GetResponse("GET", path, "?start=0&count=1");
             var json = JObject.Parse(responseMessage.Content.ReadAsStringAsync().Result);
-            var total = Convert.ToInt32((string)json["pagination"]["total_available"]);
-            return total;
+            return Convert.ToInt32((string)json["pagination"]["total_available"]);
         }
     }
 }

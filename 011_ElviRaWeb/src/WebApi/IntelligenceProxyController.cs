@@ -70,8 +70,7 @@ namespace ElviRa.Web.WebApi {
         [HttpGet]
         [Route("logintoken", Name = "GetMstrLoginToken")]
         public async Task<HttpResponseMessage> GetMstrLoginToken() {
-            var response = await GetApiResponseAsync(HttpMethod.Get, _loginTokenApiUrl);
-            return response;
+            return await GetApiResponseAsync(HttpMethod.Get, _loginTokenApiUrl);
         }
 
         [HttpGet]
@@ -79,30 +78,26 @@ namespace ElviRa.Web.WebApi {
         public async Task<HttpResponseMessage> GetDashboardHelpContent(string helpContentId) {
             // The caller's id goes through AddPathUntrusted, unlike the fixed segments, which use
             // AddPath.
-            var response = await GetApiResponseAsync(HttpMethod.Get, _helpContentUrl.AddPathUntrusted(helpContentId));
-            return response;
+            return await GetApiResponseAsync(HttpMethod.Get, _helpContentUrl.AddPathUntrusted(helpContentId));
         }
 
         [HttpPost]
         [Route("favorite", Name = "FavoriteDashboard")]
         public async Task<HttpResponseMessage> FavoriteDashboard(string id)
         {
-            var response = await SendFavoriteRequest(id, HttpMethod.Post);
-            return response;
+            return await SendFavoriteRequest(id, HttpMethod.Post);
         }
 
         [HttpDelete]
         [Route("unfavorite", Name = "UnfavoriteDashboard")]
         public async Task<HttpResponseMessage> UnfavoriteDashboard(string id)
         {
-            var response = await SendFavoriteRequest(id, HttpMethod.Delete);
-            return response;
+            return await SendFavoriteRequest(id, HttpMethod.Delete);
         }
 
         private async Task<HttpResponseMessage> SendFavoriteRequest(string id, HttpMethod method)
         {
-            var response = await GetApiResponseAsync(method, _apiUrl.AddPathUntrusted(id).AddPath("favorite"));
-            return response;
+            return await GetApiResponseAsync(method, _apiUrl.AddPathUntrusted(id).AddPath("favorite"));
         }
 
         /// <summary>

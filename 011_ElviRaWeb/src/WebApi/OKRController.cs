@@ -40,8 +40,7 @@ namespace ElviRa.Web.WebApi
                 showObjectives = true
                 };
 
-            var response = Request.CreateResponse(HttpStatusCode.OK, configurationData);
-            return response;
+            return Request.CreateResponse(HttpStatusCode.OK, configurationData);
         }
     }
 }

@@ -42,15 +42,13 @@ namespace ElviRa.Web.WebApi {
         [HttpGet]
         [Route("keyResults", Name = "GetKeyResults")]
         public async Task<HttpResponseMessage> GetKeyResults([FromUri]QueryParams queryParams) {
-            var result = await GetOKRData(queryParams, OkrKeyResultsWorkitemsUrl, "kr_number");
-            return result;
+            return await GetOKRData(queryParams, OkrKeyResultsWorkitemsUrl, "kr_number");
         }
 
         [HttpGet]
         [Route("objectives", Name = "GetObjectives")]
         public async Task<HttpResponseMessage> GetObjectives([FromUri]QueryParams queryParams) {
-            var result = await GetOKRData(queryParams, OkrObjectivesWorkitemsUrl, "objective_number");
-            return result;
+            return await GetOKRData(queryParams, OkrObjectivesWorkitemsUrl, "objective_number");
         }
 
         /// <summary>
@@ -78,16 +76,14 @@ namespace ElviRa.Web.WebApi {
                 var json = await responseContent.ReadAsStringAsync();
                 // The body is parsed and re-serialized so the caller gets the same JSON with this
                 // server's formatting.
-                var result = Request.CreateResponse(HttpStatusCode.OK, JsonConvert.DeserializeObject(json));
-                return result;
+                return Request.CreateResponse(HttpStatusCode.OK, JsonConvert.DeserializeObject(json));
             }
         }
 
         [HttpPost]
         [Route("keyresults_association", Name = "AssociateKeyResultsToAsset")]
         public async Task<HttpResponseMessage> AssociateKeyResultsToAsset(string oidToken, string assetNumber, [FromBody] string[] keyResultIds) {
-            var response = await UpdateKeyResultsForAsset(oidToken, assetNumber, keyResultIds, HttpMethod.Post);
-            return response;
+            return await UpdateKeyResultsForAsset(oidToken, assetNumber, keyResultIds, HttpMethod.Post);
         }
 
         [HttpPost]
@@ -96,23 +92,20 @@ namespace ElviRa.Web.WebApi {
         {
             // Unlinking is reached by POST from the client but sent to the platform as DELETE on
             // the same association URL.
-            var response = await UpdateKeyResultsForAsset(oidToken, assetNumber, keyResultIds, HttpMethod.Delete);
-            return response;
+            return await UpdateKeyResultsForAsset(oidToken, assetNumber, keyResultIds, HttpMethod.Delete);
         }
 
         [HttpPost]
         [Route("objectives_association", Name = "AssociateObjectivesToAsset")]
         public async Task<HttpResponseMessage> AssociateObjectivesToAsset(string oidToken, string assetNumber, [FromBody] string[] objectiveIds) {
-            var response = await UpdateObjectivesForAsset(oidToken, assetNumber, objectiveIds, HttpMethod.Post);
-            return response;
+            return await UpdateObjectivesForAsset(oidToken, assetNumber, objectiveIds, HttpMethod.Post);
         }
 
         [HttpPost]
         [Route("remove_objective_association", Name = "RemoveAssociatedAssetFromObjective")]
         public async Task<HttpResponseMessage> RemoveAssociatedAssetFromObjective(string oidToken, string assetNumber, [FromBody] string[] objectiveIds)
         {
-            var response = await UpdateObjectivesForAsset(oidToken, assetNumber, objectiveIds, HttpMethod.Delete);
-            return response;
+            return await UpdateObjectivesForAsset(oidToken, assetNumber, objectiveIds, HttpMethod.Delete);
         }
 
         private async Task<HttpResponseMessage> UpdateKeyResultsForAsset(string oidToken, string assetNumber, string[] keyResultIds, HttpMethod httpMethod) {
@@ -131,8 +124,7 @@ namespace ElviRa.Web.WebApi {
                     oidToken = oidToken
                 }
             };
-            var response = await UpdateOKRAssociations(OkrKeyResultsWorkitemsUrl, httpMethod, requestBody);
-            return response;
+            return await UpdateOKRAssociations(OkrKeyResultsWorkitemsUrl, httpMethod, requestBody);
         }
 
         private async Task<HttpResponseMessage> UpdateObjectivesForAsset(string oidToken, string assetNumber, string[] objectiveIds, HttpMethod httpMethod) {
@@ -152,8 +144,7 @@ namespace ElviRa.Web.WebApi {
                     oidToken = oidToken
                 }
             };
-            var response = await UpdateOKRAssociations(OkrObjectivesWorkitemsUrl, httpMethod, requestBody);
-            return response;
+            return await UpdateOKRAssociations(OkrObjectivesWorkitemsUrl, httpMethod, requestBody);
         }
 
         /// <summary>

@@ -81,8 +81,7 @@ namespace ElviRa.Web.WebRealtime
 		/// resolve; every event type that uses that token must carry this clause.
 		/// </summary>
 		public Dictionary<string, string> WithClause(string scopeId) {
-			var with = new Dictionary<string, string> {{"$ScopeContext", scopeId}};
-			return with;
+			return new Dictionary<string, string> {{"$ScopeContext", scopeId}};
 		}
 
 		/// <summary>

@@ -185,8 +185,7 @@ namespace ElviRa.Web.Webhook {
                     js.FromResults(queryResults);
                 
                 // Only the first asset of the first result set is kept as the snapshot.
-                var snapshot = JsonConvert.DeserializeObject<IEnumerable<IEnumerable<object>>>(output.ToString()).DefaultIfEmpty().SelectMany(x => x).FirstOrDefault();
-                return snapshot;
+                return JsonConvert.DeserializeObject<IEnumerable<IEnumerable<object>>>(output.ToString()).DefaultIfEmpty().SelectMany(x => x).FirstOrDefault();
             }
             catch (System.Exception) {
                 // Any query or serialization failure yields no snapshot, so the event is skipped

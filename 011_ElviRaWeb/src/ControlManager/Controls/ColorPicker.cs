@@ -32,8 +32,7 @@ namespace ElviRa.Web.ControlManager.Controls
             // The CSS class joins the asset type and the prefixed colour name, so the swatch style
             // depends on both. The colour value is lower-cased first; a missing value gives null
             // here.
-            var div = new V1Div("value color-swatch bg " + assetType + " " + ListTypeColorPalette.PrefixedColorName(value?.ToLowerInvariant()));
-            return div;
+            return new V1Div("value color-swatch bg " + assetType + " " + ListTypeColorPalette.PrefixedColorName(value?.ToLowerInvariant()));
         }
 
         private V1ControlRenderer CreateEditableControl(ControlInfo info)

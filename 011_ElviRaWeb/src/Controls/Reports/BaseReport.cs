@@ -675,8 +675,7 @@ namespace ElviRa.Web.Controls.Reports
                 _celltitleparameters[2] = sum.Sum;
             }
             // Unescape newline, carriage return and tab sequences so tooltips can span multiple lines
-            string retVal = string.Format(_celltitleformat, _celltitleparameters).Replace("\\n", "\n").Replace("\\r", "\r").Replace("\\t", "\t");
-            return retVal;
+            return string.Format(_celltitleformat, _celltitleparameters).Replace("\\n", "\n").Replace("\\r", "\r").Replace("\\t", "\t");
         }
 
         /// <summary>

@@ -365,8 +365,7 @@ namespace ElviRa.Web.DomainServices.DependencyBoard
 
         private IQuerySettings GetQuerySettings(string filterPanelGadgetPath)
         {
-            var querySettings = _userProfile[filterPanelGadgetPath]["Query"].As<IQuerySettings>();
-            return querySettings;
+            return _userProfile[filterPanelGadgetPath]["Query"].As<IQuerySettings>();
         }
 
         public IEnumerable<PrimaryWorkitemModel> GetPrimaryWorkitems(DateTime? startDate)
@@ -1223,8 +1222,7 @@ namespace ElviRa.Web.DomainServices.DependencyBoard
                 .Where("SelectedInSchemes.Scopes", _contextManager.PrimaryScopeContext)
                 .WhereNotClosed()
                 .OrderBy("Order");
-            var epicCategories = mapping.Retrieve();
-            return epicCategories;
+            return mapping.Retrieve();
         }
     }
 }

@@ -303,8 +303,7 @@ namespace ElviRa.Web.DomainServices.DependencyBoard {
             new {name = "Link'Cancel", event_ = "V1.Gadgets.Detail.CancelModal", key_press=27, button_class = DetailButton.cancel.ClassName}
             }
             };
-            var configJson = config.ToJsonString();
-            return configJson;
+            return config.ToJsonString();
         }
     }
 }

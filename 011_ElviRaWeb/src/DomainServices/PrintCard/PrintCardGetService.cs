@@ -35,8 +35,7 @@ namespace ElviRa.Web.DomainServices.PrintCard
                 var queryResult = _dataRetriever.Retrieve(query);
                 // Only assets whose type is visible are kept, so TotalCount counts only those
                 // visible assets.
-                var returnValue = queryResult.Assets.Flatten().Where(a => a.AssetType.IsVisible()).ToList();
-                return returnValue;
+                return queryResult.Assets.Flatten().Where(a => a.AssetType.IsVisible()).ToList();
             }
 
             public IList<Asset> Retrieve(string profilePath, IEnumerable<IColumnManagerColumn> cols, IEnumerable<string> assetTypes)
@@ -53,15 +52,13 @@ namespace ElviRa.Web.DomainServices.PrintCard
                 var queryResult = _dataRetriever.Retrieve(query);
                 // Flattening can bring in assets of other types from nested levels; only the
                 // requested types become cards.
-                var returnValue = queryResult.Assets.Flatten().Where(x => types.Contains(x.AssetType)).ToList();
-                return returnValue;
+                return queryResult.Assets.Flatten().Where(x => types.Contains(x.AssetType)).ToList();
             }
 
             private IQuery2 GetQuery(string profilePath)
             {
                 var contextProfileQuerySettings = _userProfile[profilePath]["Query"].As<IQuerySettings>();
-                var query = QuerySettingsBuilder.BuildQuery(contextProfileQuerySettings, null);
-                return query;
+                return QuerySettingsBuilder.BuildQuery(contextProfileQuerySettings, null);
             }
 
             private AttributeSelection BuildSelection(IEnumerable<IAssetType> assetTypes, IEnumerable<ColumnTerm> terms)

@@ -541,8 +541,7 @@ namespace ElviRa.Web.DomainServices.Roadmapping
 
         private IQuerySettings GetQuerySettings()
         {
-            var qs = _userProfile[FilterPanelGadgetPath]["Query"].As<IQuerySettings>();
-            return qs;
+            return _userProfile[FilterPanelGadgetPath]["Query"].As<IQuerySettings>();
         }
 
         private static string GetAbbreviatedApplicatorName(string applicator)

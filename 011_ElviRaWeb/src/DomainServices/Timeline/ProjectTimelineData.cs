@@ -96,8 +96,7 @@ namespace ElviRa.Web.DomainServices.Timeline
             var resultsOids = foundProjectsTerminator.Select(result => result.OidToken);
             // Keeps only projects that have no ancestor among the found projects, so nested
             // projects are dropped in favour of their topmost match.
-            var results = foundProjectsTerminator.Where(project => !resultsOids.Any(result => project.ParentList.Contains(result)));
-            return results;
+            return foundProjectsTerminator.Where(project => !resultsOids.Any(result => project.ParentList.Contains(result)));
         }
         public IEnumerable<GroupByItem> GroupByAssets => new GroupByItem[] { };
 

@@ -56,8 +56,7 @@ namespace ElviRa.DocumentStorage {
 			var column = stmt.Select(row["Value"]);
 			var extractor = Extract(column.Index);
 			// When duplicate rows exist only the first is returned; no row gives null.
-			var json = Query(stmt).Select(extractor).FirstOrDefault();
-			return json;
+			return Query(stmt).Select(extractor).FirstOrDefault();
 		}
 
 		public IEnumerable<KeyValuePair<string, string>> RetrieveGlobal(string type) {
@@ -82,8 +81,7 @@ namespace ElviRa.DocumentStorage {
 
 			var column = stmt.Select(row["Value"]);
 			var extractor = Extract(column.Index);
-			var json = Query(stmt).Select(extractor).FirstOrDefault();
-			return json;
+			return Query(stmt).Select(extractor).FirstOrDefault();
 		}
 
 		public IEnumerable<KeyValuePair<string, string>> RetrievePersonal(int member, string type) {

@@ -128,8 +128,7 @@ namespace ElviRa.EntityStorage
         private IEntitySpace LoadEntitySpace(int id)
         {
             var entities = FetchUserData(id);
-            var space = DecodeEntitySpace(entities);
-            return space;
+            return DecodeEntitySpace(entities);
         }
 
         private string FetchUserData(int id)

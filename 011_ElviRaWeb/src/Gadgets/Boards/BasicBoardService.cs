@@ -70,8 +70,7 @@ namespace ElviRa.Web.Gadgets.Boards
         private IEnumerable<IAttributeDefinition> VisibleListRelationsFor(IAssetType assetType)
         {
             var allVisible = RetrieveAllVisibleListAttributesOn(assetType);
-            var visibles = allVisible.Where(IsDefinitionVisible);
-            return visibles;
+            return allVisible.Where(IsDefinitionVisible);
         }
 
         private IEnumerable<IAttributeDefinition> ExceptPivotRelation(IEnumerable<IAttributeDefinition> list)

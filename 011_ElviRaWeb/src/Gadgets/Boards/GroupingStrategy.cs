@@ -119,8 +119,7 @@ namespace ElviRa.Web.Gadgets.Boards
                 return AggregateEpicGroups(epics);
             }
 
-            IEnumerable<Oid> filterOids = oidsFromCompanyFilters;
-            return filterOids;
+            return oidsFromCompanyFilters;
         }
 
         private IEnumerable<Oid> GetOidsFromFilterValues()
@@ -273,8 +272,7 @@ namespace ElviRa.Web.Gadgets.Boards
             query.Select(parentAttributeDefintion);
             query.FilterContext.Add("$GroupByCategory", _groupByOid);
             var parents = _services.Retrieve(query);
-            var children = parents.Assets;
-            return children;
+            return parents.Assets;
         }
 
         private IQueryResult QueryForEpics(IEnumerable<Oid> epicIDs)

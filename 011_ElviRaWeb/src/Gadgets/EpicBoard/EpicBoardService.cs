@@ -318,8 +318,7 @@ namespace ElviRa.Web.Gadgets.EpicBoard
             IAttributeDefinition currentProjectPivotRelation = CurrentProjectPivotRelation;
             // Type filtering only makes sense for a non-derived pivot on an asset type that has
             // subtypes.
-            var result = currentProjectPivotRelation.Base == null && !currentProjectPivotRelation.AssetType.HasTypes;
-            return result;
+            return currentProjectPivotRelation.Base == null && !currentProjectPivotRelation.AssetType.HasTypes;
         }
 
         public bool CanMemberCustomizeBoard
@@ -572,8 +571,7 @@ namespace ElviRa.Web.Gadgets.EpicBoard
                                                  };
             // The sequence is lazy and may hold the same definition twice if a fixed relation also
             // matches an earlier filter.
-            var returnValue = singleValueListAttributes.Concat(multiValueListAttributes).Concat(knownValueListAttributes).Concat(defaultValueListAttributes);
-            return returnValue;
+            return singleValueListAttributes.Concat(multiValueListAttributes).Concat(knownValueListAttributes).Concat(defaultValueListAttributes);
         }
 
         private bool IsPivotableListAttribute(IAttributeDefinition definition)

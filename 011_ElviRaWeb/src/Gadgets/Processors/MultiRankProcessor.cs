@@ -217,8 +217,7 @@ namespace ElviRa.Web.Gadgets.Processors {
             var query = QuerySettingsBuilder.BuildQuery(querySettings, QuerySettingsBuilder.Reason.FullQuery, new AttributeSelection(), null);
             query.Filter.Include(query.AssetType.IDAttribute, ids);
             AssetList assetsMatchingQuerySettings = _services.Retrieve(query).Assets;
-            OidCollection matchingOids = assetsMatchingQuerySettings.AsOidCollection();
-            return matchingOids;
+            return assetsMatchingQuerySettings.AsOidCollection();
         }
 
         private RankItemsToPageStrategy GetPageStrategy(GadgetParameters parms, OidCollection oidsToRank, string[] parts, RankingSpaces rankingUpdate, IGridSettings gridSettings)

@@ -276,8 +276,7 @@ namespace ElviRa.Web.Gadgets.StoryBoard {
         public bool IsFilteringByWorkitemTypeDisabled() {
             // Filtering by workitem type is disabled only when the pivot is defined directly on
             // its type and that type has no subtypes.
-            bool filterDisabled = PivotRelation.Base == null && !PivotRelation.AssetType.HasTypes;
-            return filterDisabled;
+            return PivotRelation.Base == null && !PivotRelation.AssetType.HasTypes;
         }
 
         public IList<StoryBoardPivotList> GetAvailablePivotLists() {

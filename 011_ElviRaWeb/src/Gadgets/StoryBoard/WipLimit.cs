@@ -164,8 +164,7 @@ namespace ElviRa.Web.Gadgets.StoryBoard {
             }
 
             var tokens = text.Split(';');
-            var wipLimits = tokens.Select(token => ParseWipLimit(token));
-            return wipLimits;
+            return tokens.Select(token => ParseWipLimit(token));
         }
 
         public IDictionary<object, WipLimits> WipLimits {

@@ -80,8 +80,7 @@ namespace ElviRa.Web.Gadgets.TaskBoard
 			query.OrderBy = new OrderBy(relatedAssetType.GetAttributeDefinition("Order"), Order.Ascending);
 
 			QueryResult result = _services.Retrieve(query, ServicesFrontEnd.RetrieveOptions.FlattenDefinitions | ServicesFrontEnd.RetrieveOptions.RetrieveDisplayBys);
-			AssetList listTypes = result.Assets;
-			return listTypes;
+			return result.Assets;
 		}
 
 		public void AddColorByFieldTo(IQuery2 storyQuery) {

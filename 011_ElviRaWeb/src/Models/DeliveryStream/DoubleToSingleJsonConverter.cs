@@ -32,8 +32,7 @@ namespace ElviRa.Web.Models.DeliveryStream
         /// </summary>
         public override bool CanConvert(Type type)
         {
-            var isNullableDouble = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Nullable<>) && type.GenericTypeArguments[0] == typeof(double);
-            return isNullableDouble;
+            return type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Nullable<>) && type.GenericTypeArguments[0] == typeof(double);
         }
     }
 }

@@ -51,8 +51,7 @@ namespace ElviRa.Web.Models.Visibility {
 			var all = GetListValues(assetType, scopeID).Select(v => WrapListValue(v, scopeID));
 			// Closed list values are left out, so they can be neither shown nor toggled.
 			var fields = all.Where(lv => !lv.Closed).Select(lv => new ListValueFieldConfiguration(lv)).OfType<IFieldConfiguration>().ToList();
-			var listConfig = new AssetTypeConfiguration(assetType, fields, assetType.Is(listType));
-			return listConfig;
+			return new AssetTypeConfiguration(assetType, fields, assetType.Is(listType));
 		}
 
 		/// <summary>

@@ -16,8 +16,7 @@ namespace ElviRa.Web.Persistence.ColumnMapping
 			if (relation == null)
 				return System.Linq.Enumerable.Empty<IAttributeDefinition>();
 
-			IEnumerable<IAttributeDefinition> selection = new[] {relation};
-			return selection;
+			return new[] {relation};
 		}
 
 		public object GetValue(Asset asset)

@@ -46,8 +46,7 @@ namespace ElviRa.Web.Persistence.ColumnMapping
         {
             // By default, options come from the ValidValuesForAsset Web API, keyed by asset type,
             // Oid key and attribute name.
-            var url = UrlResolver.WebApi("ValidValuesForAsset", new { assetType = asset.AssetType.Token, id = asset.Oid.Key, attr = attribdef.Name });
-            return url;
+            return UrlResolver.WebApi("ValidValuesForAsset", new { assetType = asset.AssetType.Token, id = asset.Oid.Key, attr = attribdef.Name });
         }
 
         /// <summary>

@@ -3558,8 +3558,7 @@ namespace ElviRa.Web.Reports.Scorecard
             {
                 return attrDef.IsVisible(Ambit.Global);
             }
-            var value = scopeContext.Any(scope => _visibility.IsVisibleInScope(attrDef, scope));
-            return value;
+            return scopeContext.Any(scope => _visibility.IsVisibleInScope(attrDef, scope));
         }
 
         private PlanningRoomDetails GetPlanningRoomDetails(Oid assetOid)

@@ -38,8 +38,7 @@ namespace ElviRa.Web.Util.Filters
                                             // object.
                                             if (!@group.Any(item => item.AllowMultipleRenderersForSameResovler))
                                             {
-                                                var returnValue = new List<IFilterItem>() { @group.FirstOrDefault()};
-                                                return returnValue;
+                                                return new List<IFilterItem>() { @group.FirstOrDefault()};
                                             }
                                             return @group.Select(item => item);
                                         }).OfType<IClientRenderableFilterItem>()
