@@ -6,8 +6,7 @@ namespace ElviRa {
     public abstract class LightAssetManager<TComponent,TManager> : IAssetCreator where TComponent : LightAsset<TComponent, TManager>, new() where TManager : LightAssetManager<TComponent, TManager> {
        
         private TComponent CreateAsset(Oid oid) {
-            var asset = new TComponent { AssetCreator = (TManager) this , Oid = oid };
-            return asset;
+            return new TComponent { AssetCreator = (TManager) this , Oid = oid };
         }
 
         Asset IAssetCreator.CreateNewAsset(Oid oid)

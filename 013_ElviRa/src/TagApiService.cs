@@ -608,8 +608,7 @@ namespace ElviRa
             {
                 _data.Execute(batch);
             }
-            var tags2 = ProcessCounts(combined.Result);
-            return tags2;
+            return ProcessCounts(combined.Result);
         }
 
         private static IEnumerable<Tag> ConvertDataTableToEnumerable(DataTable table)

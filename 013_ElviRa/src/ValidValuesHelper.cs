@@ -106,8 +106,7 @@ namespace ElviRa
             }
             var exp = new Regex(@"\$(\w*)", RegexOptions.Compiled);
             // Each $name is replaced with the mapped value as raw text, with no quoting.
-            var result = exp.Replace(token, match => map[match.Groups[1].Value]);
-            return result;
+            return exp.Replace(token, match => map[match.Groups[1].Value]);
         }
 
         private static string _GetValuesFilter2(Asset asset, IAttributeDefinition attribdef, string token, string source)

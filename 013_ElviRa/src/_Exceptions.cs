@@ -148,8 +148,7 @@ namespace ElviRa
 			// Disposing the reader also closes the response stream.
 			using(var responseReader = new StreamReader(response.GetResponseStream()))
 			{
-				string respBody = responseReader.ReadToEnd();
-				return respBody;
+				return responseReader.ReadToEnd();
 			}
 
 		}

@@ -71,8 +71,7 @@ namespace ElviRa.AssetRepository
             var services = Locator.Resolve<Services>();
             var memberOid = Oid.FromToken(memberOidToken, _metaModel);
             var scopeOid = Oid.FromToken(scopeOidToken, _metaModel);
-            var result = services.GetEffectiveRole(memberOid, scopeOid);
-            return result;
+            return services.GetEffectiveRole(memberOid, scopeOid);
         }
 
         public IAssetBase New(string assetTypeName, object attributes = null)
@@ -174,8 +173,7 @@ namespace ElviRa.AssetRepository
         private static object GetProjectionsPreview(IEnumerable<ProjectedCommand> projectedCommands)
         {
             var yamlPreview = YamlHelper.ConvertListOfYamlMappingNodesToYamlString(projectedCommands);
-            var payload = YamlHelper.ConvertYamlStringToJsonString(yamlPreview);
-            return payload;
+            return YamlHelper.ConvertYamlStringToJsonString(yamlPreview);
         }
 
         private ProcessBulkCommandResultSummary ProcessProjectedCommands(IEnumerable<ProjectedCommand> projectedCommands, DateTime createdDate, string jobId)

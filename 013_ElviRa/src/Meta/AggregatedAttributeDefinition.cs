@@ -85,8 +85,7 @@ namespace ElviRa.Meta
 			Expression momentslice,
 			Expression assetIdentity)
 		{
-			var expr = _aggregated.GetAggregateExpression(select, table, _operation, map, generate, instigator, momentslice, assetIdentity);
-			return expr;
+			return _aggregated.GetAggregateExpression(select, table, _operation, map, generate, instigator, momentslice, assetIdentity);
 		}
 
 		public override SelectColumn Select(

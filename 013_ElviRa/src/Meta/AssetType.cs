@@ -632,8 +632,7 @@ namespace ElviRa.Meta
             if ( baseattribdef.AttributeType != AttributeType.Relation )
                 throw new MetaException("Cannot join through attribute " + baseattribdef.Token);
             var attribdef = baseattribdef.RelatedAssetType.GetSimpleAttributeDefinition(segment);
-            var joinedattribdef = new JoinedAttributeDefinition(baseattribdef, attribdef);
-            return joinedattribdef;
+            return new JoinedAttributeDefinition(baseattribdef, attribdef);
         }
 
         AttributeDefinition GetNativeAttribute(string name)

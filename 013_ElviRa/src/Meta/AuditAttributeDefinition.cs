@@ -73,8 +73,7 @@ namespace ElviRa.Meta
             FromClause.Field field = GetField(join);
             SelectColumn sc = join.EnlistColumn(field, Token);
             // A transformer is added only when values read from the database need converting.
-            SelectedAttribute result = (FromDb == null) ? (SelectedAttribute)new SimpleSelectedAttribute(originator, sc) : new TransformSelectedAttribute(originator, sc, FromDb);
-            return result;
+            return (FromDb == null) ? (SelectedAttribute)new SimpleSelectedAttribute(originator, sc) : new TransformSelectedAttribute(originator, sc, FromDb);
         }
 
         public override void SetOrder(Order direction, AssetJoin join)

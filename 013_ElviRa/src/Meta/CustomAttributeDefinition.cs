@@ -122,8 +122,7 @@ namespace ElviRa.Meta {
 			Field field = originator.JoinedBy != null && originator.JoinedBy.CanOptimizeSelect(originator) ? GetField(join, Table) : GetField(join);
 			var col = join.EnlistColumn(field, Token);
 
-			var attr = new SimpleSelectedAttribute(originator, col);
-			return attr;
+			return new SimpleSelectedAttribute(originator, col);
 		}
 
 		public override Expression GetExpression(SelectStatement select, FromClauseWrapper table, IDictionary map, AliasGenerator generate, Expression instigator, Expression momentslice, Expression assetIdentity) {

@@ -202,8 +202,7 @@ namespace ElviRa.Meta {
             // both; GetStringToKeyStatement relies on that key later.
             SelectColumn id=join.EnlistColumn(CustomJoinTo(join)[ValueColumn]);
             SelectColumn str=join.EnlistColumn(GetField(join),Token);
-            SelectedAttribute selected=new LongStringSelectedAttribute(originator,id,str);
-            return selected;
+            return new LongStringSelectedAttribute(originator,id,str);
         }
 
         public override void SetOrder(Order direction,AssetJoin join) {

@@ -128,8 +128,7 @@ namespace ElviRa.Meta
 		{
 			// The id cell is read but not used; only the value cell is returned.
 			var id = row[_id.Index];
-			object? v = row[_value.Index];
-			return v;
+			return row[_value.Index];
 		}
 	}
 

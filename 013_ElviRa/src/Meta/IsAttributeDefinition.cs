@@ -53,8 +53,7 @@ namespace ElviRa.Meta
         public override SelectColumn Select(SelectStatement selectstatement, FromClauseWrapper table, IDictionary map, AliasGenerator generate, Expression instigator, Expression momentslice, Expression assetIdentity)
 		{
 			Expression filter = this.GetExpression(selectstatement, table, map, generate, instigator, momentslice, assetIdentity);
-			SelectColumn select = selectstatement.Select(filter, generate.Alias(Token));
-			return select;
+			return selectstatement.Select(filter, generate.Alias(Token));
 		}
 
 		[AncestorOverride]
@@ -62,8 +61,7 @@ namespace ElviRa.Meta
 		{
 			Predicate predicate = this.BuildFilterPredicate(select, table, map, generate, instigator, momentslice, assetIdentity);
 			// Without a filter predicate, Is evaluates to true, so every asset matches.
-			Expression expression = (Expression) predicate ?? Predicate.True();
-			return expression;
+			return (Expression) predicate ?? Predicate.True();
 		}
 	}
 }

@@ -513,8 +513,7 @@ namespace ElviRa.Meta
 		{
 			FromClauseWrapper joined = JoinedBy.JoinTo(select, table, map, generate, instigator, ref momentslice, assetIdentity);
 			joined.PromoteToInner(table);
-			SelectColumn selected = RelatedAttribute.SelectAggregate(select, joined, aggregation, map, generate, instigator, momentslice, assetIdentity);
-			return selected;
+			return RelatedAttribute.SelectAggregate(select, joined, aggregation, map, generate, instigator, momentslice, assetIdentity);
 		}
 
 		public override void CreateCorrelatedSubquery(SelectStatement select, FromClauseWrapper table, IDictionary map, AliasGenerator generate, Expression instigator, 

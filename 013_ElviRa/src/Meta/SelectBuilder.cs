@@ -991,8 +991,7 @@ namespace ElviRa.Meta {
 
             public AssetJoin GetAssetJoin(FromClauseWrapper table) {
                 object key = AssetJoin.MakeKey(table.Unwrapped);
-                AssetJoin builder = _map[key] as AssetJoin;
-                return builder;
+                return _map[key] as AssetJoin;
             }
 
             public SelectBuilder GetSelectBuilder(FromClauseWrapper table) {

@@ -65,8 +65,7 @@ namespace ElviRa.Meta {
       join.ApplyViewSecurity();
       FromClause.Field field = this.GetField(join);
       SelectColumn column = join.EnlistColumn(field, this.Token);
-      SelectedAttribute selected = new SimpleSelectedAttribute(originator, column);
-      return selected;
+      return new SimpleSelectedAttribute(originator, column);
     }
 
     protected override AssetJoin InternalJoinTo(AssetJoin join) {

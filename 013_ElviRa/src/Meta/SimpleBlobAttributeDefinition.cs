@@ -43,8 +43,7 @@ namespace ElviRa.Meta
             var mycolumn = join.EnlistColumn(mytable[Column]);
             var blob = join.EnlistColumn(Expression.BlobHandle(complete), "Handle");
             var size = join.EnlistColumn(Expression.DataLength(complete), "Size");
-            var rval = new BlobSelectedAttribute(originator, Strings.Table, StringStoreModel.ValueColumn, mycolumn, blob, size);
-            return rval;
+            return new BlobSelectedAttribute(originator, Strings.Table, StringStoreModel.ValueColumn, mycolumn, blob, size);
         }
 
         /// <summary>

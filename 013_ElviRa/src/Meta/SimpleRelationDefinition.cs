@@ -201,8 +201,7 @@ namespace ElviRa.Meta {
     public object MakeJoinKey(FromClause.Field fkfield, Expression momentslice) {
       // The filter text is part of the join key, so differently filtered joins on the same column
       // are never merged into one.
-      string key = AssetJoin.MakeJoinKey(fkfield, this.RelatedAssetType, momentslice) + this.FilterText;
-      return key;
+      return AssetJoin.MakeJoinKey(fkfield, this.RelatedAssetType, momentslice) + this.FilterText;
     }
 
     public override SubSelectBuilder CreateSubSelect(SelectBuilder builder, AttributeDefinition originator, bool preserveIdentity) {

@@ -139,8 +139,7 @@ namespace ElviRa.Meta
 			// internal alias
 			SelectColumn col = join.EnlistColumn( expr, originator.Token );
 
-			SelectedAttribute selectedAttribute = GetSelectedAttribute (join, originator, col);
-			return selectedAttribute;
+			return GetSelectedAttribute (join, originator, col);
 		}
 
 	    protected virtual SelectedAttribute GetSelectedAttribute(AssetJoin join, AttributeDefinition originator, SelectColumn selectcolumn)

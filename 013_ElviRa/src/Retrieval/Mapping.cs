@@ -405,8 +405,7 @@ namespace ElviRa.Retrieval {
 		private string ApplyFuzzyFindToEachTerm(IEnumerable<string> searchTerms) {
 			var fuzzyTerms = searchTerms.Select(t => t + "*").ToArray();
 			// Each term becomes a quoted prefix match, all ANDed: "ab cd" gives "ab*" AND "cd*".
-			var findQueryText = string.Format(@"""{0}""", string.Join(@""" AND """, fuzzyTerms));
-			return findQueryText;
+			return string.Format(@"""{0}""", string.Join(@""" AND """, fuzzyTerms));
 		}
 
 		public IMapping<T> Each(Action<T> initializer) {

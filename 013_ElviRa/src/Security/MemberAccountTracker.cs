@@ -85,8 +85,7 @@ namespace ElviRa.Security
 
 		private MemberAccount LocateAccount(int memberId)
 		{
-			var account = _cache.GetOrAdd(memberId, RetrieveAccount);
-			return account;
+			return _cache.GetOrAdd(memberId, RetrieveAccount);
 		}
 	}
 }

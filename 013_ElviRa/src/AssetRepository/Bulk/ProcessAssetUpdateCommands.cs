@@ -246,8 +246,7 @@ namespace ElviRa.AssetRepository.Bulk
             var oid = Oid.FromToken(oidToken.ToString(), metaModel);
             var query = new Query2(oid) { ConsiderDeleted = true };
             var queryResult = services.Retrieve(query);
-            var asset = queryResult.GetOnlyAsset();
-            return asset;
+            return queryResult.GetOnlyAsset();
         }        
 
         /// <summary>
@@ -260,8 +259,7 @@ namespace ElviRa.AssetRepository.Bulk
             var query = new Query2(oid);
             query.Selection.Add(attribDef);
             var queryResult = services.Retrieve(query);
-            var asset = queryResult.GetOnlyAsset();
-            return asset;
+            return queryResult.GetOnlyAsset();
         }
 
         static void SetAttributeValue(Asset asset, IAttributeDefinition attribDef, object value)
@@ -289,8 +287,7 @@ namespace ElviRa.AssetRepository.Bulk
             }
             catch (OidException)
             {
-                var moniker = Moniker.FromName(attribDef.RelatedAssetType, rawValue);
-                return moniker;
+                return Moniker.FromName(attribDef.RelatedAssetType, rawValue);
             }
         }
 

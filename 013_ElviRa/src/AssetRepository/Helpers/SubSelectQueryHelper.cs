@@ -26,8 +26,7 @@ namespace ElviRa.AssetRepository.Helpers
                 var result = processYamlQuery.Retrieve(querySerialized);
                 // Each result is cast with as, so any result that is not an Asset causes a
                 // NullReferenceException.
-                var oids = result.Select(obj => obj as Asset).Select(asset => asset.Oid.Momentless.Token).ToList();
-                return oids;
+                return result.Select(obj => obj as Asset).Select(asset => asset.Oid.Momentless.Token).ToList();
             }
         }
     }

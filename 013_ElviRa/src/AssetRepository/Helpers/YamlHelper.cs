@@ -83,8 +83,7 @@ namespace ElviRa.AssetRepository.Helpers
             {
                 throw new ArgumentTypeException("The batch argument must be of type YamlStream", bulkCommands);
             }
-            var commands = (YamlStream)bulkCommands;
-            return commands;
+            return (YamlStream)bulkCommands;
         }
 
         /// <summary>

@@ -245,8 +245,7 @@ namespace ElviRa.EventStore.ActivityStreams
             insert.Insert("Body", body);
             var select = new SimpleSelectStatement("Activity");
             select.WhereEqual(select["ActivityId"], activityId);
-            var @if = new IfStatement(Predicate.NotExists(select)).Then(insert);
-            return @if;
+            return new IfStatement(Predicate.NotExists(select)).Then(insert);
         }
 
         /// <summary>
@@ -261,8 +260,7 @@ namespace ElviRa.EventStore.ActivityStreams
             var select = new SimpleSelectStatement("ActivityStream");
             select.WhereEqual(select["ActivityId"], activityId);
             select.WhereEqual(select["StreamName"], Expression.Ansi(streamName));
-            var @if = new IfStatement(Predicate.NotExists(select)).Then(insert);
-            return @if;
+            return new IfStatement(Predicate.NotExists(select)).Then(insert);
         }
     }
 }

@@ -102,8 +102,7 @@ namespace ElviRa.Meta.Parse
 				throw new ElviRa.Parsing.NoViableAltException( parser.LT( 1 ) );
 			}
 			
-			ElviRa.Parsing.AST results = parser.returnAST;
-			return results;
+			return parser.returnAST;
 		}
 		
 		/// <summary>
@@ -114,8 +113,7 @@ namespace ElviRa.Meta.Parse
 		{
 			AttributeTokenParser parser = new AttributeTokenParser( filter );
 			parser.queryfilter(  );
-			ElviRa.Parsing.AST results = parser.returnAST;
-			return results;
+			return parser.returnAST;
 		}
 		
 		/// <summary>
@@ -125,8 +123,7 @@ namespace ElviRa.Meta.Parse
 		{
 			AttributeTokenParser parser = new AttributeTokenParser( filter );
 			parser.queryfilter2(  );
-			ElviRa.Parsing.AST results = parser.returnAST;
-			return results;
+			return parser.returnAST;
 		}
 		
 		/// <summary>

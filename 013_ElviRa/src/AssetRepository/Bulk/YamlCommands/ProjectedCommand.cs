@@ -170,8 +170,7 @@ namespace ElviRa.AssetRepository.Bulk.YamlCommands
             string queryBody = node.GetQueryBody(_aliasDict);
             YamlMappingNode updateNode = node.GetChildNode<YamlMappingNode>(AssetRepositoryConstants.AssetUpdateKey);
 
-            YamlMappingNode projectedNode = ProjectAssetUpdateCommands.Project(queryBody, _processYamlQuery, _services, _metaModel, updateNode);
-            return projectedNode;
+            return ProjectAssetUpdateCommands.Project(queryBody, _processYamlQuery, _services, _metaModel, updateNode);
         }
 
         private YamlMappingNode ProjectAssetOperations(YamlMappingNode node)

@@ -60,8 +60,7 @@ namespace ElviRa.AssetRepository.Bulk.YamlCommands
             string queryBody = node.GetQueryBody(aliasDict);
             YamlMappingNode updateNode = node.GetChildNode<YamlMappingNode>(AssetRepositoryConstants.AssetUpdateKey);
 
-            YamlMappingNode projectedNode = ProjectAssetUpdateCommands.Project(queryBody, _processYamlQuery, _services, _metaModel, updateNode);
-            return projectedNode;
+            return ProjectAssetUpdateCommands.Project(queryBody, _processYamlQuery, _services, _metaModel, updateNode);
         }
     }
 }
