@@ -16,8 +16,7 @@ namespace ElviRa.Domain.Eventing {
 
 		public AttributeSelection GetNeededAttributes(IEventDefinition eventDefinition) {
 			// Both long and short describer needs are merged so one fetch serves title and body.
-			AttributeSelection neededAttributes = new AttributeSelection{_describer.GetLongNeeds(eventDefinition),_describer.GetShortNeeds(eventDefinition)};
-			return neededAttributes;
+			return new AttributeSelection{_describer.GetLongNeeds(eventDefinition),_describer.GetShortNeeds(eventDefinition)};
 		}
 
 		public void Process(IEventDefinition eventDefinition, Asset currentAsset, Asset previousAsset, Subscription subscription, IServices svc) {

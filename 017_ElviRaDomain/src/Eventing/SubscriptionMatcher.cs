@@ -137,8 +137,7 @@ namespace ElviRa.Domain.Eventing {
 			ISelectStatement terms = select.GetChildStatement(Subscription.GetAttributeDefinition("FilterTerms"), false);
 			terms.Select(SubscriptionTermAttributeToken);
 			terms.Select(SubscriptionTermValue);
-			AssetList subscriptions = select.Execute(_data);
-			return subscriptions;
+			return select.Execute(_data);
 		}
 
 		/// <summary>

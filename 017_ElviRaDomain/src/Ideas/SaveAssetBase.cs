@@ -64,8 +64,7 @@ namespace ElviRa.Domain.Ideas
             {
                 byte[] response = client.UploadValues(url, "POST", parameters);
                 var json = client.Encoding.GetString(response);
-                var result = (IDictionary)Utility.Json.Default.Parse(json);
-                return result;
+                return (IDictionary)Utility.Json.Default.Parse(json);
             }
         }
 
