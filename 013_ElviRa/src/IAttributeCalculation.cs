@@ -1,19 +1,13 @@
 using ElviRa.Relational;
+using ElviRa.Meta;
 
 namespace ElviRa {
     /// <summary>
-    /// A calculated attribute: produces a relational expression from a calculation context, with a
-    /// declared result type.
+    /// ResultType gives the AttributeType of the value the expression produces.
     /// </summary>
     public interface IAttributeCalculation {
-        /// <summary>
-        /// Given the calculation context, return a predicate to determine whether
-        /// the instigating participant should have view access to the given 
-        /// asset.  At runtime, the calculation context will provide the requisite
-        /// information as of given moment in time.
-        /// </summary>
-        Expression GetExpression(ICalculationContext ctx);
-
+        void Initialize(IMetaModel meta, IAssetType assetType, string initializer);
         AttributeType ResultType { get; }
+        Expression GetExpression(ICalculationContext ctx);
     }
 }
