@@ -2,102 +2,112 @@ using System;
 using System.Collections.Generic;
 
 namespace ElviRa.Domain.CapacityPlanning {
-	public class CapacityAsset {
-		public readonly Oid Id;
-		public readonly string Name;
+    public class CapacityPlan {
+        private readonly CapacityResolver _capacityResolver;
+        private IList<CapacityTimebox> _timeboxes;
+        private IList<CapacityTeam> _teams;
 
-		public CapacityAsset(Oid oid, string name) {
-			Id = oid;
-			Name = name;
-		}
+        public CapacityPlan(CapacityResolver _capacityResolver, IList<CapacityTeam> teams, IList<CapacityTimebox> timeboxes) {
+            this._capacityResolver = _capacityResolver;
+            this._teams = teams;
+            this._timeboxes = timeboxes;
+        }
 
-		/// <summary>
-		/// Identity is the Id alone; names are ignored, so two assets with the same oid are equal.
-		/// </summary>
-		public bool Equals(CapacityAsset obj) {
-			if (ReferenceEquals(null, obj)) return false;
-			if (ReferenceEquals(this, obj)) return true;
-			return Equals(obj.Id, Id);
-		}
+        public IList<CapacityTimebox> Timeboxes { get { return _timeboxes; } }
 
-		public override bool Equals(object obj) {
-			if (ReferenceEquals(null, obj)) return false;
-			if (ReferenceEquals(this, obj)) return true;
-			if (!(obj is CapacityAsset)) return false;
-			return Equals((CapacityAsset) obj);
-		}
+        public IList<CapacityTeam> Teams { get { return _teams; } }
 
-		public override int GetHashCode() {
-			return Id.GetHashCode();
-		}
-
-		/// <summary>
-		/// Goes through object.Equals, which handles nulls on either side before calling the
-		/// override.
-		/// </summary>
-		public static bool operator ==(CapacityAsset left, CapacityAsset right) {
-			return Equals(left, right);
-		}
-
-		public static bool operator !=(CapacityAsset left, CapacityAsset right) {
-			return !Equals(left, right);
-		}
-	}
-
-	public class CapacityMember : CapacityAsset {
-		public readonly bool IsInactive;
-		public bool IsAdditional { get; set; }
-
-		public CapacityMember(Oid oid, string name, bool isInactive) : base(oid, name) {
-			IsInactive = isInactive;
-		}
-	}
-
-	public class CapacityTeam : CapacityAsset {
-		public readonly List<CapacityMember> Members = new List<CapacityMember>();
-		public readonly List<CapacityMember> PotentialMembers = new List<CapacityMember>();
-		public readonly List<CapacityMember> ExcludedMembers = new List<CapacityMember>();
-		public readonly bool IsInactive;
-		
-		public CapacityTeam(Oid oid, string name) : this(oid, name, false) {}
-		public CapacityTeam(Oid oid, string name, bool isInactive) : base(oid, name) {
-			IsInactive = isInactive;
-		}
-	}
-
-    /// <summary>
-    /// Stands in for the absence of a team, with Oid.Null as its id; the name is a resource key.
-    /// </summary>
-    public class NoneCapacityTeam : CapacityTeam
-    {
-        public NoneCapacityTeam() : base(Oid.Null, "Capacity'Team'None")
+        /// <summary>
+        /// Picks the middle timebox, e.g. 5 timeboxes give index 2 and 4 give index 2, the later of
+        /// the two middle ones.
+        /// </summary>
+        public Oid SelectedTimeboxId
         {
+            get
+            {
+                var timeboxesCount = Timeboxes.Count;
+
+                if (timeboxesCount == 0)
+                {
+                    return Oid.Null;
+                }
+
+                if (timeboxesCount == 1)
+                {
+                    return Timeboxes[0].Id;
+                }
+
+                var medianPosition = timeboxesCount/2;
+
+                return Timeboxes[medianPosition].Id;
+            }
+        }
+
+        /// <summary>
+        /// Assumes timeboxes are ordered by date; with none, the range is open from MinValue to
+        /// MaxValue.
+        /// </summary>
+        public DateTime StartDate {
+            get {
+                return Timeboxes.Count > 0 ? Timeboxes[0].StartDate : DateTime.MinValue;
+            }
+        }
+
+        public DateTime EndDate {
+            get {
+                return Timeboxes.Count > 0 ? Timeboxes[Timeboxes.Count - 1].EndDate : DateTime.MaxValue;
+            }
+        }
+
+        public IList<CapacityMember> GetMembersForTeam(CapacityTeam team) {
+            return team.Members;
+        }
+
+        public IList<CapacityMember> GetPotentialMembersForTeam(CapacityTeam team) {
+            return team.PotentialMembers;
+        }
+
+        public IList<CapacityMember> GetExcludedMembersForTeam(CapacityTeam team) {
+            return team.ExcludedMembers;
+        }
+
+        public double? GetCapacityFor(CapacityTeam team, CapacityMember member, CapacityTimebox timebox) {
+            return _capacityResolver.GetCapacityFor(team.Id, member.Id, timebox.Id);
+        }
+
+        /// <summary>
+        /// Null when no member in the team has an amount in that timebox, not zero.
+        /// </summary>
+        public double? GetCapacityTotalFor(CapacityTeam team, CapacityTimebox timebox) {
+            return _capacityResolver.GetCapacityFor(team.Id, timebox.Id).Sum();
+        }
+
+        public double? GetCapacityTotalFor(CapacityTimebox timebox) {
+            return _capacityResolver.GetCapacityFor(timebox.Id).Sum();
+        }
+
+        public Oid GetCapacityOidFor(CapacityTeam team, CapacityMember member, CapacityTimebox timebox) {
+            return _capacityResolver.GetCapacityOidFor(team.Id, member.Id, timebox.Id);
         }
     }
 
-    public class CapacityTimebox : CapacityAsset {
-        public readonly DateTime StartDate;
-		public readonly DateTime EndDate;
-        public readonly bool IsClosed;
-        public readonly bool IsActive;
-        public readonly bool IsFuture;
-        public readonly Oid Oid;
-
+    public static class IEnumerableExtensions {
         /// <summary>
-        /// Leaves StartDate and EndDate at DateTime.MinValue, which also affects plan start and
-        /// end.
+        /// Nulls are skipped; the result is null only when every value is null or the list is
+        /// empty, e.g. {2, null, 3} gives 5.
         /// </summary>
-        public CapacityTimebox(Oid oid, bool isClosed, bool isActive, bool isFuture, string name) : base(oid, name) {
-            Oid = oid;
-            IsClosed = isClosed;
-            IsActive = isActive;
-            IsFuture = isFuture;
+        public static double? Sum(this IEnumerable<double?> list) {
+            double? sum = null;
+            foreach (double? value in list) {
+                if (value != null) {
+                    if (sum == null) {
+                        sum = value;
+                    } else {
+                        sum = sum + value;
+                    }
+                }
+            }
+            return sum;
         }
-
-		public CapacityTimebox(Oid oid, bool isClosed, bool isActive, bool isFuture, string name, DateTime startDate, DateTime endDate) : this(oid, isClosed, isActive, isFuture, name) {
-            Oid = oid;
-			StartDate = startDate;
-			EndDate = endDate;
-		}
-	}
+    }
 }
