@@ -1,30 +1,18 @@
 using System.Collections.Generic;
 using ElviRa.Meta;
-using ElviRa.Retrieval;
 
-namespace ElviRa.Web.Persistence {
-    public abstract class PagedQuery<T> : IPagedQuery<T> {
-	
-		public abstract PagedResult<T> Execute(IMappingBuilder mappingBuilder);
-
-		/// <summary>
-		/// Lets callers that only have services and meta run queries written against the mapping
-		/// builder.
-		/// </summary>
-		public PagedResult<T> Execute(IRetrieveData services, IMetaModel meta) {
-            var mappingBuilder = new MappingBuilder(services, meta);
-            return Execute(mappingBuilder);
-		}
-    }
-
-    public abstract class NamedQuery<T> : INamedQuery<T> {
-
-        public abstract IList<T> Execute(IMappingBuilder mappingBuilder);
-
-        IList<T> INamedQuery<T>.Execute(IRetrieveData services, IMetaModel meta) {
-            var mappingBuilder = new MappingBuilder(services, meta);
-
-            return Execute(mappingBuilder);
-        }
+namespace ElviRa.Web.Persistence
+{
+    /// <summary>
+    /// Interface to initiate querying of a metadata persistence mechanism maintaining
+    /// properly parameterized SQL queries.
+    /// </summary>
+    /// <typeparam name="T">The type of entity or integer which is returned from the query.</typeparam>
+    public interface INamedQuery<T>
+    {
+        /// <summary>
+        /// Runs against the data services and metadata model given by the caller.
+        /// </summary>
+        IList<T> Execute(IRetrieveData services, IMetaModel meta);
     }
 }
