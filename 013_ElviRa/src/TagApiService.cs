@@ -189,8 +189,8 @@ namespace ElviRa
             // wider than the one in EnforceActiveState, which uses 128. Permissions are not
             // checked here.
             securedTagsSearch.WhereClause.And(Predicate.Or(
-                Predicate.LessThan(baseAsset["AssetState"], (byte)192),
-                Predicate.Equal(baseAsset["AssetState"], (byte)200)));
+                Predicate.LessThan(baseAsset["AssetState"], (byte)AssetState.Dead),
+                Predicate.Equal(baseAsset["AssetState"], (byte)AssetState.Template)));
             lock (_data)
                 _data.Execute(batch);
             return ConvertDataTableToEnumerable(securedTagsSearch.Result);
@@ -215,8 +215,8 @@ namespace ElviRa
             tagColors.OnFieldsEqual(TagColumn, TagsValueColumn);
             tagsSearch.Select(Expression.IfNull(tagColors[ColorNameColumn], DefaultTagColor), ColorNameColumn);
             tagsSearch.WhereClause.And(Predicate.Or(
-                                        Predicate.LessThan(baseAsset["AssetState"], (byte)192),
-                                        Predicate.Equal(baseAsset["AssetState"], (byte)200)));
+                                        Predicate.LessThan(baseAsset["AssetState"], (byte)AssetState.Dead),
+                                        Predicate.Equal(baseAsset["AssetState"], (byte)AssetState.Template)));
             lock (_data)
                 _data.Execute(batch);
             return ConvertDataTableToEnumerable(tagsSearch.Result);
@@ -493,8 +493,8 @@ namespace ElviRa
         private static Predicate EnforceActiveState(JoinClause baseAsset)
         {
             return Predicate.Or(
-                        Predicate.LessThan(baseAsset["AssetState"], (byte)128),
-                        Predicate.Equal(baseAsset["AssetState"], (byte)200));
+                        Predicate.LessThan(baseAsset["AssetState"], (byte)AssetState.Closed),
+                        Predicate.Equal(baseAsset["AssetState"], (byte)AssetState.Template));
         }
 
         /// <summary>

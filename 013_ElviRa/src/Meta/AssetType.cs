@@ -1562,7 +1562,7 @@ namespace ElviRa.Meta
                 assettable.PromoteToInner(join.MainTable);
                 // The table is made inner and restricted to AssetState below 255, so rows with
                 // state 255 are excluded.
-                assettable.On(Predicate.LessThan(assettable["AssetState"], ((byte) 255)));
+                assettable.On(Predicate.LessThan(assettable["AssetState"], ((byte) AssetState.Deleted)));
             }
         }
 

@@ -68,15 +68,15 @@ namespace ElviRa.Meta
                 switch ((AssetState)value)
                 {
                     case AssetState.Future:
-                        return Predicate.LessThan(field, (Expression)(byte)64);
+                        return Predicate.LessThan(field, (Expression)(byte)AssetState.Active);
                     case AssetState.Active:
-                        return Predicate.And(Predicate.GreaterOrEqual(field, (Expression)(byte)64), Predicate.LessThan(field, (Expression)(byte)128));
+                        return Predicate.And(Predicate.GreaterOrEqual(field, (Expression)(byte)AssetState.Active), Predicate.LessThan(field, (Expression)(byte)AssetState.Closed));
                     case AssetState.Closed:
-                        return Predicate.And(Predicate.GreaterOrEqual(field, (Expression)(byte)128), Predicate.LessThan(field, (Expression)(byte)192));
+                        return Predicate.And(Predicate.GreaterOrEqual(field, (Expression)(byte)AssetState.Closed), Predicate.LessThan(field, (Expression)(byte)AssetState.Dead));
                     case AssetState.Dead:
-                        return Predicate.And(Predicate.GreaterOrEqual(field, (Expression)(byte)192), Predicate.LessThan(field, (Expression)(byte)255));
+                        return Predicate.And(Predicate.GreaterOrEqual(field, (Expression)(byte)AssetState.Dead), Predicate.LessThan(field, (Expression)(byte)AssetState.Deleted));
                     case AssetState.Deleted:
-                        return Predicate.Equal(field, (Expression)(byte)255);
+                        return Predicate.Equal(field, (Expression)(byte)AssetState.Deleted);
                     default:
                         // An AssetState outside the named cases compares by its exact byte.
                         return Predicate.Equal(field, (Expression)(byte)(AssetState)value);
@@ -125,15 +125,15 @@ namespace ElviRa.Meta
                     // so Dead and Deleted rows are excluded too, and Dead excludes 192 and above,
                     // including Deleted.
                     case AssetState.Future:
-                        return Predicate.GreaterOrEqual(field, (Expression)(byte)64);
+                        return Predicate.GreaterOrEqual(field, (Expression)(byte)AssetState.Active);
                     case AssetState.Active:
-                        return Predicate.Or(Predicate.LessThan(field, (Expression)(byte)64), Predicate.GreaterOrEqual(field, (Expression)(byte)128));
+                        return Predicate.Or(Predicate.LessThan(field, (Expression)(byte)AssetState.Active), Predicate.GreaterOrEqual(field, (Expression)(byte)AssetState.Closed));
                     case AssetState.Closed:
-                        return Predicate.LessThan(field, (Expression)(byte)128);
+                        return Predicate.LessThan(field, (Expression)(byte)AssetState.Closed);
                     case AssetState.Dead:
-                        return Predicate.LessThan(field, (Expression)(byte)192);
+                        return Predicate.LessThan(field, (Expression)(byte)AssetState.Dead);
                     case AssetState.Deleted:
-                        return Predicate.LessThan(field, (Expression)(byte)255);
+                        return Predicate.LessThan(field, (Expression)(byte)AssetState.Deleted);
                     default:
                         return Predicate.NotEqual(field, (Expression)(byte)(AssetState)value);
                 }

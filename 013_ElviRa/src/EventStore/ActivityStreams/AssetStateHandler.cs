@@ -112,15 +112,15 @@ namespace ElviRa.EventStore.ActivityStreams
                 return result;
             // Throws if the value is neither a defined name nor a number.
             var num = Convert.ToInt32(stateValue);
-            if (num >= 0 && num < 64)
+            if (num >= (int)AssetState.Future && num < (int)AssetState.Active)
                 return AssetState.Future;
-            if (num >= 64 && num < 128)
+            if (num >= (int)AssetState.Active && num < (int)AssetState.Closed)
                 return AssetState.Active;
-            if (num >= 128 && num < 192)
+            if (num >= (int)AssetState.Closed && num < (int)AssetState.Dead)
                 return AssetState.Closed;
-            if (num >= 192 && num < 254)
+            if (num >= (int)AssetState.Dead && num < (int)AssetState.Deprecated)
                 return AssetState.Dead;
-            if (num >= 254 && num < 255)
+            if (num >= (int)AssetState.Deprecated && num < (int)AssetState.Deleted)
                 return AssetState.Deprecated;
             return AssetState.Deleted;
         }

@@ -31,7 +31,7 @@ namespace ElviRa.Meta.Calculations
 				Predicate.OfExpression(ctx.GetExpression(_canupdate)),
 				Predicate.OfExpression(ctx.GetExpression(_iscustom)),
 				Predicate.NotExpression(ctx.GetExpression(_iscanned)),
-				Predicate.LessThan(ctx.GetExpression(_assetstate), (byte)255)
+				Predicate.LessThan(ctx.GetExpression(_assetstate), (byte)AssetState.Deleted)
 			);
 		}
 	}

@@ -18,7 +18,7 @@ namespace ElviRa.Meta.Calculations
 
         public Expression GetExpression(ICalculationContext ctx)
         {
-            return Predicate.Equal(ctx.GetExpression(_assetstate), (byte)255); 
+            return Predicate.Equal(ctx.GetExpression(_assetstate), (byte)AssetState.Deleted); 
         }
     }
 }

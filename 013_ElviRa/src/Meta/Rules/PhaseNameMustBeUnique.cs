@@ -28,7 +28,7 @@ namespace ElviRa.Meta.Rules
             // We make the assumption name is immutable.  If it does become mutable, have to remove the
             // following two lines.                                                                      
             from.OnFieldEqual("AssetType", _phase.Token); // Table is Generic, so could be something else. 
-            from.OnFieldEqual("AssetState", (byte)64);  // Remove deleted things. 
+            from.OnFieldEqual("AssetState", (byte)AssetState.Active);  // Remove deleted things. 
             var join1 = from.Join("String", "S1");             
             join1.OnFieldsEqual("ID", "Name");
             var join2 = from.Join("String", "S2"); 
