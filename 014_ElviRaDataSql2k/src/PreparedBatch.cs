@@ -724,7 +724,7 @@ namespace ElviRa.Data.Sql2k {
             Relational.Predicate wherepagestarts = null;
             var total = pagedFromSelect.Total != null;
             Relational.Expression extra = null;
-            Relational.Variable temp1 = null, temp2 = null;
+            Relational.Variable errorVar = null, rowcountVar = null;
             if (_options.UseOffsetPaging) {
                 offset = pagedFromSelect.PageStart;
             } else {
@@ -734,8 +734,8 @@ namespace ElviRa.Data.Sql2k {
             _tempvariables.EnterScope();
 
             if (total) {
-                temp1 = _tempvariables.Get(DbType.Int32);
-                temp2 = _tempvariables.Get(DbType.Int32);
+                errorVar = _tempvariables.Get(DbType.Int32);
+                rowcountVar = _tempvariables.Get(DbType.Int32);
                 // When rows are skipped, the total must add back the skipped count. That is the
                 // literal PageStart with offset paging, or the @@ROWCOUNT of the keyset select
                 // otherwise.
@@ -743,11 +743,11 @@ namespace ElviRa.Data.Sql2k {
                     if (_options.UseOffsetPaging) {
                         extra = pagedFromSelect.PageStart;
                     } else {
-                        var temp3 = _tempvariables.Get(DbType.Int32);
+                        var skippedCountVar = _tempvariables.Get(DbType.Int32);
                         // This capture must directly follow the paging select written above, so
                         // that @@ROWCOUNT is the number of rows skipped.
-                        WriteErrorRowCountIdentityCaptures(null, temp3, null, writer);
-                        extra = temp3;
+                        WriteErrorRowCountIdentityCaptures(null, skippedCountVar, null, writer);
+                        extra = skippedCountVar;
                     }
                 }
             }
@@ -775,18 +775,18 @@ namespace ElviRa.Data.Sql2k {
             } else {
                 // The error and row count of the insert are captured together before any check,
                 // because the check itself would reset them.
-                WriteErrorRowCountIdentityCaptures(temp1, temp2, insertStatement.CaptureIdentity, writer);
-                WriteIfErrorGoto(temp1, writer);
+                WriteErrorRowCountIdentityCaptures(errorVar, rowcountVar, insertStatement.CaptureIdentity, writer);
+                WriteIfErrorGoto(errorVar, writer);
                 // A short page means the total is known without a count. For example, PageStart
                 // 20, PageSize 10 and 4 rows give a Total of 24. With offset paging and skipped
                 // rows, zero rows cannot tell an empty tail from a start past the end, so a count
                 // is run instead.
                 writer.Write("\nif ");
                 if (pagedFromSelect.PageStart > 0 && _options.UseOffsetPaging)
-                    writer.Write("0<").Write(temp2.Name).Write(" and ");
-                writer.Write(temp2.Name).Write("<");
+                    writer.Write("0<").Write(rowcountVar.Name).Write(" and ");
+                writer.Write(rowcountVar.Name).Write("<");
                 WriteExpression(pagedFromSelect.PageSize, writer);
-                writer.Write(" select ").Write(pagedFromSelect.Total.Name).Write("=").Write(temp2.Name);
+                writer.Write(" select ").Write(pagedFromSelect.Total.Name).Write("=").Write(rowcountVar.Name);
                 if (extra != null) {
                     writer.Write("+");
                     WriteExpression(extra, writer);
@@ -1400,7 +1400,7 @@ namespace ElviRa.Data.Sql2k {
             Relational.Predicate wherepagestarts = null;
             var total = statement.Total != null;
             Relational.Expression extra = null;
-            Relational.Variable temp2 = null;
+            Relational.Variable rowcountVar = null;
             if (_options.UseOffsetPaging) {
                 offset = statement.PageStart;
             } else {
@@ -1410,14 +1410,14 @@ namespace ElviRa.Data.Sql2k {
             _tempvariables.EnterScope();
 
             if (total) {
-                temp2 = _tempvariables.Get(DbType.Int32);
+                rowcountVar = _tempvariables.Get(DbType.Int32);
                 if (statement.PageStart > 0) {
                     if (_options.UseOffsetPaging) {
                         extra = statement.PageStart;
                     } else {
-                        var temp3 = _tempvariables.Get(DbType.Int32);
-                        WriteErrorRowCountIdentityCaptures(null, temp3, null, writer);
-                        extra = temp3;
+                        var skippedCountVar = _tempvariables.Get(DbType.Int32);
+                        WriteErrorRowCountIdentityCaptures(null, skippedCountVar, null, writer);
+                        extra = skippedCountVar;
                     }
                 }
             }
@@ -1434,14 +1434,14 @@ namespace ElviRa.Data.Sql2k {
                     writer);
             this._WriteSelectOptions(writer);
             if (total) {
-                WriteErrorRowCountIdentityCaptures(null, temp2, null, writer);
+                WriteErrorRowCountIdentityCaptures(null, rowcountVar, null, writer);
                 //second RS..
                 writer.Write("\nif ");
                 if (statement.PageStart > 0 && _options.UseOffsetPaging)
-                    writer.Write("0<").Write(temp2.Name).Write(" and ");
-                writer.Write(temp2.Name).Write("<");
+                    writer.Write("0<").Write(rowcountVar.Name).Write(" and ");
+                writer.Write(rowcountVar.Name).Write("<");
                 WriteExpression(statement.PageSize, writer);
-                writer.Write(" select ").Write(statement.Total.Name).Write("=").Write(temp2.Name);
+                writer.Write(" select ").Write(statement.Total.Name).Write("=").Write(rowcountVar.Name);
                 if (extra != null) {
                     writer.Write("+");
                     WriteExpression(extra, writer);
