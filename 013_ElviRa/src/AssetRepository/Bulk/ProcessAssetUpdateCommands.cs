@@ -255,7 +255,6 @@ namespace ElviRa.AssetRepository.Bulk
         /// </summary>
         static Asset GetAssetWithSelection(IAttributeDefinition attribDef, Oid oid, IRetrieveData services)
         {
-            //Fix for D-23694
             var query = new Query2(oid);
             query.Selection.Add(attribDef);
             var queryResult = services.Retrieve(query);

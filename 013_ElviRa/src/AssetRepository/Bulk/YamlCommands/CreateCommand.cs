@@ -47,7 +47,6 @@ namespace ElviRa.AssetRepository.Bulk.YamlCommands
             // dictionary so alias references in it still resolve.
             var singleAssetCreateYamlStream = node.CreateSingleDocumentStream();
             //It's Important to caputre the alias here because split queries are being created from a single create request here which have Yaml Aliasing synatx in them
-            //Adding it this for fix D-21659
             return ProcessAssetCreateCommands.Process(_assetRepository, singleAssetCreateYamlStream, _aliasDict, _processYamlQuery);
         }
 

@@ -49,7 +49,7 @@ namespace ElviRa.AssetRepository.Bulk.YamlCommands
             }
             else
             {
-                //query returned multiple assets, OMDQM-2126
+                //query returned multiple assets
                 //Here we split up the query into separate sets of assets that have unique queries.  Instead of carrying out the operation first 
                 //a select query will be run inside of ExecuteOperation method to store the oid tokens of assets returned for each one of the split up queries, 
                 //then the handle node logic will be carried out for each one of branched off oid tokens.
@@ -113,7 +113,7 @@ namespace ElviRa.AssetRepository.Bulk.YamlCommands
             }
 
             //There may be multiple targets when the bulk query returns multiple targets.
-            //OMDQM-2126 Support for Yaml Multi Document queries
+            //Support for Yaml Multi Document queries
             var assetsOidToken = new List<YamlMappingNode>();
             foreach (var arg in argsOrList)
             {
