@@ -30,7 +30,7 @@ namespace ElviRa.EventStore.ActivityStreams
 
             // Raw state 200 on a story or defect means it was made a template; this is checked
             // before the state bands because 200 falls in the Dead band.
-            if ((ev.Body.AssetType == "Story" || ev.Body.AssetType == "Defect") && newState == 200)
+            if ((ev.Body.AssetType == "Story" || ev.Body.AssetType == "Defect") && newState == (byte)AssetState.Template)
             {
                 activity.Body.verb = Verb.Transformed;
                 activity.Body.summary = string.Format("{0} {1} {2} '{3}' into a template.",
