@@ -116,12 +116,12 @@ namespace ElviRa.Meta {
                 // Collections are flattened so each element is stripped and coerced one by one.
                 if (incoming is ICollection incomingColl) {
                     foreach (var val in incomingColl) {
-                        var newVal1 = StripNotPrefix(val, definition);
-                        v.Add(definition.Coerce(newVal1));
+                        var stripped = StripNotPrefix(val, definition);
+                        v.Add(definition.Coerce(stripped));
                     }
                 } else {
-                    var newVal2 = StripNotPrefix(incoming, definition);
-                    v.Add(definition.Coerce(newVal2));
+                    var stripped = StripNotPrefix(incoming, definition);
+                    v.Add(definition.Coerce(stripped));
                 }
             }
 

@@ -217,55 +217,55 @@ namespace ElviRa.Meta
                 switch( asset.AssetType.Token )
                 {
                 case "AssetCreatedEventDefinition": 
-                    AssetCreatedEventDefinition eventDefinition1 = new AssetCreatedEventDefinition(
+                    AssetCreatedEventDefinition createdEventDefinition = new AssetCreatedEventDefinition(
                         name,
                         owner);
                     // A created event is registered as an insert rule on the type, so it fires
                     // when an asset of that type is inserted.
-                    owner.AddInsertRule(eventDefinition1);
-                    SaveEventDefinition(eventDefinition1);
-                    owner.AddEventDefinition(eventDefinition1);
+                    owner.AddInsertRule(createdEventDefinition);
+                    SaveEventDefinition(createdEventDefinition);
+                    owner.AddEventDefinition(createdEventDefinition);
                     break;
                 case "OperationExecutedEventDefinition": 
                     Operation operation = owner.GetOperation(trigger);
-                    OperationExecutedEventDefinition eventDefinition2 = new OperationExecutedEventDefinition(
+                    OperationExecutedEventDefinition executedEventDefinition = new OperationExecutedEventDefinition(
                         name,
                         operation);
-                    operation.AddEventDefinition(eventDefinition2);
-                    SaveEventDefinition(eventDefinition2);
-                    owner.AddEventDefinition(eventDefinition2);
+                    operation.AddEventDefinition(executedEventDefinition);
+                    SaveEventDefinition(executedEventDefinition);
+                    owner.AddEventDefinition(executedEventDefinition);
                     break;
                 case "AttributeChangedEventDefinition": 
                     AttributeDefinition changedAttribute = owner.GetAttributeDefinition(trigger);
-                    AttributeChangedEventDefinition eventDefinition3 = new AttributeChangedEventDefinition(
+                    AttributeChangedEventDefinition changedEventDefinition = new AttributeChangedEventDefinition(
                         name,
                         changedAttribute);
                     // The attribute events are registered for both insert and update, so they also
                     // fire when a new asset sets the attribute first.
-                    changedAttribute.AddInsertRule(eventDefinition3);
-                    changedAttribute.AddUpdateRule(eventDefinition3);
-                    SaveEventDefinition(eventDefinition3);
-                    owner.AddEventDefinition(eventDefinition3);
+                    changedAttribute.AddInsertRule(changedEventDefinition);
+                    changedAttribute.AddUpdateRule(changedEventDefinition);
+                    SaveEventDefinition(changedEventDefinition);
+                    owner.AddEventDefinition(changedEventDefinition);
                     break;
                 case "AttributeAddedEventDefinition": 
                     AttributeDefinition addedAttribute = owner.GetAttributeDefinition(trigger);
-                    AttributeAddedEventDefinition eventDefinition4 = new AttributeAddedEventDefinition(
+                    AttributeAddedEventDefinition addedEventDefinition = new AttributeAddedEventDefinition(
                         name,
                         addedAttribute);
-                    addedAttribute.AddInsertRule(eventDefinition4);
-                    addedAttribute.AddUpdateRule(eventDefinition4);
-                    SaveEventDefinition(eventDefinition4);
-                    owner.AddEventDefinition(eventDefinition4);
+                    addedAttribute.AddInsertRule(addedEventDefinition);
+                    addedAttribute.AddUpdateRule(addedEventDefinition);
+                    SaveEventDefinition(addedEventDefinition);
+                    owner.AddEventDefinition(addedEventDefinition);
                     break;
                 case "AttributeRemovedEventDefinition": 
                     AttributeDefinition removedAttribute = owner.GetAttributeDefinition(trigger);
-                    AttributeRemovedEventDefinition eventDefinition5 = new AttributeRemovedEventDefinition(
+                    AttributeRemovedEventDefinition removedEventDefinition = new AttributeRemovedEventDefinition(
                         name,
                         removedAttribute);
-                    removedAttribute.AddInsertRule(eventDefinition5);
-                    removedAttribute.AddUpdateRule(eventDefinition5);
-                    SaveEventDefinition(eventDefinition5);
-                    owner.AddEventDefinition(eventDefinition5);
+                    removedAttribute.AddInsertRule(removedEventDefinition);
+                    removedAttribute.AddUpdateRule(removedEventDefinition);
+                    SaveEventDefinition(removedEventDefinition);
+                    owner.AddEventDefinition(removedEventDefinition);
                     break;
                 default: 
                     ThrowNotSupported();

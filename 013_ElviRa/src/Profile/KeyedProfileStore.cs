@@ -30,19 +30,19 @@ namespace ElviRa.Profile
 
         private ProfilePath Translate(ProfilePath path)
         {
-            Stack<string> path2 = new Stack<string>();
+            Stack<string> names = new Stack<string>();
 
             // The stack collects names leaf first, so after pushing the key, ToArray yields key,
             // then root-to-leaf. For example, a/b becomes key/a/b.
             while (!path.IsRoot)
             {
-                path2.Push(path.Name);
+                names.Push(path.Name);
                 path = path.Parent;
             }
 
-            path2.Push(_key);
+            names.Push(_key);
 
-            return ProfilePath.GetAbsolute(path2.ToArray());
+            return ProfilePath.GetAbsolute(names.ToArray());
         }
     }
 }
