@@ -17,13 +17,13 @@ namespace ElviRa.Agile {
             if(!query.WorkitemTeamHasProcess(ToOid())) {
                 quickSignupDefectStatus = modelConfiguration.QuickActions.QuickSignupDefect.DefectStatus.Value;
             } else {
-                var workitemIDs = new System.Collections.Generic.List<string>
+                var transitionKeys = new System.Collections.Generic.List<string>
                 {
                     "signUpDefect"
                 };
                 // Looks up transitions by ID. The indexer on the result is read directly for this
                 // key.
-                var teamTransitions = query.TeamTransitions(ToOid(), workitemIDs);
+                var teamTransitions = query.TeamTransitions(ToOid(), transitionKeys);
                 quickSignupDefectStatus = repository.Find<StoryStatus>(teamTransitions["signUpDefect"]);
             }
 
@@ -51,7 +51,7 @@ namespace ElviRa.Agile {
                 quickCloseDefectOpenTaskStatus = configuration.TaskStatus.Value;
                 quickCloseDefectOpenTestStatus = configuration.TestStatus.Value;
             } else {
-                var workitemIDs = new System.Collections.Generic.List<string>
+                var transitionKeys = new System.Collections.Generic.List<string>
                 {
                     "quickCloseDefect",
                     "quickCloseDefectResolution",
@@ -59,7 +59,7 @@ namespace ElviRa.Agile {
                     "quickCloseDefectOpenTest"
                 };
 
-                var teamTransitions = query.TeamTransitions(ToOid(), workitemIDs);
+                var teamTransitions = query.TeamTransitions(ToOid(), transitionKeys);
 
                 quickCloseDefectStatus = repository.Find<StoryStatus>(teamTransitions["quickCloseDefect"]);
                 quickCloseDefectResolution = repository.Find<DefectResolution>(teamTransitions["quickCloseDefectResolution"]);

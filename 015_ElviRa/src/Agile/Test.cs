@@ -18,11 +18,11 @@ namespace ElviRa.Agile {
             if(!query.WorkitemTeamHasProcess(ToOid())) {
                 signedUpStatus = modelConfiguration.QuickActions.QuickSignupTest.TestStatus.Value;
             } else {
-                var workitemIDs = new System.Collections.Generic.List<string>
+                var transitionKeys = new System.Collections.Generic.List<string>
                 {
                     "signUpTest"
                 };
-                var teamTransitions = query.TeamTransitions(ToOid(), workitemIDs);
+                var teamTransitions = query.TeamTransitions(ToOid(), transitionKeys);
                 signedUpStatus = repository.Find<TestStatus>(teamTransitions["signUpTest"]);
             }
 
@@ -58,11 +58,11 @@ namespace ElviRa.Agile {
             if(!query.WorkitemTeamHasProcess(ToOid())) {
                 quickCloseTestStatus = configuration.TestStatus.Value;
             } else {
-                var workitemIDs = new System.Collections.Generic.List<string>
+                var transitionKeys = new System.Collections.Generic.List<string>
                 {
                     "quickCloseTest"
                 };
-                var teamTransitions = query.TeamTransitions(ToOid(), workitemIDs);
+                var teamTransitions = query.TeamTransitions(ToOid(), transitionKeys);
                 quickCloseTestStatus = repository.Find<TestStatus>(teamTransitions["quickCloseTest"]);
             }
 

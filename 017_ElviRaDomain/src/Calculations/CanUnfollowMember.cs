@@ -28,9 +28,8 @@ namespace ElviRa.Domain.Calculations {
 				Predicate.LessThan(ctx.GetExpression(_assetstate), (byte)AssetState.Closed),
 				Predicate.OfExpression(ctx.GetExpression(_isCollaborator)));
 
-			// The instigator must already be among the followers, even though the variable name
-			// says otherwise.
-			var isNotFollowing = Predicate.In(ctx.Instigator, (SubqueryExpression)ctx.GetExpression(_followers));
+			// The instigator must already be among the followers.
+			var isFollowing = Predicate.In(ctx.Instigator, (SubqueryExpression)ctx.GetExpression(_followers));
 
 			// The NotExists below rejects the request when the instigator is a member whose
 			// IsCollaborator flag is set.
@@ -42,7 +41,7 @@ namespace ElviRa.Domain.Calculations {
 			));
 
 			return canUnfollow
-				.And(isNotFollowing)
+				.And(isFollowing)
 				.And(Predicate.NotExists(notCollaborators));
 		}
 	}

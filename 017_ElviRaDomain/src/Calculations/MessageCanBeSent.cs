@@ -7,11 +7,11 @@ namespace ElviRa.Domain.Calculations {
     /// </summary>
     public class MessageCanBeSent : IAttributeCalculation {
         private IAttributeDefinition _hasBeenSent;
-        private IAttributeDefinition _recipientCount;
+        private IAttributeDefinition _recipients;
 
         public void Initialize(IMetaModel meta, IAssetType assetType, string initializer) {
             _hasBeenSent = assetType.GetAttributeDefinition("IsSent");
-            _recipientCount = assetType.GetAttributeDefinition("Recipients");
+            _recipients = assetType.GetAttributeDefinition("Recipients");
         }
 
         public AttributeType ResultType {
@@ -21,9 +21,8 @@ namespace ElviRa.Domain.Calculations {
         public Expression GetExpression(ICalculationContext ctx) {
             // Negates the IsSent calculation, so sending twice is refused.
             var senableTest = Predicate.NotAnd(ctx.GetExpression(_hasBeenSent));
-            // Despite the field name, this tests existence of recipients rather than comparing a
-            // count.
-            var recipientTest = Predicate.Exists((SubqueryExpression) ctx.GetExpression(_recipientCount));
+            // Tests that at least one recipient exists.
+            var recipientTest = Predicate.Exists((SubqueryExpression) ctx.GetExpression(_recipients));
 
             return Predicate.And(senableTest, recipientTest);
         }

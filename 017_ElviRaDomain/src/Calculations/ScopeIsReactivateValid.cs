@@ -31,13 +31,12 @@ namespace ElviRa.Domain.Calculations
 
             var isClosedPredicate = Predicate.Equal(ctx.GetExpression(_assetstate),
                                                            ((byte)AssetState.Closed));
-            // Despite its name this is true when there is no parent, so top-level scopes always
-            // pass.
-            var isParentNotNull = Predicate.IsNull(ctx.GetExpression(_parent));
+            // Top-level scopes always pass.
+            var hasNoParent = Predicate.IsNull(ctx.GetExpression(_parent));
             var isParentActive = Predicate.And(new Predicate[]{Predicate.GreaterOrEqual(ctx.GetExpression(_parentassetstate),(byte)AssetState.Active),
                 Predicate.LessThan(ctx.GetExpression(_parentassetstate), (byte)AssetState.Closed )});
 
-            return Predicate.And(new Predicate[] { isClosedPredicate, Predicate.Or(new Predicate[] { isParentNotNull, isParentActive }) });
+            return Predicate.And(new Predicate[] { isClosedPredicate, Predicate.Or(new Predicate[] { hasNoParent, isParentActive }) });
                                            
         }
     }

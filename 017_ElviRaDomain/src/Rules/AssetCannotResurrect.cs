@@ -27,11 +27,10 @@ namespace ElviRa.Domain.Rules
             // The deleted state 0xFF is excluded, so undeleting is not treated as resurrection.
             Predicate wasdead = orgstate >= _dead & orgstate < _deleted;
             Predicate isalive = Predicate.LessThan(finalstate, _dead);
-            // Despite its name, this is true when the original state is not 0xEA, so only a
-            // revival out of 0xEA is allowed.
-            Predicate istransitioning = Predicate.NotEqual(orgstate, _transition);
+            // Only a revival out of 0xEA is allowed.
+            Predicate notFromTransition = Predicate.NotEqual(orgstate, _transition);
 
-            ctx.AddPostvalidation(ConditionalThrow(wasdead & isalive & istransitioning));
+            ctx.AddPostvalidation(ConditionalThrow(wasdead & isalive & notFromTransition));
         }
     }
 }

@@ -83,9 +83,9 @@ namespace ElviRa.Domain.Rules
       u.Where(Predicate.Or(s["AssetState"].NotEqualTo((byte)AssetState.Deleted), s["ID"].IsNull()));
 
       // Fires only on a transition out of Deleted; saving an already live Budget does nothing.
-      var isDeleted = Predicate.Equal(ctx.Original(State), Deleted);
+      var wasDeleted = Predicate.Equal(ctx.Original(State), Deleted);
       var isNotDeleted = Predicate.NotEqual(ctx.Final(State), Deleted);
-      ctx.AddCascadingChange(new IfStatement(isDeleted.And(isNotDeleted), u));
+      ctx.AddCascadingChange(new IfStatement(wasDeleted.And(isNotDeleted), u));
     }
   }
 }

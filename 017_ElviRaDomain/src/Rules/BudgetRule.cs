@@ -28,14 +28,14 @@ namespace ElviRa.Domain.Rules
             var finalAmountType = ctx.Final(_amountType);
             // With no UnitOfMeasure, Swag is not allowed. A null AmountType passes this check,
             // because NOT IN with null is not true.
-            var isEmptyAmountType = Predicate.And(finalUoM.IsNull(), Predicate.Equal(finalAmountType, ElviRa.Domain.Enumerations.BudgetAmountType.Swag.ToString()));
-            // These names are crossed: with UnitOfMeasure Points, an AmountType of Swag throws,
-            // and with UnitOfMeasure Swag, an AmountType of Points throws.
-            var isSwag = Predicate.And(finalUoM.EqualTo(ElviRa.Domain.Enumerations.BudgetUnitOfMeasure.Points.ToString()), Predicate.Equal(finalAmountType, ElviRa.Domain.Enumerations.BudgetAmountType.Swag.ToString())); 
-            var isPoints = Predicate.And(finalUoM.EqualTo(ElviRa.Domain.Enumerations.BudgetUnitOfMeasure.Swag.ToString()), Predicate.Equal(finalAmountType, ElviRa.Domain.Enumerations.BudgetAmountType.Points.ToString()));           
+            var swagAmountWithNoUnit = Predicate.And(finalUoM.IsNull(), Predicate.Equal(finalAmountType, ElviRa.Domain.Enumerations.BudgetAmountType.Swag.ToString()));
+            // With UnitOfMeasure Points, an AmountType of Swag throws, and with UnitOfMeasure Swag,
+            // an AmountType of Points throws.
+            var swagAmountWithPointsUnit = Predicate.And(finalUoM.EqualTo(ElviRa.Domain.Enumerations.BudgetUnitOfMeasure.Points.ToString()), Predicate.Equal(finalAmountType, ElviRa.Domain.Enumerations.BudgetAmountType.Swag.ToString())); 
+            var pointsAmountWithSwagUnit = Predicate.And(finalUoM.EqualTo(ElviRa.Domain.Enumerations.BudgetUnitOfMeasure.Swag.ToString()), Predicate.Equal(finalAmountType, ElviRa.Domain.Enumerations.BudgetAmountType.Points.ToString()));           
             var outOfBoundValue = Predicate.NotIn(finalAmountType, allowedValues);            
 
-            ctx.AddPrevalidation(ConditionalThrow(Predicate.Or(outOfBoundValue, isEmptyAmountType, isSwag, isPoints)));
+            ctx.AddPrevalidation(ConditionalThrow(Predicate.Or(outOfBoundValue, swagAmountWithNoUnit, swagAmountWithPointsUnit, pointsAmountWithSwagUnit)));
         }
     }
 

@@ -56,14 +56,14 @@ namespace ElviRa.Domain.Rules
 
             // Any state at or above 0x80 drops the row from the duplicate count, so only states
             // below 0x80 can conflict.
-            Predicate isnotDeleted = Predicate.LessThan(bafromclause["AssetState"], _closed);
+            Predicate isOpen = Predicate.LessThan(bafromclause["AssetState"], _closed);
             
             sts.Where(
                 Predicate.And(
                     phaseIsEqual,
                     referenceIsEqual,
                     versionIsEqual,
-                    isnotDeleted
+                    isOpen
                 ));
 
             // Runs as a prevalidation against rows before the write, so this asset's own stored

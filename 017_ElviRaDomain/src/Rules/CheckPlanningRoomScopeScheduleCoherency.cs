@@ -23,11 +23,10 @@ namespace ElviRa.Domain.Rules
 		/// </summary>
 		public void Process(IBusinessRuleContext ctx)
 		{
-		    // Despite its name, this is true when a schedule is set, which limits the check to
-		    // that case.
-		    Predicate missingScheduleWithCurrentOrClosedScope = ctx.Final(_schedule).IsNotNull();
+		    // Only a set schedule is checked.
+		    Predicate hasSchedule = ctx.Final(_schedule).IsNotNull();
             Predicate invalidSchedule = Predicate.NotIn(ctx.Final(_schedule), (SubqueryExpression) ctx.Final(_validSchedules));
-			ctx.AddPostvalidation(ConditionalThrow(missingScheduleWithCurrentOrClosedScope & invalidSchedule));
+			ctx.AddPostvalidation(ConditionalThrow(hasSchedule & invalidSchedule));
 		}
 	}
 }

@@ -25,9 +25,8 @@ namespace ElviRa.Domain.Rules
 		/// </summary>
 		public void Process(IBusinessRuleContext ctx)
 		{
-			// Despite its name, this predicate is true for non-kanban rooms, which are the only
-			// ones checked.
-			Predicate kanbanTeamRoom = Predicate.Equal(ctx.Final(_isKanban), false);
+			// Non-kanban rooms are the only ones checked.
+			Predicate notKanbanTeamRoom = Predicate.Equal(ctx.Final(_isKanban), false);
 			Predicate invalidSchedule = Predicate.NotIn(ctx.Final(_schedule), (SubqueryExpression) ctx.Final(_validSchedules));
 			// A missing schedule fails on its own, because NotIn against null would not reliably
 			// throw.
@@ -35,7 +34,7 @@ namespace ElviRa.Domain.Rules
 			ctx.AddPostvalidation(
 					ConditionalThrow(
 						Predicate.And(
-							kanbanTeamRoom, 
+							notKanbanTeamRoom, 
 							Predicate.Or(
 								missingScheduleWithCurrentOrClosedScope, 
 								invalidSchedule))));

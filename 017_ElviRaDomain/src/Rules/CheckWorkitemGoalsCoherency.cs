@@ -24,11 +24,11 @@ namespace ElviRa.Domain.Rules {
             wg.On(Predicate.NotExists(subselect));
             var aliasW = ctx.Generate.Alias("W");
             // The alias is named W but it reads the current goal rows.
-            var w = subselect.From("Goal_Now", aliasW);
-            w.OnFieldEqual("ID", wg["GoalID"]);
+            var g = subselect.From("Goal_Now", aliasW);
+            g.OnFieldEqual("ID", wg["GoalID"]);
             var aliasL = ctx.Generate.Alias("L");
-            var l = w.InnerJoin("ScopeParentHierarchy", aliasL);
-            l.OnFieldEqual("AncestorID", w["ScopeID"]);
+            var l = g.InnerJoin("ScopeParentHierarchy", aliasL);
+            l.OnFieldEqual("AncestorID", g["ScopeID"]);
             // The item's final scope must sit below the goal's scope in the current hierarchy.
             l.OnFieldEqual("DescendantID", ctx.Final(_scope));
             l.OnFieldIsNull("AuditEnd");

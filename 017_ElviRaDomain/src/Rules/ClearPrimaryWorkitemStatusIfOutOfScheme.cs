@@ -51,15 +51,14 @@ namespace ElviRa.Domain.Rules {
 			// The team's list wins only when the team is set and has at least one open status;
 			// otherwise the project's scheme applies.
 			var inTeamScheme = Predicate.And(team.IsNotNull(), Predicate.Exists(Expression.Subquery(teamAssetStatuses)));
-			var isValidStatus = Predicate.Or(
+			var isOutOfScheme = Predicate.Or(
 				Predicate.And(inTeamScheme, Predicate.NotIn(status, Expression.Subquery(teamAssetStatuses))),
 				Predicate.And(inTeamScheme.Reverse(), Predicate.NotIn(status, Expression.Subquery(scopeAssetStatuses)))
 			);
 
 			var caseExpression = Expression.Case(status);
-			// Despite its name, isValidStatus is true when the status is outside the applicable
-			// list; then the result is null, otherwise the status is kept.
-			caseExpression.Add(isValidStatus, Expression.Null());
+			// A status outside the applicable list becomes null; otherwise the status is kept.
+			caseExpression.Add(isOutOfScheme, Expression.Null());
 
 			ctx.SetNewValue(_status, caseExpression);
 		}

@@ -61,12 +61,12 @@ namespace ElviRa.Domain.Rules
 
 			// The left join keeps descendants the member has no ACL row for; IfNull turns that
 			// into mask zero, so they fail the rights test.
-			JoinClause assetState = worktiemInfo.LeftJoin("EffectiveACL", ctx.Generate.Alias("ACL"));
-			assetState.OnFieldEqual("MemberID", ctx.ChangedBy);
-			assetState.OnFieldEqual("ScopeID", worktiemInfo["SecurityScopeID"]);
+			JoinClause effectiveAcl = worktiemInfo.LeftJoin("EffectiveACL", ctx.Generate.Alias("ACL"));
+			effectiveAcl.OnFieldEqual("MemberID", ctx.ChangedBy);
+			effectiveAcl.OnFieldEqual("ScopeID", worktiemInfo["SecurityScopeID"]);
 
 			updateStatement.Where(
-				Predicate.AllBitsSet(Expression.IfNull(assetState["RightsMask"], Expression.Zero()), _editStoriesRights));
+				Predicate.AllBitsSet(Expression.IfNull(effectiveAcl["RightsMask"], Expression.Zero()), _editStoriesRights));
 
 			// Distance zero is the epic itself, which must not be rewritten by its own cascade.
 			updateStatement.Where(Predicate.GreaterThan(superHierarchy["Distance"], Expression.Zero()));
@@ -95,13 +95,13 @@ namespace ElviRa.Domain.Rules
 			JoinClause worktiemInfo = updateStatement.UpdateTable.Join("BaseAsset_Now", ctx.Generate.Alias("B"));
 			worktiemInfo.OnFieldsEqual("ID", "ID");
 
-			JoinClause assetState = worktiemInfo.LeftJoin("EffectiveACL", ctx.Generate.Alias("ACL"));
-			assetState.OnFieldEqual("MemberID", ctx.ChangedBy);
-			assetState.OnFieldEqual("ScopeID", worktiemInfo["SecurityScopeID"]);
+			JoinClause effectiveAcl = worktiemInfo.LeftJoin("EffectiveACL", ctx.Generate.Alias("ACL"));
+			effectiveAcl.OnFieldEqual("MemberID", ctx.ChangedBy);
+			effectiveAcl.OnFieldEqual("ScopeID", worktiemInfo["SecurityScopeID"]);
 
 			// Every bit of EditDefects is required on defect rows, and every bit of EditStories on
 			// the other primary workitems.
-			Expression rightsMask = Expression.IfNull(assetState["RightsMask"], Expression.Zero());
+			Expression rightsMask = Expression.IfNull(effectiveAcl["RightsMask"], Expression.Zero());
 			Expression defectType = Expression.Ansi("Defect");
 			updateStatement.Where(Predicate.Or(
 				Predicate.And(

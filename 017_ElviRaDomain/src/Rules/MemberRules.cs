@@ -47,10 +47,9 @@ namespace ElviRa.Domain.Rules
 	{
 		public void Process(IBusinessRuleContext ctx)
 		{
-            // Despite its name, this predicate is the failing condition: the security check throws
-            // when the member is editing itself.
-            Predicate ok = Predicate.Equal(ctx.ID, ctx.ChangedBy);
-            ctx.AddSecurityCheck(ConditionalThrow(ok));
+            // The security check throws when the member is editing itself.
+            Predicate editingSelf = Predicate.Equal(ctx.ID, ctx.ChangedBy);
+            ctx.AddSecurityCheck(ConditionalThrow(editingSelf));
 		}
 	}
 

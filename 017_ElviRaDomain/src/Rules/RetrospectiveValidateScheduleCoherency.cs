@@ -21,10 +21,10 @@ namespace ElviRa.Domain.Rules
 		public void Process(IBusinessRuleContext ctx)
 		{
 			Expression timeboxSchedule = ctx.Final(_timeboxSchedule);
-            Predicate noTeam = Predicate.IsNull(timeboxSchedule);
-            Predicate noMatch = Predicate.Equal(timeboxSchedule, ctx.Final(_scheduleSchedule));
+            Predicate noTimeboxSchedule = Predicate.IsNull(timeboxSchedule);
+            Predicate scheduleMatches = Predicate.Equal(timeboxSchedule, ctx.Final(_scheduleSchedule));
             // NotOr means the throw happens when neither allowed case holds.
-            Predicate precondition = Predicate.NotOr(noTeam, noMatch);
+            Predicate precondition = Predicate.NotOr(noTimeboxSchedule, scheduleMatches);
             ctx.AddPostvalidation(ConditionalThrow(precondition));
         }
 	}

@@ -24,11 +24,11 @@ namespace ElviRa.Domain.Rules
             Predicate hadBeenDeleted = Predicate.Equal(ctx.Original(_assetState), _deleted);
             Predicate isNotDeleted = Predicate.NotEqual(ctx.Final(_assetState), _deleted);
             // 128 or more covers both closed (128) and deleted (255).
-            Predicate isParentDeleted = Predicate.GreaterOrEqual(ctx.Final(_parentAssetState), _closed);
+            Predicate isParentClosedOrDeleted = Predicate.GreaterOrEqual(ctx.Final(_parentAssetState), _closed);
 
             // All three must hold; restoring under an open parent, or changing a live scope,
             // passes.
-            ctx.AddPostvalidation(ConditionalThrow(Predicate.And(hadBeenDeleted, isNotDeleted, isParentDeleted)));
+            ctx.AddPostvalidation(ConditionalThrow(Predicate.And(hadBeenDeleted, isNotDeleted, isParentClosedOrDeleted)));
         }
     }
 }

@@ -28,15 +28,15 @@ namespace ElviRa.Domain.Rules
       join.OnFieldEqual("ID", ctx.ID);
       join.OnFieldEqual("ID", update["TeamID"]);
       join.OnFieldEqual("AuditEnd", ctx.Audit);
-      JoinClause priorEpic = update.UpdateTable.Join("List", ctx.Generate.Alias("Prior"));
-      priorEpic.OnFieldsEqual("ID", "ID");
+      JoinClause priorList = update.UpdateTable.Join("List", ctx.Generate.Alias("Prior"));
+      priorList.OnFieldsEqual("ID", "ID");
       // Takes each List's row that ended when the Team was deleted, which holds the state the List
       // had before the cascade.
-      priorEpic.OnFieldEqual("AuditEnd", join["AuditBegin"]);
+      priorList.OnFieldEqual("AuditEnd", join["AuditBegin"]);
       update.Update("AuditBegin", ctx.Audit);
-      update.Update("AssetState", priorEpic["AssetState"]);
+      update.Update("AssetState", priorList["AssetState"]);
       // Lists whose state already matches the prior one are not rewritten.
-      update.Where(update["AssetState"].NotEqualTo(priorEpic["AssetState"]));
+      update.Where(update["AssetState"].NotEqualTo(priorList["AssetState"]));
 
       var wasDeleted = Predicate.Equal(ctx.Original(State), Deleted);
       var isNotDeleted = Predicate.NotEqual(ctx.Final(State), Deleted);

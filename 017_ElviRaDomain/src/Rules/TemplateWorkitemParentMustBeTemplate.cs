@@ -25,14 +25,14 @@ namespace ElviRa.Domain.Rules {
 			Predicate isParentTemplateP = Predicate.Equal(parentassetstate, _template);	
 				
 			// isTemplate || isParentTemplate
-			LogicPredicate bothTemplateOrNone = Predicate.Or(isTemplateP, isParentTemplateP);
+			LogicPredicate eitherIsTemplate = Predicate.Or(isTemplateP, isParentTemplateP);
 			// assetstate != parentassetstate
 			Predicate isNotTemplateWithParent = Predicate.NotEqual(assetstate, parentassetstate);
 			// asset_now.assetstate != 255
-			Predicate isPlacedInTemplateFolder = Predicate.NotEqual(assetstate, (byte)AssetState.Deleted);
+			Predicate isNotDeleted = Predicate.NotEqual(assetstate, (byte)AssetState.Deleted);
 
 			// Deleted workitems are exempt, so deleting a template child does not fail this check.
-			LogicPredicate invalidTemplateParentComb = Predicate.And(bothTemplateOrNone, isNotTemplateWithParent, isPlacedInTemplateFolder);
+			LogicPredicate invalidTemplateParentComb = Predicate.And(eitherIsTemplate, isNotTemplateWithParent, isNotDeleted);
 			ctx.AddPostvalidation(ConditionalThrow(invalidTemplateParentComb, "TemplateWorkitemParentMustBeTemplate"));
 		}
 	}

@@ -19,13 +19,13 @@ namespace ElviRa.Domain.Rules
 
 		public void Process(IBusinessRuleContext ctx)
 		{
-			Predicate inactiveFinalValue = Predicate.Equal(ctx.Final(this.WorkitemAssetState), _deleted);
+			Predicate isDeleted = Predicate.Equal(ctx.Final(this.WorkitemAssetState), _deleted);
 			// A null timebox state makes this unknown rather than true.
 			Predicate closedTimebox = Predicate.GreaterOrEqual(ctx.Final(this.WorkitemTimeboxAssetState), _closed);
 
 			// Throws when the workitem ends in state 255 while its timebox's state is 128 or
 			// higher.
-			Predicate p = Predicate.And(inactiveFinalValue, closedTimebox);
+			Predicate p = Predicate.And(isDeleted, closedTimebox);
 			ctx.AddPostvalidation(ConditionalThrow(p));
 		}
 	}

@@ -21,13 +21,13 @@ namespace ElviRa.Domain.Rules
 		{
 			// Both checks are needed so the rule fires only on the transition out of 255, not on
 			// every edit.
-			Predicate inactive = Predicate.Equal(ctx.Original(this.WorkitemAssetState), _deleted);
-			Predicate isactive = Predicate.NotEqual(ctx.Final(this.WorkitemAssetState), _deleted);
+			Predicate wasDeleted = Predicate.Equal(ctx.Original(this.WorkitemAssetState), _deleted);
+			Predicate isNotDeleted = Predicate.NotEqual(ctx.Final(this.WorkitemAssetState), _deleted);
 			Predicate closedTimebox = Predicate.GreaterOrEqual(ctx.Final(this.WorkitemTimeboxAssetState), _closed);
 
 			// Throws when a workitem leaves state 255 while its final timebox is at state 128 or
 			// higher.
-			Predicate p = Predicate.And(inactive, isactive, closedTimebox);
+			Predicate p = Predicate.And(wasDeleted, isNotDeleted, closedTimebox);
 			ctx.AddPostvalidation(ConditionalThrow(p));
 		}
 	}

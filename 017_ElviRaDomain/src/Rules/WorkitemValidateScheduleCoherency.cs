@@ -25,13 +25,12 @@ namespace ElviRa.Domain.Rules
 			Expression timeboxSchedule = ctx.Final(_timeboxSchedule);
 			Expression scopeSchedule = ctx.Final(_scopeSchedule);
 
-			// Despite its name, this is true when there is no timebox schedule.
-			Predicate hasTimebox = Predicate.IsNull(timeboxSchedule);
+			Predicate noTimeboxSchedule = Predicate.IsNull(timeboxSchedule);
 			
 			// The IsNotNull check means a null scope schedule never matches.
-			Predicate teamWithSchedule = Predicate.And(Predicate.IsNotNull(scopeSchedule), Predicate.Equal(timeboxSchedule, scopeSchedule)); 
+			Predicate scopeScheduleMatches = Predicate.And(Predicate.IsNotNull(scopeSchedule), Predicate.Equal(timeboxSchedule, scopeSchedule)); 
 	
-			Predicate condition = Predicate.NotOr(hasTimebox, teamWithSchedule);
+			Predicate condition = Predicate.NotOr(noTimeboxSchedule, scopeScheduleMatches);
 
 			ctx.AddPostvalidation(ConditionalThrow(condition));
 		}
