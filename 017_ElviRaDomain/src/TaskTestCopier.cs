@@ -9,7 +9,7 @@ namespace ElviRa.Domain {
 		private readonly IServices _services;
 		private readonly Oid _newParent;
 		private readonly WorkitemCopier _workitemCopier;
-		private readonly IAttributeDefinition _worktemParent;
+		private readonly IAttributeDefinition _workitemParent;
 
 		public TaskTestCopier(Oid newParent, IServices services, IMetaModel meta) {
 			_services = services;
@@ -17,7 +17,7 @@ namespace ElviRa.Domain {
 			_newParent = newParent;
 			_workitemCopier = new WorkitemCopier(SaveReason.CopyWorkitem);
 			_workitemCopier.NewAssetCreated += OnNewAssetCreated;
-			_worktemParent = _meta.GetAttributeDefinition("Workitem.Parent");
+			_workitemParent = _meta.GetAttributeDefinition("Workitem.Parent");
 		}
 
 		/// <summary>
@@ -25,7 +25,7 @@ namespace ElviRa.Domain {
 		/// never keep the source's parent.
 		/// </summary>
 		private void OnNewAssetCreated(object sender, AssetCreatedEventArgs args) {
-			args.NewAsset.SetAttributeValue(_worktemParent, _newParent);
+			args.NewAsset.SetAttributeValue(_workitemParent, _newParent);
 		}
 
 		/// <summary>

@@ -531,9 +531,9 @@ namespace ElviRa.StructuredQuery
     {
       if (obj == null) return null;
 
-      var strops = obj as IEnumerable<object>;
-      if (strops != null)
-        return strops.isEmpty() ? null : string.Join(",", strops.map(x => x.ToString()));
+      var values = obj as IEnumerable<object>;
+      if (values != null)
+        return values.isEmpty() ? null : string.Join(",", values.map(x => x.ToString()));
 
       return obj.ToString();
     }

@@ -37,14 +37,14 @@ namespace ElviRa.Domain.Calculations {
         public object Transform(object input) {
             // Conversion to local time happens before truncation, so the calendar day follows the
             // current time zone rather than UTC.
-            var retval1 = _toLocal.Transform(input);
+            var localValue = _toLocal.Transform(input);
 
             // Non-DateTime results, such as a missing value, pass through unchanged.
-            if (retval1 is DateTime) {
-                retval1 = ((DateTime) retval1).Date;
+            if (localValue is DateTime) {
+                localValue = ((DateTime) localValue).Date;
             }
 
-            return retval1;
+            return localValue;
         }
     }
 }

@@ -20,11 +20,11 @@ namespace ElviRa.Domain.Calculations {
 
         public Expression GetExpression(ICalculationContext ctx) {
             // Negates the IsSent calculation, so sending twice is refused.
-            var senableTest = Predicate.NotAnd(ctx.GetExpression(_hasBeenSent));
+            var notSentTest = Predicate.NotAnd(ctx.GetExpression(_hasBeenSent));
             // Tests that at least one recipient exists.
             var recipientTest = Predicate.Exists((SubqueryExpression) ctx.GetExpression(_recipients));
 
-            return Predicate.And(senableTest, recipientTest);
+            return Predicate.And(notSentTest, recipientTest);
         }
     }
 }

@@ -33,10 +33,10 @@ namespace ElviRa.Domain.CapacityPlanning {
 				_cacheByTeamTimebox[teamTimebox] = capacityList = new List<double?>();
 			capacityList.Add(capacity);
 			
-			IList<double?> capacityList2;
-			if(!_cacheByTimebox.TryGetValue(timebox, out capacityList2))
-				_cacheByTimebox[timebox] = capacityList2 = new List<double?>();
-			capacityList2.Add(capacity);
+			IList<double?> timeboxCapacities;
+			if(!_cacheByTimebox.TryGetValue(timebox, out timeboxCapacities))
+				_cacheByTimebox[timebox] = timeboxCapacities = new List<double?>();
+			timeboxCapacities.Add(capacity);
 		}
 
 		/// <summary>

@@ -10,10 +10,10 @@ namespace ElviRa.Domain.Operations
         /// </summary>
         protected static object SetState(GoalState state, Oid oid, IServices svc, IMetaModel meta, string changeComment)
         {
-            IAttributeDefinition agilitobjectivesStateAttributeDefinition = meta.GetAttributeDefinition("Goal.AssetState");
-            Asset agilitobjectiveAsset = new StandardAsset(oid);
-            agilitobjectiveAsset.SetCalculatedAttribute(agilitobjectivesStateAttributeDefinition, state);
-            return svc.Save(agilitobjectiveAsset, SaveReason.ExecuteOperation, changeComment);
+            IAttributeDefinition goalStateAttributeDefinition = meta.GetAttributeDefinition("Goal.AssetState");
+            Asset goalAsset = new StandardAsset(oid);
+            goalAsset.SetCalculatedAttribute(goalStateAttributeDefinition, state);
+            return svc.Save(goalAsset, SaveReason.ExecuteOperation, changeComment);
         }
     }
 

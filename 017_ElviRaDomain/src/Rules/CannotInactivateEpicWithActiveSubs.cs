@@ -23,10 +23,10 @@ namespace ElviRa.Domain.Rules
 		{
             // Only the step from an open state into exactly Closed is checked; other state moves
             // pass.
-            Predicate waswas = (ctx.Original(_assetstate) < _closed);
-            Predicate isnowc = Predicate.Equal(ctx.Final(_assetstate), _closed);
+            Predicate wasOpen = (ctx.Original(_assetstate) < _closed);
+            Predicate isNowClosed = Predicate.Equal(ctx.Final(_assetstate), _closed);
             var select = (SubqueryExpression)ctx.Final(_subs);
-            ctx.AddPostvalidation(ConditionalThrow(waswas & isnowc & (select.Exists)));
+            ctx.AddPostvalidation(ConditionalThrow(wasOpen & isNowClosed & (select.Exists)));
         }
 	}
 }

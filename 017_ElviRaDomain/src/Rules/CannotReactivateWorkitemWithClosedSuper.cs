@@ -28,12 +28,12 @@ namespace ElviRa.Domain.Rules
 			var supernow = ctx.Final(_superstate);
 
 			// Only items that were Closed, but not Dead or beyond, count as reopened.
-			var waswas = (wasstate >= _closed & wasstate < _dead);
-			var isnowa = (isnowstate < _closed);
-			var supernowa = (supernow >= _closed);
+			var wasClosed = (wasstate >= _closed & wasstate < _dead);
+			var isNowOpen = (isnowstate < _closed);
+			var superIsClosed = (supernow >= _closed);
 		    // A deleted super does not block reopening.
 		    var notDeleted = supernow.NotEqualTo(_deleted);
-			ctx.AddPostvalidation(ConditionalThrow(waswas & isnowa & supernowa & notDeleted));
+			ctx.AddPostvalidation(ConditionalThrow(wasClosed & isNowOpen & superIsClosed & notDeleted));
 		}
 	}
 }

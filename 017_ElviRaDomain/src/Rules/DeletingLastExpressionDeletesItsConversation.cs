@@ -29,19 +29,19 @@ namespace ElviRa.Domain.Rules
         {
             // Soft-deletes the conversation of the removed expression, with history tracking so
             // the prior row is kept as an audit record.
-            UpdateStatement five = ctx.UpdateStatementWithHistoryTracking("Conversation_Now");
-            five.Update("AssetState", ctx.Final(_assetState));
-            five.Update("AuditBegin", ctx.Audit);
+            UpdateStatement conversationUpdate = ctx.UpdateStatementWithHistoryTracking("Conversation_Now");
+            conversationUpdate.Update("AssetState", ctx.Final(_assetState));
+            conversationUpdate.Update("AuditBegin", ctx.Audit);
             // Left join to the conversation's expressions, keeping only those with AssetState
             // below 255; a conversation with no such expression gets a null join row.
-            JoinClause six = five.UpdateTable.LeftJoin("Expression_Now", ctx.Generate.Alias("EN"));
-            six.OnFieldsEqual("BelongsToID", "ID");
-            six.On(Predicate.LessThan(six["AssetState"], (byte)255));
+            JoinClause liveExpression = conversationUpdate.UpdateTable.LeftJoin("Expression_Now", ctx.Generate.Alias("EN"));
+            liveExpression.OnFieldsEqual("BelongsToID", "ID");
+            liveExpression.On(Predicate.LessThan(liveExpression["AssetState"], (byte)255));
             // The null join ID means no live expression remains, so a conversation that still has
             // messages is never touched.
-            five.Where(Predicate.IsNull(six["ID"]).And(Predicate.Equal(five["ID"], ctx.Final(_belongsToId))));
+            conversationUpdate.Where(Predicate.IsNull(liveExpression["ID"]).And(Predicate.Equal(conversationUpdate["ID"], ctx.Final(_belongsToId))));
             ctx.Batch.Comment("Deleted");
-            ctx.AddCascadingChange(five);
+            ctx.AddCascadingChange(conversationUpdate);
         }
     }
 }

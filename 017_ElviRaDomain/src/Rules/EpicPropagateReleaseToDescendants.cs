@@ -56,14 +56,14 @@ namespace ElviRa.Domain.Rules
 			superHierarchy.OnFieldEqual("AncestorID", ctx.ID);
 			superHierarchy.OnFieldIsNull("AuditEnd");
 
-			JoinClause worktiemInfo = updateStatement.UpdateTable.Join("BaseAsset_Now", ctx.Generate.Alias("B"));
-			worktiemInfo.OnFieldsEqual("ID", "ID");
+			JoinClause baseAsset = updateStatement.UpdateTable.Join("BaseAsset_Now", ctx.Generate.Alias("B"));
+			baseAsset.OnFieldsEqual("ID", "ID");
 
 			// The left join keeps descendants the member has no ACL row for; IfNull turns that
 			// into mask zero, so they fail the rights test.
-			JoinClause effectiveAcl = worktiemInfo.LeftJoin("EffectiveACL", ctx.Generate.Alias("ACL"));
+			JoinClause effectiveAcl = baseAsset.LeftJoin("EffectiveACL", ctx.Generate.Alias("ACL"));
 			effectiveAcl.OnFieldEqual("MemberID", ctx.ChangedBy);
-			effectiveAcl.OnFieldEqual("ScopeID", worktiemInfo["SecurityScopeID"]);
+			effectiveAcl.OnFieldEqual("ScopeID", baseAsset["SecurityScopeID"]);
 
 			updateStatement.Where(
 				Predicate.AllBitsSet(Expression.IfNull(effectiveAcl["RightsMask"], Expression.Zero()), _editStoriesRights));
@@ -71,7 +71,7 @@ namespace ElviRa.Domain.Rules
 			// Distance zero is the epic itself, which must not be rewritten by its own cascade.
 			updateStatement.Where(Predicate.GreaterThan(superHierarchy["Distance"], Expression.Zero()));
 			// Closed or later-state descendants keep their release.
-			updateStatement.Where(Predicate.LessThan(worktiemInfo["AssetState"], _closed));
+			updateStatement.Where(Predicate.LessThan(baseAsset["AssetState"], _closed));
 			updateStatement.Where(this.BuildReleaseUpdatePredicate(updateStatement, "PlannedReleaseID", originalRelease));
 
 			ctx.AddCascadingChange(updateStatement);
@@ -92,12 +92,12 @@ namespace ElviRa.Domain.Rules
 			superHierarchy.OnFieldEqual("AncestorID", ctx.ID);
 			superHierarchy.OnFieldIsNull("AuditEnd");
 
-			JoinClause worktiemInfo = updateStatement.UpdateTable.Join("BaseAsset_Now", ctx.Generate.Alias("B"));
-			worktiemInfo.OnFieldsEqual("ID", "ID");
+			JoinClause baseAsset = updateStatement.UpdateTable.Join("BaseAsset_Now", ctx.Generate.Alias("B"));
+			baseAsset.OnFieldsEqual("ID", "ID");
 
-			JoinClause effectiveAcl = worktiemInfo.LeftJoin("EffectiveACL", ctx.Generate.Alias("ACL"));
+			JoinClause effectiveAcl = baseAsset.LeftJoin("EffectiveACL", ctx.Generate.Alias("ACL"));
 			effectiveAcl.OnFieldEqual("MemberID", ctx.ChangedBy);
-			effectiveAcl.OnFieldEqual("ScopeID", worktiemInfo["SecurityScopeID"]);
+			effectiveAcl.OnFieldEqual("ScopeID", baseAsset["SecurityScopeID"]);
 
 			// Every bit of EditDefects is required on defect rows, and every bit of EditStories on
 			// the other primary workitems.
@@ -112,7 +112,7 @@ namespace ElviRa.Domain.Rules
 					Predicate.AllBitsSet(rightsMask, _editStoriesRights))));
 
 			updateStatement.Where(Predicate.GreaterThan(superHierarchy["Distance"], Expression.Zero()));
-			updateStatement.Where(Predicate.LessThan(worktiemInfo["AssetState"], _closed));
+			updateStatement.Where(Predicate.LessThan(baseAsset["AssetState"], _closed));
 			updateStatement.Where(this.BuildReleaseUpdatePredicate(updateStatement, "ReleaseID", originalRelease));
 
 			ctx.AddCascadingChange(updateStatement);

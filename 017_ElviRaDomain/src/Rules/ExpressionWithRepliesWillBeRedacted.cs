@@ -22,15 +22,15 @@ namespace ElviRa.Domain.Rules
         {
             // The default is the requested final state, so every other change passes through
             // unchanged.
-            var refactedValue = Expression.Case(ctx.Final(_assetState));
-            refactedValue.Add(_helper.ExpressionIsBeingDeleted(ctx) & _helper.ExpressionHasReplies(ctx),
+            var redactedState = Expression.Case(ctx.Final(_assetState));
+            redactedState.Add(_helper.ExpressionIsBeingDeleted(ctx) & _helper.ExpressionHasReplies(ctx),
                     (byte)128);
 
-            var assignReactedState = new SimpleSelectStatement();
+            var assignRedactedState = new SimpleSelectStatement();
             // Writes into the pending AssetState field update, replacing the value that would be
             // stored.
-            assignReactedState.Assign(ctx.GetFieldUpdate(ctx.MainAssetType, "AssetState").NewValue, refactedValue);
-            ctx.AddNewValueAssignment(assignReactedState);
+            assignRedactedState.Assign(ctx.GetFieldUpdate(ctx.MainAssetType, "AssetState").NewValue, redactedState);
+            ctx.AddNewValueAssignment(assignRedactedState);
         }
     }
 }

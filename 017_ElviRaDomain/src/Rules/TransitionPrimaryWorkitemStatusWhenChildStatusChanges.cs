@@ -28,8 +28,8 @@ namespace ElviRa.Domain.Rules
             TeamStatusTransitionHelper transitionHelper = ServiceLocator.Locator.Resolve<TeamStatusTransitionHelper>();
             // A team that has its own process supplies the target statuses; otherwise the
             // system-wide configuration does.
-            var testTransitionHelperSuccessed = transitionHelper.AssetTeamHasProcess( assetOid );
-            var selectStatement = testTransitionHelperSuccessed ?
+            var teamHasProcess = transitionHelper.AssetTeamHasProcess( assetOid );
+            var selectStatement = teamHasProcess ?
                 UnionTeamSelectStatements( transitionHelper, assetOid ) :
                 UnionSelectStatements( scTransitionHelper );
             // Null means no target status is configured for Story, Defect or TestSet, so nothing
@@ -51,7 +51,7 @@ namespace ElviRa.Domain.Rules
             JoinClause select;
             // The team path finds the status list through the child's team, and the scheme path
             // through the child's scope and scheme.
-            if (testTransitionHelperSuccessed)
+            if (teamHasProcess)
             {
                 JoinClause team = child.InnerJoin("Team_Now", "T");
                 team.OnFieldEqual("ID", child["TeamID"]);
@@ -179,18 +179,18 @@ namespace ElviRa.Domain.Rules
             // The rows are siblings of the given work item, excluding the item itself, through a
             // shared ParentID.
             var wi = statement.From("Workitem_Now","WI");
-            var silbings = wi.InnerJoin("Workitem_Now", "SIBLINGS");
-            silbings.OnFieldEqual("ParentID", wi["ParentID"]);
-            silbings.On(Predicate.NotEqual(silbings["ID"], wi["ID"]));
-            var tasks = silbings.LeftJoin("Task_Now","TK");
-            tasks.OnFieldEqual("ID", silbings["ID"]);
-            var tests = silbings.LeftJoin("Test_Now","TS");
-            tests.OnFieldEqual("ID", silbings["ID"]);
+            var siblings = wi.InnerJoin("Workitem_Now", "SIBLINGS");
+            siblings.OnFieldEqual("ParentID", wi["ParentID"]);
+            siblings.On(Predicate.NotEqual(siblings["ID"], wi["ID"]));
+            var tasks = siblings.LeftJoin("Task_Now","TK");
+            tasks.OnFieldEqual("ID", siblings["ID"]);
+            var tests = siblings.LeftJoin("Test_Now","TS");
+            tests.OnFieldEqual("ID", siblings["ID"]);
 
             statement.WhereEqual(wi["ID"], workitemId);
 
             // Only Task and Test siblings are considered.
-            statement.Where(Predicate.Equal(silbings["AssetType"], (Expression)"Task").Or(Predicate.Equal(silbings["AssetType"], (Expression)"Test")));
+            statement.Where(Predicate.Equal(siblings["AssetType"], (Expression)"Task").Or(Predicate.Equal(siblings["AssetType"], (Expression)"Test")));
 
             // A sibling passes when it has no row in the typed table or its status is set; either
             // typed table may be missing, hence the left joins.

@@ -18,10 +18,10 @@ namespace ElviRa.Domain.Rules
 			// their security scope.
 			Expression scope = ctx.Final(WorkitemScope);
 
-			UpdateStatement updateCasetitems = ctx.UpdateStatementWithHistoryTracking("Workitem_Now");
-			updateCasetitems.Update("AuditBegin", ctx.Audit);
-			updateCasetitems.Update("ScopeID", scope);
-			JoinClause hierarchy = updateCasetitems.UpdateTable.Join("WorkitemParentHierarchy", ctx.Generate.Alias("L"));
+			UpdateStatement updateDescendants = ctx.UpdateStatementWithHistoryTracking("Workitem_Now");
+			updateDescendants.Update("AuditBegin", ctx.Audit);
+			updateDescendants.Update("ScopeID", scope);
+			JoinClause hierarchy = updateDescendants.UpdateTable.Join("WorkitemParentHierarchy", ctx.Generate.Alias("L"));
 			hierarchy.OnFieldsEqual("DescendantID", "ID");
 			hierarchy.OnFieldEqual("AncestorID", ctx.ID);
 			hierarchy.OnFieldIsNull("AuditEnd");
@@ -31,23 +31,23 @@ namespace ElviRa.Domain.Rules
 			scopeHierarchy.OnFieldEqual("AncestorID", scope);
 			scopeHierarchy.OnFieldIsNull("AuditEnd");
 			// Descendants already in the new scope or under it keep their scope.
-			updateCasetitems.Where(Predicate.NotIn(updateCasetitems["ScopeID"], Expression.Subquery(subquery)));
-			ctx.AddCascadingChange(updateCasetitems);
+			updateDescendants.Where(Predicate.NotIn(updateDescendants["ScopeID"], Expression.Subquery(subquery)));
+			ctx.AddCascadingChange(updateDescendants);
 
-			updateCasetitems = ctx.UpdateStatementWithHistoryTracking("BaseAsset_Now");
-			updateCasetitems.Update("AuditBegin", ctx.Audit);
-			updateCasetitems.Update("SecurityScopeID", scope);
+			updateDescendants = ctx.UpdateStatementWithHistoryTracking("BaseAsset_Now");
+			updateDescendants.Update("AuditBegin", ctx.Audit);
+			updateDescendants.Update("SecurityScopeID", scope);
 			// Fresh aliases keep the two statements from colliding in the cascaded batch.
-			FromClause workitems = updateCasetitems.From("Workitem_Now", ctx.Generate.Alias("W"));
+			FromClause workitems = updateDescendants.From("Workitem_Now", ctx.Generate.Alias("W"));
 			hierarchy = workitems.Join("WorkitemParentHierarchy", ctx.Generate.Alias("L"));
 			hierarchy.OnFieldsEqual("DescendantID", "ID");
 			hierarchy.OnFieldEqual("AncestorID", ctx.ID);
 			hierarchy.OnFieldIsNull("AuditEnd");
-			updateCasetitems.WhereFieldEqual("ID", workitems["ID"]);
+			updateDescendants.WhereFieldEqual("ID", workitems["ID"]);
 			// ScopeID was already rewritten by the first update, so this filter checks the
 			// security scope, which still holds the previous value.
-			updateCasetitems.Where(Predicate.NotIn(updateCasetitems["SecurityScopeID"], Expression.Subquery(subquery)));
-			ctx.AddCascadingChange(updateCasetitems);
+			updateDescendants.Where(Predicate.NotIn(updateDescendants["SecurityScopeID"], Expression.Subquery(subquery)));
+			ctx.AddCascadingChange(updateDescendants);
 		}
 	}
 }
