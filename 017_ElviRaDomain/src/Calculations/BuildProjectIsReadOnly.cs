@@ -9,7 +9,7 @@ namespace ElviRa.Domain.Calculations
     /// </summary>
     public class BuildProjectIsReadOnly : BuildProjectStateCheck
     {
-        private static readonly Expression _dead = (Expression)(byte)192;
+        private static readonly Expression _dead = (Expression)(byte)AssetState.Dead;
         private IAttributeDefinition _canUpdate;
 
         protected override void InternalInitialize(IAssetType assettype)

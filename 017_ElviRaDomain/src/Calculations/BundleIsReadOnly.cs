@@ -20,7 +20,7 @@ namespace ElviRa.Domain.Calculations {
         }
 
         public Expression GetExpression(ICalculationContext ctx) {
-            return Predicate.GreaterOrEqual(ctx.GetExpression(_assetstate), (Expression)(byte)192);
+            return Predicate.GreaterOrEqual(ctx.GetExpression(_assetstate), (Expression)(byte)AssetState.Dead);
         }
     }
 }

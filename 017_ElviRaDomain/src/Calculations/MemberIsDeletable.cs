@@ -43,8 +43,8 @@ namespace ElviRa.Domain.Calculations {
 			Predicate.NotEqual(ctx.Instigator, ctx.GetExpression(_id)),
 			Predicate.Exists(subselect),
 			Predicate.Or(
-			Predicate.LessThan(ctx.GetExpression(_assetstate), (Expression)(byte)128),
-			Predicate.Equal(ctx.GetExpression(_assetstate), (Expression)(byte)209)));
+			Predicate.LessThan(ctx.GetExpression(_assetstate), (Expression)(byte)AssetState.Closed),
+			Predicate.Equal(ctx.GetExpression(_assetstate), (Expression)(byte)MemberState.Collaborator)));
 			
 		}
 

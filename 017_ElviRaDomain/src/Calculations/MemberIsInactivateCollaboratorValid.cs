@@ -8,7 +8,7 @@ namespace ElviRa.Domain.Calculations
         /// <summary>
         /// The only state in which a collaborator may be inactivated; no other value passes.
         /// </summary>
-        private const byte InactivatableCollaboratorState = 209;
+        private const byte InactivatableCollaboratorState = (byte)MemberState.Collaborator;
 
         /// <summary>
         /// Both attributes must be true: the state equals that value and the member is a

@@ -6,7 +6,7 @@ namespace ElviRa.Domain.Calculations {
     /// Promotion requires both the exact state code 209 and the collaborator flag.
     /// </summary>
     public class MemberIsPromoteCollaboratorValid : IAttributeCalculation {
-        private const byte PromotableStateCode = 209;
+        private const byte PromotableStateCode = (byte)MemberState.Collaborator;
 
         private IAttributeDefinition _assetstate;
         private IAttributeDefinition _isCollaborator;

@@ -37,7 +37,7 @@ namespace ElviRa.Domain.Calculations {
 			var assetstate = ctx.GetExpression(_assetstate);
 			return Predicate.Or(
 				Predicate.And(Predicate.NotEqual(ctx.Instigator, ctx.GetExpression(_id)), Predicate.NotExists(subselect)),
-				Predicate.And(Predicate.GreaterOrEqual(assetstate, (Expression)(byte)192), Predicate.NotEqual(assetstate, (Expression)(byte)209))
+				Predicate.And(Predicate.GreaterOrEqual(assetstate, (Expression)(byte)AssetState.Dead), Predicate.NotEqual(assetstate, (Expression)(byte)MemberState.Collaborator))
 			);
 		}
 	}

@@ -11,7 +11,7 @@ namespace ElviRa.Domain.Calculations
     /// </summary>
     public class MessageReceiptIsReadOnly : IAttributeCalculation
     {
-        private readonly Expression _dead = (Expression)(byte)192;
+        private readonly Expression _dead = (Expression)(byte)AssetState.Dead;
         private IAttributeDefinition _assetState;
 
         public void Initialize(IMetaModel meta, IAssetType assetType, string initializer) {

@@ -33,6 +33,6 @@ namespace ElviRa.Domain.Calculations {
 				Predicate.NotExists((SubqueryExpression)ctx.GetExpression(_okrObjectives)));
 		}
 
-		private readonly Expression _closed = (Expression)(byte)128;
+		private readonly Expression _closed = (Expression)(byte)AssetState.Closed;
 	}
 }

@@ -12,7 +12,7 @@ namespace ElviRa.Domain.Calculations {
         private IAttributeDefinition _canUpdate;
         private IAttributeDefinition _workitems, _epics;
         private IAttributeDefinition _assetState;
-        private readonly Expression _closed = (Expression)(byte)128;
+        private readonly Expression _closed = (Expression)(byte)AssetState.Closed;
 
         public AttributeType ResultType
         {

@@ -10,8 +10,8 @@ namespace ElviRa.Domain.Calculations {
 	/// </summary>
 	public class RequestIsDeletable : IAttributeCalculation {
 		private IAttributeDefinition _scopestate, _canupdate, _assetstate;
-		private readonly Expression _closed = (Expression)(byte)128;
-		private readonly Expression _deleted = (Expression)(byte)255;
+		private readonly Expression _closed = (Expression)(byte)AssetState.Closed;
+		private readonly Expression _deleted = (Expression)(byte)AssetState.Deleted;
 
 		public void Initialize(IMetaModel meta, IAssetType assetType, string initializer) {
 			_scopestate = assetType.GetAttributeDefinition("Scope.AssetState");
@@ -38,7 +38,7 @@ namespace ElviRa.Domain.Calculations {
 					Predicate.LessThan(scopestate, _closed),
 					Predicate.Equal(scopestate, _deleted)),
 				Predicate.OfExpression(ctx.GetExpression(_canupdate)),
-				Predicate.Or(Predicate.LessThan(assetstate, _closed), Predicate.Equal(assetstate, (Expression)(byte)200)));
+				Predicate.Or(Predicate.LessThan(assetstate, _closed), Predicate.Equal(assetstate, (Expression)(byte)AssetState.Template)));
 		}
 	}
 }

@@ -63,7 +63,7 @@ namespace ElviRa.Domain.Calculations {
 							Predicate.NotExists((SubqueryExpression)ctx.GetExpression(_rooms)),
 							Predicate.NotExists((SubqueryExpression)ctx.GetExpression(_strategicThemes)),
 							Predicate.NotExists((SubqueryExpression)ctx.GetExpression(_budgets)),
-							Predicate.LessThan(ctx.GetExpression(_assetState), (Expression)(byte)128),
+							Predicate.LessThan(ctx.GetExpression(_assetState), (Expression)(byte)AssetState.Closed),
 							parentadd);
 		}
 	}

@@ -23,7 +23,7 @@ namespace ElviRa.Domain.Calculations {
 
         public Expression GetExpression(ICalculationContext ctx) {
             return Predicate.Or(
-                Predicate.GreaterOrEqual(ctx.GetExpression(_assetstate), (Expression)(byte)192),
+                Predicate.GreaterOrEqual(ctx.GetExpression(_assetstate), (Expression)(byte)AssetState.Dead),
                 Predicate.NotExpression(ctx.GetExpression(_canupdate)));
         }
     }

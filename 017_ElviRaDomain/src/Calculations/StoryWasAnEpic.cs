@@ -16,9 +16,7 @@ namespace ElviRa.Domain.Calculations {
 		public AttributeType ResultType { get { return AttributeType.Boolean; } }
 
 		public Expression GetExpression(ICalculationContext ctx) {
-			// The literal 208 is compared directly with the asset state code rather than through
-			// an AssetState member.
-			return Predicate.Equal(ctx.GetExpression(_assetstate), (byte)208);
+			return Predicate.Equal(ctx.GetExpression(_assetstate), (byte)AssetState.OldBrokenDownStory);
         }
     }
 }

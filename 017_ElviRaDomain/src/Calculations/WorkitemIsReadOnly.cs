@@ -10,8 +10,8 @@ namespace ElviRa.Domain.Calculations {
     /// </summary>
     public class WorkitemIsReadOnly : IAttributeCalculation {
         private IAttributeDefinition _scopestate, _canupdate, _assetstate;
-        private readonly Expression _closed = (Expression)(byte)128;
-        private readonly Expression _dead = (Expression)(byte)192;
+        private readonly Expression _closed = (Expression)(byte)AssetState.Closed;
+        private readonly Expression _dead = (Expression)(byte)AssetState.Dead;
 
         public AttributeType ResultType
         {
@@ -32,7 +32,7 @@ namespace ElviRa.Domain.Calculations {
             return Predicate.Or(
                 Predicate.GreaterOrEqual(scopestate, _closed),
                 Predicate.NotExpression(ctx.GetExpression(_canupdate)),
-                Predicate.And(Predicate.GreaterOrEqual(assetstate, _dead), Predicate.NotEqual(assetstate, (Expression)(byte)200))); 
+                Predicate.And(Predicate.GreaterOrEqual(assetstate, _dead), Predicate.NotEqual(assetstate, (Expression)(byte)AssetState.Template))); 
         }
     }
 }

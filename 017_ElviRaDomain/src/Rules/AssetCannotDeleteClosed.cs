@@ -12,9 +12,9 @@ namespace ElviRa.Domain.Rules
     {
         private IAttributeDefinition _assetstate;
 
-        private readonly Expression _closed = (byte)0x80;
-        private readonly Expression _dead = (byte)0xC0;
-        private readonly Expression _deleted = (byte)0xFF;
+        private readonly Expression _closed = (byte)AssetState.Closed;
+        private readonly Expression _dead = (byte)AssetState.Dead;
+        private readonly Expression _deleted = (byte)AssetState.Deleted;
 
         protected override void InternalInitialize(IMetaModel meta, string initializer)
         {

@@ -5,8 +5,8 @@ namespace ElviRa.Domain.Rules
 {
     public class AssetCannotInactivateClosed : RuleBase
     {
-        private readonly Expression _closed = (byte)0x80;
-        private readonly Expression _dead = (byte)0xC0;
+        private readonly Expression _closed = (byte)AssetState.Closed;
+        private readonly Expression _dead = (byte)AssetState.Dead;
 
         private IAttributeDefinition _assetstate;
 

@@ -9,9 +9,9 @@ namespace ElviRa.Domain.Rules
     /// </summary>
     public class AssetCannotResurrect : RuleBase
     {
-        private readonly Expression _dead = (byte)0xC0;
-        private readonly Expression _transition = (byte)0xEA;
-        private readonly Expression _deleted = (byte)0xff;
+        private readonly Expression _dead = (byte)AssetState.Dead;
+        private readonly Expression _transition = (byte)WorkitemState.Transition;
+        private readonly Expression _deleted = (byte)AssetState.Deleted;
         private IAttributeDefinition _state;
 
         protected override void InternalInitialize(IMetaModel meta, string initializer)

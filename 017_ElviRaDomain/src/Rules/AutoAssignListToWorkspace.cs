@@ -20,15 +20,14 @@ namespace ElviRa.Domain.Rules
         {
             var select = new SimpleSelectStatement("Scheme_Now");
             select.Select(Expression.Count(), null);
-            // 255 is compared here as the dead state value.
-            select.Where(Predicate.NotEqual(select["AssetState"], (byte)255));
+            select.Where(Predicate.NotEqual(select["AssetState"], (byte)AssetState.Deleted));
             var whenClause = Predicate.Equal(Expression.Subquery(select), 1);
 
             var insertSelectedValues = new InsertStatement("SchemeSelectedValues");
-            // The insert selects only from Scheme_Now rows that are not dead, so the list is
+            // The insert selects only from Scheme_Now rows that are not deleted, so the list is
             // linked to the single live scheme.
             var schemes = insertSelectedValues.From("Scheme_Now");
-            insertSelectedValues.Where(Predicate.NotEqual(schemes["AssetState"], (byte)255));
+            insertSelectedValues.Where(Predicate.NotEqual(schemes["AssetState"], (byte)AssetState.Deleted));
             insertSelectedValues.Insert("SchemeID", schemes["ID"]);
             insertSelectedValues.Insert("ListID", ctx.ID);
             insertSelectedValues.Insert("AuditBegin", ctx.Audit);

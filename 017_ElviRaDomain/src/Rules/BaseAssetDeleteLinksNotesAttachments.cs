@@ -22,7 +22,7 @@ namespace ElviRa.Domain.Rules
 
             // The state is tested when the cascade runs, so nothing happens unless the final state
             // is 0xFF.
-            IfStatement wasDeleted = new IfStatement(ctx.Final(AssetStateDef).EqualTo((byte)0xFF));
+            IfStatement wasDeleted = new IfStatement(ctx.Final(AssetStateDef).EqualTo((byte)AssetState.Deleted));
             wasDeleted.Statements.Add(linkUpdate);
             wasDeleted.Statements.Add(attachmentUpdate);
 
@@ -35,10 +35,10 @@ namespace ElviRa.Domain.Rules
             // version.
             UpdateStatement update = ctx.UpdateStatementWithHistoryTracking(table);
             update.Update("AuditBegin", ctx.Audit);
-            update.Update("AssetState", (byte)0xFF);
+            update.Update("AssetState", (byte)AssetState.Deleted);
             update.WhereFieldEqual("AssetID", ctx.ID);
             // Rows already deleted are left alone, so they get no new history version.
-            update.Where(update["AssetState"].IsLessThan((byte)0xFF));
+            update.Where(update["AssetState"].IsLessThan((byte)AssetState.Deleted));
             return update;
         }
     }

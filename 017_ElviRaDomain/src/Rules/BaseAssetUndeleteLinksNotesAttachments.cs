@@ -9,7 +9,7 @@ namespace ElviRa.Domain.Rules
     /// </summary>
     public class BaseAssetUndeleteLinksNotesAttachments : RuleBase
     {
-        private const byte Deleted = 0xff;
+        private const byte Deleted = (byte)AssetState.Deleted;
         
         private IAttributeDefinition AssetStateDef;
 

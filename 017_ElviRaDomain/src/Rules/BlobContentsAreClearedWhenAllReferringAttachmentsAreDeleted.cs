@@ -13,7 +13,7 @@ namespace ElviRa.Domain.Rules
     {
 // ReSharper disable InconsistentNaming
         private static readonly byte[] Empty = new byte[0];
-        private static readonly Expression Deleted = (byte)0xff;
+        private static readonly Expression Deleted = (byte)AssetState.Deleted;
 // ReSharper restore InconsistentNaming
         private IAttributeDefinition _content;
 

@@ -26,7 +26,7 @@ namespace ElviRa.Domain.Rules
             from.OnFieldIsNull("AuditEnd");
             // Only a final AssetState of 255 or more triggers the count, so ordinary edits never
             // block on existing scope links.
-            from.On(Predicate.GreaterOrEqual(ctx.Final(_assetstate), (byte)255));
+            from.On(Predicate.GreaterOrEqual(ctx.Final(_assetstate), (byte)AssetState.Deleted));
 
             // Any open link row (count above zero) makes the prevalidation throw with the
             // CannotDeleteUsed message.

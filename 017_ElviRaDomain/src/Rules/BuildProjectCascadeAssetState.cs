@@ -29,7 +29,7 @@ namespace ElviRa.Domain.Rules
 			update.Where(Predicate.Equal(from["BuildProjectID"], ctx.ID));
 
             // Runs already at 192 or above keep their own state and are never overwritten.
-            update.Where(Predicate.LessThan(update["AssetState"], (byte)192));
+            update.Where(Predicate.LessThan(update["AssetState"], (byte)AssetState.Dead));
 
 			ctx.AddCascadingChange(update);
 		}

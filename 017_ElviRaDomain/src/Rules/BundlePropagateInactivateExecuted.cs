@@ -8,7 +8,7 @@ namespace ElviRa.Domain.Rules
 {
     public class BundlePropagateInactivateExecuted : RuleBase, IBusinessRule
     {
-        readonly Expression _closed = (byte)128;
+        readonly Expression _closed = (byte)AssetState.Closed;
         IAttributeDefinition _assetState;
         IAttributeDefinition _assetVersion;
         IAttributeDefinition _assetRevision;

@@ -11,8 +11,8 @@ namespace ElviRa.Domain.Rules
     /// </summary>
     public class BundleUniqueByPhaseReferenceAndVersion : RuleBase
     {
-        private readonly Expression _deleted = (byte)0xff;
-        private readonly Expression _closed = (byte)0x80;
+        private readonly Expression _deleted = (byte)AssetState.Deleted;
+        private readonly Expression _closed = (byte)AssetState.Closed;
 
         private IAttributeDefinition _activeGrants;
         private IAttributeDefinition _publicApplication;

@@ -8,7 +8,7 @@ namespace ElviRa.Domain.Rules
 		/// <summary>
 		/// Asset state 0x80 is the closed state; values below it count as not yet closed.
 		/// </summary>
-		private readonly Expression _closed = (byte)0x80;
+		private readonly Expression _closed = (byte)AssetState.Closed;
 		private IAttributeDefinition _assetstate;
 		private IAttributeDefinition _epics;
 		private IAttributeDefinition _primaryworkitems;

@@ -5,8 +5,8 @@ namespace ElviRa.Domain.Rules
 {
     public class CannotUndeleteTestSetWithDeletedOrClosedTestSuite : RuleBase, IBusinessRule<IBusinessRuleContext>
     {
-        private readonly Expression _deleted = (byte)255;
-        private readonly Expression _closed = (byte)128;
+        private readonly Expression _deleted = (byte)AssetState.Deleted;
+        private readonly Expression _closed = (byte)AssetState.Closed;
 
         private IAttributeDefinition State;
         private IAttributeDefinition _suiteState;

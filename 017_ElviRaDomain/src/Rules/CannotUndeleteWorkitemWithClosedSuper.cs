@@ -8,9 +8,9 @@ namespace ElviRa.Domain.Rules
 {
     public class CannotUndeleteWorkitemWithClosedSuper : RuleBase, IBusinessRule
     {
-        readonly Expression _closed = (byte)128;
-        readonly Expression _deleted = (byte)255;
-        readonly Expression _template = (byte)200;
+        readonly Expression _closed = (byte)AssetState.Closed;
+        readonly Expression _deleted = (byte)AssetState.Deleted;
+        readonly Expression _template = (byte)AssetState.Template;
         IAttributeDefinition _assetstate;
         IAttributeDefinition _epicstate;
 

@@ -6,8 +6,8 @@ namespace ElviRa.Domain.Rules
     // SEE ALSO CleanUpOrphanedMemberCapacity
     public class CleanUpOrphanedTeamCapacity : RuleBase, IBusinessRule<IBusinessRuleContext>
     {
-        private readonly Expression _deleted = (byte)255;
-        private readonly Expression _closed = (byte)128;
+        private readonly Expression _deleted = (byte)AssetState.Deleted;
+        private readonly Expression _closed = (byte)AssetState.Closed;
 		private IAttributeDefinition _assetState;
         
 		protected override void InternalInitialize (IMetaModel meta, string initializer)

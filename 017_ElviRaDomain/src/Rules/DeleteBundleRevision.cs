@@ -37,7 +37,7 @@ namespace ElviRa.Domain.Rules
       // at or below its own.
       bundleNowBundle.On(Predicate.And(
         Predicate.Equal(delete["ID"], bundleNowBundle["ID"]),
-        Predicate.LessThan(delete["AssetState"], (byte)128),
+        Predicate.LessThan(delete["AssetState"], (byte)AssetState.Closed),
         Predicate.Equal(bundleNowBundle["PackageReference"], ctx.Final(_assetReference)),
         Predicate.Or(
           Predicate.Equal(bundleNowBundle["PackageVersion"], ctx.Final(_assetVersion)),

@@ -21,7 +21,7 @@ namespace ElviRa.Domain.Rules
         /// </summary>
         public void Process(IBusinessRuleContext ctx)
         {
-            var deleteTest = ctx.Final(_assetState).EqualTo((byte)255);
+            var deleteTest = ctx.Final(_assetState).EqualTo((byte)AssetState.Deleted);
             var deleteStatement = new UpdateStatement("PublishedPayload", null);
             // Keyed by the publication's final payload id, so only that one payload row changes.
             deleteStatement.Key("ID", ctx.Final(_payloadGuid));

@@ -36,7 +36,7 @@ namespace ElviRa.Domain.Rules
             // below 255; a conversation with no such expression gets a null join row.
             JoinClause liveExpression = conversationUpdate.UpdateTable.LeftJoin("Expression_Now", ctx.Generate.Alias("EN"));
             liveExpression.OnFieldsEqual("BelongsToID", "ID");
-            liveExpression.On(Predicate.LessThan(liveExpression["AssetState"], (byte)255));
+            liveExpression.On(Predicate.LessThan(liveExpression["AssetState"], (byte)AssetState.Deleted));
             // The null join ID means no live expression remains, so a conversation that still has
             // messages is never touched.
             conversationUpdate.Where(Predicate.IsNull(liveExpression["ID"]).And(Predicate.Equal(conversationUpdate["ID"], ctx.Final(_belongsToId))));

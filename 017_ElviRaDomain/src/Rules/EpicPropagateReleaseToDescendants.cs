@@ -10,7 +10,7 @@ namespace ElviRa.Domain.Rules
 	/// </summary>
 	public class EpicPropagateReleaseToDescendants : RuleBase
 	{
-		private readonly Expression _closed = (byte)0x80;
+		private readonly Expression _closed = (byte)AssetState.Closed;
 		/// <summary>
 		/// TestSet rows in PrimaryWorkitem_Now are left unchanged by the propagation.
 		/// </summary>

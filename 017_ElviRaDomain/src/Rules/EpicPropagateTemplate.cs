@@ -25,7 +25,7 @@ namespace ElviRa.Domain.Rules {
             Predicate.Equal(hierarchy["AncestorID"], ctx.ID),
             Predicate.IsNull(hierarchy["AuditEnd"])));
             // Items at 192 or above keep their state.
-            statement.Where(Predicate.LessThan(statement["AssetState"], (byte)192));
+            statement.Where(Predicate.LessThan(statement["AssetState"], (byte)AssetState.Dead));
             // Runs whenever the epic's final state is Template, not only on the transition into
             // it.
             ctx.AddCascadingChange(new IfStatement(Predicate.Equal(ctx.Final(_state), (byte)AssetState.Template), statement));

@@ -10,8 +10,8 @@ namespace ElviRa.Domain.Rules
 		/// <summary>
 		/// 0xFF is deleted and 0x80 closed, matching the state ranges used by the other rules.
 		/// </summary>
-		static readonly Expression Deleted = (byte) 0xff;
-		static readonly Expression Closed = (byte) 0x80;
+		static readonly Expression Deleted = (byte) AssetState.Deleted;
+		static readonly Expression Closed = (byte) AssetState.Closed;
 
 		private IAttributeDefinition _expressionState;
 

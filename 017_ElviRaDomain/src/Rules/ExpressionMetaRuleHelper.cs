@@ -80,7 +80,7 @@ namespace ElviRa.Domain.Rules
         /// </summary>
         public Predicate ExpressionHasNotBeenDeleted(ICalculationContext ctx)
         {
-            return Predicate.LessThan(ctx.GetExpression(_assetState), (byte)255);
+            return Predicate.LessThan(ctx.GetExpression(_assetState), (byte)AssetState.Deleted);
         }
 
         /// <summary>
@@ -101,7 +101,7 @@ namespace ElviRa.Domain.Rules
         /// </summary>
         public Predicate ExpressionIsBeingDeleted(IBusinessRuleContext ctx)
         {
-            return Predicate.Equal(ctx.Final(_assetState), (byte)255);
+            return Predicate.Equal(ctx.Final(_assetState), (byte)AssetState.Deleted);
         }
 
         public Predicate ExpressionIsReply(IBusinessRuleContext ctx)

@@ -97,8 +97,8 @@ namespace ElviRa.Domain.Rules
 			// 209.
 			var casing = Expression.Case(false);
 			casing.Add(Predicate.And(
-				Predicate.GreaterOrEqual(ctx.Final(_assetstate), (byte)128),
-				Predicate.NotEqual(ctx.Final(_assetstate), (byte)209)),
+				Predicate.GreaterOrEqual(ctx.Final(_assetstate), (byte)AssetState.Closed),
+				Predicate.NotEqual(ctx.Final(_assetstate), (byte)MemberState.Collaborator)),
 				true);
 				
 			ctx.SetNewValue(_islogindisabled, casing);
@@ -108,7 +108,7 @@ namespace ElviRa.Domain.Rules
 
 			// The Login row is removed only when the final state is 255; other closed states just
 			// disable the login.
-			var deleteState = new IfStatement(Predicate.Equal(ctx.Final(_assetstate), (byte)255), loginDelete);
+			var deleteState = new IfStatement(Predicate.Equal(ctx.Final(_assetstate), (byte)AssetState.Deleted), loginDelete);
 
 		    ctx.AddPostvalidation(deleteState);
 		}

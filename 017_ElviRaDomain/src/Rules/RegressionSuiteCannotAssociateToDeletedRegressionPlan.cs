@@ -14,7 +14,7 @@ namespace ElviRa.Domain.Rules
         protected override void InternalInitialize(IMetaModel meta, string initializer)
         {
             _regressionPlanAssetState = meta.GetAttributeDefinition("RegressionSuite.RegressionPlan.AssetState");
-            _deleted = (byte)255;
+            _deleted = (byte)AssetState.Deleted;
         }
 
         public void Process(IBusinessRuleContext ctx)

@@ -9,9 +9,9 @@ namespace ElviRa.Domain.Rules
         /// State bytes form ranges: closed from 0x80 up to 0xC0, dead from 0xC0, and 0xFF is
         /// deleted.
         /// </summary>
-        private static readonly Expression _closed = (byte)0x80;
-        private static readonly Expression _dead = (byte)0xC0;
-        private static readonly Expression _deleted = (byte)0xFF;
+        private static readonly Expression _closed = (byte)AssetState.Closed;
+        private static readonly Expression _dead = (byte)AssetState.Dead;
+        private static readonly Expression _deleted = (byte)AssetState.Deleted;
 
         /// <summary>
         /// True when the stored state lies in the closed range and, if the edit changes the state,

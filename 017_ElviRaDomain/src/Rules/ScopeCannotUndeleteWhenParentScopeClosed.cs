@@ -8,8 +8,8 @@ namespace ElviRa.Domain.Rules
     /// </summary>
     public class ScopeCannotUndeleteWhenParentScopeClosed : RuleBase, IBusinessRule
     {
-        private readonly Expression _closed = (byte)128;
-        private readonly Expression _deleted = (byte)255;
+        private readonly Expression _closed = (byte)AssetState.Closed;
+        private readonly Expression _deleted = (byte)AssetState.Deleted;
         private IAttributeDefinition _parentAssetState;
         private IAttributeDefinition _assetState;
 

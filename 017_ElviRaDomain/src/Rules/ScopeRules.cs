@@ -27,7 +27,7 @@ namespace ElviRa.Domain.Rules
 			ctx.AddPostvalidation(
 				ConditionalThrow(
 					Predicate.And(
-						Predicate.Equal(ctx.Final(State), (byte) 255),
+						Predicate.Equal(ctx.Final(State), (byte) AssetState.Deleted),
 						Predicate.IsNull(ctx.Original(ScopeParent)))));
 		}
 	}
@@ -94,7 +94,7 @@ namespace ElviRa.Domain.Rules
 		/// </summary>
 		public void Process(IBusinessRuleContext ctx)
         {
-            Predicate parentCanAcceptChildren = Predicate.GreaterOrEqual(ctx.Final(_parentassetstate), (byte)128);
+            Predicate parentCanAcceptChildren = Predicate.GreaterOrEqual(ctx.Final(_parentassetstate), (byte)AssetState.Closed);
             ctx.AddPostvalidation(ConditionalThrow(parentCanAcceptChildren));
         }
     }

@@ -9,7 +9,7 @@ namespace ElviRa.Domain.Rules
 		/// <summary>
 		/// The deleted asset state value.
 		/// </summary>
-		private const byte Deleted = 255;
+		private const byte Deleted = (byte)AssetState.Deleted;
 
 		private IAttributeDefinition State;
 

@@ -27,11 +27,11 @@ namespace ElviRa.Domain.Rules
 			relationship.PromoteToInner();
 			relationship.OnFieldEqual("ID", backstory["ID"]);
 			// Deleted workitems (state 255) do not block the timebox from reaching that state.
-			relationship.On(Predicate.LessThan(relationship["AssetState"], (byte)255));
+			relationship.On(Predicate.LessThan(relationship["AssetState"], (byte)AssetState.Deleted));
 
 			// Fires only when the timebox is being set to state 255 and at least one of its
 			// workitems is still below 255.
-			Predicate p = Predicate.And(Predicate.Equal(ctx.Final(State), (byte)255), Predicate.Exists(subquery));
+			Predicate p = Predicate.And(Predicate.Equal(ctx.Final(State), (byte)AssetState.Deleted), Predicate.Exists(subquery));
 
 			ctx.AddPostvalidation(ConditionalThrow(p));
 		}

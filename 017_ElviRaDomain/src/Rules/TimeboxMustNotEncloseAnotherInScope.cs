@@ -35,7 +35,7 @@ namespace ElviRa.Domain.Rules
 			// Here we just add a value filter to the constructed join, we could have built
 			// the Join criteria exclusively in the call above, but you might find this format
 			// clearer.
-			inner.On(Predicate.LessThan(inner["AssetState"], Expression.Literal((AssetState)255, DbType.Byte)));
+			inner.On(Predicate.LessThan(inner["AssetState"], Expression.Literal(AssetState.Deleted, DbType.Byte)));
 
 			ctx.AddPostvalidation(ConditionalThrow(Predicate.Exists(subquery)));
 		}

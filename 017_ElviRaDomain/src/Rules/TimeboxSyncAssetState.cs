@@ -10,7 +10,7 @@ namespace ElviRa.Domain.Rules
     /// </summary>
     public class TimeboxSyncAssetState : RuleBase, IAssignmentRule
     {
-        readonly Expression _assetStateClosed = (byte)128; // AssetState.Closed
+        readonly Expression _assetStateClosed = (byte)AssetState.Closed;
 
         private IAttributeDefinition TimeboxState;
         private IAttributeDefinition TimeboxAssetState;
@@ -70,11 +70,11 @@ namespace ElviRa.Domain.Rules
 
         private Expression Translate(Expression stateExpression)
         {
-            // Maps state 100 to 0, 101 to 64 and 102 to 128; any other state gives null.
+            // Maps state 100 to Future, 101 to Active and 102 to Closed; any other state gives null.
             SwitchExpression sw = Expression.Switch(stateExpression, null);
-            sw.Add(100, (byte)0);
-            sw.Add(101, (byte)64);
-            sw.Add(102, (byte)128);
+            sw.Add(100, (byte)AssetState.Future);
+            sw.Add(101, (byte)AssetState.Active);
+            sw.Add(102, (byte)AssetState.Closed);
             return sw;
         }
     }

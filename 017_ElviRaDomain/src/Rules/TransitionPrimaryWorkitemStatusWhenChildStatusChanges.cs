@@ -94,7 +94,7 @@ namespace ElviRa.Domain.Rules
                 Predicate.IsNull(parentorder),
                 Predicate.LessThan(parentorder, select["Order"]))); // only those PrimaryWorkitems whose statuses are being transitioned up
             // Status list entries with an asset state of 192 or above are excluded.
-            statement.Where(Predicate.LessThan(status["AssetState"], (Expression)(byte)192));
+            statement.Where(Predicate.LessThan(status["AssetState"], (Expression)(byte)AssetState.Dead));
 
             // The cascade fires only when this child gets its first status and none of its Task or
             // Test siblings already has one.

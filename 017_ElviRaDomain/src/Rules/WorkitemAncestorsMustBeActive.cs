@@ -20,7 +20,7 @@ namespace ElviRa.Domain.Rules
 			Expression x = Expression.Subquery(subquery);
 
 			// With no ancestors the subquery returns null and the comparison is not true.
-			Predicate p = Predicate.GreaterOrEqual(x, (byte)128);
+			Predicate p = Predicate.GreaterOrEqual(x, (byte)AssetState.Closed);
 
 			ctx.AddPostvalidation(ConditionalThrow(p));
 		}

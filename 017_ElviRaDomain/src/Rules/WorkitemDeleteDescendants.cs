@@ -7,7 +7,7 @@ namespace ElviRa.Domain.Rules
 {
     public class WorkitemDeleteDescendants : RuleBase, IBusinessRule
     {
-        private const byte Deleted = 255;
+        private const byte Deleted = (byte)AssetState.Deleted;
         private IAttributeDefinition State;
 
         protected override void InternalInitialize(IMetaModel meta, string initializer)

@@ -7,8 +7,8 @@ namespace ElviRa.Domain.Rules
 	{
 		private IAttributeDefinition WorkitemAssetState;
 		private IAttributeDefinition WorkitemTimeboxAssetState;
-		private readonly Expression _closed = (byte)128;
-		private readonly Expression _deleted = (byte)255;
+		private readonly Expression _closed = (byte)AssetState.Closed;
+		private readonly Expression _deleted = (byte)AssetState.Deleted;
 
 
 		protected override void InternalInitialize(IMetaModel meta, string initializer)

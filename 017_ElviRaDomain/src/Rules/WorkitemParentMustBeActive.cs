@@ -18,12 +18,12 @@ namespace ElviRa.Domain.Rules
         {
             Expression parentState = ctx.Final(_parentassetstate);
             // A parent at 234 never blocks its children.
-            Predicate parentNotSpecial = Predicate.NotEqual(parentState, (byte)234);
+            Predicate parentNotSpecial = Predicate.NotEqual(parentState, (byte)WorkitemState.Transition);
             // Fails when the child's final state is lower than its parent's, unless the parent is
             // at 234 or 255.
             Predicate stateBelowParent = Predicate.LessThan(ctx.Final(_assetstate), parentState);
             // A deleted parent is handled by WorkitemCannotUndeleteWithDeletedParent instead.
-            Predicate parentNotDeleted = Predicate.LessThan(parentState, (byte)255);
+            Predicate parentNotDeleted = Predicate.LessThan(parentState, (byte)AssetState.Deleted);
 
             LogicPredicate l = Predicate.And(stateBelowParent, parentNotSpecial, parentNotDeleted);
 

@@ -17,7 +17,7 @@ namespace ElviRa.Domain.Rules
 		{
 			UpdateStatement updateContained = ctx.UpdateStatementWithHistoryTracking("BaseAsset_Now");
             updateContained.Update("AuditBegin", ctx.Audit);
-			updateContained.Update("AssetState", (byte)128);
+			updateContained.Update("AssetState", (byte)AssetState.Closed);
 
             // We just update any child of this workitem that is still active
 			FromClause fromNowWorkitem = updateContained.From("Workitem_Now", "W");
@@ -25,10 +25,10 @@ namespace ElviRa.Domain.Rules
 			updateContained.Where(Predicate.Equal(fromNowWorkitem["ParentID"], ctx.ID));
 			// Only direct children below 128 are moved, so deleted or template children keep their
 			// state; deeper levels follow when each child's own rules run.
-			updateContained.Where(Predicate.LessThan(updateContained["AssetState"], (byte)128));
+			updateContained.Where(Predicate.LessThan(updateContained["AssetState"], (byte)AssetState.Closed));
 
 			// The update runs only when this workitem's final state is 128.
-			ctx.AddCascadingChange(new IfStatement(Predicate.Equal(ctx.Final(this.State), (byte)128), updateContained));
+			ctx.AddCascadingChange(new IfStatement(Predicate.Equal(ctx.Final(this.State), (byte)AssetState.Closed), updateContained));
 		}
 	}
 }

@@ -16,7 +16,7 @@ namespace ElviRa.Domain.Rules
         {
             UpdateStatement updateChildren = ctx.UpdateStatementWithHistoryTracking("BaseAsset_Now");
             updateChildren.Update("AuditBegin", ctx.Audit);
-            updateChildren.Update("AssetState", (byte)200);
+            updateChildren.Update("AssetState", (byte)AssetState.Template);
 
             FromClause fromNowWorkitem = updateChildren.From("Workitem_Now", "W");
 
@@ -24,10 +24,10 @@ namespace ElviRa.Domain.Rules
             updateChildren.Where(Predicate.Equal(fromNowWorkitem["ParentID"], ctx.ID));
             // Only direct children below 192 become 200, so children already at 192 or above are
             // left alone.
-            updateChildren.Where(Predicate.LessThan(updateChildren["AssetState"], (byte)192));
+            updateChildren.Where(Predicate.LessThan(updateChildren["AssetState"], (byte)AssetState.Dead));
 
             // Runs only when this workitem's final state is 200.
-            ctx.AddCascadingChange(new IfStatement(Predicate.Equal(ctx.Final(this.State), (byte)200), updateChildren));
+            ctx.AddCascadingChange(new IfStatement(Predicate.Equal(ctx.Final(this.State), (byte)AssetState.Template), updateChildren));
         }
     }
 }

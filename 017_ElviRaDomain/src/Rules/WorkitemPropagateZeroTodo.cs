@@ -26,7 +26,7 @@ namespace ElviRa.Domain.Rules {
 
 			// Only descendants at or below state 128 are touched, so the check is on their state
 			// value, not on whether they are deleted.
-			u.Where(Predicate.LessOrEqual(baseAsset["AssetState"], (byte) 128));
+			u.Where(Predicate.LessOrEqual(baseAsset["AssetState"], (byte) AssetState.Closed));
 
 			FromClause hierarchy = u.From("WorkitemParentHierarchy", "L");
 
@@ -36,7 +36,7 @@ namespace ElviRa.Domain.Rules {
 
 			// The update runs as a cascade only when the saved state is 128; any other final state
 			// leaves descendants unchanged.
-			ctx.AddCascadingChange(new IfStatement(Predicate.Equal(ctx.Final(State), (byte) 128), u));
+			ctx.AddCascadingChange(new IfStatement(Predicate.Equal(ctx.Final(State), (byte) AssetState.Closed), u));
 		}
 	}
 }

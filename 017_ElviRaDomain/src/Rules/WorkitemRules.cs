@@ -34,7 +34,7 @@ namespace ElviRa.Domain.Rules
 			childQ.WhereEqual(childT["ParentID"], ctx.ID);
 			// Children at 128 or above are left out, so re-closing a parent does not log the event
 			// again for them.
-			childQ.Where(Predicate.LessThan(childB["AssetState"], (byte)128));
+			childQ.Where(Predicate.LessThan(childB["AssetState"], (byte)AssetState.Closed));
 			// One event row is written per selected child, all tagged with the current audit.
 			var evt = new InsertStatement(childQ, ctx.EventLog);
 			evt.Insert("AuditID", ctx.Audit);
@@ -45,7 +45,7 @@ namespace ElviRa.Domain.Rules
 			evt.Insert("EventName",  Expression.Concatenation(childT["AssetType"], Expression.Literal(".InactivateExecuted", DbType.AnsiStringFixedLength)));
 
 			//Only dispatch the event to children if the parent was be archived.
-			ctx.AddCascadingChange(new IfStatement(Predicate.Equal(ctx.Final(State), (byte)128), evt));
+			ctx.AddCascadingChange(new IfStatement(Predicate.Equal(ctx.Final(State), (byte)AssetState.Closed), evt));
 		}
 
 	}
@@ -57,7 +57,7 @@ namespace ElviRa.Domain.Rules
 		/// <summary>
 		/// The state value every matching bundle is set to when this bundle closes.
 		/// </summary>
-		private readonly Expression _closed = (byte)128;
+		private readonly Expression _closed = (byte)AssetState.Closed;
 
 		private IAttributeDefinition _assetState;
 		private IAttributeDefinition _assetVersion;
@@ -95,7 +95,7 @@ namespace ElviRa.Domain.Rules
 			// 128.
 			other.On(Predicate.And(
 				Predicate.Equal(upd["ID"], other["ID"]),
-				Predicate.LessThan(upd["AssetState"], (byte) 192),
+				Predicate.LessThan(upd["AssetState"], (byte) AssetState.Dead),
 				// The history bundles have the same package name
 				Predicate.Equal(other["PackageReference"], ctx.Final(_assetReference)),
 				// and if versions are set they're the same.

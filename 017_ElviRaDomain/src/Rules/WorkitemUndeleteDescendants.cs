@@ -10,7 +10,7 @@ namespace ElviRa.Domain.Rules
 {
     public class WorkitemUndeleteDescendants : RuleBase, IBusinessRule
     {
-        private const byte Deleted = 255;
+        private const byte Deleted = (byte)AssetState.Deleted;
         private IAttributeDefinition State;
 
         protected override void InternalInitialize(IMetaModel meta, string initializer)
