@@ -29,14 +29,14 @@ namespace ElviRa.Domain.Calculations
 
         public Expression GetExpression(ICalculationContext ctx)
         {
-            Predicate scopeChildrenExpression = Predicate.NotExists((SubqueryExpression) ctx.GetExpression(_children));
-            Predicate childSchedule = Predicate.IsNull(ctx.GetExpression(_schedule));
-            Predicate parentSchedule = Predicate.Equal(ctx.GetExpression(_parentSchedule), ctx.GetExpression(_schedule));
+            Predicate noChildren = Predicate.NotExists((SubqueryExpression) ctx.GetExpression(_children));
+            Predicate noSchedule = Predicate.IsNull(ctx.GetExpression(_schedule));
+            Predicate sameScheduleAsParent = Predicate.Equal(ctx.GetExpression(_parentSchedule), ctx.GetExpression(_schedule));
             Predicate scopeIsNotClosed = Predicate.LessThan(ctx.GetExpression(_assetstate), (Expression) (byte) AssetState.Closed);
 
             // The scope must be open and have no live children, and its schedule must be unset or
             // equal to its parent's.
-            return scopeIsNotClosed.And(scopeChildrenExpression).And(childSchedule.Or(parentSchedule));
+            return scopeIsNotClosed.And(noChildren).And(noSchedule.Or(sameScheduleAsParent));
         }
     }
 }

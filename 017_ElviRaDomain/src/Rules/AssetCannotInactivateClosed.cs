@@ -20,14 +20,14 @@ namespace ElviRa.Domain.Rules
 
         public void Process(IBusinessRuleContext ctx)
         {
-            var preWasClosed = ctx.Original(_assetstate);
+            var originalState = ctx.Original(_assetstate);
             // The original state lies in the closed range 0x80 to below 0xC0.
-            var locationWork = Predicate.And(Predicate.GreaterOrEqual(preWasClosed, _closed),
-                Predicate.LessThan(preWasClosed, _dead));
+            var wasClosed = Predicate.And(Predicate.GreaterOrEqual(originalState, _closed),
+                Predicate.LessThan(originalState, _dead));
             // Rejects setting a closed asset's state to exactly 0x80 again; moves to dead, deleted
             // or open pass.
             var nowClosed = Predicate.Equal(ctx.Final(_assetstate), _closed);
-            ctx.AddPostvalidation(ConditionalThrow(Predicate.And(locationWork, nowClosed)));
+            ctx.AddPostvalidation(ConditionalThrow(Predicate.And(wasClosed, nowClosed)));
         }
     }
 }

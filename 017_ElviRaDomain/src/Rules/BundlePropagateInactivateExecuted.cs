@@ -26,7 +26,7 @@ namespace ElviRa.Domain.Rules
         {
             // Fires whenever the final state is closed, including saves of a bundle that was
             // already closed.
-            Predicate orig = ctx.Final(_assetState).EqualTo(_closed);
+            Predicate isClosed = ctx.Final(_assetState).EqualTo(_closed);
             SelectStatement select = new SimpleSelectStatement();
             FromClause bundle = select.From("Bundle_Now", "BU");
             JoinClause baseasset = bundle.Join("BaseAsset_Now", "BA");
@@ -56,7 +56,7 @@ namespace ElviRa.Domain.Rules
             insert.Insert("AssetID", bundle["ID"]);
             // The event name is the asset type followed by .InactivateExecuted.
             insert.Insert("EventName", Expression.Concatenation(bundle["AssetType"], Expression.Literal(".InactivateExecuted", DbType.AnsiStringFixedLength)));
-            ctx.AddCascadingChange(new IfStatement(orig, insert));
+            ctx.AddCascadingChange(new IfStatement(isClosed, insert));
         }
     }
 }

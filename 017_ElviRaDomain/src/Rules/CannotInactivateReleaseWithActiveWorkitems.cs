@@ -25,7 +25,7 @@ namespace ElviRa.Domain.Rules
 		{
 			// Only a transition from a not-closed state counts, so saving a release that is
 			// already closed passes.
-			var preWasClosed = ctx.Original(_assetstate) < _closed;
+			var wasOpen = ctx.Original(_assetstate) < _closed;
 			var nowClosed = Predicate.Equal(ctx.Final(_assetstate), _closed);
 			
 			// These subqueries are already filtered to children whose state is not Closed.
@@ -33,7 +33,7 @@ namespace ElviRa.Domain.Rules
 			var primaryworkitems = (SubqueryExpression)ctx.Final(_primaryworkitems);
 
 			ctx.AddPrevalidation(
-				ConditionalThrow(preWasClosed & nowClosed & (epics.Exists | primaryworkitems.Exists)));
+				ConditionalThrow(wasOpen & nowClosed & (epics.Exists | primaryworkitems.Exists)));
 		}
 	}
 }

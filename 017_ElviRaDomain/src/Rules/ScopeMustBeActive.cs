@@ -17,9 +17,9 @@ namespace ElviRa.Domain.Rules
             var laststatus = ctx.Original(ctx.MainAssetType.GetAttributeDefinition("Scope.AssetState"));
             // The range Closed up to below Deleted counts as closed; a deleted scope is left to
             // other rules.
-            var lastactive = Predicate.And(Predicate.GreaterOrEqual(laststatus,_closed),
+            var wasClosed = Predicate.And(Predicate.GreaterOrEqual(laststatus,_closed),
                                             Predicate.LessThan(laststatus,_deleted));
-            ctx.AddPostvalidation(ConditionalThrow(lastactive));
+            ctx.AddPostvalidation(ConditionalThrow(wasClosed));
         }
     }
 }

@@ -94,8 +94,8 @@ namespace ElviRa.Domain.Rules
 		/// </summary>
 		public void Process(IBusinessRuleContext ctx)
         {
-            Predicate parentCanAcceptChildren = Predicate.GreaterOrEqual(ctx.Final(_parentassetstate), (byte)AssetState.Closed);
-            ctx.AddPostvalidation(ConditionalThrow(parentCanAcceptChildren));
+            Predicate parentIsClosed = Predicate.GreaterOrEqual(ctx.Final(_parentassetstate), (byte)AssetState.Closed);
+            ctx.AddPostvalidation(ConditionalThrow(parentIsClosed));
         }
     }
 

@@ -25,9 +25,9 @@ namespace ElviRa.Domain.Rules {
 			sh.OnFieldIsNull("AuditEnd");
 			// True when there is no parent, which exempts parentless items from the hierarchy
 			// check.
-			Predicate parentNotNull = Predicate.IsNull(ctx.Final(WorkitemParent));
+			Predicate noParent = Predicate.IsNull(ctx.Final(WorkitemParent));
 			// Throws unless the item has no parent or the hierarchy row exists.
-			ctx.AddPostvalidation(ConditionalThrow(Predicate.NotOr(parentNotNull, Predicate.Exists(s))));
+			ctx.AddPostvalidation(ConditionalThrow(Predicate.NotOr(noParent, Predicate.Exists(s))));
 		}
 	}
 }
