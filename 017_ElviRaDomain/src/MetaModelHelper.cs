@@ -106,11 +106,11 @@ namespace ElviRa.Domain {
                     batch.Statements.Add(revSelect);
 
                     _dataStore.Execute(batch);
-                    object value1 = value.Value;
+                    object version = value.Value;
                     // A missing version is reported as null. LoadMeta later turns null into
                     // DB.Null for the model.
-                    if(value1 != DB.Null)
-                        return DeserializeVersion((string) value1);
+                    if(version != DB.Null)
+                        return DeserializeVersion((string) version);
                     return null;
                 }
             }
@@ -356,7 +356,7 @@ namespace ElviRa.Domain {
             var commentEnableAuthor = new IdeaOperation(metaModel, comment, new Comment.EnableAuthor(metaModel, comment));
             var commentMarkApproved = new IdeaOperation(metaModel, comment, new Comment.MarkApproved(metaModel, comment));
 
-            var categoryMarkDefault = new IdeaOperation(metaModel, forum, new Forum.SetDefault(metaModel, forum));
+            var forumSetDefault = new IdeaOperation(metaModel, forum, new Forum.SetDefault(metaModel, forum));
 
             var userMarkAsSuspended = new IdeaOperation(metaModel, user, new User.MarkAsSuspended(metaModel, user));
             var userMarkAsEnabled = new IdeaOperation(metaModel, user, new User.MarkAsEnabled(metaModel, user));
@@ -491,7 +491,7 @@ namespace ElviRa.Domain {
             metaModel.AddOperation(commentSuspendAuthor);
             metaModel.AddOperation(commentEnableAuthor);
             metaModel.AddOperation(commentMarkApproved);
-            metaModel.AddOperation(categoryMarkDefault);
+            metaModel.AddOperation(forumSetDefault);
             metaModel.AddOperation(userMarkAsSuspended);
             metaModel.AddOperation(userMarkAsEnabled);
 

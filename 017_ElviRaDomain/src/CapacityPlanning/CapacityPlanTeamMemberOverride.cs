@@ -10,12 +10,12 @@ namespace ElviRa.Domain.CapacityPlanning {
 		public IDictionary<Oid, OidCollection> AddedMembers { get { return _addedMembers; } }
 
 		private void AddToCollection(Oid team, Oid member, IDictionary<Oid, OidCollection> toActOn) {
-			OidCollection temp;
-			if(!toActOn.TryGetValue(team, out temp)) {
-				temp = new OidCollection();
-				toActOn.Add(team, temp);
+			OidCollection members;
+			if(!toActOn.TryGetValue(team, out members)) {
+				members = new OidCollection();
+				toActOn.Add(team, members);
 			}
-			temp.Add(member);
+			members.Add(member);
 		}
 
 		public void Add(Oid team, Oid member) {
@@ -26,9 +26,9 @@ namespace ElviRa.Domain.CapacityPlanning {
 		/// Removing an unknown team or member does nothing; an emptied collection stays in the map.
 		/// </summary>
 		public void Remove(Oid team, Oid member) {
-			OidCollection temp;
-			if(_addedMembers.TryGetValue(team, out temp) && temp.Contains(member))
-				temp.Remove(member);
+			OidCollection members;
+			if(_addedMembers.TryGetValue(team, out members) && members.Contains(member))
+				members.Remove(member);
 		}
 		/// <summary>
 		/// For a team with no additions a new empty collection is returned and not stored, so

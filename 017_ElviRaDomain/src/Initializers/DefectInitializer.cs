@@ -71,10 +71,10 @@ namespace ElviRa.Domain.Initializers {
           // A team is taken from a story status only when no Team is in the list, so an explicit
           // team wins.
           if (!contextList.Any(oid => oid.AssetType != null && oid.AssetType.Token == "Team")) {
-            IEnumerable<Oid> storyStatusOid = contextList.Where(oid => oid.AssetType != null && oid.AssetType.Token == "StoryStatus");
+            IEnumerable<Oid> storyStatusOids = contextList.Where(oid => oid.AssetType != null && oid.AssetType.Token == "StoryStatus");
 
-            if (storyStatusOid.Any()) {
-              var firstStoryStatusOid = storyStatusOid.First();
+            if (storyStatusOids.Any()) {
+              var firstStoryStatusOid = storyStatusOids.First();
               IQuery2 queryTeam = new Query2(firstStoryStatusOid);
               queryTeam.Select("Team");
               // Only the first story status is used when several are given.
@@ -91,14 +91,14 @@ namespace ElviRa.Domain.Initializers {
           InitializeFromScopes(asset, contextList.Where(oid => oid.AssetType != null && oid.AssetType.Token == "Scope").ToList(), svc, meta);
 
           contextList.Where(oid => oid.AssetType != null && oid.AssetType.Token != "Scope").ForEach(oid => {
-              bool orderTheCallToTheBaseInitializer = InitializeNewAsset(asset, oid, svc, meta);
+              bool didInitializeAsset = InitializeNewAsset(asset, oid, svc, meta);
 
-              if (!orderTheCallToTheBaseInitializer) {
+              if (!didInitializeAsset) {
                   // When no known initializer applies, the context is attached through the
                   // defect's primary relation to that type.
-                  var allParentAttrRelatedToOid = asset.AssetType.PrimaryRelation(oid.AssetType);
+                  var relation = asset.AssetType.PrimaryRelation(oid.AssetType);
 
-                  if (allParentAttrRelatedToOid == null) {
+                  if (relation == null) {
                       // Falls back to the first non-canned custom relation whose target type
                       // equals the context type.
                       var possibleRelated = asset.AssetType
@@ -106,28 +106,28 @@ namespace ElviRa.Domain.Initializers {
                                                   .Where(attr => attr.IsCustom && !attr.IsCanned &&
                                                                  attr.RelatedAssetType != null);
 
-                      allParentAttrRelatedToOid =
+                      relation =
                           possibleRelated.FirstOrDefault(attr => attr.RelatedAssetType.Equals(oid.AssetType));
                   }
 
 
-                  if (allParentAttrRelatedToOid != null) {
-                      if (allParentAttrRelatedToOid.IsMultivalue) {
-                          asset.AddAttributeValue(allParentAttrRelatedToOid, oid);
+                  if (relation != null) {
+                      if (relation.IsMultivalue) {
+                          asset.AddAttributeValue(relation, oid);
                       }
                       else {
                           object existAttrValue;
                           // A single-valued relation is only set if empty, so the first context of
                           // a type wins over later ones.
-                          if (!asset.TryGetAttributeValue(allParentAttrRelatedToOid, out existAttrValue)) {
-                              asset.SetAttributeValue(allParentAttrRelatedToOid, oid);
+                          if (!asset.TryGetAttributeValue(relation, out existAttrValue)) {
+                              asset.SetAttributeValue(relation, oid);
                           }
                       }
-                      orderTheCallToTheBaseInitializer = true;
+                      didInitializeAsset = true;
                   }
               }
 
-              initializedAsset |= orderTheCallToTheBaseInitializer;
+              initializedAsset |= didInitializeAsset;
           });
 
           return initializedAsset;

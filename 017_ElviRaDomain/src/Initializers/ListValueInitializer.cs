@@ -14,24 +14,24 @@ namespace ElviRa.Domain.Initializers
             var query = new Query2(asset.AssetType);
             query.Select("ColorName");
             var result = svc.Retrieve(query);
-            var take =
+            var usedColorNames =
                 result.Assets.Select(a => a.GetAttributeValue("ColorName").ToString())
                     .ToList();
 
             // Palette colours are added once each so unused ones count 1 and are preferred.
             // Example: red used twice, blue unused gives red 3, blue 1, so blue is picked.
             var colorsGrouped =
-                take.Concat(new ListTypeColorPalette().AllColorNames())
+                usedColorNames.Concat(new ListTypeColorPalette().AllColorNames())
                     .GroupBy(n => n)
                     .Select(group => new
                     {
                         ColorName = group.Key,
                         Count = group.Count()
                     });
-            var minuses = colorsGrouped.ToList().Where(c => c.Count == colorsGrouped.Min(cg => cg.Count))
+            var leastUsedColorNames = colorsGrouped.ToList().Where(c => c.Count == colorsGrouped.Min(cg => cg.Count))
                 .Select(c => c.ColorName).ToList();
             // The last least-used colour is only chosen if the upper bound of Next is inclusive.
-            asset.SetAttributeValue("ColorName", minuses[V1Random.Next(0, minuses.Count - 1)]);
+            asset.SetAttributeValue("ColorName", leastUsedColorNames[V1Random.Next(0, leastUsedColorNames.Count - 1)]);
 
             if (context != null && !context.IsNull && context.AssetType.Is(meta.GetAssetType("Team")))
             {

@@ -71,15 +71,15 @@ namespace ElviRa.Domain.Initializers {
 			// A Team in the context list outranks one taken from a story status, so lookup happens
 			// only without one.
 			if(!contextList.Any(oid => oid.AssetType != null && oid.AssetType.Token == "Team")) {
-				var workitems = contextList.Where(oid => oid.AssetType != null && oid.AssetType.Token == "StoryStatus");
-				if(workitems.Any()) {
-					var workitem = workitems.First();
-					var query = new Query2(workitem);
+				var storyStatusOids = contextList.Where(oid => oid.AssetType != null && oid.AssetType.Token == "StoryStatus");
+				if(storyStatusOids.Any()) {
+					var firstStoryStatusOid = storyStatusOids.First();
+					var query = new Query2(firstStoryStatusOid);
 					query.Select("Team");
 					// Only the first StoryStatus context is used, and Assets[0] throws if it
 					// cannot be found.
-					var workunit = svc.Retrieve(query).Assets[0];
-					var team = (Oid)workunit.GetAttributeValue("Team");
+					var storyStatus = svc.Retrieve(query).Assets[0];
+					var team = (Oid)storyStatus.GetAttributeValue("Team");
 					if(!team.IsNull) {
 						asset.SetAttributeValue("Team", team);
 					}
@@ -205,7 +205,7 @@ namespace ElviRa.Domain.Initializers {
 			var customer = (Oid) room.GetAttributeValue("DefaultCustomer");
 			Oid chosenScope;
 			// Candidate scopes are sorted by Name in ascending order.
-			const string dateAttrName = "Name";
+			const string sortAttrName = "Name";
 
 			if (defaultScope != Oid.Null) {
 				chosenScope = defaultScope;
@@ -224,7 +224,7 @@ namespace ElviRa.Domain.Initializers {
 					scopeQuery.Filter.Include(scopeType.GetAttributeDefinition("Schedule"), schedule);
 				}
 
-				scopeQuery.OrderBy = scopeQuery.OrderBy.MajorSort(scopeType.GetAttributeDefinition(dateAttrName), Order.Ascending);
+				scopeQuery.OrderBy = scopeQuery.OrderBy.MajorSort(scopeType.GetAttributeDefinition(sortAttrName), Order.Ascending);
 				var filteredScopes = svc.Retrieve(scopeQuery).Assets.AsOidCollection();
 				// The room's own scope is preferred when it passes the filters; otherwise the
 				// first by name. First throws when no open scope matches.

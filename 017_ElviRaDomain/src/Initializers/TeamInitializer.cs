@@ -15,10 +15,10 @@ namespace ElviRa.Domain.Initializers
             {
                 IAssetType teamType = meta.GetAssetType("Team");
 
-                IAttributeDefinition varAttr = meta.GetAttributeDefinition("Team.TargetVelocityPeriod");
+                IAttributeDefinition velocityAttr = meta.GetAttributeDefinition("Team.TargetVelocityPeriod");
                 IAttributeDefinition swagAttr = meta.GetAttributeDefinition("Team.TargetSwagPeriod");
 
-                asset.SetAttributeValue(varAttr, new Duration(2, Duration.Unit.Weeks));
+                asset.SetAttributeValue(velocityAttr, new Duration(2, Duration.Unit.Weeks));
                 asset.SetAttributeValue(swagAttr, new Duration(2, Duration.Unit.Weeks));
                 
                 return true;

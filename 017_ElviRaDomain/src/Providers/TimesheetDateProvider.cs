@@ -11,21 +11,21 @@ namespace ElviRa.Domain.Providers {
 		public static DateTime ToBeginningOfWeek(DateTime date) {
 			// For a Sunday, 0 minus 1 gives -1, raised to 6, so the Monday six days earlier is
 			// returned.
-			var o = (int)date.DayOfWeek - (int)BeginningDayOfWeek;
-			if(o < 0) {
-				o += 7;
+			var offset = (int)date.DayOfWeek - (int)BeginningDayOfWeek;
+			if(offset < 0) {
+				offset += 7;
 			}
-			return date.AddDays(-o);
+			return date.AddDays(-offset);
 		}
 
 		public static DateTime ToEndingOfWeek(DateTime date) {
 			// For a Monday, 0 minus 1 gives -1, raised to 6, so the Sunday six days later is
 			// returned; a Sunday returns itself.
-			var o = (int)EndingDayOfWeek - (int)date.DayOfWeek;
-			if (o < 0) {
-				o += 7;
+			var offset = (int)EndingDayOfWeek - (int)date.DayOfWeek;
+			if (offset < 0) {
+				offset += 7;
 			}
-			return date.AddDays(o);
+			return date.AddDays(offset);
 		}
 
 		public static DateTime ToBeginningOfPriorWeek(DateTime date) {

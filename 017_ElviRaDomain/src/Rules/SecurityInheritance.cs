@@ -49,17 +49,17 @@ namespace ElviRa.Domain.Rules
         /// </summary>
         public void Process(IBusinessRuleContext ctx)
         {
-            UpdateStatement senario = ctx.UpdateStatementWithHistoryTracking("BaseAsset_Now");
+            UpdateStatement update = ctx.UpdateStatementWithHistoryTracking("BaseAsset_Now");
             // A generated alias keeps this FROM clause from clashing with other names in the
             // statement.
-            FromClause workitem = senario.From(DestinationAssetTypeTableName, ctx.Generate.Alias("Destination"));
+            FromClause workitem = update.From(DestinationAssetTypeTableName, ctx.Generate.Alias("Destination"));
             workitem.OnFieldEqual(DestinationRelationFieldName, ctx.ID);
-            senario.WhereFieldEqual("ID", workitem["ID"]);
-            senario.Update("AuditBegin", ctx.Audit);
+            update.WhereFieldEqual("ID", workitem["ID"]);
+            update.Update("AuditBegin", ctx.Audit);
             // The source scope is set by the subclass in InternalInitialize; Process depends on it
             // being set there.
-            senario.Update("SecurityScopeID", ctx.Final(SourceScope));
-            ctx.AddCascadingChange(senario);
+            update.Update("SecurityScopeID", ctx.Final(SourceScope));
+            ctx.AddCascadingChange(update);
         }
     }
 }
