@@ -307,9 +307,9 @@ namespace ElviRa.Domain.Ideas
             return _apiMapping.TryGetValue(type.Token, out mapped) ? mapped : type.Token;
         }
 
-        public void AddSelectMapping(string sourceAttributeDefinitionToken, string orderName)
+        public void AddSelectMapping(string sourceAttributeDefinitionToken, string selectName)
         {
-            _selectMapping[sourceAttributeDefinitionToken] = orderName;
+            _selectMapping[sourceAttributeDefinitionToken] = selectName;
         }
 
         /// <summary>

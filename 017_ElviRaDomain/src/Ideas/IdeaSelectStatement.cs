@@ -329,10 +329,10 @@ namespace ElviRa.Domain.Ideas
                 attributes.Add(_metaModel.ResolveOrderName(term.AttributeDefinition) + (term.Direction == Order.Descending ? " desc" : null));
             }
 
-            var selection = string.Join(",", attributes.ToArray());
-            if (!string.IsNullOrEmpty(selection))
+            var ordering = string.Join(",", attributes.ToArray());
+            if (!string.IsNullOrEmpty(ordering))
             {
-                data.Add("orderBy", selection);
+                data.Add("orderBy", ordering);
             }
         }
 
