@@ -31,11 +31,11 @@ namespace ElviRa.Domain.Rules
             // Subquery finds the instigator only if their default role holds every ManageSecurity
             // bit.
             var selectStatement = new SimpleSelectStatement();
-            var f1 = selectStatement.From("Member_Now");
-            f1.OnFieldEqual("ID", ctx.ChangedBy);
-            var f2 = f1.Join("Role_Now");
-            f2.OnFieldsEqual("ID", "DefaultRoleID");
-            selectStatement.Where(Predicate.AllBitsSet(f2["PrivilegesMask"], _requiredprivileges));
+            var memberTable = selectStatement.From("Member_Now");
+            memberTable.OnFieldEqual("ID", ctx.ChangedBy);
+            var roleTable = memberTable.Join("Role_Now");
+            roleTable.OnFieldsEqual("ID", "DefaultRoleID");
+            selectStatement.Where(Predicate.AllBitsSet(roleTable["PrivilegesMask"], _requiredprivileges));
 
             // For a private application, throws when the old or new owner differs from the
             // instigator and the instigator lacks ManageSecurity. Owning it both before and after

@@ -27,11 +27,11 @@ namespace ElviRa.Domain.Rules
             // The instigator passes the privilege check only when their default role has all
             // ManageSecurity bits.
             var selectStatement = new SimpleSelectStatement();
-            var f1 = selectStatement.From("Member_Now");
-            f1.OnFieldEqual("ID", ctx.ChangedBy);
-            var f2 = f1.Join("Role_Now");
-            f2.OnFieldsEqual("ID", "DefaultRoleID");
-            selectStatement.Where(Predicate.AllBitsSet(f2["PrivilegesMask"], _requiredprivileges));
+            var memberTable = selectStatement.From("Member_Now");
+            memberTable.OnFieldEqual("ID", ctx.ChangedBy);
+            var roleTable = memberTable.Join("Role_Now");
+            roleTable.OnFieldsEqual("ID", "DefaultRoleID");
+            selectStatement.Where(Predicate.AllBitsSet(roleTable["PrivilegesMask"], _requiredprivileges));
         
             // Throws when the grant is owned by someone other than the instigator and the
             // instigator lacks ManageSecurity; owning one's own grant needs no privilege.

@@ -27,11 +27,11 @@ namespace ElviRa.Domain.Rules
          public void Process(IBusinessRuleContext ctx) {
              // The instigator passes only when their default role holds every ManageSecurity bit.
              var selectStatement = new SimpleSelectStatement();
-             var f1 = selectStatement.From("Member_Now");
-             f1.OnFieldEqual("ID", ctx.ChangedBy);
-             var f2 = f1.Join("Role_Now");
-             f2.OnFieldsEqual("ID", "DefaultRoleID");
-             selectStatement.Where(Predicate.AllBitsSet(f2["PrivilegesMask"], _requiredprivileges));
+             var memberTable = selectStatement.From("Member_Now");
+             memberTable.OnFieldEqual("ID", ctx.ChangedBy);
+             var roleTable = memberTable.Join("Role_Now");
+             roleTable.OnFieldsEqual("ID", "DefaultRoleID");
+             selectStatement.Where(Predicate.AllBitsSet(roleTable["PrivilegesMask"], _requiredprivileges));
 
              //if original value doesn't match instigator, check instigator privileges
              ctx.AddPrevalidation(ConditionalThrow(Predicate.And(

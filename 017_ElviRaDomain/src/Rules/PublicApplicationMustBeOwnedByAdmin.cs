@@ -32,12 +32,12 @@ namespace ElviRa.Domain.Rules
             // Checks the final owner, not the instigator, so assigning a public application to a
             // non-admin fails whoever makes the change.
             var selectStatement = new SimpleSelectStatement();
-            var f1 = selectStatement.From("Member_Now");
-            f1.OnFieldEqual("ID", ctx.Final(_applicationOwner));
-            var f2 = f1.Join("Role_Now");
-            f2.OnFieldsEqual("ID", "DefaultRoleID");
+            var memberTable = selectStatement.From("Member_Now");
+            memberTable.OnFieldEqual("ID", ctx.Final(_applicationOwner));
+            var roleTable = memberTable.Join("Role_Now");
+            roleTable.OnFieldsEqual("ID", "DefaultRoleID");
             // The owner's default role must contain every ManageConfig bit; a partial mask fails.
-            selectStatement.Where(Predicate.AllBitsSet(f2["PrivilegesMask"], _requiredprivileges));
+            selectStatement.Where(Predicate.AllBitsSet(roleTable["PrivilegesMask"], _requiredprivileges));
 
             // Throws for public applications without an owner holding ManageConfig; private
             // applications are never checked here.

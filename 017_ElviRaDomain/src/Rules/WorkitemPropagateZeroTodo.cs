@@ -16,10 +16,10 @@ namespace ElviRa.Domain.Rules {
 			u.Update("AuditBegin", ctx.Audit);
 			u.Update("ToDo", Expression.Zero());
 
-			FromClause.Field ff = u["ToDo"];
+			FromClause.Field toDo = u["ToDo"];
 
 			// Rows already at zero are left alone so they get no new history entry.
-			u.Where(Predicate.NotEqual(ff, Expression.Zero()));
+			u.Where(Predicate.NotEqual(toDo, Expression.Zero()));
 
 			FromClause baseAsset = u.From("BaseAsset_Now", "B");
 			u.WhereFieldEqual("ID", baseAsset["ID"]);
