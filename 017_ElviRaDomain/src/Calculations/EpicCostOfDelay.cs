@@ -33,13 +33,13 @@ namespace ElviRa.Domain.Calculations
             // Each null part counts as zero; for example Value 5, criticality null and risk 3 give
             // 8.
             Expression valueExpression = Expression.Addition(value.IfNullThen(Expression.Zero()), (Expression.Addition(timeCriticality.IfNullThen(Expression.Zero()), riskReduction.IfNullThen(Expression.Zero()))));
-            CaseExpression case1 = Expression.Case(Expression.Null());
+            CaseExpression costOfDelay = Expression.Case(Expression.Null());
             // When all three inputs are null the result is null; otherwise it is the zero-filled
             // sum.
-            case1.Add(Predicate.Equal(valuesAreBlank, Predicate.True()), Expression.Null());
-            case1.Add(Predicate.Equal(valuesAreBlank, Predicate.False()), valueExpression);
+            costOfDelay.Add(Predicate.Equal(valuesAreBlank, Predicate.True()), Expression.Null());
+            costOfDelay.Add(Predicate.Equal(valuesAreBlank, Predicate.False()), valueExpression);
 
-            return case1;
+            return costOfDelay;
         }
     }
 }

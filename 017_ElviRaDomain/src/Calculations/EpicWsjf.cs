@@ -24,15 +24,15 @@ namespace ElviRa.Domain.Calculations
             Expression costOfDelay = ctx.GetExpression(_costOfDelay);
             Expression swag = ctx.GetExpression(_swag);
 
-            CaseExpression case1 = Expression.Case(Expression.Null());
+            CaseExpression wsjf = Expression.Case(Expression.Null());
             // A swag of zero or null gives null instead of a division error; for example cost 12
             // over swag 4 gives 3.
-            case1.Add(Predicate.Equal(swag, Expression.Zero()), Expression.Null());
-            case1.Add(Predicate.IsNull(swag), Expression.Null());
+            wsjf.Add(Predicate.Equal(swag, Expression.Zero()), Expression.Null());
+            wsjf.Add(Predicate.IsNull(swag), Expression.Null());
             // A null cost of delay with a non-null swag still gives null through SQL division.
-            case1.Add(Predicate.IsNotNull(swag), Expression.Division(costOfDelay, swag));
+            wsjf.Add(Predicate.IsNotNull(swag), Expression.Division(costOfDelay, swag));
 
-            return case1;
+            return wsjf;
         }
     }
 }
