@@ -41,14 +41,14 @@ namespace ElviRa.Domain.Rules
             // The instigator's default role must contain every ManageMembers bit.
             selectClause.Where(Predicate.AllBitsSet(joinClause["PrivilegesMask"], _requiredprivileges));
 
-            var publisherInfo = ctx.Final(_publisher);
-            var typeOfPublisher = ctx.Final(_type);
+            var author = ctx.Final(_publisher);
+            var publicationType = ctx.Final(_type);
 
             // Throws only for timeline publications when the instigator is neither the final
             // author nor a member manager; other types are never restricted.
-            ctx.AddPrevalidation(ConditionalThrow(Predicate.And(Predicate.NotEqual(publisherInfo, ctx.ChangedBy), 
+            ctx.AddPrevalidation(ConditionalThrow(Predicate.And(Predicate.NotEqual(author, ctx.ChangedBy), 
                                    Predicate.NotExists(selectClause), 
-                                   Predicate.Equal(typeOfPublisher, ProjectTimelineType))));
+                                   Predicate.Equal(publicationType, ProjectTimelineType))));
         }
     }
 }

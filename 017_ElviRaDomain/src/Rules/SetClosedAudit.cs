@@ -37,23 +37,23 @@ namespace ElviRa.Domain.Rules
             select.Select(table["ClosedAuditID"]);
             // The CASE falls back to the stored ClosedAuditID, so any state change that is not a
             // close or a reopen keeps it as it is.
-            CaseExpression o = Expression.Case(Expression.Subquery(select));
+            CaseExpression closedAuditIfChanged = Expression.Case(Expression.Subquery(select));
             Expression original = ctx.Original(_assetStateDef);
             Expression final = ctx.Final(_assetStateDef);
 
-            o.Add(
+            closedAuditIfChanged.Add(
                 final.EqualTo(_assetStateClosed).And(
                     original.IsNull().Or(
                         original.IsLessThan(_assetStateClosed))),
                 ctx.Audit);
             // This counts as a reopen only when the original state was exactly Closed. A change
             // from a state above Closed down to below it keeps the stamp.
-            o.Add(final.IsLessThan(_assetStateClosed).And(original.Is(_assetStateClosed)), Expression.Null());
+            closedAuditIfChanged.Add(final.IsLessThan(_assetStateClosed).And(original.Is(_assetStateClosed)), Expression.Null());
 
 
             Variable newClosedAudit = ctx.Batch.Variable(ctx.Generate.Alias("new_ClosedAuditID"), DbType.Int32);
             SimpleSelectStatement assign = new SimpleSelectStatement();
-            assign.Assign(newClosedAudit, o);
+            assign.Assign(newClosedAudit, closedAuditIfChanged);
 
             ctx.AddNewValueAssignment(assign);
 

@@ -19,15 +19,15 @@ namespace ElviRa.Domain.Rules
 		public void Process(IBusinessRuleContext ctx)
 		{
 			SimpleSelectStatement subquery = new SimpleSelectStatement();
-			FromClause backstory = ctx.EnlistAssetTable(WorkitemType, subquery, null);
-			backstory.OnFieldEqual("TimeboxID", ctx.ID);
-			FromClause relationship = ctx.EnlistAssetTable(BaseAssetType, subquery, backstory);
+			FromClause workitem = ctx.EnlistAssetTable(WorkitemType, subquery, null);
+			workitem.OnFieldEqual("TimeboxID", ctx.ID);
+			FromClause baseAsset = ctx.EnlistAssetTable(BaseAssetType, subquery, workitem);
 			// Inner join so that workitems without a matching BaseAsset row are left out of the
 			// Exists test.
-			relationship.PromoteToInner();
-			relationship.OnFieldEqual("ID", backstory["ID"]);
+			baseAsset.PromoteToInner();
+			baseAsset.OnFieldEqual("ID", workitem["ID"]);
 			// Deleted workitems (state 255) do not block the timebox from reaching that state.
-			relationship.On(Predicate.LessThan(relationship["AssetState"], (byte)AssetState.Deleted));
+			baseAsset.On(Predicate.LessThan(baseAsset["AssetState"], (byte)AssetState.Deleted));
 
 			// Fires only when the timebox is being set to state 255 and at least one of its
 			// workitems is still below 255.

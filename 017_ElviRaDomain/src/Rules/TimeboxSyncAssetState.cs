@@ -37,9 +37,9 @@ namespace ElviRa.Domain.Rules
             var getOriginalClosedAudit = new SimpleSelectStatement();
             // Reads the stored ClosedAuditID, which is the default when neither transition
             // applies.
-            FromClause aa = ctx.EnlistAssetTable(_baseAssetType, getOriginalClosedAudit, null);
-            aa.OnFieldEqual("ID", ctx.ID);
-            getOriginalClosedAudit.Select(aa["ClosedAuditID"]);
+            FromClause baseAsset = ctx.EnlistAssetTable(_baseAssetType, getOriginalClosedAudit, null);
+            baseAsset.OnFieldEqual("ID", ctx.ID);
+            getOriginalClosedAudit.Select(baseAsset["ClosedAuditID"]);
 
             // asset is being transitioned to closed from unclosed -- set ClosedAuditID = ctx.Audit();
             // otherwise, if it's being transitioned from closed to unclosed, set ClosedAuditID = null;
@@ -64,8 +64,8 @@ namespace ElviRa.Domain.Rules
             var assignNewClosedAudit = new SimpleSelectStatement();
             assignNewClosedAudit.Assign(newClosedAuditIdVariable, closedAuditIfChanged);
             ctx.AddNewValueAssignment(assignNewClosedAudit);
-            var updateState = ctx.GetFieldUpdate(_baseAssetType, "ClosedAuditID");
-            updateState.NewValue = newClosedAuditIdVariable;
+            var closedAuditUpdate = ctx.GetFieldUpdate(_baseAssetType, "ClosedAuditID");
+            closedAuditUpdate.NewValue = newClosedAuditIdVariable;
         }
 
         private Expression Translate(Expression stateExpression)
