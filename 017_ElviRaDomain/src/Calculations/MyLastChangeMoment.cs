@@ -40,14 +40,14 @@ namespace ElviRa.Domain.Calculations {
 		static JoinClause BuildChangedByLastJoin(FromClause assetTable, Expression instigator, AliasGenerator generate) {
 			// A left join: when the instigator never changed this asset, the result is a null
 			// AuditID.
-			JoinClause outerApply = assetTable.LeftJoin("AssetAuditChangedByLast", generate.Alias(Calculation));
+			JoinClause changedByLast = assetTable.LeftJoin("AssetAuditChangedByLast", generate.Alias(Calculation));
 
 			// The row must match the asset's ID and AssetType and have been changed by the current
 			// instigator.
-			outerApply.OnFieldsEqual("ID", "ID");
-			outerApply.OnFieldsEqual("AssetType", "AssetType");
-			outerApply.OnFieldEqual("ChangedByID", instigator);
-			return outerApply;
+			changedByLast.OnFieldsEqual("ID", "ID");
+			changedByLast.OnFieldsEqual("AssetType", "AssetType");
+			changedByLast.OnFieldEqual("ChangedByID", instigator);
+			return changedByLast;
 		}
 	}
 }

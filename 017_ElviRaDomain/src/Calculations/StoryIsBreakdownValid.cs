@@ -20,10 +20,10 @@ namespace ElviRa.Domain.Calculations {
 		public Expression GetExpression(ICalculationContext ctx) {
             // The timebox must not be closed and the story must be below the Closed state; both
             // are needed before it can be broken down.
-            var timeboxstatecode = Predicate.IsNot(ctx.GetExpression(_timeboxstatecode), TimeboxStateList.ClosedKeyExpression);
-            var assetstate = Predicate.LessThan(ctx.GetExpression(_assetstate), (byte)AssetState.Closed);
+            var timeboxNotClosed = Predicate.IsNot(ctx.GetExpression(_timeboxstatecode), TimeboxStateList.ClosedKeyExpression);
+            var storyIsOpen = Predicate.LessThan(ctx.GetExpression(_assetstate), (byte)AssetState.Closed);
 
-            return Predicate.And(timeboxstatecode, assetstate);
+            return Predicate.And(timeboxNotClosed, storyIsOpen);
 		}
 	}
 }
