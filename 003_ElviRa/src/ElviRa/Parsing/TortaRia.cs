@@ -1188,8 +1188,8 @@ namespace ElviRa.Utility
 				}
 				if (c == '\\')
 				{
-					int paddingChar = reader.Read();
-					switch (paddingChar)
+					int escapedChar = reader.Read();
+					switch (escapedChar)
 					{
 						case -1:
 							throw new ApplicationException("Unexpected end-of-file");
@@ -1209,7 +1209,7 @@ namespace ElviRa.Utility
 						default:
 							// Covers \", \\ and \/, and any other escaped character is taken
 							// literally.
-							c = paddingChar; // escaped unicode char or unencoded '/'
+							c = escapedChar; // escaped unicode char or unencoded '/'
 							break;
 					}
 				}

@@ -26,7 +26,7 @@ namespace ElviRa.Threadsafe {
         /// displaced is disposed; if f or reset throws, the instance itself is disposed.
         /// </summary>
         R _Using<R>(Func<T, R> f, Action<T> reset) {
-            var success = false;
+            var failed = false;
             // Exchange empties the slot, so concurrent callers never share an instance.
             var instance = Interlocked.Exchange(ref _instance, null) ?? _create();
             try {
@@ -37,11 +37,11 @@ namespace ElviRa.Threadsafe {
                 return result;
             }
             catch {
-                success = true;
+                failed = true;
                 throw;
             }
             finally {
-                if(!success) {
+                if(!failed) {
                     // Another caller may have put its instance back meanwhile; that one is
                     // displaced and disposed.
                     instance = Interlocked.Exchange(ref _instance, instance);

@@ -565,7 +565,7 @@ namespace ElviRa.Utility {
         }
 
         static IDictionary PropertiesOf(object o) {
-            IDictionary jt = new Dictionary<string,object>();
+            IDictionary values = new Dictionary<string,object>();
             // Indexed properties are skipped, since GetValue with no index arguments throws
             // for them.
             var properties = o.GetType().GetProperties().Where(propertyInfo => propertyInfo.CanRead && propertyInfo.GetIndexParameters().Length == 0);
@@ -573,9 +573,9 @@ namespace ElviRa.Utility {
             foreach (PropertyInfo propertyInfo in properties) {
                 string name = propertyInfo.Name;
                 object val = propertyInfo.GetValue(o, null);
-                jt.Add(name, val);
+                values.Add(name, val);
             }
-            return jt;
+            return values;
         }
 
         public void Write(string name, object value) {

@@ -176,7 +176,7 @@ namespace System.Runtime
                 // than .NET Framework 4.8 (Windows 11 and Windows Server 2022)". A release below
                 // 378389, including 0, matches nothing and becomes "Unknown .NET Framework" with
                 // version 0.0.
-                var known = _knownFrameworks.FirstOrDefault(known1 => release >= known1.Release)
+                var known = _knownFrameworks.FirstOrDefault(framework => release >= framework.Release)
                     ?? new KnownFramework(release, "0.0", "Unknown .NET Framework");
                 // The comparison is strict, so an exact match keeps its listed description.
                 if (release > known.Release)

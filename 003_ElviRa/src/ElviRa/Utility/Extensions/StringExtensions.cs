@@ -98,15 +98,15 @@ namespace ElviRa.Utility.Extensions {
 		/// </summary>
 		public static bool AsFlag(this string value, bool @default) {
 			if(!String.IsNullOrEmpty(value)) {
-				bool flag;
-				if(bool.TryParse(value, out flag)) {
-					return flag;
+				bool boolValue;
+				if(bool.TryParse(value, out boolValue)) {
+					return boolValue;
 				}
-				int num;
+				int intValue;
 				// Parsed with the current culture, unlike the invariant parsing used in the
 				// numeric helpers.
-				if(int.TryParse(value, out num)) {
-					return num != 0;
+				if(int.TryParse(value, out intValue)) {
+					return intValue != 0;
 				}
 			}
 			return @default;
