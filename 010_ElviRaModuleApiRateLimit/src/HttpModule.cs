@@ -63,13 +63,13 @@ namespace ElviRa.Module.ApiRateLimit {
 				// Clears any buffered output so the body holds only the quota JSON.
 				context.Response.Clear();
 
-				var identityBody = ServiceProvider.TrackingHandler.GetUserIdentity(identity);
+				var userIdentity = ServiceProvider.TrackingHandler.GetUserIdentity(identity);
 				// The member id is the part after the first colon; identities without a colon get
 				// no member headers.
-				if(identityBody != null && identityBody.Contains(":")) {
-					var memberId = identityBody.Split(':')[1];
-					string responseBody = _environmentName + "/" + memberId;
-					context.Response.AppendHeader("JALVERIA-MemberID", responseBody);
+				if(userIdentity != null && userIdentity.Contains(":")) {
+					var memberId = userIdentity.Split(':')[1];
+					string memberIdHeader = _environmentName + "/" + memberId;
+					context.Response.AppendHeader("JALVERIA-MemberID", memberIdHeader);
 					context.Response.AppendHeader("JALVERIA-AuthType", AuthType.Unknown.ToString());
 				}
 

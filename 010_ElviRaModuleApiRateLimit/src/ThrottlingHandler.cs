@@ -68,9 +68,9 @@ namespace ElviRa.Module.ApiRateLimit {
 					// AddOrGetExisting handles the race between concurrent requests: if one
 					// request stores a bucket first, the others take that bucket, so no increment
 					// is lost to a replaced entry.
-					object objectExists = _cache.AddOrGetExisting(identityKey, bucket, new CacheItemPolicy() { Priority = CacheItemPriority.NotRemovable, AbsoluteExpiration = new DateTimeOffset(bucket.Expires) });
-					if(objectExists != null) {
-						bucket = objectExists as Bucket;
+					object existing = _cache.AddOrGetExisting(identityKey, bucket, new CacheItemPolicy() { Priority = CacheItemPriority.NotRemovable, AbsoluteExpiration = new DateTimeOffset(bucket.Expires) });
+					if(existing != null) {
+						bucket = existing as Bucket;
 					}
 				}
 

@@ -173,8 +173,8 @@ namespace ElviRa.Module.FederatedAuth
             // login redirect; other 401s pass through unchanged.
             if (!Thread.CurrentPrincipal.Identity.IsAuthenticated && currentContext.Context.Response.StatusCode == 401)
             {
-                var requestHeaders = currentContext.Context.Response.Headers.GetValues("WWW-Authenticate");
-                if (requestHeaders?.Any(val => val.EqualsIgnoringCase("Federated")) == true)
+                var authenticateHeaders = currentContext.Context.Response.Headers.GetValues("WWW-Authenticate");
+                if (authenticateHeaders?.Any(val => val.EqualsIgnoringCase("Federated")) == true)
                 {
                     string authorityUrl;
 

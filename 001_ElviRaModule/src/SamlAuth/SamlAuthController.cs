@@ -58,11 +58,11 @@ namespace ElviRa.Module.SamlAuth
 		[HttpGet]
 		public ActionResult LogOut()
 		{
-			Saml2PostBinding redirectBinding = _ssoService.Logout();
+			Saml2PostBinding postBinding = _ssoService.Logout();
 
 			// The POST binding's PostContent is a self-submitting form that sends the logout
 			// request to the IdP.
-			return Content(redirectBinding.PostContent, "text/html");
+			return Content(postBinding.PostContent, "text/html");
 		}
 
 		[HttpPost]

@@ -85,7 +85,7 @@ namespace ElviRa.Module.ProjectRoles.Controllers
         /// </summary>
         private ProjectMemberRoles GetProjectMemberRoles(IAssetBase scope, IList<IAssetBase> members, Paging page)
         {
-            var projectRoles = new List<MemberRole>();
+            var memberRoles = new List<MemberRole>();
             int count = 0;
             int skip = 0;
 
@@ -102,7 +102,7 @@ namespace ElviRa.Module.ProjectRoles.Controllers
                     if (skip >= Math.Abs(page.Start))
                     {
                         count++;
-                        projectRoles.Add(new MemberRole()
+                        memberRoles.Add(new MemberRole()
                         {
                             IsOwner = role.Owner,
                             Member = new Member()
@@ -138,7 +138,7 @@ namespace ElviRa.Module.ProjectRoles.Controllers
                     OidToken = scope.OidToken,
                     Name = scope["Name"].ToString(),
                 },
-                MemberRoles = projectRoles,
+                MemberRoles = memberRoles,
             };
         }
     }

@@ -34,12 +34,12 @@ namespace ElviRa.Module.ApiRateLimit.Repository
         /// </summary>
         public void Increment(int count, long millisecondDuration, int errors, long size)
         {
-            BucketData origValue, cachedValue;
+            BucketData origValue, newValue;
             do
             {
                 origValue = _data;
-                cachedValue = origValue.Add(count, millisecondDuration, errors, size);
-            } while (origValue != Interlocked.CompareExchange(ref _data, cachedValue, origValue));
+                newValue = origValue.Add(count, millisecondDuration, errors, size);
+            } while (origValue != Interlocked.CompareExchange(ref _data, newValue, origValue));
         }
     }
 }

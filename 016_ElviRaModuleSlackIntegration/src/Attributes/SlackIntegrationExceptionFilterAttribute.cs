@@ -22,8 +22,8 @@ namespace ElviRa.Module.SlackIntegration.Attributes
 
             if (exceptionType == typeof(SlackIntegrationException))
             {
-               var cpe = (SlackIntegrationException)exception;
-               var response = context.Request.CreateResponse(cpe.StatusCode, new ExceptionRepresentation(cpe.Messages));
+               var slackException = (SlackIntegrationException)exception;
+               var response = context.Request.CreateResponse(slackException.StatusCode, new ExceptionRepresentation(slackException.Messages));
                context.Response = response;
                return;
             }
