@@ -252,12 +252,12 @@ namespace ElviRa.Morpheus.Analytics {
         /// order, so paired columns stay aligned across both tables.
         /// </summary>
         string[] RelationshipColumnHack(int tableId, string[] tableColumnNames) {
-            NameIDMap objectId = GetExistingColumns(tableId);
-            string[] theColumns = new string[tableColumnNames.Length];
+            NameIDMap existingColumns = GetExistingColumns(tableId);
+            string[] columnIds = new string[tableColumnNames.Length];
             for (int index = 0; index < tableColumnNames.Length; index++) {
-                theColumns[index] = objectId[tableColumnNames[index]].ToString();
+                columnIds[index] = existingColumns[tableColumnNames[index]].ToString();
             }
-            return theColumns;
+            return columnIds;
         }
 
         public void RemoveRelation(int relationId) {

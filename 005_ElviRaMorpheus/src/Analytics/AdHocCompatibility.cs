@@ -37,12 +37,12 @@ namespace ElviRa.Morpheus.Analytics {
                 var adHocMetaConnection = new AdHocMetaConnection();
                 // Missing Product or Version entries fall back to an empty edition and 0.0, which
                 // then fail the checks with the usual message.
-                System.Collections.Generic.IDictionary<string, string> dictionary = adHocMetaConnection.Table("SystemConfig").AllRecords.GetDictionary<string, string>("Name", "Value");
+                System.Collections.Generic.IDictionary<string, string> systemConfig = adHocMetaConnection.Table("SystemConfig").AllRecords.GetDictionary<string, string>("Name", "Value");
                 string edition;
-                if (!dictionary.TryGetValue("Product", out edition))
+                if (!systemConfig.TryGetValue("Product", out edition))
                     edition = "";
                 string versionString;
-                if (!dictionary.TryGetValue("Version", out versionString))
+                if (!systemConfig.TryGetValue("Version", out versionString))
                     versionString = "0.0";
                 var version = new Version(versionString);
                 return new ExistingDatabaseInformation { Edition = edition, Version = version };

@@ -39,8 +39,8 @@ namespace ElviRa.Morpheus.Specifications
 
         public override void ExtendTransform(IDataReader inputReader, TransformReader outputReader)
         {
-            var getRollUpState = inputReader.ByteGetter("_OidForEffectiveAssetState");
-            var lookupCustomREportingCategory = Lookups.GetLookupFrom<int, string>(
+            var getEffectiveAssetState = inputReader.ByteGetter("_OidForEffectiveAssetState");
+            var lookupAssetStateName = Lookups.GetLookupFrom<int, string>(
                 "Dim.AssetState",
                 "AssetStateOid",
                 "AssetStateName");
@@ -50,8 +50,8 @@ namespace ElviRa.Morpheus.Specifications
                                         {
                                             // The select expression must yield a value that fits a
                                             // byte, or the getter cannot read it.
-                                            byte rollUpState = getRollUpState();
-                                            return lookupCustomREportingCategory(rollUpState);
+                                            byte effectiveAssetState = getEffectiveAssetState();
+                                            return lookupAssetStateName(effectiveAssetState);
                                         });
         }
 

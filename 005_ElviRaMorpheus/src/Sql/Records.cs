@@ -54,14 +54,14 @@ namespace ElviRa.Morpheus.Sql {
 			var sql = string.Format("select [{0}],[{1}] from {2}", keyField, valueField, _tableName);
 			using (var command = GetCommand(sql))
 			using (var reader = command.ExecuteReader(System.Data.CommandBehavior.SingleResult | System.Data.CommandBehavior.SequentialAccess)) {
-				var keyValue = reader.ValueGetter<K>(keyField);
-				var valueValue = reader.ValueGetter<V>(valueField);
+				var getKey = reader.ValueGetter<K>(keyField);
+				var getValue = reader.ValueGetter<V>(valueField);
 				while (reader.Read()) {
-					var key = keyValue();
+					var key = getKey();
 					// Rows with a null key are skipped. A duplicate key makes Dictionary.Add
 					// throw.
 					if (key != null)
-						result.Add(key, valueValue());
+						result.Add(key, getValue());
 				}
 			}
 			return result;
