@@ -25,26 +25,26 @@ namespace ElviRa.Setup.Install
 			var u = username.Replace("'", "''");
 
 			// Remove user from database
-			var str = string.Format("if USER_ID('{0}') is not null EXEC sp_droprolemember 'db_owner', '{0}'", u);
+			var sql = string.Format("if USER_ID('{0}') is not null EXEC sp_droprolemember 'db_owner', '{0}'", u);
 			// Each statement checks USER_ID or syslogins first, so running it again after the user
 			// is gone does nothing.
-			Add(new DestructiveSql(str, cn, database));
+			Add(new DestructiveSql(sql, cn, database));
 
-			str = string.Format("if USER_ID('{0}') is not null EXEC sp_droprolemember 'db_datawriter', '{0}'", u);
-			Add(new DestructiveSql(str, cn, database));
+			sql = string.Format("if USER_ID('{0}') is not null EXEC sp_droprolemember 'db_datawriter', '{0}'", u);
+			Add(new DestructiveSql(sql, cn, database));
 
-			str = string.Format("if USER_ID('{0}') is not null EXEC sp_droprolemember 'db_datareader', '{0}'", u);
-			Add(new DestructiveSql(str, cn, database));
+			sql = string.Format("if USER_ID('{0}') is not null EXEC sp_droprolemember 'db_datareader', '{0}'", u);
+			Add(new DestructiveSql(sql, cn, database));
 
 			// Remove user from database
-			str = string.Format("if USER_ID('{0}') is not null EXEC sp_revokedbaccess '{0}'", u);
-			Add(new DestructiveSql(str, cn, database));
+			sql = string.Format("if USER_ID('{0}') is not null EXEC sp_revokedbaccess '{0}'", u);
+			Add(new DestructiveSql(sql, cn, database));
 
 			// Remove user from server
-			str = string.Format("if exists (select * from sys.syslogins where name='{0}') EXEC sp_droplogin '{0}'", u);
+			sql = string.Format("if exists (select * from sys.syslogins where name='{0}') EXEC sp_droplogin '{0}'", u);
 			// The login is dropped last, after every database-level reference to it has been
 			// removed.
-			Add(new DestructiveSql(str, cn, database));
+			Add(new DestructiveSql(sql, cn, database));
 		}
 
 		#region SequenceBase Members

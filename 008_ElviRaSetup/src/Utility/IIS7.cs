@@ -408,13 +408,13 @@ namespace ElviRa.Setup.Utility
             }
 
             // remove location paths from application host
-            var wow = websiteRootPath + name;
+            var locationPath = websiteRootPath + name;
             // The trailing slash keeps "Site/app" from matching a sibling such as "Site/app2".
-            var wowD = wow + "/";
+            var locationPrefix = locationPath + "/";
             conf = Server.GetApplicationHostConfiguration();
             foreach(var path in conf.GetLocationPaths())
             {
-                if(path == wow || path.StartsWithOrdinal(wowD))
+                if(path == locationPath || path.StartsWithOrdinal(locationPrefix))
                 {
                     conf.RemoveLocationPath(path);
                 }
@@ -505,11 +505,11 @@ namespace ElviRa.Setup.Utility
             // returned so it can be restored.
             var binding = Server.Sites.Where(w => w.Name.Equals(webSite)).FirstOrDefault().Bindings.FirstOrDefault();
 
-            var bindingInfor = binding.BindingInformation;
+            var previousBindingInfo = binding.BindingInformation;
             binding.BindingInformation = bindingInfo;
 
             Server.CommitChanges();
-            return bindingInfor;
+            return previousBindingInfo;
         }
 
         public bool DeleteWebsite(string webSite)

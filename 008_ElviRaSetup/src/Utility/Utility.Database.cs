@@ -169,7 +169,7 @@ namespace ElviRa.Setup.Utility {
 		}
 
 		public static object ScalarSql(string sql, string database, object cnobj) {
-			object obj=null;
+			object result=null;
 			SqlConnection cn = (SqlConnection)cnobj;
 			using(SqlCommand cmd = new SqlCommand(sql, cn)) {
 				cmd.CommandTimeout = TimeoutSeconds;
@@ -178,7 +178,7 @@ namespace ElviRa.Setup.Utility {
 					if(database != null) {
 						cn.ChangeDatabase(database);
 					}
-					obj = cmd.ExecuteScalar();
+					result = cmd.ExecuteScalar();
 				} catch(SqlException x) {
 					if (x.Class >= 11 || x.Errors.Count>1) {
 						throw new ApplicationException(sql, x);
@@ -189,7 +189,7 @@ namespace ElviRa.Setup.Utility {
 					}
 				}
 			}
-			return obj;
+			return result;
 		}
 
 		public static DataTable SelectSql(string sql, object cnobj) {
@@ -234,18 +234,18 @@ namespace ElviRa.Setup.Utility {
 		/// it back online is passed on.
 		/// </summary>
 		public static void ShakeDatabase(string database, object cn) {
-			string sql1 = string.Format("ALTER DATABASE [{0}] SET OFFLINE WITH ROLLBACK IMMEDIATE", QuoteName(database));
-			string sql2 = string.Format("IF (EXISTS (SELECT name FROM master.dbo.sysdatabases WHERE name = 'rdsadmin')) BEGIN IF EXISTS(SELECT * FROM rdsadmin.sys.objects WHERE name LIKE N'rds_set_database_online' AND type IN(N'P', N'PC')) BEGIN EXEC rdsadmin.dbo.rds_set_database_online [{0}] END ELSE BEGIN ALTER DATABASE [{0}] SET ONLINE END END ELSE BEGIN ALTER DATABASE [{0}] SET ONLINE END", QuoteName(database));
+			string dboffline = string.Format("ALTER DATABASE [{0}] SET OFFLINE WITH ROLLBACK IMMEDIATE", QuoteName(database));
+			string dbonline = string.Format("IF (EXISTS (SELECT name FROM master.dbo.sysdatabases WHERE name = 'rdsadmin')) BEGIN IF EXISTS(SELECT * FROM rdsadmin.sys.objects WHERE name LIKE N'rds_set_database_online' AND type IN(N'P', N'PC')) BEGIN EXEC rdsadmin.dbo.rds_set_database_online [{0}] END ELSE BEGIN ALTER DATABASE [{0}] SET ONLINE END END ELSE BEGIN ALTER DATABASE [{0}] SET ONLINE END", QuoteName(database));
 			try {
 				// ALTER DATABASE ... OFFLINE cannot run while this connection is using the target
 				// database, so switch to master first. The connection is not switched back
 				// afterwards.
 				Database.UseMasterDatabase(cn);
-				Database.ExecuteSql(sql1, cn);
+				Database.ExecuteSql(dboffline, cn);
 			} catch {
 				return;
 			}
-			Database.ExecuteSql(sql2, cn);
+			Database.ExecuteSql(dbonline, cn);
 		}
 
 		/// <summary>

@@ -55,7 +55,7 @@ namespace ElviRa.Setup.Install.Special
 						var key = row.key;
 						// The row is rewritten from the model, so any JSON member not on the model
 						// is lost.
-						var value = SerializeOauthJson(config);
+						var value = SerializeJson(config);
 						SaveConfigRow(key, value);
 						RaiseProgress("Saved row with id: {0}", row.key);
 					}
@@ -89,7 +89,7 @@ namespace ElviRa.Setup.Install.Special
 			return JsonConvert.DeserializeObject<T>(json, settings);
 		}
 
-		string SerializeOauthJson<T>(T poco)
+		string SerializeJson<T>(T poco)
 		{
 			var serializer = new JsonSerializer() {Formatting = Formatting.Indented};
 

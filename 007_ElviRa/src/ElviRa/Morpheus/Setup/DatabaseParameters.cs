@@ -245,9 +245,9 @@ namespace ElviRa.Morpheus.Setup
 		{
 			using (var connection = GetNewConnection())
 			{
-				var array = Utility.Database.GetDatabaseNames(connection);
-				System.Array.Sort(array, System.Collections.CaseInsensitiveComparer.Default);
-				return array;
+				var names = Utility.Database.GetDatabaseNames(connection);
+				System.Array.Sort(names, System.Collections.CaseInsensitiveComparer.Default);
+				return names;
 			}
 		}
 

@@ -100,8 +100,8 @@ namespace ElviRa.Morpheus.Setup.Configuration
 
         private static string ReadProperty(XmlElement element, string key, string def)
         {
-            XmlElement text = element.SelectSingleNode(key) as XmlElement;
-            string ret = text != null ? text.InnerText : null;
+            XmlElement property = element.SelectSingleNode(key) as XmlElement;
+            string ret = property != null ? property.InnerText : null;
             // An empty element counts as absent and yields the default.
             return ret == null || ret == String.Empty ? def : ret;
         }

@@ -38,10 +38,10 @@ namespace ElviRa.Morpheus.Setup.Utility
             get
             {
                 // Throws if the key is absent, because SelectSingleNode then returns null.
-                var stringBuilder = new SqlConnectionStringBuilder(Settings.SelectSingleNode(AnalyticsConnectionString).Value);
-                if (stringBuilder.IntegratedSecurity)
+                var connectionString = new SqlConnectionStringBuilder(Settings.SelectSingleNode(AnalyticsConnectionString).Value);
+                if (connectionString.IntegratedSecurity)
                     return new Credentials("", "");
-                return new Credentials(stringBuilder.UserID, stringBuilder.Password);
+                return new Credentials(connectionString.UserID, connectionString.Password);
             }
         }
 
