@@ -211,7 +211,7 @@ namespace ElviRa.Module.FederatedAuth
     
     public static class Extensions
     {
-        public static ITfoxtec.Identity.Saml2.Http.HttpRequest toITFoxtectHttp(this HttpRequestBase request)
+        public static ITfoxtec.Identity.Saml2.Http.HttpRequest toITfoxtecHttp(this HttpRequestBase request)
         {
             return new ITfoxtec.Identity.Saml2.Http.HttpRequest
             {

@@ -40,7 +40,7 @@ namespace ElviRa.Module.SamlAuth
 		{
 			var binding = new Saml2PostBinding();
 			var logoutResponse = new Saml2LogoutResponse(_config);
-			binding.Unbind(request.toITFoxtectHttp(), logoutResponse);
+			binding.Unbind(request.toITfoxtecHttp(), logoutResponse);
 			if (logoutResponse.Status != Saml2StatusCodes.Success)
 			{
 				throw new AuthenticationException("Failed to logout of provider " + logoutResponse.Status.ToString());
@@ -51,7 +51,7 @@ namespace ElviRa.Module.SamlAuth
 		{
 			var binding = new Saml2PostBinding();
 			var samlResponse = new Saml2AuthnResponse(_config);
-			var requestExtended = request.toITFoxtectHttp();
+			var requestExtended = request.toITfoxtecHttp();
 			// The status is checked before Unbind so that failure responses are reported by status
 			// code.
 			binding.ReadSamlResponse(requestExtended, samlResponse);
