@@ -21,7 +21,7 @@ namespace ElviRa.Module.ProjectRoles.Controllers
             if (context.Exception.GetType() != typeof(HttpResponseException))
             {
                 var isFormatException = context.Exception.GetType() == typeof(FormatException);
-                var httpStatus = (HttpStatusCode)(isFormatException ? 400 : 500);
+                var httpStatus = isFormatException ? HttpStatusCode.BadRequest : HttpStatusCode.InternalServerError;
 
                 var error = new Error()
                 {
