@@ -5,8 +5,8 @@ using Xunit;
 
 namespace ElviRa.Web.Tests {
 	public class ContainerTests {
-		// Application_Start step 4: the whole StructureMap container is built, and services that
-		// need no database resolve from it.
+		// Application_Start builds the whole StructureMap container (ElviRaResolver), and services
+		// that need no database resolve from it.
 		[Fact]
 		public void ResolverBuildsAndResolvesServicesWithoutADatabase() {
 			var resolver = new ElviRaResolver();
