@@ -29,7 +29,7 @@ namespace ElviRa.Web
             }
         }
 
-        public override void Fail(string message1, string message2)
+        public override void Fail(string message, string detailMessage)
         {
         }
     }

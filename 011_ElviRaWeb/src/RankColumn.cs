@@ -116,16 +116,16 @@ namespace ElviRa.Web {
         private void AddRankIcon(RankAction ra, ICompositeRenderable container) {
             var toolTip = Global.Loc.Resolve("Rank'" + ra);
 
-            var container2 = new V1Div("click-rank");
+            var rankDiv = new V1Div("click-rank");
             var generalArrow = new V1Svg(new IconModel("chevron", toolTip, "move-up grid-row-btn"));
             var topArrow = new V1Svg(new IconModel("chevron-rank-to-top", toolTip, "move-top grid-row-btn"));
             // Both icons are built but only the one matching the action is added; the tooltip key
             // is "Rank'Up" or "Rank'Top".
-            container2.Add(ra == RankAction.Up ? generalArrow : topArrow);
-            container2.AddClass("active");
-            container2.Attributes.Add("title", toolTip);
+            rankDiv.Add(ra == RankAction.Up ? generalArrow : topArrow);
+            rankDiv.AddClass("active");
+            rankDiv.Attributes.Add("title", toolTip);
 
-            container.AddControl(container2);
+            container.AddControl(rankDiv);
         }
 
         /// <summary>

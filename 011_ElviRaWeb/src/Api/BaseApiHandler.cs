@@ -170,8 +170,8 @@ namespace ElviRa.Web.Api {
             switch (Format) {
                 case FormatType.XML:
                     var sw = new StringWriter();
-                    var ex2 = new XmlTextWriter(sw);
-                    BaseXmlHandler.WriteError((int)errorcode, errortext, ex, Request.RawUrl, ex2);
+                    var xmlWriter = new XmlTextWriter(sw);
+                    BaseXmlHandler.WriteError((int)errorcode, errortext, ex, Request.RawUrl, xmlWriter);
                     responseText = sw.GetStringBuilder().ToString();
                     break;
                 case FormatType.JSON:

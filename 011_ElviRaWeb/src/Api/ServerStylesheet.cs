@@ -60,11 +60,11 @@ namespace ElviRa.Web.Api {
                 }
             }
 
-            var root2 = Path.GetFullPath(System.Web.Hosting.HostingEnvironment.MapPath("~/")).TrimEnd(Path.DirectorySeparatorChar);
-            root2 = root2 + Path.DirectorySeparatorChar;
+            var siteRoot = Path.GetFullPath(System.Web.Hosting.HostingEnvironment.MapPath("~/")).TrimEnd(Path.DirectorySeparatorChar);
+            siteRoot = siteRoot + Path.DirectorySeparatorChar;
             string full;
             try {
-                full = Path.GetFullPath(Path.Combine(root2, relative.Replace('/', Path.DirectorySeparatorChar)));
+                full = Path.GetFullPath(Path.Combine(siteRoot, relative.Replace('/', Path.DirectorySeparatorChar)));
             } catch(ArgumentException) {
                 throw new ClientHttpException(HttpStatusCode.BadRequest, "Invalid stylesheet path.");
             } catch(PathTooLongException) {
@@ -73,7 +73,7 @@ namespace ElviRa.Web.Api {
 
             // After full-path normalisation the result must still lie under the site root and end
             // in .xsl or .xslt.
-            if(!full.StartsWithIgnoringCase(root2)
+            if(!full.StartsWithIgnoringCase(siteRoot)
                     || (!Path.GetExtension(full).EqualsIgnoringCase(".xsl")
                     && !Path.GetExtension(full).EqualsIgnoringCase(".xslt"))) {
                 throw new ClientHttpException(HttpStatusCode.BadRequest, "Stylesheet must be an XSL file inside the application.");
@@ -81,8 +81,8 @@ namespace ElviRa.Web.Api {
 
             // Each level is checked, from the file itself up to the root. Every one must exist and
             // none may be a reparse point. The length test stops at the root folder, whose path is
-            // one character shorter than root2 because root2 ends in a separator.
-            for(var item = full; item.Length >= root2.Length - 1; item = Path.GetDirectoryName(item)) {
+            // one character shorter than siteRoot because siteRoot ends in a separator.
+            for(var item = full; item.Length >= siteRoot.Length - 1; item = Path.GetDirectoryName(item)) {
                 if(!File.Exists(item) && !Directory.Exists(item)) {
                     throw new ClientHttpException(HttpStatusCode.NotFound, "Stylesheet not found.");
                 }

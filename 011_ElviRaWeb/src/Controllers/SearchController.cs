@@ -69,10 +69,10 @@ namespace ElviRa.Web.Controllers
 
             // The flags are read back from the view model, the same value that was passed in, so
             // the checkboxes match what the renderer received.
-            var showOptions2 = searchViewModel.SearchRequestViewModel.ShowItems;
-            vr.ViewData["showOpen"] = showOptions2.Has(SearchRequestShow.Open);
-            vr.ViewData["showClosed"] = showOptions2.Has(SearchRequestShow.Closed);
-            vr.ViewData["showDeleted"] = showOptions2.Has(SearchRequestShow.Deleted);
+            var shownItems = searchViewModel.SearchRequestViewModel.ShowItems;
+            vr.ViewData["showOpen"] = shownItems.Has(SearchRequestShow.Open);
+            vr.ViewData["showClosed"] = shownItems.Has(SearchRequestShow.Closed);
+            vr.ViewData["showDeleted"] = shownItems.Has(SearchRequestShow.Deleted);
             return vr;
         }
 

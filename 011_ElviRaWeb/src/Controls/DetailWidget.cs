@@ -847,18 +847,18 @@ namespace ElviRa.Web.Controls
                     if (value is ICollection)
                     {
                         ICollection coll = (ICollection)value;
-                        foreach (object val2 in coll)
+                        foreach (object item in coll)
                         {
                             string token = null;
-                            addValues.Add(val2);
+                            addValues.Add(item);
 
-                            if (val2 is Oid)
+                            if (item is Oid)
                             {
-                                token = ((Oid)val2).Token;
+                                token = ((Oid)item).Token;
                             }
                             else
                             {
-                                token = val2.ToString();
+                                token = item.ToString();
                             }
 
                             setTokens.Add(new Dictionary<string, object> {
@@ -1177,18 +1177,18 @@ namespace ElviRa.Web.Controls
                 return string.Empty;
             }
 
-            string assetState2 = ((AssetState)attrib.Value).ToString();
+            string stateName = ((AssetState)attrib.Value).ToString();
             if (Asset.Oid.HasMoment)
             {
-                assetState2 = "Historical";
+                stateName = "Historical";
             }
 
-            switch (assetState2)
+            switch (stateName)
             {
                 case nameof(AssetState.Active):
                     return string.Empty;
                 default:
-                    return Global.Loc.Resolve("AssetState'" + assetState2 + "'" + attrib.Asset.AssetType.Token);
+                    return Global.Loc.Resolve("AssetState'" + stateName + "'" + attrib.Asset.AssetType.Token);
             }
         }
 

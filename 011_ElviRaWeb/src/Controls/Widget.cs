@@ -645,14 +645,14 @@ namespace ElviRa.Web.Controls {
 				start != -1;
 				start = token.IndexOf('{')) {
 				int end = token.IndexOf('}', start);
-				// t2 keeps the braces so the exact placeholder text can be replaced in token. For
+				// placeholder keeps the braces so the exact text can be replaced in token. For
 				// example, "{ContextAsset|Story}" splits into the context "ContextAsset" and the
 				// type "Story" with no default.
-				string t1 = token.Substring(start, end - start + 1);
-				string t2 = t1;
-				t1 = t1.Replace("{", String.Empty);
-				t1 = t1.Replace("}", String.Empty);
-				string[] c = t1.Split('|');
+				string inner = token.Substring(start, end - start + 1);
+				string placeholder = inner;
+				inner = inner.Replace("{", String.Empty);
+				inner = inner.Replace("}", String.Empty);
+				string[] c = inner.Split('|');
 				string context = c[0];
 				IAssetType at = null;
 				if(c.Length > 1) {
@@ -690,7 +690,7 @@ namespace ElviRa.Web.Controls {
 				if(str != String.Empty) {
 					str = str.Remove(0, 1);
 				}
-				token = token.Replace(t2, str);
+				token = token.Replace(placeholder, str);
 			}
 			return token;
 		}

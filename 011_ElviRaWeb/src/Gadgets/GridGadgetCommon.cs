@@ -92,10 +92,10 @@ namespace ElviRa.Web.Gadgets
             {
                 if (!_editable.HasValue)
                 {
-                    var editable1 = Settings.Editable;
+                    var editableSetting = Settings.Editable;
                     // An empty or missing setting counts as editable; any other value goes through
                     // DB.Bit. The result is cached in _editable for the life of this gadget.
-                    _editable = string.IsNullOrEmpty(editable1) ? true : (new DB.Bit(editable1)).ToBoolean();
+                    _editable = string.IsNullOrEmpty(editableSetting) ? true : (new DB.Bit(editableSetting)).ToBoolean();
                 }
 
                 return _editable.Value;
@@ -108,9 +108,9 @@ namespace ElviRa.Web.Gadgets
             {
                 if (!_pageable.HasValue)
                 {
-                    var pageable1 = Settings.Pageable;
+                    var pageableSetting = Settings.Pageable;
                     // Same rule as Editable: an empty setting means paging is on.
-                    _pageable = string.IsNullOrEmpty(pageable1) ? true : (new DB.Bit(pageable1)).ToBoolean();
+                    _pageable = string.IsNullOrEmpty(pageableSetting) ? true : (new DB.Bit(pageableSetting)).ToBoolean();
                 }
 
                 return _pageable.Value;

@@ -227,10 +227,10 @@ namespace ElviRa.Web.Gadgets {
 				if (managerColumn == null) continue;
 				foreach (var term in managerColumn.GetAllTermsForAssetType(query.AssetType))
 				{
-					var col1 = term.GetNeededAttributes(_controlManager);
-					var col2 = term.Selection;
+					var neededAttributes = term.GetNeededAttributes(_controlManager);
+					var selection = term.Selection;
 
-					query.Selection.Add(col2.Concat(col1));
+					query.Selection.Add(selection.Concat(neededAttributes));
 					term.ModifyQuery(query);
 				}
 			}

@@ -403,19 +403,19 @@ namespace ElviRa.Web.Gadgets {
         private IRenderable CreateSummary() {
             ActionBar bar = new ActionBar();
 
-            Real x1 = new Real(TeamAsset.GetAttributeValue(LeftSummaryEstimate));
-            string label1 = string.Format("{0:0.00}", x1.IsNull ? 0d : x1.ToDouble());
-            bar.AddLeftControl(new V1Div() { label1 });
+            Real leftEstimate = new Real(TeamAsset.GetAttributeValue(LeftSummaryEstimate));
+            string leftLabel = string.Format("{0:0.00}", leftEstimate.IsNull ? 0d : leftEstimate.ToDouble());
+            bar.AddLeftControl(new V1Div() { leftLabel });
 
             const string title = "ScheduleBucket'ProgressBarTitle";
-            Real x2 = new Real(TeamAsset.GetAttributeValue(TeamProgressStart));
-            Real x3 = new Real(TeamAsset.GetAttributeValue(TeamProgressEnd));
-            IRenderable progress = new ProgressBar(SafeValue(x2), SafeValue(x3), HueShift, Localizer.Resolve(title));
+            Real progressStart = new Real(TeamAsset.GetAttributeValue(TeamProgressStart));
+            Real progressEnd = new Real(TeamAsset.GetAttributeValue(TeamProgressEnd));
+            IRenderable progress = new ProgressBar(SafeValue(progressStart), SafeValue(progressEnd), HueShift, Localizer.Resolve(title));
             bar.AddCenterControl(new V1Div() { progress });
 
-            Real x4 = new Real(TeamAsset.GetAttributeValue(RightSummaryEstimate));
-            string label2 = string.Format("{0:0.00}", x4.IsNull ? 0d : x4.ToDouble());
-            bar.AddRightControl(new V1Div() { label2 });
+            Real rightEstimate = new Real(TeamAsset.GetAttributeValue(RightSummaryEstimate));
+            string rightLabel = string.Format("{0:0.00}", rightEstimate.IsNull ? 0d : rightEstimate.ToDouble());
+            bar.AddRightControl(new V1Div() { rightLabel });
 
             return bar;
         }

@@ -26,9 +26,9 @@ namespace ElviRa.Web.Gadgets
                     // The file is processed before the form is rebuilt, so RenderProcessResult can
                     // report on this upload.
                     ProcessForm();
-                    var foo = RenderForm();
-                    foo.AddControl(RenderProcessResult());
-                    return foo;
+                    var form = RenderForm();
+                    form.AddControl(RenderProcessResult());
+                    return form;
                 }
                 if (Parameters["Form"] != null)
                 {

@@ -127,15 +127,15 @@ namespace ElviRa.Web.MetaControllers
 
             foreach (var item in menu.Items)
             {
-                var item2 = (T)item;
+                var menuItem = (T)item;
 
-                string permalink = GetPermalink(item2);
+                string permalink = GetPermalink(menuItem);
 
                 // Items with no reachable page (a permalink of null) are dropped, as are hidden
                 // ones.
-                if (IsVisible(item2) && permalink != null)
+                if (IsVisible(menuItem) && permalink != null)
                 {
-                    MenuOption option = MakeOption(item2, permalink, item == selectedItem);
+                    MenuOption option = MakeOption(menuItem, permalink, item == selectedItem);
                     res.Add(option);
                 }
             }

@@ -51,19 +51,19 @@ namespace ElviRa.Web.Reports {
             query.OrderBy = new OrderBy(changeDate, Order.Ascending);
             var result = services.Retrieve(query);
             var data = CubeQuery.SumGroupedByTime("MemberTrend", times, result.Assets, changeDate, retireDate, new[] { isClosed }, meta.LocalNow);
-            var data2 = new Dictionary<string, List<object>> {
+            var series = new Dictionary<string, List<object>> {
                 { "Activity", new List<object>() }
             };
 
             var status = CubeQuery.DataTableColumnName(isClosed);
 
             foreach (System.Data.DataRow row in data.Rows)
-                data2["Activity"].Add(new {
+                series["Activity"].Add(new {
                     Display = row["Display"].ToString(),
                     Member = row[status]
                 });
 
-            return data2;
+            return series;
         }
     }
 }

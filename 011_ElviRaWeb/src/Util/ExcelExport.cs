@@ -476,22 +476,22 @@ namespace ElviRa.Web.Util
             {
                 // The double is formatted with round-trip precision, so the cell text reads
                 // back as the same double.
-                string value1 = ((double)value).ToString("R", CultureInfo.InvariantCulture);
+                string roundTripText = ((double)value).ToString("R", CultureInfo.InvariantCulture);
                 cell.DataType = CellValues.Number;
-                cell.CellValue = new CellValue(value1);
+                cell.CellValue = new CellValue(roundTripText);
                 cell.StyleIndex = _CellFormats.Double;
             }
             else if (type == typeof(int))
             {
-                int value1 = (int)value;
+                int intValue = (int)value;
                 cell.DataType = CellValues.Number;
-                cell.CellValue = new CellValue(value1);
+                cell.CellValue = new CellValue(intValue);
             }
             else if (type == typeof(bool))
             {
-                bool value1 = (bool)value;
+                bool boolValue = (bool)value;
                 cell.DataType = CellValues.Boolean;
-                cell.CellValue = new CellValue((value1 ? 1 : 0));
+                cell.CellValue = new CellValue((boolValue ? 1 : 0));
             }
             else
             {
@@ -617,8 +617,8 @@ namespace ElviRa.Web.Util
                 var sColumn = columns.Elements<Column>().Where(r => r.Min == Index).Where(r => r.Max == Index);
                 if (sColumn.Count() > 0)
                 {
-                    var c1 = sColumn.First();
-                    c1.Width = dwidth;
+                    var column = sColumn.First();
+                    column.Width = dwidth;
                 }
                 else
                 {

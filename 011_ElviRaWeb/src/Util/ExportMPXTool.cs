@@ -613,26 +613,26 @@ namespace ElviRa.Web.Util
                     }
                 }
 
-                string value1 = string.Empty;
+                string cellText = string.Empty;
 
                 foreach (object val in values)
                 {
                     // Multivalue attributes become one comma-separated cell, and the trailing
                     // comma is trimmed below. A value list with no entries gives an empty cell.
-                    value1 += val.ToString() + ",";
+                    cellText += val.ToString() + ",";
                 }
 
-                value1 = value1.TrimEnd(new char[] { ',' });
+                cellText = cellText.TrimEnd(new char[] { ',' });
 
                 // Each cell is capped at 254 characters. A comment record in the file notes every
                 // value that was cut.
-                if (value1.Length > _V1_MaxValueLength)
+                if (cellText.Length > _V1_MaxValueLength)
                 {
-                    LogComment(file, "Truncating " + attrdef.Token + ". " + value1.Length + " > " + _V1_MaxValueLength);
-                    value1 = value1.Substring(0, _V1_MaxValueLength);
+                    LogComment(file, "Truncating " + attrdef.Token + ". " + cellText.Length + " > " + _V1_MaxValueLength);
+                    cellText = cellText.Substring(0, _V1_MaxValueLength);
                 }
 
-                task.Items.Add(value1);
+                task.Items.Add(cellText);
             }
 
             string parentToken = parent == null ? Oid.Null.Token : parent.Oid.Token;

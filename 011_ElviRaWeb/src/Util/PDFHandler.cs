@@ -91,9 +91,9 @@ namespace ElviRa.Web.Util
                 title = thisPage.Title ?? thisPage.ID;
             }
 
-            var text1 = Global.Loc.Resolve(title + "'PageTitle");
-            var text2 = Global.Loc.Resolve("PageTitleSuffix");
-            return text1 + " " + text2;
+            var pageTitle = Global.Loc.Resolve(title + "'PageTitle");
+            var titleSuffix = Global.Loc.Resolve("PageTitleSuffix");
+            return pageTitle + " " + titleSuffix;
         }
     }
 }

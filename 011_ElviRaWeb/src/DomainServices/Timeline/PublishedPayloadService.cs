@@ -195,7 +195,7 @@ namespace ElviRa.Web.DomainServices.Timeline
             var statement = new SimpleSelectStatement();
             var length = batch.Variable("Length", DbType.Int32);
             var description = batch.OutputParameter("Description", DbType.String);
-            var type2 = batch.OutputParameter("Type", DbType.String);
+            var type = batch.OutputParameter("Type", DbType.String);
             var publishedDate = batch.OutputParameter("PublishDate", DbType.DateTime);
 
             
@@ -207,7 +207,7 @@ namespace ElviRa.Web.DomainServices.Timeline
             
             statement.Assign(length, Expression.DataLength(@from["Value"]));
             statement.Assign(description, @from["Description"]);
-            statement.Assign(type2, @from["Type"]);
+            statement.Assign(type, @from["Type"]);
             statement.Assign(publishedDate, @from["PublishDate"]);
 
             statement.OrderBy(from["AuditID"], Sort.Ascending);
@@ -232,7 +232,7 @@ namespace ElviRa.Web.DomainServices.Timeline
                 
                 Description = (string)new DB.Str(description.Value),
                 PublishDate = new DB.DateTime(publishDate).ToString(),
-                Type = (string)new DB.Str(type2.Value)
+                Type = (string)new DB.Str(type.Value)
             };
         }
 

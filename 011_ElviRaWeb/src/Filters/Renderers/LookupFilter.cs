@@ -56,21 +56,21 @@ namespace ElviRa.Web.Filters.Renderers
             if (String.IsNullOrEmpty(currentToken))
                 currentToken = "-";
 
-            string currentToken2 = currentToken;
+            string lookupToken = currentToken;
             // Tokens may arrive with "_" in place of ":". For example, "Member_20" is looked up as
             // "Member:20".
             if (currentToken.Contains("_"))
             {
-                currentToken2 = currentToken.Replace("_", ":");
+                lookupToken = currentToken.Replace("_", ":");
             }
             object currentSelection = null;
             Oid oid;
             // The null token shows the localized unassigned label instead of a lookup.
-            if (currentToken2 == Oid.Null.Token)
+            if (lookupToken == Oid.Null.Token)
             {
                 currentSelection = new { key = Oid.Null.Token, value = Global.Loc.Resolve(_configuration.UnassignedValueLabel) };
             }
-            else if (Oid.TryFromToken(Helper.Convert(currentToken2), Global.MetaModel, out oid))
+            else if (Oid.TryFromToken(Helper.Convert(lookupToken), Global.MetaModel, out oid))
             {
                 var s = Locator.Resolve<ServicesFrontEnd>();
                 // Tokens that do not parse leave currentSelection null, so the client shows no

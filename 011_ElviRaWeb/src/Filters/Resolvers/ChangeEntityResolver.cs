@@ -63,14 +63,14 @@ namespace ElviRa.Web.Filters.Resolvers
                 // through the injected user entity space.
                 if (Global.UserEntitySpace.Exists(customizationid))
                 {
-                    var entity2 = _userEntitySpace.Get<IEntity>(customizationid);
-                    PropertyInfo propertyInfo = entity2.GetType().GetProperty(_configuration.PropertyName);
+                    var customization = _userEntitySpace.Get<IEntity>(customizationid);
+                    PropertyInfo propertyInfo = customization.GetType().GetProperty(_configuration.PropertyName);
 
                     // If the customization type lacks the named property, the result stays null
                     // rather than falling back to the default.
                     if (propertyInfo != null)
                     {
-                        object valueObj = propertyInfo.GetValue(entity2, null);
+                        object valueObj = propertyInfo.GetValue(customization, null);
 
                         if (valueObj != null)
                         {

@@ -116,10 +116,10 @@ namespace ElviRa.Web.Models.UI
             {
                 if (item.Spacer)
                 {
-                    var item2 = result.LastOrDefault();
-                    if (item2 != null && !item2.Spacer)
+                    var previous = result.LastOrDefault();
+                    if (previous != null && !previous.Spacer)
                     {
-                        item2.Spacer = true;
+                        previous.Spacer = true;
                     }
                 }
                 else
@@ -131,10 +131,10 @@ namespace ElviRa.Web.Models.UI
             }
 
             // remove the trailing spacer
-            var item1 = result.LastOrDefault();
-            if (item1 != null)
+            var last = result.LastOrDefault();
+            if (last != null)
             {
-                item1.Spacer = false;
+                last.Spacer = false;
             }
 
             return result;
