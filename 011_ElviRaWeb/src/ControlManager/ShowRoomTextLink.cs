@@ -27,11 +27,11 @@ namespace ElviRa.Web.ControlManager
             var oid = info.Asset.Oid;
 
             // Empty text shows a non-breaking space so the link stays clickable; other text is
-            // HTML-encoded. Despite its name the variable holds the text.
-            string cssClass = string.IsNullOrEmpty(text) ? "&nbsp;" : HttpUtility.HtmlEncode(text);
+            // HTML-encoded.
+            string linkText = string.IsNullOrEmpty(text) ? "&nbsp;" : HttpUtility.HtmlEncode(text);
 
             var control = new V1Link("asset-hover") {
-                Text = cssClass,
+                Text = linkText,
                 Href = _urlHelper.Action("Show", oid.AssetType.Token, new { id = oid.Key }),
             };
 

@@ -67,12 +67,11 @@ namespace ElviRa.Web.Gadgets
             
             var gridTable = new GridTable("fields");
             
-            var inputRow = gridTable.NewRowInDefaultBody();
-            // Despite the names, each row holds one label cell then one input cell: Author name in
-            // the first, Body in the second.
-            var labelRow = gridTable.NewRowInDefaultBody();
-            RenderTitledCell(new AttributeColumnTerm(NoteType.GetAttributeDefinition("AuthorName").Token), inputRow.NewCell(), inputRow.NewCell());
-            RenderTitledCell(new AttributeColumnTerm(NoteType.GetAttributeDefinition("Body").Token), labelRow.NewCell(), labelRow.NewCell());
+            var authorNameRow = gridTable.NewRowInDefaultBody();
+            // Each row holds one label cell then one input cell.
+            var bodyRow = gridTable.NewRowInDefaultBody();
+            RenderTitledCell(new AttributeColumnTerm(NoteType.GetAttributeDefinition("AuthorName").Token), authorNameRow.NewCell(), authorNameRow.NewCell());
+            RenderTitledCell(new AttributeColumnTerm(NoteType.GetAttributeDefinition("Body").Token), bodyRow.NewCell(), bodyRow.NewCell());
             var buttons = new V1Div("noteactions")
                               {
                                   new FlexibleButton(_localizer.Resolve("Link'Apply"))

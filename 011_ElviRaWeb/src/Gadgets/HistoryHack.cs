@@ -237,15 +237,14 @@ namespace ElviRa.Web.Gadgets {
 
             var buf = new StringBuilder("V1.Gadgets.HookTopics('", 1024);
             buf.Append(ID).Append("',[");
-            // Despite its name, this flag is false before the first topic and true afterwards; a
-            // comma is written before every topic except the first.
-            bool first = false;
+            // A comma is written before every topic except the first.
+            bool afterFirst = false;
 
             foreach(IOnTopicSettings topic in topics) {
-                if(first) {
+                if(afterFirst) {
                     buf.Append(",");
                 } else {
-                    first = true;
+                    afterFirst = true;
                 }
                 // Each entry emits a quoted topic name followed by its raw Call text, so Call must
                 // already be valid script. Example with topics "a" and "b":

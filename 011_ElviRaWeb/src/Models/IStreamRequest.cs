@@ -13,11 +13,8 @@ namespace ElviRa.Web.Models
         /// Params arrays let callers pass any number of oid tokens, including none.
         /// </summary>
         IStreamRequest<T> InSpace(params string [] oidTokens);
-        /// <summary>
-        /// Takes a single token string despite the plural parameter name.
-        /// </summary>
-        IStreamRequest<T> InTeamRoom(string oidTokens);
-        IStreamRequest<T> InPlanningRoom(string oidTokens);
+        IStreamRequest<T> InTeamRoom(string oidToken);
+        IStreamRequest<T> InPlanningRoom(string oidToken);
         IStreamRequest<T> AuthoredBy(params string [] oidTokens);
         IStreamRequest<T> Mentions(params string[] oidTokens);
         IStreamRequest<T> Involving(params string [] oidTokens);

@@ -13,11 +13,11 @@ namespace ElviRa.Web.Models {
             return _actualRequest;
         }
 
-        public IStreamRequest<T> InTeamRoom(string oidTokens) {
+        public IStreamRequest<T> InTeamRoom(string oidToken) {
             return _actualRequest;
         }
 
-        public IStreamRequest<T> InPlanningRoom(string oidTokens) {
+        public IStreamRequest<T> InPlanningRoom(string oidToken) {
             return _actualRequest;
         }
 

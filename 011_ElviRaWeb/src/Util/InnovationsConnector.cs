@@ -346,28 +346,27 @@ namespace ElviRa.Web.Util {
         }
 
         /// <summary>
-        /// Args are name/value pairs, sent as a URL-encoded POST body rather than as a query string
-        /// despite the variable name. For example ("activationCode", "x", "template", "y") gives
-        /// two fields.
+        /// Args are name/value pairs, sent as a URL-encoded POST body. For example
+        /// ("activationCode", "x", "template", "y") gives two fields.
         /// </summary>
         private object SendMessage(string api, params string[] args) {
             var url = _url + "/" + api;
             // Keys are case-insensitive here, so the same name given twice with different casing
             // is added under one key.
-            var queryString = new NameValueCollection(StringComparer.OrdinalIgnoreCase);
+            var formFields = new NameValueCollection(StringComparer.OrdinalIgnoreCase);
 
             if(args.Length % 2 != 0) {
                 throw new ArgumentException("Arguments count is invalid");
             }
             for(var i = 0; i < args.Length; i += 2) {
-                queryString.Add(args[i], args[i + 1]);
+                formFields.Add(args[i], args[i + 1]);
             }
 
             using(var client = new WebClient {Encoding = Encoding.UTF8}) {
                 byte[] response;
                 string rawResponse;
                 try {
-                    response = client.UploadValues(url, "POST", queryString);
+                    response = client.UploadValues(url, "POST", formFields);
                 } catch(WebException we) {
                     // Only transport and HTTP-status failures are wrapped; a failure while
                     // decoding the body propagates as is.

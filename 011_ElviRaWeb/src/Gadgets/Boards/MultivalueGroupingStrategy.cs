@@ -59,14 +59,13 @@ namespace ElviRa.Web.Gadgets.Boards
 
             var groupsQueryResult = _services.Retrieve(BuildGroupedByAssetsQuery(queryOrder, parentOids));
 
-            // Despite the name, these are the retrieved work items paired with their group oids.
-            var epicAttributeValuesForNeededAttribute = workItems.Select(epic => new
+            var workitemsWithGroups = workItems.Select(epic => new
                        {
                            Asset = epic,
                            Groups = epic.GetAttributeValues(_groupByAttributeDefinition).Cast<Oid>()
                        }).ToList();
             // This is a deferred query; it is evaluated again for each group below.
-            var epicsInGroups = epicAttributeValuesForNeededAttribute.Where(epic => epic.Groups.Any());
+            var epicsInGroups = workitemsWithGroups.Where(epic => epic.Groups.Any());
             IEnumerable<Asset> groupsWithEpics = groupsQueryResult.Assets.Where(group =>
                     epicsInGroups.Any(epic => epic.Groups.Contains(group.Oid)));
 
@@ -88,7 +87,7 @@ namespace ElviRa.Web.Gadgets.Boards
                                                 return asset;
                                             });
 
-            var workitemsWithoutGroups = epicAttributeValuesForNeededAttribute.Where(epic => !epic.Groups.Any()).ToList();
+            var workitemsWithoutGroups = workitemsWithGroups.Where(epic => !epic.Groups.Any()).ToList();
             var hasUngroupedWorkitems = workitemsWithoutGroups.Any();
 
             // The "None" row is added only when some item has no group value.

@@ -125,9 +125,9 @@ namespace ElviRa.Web.Gadgets.MultiValueLookups {
 
 		protected V1ControlRenderer ProvideJustText(IEnumerable<Asset> assets, string span) {
 			var spanControl = new V1Span(span);
-			// Despite its name, this flag becomes true once any value has been written. It drives
-			// the separator and the empty check.
-			bool first = false;
+			// Becomes true once any value has been written. It drives the separator and the empty
+			// check.
+			bool anyWritten = false;
 			foreach(Asset asset in assets) {
 				if(Helper.IsDeleted(asset)) {
 					continue;
@@ -135,16 +135,16 @@ namespace ElviRa.Web.Gadgets.MultiValueLookups {
 
 				string assetName = asset.GetAttribute(asset.AssetType.NameAttribute).Value.ToString();
 				bool inactive = Helper.IsAssetClosed(asset);
-				if(first) {
+				if(anyWritten) {
 					spanControl.AddControl(", ");
 				}
 				spanControl.AddControl(_textLinkBuilder.CreateReadOnlyControl(asset.Oid, assetName, inactive));
-				first = true;
+				anyWritten = true;
 			}
 
 			// If nothing was shown, for example because every value is deleted, a non-breaking
 			// space keeps the cell from collapsing.
-			return first ? spanControl : new V1Container { "&nbsp;" };
+			return anyWritten ? spanControl : new V1Container { "&nbsp;" };
 		}
 
 		protected virtual void ConfigureScriptSite(ControlInfo info, AssetList assets) {

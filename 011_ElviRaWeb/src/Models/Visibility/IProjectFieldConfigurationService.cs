@@ -13,15 +13,9 @@ namespace ElviRa.Web.Models.Visibility {
         
         void SetVisibility(string scopeOidToken, string attributeToken, bool visible);
         
-        /// <summary>
-        /// The bool parameter is named visible but sets importance.
-        /// </summary>
-        void SetImportantness(string scopeOidToken, string attribute, bool visible);
+        void SetImportantness(string scopeOidToken, string attribute, bool isImportant);
         
-        /// <summary>
-        /// The bool parameter is named visible but sets whether the field is required at close.
-        /// </summary>
-        void SetIsRequiredAtClose(string scopeOidToken, bool visible);
+        void SetIsRequiredAtClose(string scopeOidToken, bool isRequiredAtClose);
         
         void SetListVisibility(string scopeOidToken, string listValueOidToken, bool visible);
 
