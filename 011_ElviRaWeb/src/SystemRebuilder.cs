@@ -313,7 +313,7 @@ namespace ElviRa.Web
             builder.QueueSql(ElviRa.Domain.NamespaceInfo.Namespace, "ElviRa.Domain", "Sql2k", "data.TimeboxAssetState.sql",
                 DatabaseBuilder.Phase.needOldSchema);
 
-            // The three S-131046 migrations are queued in this order, and all three are tagged
+            // The three OKR migrations are queued in this order, and all three are tagged
             // needOldSchema. They run in this order only if the builder keeps queue order within a
             // phase.
             builder.QueueSql(ElviRa.Domain.NamespaceInfo.Namespace, "ElviRa.Domain", "Sql2k", "data.S-131046_MigrateOkrCommentToExpression.sql",

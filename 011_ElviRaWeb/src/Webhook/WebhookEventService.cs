@@ -63,8 +63,8 @@ namespace ElviRa.Web.Webhook {
                     Secret = eventTypeSubscription.subscription.Secret,
                     Snapshot = BuildSnapshot(eventTypeSubscription, targetAsset)
                 })
-                // VERR-10796 webserver running selects that queue up. Restrict webhook in addition to removing
-                // our own continual fetching from DB.
+                // Events without changes or without a snapshot are not sent, so webhooks do not
+                // fire for every event and run database selects that queue up on the web server.
                 .Where(webhookEvent => webhookEvent.Changes.Any()) 
                 .Where(webhookEvent => webhookEvent.Snapshot != null);
 

@@ -62,7 +62,6 @@ namespace ElviRa.Web.IceNine.Shim {
 		/// The routes will be execute in the order added, so come up with shortest,
 		/// most specific routes (like there should be a route pointing
 		/// directly to index instead of going though Home.
-		/// The need is related to #3933.
 		/// </summary>
 		/// <param name="routes"></param>
 		private static void MapThese(RouteCollection routes) {
@@ -80,7 +79,7 @@ namespace ElviRa.Web.IceNine.Shim {
 				"roomviewbaseurl",
 				"{controller}.mvc/{action}/{id}",
 				null,
-				new { controller = "^((Team|Planning)Room)|Rooms$" } // have to use a regex constraint here because of routing #3933
+				new { controller = "^((Team|Planning)Room)|Rooms$" } // have to use a regex constraint here
 			);
 
 			routes.MapRoute(

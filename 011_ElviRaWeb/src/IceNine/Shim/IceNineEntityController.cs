@@ -9,7 +9,6 @@ using ElviRa.Web.UIMeta;
 namespace ElviRa.Web.IceNine.Shim {
 	/// <summary>
 	/// Shim entity controller.
-	/// #3933
 	/// IceNine controller - controls request lifetime.
 	/// MVC is getting the activeType.Typefrom the Global.asax routes entries.
 	/// That should be matching one of IceNineEntity.Type

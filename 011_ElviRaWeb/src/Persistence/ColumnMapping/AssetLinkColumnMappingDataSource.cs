@@ -66,7 +66,7 @@ namespace ElviRa.Web.Persistence.ColumnMapping
 			bool isSelf = oid == asset.Oid;
 
 			//Note: Always use GetRawText for textual value (returned by GetValue). Using GetValue may not rerieve value right.
-			//See case B-01432 and helper method Assets.GetAttributeValue() in root project for more details.
+			//See helper method Assets.GetAttributeValue() in root project for more details.
 
             AssetLinkFieldViewModel model = GetNewModel();
 		    // URL templates are set only when the attribute relates to an asset type, and stay

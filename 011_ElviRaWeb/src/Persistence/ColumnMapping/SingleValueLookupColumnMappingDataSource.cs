@@ -45,7 +45,7 @@ namespace ElviRa.Web.Persistence.ColumnMapping
             bool isSelf = oid == asset.Oid;
 
             //Note: Always use GetRawText for textual value (returned by GetValue). Using GetValue may not rerieve value right.
-            //See case B-01432 and helper method Assets.GetAttributeValue() in root project for more details.
+            //See helper method Assets.GetAttributeValue() in root project for more details.
             return new SingleValueLookupViewModel
                          {
                              Name = ColumnTerm.Token,
