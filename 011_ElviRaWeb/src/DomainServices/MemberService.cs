@@ -25,12 +25,12 @@ namespace ElviRa.Web.DomainServices
         /// Guest collaborators are admitted by search and follower queries only when their asset
         /// state equals this value.
         /// </summary>
-        private const byte CollaboratorAssetState = 209;
+        private const byte CollaboratorAssetState = (byte)MemberState.Collaborator;
         /// <summary>
         /// Members in this asset state are left out of collaborator search and follower lists
         /// unless the collaborator clause matches.
         /// </summary>
-        private const byte ExcludedAssetState = 128;
+        private const byte ExcludedAssetState = (byte)MemberState.Inactive;
 
         private readonly IDatabase _database;
         private readonly ElviRa.Retrieval.IMappingBuilder _mappingBuilder;

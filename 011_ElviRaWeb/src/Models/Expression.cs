@@ -91,8 +91,8 @@ namespace ElviRa.Web.Models
         public AssetState AssetState { get; set; }
 
         // Helpers
-        public bool IsRedacted => (int)AssetState == 128;
+        public bool IsRedacted => AssetState == AssetState.Closed;
 
-        public bool IsDeleted => (int)AssetState == 255;
+        public bool IsDeleted => AssetState == AssetState.Deleted;
     }
 }

@@ -96,8 +96,7 @@ namespace ElviRa.Web.Models.UI
 
 		public bool IsTemplate
 		{
-			// An AssetState of 200 marks a template.
-			get { return AssetState == 200; }
+			get { return AssetState == (byte)ElviRa.AssetState.Template; }
 		}
 
 		[JsonIgnore]
