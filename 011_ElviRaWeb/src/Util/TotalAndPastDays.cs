@@ -10,7 +10,7 @@ namespace ElviRa.Web.Util
 		/// </summary>
 		public static TotalAndPastDays Of(DateTime begin, DateTime today, DateTime? end, bool showWeekends)
 		{
-			return new __TotalAndPastDays(begin, today, end, showWeekends);
+			return new DatedTotalAndPastDays(begin, today, end, showWeekends);
 		}
 
 		public static readonly TotalAndPastDays Default = new TotalAndPastDays();
@@ -27,14 +27,14 @@ namespace ElviRa.Web.Util
 		/// </summary>
 		public int RemainingDays { get { return TotalDays - PastDays; } }
 
-		private class __TotalAndPastDays : TotalAndPastDays
+		private class DatedTotalAndPastDays : TotalAndPastDays
 		{
 			private DateTime Begin { get; }
 			private DateTime Today { get; }
 			private DateTime? End { get; }
 			private bool ShowWeekends { get; }
 
-			public __TotalAndPastDays(DateTime begin, DateTime today, DateTime? end, bool showWeekends) 
+			public DatedTotalAndPastDays(DateTime begin, DateTime today, DateTime? end, bool showWeekends) 
 			{
 				Begin = begin.Date;
 				Today = today.Date;
