@@ -38,14 +38,14 @@ namespace ElviRa.Modules.Tests
 			// Joined as Global.Application_Start joins the host: one set of services behind both the
 			// locator and Web API's dependency resolver (there StructureMap; here the test's own
 			// instances), then the module, which subscribes its handler and adds its HAL formatter to
-			// the global Web API configuration, then attribute routes. Web API also maps 011's
+			// the global Web API configuration, then attribute routes. Web API also maps ElviRa.Web's
 			// controllers, whose attributes reach for the locator.
 			var services = new Services
 			{
 				[typeof(SlackApiController)] = () => new SlackApiController(new SlackService(new LoggedIn(), _store, _store), new AppProperties()),
 				[typeof(FullCaseJsonSerializerFormatter)] = () => new FullCaseJsonSerializerFormatter(new V1JsonSerializer()),
 				[typeof(HandleMessageSent)] = () => new HandleMessageSent(new AppProperties(), new SlackService(new LoggedIn(), _store, _store)),
-				// Built only when Web API maps 011's ActivityStream action; it binds nothing here.
+				// Built only when Web API maps ElviRa.Web's ActivityStream action; it binds nothing here.
 				[typeof(ActivityStreamRequestBinder)] = () => new ActivityStreamRequestBinder(null, null)
 			};
 			Locator.InitializeWith(services);

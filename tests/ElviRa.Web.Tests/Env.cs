@@ -14,7 +14,7 @@ using Xunit;
 namespace ElviRa.Web.Tests {
 	/// <summary>
 	/// A small meta model, and a locator answering the few services the code under test resolves
-	/// (011's own container cannot be built: see ContainerTests).
+	/// (ElviRa.Web's own container cannot be built: see ContainerTests).
 	/// </summary>
 	static class Env {
 		const string MetaXml = @"<?xml version='1.0' encoding='utf-8'?>

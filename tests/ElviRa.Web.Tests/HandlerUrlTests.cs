@@ -61,7 +61,7 @@ namespace ElviRa.Web.Tests {
 		[InlineData("notificationfeed.v1", typeof(NotificationFeedHandler))]
 		[InlineData("assetdetail.v1", typeof(AssetDetailHandler))]
 		public void WebConfigMapsEachHandlerUrlToItsClass(string path, Type handler) {
-			var handlers = XDocument.Load(Path.Combine(ViewTests.Root(), "011_ElviRaWeb/Web.config")).Descendants("httpHandlers").Elements("add");
+			var handlers = XDocument.Load(Path.Combine(ViewTests.Root(), "ElviRa.Web/Web.config")).Descendants("httpHandlers").Elements("add");
 			Assert.Equal(handler, Type.GetType(handlers.Single(a => (string)a.Attribute("path") == path).Attribute("type").Value, true));
 		}
 	}

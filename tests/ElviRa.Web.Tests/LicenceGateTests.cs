@@ -9,7 +9,7 @@ using Xunit;
 
 namespace ElviRa.Web.Tests {
 	/// <summary>
-	/// 011's licence checks over 013's defaults when no licence is installed (the Team edition
+	/// ElviRa.Web's licence checks over ElviRa's defaults when no licence is installed (the Team edition
 	/// denies Epic and DeliveryInsights, for instance).
 	/// </summary>
 	public class LicenceGateTests {

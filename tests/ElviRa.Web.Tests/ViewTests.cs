@@ -34,7 +34,7 @@ namespace ElviRa.Web.Tests {
 
 		internal static string Root() {
 			var dir = AppDomain.CurrentDomain.BaseDirectory;
-			while (!Directory.Exists(Path.Combine(dir, "011_ElviRaWeb")))
+			while (!Directory.Exists(Path.Combine(dir, "ElviRa.Web")))
 				dir = Path.GetDirectoryName(dir.TrimEnd('/'));
 			return dir;
 		}
@@ -44,7 +44,7 @@ namespace ElviRa.Web.Tests {
 			var site = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "view-check-site");
 			if (Directory.Exists(site))
 				Directory.Delete(site, true);
-			var layout = new ProcessStartInfo("sh", "run-site.sh layout") { WorkingDirectory = Path.Combine(Root(), "011_ElviRaWeb"), UseShellExecute = false };
+			var layout = new ProcessStartInfo("sh", "run-site.sh layout") { WorkingDirectory = Path.Combine(Root(), "ElviRa.Web"), UseShellExecute = false };
 			layout.EnvironmentVariables["SITE"] = site;
 			using (var p = Process.Start(layout)) { p.WaitForExit(); Assert.Equal(0, p.ExitCode); }
 

@@ -24,7 +24,7 @@ namespace ElviRa.Web.Tests {
 		});
 
 		// The convention routes in table order. The attribute routes are left out: they are found
-		// only by EnsureInitialized, which builds controllers' services from 011's container.
+		// only by EnsureInitialized, which builds controllers' services from ElviRa.Web's container.
 		static IHttpRouteData Match(string path) {
 			var request = new HttpRequestMessage(HttpMethod.Get, "http://localhost/" + path);
 			return Config.Value.Routes.Where(r => r.GetType().Name != "RouteCollectionRoute")
@@ -75,7 +75,7 @@ namespace ElviRa.Web.Tests {
 			var config = new HttpConfiguration(routes);
 			WebApiConfig.Register(config);
 			// Initializing binds each action's parameters; ActivityStreamRequest's binder comes from
-			// 011's container, whose meta model is otherwise read from the database.
+			// ElviRa.Web's container, whose meta model is otherwise read from the database.
 			ElviRaResolver.Container.Configure(x => {
 				x.For<ElviRa.Meta.IMetaModel>().Use(Env.Meta);
 				x.For<IRetrieveData>().Use(new Mock<IRetrieveData>().Object);
