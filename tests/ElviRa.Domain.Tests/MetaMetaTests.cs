@@ -4,6 +4,9 @@ using System.Reflection;
 using ElviRa.Meta;
 using Xunit;
 
+// Mono's runtime was seen to crash loading assemblies from test classes run side by side.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace ElviRa.Domain.Tests {
 	public class MetaMetaTests {
 		static IMetaModel LoadMetaMetaModel() {
