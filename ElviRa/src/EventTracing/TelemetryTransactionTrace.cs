@@ -13,7 +13,7 @@ namespace ElviRa.EventTracing
         /// </summary>
         public static void AddContext(string key, object value)
         {
-            Smith.CurrentTransaction.AddCustomAttribute(key, value);
+            Agent.CurrentTransaction.AddCustomAttribute(key, value);
             Tracer.CurrentSpan.SetAttribute(key, value?.ToString());
         }
 
@@ -32,6 +32,6 @@ namespace ElviRa.EventTracing
             Tracer.CurrentSpan.RecordException(exception);
         }
 
-        private static readonly IAgent Smith = NewRelic.Api.Agent.NewRelic.GetAgent();
+        private static readonly IAgent Agent = NewRelic.Api.Agent.NewRelic.GetAgent();
     }
 }

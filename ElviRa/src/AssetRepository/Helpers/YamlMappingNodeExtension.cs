@@ -131,7 +131,7 @@ namespace ElviRa.AssetRepository.Helpers
         /// Each pair returned by the projector becomes a single-entry mapping and is passed on with
         /// the final flag set to true.
         /// </summary>
-        internal static void HandleDeferredCommand(this YamlMappingNode command, Func<YamlMappingNode, YamlMappingNode> projector, Func<YamlMappingNode, CommandResult> handler, Action<Func<YamlMappingNode, CommandResult>, YamlMappingNode, System.Collections.IList, bool> handlerHandlerInTheSpiritOfServicesServicesOhhYeah, System.Collections.IList targetList, bool extractAliasedContent = true)
+        internal static void HandleDeferredCommand(this YamlMappingNode command, Func<YamlMappingNode, YamlMappingNode> projector, Func<YamlMappingNode, CommandResult> handler, Action<Func<YamlMappingNode, CommandResult>, YamlMappingNode, System.Collections.IList, bool> handleNode, System.Collections.IList targetList, bool extractAliasedContent = true)
         {
             foreach (var kvp in projector(command))
             {
@@ -141,7 +141,7 @@ namespace ElviRa.AssetRepository.Helpers
                 // the handler.
                 var evaluatedCommand = extractAliasedContent ? innerNode.GetAliasedNodeContent() : innerNode;
 
-                 handlerHandlerInTheSpiritOfServicesServicesOhhYeah(handler, evaluatedCommand, targetList, true);
+                 handleNode(handler, evaluatedCommand, targetList, true);
             }
         }
 
