@@ -444,7 +444,7 @@ namespace ElviRa.Setup.Utility {
             try {
                 return entry.Properties.Contains(property);
             } catch(Exception) {
-                //WORKAROUND for .NET 2.0 bug - SSCRM-10202
+                //WORKAROUND for .NET 2.0 bug
                 return false;
             }
         }

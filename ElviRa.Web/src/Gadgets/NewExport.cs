@@ -263,7 +263,7 @@ namespace ElviRa.Web.Gadgets {
 			QueryResult result = Global.ServicesFrontEnd.Retrieve(query, ServicesFrontEnd.RetrieveOptions.FlattenDefinitions | ServicesFrontEnd.RetrieveOptions.RetrieveDisplayBys);
 			Export.TreeDepth = result.Assets.Depth;
 
-			//T-12416 We need to display the first order term used when retrieving asset list
+			// We need to display the first order term used when retrieving asset list
 			// in the Excel export results.  This term of an AssetList is where AssetPath gets 
 			// the corresponding sorting indicator value set.
 			OrderBase.OrderTerm firstOrderTerm = query.OrderBy.Count > 0 ? query.OrderBy[0] : null;
@@ -364,7 +364,7 @@ namespace ElviRa.Web.Gadgets {
 				if(i == 0 && ColumnSelection.IsIconColumn(ctb)) {
 					return;
 				}
-				//T-12416, new logic to check IsVisible for a given asset
+				// Check IsVisible for a given asset
 				if(!column.IsVisible(ambit) || 
 				   !ctb.IsVisible(ambit)) {
 					Export.AddValue(exportcolnum++, string.Empty, typeof(string));
@@ -441,7 +441,7 @@ namespace ElviRa.Web.Gadgets {
 
 			Export.TreeDepth = result.Assets.Depth;
 
-			//T-12416 We need to display the first order term used when retrieving asset list
+			// We need to display the first order term used when retrieving asset list
 			// in the Excel export results.  This term of an AssetList is where AssetPath gets 
 			// the corresponding sorting indicator value set.
 			OrderBase.OrderTerm firstOrderTerm = query.OrderBy.Count > 0 ? query.OrderBy[0] : null;
@@ -467,7 +467,7 @@ namespace ElviRa.Web.Gadgets {
 				if(i == 0 && ColumnSelection.IsIconColumn(ctb)) {
 					return;
 				}
-				//T-12416, new logic to check IsVisible for a given asset
+				// Check IsVisible for a given asset
 				if(!column.IsVisible(ambit) || 
 				   !ctb.IsVisible(ambit)) {
 					Export.AddValue(exportcolnum++, string.Empty, typeof(string));
