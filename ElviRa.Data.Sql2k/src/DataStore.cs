@@ -547,19 +547,18 @@ namespace ElviRa.Data.Sql2k
       var pinsert = new StringBuilder();
       var poutput = new StringBuilder();
       
-      // Despite the name, this flag turns true after the first item is written.
-      bool first = false;
+      bool afterFirst = false;
       bool firstInput = false;
       bool firstOutput = false;
 
       foreach(SqlParameter p in parameters)
       {
-        if(first)
+        if(afterFirst)
           pdecls.Append(", ");
         else
         {
           pdecls.Append("\n/*parameters*/ declare ");
-          first = true;
+          afterFirst = true;
         }
 
         pdecls.Append(p.ParameterName).Append(" ");

@@ -202,11 +202,11 @@ namespace ElviRa.Data.Sql2k {
         /// been written.
         /// </summary>
         private static void WriteVariablesDeclaration(IEnumerable<Relational.Variable> variables, SqlWriter writer) {
-            bool first = false;
+            bool afterFirst = false;
             foreach (Relational.Variable variable in variables) {
-                if (!first) {
+                if (!afterFirst) {
                     writer.Write("\ndeclare ");
-                    first = true;
+                    afterFirst = true;
                 } else {
                     writer.Write(",");
                 }

@@ -93,15 +93,13 @@ namespace ElviRa.Morpheus.Sql {
 			var names = new StringBuilder();
 			var values = new StringBuilder();
 			var args = new List<object>();
-			// Despite its name, "first" becomes true after the first pair and then causes commas
-			// to be added before later pairs.
-			var first = false;
+			var afterFirst = false;
 			foreach (var pair in properties) {
-				if (first) {
+				if (afterFirst) {
 					names.Append(",");
 					values.Append(",");
 				} else {
-					first = true;
+					afterFirst = true;
 				}
 				// Keys go into the SQL unquoted, so they must be valid column names.
 				names.Append(pair.Key);

@@ -123,13 +123,13 @@ namespace ElviRa.Morpheus.Sql
 		{
 			StringBuilder sql = new StringBuilder();
 			sql.AppendFormat("create table {0} (", FullName);
-			bool first = false;
+			bool afterFirst = false;
 			foreach (Column column in schema)
 			{
-				if (first)
+				if (afterFirst)
 					sql.Append(",");
 				else
-					first = true;
+					afterFirst = true;
 				sql.Append(column.ToString());
 			}
 			sql.Append(")");
@@ -145,13 +145,13 @@ namespace ElviRa.Morpheus.Sql
 				// plus the table part of the name.
 				builder.AppendFormat("if not exists(select * from sys.indexes where object_id=OBJECT_ID('{0}') and name='PK_{1}') " +
 					"alter table {0} add constraint PK_{1} primary key (", FullName, TableName);
-				bool first = false;
+				bool afterFirst = false;
 				foreach (Column column in schema.PrimaryKey)
 				{
-					if (first)
+					if (afterFirst)
 						builder.Append(",");
 					else
-						first = true;
+						afterFirst = true;
 					builder.Append(column.Name);
 				}
 				builder.Append(") with (fillfactor=100)");

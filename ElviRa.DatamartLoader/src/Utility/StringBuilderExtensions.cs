@@ -9,13 +9,13 @@ namespace ElviRa.Morpheus.Utility
 		public static StringBuilder AppendJoin(this StringBuilder builder, IEnumerable<string> strings, string separator)
 		{
 			// The flag is set after the first item, so the separator goes only between items.
-			bool first = false;
+			bool afterFirst = false;
 			foreach(string s in strings)
 			{
-				if (first)
+				if (afterFirst)
 					builder.Append(separator);
 				else
-					first = true;
+					afterFirst = true;
 				builder.Append(s);
 			}
 			return builder;

@@ -273,10 +273,10 @@ namespace ElviRa.Meta
         }
 
         /// <summary>
-        /// Despite its name, this never clears the cache. Adding a subtype after concrete types
+        /// Adding a subtype after concrete types
         /// were computed is an error, because cached lists up the chain would be stale.
         /// </summary>
-        void InvalidateConcreteAssetTypes()
+        void EnsureConcreteAssetTypesNotComputed()
         {
             if (_concreteAssetTypes != null)
                 throw new Exception("AssetTypes added after Meta loaded");
@@ -313,7 +313,7 @@ namespace ElviRa.Meta
         void AddDerivedAssetType(AssetType subType)
         {
             _derivedAssetTypes.Add(subType);
-            InvalidateConcreteAssetTypes();
+            EnsureConcreteAssetTypesNotComputed();
         }
 
         /// <summary>
