@@ -210,32 +210,30 @@ namespace ElviRa.Web.Controls {
             row.AddCell(cell);
             cell.Text = dateTimeString;
 
-            Asset historyAsset = null;
             Asset actualAsset = null;
+            Asset historyAsset = null;
 
             foreach (Asset asset in assets) {
                 // Both are cleared on each pass, so after the loop only the last record's kind is
                 // set. The effort and to-do totals, however, have taken in every record in the
                 // bucket.
-                historyAsset = null;
                 actualAsset = null;
+                historyAsset = null;
 
                 // Records of the context asset's own type are its history snapshots and go into
-                // actualAsset; everything else is a time entry and goes into historyAsset. The
-                // names are reversed relative to the records they hold, and the rest of this
-                // method keeps that reversal.
+                // historyAsset; everything else is a time entry and goes into actualAsset.
                 if (asset.AssetType.Is(historyType)) {
-                    actualAsset = asset;
-                } else {
                     historyAsset = asset;
+                } else {
+                    actualAsset = asset;
                 }
 
                 //sum up the Value attribute from Actual entries
-                if (historyAsset != null) {
+                if (actualAsset != null) {
                     double? actualEffort = null;
-                    IAttribute attrib = historyAsset.GetAttribute(actualEffortDef);
+                    IAttribute attrib = actualAsset.GetAttribute(actualEffortDef);
                     if (attrib != null && attrib.Value != DB.Null) {
-                        actualEffort = (double?)historyAsset.GetAttribute(actualEffortDef).Value;
+                        actualEffort = (double?)actualAsset.GetAttribute(actualEffortDef).Value;
                     }
 
                     // Running total of logged effort. A time entry with no value turns the total
@@ -254,22 +252,17 @@ namespace ElviRa.Web.Controls {
                 }
 
                 //Use the ToDo attribute of the history entry.
-                if (actualAsset != null) {
-                    IAttribute attrib = actualAsset.GetAttribute(historyToDoDef);
+                if (historyAsset != null) {
+                    IAttribute attrib = historyAsset.GetAttribute(historyToDoDef);
                     if (attrib != null) {
                         if (attrib.Value != DB.Null) {
-                            todo = (double?)actualAsset.GetAttribute(historyToDoDef).Value;
+                            todo = (double?)historyAsset.GetAttribute(historyToDoDef).Value;
                         } else {
                             todo = null;
                         }
                     }
                 }
             }
-
-            // Swaps the names back so the column code below reads history and time entry by their
-            // real kinds.
-            Asset tableHistoryAsset = actualAsset;
-            Asset tableActualAsset = historyAsset;
 
             //Columns for Scope, Timebox and Member
 
@@ -293,12 +286,12 @@ namespace ElviRa.Web.Controls {
                 IAttribute historyAttrib = null;
                 IAttribute actualAttrib = null;
 
-                if (tableHistoryAsset != null && historyExtraColumns.Count >= i) {
-                    historyAttrib = tableHistoryAsset.GetAttribute(historyExtraColumns[i]);
+                if (historyAsset != null && historyExtraColumns.Count >= i) {
+                    historyAttrib = historyAsset.GetAttribute(historyExtraColumns[i]);
                 }
 
-                if (tableActualAsset != null && actualExtraColumns.Count >= i) {
-                    actualAttrib = tableActualAsset.GetAttribute(actualExtraColumns[i]);
+                if (actualAsset != null && actualExtraColumns.Count >= i) {
+                    actualAttrib = actualAsset.GetAttribute(actualExtraColumns[i]);
                 }
 
                 // Neither record has this attribute, so the cell shows the localized placeholder
@@ -314,7 +307,7 @@ namespace ElviRa.Web.Controls {
                     }
 
                     if (historyAttrib != null) {
-                        cell.AddControl(this.ControlManager.GetRenderableControl(historyAttrib.Definition, tableHistoryAsset, ElviRa.Web.ControlManager.ControlInfo.RenderMode.ReadOnly,
+                        cell.AddControl(this.ControlManager.GetRenderableControl(historyAttrib.Definition, historyAsset, ElviRa.Web.ControlManager.ControlInfo.RenderMode.ReadOnly,
                                         this.PendingUpdates, new AssetList() { historyAttrib.Asset }));
                     }
 
@@ -322,7 +315,7 @@ namespace ElviRa.Web.Controls {
                         if(historyAttrib != null) {
                             cell.AddControl("&nbsp;/&nbsp;");
                         }
-                        V1ControlRenderer c = this.ControlManager.GetRenderableControl(actualAttrib.Definition, tableActualAsset, ElviRa.Web.ControlManager.ControlInfo.RenderMode.ReadOnly,
+                        V1ControlRenderer c = this.ControlManager.GetRenderableControl(actualAttrib.Definition, actualAsset, ElviRa.Web.ControlManager.ControlInfo.RenderMode.ReadOnly,
                                                 this.PendingUpdates, new AssetList() { actualAttrib.Asset });
                         cell.AddControl(c);
                     }
