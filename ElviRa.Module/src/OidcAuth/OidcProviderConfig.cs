@@ -2,7 +2,6 @@ using Microsoft.IdentityModel.Tokens;
 using Newtonsoft.Json;
 using System;
 using System.Net.Http;
-using System.Threading;
 using ElviRa.Utility;
 using ElviRa.Web;
 
@@ -35,13 +34,13 @@ namespace ElviRa.Module.OidcAuth {
         public static OidcProviderConfig OidcProviderConfigInstance => singleInstance.Value;
 
         /// <summary>
-        /// Lazy runs the constructor on first access, so the discovery and key requests
-        /// happen on first use, not at startup; if the constructor throws, nothing is cached
-        /// and the next access runs the constructor again.
+        /// Lazy makes the first access run the constructor once, so the discovery and key requests
+        /// happen on first use, not at startup; if the constructor throws, Lazy caches the
+        /// exception and later accesses rethrow it.
         /// </summary>
         private static readonly Lazy<OidcProviderConfig> singleInstance = new Lazy<OidcProviderConfig>(() => {
             return new OidcProviderConfig();
-        }, LazyThreadSafetyMode.PublicationOnly);
+        });
 
         private OidcProviderConfig() {
             
