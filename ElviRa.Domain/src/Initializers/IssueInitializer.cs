@@ -42,7 +42,6 @@ namespace ElviRa.Domain.Initializers
           IAttributeDefinition issueRefAtt = meta.GetAttributeDefinition("Issue.Reference");
           IAttributeDefinition issueIdentifiedByAtt = meta.GetAttributeDefinition("Issue.IdentifiedBy");
 
-          // The cast is a no-op, since context is already an Oid.
           IQuery2 queryRequest = new Query2(context);
           queryRequest.Selection.Add(requestNameAtt);
           queryRequest.Selection.Add(requestDescAtt);

@@ -57,7 +57,7 @@ namespace ElviRa.Web.Gadgets {
             // "subtype". The endpoint gets the key names exactly as written.
             v1Url.SetParameter("subType", "OpenXMLFormat");
             writer.Write("URL", v1Url.ToString());
-            // The cast makes the writer use the context manager's own JSON form.
+            // The writer uses the context manager's own JSON form.
             writer.Write("Context", _contextManager);
             writer.Write("FilterMetaContext", _filterMeta.Context);
             writer.Write("iconPath", _iconPath);
@@ -386,7 +386,7 @@ namespace ElviRa.Web.Gadgets {
         public override void Serialize(JsonWriter writer) {
             base.Serialize(writer);
             writer.Write("GadgetID", _gadgetId);
-            // The casts make the writer see plain sequences of token strings, one per oid, in
+            // The writer sees plain sequences of token strings, one per oid, in
             // collection order. Both collections must not be null.
             writer.Write("Targets", from Oid target in _targets select target.Token);
             writer.Write("Sources", from Oid source in _sources select source.Token);

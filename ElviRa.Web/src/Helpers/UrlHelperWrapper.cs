@@ -27,8 +27,8 @@ namespace ElviRa.Web.Helpers
 
 		public string Action(string actionName, string controllerName)
 		{
-			// The cast picks the dictionary overload, which accepts null, and not the object
-			// overload.
+			// A null picks the dictionary overload, the more specific one, which accepts null, and
+			// not the object overload.
 			return Action(actionName, controllerName, null);
 		}
 

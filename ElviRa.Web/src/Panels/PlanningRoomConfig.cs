@@ -19,8 +19,7 @@ namespace ElviRa.Web.Panels {
 			// is hidden, are left out of this object.
 			InstalledPanels = InstalledPanels.Where(p => availablePanelTypes.Contains(p.Type)).ToList();
 			// Settings are loaded by instance id, and a missing entry leaves the panel
-			// unconfigured. The repository must implement IGlobalConfigRepository, or the cast
-			// throws.
+			// unconfigured.
 			InstalledPanels.ForEach(instance => instance.PanelConfig = config.RetrieveGlobal<PanelConfig>("PanelConfig", instance.Id.ToString()) ?? new NullPanelConfig());
 			// Without a saved order, the saved sequence stands and PanelOrder keeps the empty
 			// array set by the base.

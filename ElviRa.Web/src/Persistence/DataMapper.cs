@@ -138,8 +138,6 @@ namespace ElviRa.Web.Persistence {
 				asset = UpdateCustom(entity, asset);
 			}
         	
-			// This cast needs the services object to also implement IAssetSaver, or it throws
-			// InvalidCastException.
 			token = _services.Save(asset).Momentless.Token;
 			
 			entity.OidToken = token;

@@ -12,7 +12,6 @@ namespace ElviRa.Web.Filters.Renderers {
             if (query == null) return null;
 
             var filter = query.Filter.Token2;
-            // The cast throws if Filter2 is not a QueryFilterTerm.
             var filter2 = query.Filter2.Token;
 
             var hasFilter = !string.IsNullOrEmpty(filter);

@@ -272,7 +272,7 @@ namespace ElviRa.Web.UIMeta.Implementation
         {
             // The (object) cast compares references and bypasses any == overload on Menu. Passing
             // the current parent leaves everything as it is.
-            if(_ParentMenu != value)
+            if((object) _ParentMenu != value)
             {
                 // The old menu still gets RemoveFromItems. Adding to the new menu is left to the
                 // caller, which is already updating that menu's list.
@@ -291,7 +291,7 @@ namespace ElviRa.Web.UIMeta.Implementation
         {
             // No announcement and no callback to the menu are made here. The menu side has already
             // updated its own list.
-            if(_ParentMenu == value) _ParentMenu = null;
+            if((object) _ParentMenu == value) _ParentMenu = null;
         }
 
         public Predicate VisibleIf
