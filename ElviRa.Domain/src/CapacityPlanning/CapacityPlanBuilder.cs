@@ -122,10 +122,11 @@ namespace ElviRa.Domain.CapacityPlanning
             var memberType = _metaModel.GetAssetType("Member");
             var query = new Query2(memberType);
             ModifyQueryForActiveMembers(query, memberType, planIncludes);
-            // This term is added only when a filter is given; $MemberLabel is bound below.
+            // This term is added, and $MemberLabel bound, only when a filter is given.
             if (memberLabelFilterOids != null)
             {
                 query.Filter2.AddTokenTerm("MemberLabels=$MemberLabel", memberType);
+                query.FilterContext.Add("$MemberLabel", memberLabelFilterOids);
             }
             var orTerm = query.Filter2.Or();
             orTerm.AddTokenTerm(MemberWorksOnFilterToken, memberType);
@@ -137,11 +138,6 @@ namespace ElviRa.Domain.CapacityPlanning
             if (team != null)
             {
                 query.FilterContext.Add("$Team", team.Id);
-            }
-
-            if (memberLabelFilterOids != null)
-            {
-                query.FilterContext.Add("$MemberLabel", memberLabelFilterOids);
             }
             query.Selection.Add(memberType.NameAttribute);
             query.Selection.Add(memberType.GetAttributeDefinition("IsInactive"));
