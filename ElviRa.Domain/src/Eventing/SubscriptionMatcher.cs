@@ -37,9 +37,10 @@ namespace ElviRa.Domain.Eventing {
 			var map = new Dictionary<IAttributeDefinition, IList>();
 			foreach(var attribute in asset.Attributes) {
 				IList values = attribute.Values;
+				bool isRelation = attribute.Definition.AttributeType == AttributeType.Relation;
 				// Relation values are rebuilt into a new list with moments stripped, since stored
 				// subscription terms hold momentless oids.
-				if(attribute.Definition.AttributeType == AttributeType.Relation) {
+				if(isRelation) {
 					// strip out moments because subscriptions match momentless oids
 					IList newValues = new ArrayList();
 					foreach(Oid oid in values) {
@@ -47,17 +48,16 @@ namespace ElviRa.Domain.Eventing {
 					}
 					values = newValues;					
 				}
-				map[attribute.Definition] = values;
 				// For the relevant attribute the old values are appended, so a term matches
 				// whether it fits the value before or after the change.
 				if(relevantAttribute != null && relevantAttribute == attribute.Definition) {
 					IAttribute previousAttribute = oldAsset.GetAttribute(relevantAttribute);
 					// For a relevant attribute that is not a relation, the values are copied first
 					// so the asset's own list is untouched, and old values are added as they are.
-					bool isRelation = attribute.Definition.AttributeType == AttributeType.Relation;
-					if(!isRelation) { values = new ArrayList(values); map[attribute.Definition] = values; }
+					if(!isRelation) { values = new ArrayList(values); }
 					foreach(object value in previousAttribute.Values) { values.Add(isRelation ? ((Oid) value).Momentless : value);}
 				}
+				map[attribute.Definition] = values;
 			}
 			return map;
 		}
