@@ -27,9 +27,9 @@ namespace ElviRa.Domain.Rules {
             // Also rejects a parent at Closed or above unless that parent is a template.
             LogicPredicate superTemplateOrDeleted = superNotTemplateOrDeleted.And(superIsNotTemplate);
 
-            // A child in state 234 is exempt from the template rule but not from the parent-state
+            // A child in the Transition state (234) is exempt from the template rule but not from the parent-state
             // rule.
-            Predicate workitemIsNotDeleted = newWorkitemState.NotEqualTo((byte)234);
+            Predicate workitemIsNotDeleted = newWorkitemState.NotEqualTo((byte)WorkitemState.Transition);
 
             ctx.AddPostvalidation(ConditionalThrow((workitemIsNotDeleted.And(childIsTemplateAndNotParent)).Or(superTemplateOrDeleted)));
         }
