@@ -51,6 +51,12 @@ namespace ElviRa
             _permissionStore = new SecurityModel(_meta, _data);
         }
 
+        private void Execute(Batch batch)
+        {
+            lock (_data)
+                _data.Execute(batch);
+        }
+
         /// <summary>
         /// Must be called before any other public method. They all reject calls with
         /// SecurityException until this has set the member.
@@ -122,10 +128,7 @@ namespace ElviRa
                 combined.Select(DefaultTagColor, ColorNameColumn); //always default for Non-null definitions
             }
             batch.Statements.Add(combined);
-            lock (_data)
-            {
-                _data.Execute(batch);
-            }
+            Execute(batch);
             // Both subqueries group by Value, so there is at most one row here. ProcessCounts then
             // keys the result by that value.
             return combined.Result.Rows.Count == 0 ? new InvalidTagResult() : ProcessCounts(combined.Result)[tag];
@@ -191,8 +194,7 @@ namespace ElviRa
             securedTagsSearch.WhereClause.And(Predicate.Or(
                 Predicate.LessThan(baseAsset["AssetState"], (byte)AssetState.Dead),
                 Predicate.Equal(baseAsset["AssetState"], (byte)AssetState.Template)));
-            lock (_data)
-                _data.Execute(batch);
+            Execute(batch);
             return ConvertDataTableToEnumerable(securedTagsSearch.Result);
         }
         /// <summary>
@@ -217,8 +219,7 @@ namespace ElviRa
             tagsSearch.WhereClause.And(Predicate.Or(
                                         Predicate.LessThan(baseAsset["AssetState"], (byte)AssetState.Dead),
                                         Predicate.Equal(baseAsset["AssetState"], (byte)AssetState.Template)));
-            lock (_data)
-                _data.Execute(batch);
+            Execute(batch);
             return ConvertDataTableToEnumerable(tagsSearch.Result);
         }
 
@@ -262,9 +263,7 @@ namespace ElviRa
             InsertNewTags(mergeToValue, keySet, batch, auditIdVariable, gen, field, tracked);
             GenerateAssetAudits(keySet, batch, auditIdVariable, gen, tracked);
             var events = BuildEvents(keySet, batch, gen);
-            lock (_data) {
-                _data.Execute(batch);
-            }
+            Execute(batch);
             // The output parameters and events.Result are filled only by Execute, so events are
             // published afterwards.
             PublishEvents(events.Result, auditIdVariable, lastAuditIdVariable);
@@ -547,9 +546,7 @@ namespace ElviRa
                 RemoveTagColors(removeFromSet, batch);
             GenerateAssetAudits(keySet, batch, auditIdVariable, gen, tracked);
             var events = BuildEvents(keySet, batch, gen);
-            lock (_data) {
-                _data.Execute(batch);
-            }
+            Execute(batch);
             PublishEvents(events.Result, auditIdVariable, lastAuditIdVariable);
         }
 
@@ -604,10 +601,7 @@ namespace ElviRa
                 combined.Select(DefaultTagColor, ColorNameColumn); //always default for Non-null Definition Tags
             }
             batch.Statements.Add(combined);
-            lock (_data)
-            {
-                _data.Execute(batch);
-            }
+            Execute(batch);
             return ProcessCounts(combined.Result);
         }
 
@@ -675,8 +669,7 @@ namespace ElviRa
             var selectedTag = selectStatement.Select(tags[tagVector.FieldName]);
             var selectedColor = selectStatement.Select(colors[ColorNameColumn]);
             var batch = new Batch { Statements = { selectStatement } };
-            lock (_data)
-                _data.Execute(batch);
+            Execute(batch);
             var result = selectStatement.Result.Rows.Cast<System.Data.DataRow>().ToDictionary(
                                                                                     row => (string)row[selectedTag.Index],
                                                                                     row => (string)row[selectedColor.Index]);
@@ -700,8 +693,7 @@ namespace ElviRa
             update.Update(ColorNameColumn, colorName);
             var ifTagExist = new IfStatement(Predicate.Exists(existTag), update);
             var batch = new Batch { Statements = { ifTagExist } };
-            lock (_data)
-                _data.Execute(batch);
+            Execute(batch);
         }
 
         /// <summary>
