@@ -56,7 +56,7 @@ namespace ElviRa.AssetRepository.Bulk
             {
                 // Unaliased items get a generated unique alias so children can still reference
                 // their parent.
-                alias = AssetRepositoryConstants.AliasPrefix + Guid.NewGuid() + AssetRepositoryConstants.AutoAliasSuffix;
+                alias = YamlMappingNodeExtension.NewAutoAlias();
             }
             var type = attributes.Children[AssetRepositoryConstants.AssetTypeKey].ToString();
 

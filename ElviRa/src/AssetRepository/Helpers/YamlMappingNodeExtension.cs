@@ -99,7 +99,7 @@ namespace ElviRa.AssetRepository.Helpers
         /// </summary>
         internal static YamlMappingNode CreateAliasedNode(this YamlMappingNode node)
         {
-            var generatedAlias = AssetRepositoryConstants.AliasPrefix + Guid.NewGuid() + AssetRepositoryConstants.AutoAliasSuffix;
+            var generatedAlias = NewAutoAlias();
 
             var aliasedMappingNode = new YamlMappingNode
                 {
@@ -188,6 +188,14 @@ namespace ElviRa.AssetRepository.Helpers
                 return mappingNode.Children.Count < 3 && mappingNode.Children.Any(c => c.Key.ToString().StartsWithOrdinal(AssetRepositoryConstants.AliasPrefix));
             }
             return false;
+        }
+
+        /// <summary>
+        /// A fresh prefix-plus-GUID-plus-suffix alias; IsAutoAliased recognises it by the suffix.
+        /// </summary>
+        internal static string NewAutoAlias()
+        {
+            return AssetRepositoryConstants.AliasPrefix + Guid.NewGuid() + AssetRepositoryConstants.AutoAliasSuffix;
         }
 
         internal static bool IsAutoAliased(this YamlNode node)
