@@ -428,7 +428,7 @@ namespace ElviRa
 
     /// <summary>
     /// Top-level filter: an implicit And whose nested Or groups are wrapped in parentheses, as
-    /// the base TermToToken does.
+    /// the inherited TermToToken does.
     /// </summary>
     public class QueryFilter2 : QueryFilterTerm
     {
@@ -462,11 +462,6 @@ namespace ElviRa
         public void FromToken(string token, INameResolver resolver)
         {
             AddTokenTerm(token, resolver);
-        }
-
-        protected override string TermToToken(IQueryFilterTerm term)
-        {
-            return base.TermToToken(term);
         }
     }
 
