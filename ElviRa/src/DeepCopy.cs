@@ -454,8 +454,9 @@ namespace ElviRa
 			string attribname = attrib.Definition.Name;
 			// Multi-value attributes are copied only when allowed; single-value ones unless their
 			// name is denied.
-			return (attrib.Definition.IsMultivalue && AllowedMultiAttributes.Contains(attribname))
-				|| (!attrib.Definition.IsMultivalue && !DeniedSingleAttributes.Contains(attrib.Definition.Name));
+			return attrib.Definition.IsMultivalue
+				? AllowedMultiAttributes.Contains(attribname)
+				: !DeniedSingleAttributes.Contains(attribname);
 		}
 	}
 
