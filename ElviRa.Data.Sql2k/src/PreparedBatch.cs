@@ -939,8 +939,8 @@ namespace ElviRa.Data.Sql2k {
                 Relational.Variable rowcountVar = _tempvariables.Get(DbType.Int32);
                 // The error and row count are captured in one select right after the update. The
                 // following checks would otherwise reset them.
-                writer.Write("\nselect ").Write(errorVar.Name).Write("=@@ERROR,").Write(rowcountVar.Name).Write("=@@ROWCOUNT");
-                writer.Write("\nif ").Write(errorVar.Name).Write("<>0 goto ER");
+                WriteErrorRowCountIdentityCaptures(errorVar, rowcountVar, null, writer);
+                WriteIfErrorGoto(errorVar, writer);
                 writer.Write("\nif ").Write(rowcountVar.Name).Write("=0").Write(" begin");
                 writer.Indent();
                 writer.Write("\ninsert ");
