@@ -32,6 +32,16 @@ namespace ElviRa.Meta
 		private readonly bool _isProjection;
 		private bool? _nominationState;
 	    #endregion
+        /*Every other constructor chains here, so each AssetJoin starts with the default end-audit provider*/
+        private AssetJoin()
+        {
+            // Deferred so the moment table is only joined if an end audit is actually asked for.
+            EndAuditsValueProvider = () =>
+            {
+                return MomentTable["NextAuditID"];
+            };
+        }
+
         /*This constructor is called from DaddySelectBuilder*/
         public AssetJoin(AssetType assettype, SelectStatement statement, FromClause fromtable, SelectBuilder builder, Expression momentslice, Func<Expression> getIdentity)
             : this(assettype, statement, fromtable, builder, momentslice, getIdentity, false) { }
@@ -39,6 +49,7 @@ namespace ElviRa.Meta
         /*This constructor is called from DaddySelectBuilder*/
         public AssetJoin(AssetType assettype, SelectStatement statement, FromClause fromtable, SelectBuilder builder, Expression momentslice,
             Func<Expression> getIdentity, bool isProjection)
+            : this()
         {
             Builder = builder;
             GetIdentity = getIdentity;
@@ -50,12 +61,6 @@ namespace ElviRa.Meta
             FromClause table = AssetType.EnlistTable(SelectStatement, fromtable, Map, Generate, MomentSlice);
             SaveSelectTable(table);
             _isProjection = isProjection;
-
-            // Deferred so the moment table is only joined if an end audit is actually asked for.
-            EndAuditsValueProvider = () =>
-            {
-                return MomentTable["NextAuditID"];
-            };
         }
 
         private readonly IList<FromClause> _tables = new List<FromClause>();
@@ -68,6 +73,7 @@ namespace ElviRa.Meta
         /*This constructor is called from JoinTo(FromClause, Expression, object, AssetType, Expression)*/
         private AssetJoin(AssetType assettype, SelectStatement statement, FromClause from, Expression fkfield, object joinkey,
             SelectBuilder builder, Expression momentslice, Func<Expression> getIdentity)
+            : this()
         {
             Builder = builder;
             GetIdentity = getIdentity;
@@ -79,15 +85,11 @@ namespace ElviRa.Meta
             // same foreign key and slice share one SQL join.
             FromClause table = EnlistRelatedTable(assettype, fkfield, joinkey, statement, from, Map, Generate, momentslice);
             SaveSelectTable(table);
-
-            EndAuditsValueProvider = () =>
-            {
-                return MomentTable["NextAuditID"];
-            };
         }
 
         /*This constructor is called from JoinFrom(string, AssetType, Expression)*/
         private AssetJoin(AssetType assettype, SelectStatement statement, FromClause parent, string fkcolumnname, SelectBuilder builder, Expression momentslice, Func<Expression> getIdentity)
+            : this()
         {
             Builder = builder;
             GetIdentity = getIdentity;
@@ -100,11 +102,6 @@ namespace ElviRa.Meta
             // direction of EnlistRelatedTable.
             table.OnFieldEqual(fkcolumnname, parent["ID"]);
             SaveSelectTable(table);
-
-            EndAuditsValueProvider = () =>
-            {
-                return MomentTable["NextAuditID"];
-            };
         }
 
         /// <summary>
