@@ -49,8 +49,7 @@ namespace ElviRa.Meta {
         }
 
         public override bool ReversesPolarity(IDictionary context) {
-            return FilterContextResolver.PolarityReversableAttributeTypes.Contains(Definition.AttributeType)
-                   && FilterContextResolver.ReversesPolarity(Parameters, context);
+            return FilterContextResolver.ReversesPolarity(Parameters, Definition, context);
         }
 
         protected override bool ShouldApplyFilter(object value) {
@@ -136,9 +135,14 @@ namespace ElviRa.Meta {
 
         /// <summary>
         /// Only the first parameter's context value decides polarity, and for an array only its
-        /// first element; e.g. { "!Open", "Closed" } reverses the whole term.
+        /// first element; e.g. { "!Open", "Closed" } reverses the whole term. As in
+        /// StripNotPrefix, only relation, asset-type and state attributes honour the "!".
         /// </summary>
-        public static bool ReversesPolarity(IList<string> parameters, IDictionary filterContext) {
+        public static bool ReversesPolarity(IList<string> parameters, IAttributeDefinition definition, IDictionary filterContext) {
+            if (!PolarityReversableAttributeTypes.Contains(definition.AttributeType)) {
+                return false;
+            }
+
             if (parameters.Count > 0) {
                 var key = parameters[0];
                 if (filterContext != null && filterContext.Contains(key)) {
