@@ -117,19 +117,7 @@ namespace ElviRa.Web.Controllers
                                         {
                                          // Unlike the story board, no relation type is skipped
                                          // here.
-                                         if (relatedDef.IsMultivalue)
-                                            {
-                                                if (value is Oid)
-                                                    newEpic.AddAttributeValue(relatedDef, value);
-
-                                                if (value is System.Collections.ICollection)
-                                                    newEpic.AddAttributeValues(relatedDef, new List<object>(((System.Collections.ICollection)value).Cast<object>()));
-                                            }
-                                            else
-                                            {
-                                                if (newEpic.GetAttributeValueOrDefault<Oid>(relatedDef) == null)
-                                                    newEpic.SetAttributeValue(relatedDef, value);
-                                            }
+                                         FilterBubbleContext.AddToNewAsset(newEpic, relatedDef, value);
                                         });
         }
 

@@ -147,21 +147,7 @@ namespace ElviRa.Web.Controllers
                             || relatedDef.RelatedAssetType == scopeAssetType)
                             return;
 
-                        if (relatedDef.IsMultivalue)
-                        {
-                            if (value is Oid)
-                                newPrimaryWorkitem.AddAttributeValue(relatedDef, value);
- 
-                            if (value is System.Collections.ICollection)
-                                newPrimaryWorkitem.AddAttributeValues(relatedDef, new List<object>(((System.Collections.ICollection)value).Cast<object>()));
-                        }
-                        else
-                        {
-                            // A single-value relation keeps a value already set and is only filled
-                            // when still empty.
-                            if (newPrimaryWorkitem.GetAttributeValueOrDefault<Oid>(relatedDef) == null)
-                                newPrimaryWorkitem.SetAttributeValue(relatedDef, value);
-                        }
+                        FilterBubbleContext.AddToNewAsset(newPrimaryWorkitem, relatedDef, value);
                     });
         }
 

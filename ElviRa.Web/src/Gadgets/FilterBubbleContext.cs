@@ -151,6 +151,28 @@ namespace ElviRa.Web.Gadgets
 			}
 		}
 
+		/// <summary>
+		/// Applies one bubble value to a new asset. A multivalue relation accepts either a single
+		/// Oid or a collection, whose items are each added as an object; a value that is neither
+		/// is ignored. A single-value relation keeps a value already set and is only filled while
+		/// still empty.
+		/// </summary>
+		public static void AddToNewAsset(Asset asset, IAttributeDefinition relatedDef, object value) {
+			if(relatedDef.IsMultivalue) {
+				if(value is Oid) {
+					asset.AddAttributeValue(relatedDef, value);
+				}
+
+				if(value is System.Collections.ICollection) {
+					asset.AddAttributeValues(relatedDef, new List<object>(((System.Collections.ICollection)value).Cast<object>()));
+				}
+			} else {
+				if(asset.GetAttributeValueOrDefault<Oid>(relatedDef) == null) {
+					asset.SetAttributeValue(relatedDef, value);
+				}
+			}
+		}
+
 		public Dictionary<string, string> GetInitialValuesTable() {
 			var result = new Dictionary<string, string>();
 			foreach (AssetInitialValue value in InitialValues.Values) {

@@ -527,33 +527,9 @@ namespace ElviRa.Web.DomainServices.Roadmapping
                 Helper.GetAttributeValue,
                 (relatedDef, value) =>
                 {
-                    // Multivalue relations accept either a single Oid or a collection. A
-                    // collection has each of its items copied as an object. A value that
-                    // is neither is ignored.
-                    if (relatedDef.IsMultivalue)
-                    {
-                        if (value is Oid)
-                        {
-                            newEpic.AddAttributeValue(relatedDef, value);
-                        }
-
-                        if (value is ICollection)
-                        {
-                            newEpic.AddAttributeValues(relatedDef,
-                                new List<object>(((ICollection)value).Cast<object>()));
-                        }
-                    }
-                    else
-                    {
-                        // For single-value relations a bubble value fills the attribute only while
-                        // it is still empty. Values already set by applyGroupByValue therefore win
-                        // over the filter bubble.
-                        var attributeValue = newEpic.GetAttributeValueOrDefault<Oid>(relatedDef);
-                        if (attributeValue == null)
-                        {
-                            newEpic.SetAttributeValue(relatedDef, value);
-                        }
-                    }
+                    // A single-value relation is filled only while still empty, so values already
+                    // set by applyGroupByValue win over the filter bubble.
+                    FilterBubbleContext.AddToNewAsset(newEpic, relatedDef, value);
                 }
             );
 
