@@ -15,10 +15,7 @@ namespace ElviRa.Web.Framework {
         public override void OnActionExecuted(ActionExecutedContext filterContext) {
             // Only results other than EmptyResult or error status codes get these headers: max-age of 365 days
             // (31,536,000 seconds) with no absolute expiry.
-            var statusResult = filterContext.Result as HttpStatusCodeResult;
-            if(filterContext.IsSuccessful()
-                && (statusResult == null || statusResult.StatusCode < 400)
-                && filterContext.HttpContext.Response.StatusCode < 400) {
+            if(filterContext.IsSuccessful()) {
                 var cache = filterContext.HttpContext.Response.Cache;
                 cache.SetCacheability(_cacheability);
                 cache.SetExpires(Cache.NoAbsoluteExpiration);

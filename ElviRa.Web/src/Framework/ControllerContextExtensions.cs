@@ -6,9 +6,12 @@ using ElviRa.Utility.Extensions;
 namespace ElviRa.Web.Framework {
     public static class ControllerContextExtensions {
         public static bool IsSuccessful(this ActionExecutedContext context) {
-            // Only EmptyResult counts as failure. Any other result counts as successful, error
-            // results included.
-            return !(context.Result is EmptyResult);
+            // EmptyResult counts as failure, and so does an error status (400 or above), whether
+            // given by an HttpStatusCodeResult or already set on the response.
+            var statusResult = context.Result as HttpStatusCodeResult;
+            return !(context.Result is EmptyResult)
+                && (statusResult == null || statusResult.StatusCode < 400)
+                && context.HttpContext.Response.StatusCode < 400;
         }
 
         public static string GetVirtualPath(this ControllerContext context) {
