@@ -108,10 +108,7 @@ namespace ElviRa.Web.Models.Visibility
 
         public void SetListVisibility(string scopeOidToken, string listValueOidToken, bool visible)
         {
-            EnsureManageConfigRight(scopeOidToken);
-
-            var scope = GetScope(scopeOidToken);
-            EnsureScopeOwnsScheme(scope);
+            var scope = GetEditableScope(scopeOidToken);
             _listValueVisibilityConfiguration.SetVisibility(scope.Scheme, listValueOidToken, visible);
         }
 
@@ -129,6 +126,18 @@ namespace ElviRa.Web.Models.Visibility
             {
                 throw new SecurityException("Violation'Security'InsufficientRights");
             }
+        }
+
+        /// <summary>
+        /// Checks the ManageConfig right on the scope before loading it, then that it owns its
+        /// scheme, and returns it.
+        /// </summary>
+        private ScopeForFieldConfiguration GetEditableScope(string scopeOidToken)
+        {
+            EnsureManageConfigRight(scopeOidToken);
+            var scope = GetScope(scopeOidToken);
+            EnsureScopeOwnsScheme(scope);
+            return scope;
         }
 
         private IEnumerable<IAssetType> GetProjectAssetTypes()
@@ -179,9 +188,7 @@ namespace ElviRa.Web.Models.Visibility
             {
                 return;
             }
-            EnsureManageConfigRight(scopeOidToken);
-            var scope = GetScope(scopeOidToken);
-            EnsureScopeOwnsScheme(scope);
+            var scope = GetEditableScope(scopeOidToken);
             var asset = new StandardAsset(scope.Scheme);
             SetImportantness(asset, attributeToken, isImportant);
             var services = Locator.Resolve<IServices>();
@@ -200,9 +207,7 @@ namespace ElviRa.Web.Models.Visibility
             {
                 return;
             }
-            EnsureManageConfigRight(scopeOidToken);
-            var scope = GetScope(scopeOidToken);
-            EnsureScopeOwnsScheme(scope);
+            var scope = GetEditableScope(scopeOidToken);
             var asset = new StandardAsset(scope.Scheme);
             SetIsRequiredAtClose(asset, isRequiredAtClose);
             var services = Locator.Resolve<IServices>();
@@ -218,9 +223,7 @@ namespace ElviRa.Web.Models.Visibility
             foreach (var g in fieldConfigs)
             {
                 var scopeOidToken = g.Scope;
-                EnsureManageConfigRight(scopeOidToken);
-                var scope = GetScope(scopeOidToken);
-                EnsureScopeOwnsScheme(scope);
+                var scope = GetEditableScope(scopeOidToken);
                 var scopeScheme = scope.Scheme;
                 var asset = new StandardAsset(scopeScheme);
                 var scopeKey = (int) _oidBuilder.BuildOidWith(scopeOidToken).Key;
