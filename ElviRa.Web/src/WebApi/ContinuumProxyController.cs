@@ -92,7 +92,7 @@ namespace ElviRa.Web.WebApi
                 var header = response.Headers["Agility"] ?? response.Headers["ElviRa"];
                 if (!string.IsNullOrEmpty(header) && header.Contains("Continuum"))
                 {
-                    return CreateHttpResponseMessage(response);
+                    return UpstreamResponse.CreateHttpResponseMessage(response);
                 }
                 else
                 {
@@ -101,27 +101,8 @@ namespace ElviRa.Web.WebApi
             }
             catch (WebException ex)
             {
-                var errorResponse = ex.Response as HttpWebResponse;
-                if (errorResponse == null)
-                {
-                    return Request.CreateResponse(HttpStatusCode.BadGateway);
-                }
-                return CreateHttpResponseMessage(errorResponse);
+                return UpstreamResponse.FromWebException(Request, ex);
             }
-        }
-
-        private static HttpResponseMessage CreateHttpResponseMessage(HttpWebResponse response)
-        {
-            var result = new StreamContent(response.GetResponseStream());
-            if (!string.IsNullOrEmpty(response.Headers["Content-Type"]))
-            {
-                result.Headers.Add("Content-Type", response.Headers["Content-Type"]);
-            }
-            return new HttpResponseMessage()
-            {
-                StatusCode = response.StatusCode,
-                Content = result
-            };
         }
     }
 }

@@ -143,7 +143,7 @@ namespace ElviRa.Web.WebApi
 
                 if ( (int)response.StatusCode >= 200 && (int)response.StatusCode < 300)
                 {
-                    return CreateHttpResponseMessage(response);
+                    return UpstreamResponse.CreateHttpResponseMessage(response);
                 }
                 else
                 {
@@ -152,26 +152,8 @@ namespace ElviRa.Web.WebApi
             }
             catch (WebException ex)
             {
-                if (ex.Response == null)
-                {
-                    return Request.CreateResponse(HttpStatusCode.BadGateway);
-                }
-                return CreateHttpResponseMessage((HttpWebResponse)ex.Response);
+                return UpstreamResponse.FromWebException(Request, ex);
             }
-        }
-
-        private static HttpResponseMessage CreateHttpResponseMessage(HttpWebResponse response)
-        {
-            var result = new StreamContent(response.GetResponseStream());
-            if (!string.IsNullOrEmpty(response.Headers["Content-Type"]))
-            {
-                result.Headers.Add("Content-Type", response.Headers["Content-Type"]);
-            }
-            return new HttpResponseMessage()
-            {
-                StatusCode = response.StatusCode,
-                Content = result
-            };
         }
 
 
