@@ -154,6 +154,21 @@ namespace ElviRa.Morpheus.Setup.Tests
 			Assert.Equal(new[] { "App", "sales" }, Directory.GetDirectories(Dir).Select(Path.GetFileName).OrderBy(n => n));
 		}
 
+		[Fact]
+		public void LoaderUpgrade_RestoresTheOldFilesWhenAPreservedFileCannotBeCopiedBack()
+		{
+			var key = ShipOldAndNewLoader();
+
+			// The running loader holds its user.config open.
+			using (new FileStream(Path.Combine(Dir, "sales", "user.config"), FileMode.Open, FileAccess.Read, FileShare.None))
+				Assert.Throws<ExecutePhaseErrors>(() => new InstallDatamartLoader(Path.Combine(Dir, "App"), Path.Combine(Dir, "sales"), "sales", key).ExecuteTransacted(Monitor));
+
+			Assert.Equal("old", Read("sales/ElviRa.DatamartLoader.exe.config"));
+			Assert.Equal("mine", Read("sales/user.config"));
+			Assert.Equal("stale", Read("sales/stale.txt"));
+			Assert.Equal(new[] { "App", "sales" }, Directory.GetDirectories(Dir).Select(Path.GetFileName).OrderBy(n => n));
+		}
+
 		[Theory]
 		[InlineData(false)]
 		[InlineData(true)]

@@ -51,8 +51,8 @@ namespace ElviRa.Morpheus.Setup.Install
             // Copies the folder and keeps a backup of the old contents. Preserve then copies
             // chosen user files back from that backup over the new ones.
             _backup = FileSys.SafeCopyFolder(_source, _destination, _exclusions);
-            Preserve();
             _executed = true;
+            Preserve();
         }
 
         public override void Commit(ProgressMonitor monitor)
