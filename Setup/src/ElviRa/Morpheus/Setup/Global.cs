@@ -96,8 +96,8 @@ namespace ElviRa.Morpheus.Setup
 			}
 			catch (Exception ex)
 			{
-				ShowFailureConfirmation(ex);
 				LogFailure(ex);
+				ShowFailureConfirmation(ex);
 				return 1;
 			}
 
