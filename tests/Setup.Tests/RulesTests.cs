@@ -103,6 +103,22 @@ namespace Setup.Tests
 		}
 
 		[Fact]
+		public void NgenRootIsKeptWhenTheInstallCommits()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "Ngen-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			string sample = Path.Combine(dir, "web.config");
+			File.WriteAllText(sample, "<configuration><runtime><assemblyBinding xmlns='urn:schemas-microsoft-com:asm.v1' /></runtime></configuration>");
+
+			var root = new CreateNgenRoot(dir, new Version(16, 1, 0, 0), new[] { "System.Xml, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b77a5c561934e089" }, sample);
+			root.ExecuteTransacted(Monitor());
+
+			Assert.True(File.Exists(root.FileName));
+			Assert.True(File.Exists(root.FileName + ".config"));
+			Directory.Delete(dir, true);
+		}
+
+		[Fact]
 		public void SavedViewWithoutColumnsIsLeftAloneOnUpgrade()
 		{
 			var view = new Dictionary<string, object> { { "project", "Scope:1005" } };

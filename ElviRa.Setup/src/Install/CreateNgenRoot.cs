@@ -57,15 +57,15 @@ namespace ElviRa.Setup.Install
         }
 
         /// <summary>
-        /// Like Rollback, this restores both backups taken in Execute.
+        /// Discards both backups taken in Execute, keeping the generated root and config.
         /// </summary>
         public override void Commit(ProgressMonitor monitor)
         {
             monitor.StepForward();
-            monitor.Message($"Remove file {_rootBackup.Original}");
-            _rootBackup?.Restore();
-            monitor.Message($"Remove file {_configBackup.Original}");
-            _configBackup?.Restore();
+            monitor.Message($"Remove file {_rootBackup.Temp}");
+            _rootBackup?.Discard();
+            monitor.Message($"Remove file {_configBackup.Temp}");
+            _configBackup?.Discard();
         }
 
         public override void Rollback(ProgressMonitor monitor)
