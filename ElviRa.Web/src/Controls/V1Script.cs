@@ -43,11 +43,12 @@ namespace ElviRa.Web.Controls
         public void WriteLine() {}
 
         /// <summary>
-        /// Appends no line break, so successive calls run together on one line.
+        /// Appends a line break, so successive calls stay on lines of their own.
         /// </summary>
         public void WriteLine(string js)
         {
             Write(js);
+            _script.AppendLine();
         }
 
         private void EnsureScriptBuilder()
