@@ -142,9 +142,9 @@ namespace ElviRa.Web.Filters.Resolvers
 		public void ResetValue() { }
 
 		/// <summary>
-		/// Always reported as changed, because the value is derived and cannot be saved.
+		/// Never reported as changed, because the value is derived and cannot be saved.
 		/// </summary>
-		public bool HasChanged() { return true; }
+		public bool HasChanged() { return false; }
 
 		public bool HasPending() { return false; }
 	}
