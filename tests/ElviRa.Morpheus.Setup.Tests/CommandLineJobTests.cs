@@ -76,6 +76,17 @@ namespace ElviRa.Morpheus.Setup.Tests
 		}
 
 		[Fact]
+		public void Upgrade_TakesTheDatabaseNameFromTheCommandLineOverTheRegistry()
+		{
+			Directory.CreateDirectory(App);
+			InstallSales();
+			var p = Parse("-VeryQuiet", "-Action", "Upgrade", "-AppSourceDir", App, "-DatamartDbName", "Sales-dm");
+
+			Assert.Equal("Sales-dm", p.Datamart.DbName);
+			Assert.Equal("Sales", p.Enterprise.DbName);
+		}
+
+		[Fact]
 		public void Uninstall_PicksTheNamedInstance()
 		{
 			InstallSales();
