@@ -10,7 +10,7 @@ namespace ElviRa.Domain.Rules
     /// Only members whose default role holds every ManageConfig privilege bit may change an
     /// application that is public before or after the change.
     /// </summary>
-    public class PublicApplicationManagementRestrictedToSystemAdmins : RuleBase
+    public class PublicApplicationManagementRestrictedToSystemAdmins : RuleBase, IBusinessRule
     {
         private Expression _requiredprivileges;
         private IAttributeDefinition _isPublic;
