@@ -124,6 +124,23 @@ namespace ElviRa.DatamartLoader.Tests
 			}
 		}
 
+		[Theory]
+		[InlineData("Jane Doe")]
+		[InlineData(null)]
+		public void TheClosedByNameIsTheNameTheExtractionSelects(string name)
+		{
+			var type = typeof(Bootstrapper).Assembly.GetType("ElviRa.Morpheus.Specifications.ClosedByNameFieldSpecification");
+			var field = (ElviRa.Morpheus.Specifications.FieldSpecification)Activator.CreateInstance(type, new Dim.Team());
+			var selected = new System.Data.DataTable();
+			selected.Columns.Add(field.SelectExpression.Split('=')[0], typeof(string));
+			selected.Rows.Add(name);
+			var input = selected.CreateDataReader();
+			var output = new ElviRa.Morpheus.Transform.TransformReader(input);
+			field.ExtendTransform(input, output);
+			input.Read();
+			Assert.Equal((object)name ?? DBNull.Value, output.GetValue(1));
+		}
+
 		private static IEnumerable<string> ParseErrors(string sql)
 		{
 			IList<ParseError> errors;

@@ -25,10 +25,9 @@ namespace ElviRa.Morpheus.Specifications {
 		}
 
 		public override void ExtendTransform(System.Data.IDataReader inputReader, TransformReader outputReader) {
-			// Int32Getter throws if ClosedByID is null, which happens when an item has no closing
-			// audit.
-			var getClosedByID = inputReader.Int32Getter("ClosedByID");
-			outputReader.Extend(ColumnName, getClosedByID);
+			// A nullable getter is used so that items never closed give null rather than throwing.
+			var getClosedByName = inputReader.ValueGetter<string>("ClosedByName");
+			outputReader.Extend(ColumnName, getClosedByName);
 		}
 	}
 }
