@@ -16,7 +16,7 @@ namespace ElviRa.Web.Controllers
 
         public bool CanAdd(IAssetType secureByAssetType)
         {
-            return true;
+            return CanAdd(secureByAssetType, _contextManager.DefaultScope, secureByAssetType.UseViewPermissionsForUpdate);
         }
 
         private bool CanAdd(IAssetType securedByType, Oid scopeOid, bool checkViewPermissions)
