@@ -596,7 +596,7 @@ namespace ElviRa.Web  {
 								Oid newOid = DomainServices.RelatedAssetReconciler.SaveAsset(relatedAssetModifier, asset, ElviRa.Services.SaveReason.SaveAsset, saveComment);
 								ApplyOperations(newOid, postSaveOperations);
 								DataSaved = true;
-								if(postSaveScript != null) {
+								if(postSaveScript == DetailWidget.PostSaveScript) {
 									ClientScript.RegisterStartupScript(typeof(System.Web.UI.Page), "postsavescript", string.Format(postSaveScript, newOid.Momentless.Token), true);
 								}
 							} catch(ElviRa.DataException dataException) {

@@ -46,6 +46,9 @@ namespace ElviRa.Web.Controls
 
         private readonly IUrlResolver _urlResolver = ServiceLocator.Locator.Resolve<IUrlResolver>();
 
+        // The only post-save script DefaultPage runs. "{0}" is where the new oid goes.
+        internal const string PostSaveScript = "window.location.href = 'assetdetail.v1?RefreshOpener=true&oid={0}';";
+
         public override string AssetTypeKey
         {
             get
@@ -1648,7 +1651,7 @@ namespace ElviRa.Web.Controls
                     var saveandview = new HtmlButton() { InnerText = Global.Loc.Resolve("Link'Save and View") };
                     saveandview.Attributes.Add("type", "button");
                     saveandview.Attributes.Add("class", ButtonClass.ButtonType.confirm.ClassName);
-                    HookEvent(saveandview, "click", "if (V1.Html.Validate.ValidateGadget('" + this.UniqueID + "')) { document.forms[0].__V1_POST_SAVE_SCRIPT.value = \"window.location.href = 'assetdetail.v1?RefreshOpener=true&oid={0}';\"; V1.Widgets.SubmitUpdates('" + GridToken + "');" + Page.ClientScript.GetPostBackEventReference(this, "addandview") + "; }; return false;");
+                    HookEvent(saveandview, "click", "if (V1.Html.Validate.ValidateGadget('" + this.UniqueID + "')) { document.forms[0].__V1_POST_SAVE_SCRIPT.value = \"" + PostSaveScript + "\"; V1.Widgets.SubmitUpdates('" + GridToken + "');" + Page.ClientScript.GetPostBackEventReference(this, "addandview") + "; }; return false;");
                     this.Controls.Add(saveandview);
                     c.AddControl(saveandview);
                 }
