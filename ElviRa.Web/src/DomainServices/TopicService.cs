@@ -45,7 +45,7 @@ namespace ElviRa.Web.DomainServices {
 
         public IEnumerable<Topic> GetTopicsByConcept(string concept) {
             var conceptQuery = new Query2(_conceptAssetType);
-            conceptQuery.Filter2.FromToken($"Name='{concept}'", _conceptAssetType);
+            conceptQuery.Filter2.FromToken($"Name='{concept?.FilterTokenEncode()}'", _conceptAssetType);
             var conceptAsset = _services.Retrieve(conceptQuery).Assets.FirstOrDefault();
             if (conceptAsset == null) {
                 throw new DataException("Violation'Concept'NotFound");
