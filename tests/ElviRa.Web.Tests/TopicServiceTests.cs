@@ -19,6 +19,7 @@ namespace ElviRa.Web.Tests {
 
 		// A concept name with a quote is looked up as that very name.
 		[Theory]
+		[InlineData(true)]
 		[InlineData(false)]
 		public void AConceptNameWithAQuoteIsMatchedWhole(bool toggle) {
 			var meta = new MetaModel(TimeZoneInfo.Utc);

@@ -193,7 +193,7 @@ namespace ElviRa.Web.DomainServices {
 
         public Topic TogglePinnedToConcept(string oidToken, bool isPinned, string concept) {
             var conceptQuery = new Query2(_conceptAssetType);
-            conceptQuery.Filter2.FromToken($"Name='{concept}'", _conceptAssetType);
+            conceptQuery.Filter2.FromToken($"Name='{concept?.FilterTokenEncode()}'", _conceptAssetType);
             var conceptAssets = _services.Retrieve(conceptQuery);
 
             if (conceptAssets.Assets.Any()) {
