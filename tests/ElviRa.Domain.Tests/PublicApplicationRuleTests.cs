@@ -6,8 +6,8 @@ using ElviRa.Meta;
 using Xunit;
 
 namespace ElviRa.Domain.Tests {
-	// PublicApplicationManagementRestrictedToSystemAdmins joined to an application model by a
-	// business rule row, run by the update batch that saves an application.
+	// PublicApplicationManagementRestrictedToSystemAdmins and ApplicationPublicApplicationCannotBeChangedToPrivate
+	// joined to an application model by business rule rows, run by the update batch that saves an application.
 	public class PublicApplicationRuleTests {
 		[Fact]
 		public void SavingAnApplicationChecksTheChangersPrivileges() {
@@ -18,6 +18,7 @@ namespace ElviRa.Domain.Tests {
   <AttributeDefinition><Asset>Application</Asset><Name>Name</Name><AttributeType>Text</AttributeType><NativeValue>true</NativeValue></AttributeDefinition>
   <AttributeDefinition><Asset>Application</Asset><Name>IsPublic</Name><AttributeType>Boolean</AttributeType><NativeValue>true</NativeValue></AttributeDefinition>
   <BusinessRule><Class>ElviRa.Domain.Rules.PublicApplicationManagementRestrictedToSystemAdmins, ElviRa.Domain</Class><OnInsert>Application</OnInsert><OnUpdate>Application</OnUpdate></BusinessRule>
+  <BusinessRule><Class>ElviRa.Domain.Rules.ApplicationPublicApplicationCannotBeChangedToPrivate, ElviRa.Domain</Class><OnUpdate>Application</OnUpdate></BusinessRule>
 </MetaDataSet>")));
 			IMetaModel meta = model;
 			IBatch batch = meta.GetBatch();
@@ -31,6 +32,7 @@ namespace ElviRa.Domain.Tests {
 			string sql = store.Scripts.Single();
 			Assert.Contains("(Role_Now.[PrivilegesMask] & @p1)=@p1", sql);
 			Assert.Contains("raiserror(N'Violation''PublicApplicationManagementRestrictedToSystemAdmins", sql);
+			Assert.Contains("raiserror(N'Violation''ApplicationPublicApplicationCannotBeChangedToPrivate", sql);
 		}
 	}
 }

@@ -6,7 +6,7 @@ namespace ElviRa.Domain.Rules
     /// <summary>
     /// Once public, an application may not be switched back to private.
     /// </summary>
-    public class ApplicationPublicApplicationCannotBeChangedToPrivate : RuleBase
+    public class ApplicationPublicApplicationCannotBeChangedToPrivate : RuleBase, IBusinessRule
     {
         private IAttributeDefinition _isPublic;
 
