@@ -103,6 +103,24 @@ namespace Setup.Tests
 		}
 
 		[Fact]
+		public void FolderIsRestoredWhenItsCopyFails()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "Folder-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Path.Combine(dir, "new"));
+			Directory.CreateDirectory(Path.Combine(dir, "web"));
+			File.WriteAllText(Path.Combine(dir, "new", "a.txt"), "new");
+			File.WriteAllText(Path.Combine(dir, "new", "b.txt"), "new");
+			File.WriteAllText(Path.Combine(dir, "web", "a.txt"), "old");
+
+			using (new FileStream(Path.Combine(dir, "new", "b.txt"), FileMode.Open, FileAccess.Read, FileShare.None))
+				Assert.Throws<ExecutePhaseErrors>(() => new InstallFolder(Path.Combine(dir, "new"), Path.Combine(dir, "web"), null, new List<string>()).ExecuteTransacted(Monitor()));
+
+			Assert.Equal(new[] { "a.txt" }, Array.ConvertAll(Directory.GetFiles(Path.Combine(dir, "web")), Path.GetFileName));
+			Assert.Equal("old", File.ReadAllText(Path.Combine(dir, "web", "a.txt")));
+			Directory.Delete(dir, true);
+		}
+
+		[Fact]
 		public void NgenRootIsKeptWhenTheInstallCommits()
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "Ngen-" + Guid.NewGuid().ToString("N"));

@@ -36,10 +36,10 @@ namespace ElviRa.Setup.Install {
             if (_source.EqualsIgnoringCase(_destination)) return;
 
             _backup = FileSys.MakeBackup(_destination);
+            _executed = true;
             FileSys.CopyFolder(_source, _destination, _exclusions);
             // Must run after CopyFolder, so preserved user content overwrites the shipped copies.
             Preserve();
-            _executed = true;
         }
 
         public override void Commit(ProgressMonitor monitor) {
