@@ -8,7 +8,7 @@ namespace ElviRa.Web
     class BudgetClosedEstimateDetailBreakdown
     {
         public BudgetClosedEstimateDetailBreakdown() {
-            // Each new instance resets the shared static Formatter to plain number format, undoing
+            // Each new instance resets the thread's static Formatter to plain number format, undoing
             // any currency formatter set before.
             Formatter = DefaultFormatter;
         }
@@ -16,7 +16,9 @@ namespace ElviRa.Web
             return input.ToString("N");
         }
 
-        public static Func<double, string> Formatter { get; set; }
+        // One per thread, so rows rendered in other requests keep their own formatter.
+        [ThreadStatic] private static Func<double, string> _formatter;
+        public static Func<double, string> Formatter { get { return _formatter; } set { _formatter = value; } }
         public double Estimate { get; set; }
         public string EstimateFormatted {
             get { return Formatter(Estimate); }

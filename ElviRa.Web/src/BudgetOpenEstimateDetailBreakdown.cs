@@ -28,11 +28,13 @@ namespace ElviRa.Web
             return input.ToString("N");
         }
 
+        [ThreadStatic] private static Func<double, string> _formatter;
+
         /// <summary>
-        /// Static and shared by every instance, so a formatter set for one breakdown applies to all
-        /// of them.
+        /// Static and shared by every instance on the thread, so a formatter set for one breakdown
+        /// applies to all of them there, and rows rendered in other requests keep their own.
         /// </summary>
-        public static Func<double, string> Formatter { get; set; }  
+        public static Func<double, string> Formatter { get { return _formatter; } set { _formatter = value; } }
 
         public double OpenEstimate { get; set; }
         public string OpenEstimateFormatted { get { return Formatter(OpenEstimate); } }
