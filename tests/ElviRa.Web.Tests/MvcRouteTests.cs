@@ -124,6 +124,22 @@ namespace ElviRa.Web.Tests {
 			Assert.Equal("Idea:5", HttpUtility.ParseQueryString(link.Query)[action.GetParameters().Single().Name]);
 		}
 
+		// The invitation mail's link reaches CompleteInvitation with the key under the name it binds.
+		[Fact]
+		public void InvitationLinkBindsTheActionsKey() {
+			var mvc = new UrlHelper(new RequestContext(new Context("~/"), new RouteData()), Routes.Value);
+			var url = new Mock<IUrlHelper>();
+			url.Setup(u => u.Action(It.IsAny<string>(), It.IsAny<string>(), It.IsAny<object>()))
+				.Returns<string, string, object>((a, c, v) => mvc.Action(a, c, v));
+			var config = new Mock<IWebApplicationConfiguration>();
+			config.Setup(c => c.ServerBaseUrl).Returns("http://localhost");
+			var link = new Uri(new PredefinedMessageHelper(config.Object, url.Object).InviteUrl("k1"));
+			var data = Match("~" + link.AbsolutePath);
+			Assert.Equal("InviteMembers", data.Values["controller"]);
+			var action = typeof(InviteMembersController).GetMethods().Single(m => m.Name == (string)data.Values["action"] && m.GetCustomAttributes(typeof(HttpGetAttribute), false).Any());
+			Assert.Equal("k1", HttpUtility.ParseQueryString(link.Query)[action.GetParameters().Single().Name]);
+		}
+
 		// The team grid's HistoricalSwagColumn refreshes its text through this URL, with the team and
 		// the edited period; with no period it is the column's default window.
 		[Theory]

@@ -20,7 +20,7 @@ namespace ElviRa.Web.Util
 
         public string InviteUrl(string key)
         {
-            var relativeUrl = _helper.Action("CompleteInvitation", "InviteMembers", new {invitationKey = key});
+            var relativeUrl = _helper.Action("CompleteInvitation", "InviteMembers", new {key});
             return _ctx.ServerBaseUrl + relativeUrl;
         }
     }
