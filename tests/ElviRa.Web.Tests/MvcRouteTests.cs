@@ -109,13 +109,19 @@ namespace ElviRa.Web.Tests {
 			Assert.Null(Match(url));
 		}
 
-		// A menu's link reaches its action with the value under the name the action binds.
-		[Fact]
-		public void EditCategoryLinkBindsTheActionsParameter() {
+		// An IUrlHelper whose Action builds its URL from the route table.
+		static Mock<IUrlHelper> RoutedUrls() {
 			var mvc = new UrlHelper(new RequestContext(new Context("~/"), new RouteData()), Routes.Value);
 			var url = new Mock<IUrlHelper>();
 			url.Setup(u => u.Action(It.IsAny<string>(), It.IsAny<string>(), It.IsAny<object>()))
 				.Returns<string, string, object>((a, c, v) => mvc.Action(a, c, v));
+			return url;
+		}
+
+		// A menu's link reaches its action with the value under the name the action binds.
+		[Fact]
+		public void EditCategoryLinkBindsTheActionsParameter() {
+			var url = RoutedUrls();
 			var href = new IdeaEditCategoryAction(new IdeaActionMenuDto { OidToken = "Idea:5" }, url.Object, new Mock<ILocalizer>().Object).Href;
 			var link = new Uri(new Uri("http://localhost"), href.Substring("mvcmodal:".Length));
 			var data = Match("~" + link.AbsolutePath);
@@ -127,10 +133,7 @@ namespace ElviRa.Web.Tests {
 		// The invitation mail's link reaches CompleteInvitation with the key under the name it binds.
 		[Fact]
 		public void InvitationLinkBindsTheActionsKey() {
-			var mvc = new UrlHelper(new RequestContext(new Context("~/"), new RouteData()), Routes.Value);
-			var url = new Mock<IUrlHelper>();
-			url.Setup(u => u.Action(It.IsAny<string>(), It.IsAny<string>(), It.IsAny<object>()))
-				.Returns<string, string, object>((a, c, v) => mvc.Action(a, c, v));
+			var url = RoutedUrls();
 			var config = new Mock<IWebApplicationConfiguration>();
 			config.Setup(c => c.ServerBaseUrl).Returns("http://localhost");
 			var link = new Uri(new PredefinedMessageHelper(config.Object, url.Object).InviteUrl("k1"));
