@@ -18,9 +18,8 @@ namespace ElviRa.Domain.Operations
 			IAttributeDefinition assetStateAttribute = MetaModel.GetAttributeDefinition(AssetStateAttributeName);
 			StandardAsset s = new StandardAsset(oid);
 			s.SetCalculatedAttribute(assetStateAttribute, TargetState);
-			// Every OKR state change, including reactivation, is saved with the DeleteAsset
-			// reason.
-			return svc.Save(s, SaveReason.DeleteAsset, changeComment);
+			// An OKR state change is saved as an operation, not as a deletion.
+			return svc.Save(s, SaveReason.ExecuteOperation, changeComment);
 		}
 	}
 
