@@ -6,7 +6,7 @@ namespace ElviRa.Domain.Rules {
     /// <summary>
     /// Rejects any change to a message that was already sent before this change.
     /// </summary>
-    public class MessageMustNotBeSent : RuleBase {
+    public class MessageMustNotBeSent : RuleBase, IBusinessRule {
         private IAttributeDefinition MessageIsSent;
 
         protected override void InternalInitialize(IMetaModel meta, string initializer) {
