@@ -6,7 +6,7 @@ namespace ElviRa.Domain.Rules
     /// <summary>
     /// Rejects a timesheet when another timesheet already has the same member and begin date.
     /// </summary>
-    internal class TimesheetUniqueBeginDateAndMember : RuleBase
+    internal class TimesheetUniqueBeginDateAndMember : RuleBase, IBusinessRule
     {
         private IAttributeDefinition _beginDate;
         private IAttributeDefinition _member;
