@@ -40,6 +40,7 @@ namespace ElviRa.Web.Webhook
                     statement.Insert("CommitStamp", Expression.DateTime2(webhookEvent.TimeStamp));
                     statement.Insert("Payload", webhookEvent.ToJsonBytes());
                     statement.Insert("SubscriptionGuid", webhookEvent.SubscriptionGuid);
+                    statement.Insert("RecipientUrl", webhookEvent.Url);
                     return statement;
                 })
                 .ForEach(statement => batch.Statements.Add(statement));
