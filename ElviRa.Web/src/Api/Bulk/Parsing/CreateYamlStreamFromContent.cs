@@ -1,3 +1,4 @@
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
 using System.IO;
@@ -18,7 +19,10 @@ namespace ElviRa.Web.Api.Bulk.Parsing {
         public static YamlStream CreateStream(string content, MediaTypeHeaderValue contentType, Action<YamlMappingNode> configureAssetNode = null) {
             if (contentType.MediaType == "application/json") {
                 // Scalar roots make the translation throw InvalidOperationException.
-                var jsonToken = JToken.Parse(content);
+                // Read as JToken.Parse does, but with date-like strings kept as the text sent.
+                var reader = new JsonTextReader(new StringReader(content)) { DateParseHandling = DateParseHandling.None };
+                var jsonToken = JToken.ReadFrom(reader);
+                while (reader.Read()) { } // text after the root throws, as in JToken.Parse
                 var yamlNode = TranslateJsonToYaml.TranslateJTokenToYamlNode(jsonToken);
                 var stream = new YamlStream();
                 if (yamlNode is YamlSequenceNode) {
