@@ -89,8 +89,8 @@ namespace ElviRa.Web {
             if (amounttype == BudgetAmountType.Currency.ToString())
             {
                 formattedTotal = CurrencyValueRenderer.RenderAsCurrency(total * blendedRate , currencyType);
-                // Formatter is static, so this sets breakdown formatting for every instance until
-                // the next row changes it.
+                // Formatter is static per thread, so this sets breakdown formatting for every
+                // instance on this thread until the next row changes it.
                 BudgetClosedEstimateDetailBreakdown.Formatter = input => CurrencyValueRenderer.RenderAsCurrency(input * blendedRate, currencyType);
             }
             else

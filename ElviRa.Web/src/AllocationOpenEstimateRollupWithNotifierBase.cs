@@ -83,8 +83,9 @@ namespace ElviRa.Web
       {
         result = _currencyValueRenderer.RenderAsCurrency(unfinishedEstimate * blendedRate, currencyType);
 
-        // Sets a static formatter shared by every breakdown, so it keeps the rate and currency of
-        // whichever row rendered last. In hours mode it is not reset.
+        // Sets the thread's static formatter, shared by every breakdown on this thread, so it keeps
+        // the rate and currency of whichever row this thread rendered last. In hours mode it is
+        // not reset.
         BudgetOpenEstimateDetailBreakdown.Formatter = (input) =>
         {
           return _currencyValueRenderer.RenderAsCurrency(input * blendedRate, currencyType);
