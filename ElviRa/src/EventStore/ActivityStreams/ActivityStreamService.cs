@@ -83,19 +83,17 @@ namespace ElviRa.EventStore.ActivityStreams
             acl.OnFieldEqual("MemberID", (int)memberOid.Key);
             var streamBody = select.Select(activity["Body"]);
             select.WhereEqual(stream["StreamName"], Expression.Ansi(streamName));
-            // With a known anchor row the date bound is inclusive and the stream id breaks ties,
-            // so rows sharing the anchor's date are neither repeated nor skipped.
+            // With a known anchor row the stream id breaks ties only among rows sharing the
+            // anchor's date, matching the sort below, so such rows are neither repeated nor skipped.
             if (activityStreamId.HasValue)
             {
                 if (direction == DirectionFilter.Back)
                 {
-                    select.Where(stream["DateOccurred"] <= anchorDate);
-                    select.Where(stream["ActivityStreamId"] < activityStreamId.Value);
+                    select.Where(stream["DateOccurred"] < anchorDate | (Predicate.Equal(stream["DateOccurred"], anchorDate) & stream["ActivityStreamId"] < activityStreamId.Value));
                 }
                 else
                 {
-                    select.Where(stream["DateOccurred"] >= anchorDate);
-                    select.Where(stream["ActivityStreamId"] > activityStreamId.Value);
+                    select.Where(stream["DateOccurred"] > anchorDate | (Predicate.Equal(stream["DateOccurred"], anchorDate) & stream["ActivityStreamId"] > activityStreamId.Value));
                 }
             }
             else if (direction == DirectionFilter.Back)
