@@ -78,11 +78,9 @@ namespace ElviRa.Meta
             {
                 attribdef.BackfillInsert(this);
 
-                // Only a backfilled attribute with a default rule needs its rules registered.
-                if (attribdef.DefaultRule != null)
-                {
-                   RegisterRules(attribdef);
-                }
+                // Every backfilled attribute has its rules registered, whether its value comes
+                // from a default rule or from one of its own insert rules.
+                RegisterRules(attribdef);
             }
         }
 
