@@ -15,7 +15,10 @@ namespace ElviRa.Meta.Initializers
         if (context != null && !context.IsNull && context.AssetType.Is(meta.GetAssetType("AssetType")))
         {
           asset.SetAttributeValue(assetType.GetAttributeDefinition("Asset"), context);
-          asset.SetAttributeValue(assetType.GetAttributeDefinition("AssetTypeName"), context.AssetType.Token);          
+          // The type name is the Name of the AssetType asset the context points at.
+          var query = new Query2(context);
+          query.Select("Name");
+          asset.SetAttributeValue(assetType.GetAttributeDefinition("AssetTypeName"), svc.Retrieve(query).Assets[0].GetAttributeValue("Name"));
           asset.SetAttributeValue(assetType.GetAttributeDefinition("ExecuteRights"), 0L);
           asset.SetAttributeValue(assetType.GetAttributeDefinition("ExecutePrivileges"), 0L);
         }
