@@ -17,8 +17,8 @@ namespace ElviRa.Web
     {
         public BudgetOpenEstimateDetailBreakdown()
         {
-            // Each new instance resets the static formatter to the default, undoing any custom
-            // formatter assigned earlier for all instances.
+            // Each new instance resets the thread's static formatter to the default, undoing any
+            // custom formatter assigned earlier for all instances on this thread.
             Formatter = DefaultFormatter;
         }
 

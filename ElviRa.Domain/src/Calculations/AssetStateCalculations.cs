@@ -50,7 +50,7 @@ namespace ElviRa.Domain.Calculations {
 
 			Expression state = ctx.GetExpression(_assetstate);
 			Expression rollup = ctx.GetExpression(_rollupstate);
-			// A case on the state: only Active is remapped, and no default branch is added here.
+			// A case whose default is the state itself: only Active is remapped, to its rollup.
 			CaseExpression result = Expression.Case(state);
 			result.Add(state.EqualTo(_active), rollup.IfNullThen(_future));
 			return result;
