@@ -99,7 +99,7 @@ namespace ElviRa.Meta
         /// <summary>
         /// Like is matched as containment. For a list, each non-null entry gives a Contains clause
         /// and a DB.Null entry adds IS NULL, all joined by OR; for example ["a", DB.Null] gives
-        /// Contains(a) OR IS NULL.
+        /// Contains(a) OR IS NULL. A false polarity negates the whole match.
         /// </summary>
         public override Predicate BuildPredicate(OpType op, bool polarity, object value, SelectStatement statement, AssetJoin join)
         {
@@ -120,14 +120,14 @@ namespace ElviRa.Meta
                     {
                         predicates.Add(Predicate.IsNull(field));
                     }
-                    return Predicate.Or(predicates.ToArray());
+                    return polarity ? Predicate.Or(predicates.ToArray()) : Predicate.NotOr(predicates.ToArray());
                 }
                 else
                 {
                     if (value != DB.Null)
-                        return Predicate.Contains(field, value.ToString());
+                        return polarity ? Predicate.Contains(field, value.ToString()) : Predicate.Contains(field, value.ToString()).Reverse();
                     else
-                        return Predicate.IsNull(field);
+                        return polarity ? Predicate.IsNull(field) : Predicate.IsNotNull(field);
                 }
             }
             else
