@@ -23,10 +23,9 @@ namespace ElviRa.Meta
         }
 
         /// <summary>
-        /// The base must be a plain text definition, so the cast in BlobStore depends on what store
-        /// that base was given.
+        /// The base is a blob definition, so the inherited store is its BlobStoreModel.
         /// </summary>
-        public SimpleBlobAttributeDefinition(AssetType assettype, SimpleTextAttributeDefinition basedef) :
+        public SimpleBlobAttributeDefinition(AssetType assettype, SimpleBlobAttributeDefinition basedef) :
             base(assettype, basedef)
         {
         }
