@@ -17,7 +17,7 @@ namespace ElviRa.Meta.Rules {
     /// </remarks>
     //FR: Given that a relational attribute can point to any subtype
     //	This rule restricts the relation to subtypes of X, instead of allowing any subtypes of the base
-    public class RestrictRelatedAssetType : RuleBase {
+    public class RestrictRelatedAssetType : RuleBase, IBusinessRule {
         private readonly IList<IAssetType> _types = new List<IAssetType>();
         private IAttributeDefinition _relation;
 

@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Text;
+using ElviRa.Data.Sql2k;
+using ElviRa.Meta;
+using ElviRa.Relational;
+using Xunit;
+
+namespace ElviRa.Data.Tests
+{
+  // RestrictRelatedAssetType joined by a business rule row to a member's owned workitems, which
+  // may link stories only; the update batch that saves the member runs its check.
+  public class RestrictRelatedAssetTypeTests
+  {
+    // No server: each batch is kept as the T-SQL the SQL Server store would send, and every
+    // select gets an empty result.
+    class SqlCapturingStore : IDataStore
+    {
+      public readonly List<string> Scripts = new List<string>();
+      public void Execute(Batch batch)
+      {
+        Scripts.Add(new PreparedBatch(batch, new PreparedBatchOptions { Qualifier = "dbo" }).ToString());
+        foreach (Statement statement in batch.Statements)
+          if (statement is SelectStatement && statement is IResultProducer producer)
+            producer.Add(new DataTable());
+      }
+      public void BeginTransaction() {}
+      public void CommitTransaction() {}
+      public void RollbackTransaction() {}
+      public void ReadBlob(BlobInfo info, Stream destination) {}
+      public void WriteBlob(BlobInfo info, Stream source) {}
+      public IDictionary<string, object> GetServerInfo() => new Dictionary<string, object>();
+    }
+
+    static IMetaModel Model(string types)
+    {
+      var meta = new MetaModel(TimeZoneInfo.Utc);
+      meta.LoadMeta(new MemoryStream(Encoding.UTF8.GetBytes(@"<?xml version='1.0' encoding='utf-8'?>
+<MetaDataSet xmlns='http://resource.example/ElviRa.Meta.MetaDataSet.xsd'>
+  <AssetType><Name>Member</Name></AssetType>
+  <AssetType><Name>Workitem</Name></AssetType>
+  <AssetType><Name>Story</Name><Base>Workitem</Base></AssetType>
+  <AssetType><Name>Defect</Name><Base>Workitem</Base></AssetType>
+  <AttributeDefinition><Asset>Member</Asset><Name>Name</Name><AttributeType>Text</AttributeType><NativeValue>true</NativeValue></AttributeDefinition>
+  <AttributeDefinition><Asset>Workitem</Asset><Name>Name</Name><AttributeType>Text</AttributeType><NativeValue>true</NativeValue></AttributeDefinition>
+  <ManyToMany><Asset1>Member</Asset1><Relation1>OwnedWorkitems</Relation1><Asset2>Workitem</Asset2><Relation2>Owners</Relation2></ManyToMany>
+  <BusinessRule><Class>ElviRa.Meta.Rules.RestrictRelatedAssetType, ElviRa</Class><Initializer>Member.OwnedWorkitems|" + types + @"</Initializer><OnUpdate>Member.OwnedWorkitems</OnUpdate></BusinessRule>
+</MetaDataSet>")));
+      return meta;
+    }
+
+    // Saves member 20 with a link added to story 1005 and returns the batch's T-SQL.
+    static string SaveWithOwnedStory(string types)
+    {
+      IMetaModel meta = Model(types);
+      IBatch batch = meta.GetBatch();
+      batch.Update(meta.GetAssetType("Member"), Oid.FromToken("Member:20", meta))
+        .SetValues(meta.GetAttributeDefinition("Member.OwnedWorkitems"), false, new object[0], new[] { Oid.FromToken("Story:1005", meta) });
+      var store = new SqlCapturingStore();
+      batch.Execute(store);
+      return store.Scripts.Single();
+    }
+
+    [Fact]
+    public void ARuleRowNamingItLoadsAndItsCheckRunsOnSave()
+    {
+      Assert.Contains("raiserror(N'Violation''RestrictRelatedAssetType'", SaveWithOwnedStory("Story"));
+    }
+  }
+}
