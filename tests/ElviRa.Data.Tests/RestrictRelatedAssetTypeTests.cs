@@ -69,5 +69,24 @@ namespace ElviRa.Data.Tests
     {
       Assert.Contains("raiserror(N'Violation''RestrictRelatedAssetType'", SaveWithOwnedStory("Story"));
     }
+
+    // The check fails only for an added ID that none of the listed types' tables holds, so the
+    // link to a story passes and a link to a defect is rejected.
+    [Fact]
+    public void CheckFailsOnlyForAnAddedIDOfNoListedType()
+    {
+      string sql = SaveWithOwnedStory("Story");
+      Assert.Matches(@"if exists \(\nselect \*\nfrom @v1 (_\d+)\nwhere \(\1\.\[Value\] is not null and not exists \(\nselect \*\nfrom dbo\.\[Workitem_Now\] (_\d+)\nwhere \(\2\.\[AssetType\]=@p2 and \2\.\[ID\]=\1\.\[Value\]\)\n\)\)\n\) begin\nraiserror\(N'Violation''RestrictRelatedAssetType'", sql);
+      Assert.Contains("@p2='Story'", sql);
+    }
+
+    // With two listed types an ID passes when either holds it: one check, not one per type.
+    [Fact]
+    public void AnIDOfEitherListedTypePasses()
+    {
+      string sql = SaveWithOwnedStory("Story,Defect");
+      Assert.Single(System.Text.RegularExpressions.Regex.Matches(sql, "Violation''RestrictRelatedAssetType'"));
+      Assert.Matches(@"\[AssetType\]=@p2 and (_\d+)\.\[ID\]=(_\d+)\.\[Value\]\)\n\) and not exists \(\nselect \*\nfrom dbo\.\[Workitem_Now\] _\d+\nwhere \(_\d+\.\[AssetType\]=@p3 and", sql);
+    }
   }
 }

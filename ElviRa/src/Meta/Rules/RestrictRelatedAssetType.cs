@@ -54,14 +54,19 @@ namespace ElviRa.Meta.Rules {
             // Only added IDs are tested, and removals never trigger this rule. An empty add list
             // adds no statements.
             if (added.Items.Count > 0) {
+                Vector v = new Vector(added);
+                SimpleSelectStatement select = new SimpleSelectStatement();
+                FromClause a = select.From(v, ctx.Generate.Alias("added_" + _relation.Token));
+                select.Where(Predicate.IsNotNull(a[v.FieldName]));
                 foreach (IAssetType type in _types) {
-                    SimpleSelectStatement select = new SimpleSelectStatement();
-                    FromClause t = ctx.EnlistAssetTable(type, select, null);
-                    t.On(Predicate.In(t["ID"], added));
-                    // One prevalidation per listed type, matching the added IDs against that
-                    // type's table.
-                    ctx.AddPrevalidation(ConditionalThrow(Predicate.Exists(select)));
+                    SimpleSelectStatement oftype = new SimpleSelectStatement();
+                    FromClause t = ctx.EnlistAssetTable(type, oftype, null);
+                    t.OnFieldEqual("ID", a[v.FieldName]);
+                    select.Where(Predicate.NotExists(oftype));
                 }
+                // One prevalidation: it fails when an added ID is in none of the listed types'
+                // tables. Null entries are ignored.
+                ctx.AddPrevalidation(ConditionalThrow(Predicate.Exists(select)));
             }
         }
     }
