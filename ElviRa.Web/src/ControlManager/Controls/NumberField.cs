@@ -193,11 +193,11 @@ namespace ElviRa.Web.ControlManager.Controls
         }
 
         /// <summary>
-        /// The amount-type attribute is read by GetText but not added here. If it is absent, the
-        /// Points default applies.
+        /// The budget's amount type and currency type are added, because GetText reads both.
         /// </summary>
         public override AttributeSelection GetNeededAttributes(ControlInfoLight dietInfo) {
             var needed = base.GetNeededAttributes(dietInfo);
+            needed.Add(BudgetAmountTypeAttribute);
             needed.Add(BudgetCurrencyTypeAttribute);
             return needed;
         }
