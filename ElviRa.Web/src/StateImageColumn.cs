@@ -36,7 +36,7 @@ namespace ElviRa.Web {
                 icon = "1x1-invisible.gif";
             }
 
-          return ImageColumn.BuildIcon(args, new Dictionary<string, string>());
+          return new V1Image(Global.Skin.ResolveImage(icon));
         }
 
         private static AssetState GetState(Asset asset, string attributeName) {
