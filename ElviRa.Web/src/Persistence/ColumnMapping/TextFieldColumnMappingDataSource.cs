@@ -42,7 +42,7 @@ namespace ElviRa.Web.Persistence.ColumnMapping
                 Value = value,
                 IsVisible = ColumnTerm.IsVisible(ambit),
                 Name = ColumnTerm.GetToken(args),
-                IsEditable = ColumnTerm.GetIsEditable(args) && !Helper.IsAssetReadOnly(asset) && !Helper.IsAttributeReadOnly(value, asset),
+                IsEditable = ColumnTerm.GetIsEditable(args) && !Helper.IsAssetReadOnly(asset) && !(attribute != null ? Helper.IsAttributeReadOnly(attribute.Definition, asset) : Helper.IsAttributeReadOnly(value, asset)),
                 IsRequired = ColumnTerm.IsRequired || (ColumnTerm as TrackingSwitchColumn != null && attribute?.Definition.IsRequired == true),
                 FieldType = fieldType,
                 IsImportant = Helper.IsImportant(asset, attribute?.Definition),
