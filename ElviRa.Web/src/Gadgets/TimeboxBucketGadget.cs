@@ -544,6 +544,14 @@ namespace ElviRa.Web.Gadgets {
                         new GridCell("summary-value") {
                             Contents = new V1Div { FormatValue(defectTotalValue) }
                         }
+                    },
+                    new GridRow("summary") {
+                        new GridCell("summary-label") {
+                            Contents = new V1Div { FormatLabel("Label'Target Estimate Delta") }
+                        },
+                        new GridCell(deltaAlert ? "summary-value alert" : "summary-value") {
+                            Contents = new V1Div { delta }
+                        }
                     }
                 }
             };
