@@ -330,10 +330,10 @@ namespace ElviRa.Web.Gadgets
 		private QueryResult GetResults()
 		{
 			IQuery2 query = new Query2(TargetType);
-			ColumnSelection.GetAttributeSelection();
-			// The query selects the attributes of the single Column setting, not the layout
+			// The query selects the attributes of the single Column setting and of the layout
 			// columns shown in the rows.
 			query.Selection.FromToken(Column.Selection.GetAttributeSelection().Token, Global.MetaModel);
+			query.Selection.Add(ColumnSelection.GetAttributeSelection());
 			query.Filter.FromToken(FilterToken, Global.MetaModel);
 			// Results follow the target type's default order, matching the IsSorted = false given
 			// to each cell.
