@@ -94,8 +94,8 @@ namespace ElviRa.Web.Controls {
 
 
 		private string AppendAssetNumber() {
-			IAttributeDefinition attrdef = this.Asset.Oid.AssetType.GetAttributeDefinition("Number");
-			if (attrdef == null)
+			IAttributeDefinition attrdef;
+			if (!this.Asset.Oid.AssetType.TryGetAttributeDefinition("Number", out attrdef))
 				return String.Empty;
 
 			// Runs a second retrieve just for Number, even though the asset has already been
