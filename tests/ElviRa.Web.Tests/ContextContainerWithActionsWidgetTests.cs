@@ -48,5 +48,12 @@ namespace ElviRa.Web.Tests {
 		public void TitleOfAnAssetWithoutNumberIsItsName() {
 			Assert.Contains("Login", Render(true));
 		}
+
+		// The container's content is built only when its rules pass.
+		[Fact]
+		public void AFailedRuleKeepsTheContentOut() {
+			Assert.Contains("class=\"container\"", Render(true));
+			Assert.DoesNotContain("class=\"container\"", Render(false));
+		}
 	}
 }

@@ -87,8 +87,9 @@ namespace ElviRa.Web.Controls {
 			_innerSpan.Attributes.Add("id",UniqueID);
 			this.AddTitleHeader();
 			// Calls the ContextContainerWidget version, which resolves the context before the
-			// children are created.
-			base.CreateContainer();
+			// children are created, only when the container's rules pass.
+			if (Validated)
+				base.CreateContainer();
 			this.AddFooterHeader();
 		}
 
