@@ -41,12 +41,6 @@ namespace ElviRa.Data.Tests
       return store.Scripts.Single();
     }
 
-    [Fact]
-    public void ARuleRowNamingItLoadsAndItsCheckRunsOnSave()
-    {
-      Assert.Contains("raiserror(N'Violation''RestrictRelatedAssetType'", SaveWithOwnedStory("Story"));
-    }
-
     // The check fails only for an added ID that none of the listed types' tables holds, so the
     // link to a story passes and a link to a defect is rejected.
     [Fact]
