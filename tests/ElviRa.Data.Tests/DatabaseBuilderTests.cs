@@ -1,6 +1,8 @@
 using ElviRa.Data.Sql2k;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace ElviRa.Data.Tests
 {
   public class DatabaseBuilderTests

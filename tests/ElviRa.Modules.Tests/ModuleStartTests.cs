@@ -7,6 +7,8 @@ using System.Web.Mvc;
 using ElviRa.Module.ApiRateLimit;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace ElviRa.Modules.Tests
 {
 	public class ModuleStartTests

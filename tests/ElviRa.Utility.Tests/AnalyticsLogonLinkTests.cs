@@ -3,6 +3,8 @@ using System.Web;
 using ElviRa.AgileAnalytics.Integration;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace ElviRa.Utility.Tests {
 	public class AnalyticsLogonLinkTests {
 		class QueryVariables : IVariables {

@@ -4,6 +4,8 @@ using System.Reflection;
 using ElviRa.Setup;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Setup.Tests
 {
 	/// <summary>Setup.exe's hand-parsed command line, as GlobalBase reads it.</summary>
