@@ -143,9 +143,9 @@ namespace ElviRa.Web.Reports {
                 foreach (string key in cumValue.Keys) {
                     seriesLabels[key].Add(new { Date = new DB.DateTime(timeList[i]).ToString(-1), Data = cumValue[key] });
                     velocity += cumValue[key];
-                    if (numberOfIterations > 0 || velocity > 0) {
-                        numberOfIterations += 1;
-                    }
+                }
+                if (numberOfIterations > 0 || velocity > 0) {
+                    numberOfIterations += 1;
                 }
             }
 
