@@ -15,9 +15,9 @@ namespace ElviRa.Domain.Rules {
 		public void Process(IAssignmentRuleContext ctx) {
 			// An explicitly supplied original estimate is left alone.
 			if(!ctx.HasNewValue(OriginalEstimate)) {
-				var caseExp = Relational.Expression.Case(null);
-				// The case has no else branch, so once an original estimate exists the new value
-				// is null; it is filled from the final estimate only when it was null before.
+				var caseExp = Relational.Expression.Case(ctx.Original(OriginalEstimate));
+				// An existing original estimate is kept; it is filled from the final estimate
+				// only when it was null before.
 				caseExp.Add(Predicate.IsNull(ctx.Original(OriginalEstimate)), ctx.Final(Estimate));
 				ctx.SetNewValue(OriginalEstimate, caseExp);
 			}
