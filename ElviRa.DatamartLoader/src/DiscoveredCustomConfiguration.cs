@@ -150,7 +150,8 @@ namespace ElviRa.Morpheus
 
 		/// <summary>
 		/// Left joins keep relation attributes that have no relation definition or related type,
-		/// which leaves RelatedAssetType null for those rows.
+		/// which leaves RelatedAssetType null for those rows; they have no dimension to join, so
+		/// they are skipped.
 		/// </summary>
 		private static IEnumerable<CustomListSlice> DiscoverCustomListSlices(EnterpriseConnection connection)
 		{
@@ -166,6 +167,7 @@ namespace ElviRa.Morpheus
 			using (var reader = cmd.ExecuteReader(CommandBehavior.SingleResult | CommandBehavior.SequentialAccess))
 			{
 				return reader.Into<ListSliceMeta>()
+					.Where(meta => meta.RelatedAssetType != null)
 					.Select(meta => new CustomListSlice
 					{
 						AssetType = meta.AssetType,
@@ -184,7 +186,7 @@ namespace ElviRa.Morpheus
 
 		/// <summary>
 		/// Maps a related asset type to the dimension that holds its values; custom types and
-		/// unlisted names pass through unchanged. A null input throws from StartsWith.
+		/// unlisted names pass through unchanged. Discovery passes only non-null names.
 		/// </summary>
 		private static string GetRelatedAssetType(string relatedAssetType)
 		{
