@@ -325,7 +325,8 @@ namespace ElviRa.AssetRepository.Helpers
 
         /// <summary>
         /// A mapping child that passes the filter is taken whole; otherwise only its validKeyName
-        /// child is searched. Sequences are taken unfiltered, and scalar children are skipped.
+        /// child is searched. From a sequence only the mappings passing the filter are taken, and
+        /// scalar children are skipped.
         /// </summary>
         internal static IEnumerable<YamlMappingNode> GetMappingNodesPassingFilter(this YamlMappingNode attributes, string validKeyName, Func<YamlMappingNode, bool> filter)
         {
@@ -349,7 +350,7 @@ namespace ElviRa.AssetRepository.Helpers
                         }
                         break;
                     case YamlNodeType.Sequence:
-                        mappingNodes.AddRange(((YamlSequenceNode)childNode.Value).GetMappingNodesFromSequence());
+                        mappingNodes.AddRange(((YamlSequenceNode)childNode.Value).GetMappingNodesFromSequence().Where(filter));
                         break;
                 }
             }
