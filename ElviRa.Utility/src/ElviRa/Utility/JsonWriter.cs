@@ -408,8 +408,9 @@ namespace ElviRa.Utility {
 
         private static void WriteDateTimeAsIsoString(DateTime value, TextWriter output) {
             output.Write('"');
-            // A value at exactly midnight is written as a date only.
-            output.Write(value.TimeOfDay == TimeSpan.Zero ? value.ToIsoDateString() : value.ToIsoString());
+            // A Local or Unspecified value at exactly midnight is written as a date only; a UTC
+            // value keeps its time, so the Z below follows a full date-time.
+            output.Write(value.TimeOfDay == TimeSpan.Zero && value.Kind != DateTimeKind.Utc ? value.ToIsoDateString() : value.ToIsoString());
             // The Z suffix is added only for UTC kind, so Local and Unspecified values carry no
             // offset.
             if (value.Kind == DateTimeKind.Utc)
